@@ -1,0 +1,24 @@
+using Tizen.Tv.App.FirstScreen.Presentation;
+using static ResourceAds;
+
+namespace Tizen.Tv.App.FirstScreen.Components.Ads
+{
+    sealed class AdsLayerElement : Element
+    {
+        string title;
+
+        /// <summary>
+        /// The title is fixed at construction; Update only re-renders it and never refreshes it.
+        /// </summary>
+        public AdsLayerElement(Entity parent, string title)
+            : base(parent)
+        {
+            this.title = title;
+        }
+
+        public override void Update()
+        {
+            UIJson = Data(EType.IMAGE_TITLE, title);
+        }
+    }
+} // Tizen.Tv.App.FirstScreen.Components.Ads

@@ -1,0 +1,34 @@
+using System;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.BPI.Constants;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace Tizen.Tv.App.CoBA.Components.Apps
+{
+    public class AddToHomeMenuItem : CommonMenuItem
+    {
+        private String childId;
+        /// <summary>
+        /// id is the child passed to AppsAddToHome when the item is selected.
+        /// </summary>
+        public AddToHomeMenuItem(String id)
+        {
+            VoiceType = MenuItem.VoiceMenuType.AddToHomeApp;
+            this.childId = id;
+        }
+
+        public override void Update()
+        {
+            Title = ResourceApps.Text(ResourceApps.TextType.ADD_TO_HOME);
+        }
+
+        public override void OnSelected()
+        {
+            base.OnSelected();
+            // A new AppsCommon is created for this call instead of the singleton instance.
+            new AppsCommon().AppsAddToHome(childId);
+        }
+
+    }
+}

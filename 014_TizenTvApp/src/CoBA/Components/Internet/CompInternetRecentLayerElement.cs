@@ -1,0 +1,23 @@
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Common;
+using ResourceInternet;
+
+namespace Tizen.Tv.App.CoBA.Components.Internet
+{
+    /// <summary>
+    /// Row header whose UI JSON comes entirely from the resource library.
+    /// </summary>
+    class CompInternetRecentLayerElement : Element
+    {
+        public CompInternetRecentLayerElement(Entity parent) : base(parent)
+        {
+        }
+
+        public override void Update()
+        {
+            // Needs ResourceInternet loaded by Factory before Update is called.
+            UIJson =  ResourceInternet.Data(UIType.InternetRecentLayer);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.BPI.MenuItem;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static ResourceInternet;
+
+namespace Tizen.Tv.App.CoBA.Components.Internet
+{
+    /// <summary>
+    /// Menu entry that asks for confirmation before removing one recent page; it holds only the
+    /// page id and looks the page up each time it is needed.
+    /// </summary>
+    public class RemoveMenuItem : CommonMenuItem
+    {
+        string instanceId = null;
+
+        public RemoveMenuItem(string instanceId)
+        {
+            VoiceType = VoiceMenuType.REMOVE;
+            this.instanceId = instanceId;
+        }
+
+        public override void Update()
+        {
+            Title = Text(TextType.DETAILPAGE_REMOVE_MENU_TITLE);
+        }
+
+        public override void OnSelected()
+        {
+            base.OnSelected();
+            ShowConfirmMessageBox();
+        }
+
+        void ShowConfirmMessageBox()
+        {
+            string confirm = Text(TextType.MESSAGEBOX_TITLE_TEXT_CONFIRM);
+            string cancel = Text(TextType.MESSAGEBOX_BUTTON_TEXT_CANCEL);
+            List<MessageBox.Button> button = new List<MessageBox.Button>
+            {
+                new MessageBox.Button(confirm, OnConfirmButtonSelected),
+                new MessageBox.Button(cancel),
+            };
+
+            string title = Text(TextType.MESSAGEBOX_TITLE_TEXT_CONFIRM);
+            var messageBox = new MessageBox(title, ContentsText(), button);
+            messageBox.Show();
+        }
+
+        string ContentsText()
+        {
+            // The localized text carries a {0} placeholder that receives the page title.
+            string contents = Text(TextType.MESSAGEBOX_CONTENTS_TEXT_REMOVE_CONFIRM);
+
+            InternetRecentData recentdata = InternetRecentManager.Instance.InternetDataById(instanceId);
+            // If the page has already gone from the recent list, the prompt still shows, with an
+            // empty title in place of {0}.
+            string title = "";
+            if (recentdata != null)
+            {
+                title = recentdata.title;
+            }
+
+            contents = string.Format(contents, title);
+            return contents;
+        }
+
+        /// <summary>
+        /// Runs only from the confirm button; cancel has no callback and just closes the box.
+        /// </summary>
+        void OnConfirmButtonSelected()
+        {
+            InternetRecentManager.Instance.RemoveRecentData(instanceId);
+        }
+    };
+}

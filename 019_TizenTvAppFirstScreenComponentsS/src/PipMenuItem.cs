@@ -1,0 +1,47 @@
+extern alias HwDigitalDefs;
+using PMDefs = HwDigitalDefs::Tizen.Tv.App.FirstScreen.PMDefs;
+
+using Tizen.TV.Service.Settings.Information;
+using Tizen.Tv.App.FirstScreen.Components;
+using Screen = Tizen.Tv.App.FirstScreen.PMDefs.Screen;
+using Tizen.Tv.App.FirstScreen.Common;
+
+using Tizen.Tv.App.FirstScreen.Presentation;
+using Tizen.Tv.App.FirstScreen.Components.CompMenu;
+
+using Widget = Tizen.Tv.App.FirstScreen.Common.Widget;
+
+namespace Tizen.Tv.App.FirstScreen.Components.Setting
+{
+    /// <summary>
+    /// Menu entry that always launches the picture-in-picture shortcut settings page.
+    /// </summary>
+    public sealed class PipMenuItem : CompSettingMenuBase
+    {
+        public PipMenuItem(bool enable)
+        {
+            // The entry is always enabled regardless of the argument; selecting it never shows the
+            // disabled message.
+            this.Enable = true;
+        }
+
+        public override void Update()
+        {
+            Title = ResourcePip.Text(ResourcePip.ETextType.MENU_PIP);
+        }
+
+        public override string VoiceMenuCommandSid()
+        {
+            return "TV_SID_PIP_SETUP";
+        }
+
+        public override void OnSelected()
+        {
+            base.OnSelected();
+            CompSettingCommon.LaunchSettingApp(
+                "pip-shortcuts",
+                CompSettingCommon.ERelocateType.Below
+            );
+        }
+    }
+}

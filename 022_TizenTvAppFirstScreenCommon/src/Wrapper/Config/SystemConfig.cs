@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using Tizen.TV.System.Config;
+
+namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
+{
+    /// <summary>
+    /// Read-only bridge from adapter keys to platform system info keys. Each type has its own map,
+    /// and a key absent from its map reads as unsupported.
+    /// </summary>
+    public sealed class SystemConfig
+    {
+        private Dictionary<ConfigAdapter.EBoolKey, SystemInfoKeye> systemBoolKey = null;
+        private Dictionary<ConfigAdapter.EIntKey, SystemInfoKeye> systemIntKey = null;
+        private Dictionary<ConfigAdapter.EStrKey, SystemInfoKeye> systemStrKey = null;
+
+        public SystemConfig()
+        {
+            InitializeBoolKey();
+            InitializeIntKey();
+            InitializeStrKey();
+        }
+
+        /// <summary>
+        /// The null check makes repeat calls no-ops, so entries are never re-added. A second Add of
+        /// the same key would throw.
+        /// </summary>
+        private void InitializeBoolKey()
+        {
+            if (systemBoolKey != null)
+            {
+                return;
+            }
+
+            // Every system info bool key lying between 12 and 30 appears here. A key added to that
+            // range but not to this map is routed here by the adapter and then returns false.
+            systemBoolKey = new Dictionary<ConfigAdapter.EBoolKey, SystemInfoKeye>();
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.TtvSupport, SystemInfoKeye.TtvSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.SpdifSupport, SystemInfoKeye.SpdifSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.OneConnectMiniSupport, SystemInfoKeye.OneconnectMini);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.MultiTaskingSupport, SystemInfoKeye.MultiTasking);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.MbrSupport, SystemInfoKeye.MbrSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotPlugAutoDetectSupport, SystemInfoKeye.HotplugAutodetect);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HdrSupport, SystemInfoKeye.HdrSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.FrameTv, SystemInfoKeye.FrameTv);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.AmbientScreenSupport, SystemInfoKeye.AmbientScreen);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.CxCoreIrBlasting, SystemInfoKeye.CxCoreIrBlasting);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.BtProfileBtSmartRc, SystemInfoKeye.HAL_SYSINFO_KEY_BT_PROFILE_BTSMARTRC);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.SeniorModeSupport, SystemInfoKeye.SeniorMode);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.B2bOptionSupport, SystemInfoKeye.B2bFullModel);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelDataReset, SystemInfoKeye.HAL_SYSINFO_KEY_HOTEL_DATA_RESET);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelMenuDisplay, SystemInfoKeye.HAL_SYSINFO_KEY_HOTEL_MENU_DISPLAY);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.AppsDownloadable, SystemInfoKeye.HAL_SYSINFO_KEY_DOWNLOADABLE_PACKAGE);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.UsbEnable, SystemInfoKeye.UsbEnable);
+        }
+
+        /// <summary>
+        /// Covers int keys 61 to 79. A key added to that range but not to this map is routed here
+        /// and then returns false.
+        /// </summary>
+        private void InitializeIntKey()
+        {
+            if (systemIntKey != null)
+            {
+                return;
+            }
+
+            systemIntKey = new Dictionary<ConfigAdapter.EIntKey, SystemInfoKeye>();
+            systemIntKey.Add(ConfigAdapter.EIntKey.InfoLinkServerType, SystemInfoKeye.InfolinkServerType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKind, SystemInfoKeye.RegionKind);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfTuner, SystemInfoKeye.NumberOfTuner);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDtv, SystemInfoKeye.NumberOfDTV);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfAtv, SystemInfoKeye.NumberOfATV);
+            systemIntKey.Add(ConfigAdapter.EIntKey.EdenQuickSetting, SystemInfoKeye.HAL_SYSINFO_KEY_EDEN_QNUMBER);
+            systemIntKey.Add(ConfigAdapter.EIntKey.ErrorPopupOnOff, SystemInfoKeye.CaErrorName);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PvrSupported, SystemInfoKeye.PvrSupport);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PanelResolutionHeight, SystemInfoKeye.CxCorePanelResHeight);
+            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKindEnum, SystemInfoKeye.RegionKindEnum);
+            systemIntKey.Add(ConfigAdapter.EIntKey.VirtualChannelSupport, SystemInfoKeye.VirtualChSupport);
+            systemIntKey.Add(ConfigAdapter.EIntKey.DdrMemorySize, SystemInfoKeye.DramSize);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfPreloading, SystemInfoKeye.NumPreload);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDisplay, SystemInfoKeye.NumDisplay);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PlatformSmartType, SystemInfoKeye.PlatformSmartType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.FlashSize, SystemInfoKeye.FlashSize);
+            systemIntKey.Add(ConfigAdapter.EIntKey.VoiceRecognitionSupported, SystemInfoKeye.Voice);
+            systemIntKey.Add(ConfigAdapter.EIntKey.TvModelType, SystemInfoKeye.TvModelType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.GameMode, SystemInfoKeye.GameMode);
+        }
+
+        /// <summary>
+        /// Covers string keys 53 to 57. Both SwVersion and BuildString map to build version keys,
+        /// but through different platform keys.
+        /// </summary>
+        private void InitializeStrKey()
+        {
+            if (systemStrKey != null)
+            {
+                return;
+            }
+
+            systemStrKey = new Dictionary<ConfigAdapter.EStrKey, SystemInfoKeye>();
+            systemStrKey.Add(ConfigAdapter.EStrKey.LocalSet, SystemInfoKeye.LocalSet);
+            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersion, SystemInfoKeye.BuildVersion);
+            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersionModel, SystemInfoKeye.XxctClientSwVersionNumber);
+            systemStrKey.Add(ConfigAdapter.EStrKey.BuildString, SystemInfoKeye.HAL_SYSINFO_KEY_BUILD_VERSION);
+            systemStrKey.Add(ConfigAdapter.EStrKey.PluginPath, SystemInfoKeye.HAL_SYSINFO_KEY_APPLET_PLUGIN_PATH);
+        }
+
+        /// <summary>
+        /// Success only means the key is mapped. The platform value is returned as is, with no
+        /// error check here.
+        /// </summary>
+        public bool GetConfigBool(ConfigAdapter.EBoolKey key, out bool value)
+        {
+            value = false;
+
+            if (!systemBoolKey.ContainsKey(key))
+            {
+                Logger.Debug("Can't find the systemBoolKey: " + key.ToString());
+                return false;
+            }
+
+            value = system_info.GetBoolean(systemBoolKey[key]);
+            Logger.Debug("GetConfigBool key: " + systemBoolKey[key].ToString() + " / value: " + value.ToString());
+
+            return true;
+        }
+
+        public bool GetConfigInt(ConfigAdapter.EIntKey key, out int value)
+        {
+            value = 0;
+
+            if (!systemIntKey.ContainsKey(key))
+            {
+                Logger.Debug("Can't find the systemIntKey: " + key.ToString());
+                return false;
+            }
+
+            // No result code is checked, so any failure inside GetInt either surfaces as an
+            // exception or appears as an ordinary value.
+            value = system_info.GetInt(systemIntKey[key]);
+            Logger.Debug("GetConfigInt  key: " + systemIntKey[key].ToString() + " / value: " + value.ToString());
+
+            return true;
+        }
+
+        public bool GetConfigStr(ConfigAdapter.EStrKey key, out string value)
+        {
+            value = "";
+
+            if (!systemStrKey.ContainsKey(key))
+            {
+                Logger.Debug("Can't find the systemStrKey: " + key.ToString());
+                return false;
+            }
+
+            // The log line calls ToString on the result, so a null return from GetString would
+            // throw here.
+            value = system_info.GetString(systemStrKey[key]);
+            Logger.Debug("GetConfigStr   key: " + systemStrKey[key].ToString() + " / value: " + value.ToString());
+
+            return true;
+        }
+    };
+}

@@ -1,0 +1,38 @@
+using Tizen.NUI.BaseComponents;
+using System;
+using Tizen.Tv.App.FirstScreen.Common;
+
+namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
+{
+    /// <summary>
+    /// A View whose Dispose swallows any exception the base throws.
+    /// </summary>
+    public class FSView : View
+    {
+        public FSView() : base()
+        {
+
+        }
+
+        ~FSView()
+        {
+
+        }
+
+        /// <summary>
+        /// Any exception from base disposal is dropped and never reaches the caller.
+        /// </summary>
+        protected override void Dispose(Tizen.NUI.DisposeTypes type)
+        {
+            try {
+                base.Dispose(type);
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private static int refCnt = 0;
+    }
+}

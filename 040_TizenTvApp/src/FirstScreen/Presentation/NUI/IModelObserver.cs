@@ -1,0 +1,11 @@
+namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
+{
+    /// <summary>
+    /// Receives model change notifications.
+    /// </summary>
+    internal interface IModelObserver
+    {
+        void OnNotify(FSModelEventArgs args);
+    }
+
+}

@@ -1,0 +1,3 @@
+namespace Tizen.Tv.App.FirstScreen.Manager.Source
+{
+}

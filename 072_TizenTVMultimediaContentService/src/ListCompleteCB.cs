@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+
+namespace Tizen.TV.Multimedia.ContentService
+{
+    /// <summary>Specifies a delegate to respond internal logic or TC</summary>
+    /// <param name="pUserData">in - if using lambda, send context safehandle in here</param>
+    /// <param name="agent">agent handle in TC</param>
+    /// <param name="eventtype">event type</param>
+    /// <param name="nHandle">Query's handle</param>
+    /// <param name="szData">string converted from (void *) to (char *) if user data is string</param>
+    /// <returns> true to continue with the next iteration of the loop, false to break out of the loop</returns>
+    /// <since_tizen> 4 </since_tizen>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    public delegate bool ListCompleteCB(System.IntPtr pUserData, AgentHandle agent, EventType eventtype, int nHandle, string szData);
+}

@@ -1,0 +1,14 @@
+namespace Tizen.TV.Service.CoBA.BPI
+{
+    public enum DimType {
+        Transparent,
+        Gray,
+        Dim
+    }
+
+    public interface ExternalWidget
+    {
+        void OnShow();
+        void OnHide();
+    }
+}
