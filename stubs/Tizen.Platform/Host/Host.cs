@@ -1,0 +1,122 @@
+// Stands in for the TV platform: the stand-in host that runs an application and reads its commands from standard input.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Tizen.Applications;
+
+namespace Tizen.StandIn
+{
+    /// <summary>
+    /// Runs an application's lifecycle on the main loop and reads commands, one a line:
+    /// appcontrol OPERATION [key=value ...], wait MS, pause, resume, exit, and whatever
+    /// the UI layer registers (key NAME, dump).
+    /// </summary>
+    public static class Host
+    {
+        /// <summary>Commands that other layers add (the UI layer adds key and dump).</summary>
+        public static readonly Dictionary<string, Action<string[]>> UICommands = new Dictionary<string, Action<string[]>>();
+
+        /// <summary>Raised on the loop after OnCreate, before any command, for the UI layer to show its window.</summary>
+        public static event Action Started;
+
+        internal static void Run(CoreApplication app, string[] args)
+        {
+            MainLoop.Post(() =>
+            {
+                app.HostCreate();
+                Started?.Invoke();
+                if (app.IsUIApp)
+                    app.HostResume();
+                if (args != null && args.Length > 0)
+                    app.HostAppControl(ParseAppControl(args, 0));
+                var reader = new Thread(() => ReadCommands(app)) { IsBackground = true, Name = "stand-in commands" };
+                reader.Start();
+            });
+            MainLoop.Run();
+        }
+
+        /// <summary>Builds the request of "OPERATION [key=value ...]" from words[start..].</summary>
+        public static ReceivedAppControl ParseAppControl(string[] words, int start)
+        {
+            string operation = words.Length > start ? words[start] : AppControlOperations.Default;
+            var data = new Dictionary<string, object>();
+            for (int i = start + 1; i < words.Length; i++)
+            {
+                int eq = words[i].IndexOf('=');
+                if (eq > 0)
+                    data[words[i].Substring(0, eq)] = words[i].Substring(eq + 1);
+            }
+            return new ReceivedAppControl(operation, data);
+        }
+
+        static void ReadCommands(CoreApplication app)
+        {
+            string line;
+            bool exit = false;
+            while (!exit && (line = Console.In.ReadLine()) != null)
+            {
+                var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#"))
+                    continue;
+                using (var done = new ManualResetEventSlim())
+                {
+                    MainLoop.Post(() =>
+                    {
+                        try
+                        {
+                            exit = Execute(app, words, done);
+                        }
+                        catch (Exception e)
+                        {
+                            Log.Error("StandIn", "command '" + line + "' failed: " + e);
+                            done.Set();
+                        }
+                    });
+                    done.Wait();
+                }
+            }
+            if (!exit)
+                MainLoop.Post(() => Exit(app));
+        }
+
+        /// <summary>Runs one command on the loop; done is set once what it started has run.</summary>
+        static bool Execute(CoreApplication app, string[] words, ManualResetEventSlim done)
+        {
+            Action finish = () => MainLoop.Post(() => done.Set());
+            switch (words[0])
+            {
+                case "wait":
+                    MainLoop.Post(() => done.Set(), words.Length > 1 ? int.Parse(words[1]) : 0);
+                    return false;
+                case "appcontrol":
+                    app.HostAppControl(ParseAppControl(words, 1));
+                    break;
+                case "pause":
+                    app.HostPause();
+                    break;
+                case "resume":
+                    app.HostResume();
+                    break;
+                case "exit":
+                    Exit(app);
+                    done.Set();
+                    return true;
+                default:
+                    if (app.IsUIApp && UICommands.TryGetValue(words[0], out var command))
+                        command(words);
+                    else
+                        Log.Error("StandIn", "unknown command: " + string.Join(" ", words));
+                    break;
+            }
+            finish();
+            return false;
+        }
+
+        static void Exit(CoreApplication app)
+        {
+            app.HostTerminate();
+            Console.Out.Flush();
+            MainLoop.Quit();
+        }
+    }
+}
