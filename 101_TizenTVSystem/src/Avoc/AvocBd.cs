@@ -368,7 +368,7 @@ namespace Tizen.TV.System.Avoc
                 // from the static field initializer, the first IsAllowedStatic call then fails
                 // with TypeInitializationException, and so does every later call in the process.
                 int ret = Cynara.CynaraInitialize(false);
-                if ( ret == Cynara.CynaraResult.CynaraResultOk)
+                if ( ret == (int)eCynaraReturnType.CYNARA_API_SUCCESS)
                 {
                     // This reads the process's own security label, which is used as the client
                     // identity in each Cynara check.
@@ -400,7 +400,7 @@ namespace Tizen.TV.System.Avoc
             {
                 // Only an explicit Allow result counts as granted. Deny, errors and any other
                 // result all return false.
-                if (Cynara.CynaraResult.CynaraResultAllow ==
+                if ((int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED ==
                     Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName))
                     return true;
                 else

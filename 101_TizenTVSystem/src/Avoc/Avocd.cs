@@ -3,7 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using Tizen.TV.Security.Privilege;
 using Tizen.TV.System.Avoc.LibavocEnum;
-using static Tizen.TV.System.Avoc.LibavocOriginEnum;
+using Tizen.TV.System.Avoc.LibavocOriginEnum;
 
 namespace Tizen.TV.System.Avoc
 {

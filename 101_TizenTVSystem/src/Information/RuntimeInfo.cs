@@ -27,7 +27,7 @@ namespace Tizen.TV.System.Information
 
             internal PrivilegeUtil()
             {
-                if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
+                if (Cynara.CynaraInitialize(false) != (int)eCynaraReturnType.CYNARA_API_SUCCESS)
                 {
                     throw new IOException("Cynara initialization failed");
                 }
@@ -45,7 +45,7 @@ namespace Tizen.TV.System.Information
             }
             public bool IsAllowed(String privilegeName)
             {
-                if ((CynaraCheckResult)Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) != CynaraCheckResult.CYNARA_API_ACCESS_ALLOWED)
+                if ((eCynaraCheckResponseType)Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) != eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     return false;
                 }

@@ -156,7 +156,7 @@ namespace Tizen.TV.System.Manager
             client_session = "";
             bool status = false;
 
-            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
+            if (Cynara.CynaraInitialize(false) != (int)eCynaraReturnType.CYNARA_API_SUCCESS)
             {
                 return status;
             }
@@ -166,7 +166,7 @@ namespace Tizen.TV.System.Manager
 
             try
             {
-                if ((CynaraCheckResult)Cynara.CynaraCheck(client_smack_label, client_session, client_uid, privilegeName) == CynaraCheckResult.CYNARA_API_ACCESS_ALLOWED)
+                if ((eCynaraCheckResponseType)Cynara.CynaraCheck(client_smack_label, client_session, client_uid, privilegeName) == eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     status = true;
                 }
