@@ -37,7 +37,7 @@ namespace Tizen.TV.System.Framework.Lwipc
             // Any Cynara initialization failure is reported as a missing privilege, so the public
             // callers turn it into MethodAccessException as well.
             res = Cynara.CynaraInitialize(false);
-            if (res != (int)CynaraErrorCode.Ok)
+            if (res != (int)eCynaraReturnType.CYNARA_API_SUCCESS)
             {
                 return false;
             }
@@ -52,7 +52,7 @@ namespace Tizen.TV.System.Framework.Lwipc
                 // The client session is always passed as an empty string, so the decision depends
                 // only on the label, the user and the privilege.
                 res = Cynara.CynaraCheck(smack, client_session, uid, privilegeName);
-                if (res == (int)CynaraErrorCode.Allow)
+                if (res == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     hasPrivilege = true;
                 }
