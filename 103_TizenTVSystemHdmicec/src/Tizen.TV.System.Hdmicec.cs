@@ -16,7 +16,7 @@ namespace Tizen.TV.System.Hdmicec {
         private string privilege;
 
         internal HdmicecPrivilegeCheckUtil() {
-            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.Ok) {
+            if (Cynara.CynaraInitialize(false) != (int)eCynaraReturnType.CYNARA_API_SUCCESS) {
                 Log.Info("cs_cec", "Cynara Initialiaze Fail");
                 throw new Exception("Cynara Initialization Fail");
             }
@@ -38,7 +38,7 @@ namespace Tizen.TV.System.Hdmicec {
         public bool IsAllowed() {
             // Only an Allow result grants access; any other result returns false.
             if(Cynara.CynaraCheck(smackLabel, clientSession,
-                                  uid, privilege) == (int)CynaraResult.Allow) {
+                                  uid, privilege) == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED) {
                 Log.Info("cs_cec", "Cynara Check Success");
                 return true;
             } else {
