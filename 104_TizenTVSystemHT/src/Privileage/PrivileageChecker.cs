@@ -22,7 +22,7 @@ namespace Tizen.TV.System.HT.Privileage {
                 // Only an explicit allowed result passes. Every other code throws
                 // MethodAccessException naming the privilege.
                 returnValue = Cynara.CynaraCheck(smackLabel, session, uid, "http://tizen.org/privilege/internal/default/platform");
-                if (returnValue == (int)Cynara.CynaraEnum.CYNARA_API_ACCESS_ALLOWED) {
+                if (returnValue == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED) {
                     Log.Info("CSHistoryTrace", "CynaraCheck success");
                 } else {
                     throw new MethodAccessException("http://tizen.org/privilege/internal/default/platform");
