@@ -52,7 +52,7 @@ namespace Tizen.TV.Application.Utility
 			int checkResult = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
 			// Any result other than allowed counts as denied and is logged with the label and the
 			// privilege name.
-			if (checkResult != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+			if (checkResult != (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
 			{
 				Log.Error(LogTag, "CynaraCheck denied (return value:" + checkResult + " /smakeLabel:" + smackLabel + " /privilege name:" + privilegeName + ")");
 				return false;
