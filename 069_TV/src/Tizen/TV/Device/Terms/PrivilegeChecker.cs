@@ -28,7 +28,7 @@ namespace Tizen.TV.Device.Terms
           
                 Cynara.CynaraFinish();
 
-                if (ret == (int)Cynara.CynaraError.Cynara_API_ACCESS_ALLOWED)
+                if (ret == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     return true;
                 }
