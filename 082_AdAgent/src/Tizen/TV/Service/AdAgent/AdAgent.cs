@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.AdAgent
                 // The type initializer throws when the privilege check fails, so any first use of
                 // the class fails; after that the runtime rethrows TypeInitializationException on
                 // every later access.
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     m_UserCallback = new MsgPortResponseCallback(AdNativeCallback);
 
@@ -138,7 +138,7 @@ namespace Tizen.TV.Service.AdAgent
         /// </summary>
         private static void InitializeCynara()
         {
-            if (Tizen.TV.Security.Privilege.Cynara.CynaraInitialize(false) != (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_SUCCESS)
+            if (Tizen.TV.Security.Privilege.Cynara.CynaraInitialize(false) != (int)Tizen.TV.Security.Privilege.eCynaraReturnType.CYNARA_API_SUCCESS)
             {
                 return;
             }
@@ -165,7 +165,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // Initialisation failure is not fatal here; the request is still sent and the
                     // flag stays false so the next call tries again.
@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Interop.AdAgent.FinalizeAd();
                     return sRet;
@@ -287,7 +287,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // A null callback is replaced by a handler that ignores every reply and
                     // returns true, so the old-API path still runs.
@@ -363,7 +363,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // Both the callback and the context are required because replies are always
                     // posted to the given context.
@@ -437,7 +437,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // A second call while the port is up returns 0 without checking or storing the
                     // new app id.
@@ -525,7 +525,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // The port flag is not cleared here, so later calls still treat the port as
                     // initialised.
@@ -575,7 +575,7 @@ namespace Tizen.TV.Service.AdAgent
                 {
                     InitializeCynara();
                 }
-                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.Cynara.CynaraRet.CYNARA_API_ACCESS_ALLOWED)
+                if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     if (Msg_Port_Is_Avaiable == false)
                     {
