@@ -35,6 +35,7 @@ namespace Tizen.Applications
         public string ApplicationType => Device.GetString(node, "type", "dotnet");
         public bool IsNoDisplay => node?["nodisplay"]?.GetValue<bool>() ?? false;
         public string SharedResourcePath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/res/";
+        public string SharedTrustedPath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/trusted/";
 
         public IDictionary<string, string> Metadata
         {
