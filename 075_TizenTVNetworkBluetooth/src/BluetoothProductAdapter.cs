@@ -1,4 +1,5 @@
 using System;
+using Tizen.Network.Bluetooth;
 
 namespace Tizen.TV.Network.Bluetooth
 {

@@ -1,5 +1,6 @@
 using System;
 using Tizen;
+using Tizen.Network.Bluetooth;
 
 namespace Tizen.TV.Network.Bluetooth
 {

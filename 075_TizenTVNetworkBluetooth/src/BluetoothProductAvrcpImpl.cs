@@ -192,7 +192,7 @@ namespace Tizen.TV.Network.Bluetooth
 
         internal void UnRegisterBtAvrcpRemoteFeaturesEvent()
         {
-            int error_code = Interop.Bluetooth.BtAvrcpUnsetMuteStateChangedCallback();
+            int error_code = Interop.Bluetooth.BtAvrcpUnsetRemoteFeaturesCallback();
             if (error_code != (int)BluetoothError.None)
             {
                 Tizen.Log.Error("BTCSAPI", "Failed to BtAvrcpUnsetRemoteFeaturesCallback callback, Error - " + (BluetoothError)error_code);
