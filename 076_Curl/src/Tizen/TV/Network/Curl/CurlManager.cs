@@ -38,7 +38,7 @@ namespace Tizen.TV.Network.Curl
                 int ret = Cynara.CynaraCheck(clientSmack, sessionId, uid, "http://tizen.org/privilege/internal/default/platform");
                 // Only an exact allowed result passes. Every other Cynara result, including error
                 // codes, is treated as denial.
-                if (ret == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+                if (ret == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info(Globals.LogTag, "Cynara Privilege Check success : App has privilege");
                 }
