@@ -1,0 +1,7 @@
+// Stands in for the TV platform: the Bluetooth minor device class the TV wrappers take from the base Bluetooth API (no member of it is used).
+namespace Tizen.Network.Bluetooth
+{
+    public enum BluetoothMinorDeviceClassType
+    {
+    }
+}

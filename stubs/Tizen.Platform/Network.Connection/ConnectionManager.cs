@@ -1,0 +1,15 @@
+// Stands in for the TV platform: the connection manager; its one handle holds no native connection here.
+using System;
+
+namespace Tizen.Network.Connection
+{
+    public static class ConnectionManager
+    {
+        static readonly SafeConnectionHandle handle = new SafeConnectionHandle(IntPtr.Zero);
+
+        public static SafeConnectionHandle GetConnectionHandle()
+        {
+            return handle;
+        }
+    }
+}
