@@ -641,7 +641,7 @@ namespace Tizen.TV.Service.Seal
 
                 // Such a reply is handed to whichever sync call is waiting, regardless of its id,
                 // so that caller does not block. With no sync call pending it is dropped.
-                if ((res2["rsp"] != null) && ((string)res2["rsp"].ToString()).Contains("Not Support Module Name"))//for some module like ext/telephony,it's not support sync mode
+                if ((res2.GetValue("rsp") != null) && ((string)res2["rsp"].ToString()).Contains("Not Support Module Name"))//for some module like ext/telephony,it's not support sync mode
                 {
                     if (bSyncMode == true)
                     {
@@ -668,7 +668,7 @@ namespace Tizen.TV.Service.Seal
                     SealLogger.D("WebsocketConnection - call api fail!");
                     return;
                 }
-                else if (bSyncMode == true && res2["id"] != null && res2["id"].ToString() == SyncModeID)
+                else if (bSyncMode == true && res2.GetValue("id") != null && res2["id"].ToString() == SyncModeID)
                 {
                     SealLogger.E("WebsocketConnection - Receive main thread SyncMode");
                     lock (SyncMutex)
@@ -681,7 +681,7 @@ namespace Tizen.TV.Service.Seal
                     SealLogger.E("WebsocketConnection - Receive SyncMode end");
 
                 }
-                else if (bSyncModeA == true && res2["id"] != null && res2["id"].ToString() == SyncModeIDA)
+                else if (bSyncModeA == true && res2.GetValue("id") != null && res2["id"].ToString() == SyncModeIDA)
                 {
                     SealLogger.E("WebsocketConnection - Receive another thread SyncMode");
                     lock (SyncMutexA)

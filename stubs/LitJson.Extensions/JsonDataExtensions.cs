@@ -1,0 +1,19 @@
+// Stands in for the TV platform: the LitJson build there has JsonData.GetValue; this hands on to LitJson 0.19.0.
+namespace LitJson
+{
+    public static class JsonDataExtensions
+    {
+        /// <summary>
+        /// The member named key of a JSON object, or null when the data is no object or has no
+        /// such member.
+        /// </summary>
+        public static JsonData GetValue(this JsonData data, string key)
+        {
+            if (data == null || !data.IsObject || !data.ContainsKey(key))
+            {
+                return null;
+            }
+            return data[key];
+        }
+    }
+}

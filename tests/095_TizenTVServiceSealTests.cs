@@ -1,0 +1,51 @@
+using System.Threading;
+using System.Threading.Tasks;
+using LitJson;
+using Tizen.TV.Service.Seal;
+using Xunit;
+
+namespace Tests
+{
+    public class SealTests
+    {
+        [Fact]
+        public void ReplyWithRegisteredIdReachesItsHandler()
+        {
+            WebsocketConnection.SetScheduler(TaskScheduler.Default, Thread.CurrentThread);
+            var got = new TaskCompletionSource<JsonData>();
+            WebsocketConnection.SetCallback("RestResponse", d => { got.TrySetResult(d); return ""; });
+
+            // No "rsp" member: the message still goes to the handler registered under its id.
+            WebsocketConnection.OnMessageCallback("{\"id\":\"RestResponse\",\"body\":7}");
+
+            Assert.True(got.Task.Wait(5000));
+            Assert.Equal(7, (int)got.Task.Result["body"]);
+        }
+
+        [Fact]
+        public void NotSupportedReplyWakesPendingSyncCall()
+        {
+            WebsocketConnection.SetScheduler(TaskScheduler.Default, Thread.CurrentThread);
+            WebsocketConnection.init();
+            WebsocketConnection.Destroy(); // stops the connect timer; the reply stores stay
+            using var done = new CancellationTokenSource();
+            // The reply carries no id: it is handed to whichever sync call waits.
+            var feeder = Task.Run(() =>
+            {
+                while (!done.IsCancellationRequested)
+                {
+                    WebsocketConnection.OnMessageCallback("{\"rsp\":\"Not Support Module Name\"}");
+                    Thread.Sleep(20);
+                }
+            });
+
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            string result = WebsocketConnection.SendSync("{\"module\":\"x\",\"func\":\"y\",\"params\":{}}");
+            done.Cancel();
+            feeder.Wait();
+
+            Assert.Equal("Not Support Module Name", result);
+            Assert.True(sw.ElapsedMilliseconds < 8000);
+        }
+    }
+}
