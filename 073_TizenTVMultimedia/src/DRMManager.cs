@@ -264,6 +264,15 @@ namespace Tizen.TV.Multimedia
             Log.Info(LogTag, "InstallLicense is used only for Playready/WidevineModular case.");
         }
 
+        /// <summary>
+        /// Install a clear key (ClearKey only).
+        /// </summary>
+        /// <param name="clearKey">Clear key string which is service login to install</param>
+        public virtual void InstallClearKey(string clearKey)
+        {
+            Log.Info(LogTag, "InstallClearKey is used only for ClearKey case.");
+        }
+
         internal virtual void ProcessInitiator(string preLicense)
         {
             Log.Info(LogTag, "ProcessInitiator is used only for Playready case.");

@@ -72,5 +72,10 @@ namespace Tizen.TV.Multimedia
         /// </summary>
         /// <since_tizen> 5 </since_tizen>
         Playready       = Interop.DRMManagerAPI.DRMType.DM_TYPE_PLAYREADY,
+
+        /// <summary>
+        /// ClearKey drm type.
+        /// </summary>
+        ClearKey        = Interop.DRMManagerAPI.DRMType.DM_TYPE_EME,
     }
 }

@@ -1,5 +1,5 @@
 using Tizen.Multimedia;
-using Interop = Interop.NativePlayer;
+using NativePlayer = Interop.NativePlayer;
 
 namespace Tizen.TV.Multimedia
 {
@@ -50,11 +50,11 @@ namespace Tizen.TV.Multimedia
                 {
                     // The return codes of both SetIniParam calls are ignored, so a failure here is
                     // not reported to the caller.
-                    Interop.SetIniParam(player.Handle, "audio decoder type = sw");
+                    NativePlayer.SetIniParam(player.Handle, "audio decoder type = sw");
                 }
                 else
                 {
-                    Interop.SetIniParam(player.Handle, "use alternative resource = 2");
+                    NativePlayer.SetIniParam(player.Handle, "use alternative resource = 2");
                 }
             }
         }

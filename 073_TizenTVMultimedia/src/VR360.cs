@@ -1,5 +1,5 @@
 using Tizen.Multimedia;
-using Interop = Interop.NativeVR360;
+using NativeVR360 = Interop.NativeVR360;
 namespace Tizen.TV.Multimedia
 {
     /// <summary>
@@ -35,7 +35,7 @@ namespace Tizen.TV.Multimedia
                 // throws InvalidOperationException.
                 _player.ValidatePlayerState(PlayerState.Idle);
 
-                PlayerErrorCodeExtensions.ThrowIfFailed(Interop.SetMode(_player.Handle, value),
+                PlayerErrorCodeExtensions.ThrowIfFailed(NativeVR360.SetMode(_player.Handle, value),
                     "Failed to VR360 SetMode");
             }
         }
