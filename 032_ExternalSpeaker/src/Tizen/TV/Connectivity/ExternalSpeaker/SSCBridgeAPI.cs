@@ -87,7 +87,7 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
                     InitialiseCynaraCheck();
 
                 // The empty clientSession is passed unchanged on every check.
-                if (TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == TV.Security.Privilege.CPCheck.CynaraUserAllow)
+                if (TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Debug(LOG_TAG, "Access Accept");
                 }
