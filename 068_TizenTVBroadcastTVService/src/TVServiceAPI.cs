@@ -2,7 +2,7 @@ using System;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Bridges = Tizen.TV.Broadcast.TVService.API.Bridges;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core;
+using Tizen.TV.Broadcast.TVService.Core;
 
 namespace Tizen.TV.Broadcast.TVService
 {

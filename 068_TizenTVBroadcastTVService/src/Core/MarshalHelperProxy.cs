@@ -66,7 +66,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
     	    Logger.Info($"object obj={obj}"); 
         }
 
-        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, short functionCode, bool asyncCall)
+        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, long functionCode, bool asyncCall = false)
         {
             Logger.Debug("Run "+methodName);
             bool ret = false;

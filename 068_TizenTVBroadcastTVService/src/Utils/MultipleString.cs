@@ -1,6 +1,6 @@
 using System;
 
-using Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core;
+using Tizen.TV.Broadcast.TVService.Core;
 using Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.Broadcast.TVService.Utils
