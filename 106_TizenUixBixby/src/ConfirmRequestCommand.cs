@@ -9,12 +9,12 @@ namespace Tizen.Uix.Bixby
         {
             if (nlgRequestInfo == null)
             {
-                throw new System.ArgumentNullException("NlgReuqestInfo cannot be null");
+                throw new global::System.ArgumentNullException("NlgReuqestInfo cannot be null");
             }
 
             if (callback == null)
             {
-                throw new System.ArgumentNullException("IConfirmResultCallback cannot be null");
+                throw new global::System.ArgumentNullException("IConfirmResultCallback cannot be null");
             }
 
             // Fills in the app name, current states and confirm mode, overwriting whatever the

@@ -59,7 +59,7 @@ namespace Tizen.Uix.Bixby
       State state = pathRuleClientImpl.LastState;
       // A rule ends after its last state, after a cancel, or after any result other than Success.
       // Otherwise it stays running for the next state.
-      if(state.IsLastState || state.SequenceNumber == Constant.SEQUENCE_NUMBER_RULE_CANCEL || stateResult != StateResult.Success){
+      if(state.IsLastState || state.SequenceNumber == Constant.SEQUENCE_NUMBER_RULE_CANCEL || stateResult != StateResult.SUCCESS){
         Log.Warn(Configuration.LogTag, "IsRuleRunning = false");
         pathRuleClientImpl.IsRuleRunning = false;
       }
