@@ -258,7 +258,7 @@ namespace Tizen.TV.Service.IoT.Client
                     }
                 }
             }
-            catch (System.NullReferenceException exception)
+            catch (global::System.NullReferenceException exception)
             {
                 Log.Info("IOT_CLIENT", "No handler in BasicInformationEvent " + exception.Message);
             }

@@ -133,7 +133,7 @@ namespace Tizen.TV.Service.IoT.Client
             // The delegate is registered before the native subscribe, so subscribing the same
             // delegate twice fails here first; if the native call then fails, the entry stays in
             // the map.
-            if (!callbackRef.TryAdd(cb, new Tuple<LibIoTClient.EventCallback, IntPtr>(cb, System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(cb))))
+            if (!callbackRef.TryAdd(cb, new Tuple<LibIoTClient.EventCallback, IntPtr>(cb, global::System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(cb))))
             {
                 throw new ClientException("Fail to LibIoTClient.SubscribeClientEvent");
             }

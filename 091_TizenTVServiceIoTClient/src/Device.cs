@@ -349,7 +349,7 @@ namespace Tizen.TV.Service.IoT.Client
                     }
                 }
             }
-            catch (System.NullReferenceException exception)
+            catch (global::System.NullReferenceException exception)
             {
                 Log.Info("IOT_CLIENT", "No handler in PropertyUpdateEvent " + exception.Message);
             }
@@ -368,7 +368,7 @@ namespace Tizen.TV.Service.IoT.Client
                     }
                 }
             }
-            catch (System.NullReferenceException exception)
+            catch (global::System.NullReferenceException exception)
             {
                 Log.Info("IOT_CLIENT", "No handler in StatusUpdateEvent " + exception.Message);
             }
@@ -459,7 +459,7 @@ namespace Tizen.TV.Service.IoT.Client
                     string temp = jsonObject["Color"].ToString();
                     // A fixed culture makes the colour integer parse the same on any device
                     // locale; an empty string gives 0.
-                    System.Globalization.CultureInfo invariantInfo = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
+                    global::System.Globalization.CultureInfo invariantInfo = global::System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
                     CardColor = string.IsNullOrEmpty(temp) ? 0 : int.Parse(temp, invariantInfo);
                 }
                 if (jsonObject["Index"] != null)

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.IoT.Client
             string privilege = "http://tizen.org/privilege/internal/default/platform";
 
             // The result of Cynara initialisation is not acted on; the check below decides access.
-            if (Cynara.CynaraInitialize(log_enable: false) != 0)
+            if (Cynara.CynaraInitialize(Cache: false) != 0)
             { }
             Log.Info("IOT_CLIENT3", "1. Privilege check : " + watch.ElapsedMilliseconds);
 
@@ -35,7 +35,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 // Only an explicit allow result creates a client; any other result throws
                 // MethodAccessException naming the privilege.
-                if (Cynara.CynaraCheck(client, "", user, privilege) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+                if (Cynara.CynaraCheck(client, "", user, privilege) == (int)eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Info("IOT_CLIENT3", "2. Cynara check : " + watch.ElapsedMilliseconds);
 

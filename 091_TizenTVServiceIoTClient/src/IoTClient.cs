@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.IoT.Client
                 ClientService.InitClient();
                 // EventCB is held in a field so the delegate passed to native code stays reachable
                 // for the life of this object.
-                ClientService.SubscribeClientEvent(EventCB, System.IntPtr.Zero);
+                ClientService.SubscribeClientEvent(EventCB, global::System.IntPtr.Zero);
             }
         }
         public void Deinit()
@@ -289,11 +289,11 @@ namespace Tizen.TV.Service.IoT.Client
                 Log.Error("IOT_CLIENT", e.Message);
             }
         }
-        private void OnEvent(string eventDetails, System.IntPtr userData)
+        private void OnEvent(string eventDetails, global::System.IntPtr userData)
         {
             try
             {
-                using (JsonTextReader jtrEvent = new JsonTextReader(new System.IO.StringReader(eventDetails)))
+                using (JsonTextReader jtrEvent = new JsonTextReader(new global::System.IO.StringReader(eventDetails)))
                 {
                     // The payload must be a JSON object; a top-level array makes this cast throw
                     // InvalidCastException, which none of the catch blocks below handle.
@@ -338,7 +338,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 Log.Error("IOT_CLIENT", je.StackTrace);
             }
-            catch (System.NullReferenceException nre)
+            catch (global::System.NullReferenceException nre)
             {
                 Log.Error("IOT_CLIENT", nre.Message);
             }
@@ -348,7 +348,7 @@ namespace Tizen.TV.Service.IoT.Client
         {
             try
             {
-                foreach (EventType element in System.Enum.GetValues(typeof(EventType)))
+                foreach (EventType element in global::System.Enum.GetValues(typeof(EventType)))
                 {
                     if (element == EventType.Unknown)
                         continue;
@@ -385,7 +385,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 // Enum.Parse throws ArgumentException for an unknown type name, which is not
                 // caught here or in OnEvent.
-                cEventType = (ClientEventType)System.Enum.Parse(typeof(ClientEventType), eventDetails["Type"].ToString());
+                cEventType = (ClientEventType)global::System.Enum.Parse(typeof(ClientEventType), eventDetails["Type"].ToString());
 
                 Log.Info("IOT_CLIENT", "Event type : " + cEventType.ToString());
 
@@ -431,7 +431,7 @@ namespace Tizen.TV.Service.IoT.Client
                 Device device = Instance.FindDevice(eventDetails["DeviceId"].ToString());
                 if (device.IsValidObject())
                 {
-                    DeviceStatus status = (DeviceStatus)System.Enum.Parse(typeof(DeviceStatus), eventDetails["State"].ToString());
+                    DeviceStatus status = (DeviceStatus)global::System.Enum.Parse(typeof(DeviceStatus), eventDetails["State"].ToString());
 
                     // Listeners are notified only on an actual state change, so repeated identical
                     // states produce no callback.
@@ -648,8 +648,8 @@ namespace Tizen.TV.Service.IoT.Client
         }
 
         #region Interface Client
-        private event System.EventHandler<ClientEventArgs> ClientEvent;
-        event System.EventHandler<ClientEventArgs> IClient.OnClientUpdate
+        private event global::System.EventHandler<ClientEventArgs> ClientEvent;
+        event global::System.EventHandler<ClientEventArgs> IClient.OnClientUpdate
         {
             add
             {
@@ -673,14 +673,14 @@ namespace Tizen.TV.Service.IoT.Client
                     // With no listeners ClientEvent is null and this throws
                     // NullReferenceException, which is caught below and treated as "nothing to
                     // remove".
-                    System.Delegate[] array = ClientEvent.GetInvocationList();
-                    foreach( System.EventHandler<ClientEventArgs> element in array)
+                    global::System.Delegate[] array = ClientEvent.GetInvocationList();
+                    foreach( global::System.EventHandler<ClientEventArgs> element in array)
                     {
                         this.ClientEvent -= element;
                     }
                 }
             }
-            catch (System.NullReferenceException nre)
+            catch (global::System.NullReferenceException nre)
             {
                 Log.Info("IOT_CLIENT", "No handler in ClientEvent " + nre.Message);
             }

@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.IoT.Client
 
             try
             {
-                using (JsonTextReader reader = new JsonTextReader(new System.IO.StringReader(signup_info)))
+                using (JsonTextReader reader = new JsonTextReader(new global::System.IO.StringReader(signup_info)))
                 {
                     jsonObject = (JObject)JToken.ReadFrom(reader);
 
@@ -319,7 +319,7 @@ namespace Tizen.TV.Service.IoT.Client
 
             try
             {
-                using (System.IO.StreamReader file = System.IO.File.OpenText(placeJson))
+                using (global::System.IO.StreamReader file = global::System.IO.File.OpenText(placeJson))
                 {
                     using (JsonTextReader reader = new JsonTextReader(file))
                     {
@@ -331,7 +331,7 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 throw new ClientException("open error: " + placeJson, e);
             }
-            catch (System.IO.FileNotFoundException e)
+            catch (global::System.IO.FileNotFoundException e)
             {
                 throw new ClientException("open error: " + placeJson, e);
             }
@@ -345,7 +345,7 @@ namespace Tizen.TV.Service.IoT.Client
 
             try
             {
-                using (JsonTextReader reader = new JsonTextReader(new System.IO.StringReader(placeJson)))
+                using (JsonTextReader reader = new JsonTextReader(new global::System.IO.StringReader(placeJson)))
                 {
                     jsonObject = (JObject)JToken.ReadFrom(reader);
                 }
