@@ -50,7 +50,7 @@ namespace Tizen.Applications
         }
     }
 
-    public class CoreApplication : Application
+    public partial class CoreApplication : Application
     {
         bool terminated;
 
@@ -64,7 +64,10 @@ namespace Tizen.Applications
 
         public override void Run(string[] args)
         {
-            Host.Run(this, args);
+            if (backend != null)
+                RunBackend(args);
+            else
+                Host.Run(this, args);
         }
 
         public override void Exit()
@@ -172,7 +175,7 @@ namespace Tizen.Applications
         public ReceivedAppControl ReceivedAppControl { get; }
     }
 
-    public class LowMemoryEventArgs : EventArgs
+    public partial class LowMemoryEventArgs : EventArgs
     {
     }
 

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace Tizen.Applications
 {
-    public class Bundle : IDisposable
+    public partial class Bundle : IDisposable
     {
         readonly Dictionary<string, object> items = new Dictionary<string, object>();
 

@@ -1,0 +1,363 @@
+// Stands in for the TV platform: the UI toolkit's animation. It finishes at once: on Play the animated properties
+// take their end values and Finished is raised on the stand-in host's main loop.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Tizen.NUI.BaseComponents;
+using Tizen.StandIn;
+
+namespace Tizen.NUI
+{
+    public class AlphaFunction : Disposable
+    {
+        public enum BuiltinFunctions
+        {
+            Default,
+            Linear,
+            Reverse,
+            EaseInSquare,
+            EaseOutSquare,
+            EaseIn,
+            EaseOut,
+            EaseInOut,
+            EaseInSine,
+            EaseOutSine,
+            EaseInOutSine,
+            Bounce,
+            Sin,
+            EaseOutBack,
+            Count,
+        }
+
+        public enum Modes
+        {
+            BuiltinFunction,
+            CustomFunction,
+            Bezier,
+        }
+
+        Vector4 bezier;
+        BuiltinFunctions builtin = BuiltinFunctions.Default;
+
+        public AlphaFunction()
+        {
+            Mode = Modes.BuiltinFunction;
+        }
+
+        public AlphaFunction(BuiltinFunctions function)
+        {
+            builtin = function;
+            Mode = Modes.BuiltinFunction;
+        }
+
+        public AlphaFunction(Vector2 controlPoint0, Vector2 controlPoint1)
+        {
+            bezier = new Vector4(controlPoint0.X, controlPoint0.Y, controlPoint1.X, controlPoint1.Y);
+            Mode = Modes.Bezier;
+        }
+
+        public AlphaFunction(Func<float, float> func)
+        {
+            Mode = Modes.CustomFunction;
+        }
+
+        public Modes Mode { get; }
+
+        public BuiltinFunctions GetBuiltinFunction() => builtin;
+
+        public Vector4 GetBezierControlPoints() => bezier?.Copy() ?? new Vector4(0, 0, 0, 0);
+
+        public Modes GetMode() => Mode;
+    }
+
+    public class KeyFrames : BaseHandle
+    {
+        internal readonly List<KeyValuePair<float, object>> frames = new List<KeyValuePair<float, object>>();
+
+        public void Add(float progress, object value) => frames.Add(new KeyValuePair<float, object>(progress, value));
+
+        public void Add(float progress, object value, AlphaFunction alpha) => Add(progress, value);
+
+        public void Add(float progress, PropertyValue value) => Add(progress, (object)value);
+
+        public uint GetKeyFrameCount() => (uint)frames.Count;
+    }
+
+    public class Path : BaseHandle
+    {
+        internal readonly List<Position> points = new List<Position>();
+
+        public void AddPoint(Position point) => points.Add(point);
+
+        public void AddControlPoint(Vector3 point) { }
+
+        public void GenerateControlPoints(float curvature) { }
+
+        public PropertyArray Points { get; set; }
+
+        public PropertyArray ControlPoints { get; set; }
+    }
+
+    public class Animation : BaseHandle
+    {
+        public enum EndActions
+        {
+            Cancel,
+            Discard,
+            StopFinal,
+        }
+
+        public enum States
+        {
+            Stopped,
+            Playing,
+            Paused,
+        }
+
+        public enum LoopingModes
+        {
+            Restart,
+            AutoReverse,
+        }
+
+        class Step
+        {
+            public object Target;
+            public string Property;
+            public object Value;
+            public bool Relative;
+        }
+
+        readonly List<Step> steps = new List<Step>();
+        int durationMs;
+        int generation;
+
+        public event EventHandler Finished;
+        public event EventHandler ProgressReached;
+
+        public Animation(int durationMilliSeconds = 0)
+        {
+            durationMs = Math.Max(0, durationMilliSeconds);
+        }
+
+        public int Duration
+        {
+            get => durationMs;
+            set => durationMs = Math.Max(0, value);
+        }
+
+        public AlphaFunction DefaultAlphaFunction { get; set; } = new AlphaFunction(AlphaFunction.BuiltinFunctions.Default);
+
+        public States State { get; private set; } = States.Stopped;
+
+        public int LoopCount { get; set; } = 1;
+
+        public bool Looping
+        {
+            get => LoopCount != 1;
+            set => LoopCount = value ? 0 : 1;
+        }
+
+        public LoopingModes LoopingMode { get; set; }
+
+        public EndActions EndAction { get; set; } = EndActions.StopFinal;
+
+        public EndActions DisconnectAction { get; set; } = EndActions.StopFinal;
+
+        public int CurrentLoop => State == States.Stopped ? 0 : 1;
+
+        public float CurrentProgress { get; set; }
+
+        public float SpeedFactor { get; set; } = 1.0f;
+
+        public RelativeVector2 PlayRange { get; set; } = new RelativeVector2(0, 1);
+
+        public float ProgressNotification { get; set; }
+
+        public bool IsPlaying => State == States.Playing;
+
+        // Targets: plain end values.
+
+        public void AnimateTo(View target, string property, object destinationValue) => Add(target, property, destinationValue, false);
+        public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue, false);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
+        public void AnimateTo(Animatable target, string property, object destinationValue, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
+        public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
+
+        public void AnimateBy(View target, string property, object relativeValue) => Add(target, property, relativeValue, true);
+        public void AnimateBy(View target, string property, object relativeValue, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
+        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime) => Add(target, property, relativeValue, true);
+        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
+
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
+        public void AnimateBetween(View target, string property, KeyFrames keyFrames, int startTime, int endTime, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
+
+        public void AnimatePath(View view, Path path, Vector3 forward, AlphaFunction alphaFunction = null)
+        {
+            if (path != null && path.points.Count > 0)
+                Add(view, "Position", path.points[path.points.Count - 1], false);
+        }
+
+        public void AnimatePath(View view, Path path, Vector3 forward, int startTime, int endTime, AlphaFunction alphaFunction = null) => AnimatePath(view, path, forward, alphaFunction);
+
+        public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true, false);
+
+        public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false, false);
+
+        void AddFrames(View target, string property, KeyFrames keyFrames)
+        {
+            if (keyFrames != null && keyFrames.frames.Count > 0)
+                Add(target, property, keyFrames.frames.OrderBy(f => f.Key).Last().Value, false);
+        }
+
+        void Add(object target, string property, object value, bool relative)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            steps.Add(new Step { Target = target, Property = property, Value = value, Relative = relative });
+        }
+
+        public void Play()
+        {
+            if (disposed)
+                return;
+            int gen = ++generation;
+            State = States.Playing;
+            foreach (var step in steps.ToArray())
+                Apply(step);
+            CurrentProgress = 1.0f;
+            if (LoopCount == 0)
+                return;
+            MainLoop.Post(() =>
+            {
+                if (gen != generation || disposed)
+                    return;
+                State = States.Stopped;
+                Finished?.Invoke(this, EventArgs.Empty);
+            });
+        }
+
+        public void PlayFrom(float progress) => Play();
+
+        public void PlayAfter(int delayMilliseconds) => MainLoop.Post(Play, Math.Max(0, delayMilliseconds));
+
+        public void Pause()
+        {
+            if (State == States.Playing)
+            {
+                generation++;
+                State = States.Paused;
+            }
+        }
+
+        public void Stop()
+        {
+            generation++;
+            State = States.Stopped;
+        }
+
+        public void Stop(EndActions action) => Stop();
+
+        public void Clear()
+        {
+            Stop();
+            steps.Clear();
+        }
+
+        public States GetState() => State;
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            generation++;
+            steps.Clear();
+            base.Dispose(type);
+        }
+
+        /// <summary>Sets the target's property to the end value (added to the current one for AnimateBy).</summary>
+        static void Apply(Step step)
+        {
+            if (step.Target is BaseHandle handle && handle.IsDisposed)
+                return;
+            object value = step.Value is PropertyValue pv ? pv.Value : step.Value;
+            string name = step.Property ?? "";
+            var type = step.Target.GetType();
+            if (name.Equals("Visibility", StringComparison.OrdinalIgnoreCase) || name.Equals("Visible", StringComparison.OrdinalIgnoreCase))
+            {
+                if (value is bool show && step.Target is View v)
+                {
+                    if (show)
+                        v.Show();
+                    else
+                        v.Hide();
+                }
+                return;
+            }
+            var prop = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase) && p.CanWrite && p.GetIndexParameters().Length == 0)
+                .OrderBy(p => p.DeclaringType == type ? 0 : 1).FirstOrDefault();
+            if (prop == null)
+            {
+                if (step.Target is Animatable animatable)
+                {
+                    if (step.Relative)
+                        value = Add(animatable.GetProperty(animatable.GetPropertyIndex(name)).Value, value);
+                    animatable.SetProperty(name, new PropertyValue(value));
+                }
+                return;
+            }
+            if (step.Relative)
+                value = Add(prop.GetValue(step.Target), value);
+            prop.SetValue(step.Target, ConvertTo(value, prop.PropertyType));
+        }
+
+        static object Add(object current, object delta)
+        {
+            if (current == null)
+                return delta;
+            if (delta == null)
+                return current;
+            if (current is float f)
+                return f + Convert.ToSingle(delta);
+            if (current is int i)
+                return i + Convert.ToInt32(delta);
+            var op = current.GetType().GetMethod("op_Addition", new[] { current.GetType(), current.GetType() });
+            return op == null ? delta : op.Invoke(null, new[] { current, ConvertTo(delta, current.GetType()) });
+        }
+
+        internal static object ConvertTo(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value))
+                return value;
+            if (value is IConvertible && (type.IsPrimitive || type.IsEnum))
+                return type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type);
+            foreach (var owner in new[] { type, value.GetType() })
+                foreach (var m in owner.GetMethods(BindingFlags.Public | BindingFlags.Static))
+                    if ((m.Name == "op_Implicit" || m.Name == "op_Explicit") && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+                        return m.Invoke(null, new[] { value });
+            var ctor = type.GetConstructor(new[] { value.GetType() });
+            if (ctor != null)
+                return ctor.Invoke(new[] { value });
+            if (value is Vector3 v3 && type == typeof(Rotation))
+                return new Rotation(new Radian(v3.Z), new Vector3(0, 0, 1));
+            throw new ArgumentException("cannot animate a " + type.Name + " to a " + value.GetType().Name);
+        }
+    }
+
+    public enum Interpolation
+    {
+        Linear,
+        Cubic,
+    }
+
+    public class RelativeVector2 : Vector2
+    {
+        public RelativeVector2(float x, float y) : base(x, y) { }
+    }
+
+    public class RelativeVector4 : Vector4
+    {
+        public RelativeVector4(float x, float y, float z, float w) : base(x, y, z, w) { }
+    }
+}

@@ -1,0 +1,166 @@
+// Stands in for the TV platform: the UI toolkit's image view, keeping its URL and image properties (loads nothing).
+using System;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public class ImageView : View
+    {
+        public class ResourceReadyEventArgs : EventArgs
+        {
+            public ImageView ImageView { get; set; }
+        }
+
+        public class ResourceLoadedEventArgs : EventArgs
+        {
+            public ResourceLoadingStatusType Status { get; set; }
+        }
+
+        public enum MaskingModeType
+        {
+            MaskingOnRendering,
+            MaskingOnLoading,
+        }
+
+        string resourceUrl = "";
+        PropertyMap image = new PropertyMap();
+
+        public event EventHandler<ResourceReadyEventArgs> ResourceReady;
+        public event EventHandler<ResourceLoadedEventArgs> ResourceLoaded;
+
+        public ImageView()
+        {
+        }
+
+        public ImageView(string url)
+        {
+            ResourceUrl = url;
+        }
+
+        public ImageView(string url, Uint16Pair size)
+        {
+            ResourceUrl = url;
+        }
+
+        public ImageView(bool shown) : base(shown)
+        {
+        }
+
+        public ImageView(string url, bool shown) : base(shown)
+        {
+            ResourceUrl = url;
+        }
+
+        public ImageView(ViewStyle viewStyle) : base(viewStyle)
+        {
+        }
+
+        internal ImageView(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+        }
+
+        /// <summary>Setting a URL reports the resource ready on the main loop, as the platform does once loaded.</summary>
+        public string ResourceUrl
+        {
+            get => resourceUrl;
+            set
+            {
+                resourceUrl = value ?? "";
+                image = new PropertyMap().Add(Visual.Property.Type, new PropertyValue((int)Visual.Type.Image)).Add(ImageVisualProperty.URL, new PropertyValue(resourceUrl));
+                if (resourceUrl.Length > 0)
+                    Tizen.StandIn.MainLoop.Post(() =>
+                    {
+                        if (IsDisposed)
+                            return;
+                        ResourceReady?.Invoke(this, new ResourceReadyEventArgs { ImageView = this });
+                        ResourceLoaded?.Invoke(this, new ResourceLoadedEventArgs { Status = ResourceLoadingStatusType.Ready });
+                        EmitResourcesLoaded();
+                    });
+            }
+        }
+
+        public string ResourceURL
+        {
+            get => ResourceUrl;
+            set => ResourceUrl = value;
+        }
+
+        public PropertyMap Image
+        {
+            get => image;
+            set
+            {
+                image = value ?? new PropertyMap();
+                string url = null;
+                image.Find(ImageVisualProperty.URL)?.Get(out url);
+                if (url != null)
+                    resourceUrl = url;
+            }
+        }
+
+        public void SetImage(string url) => ResourceUrl = url;
+
+        public bool PreMultipliedAlpha { get; set; }
+
+        public RelativeVector4 PixelArea { get; set; } = new RelativeVector4(0, 0, 1, 1);
+
+        public Rectangle Border { get; set; } = new Rectangle(0, 0, 0, 0);
+
+        public bool BorderOnly { get; set; }
+
+        public bool SynchronosLoading { get; set; }
+
+        public bool SynchronousLoading
+        {
+            get => SynchronosLoading;
+            set => SynchronosLoading = value;
+        }
+
+        public bool OrientationCorrection { get; set; } = true;
+
+        public string AlphaMaskURL { get; set; }
+
+        public bool CropToMask { get; set; } = true;
+
+        public MaskingModeType MaskingMode { get; set; }
+
+        public FittingModeType FittingMode { get; set; } = FittingModeType.ShrinkToFit;
+
+        public SamplingModeType SamplingMode { get; set; } = SamplingModeType.BoxThenLinear;
+
+        public int DesiredWidth { get; set; }
+
+        public int DesiredHeight { get; set; }
+
+        public WrapModeType WrapModeU { get; set; }
+
+        public WrapModeType WrapModeV { get; set; }
+
+        public bool AdjustViewSize { get; set; }
+
+        public bool FastTrackUploading { get; set; }
+
+        public string PlaceHolderUrl { get; set; }
+
+        public bool TransitionEffect { get; set; }
+
+        public void Reload()
+        {
+        }
+
+        public void Play()
+        {
+        }
+
+        public void Pause()
+        {
+        }
+
+        public void Stop()
+        {
+        }
+
+        public ResourceLoadingStatusType LoadingStatus => ResourceLoadingStatusType.Ready;
+
+        public override string ToString() => base.ToString() + " " + resourceUrl;
+    }
+}

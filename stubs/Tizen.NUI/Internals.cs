@@ -1,0 +1,116 @@
+// Stands in for the TV platform: smaller pieces of the UI toolkit (touch points, hidden-input keys, the dispose
+// queue of finalized handles) and its namespaces that callers import.
+using System;
+using System.Collections.Generic;
+using Tizen.StandIn;
+
+namespace Tizen.NUI
+{
+    public class TouchPoint : Disposable
+    {
+        public enum StateType
+        {
+            Started,
+            Finished,
+            Down = Started,
+            Up = Finished,
+            Motion,
+            Leave,
+            Stationary,
+            Interrupted,
+            Last,
+        }
+
+        public TouchPoint(int id, StateType state, float screenX, float screenY)
+        {
+            DeviceId = id;
+            State = state;
+            Screen = new Vector2(screenX, screenY);
+            Local = new Vector2(screenX, screenY);
+        }
+
+        /// <summary>A touch point the native layer made; its fields are not readable here and stay empty.</summary>
+        internal TouchPoint(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+        }
+
+        public int DeviceId { get; set; }
+
+        public StateType State { get; set; } = StateType.Last;
+
+        public Vector2 Local { get; set; } = new Vector2(0, 0);
+
+        public Vector2 Screen { get; set; } = new Vector2(0, 0);
+    }
+
+    public struct HiddenInputProperty
+    {
+        public static readonly int Mode = 0;
+        public static readonly int SubstituteCharacter = 1;
+        public static readonly int SubstituteCount = 2;
+        public static readonly int ShowLastCharacterDuration = 3;
+    }
+
+    public enum HiddenInputModeType
+    {
+        HideNone,
+        HideAll,
+        HideCount,
+        ShowCount,
+        ShowLastCharacter,
+    }
+
+    /// <summary>Handles finalized off the main thread are disposed on the main loop.</summary>
+    internal class DisposeQueue
+    {
+        static readonly DisposeQueue instance = new DisposeQueue();
+
+        public static DisposeQueue Instance => instance;
+
+        public void Add(IDisposable disposable)
+        {
+            if (disposable != null)
+                MainLoop.Post(disposable.Dispose);
+        }
+
+        public void Initialize()
+        {
+        }
+
+        public void ProcessDisposables()
+        {
+        }
+    }
+}
+
+namespace Tizen.NUI.Components
+{
+    /// <summary>Marks the namespace of the toolkit's components; the stand-in has none of them yet.</summary>
+    internal static class ComponentsNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.UIComponents
+{
+    /// <summary>Marks the namespace of the toolkit's older components.</summary>
+    internal static class UIComponentsNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Constants
+{
+    /// <summary>Marks the namespace of the toolkit's constants.</summary>
+    internal static class ConstantsNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Accessibility
+{
+    /// <summary>Marks the namespace of the toolkit's accessibility.</summary>
+    internal static class AccessibilityNamespace
+    {
+    }
+}
