@@ -18,14 +18,14 @@ namespace Tizen.TV.NUI
             /// absent on a device without breaking anything.
             /// </summary>
             [global::System.Runtime.InteropServices.DllImport("libdali-extension-tv.so.0", EntryPoint = "CSharp_DaliExt_AnimationEX_New")]
-            internal static extern System.IntPtr New_gl(float duration, float delay) ;
+            internal static extern global::System.IntPtr New_gl(float duration, float delay) ;
             /// <summary>
             /// This has the same signature as New_gl. The two imports in every pair must keep
             /// matching parameter and return types, because the dispatchers below treat them as
             /// interchangeable.
             /// </summary>
             [global::System.Runtime.InteropServices.DllImport("libdali-extension-tv-vk.so.0", EntryPoint = "CSharp_DaliExt_AnimationEX_New")]
-            internal static extern System.IntPtr New_vk(float duration, float delay) ;
+            internal static extern global::System.IntPtr New_vk(float duration, float delay) ;
 
             /// <summary>
             /// The HandleRef keeps the managed wrapper reachable until the native call returns.
@@ -315,7 +315,7 @@ namespace Tizen.TV.NUI
             /// copy of the same entry point. New picks the library that owns the object, so every
             /// later call on that handle has to reach the same library.
             /// </summary>
-            internal static System.IntPtr New(float duration, float delay) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return New_vk(duration, delay); } else {return New_gl(duration, delay);}}
+            internal static global::System.IntPtr New(float duration, float delay) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return New_vk(duration, delay); } else {return New_gl(duration, delay);}}
             /// <summary>
             /// Delete has to go to the library whose New made the handle, because both libraries
             /// export the same entry point name. Since the choice comes from the current Backend
@@ -353,7 +353,7 @@ namespace Tizen.TV.NUI
             /// The raw pointer comes from whichever library is active, and no wrapper or ownership
             /// is attached here.
             /// </summary>
-            internal static System.IntPtr GetDefaultAlphaFunction(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return GetDefaultAlphaFunction_vk(animation); } else {return GetDefaultAlphaFunction_gl(animation);}}
+            internal static global::System.IntPtr GetDefaultAlphaFunction(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return GetDefaultAlphaFunction_vk(animation); } else {return GetDefaultAlphaFunction_gl(animation);}}
             /// <summary>
             /// Progress is passed as given, with no range check on the managed side.
             /// </summary>
@@ -369,7 +369,7 @@ namespace Tizen.TV.NUI
             /// This returns a raw native pointer, and the caller decides how it is wrapped and
             /// released.
             /// </summary>
-            internal static System.IntPtr GetPlayRange(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return GetPlayRange_vk(animation); } else {return GetPlayRange_gl(animation);}}
+            internal static global::System.IntPtr GetPlayRange(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return GetPlayRange_vk(animation); } else {return GetPlayRange_gl(animation);}}
             /// <summary>
             /// The elapsed time is read from native code on every call, and nothing is cached here.
             /// </summary>
@@ -395,12 +395,12 @@ namespace Tizen.TV.NUI
             /// The signal pointer belongs to the animation handle and is only valid while that
             /// handle is alive.
             /// </summary>
-            internal static System.IntPtr FinishedSignal(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return FinishedSignal_vk(animation); } else {return FinishedSignal_gl(animation);}}
+            internal static global::System.IntPtr FinishedSignal(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return FinishedSignal_vk(animation); } else {return FinishedSignal_gl(animation);}}
             /// <summary>
             /// This follows the same rule as FinishedSignal: the pointer belongs to the animation
             /// and is only valid while the animation is alive.
             /// </summary>
-            internal static System.IntPtr UpdateSignal(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return UpdateSignal_vk(animation); } else {return UpdateSignal_gl(animation);}}
+            internal static global::System.IntPtr UpdateSignal(global::System.Runtime.InteropServices.HandleRef animation) { if (global::Tizen.NUI.Graphics.Backend == global::Tizen.NUI.Graphics.BackendType.Vulkan) { return UpdateSignal_vk(animation); } else {return UpdateSignal_gl(animation);}}
 
             }
 

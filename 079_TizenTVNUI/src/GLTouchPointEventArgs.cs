@@ -33,7 +33,7 @@ namespace Tizen.TV.NUI
             Motion
         }
 
-        internal GLTouchPointEventArgs(System.IntPtr touchPointPtr)
+        internal GLTouchPointEventArgs(global::System.IntPtr touchPointPtr)
         {
             SecurityUtil.CheckPlatFormPrivileges();
 

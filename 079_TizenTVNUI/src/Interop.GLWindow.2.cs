@@ -38,7 +38,7 @@ namespace Tizen.TV.NUI
             /// functions are declared in another part of this partial class. The returned pointer
             /// is native memory that the caller must marshal.
             /// </summary>
-            internal static IntPtr GetSupportedAuxiliaryHint(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static IntPtr GetSupportedAuxiliaryHint(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -53,7 +53,7 @@ namespace Tizen.TV.NUI
             /// Returns the id that the native side assigns to the hint; that id is the key for
             /// SetAuxiliaryHintValue and GetAuxiliaryHintValue.
             /// </summary>
-            internal static uint AddAuxiliaryHint(System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint, string value)
+            internal static uint AddAuxiliaryHint(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint, string value)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -64,7 +64,7 @@ namespace Tizen.TV.NUI
                     return AddAuxiliaryHint_gl(glWindowHandle, hint, value);
                 }
             }
-            internal static bool RemoveAuxiliaryHint(System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint, string value)
+            internal static bool RemoveAuxiliaryHint(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint, string value)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -79,7 +79,7 @@ namespace Tizen.TV.NUI
             /// The id must come from AddAuxiliaryHint or GetAuxiliaryHintId on the same window and
             /// the same backend.
             /// </summary>
-            internal static bool SetAuxiliaryHintValue(System.Runtime.InteropServices.SafeHandle glWindowHandle, uint id, string value)
+            internal static bool SetAuxiliaryHintValue(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, uint id, string value)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -94,7 +94,7 @@ namespace Tizen.TV.NUI
             /// Returns a native string pointer that the caller must convert; ownership stays with
             /// the native side.
             /// </summary>
-            internal static IntPtr GetAuxiliaryHintValue(System.Runtime.InteropServices.SafeHandle glWindowHandle, uint id)
+            internal static IntPtr GetAuxiliaryHintValue(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, uint id)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -105,7 +105,7 @@ namespace Tizen.TV.NUI
                     return GetAuxiliaryHintValue_gl(glWindowHandle, id);
                 }
             }
-            internal static uint GetAuxiliaryHintId(System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint)
+            internal static uint GetAuxiliaryHintId(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, string hint)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -121,7 +121,7 @@ namespace Tizen.TV.NUI
             /// The rect is a native rectangle handle, passed as a raw pointer, so the caller keeps
             /// the owning object alive until the call returns.
             /// </summary>
-            internal static void SetInputRegion(System.Runtime.InteropServices.SafeHandle glWindowHandle, IntPtr rect)
+            internal static void SetInputRegion(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, IntPtr rect)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -133,7 +133,7 @@ namespace Tizen.TV.NUI
                     SetInputRegion_gl(glWindowHandle, rect);
                 }
             }
-            internal static bool SetBrightness(System.Runtime.InteropServices.SafeHandle glWindowHandle, int brightness)
+            internal static bool SetBrightness(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, int brightness)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -144,7 +144,7 @@ namespace Tizen.TV.NUI
                     return SetBrightness_gl(glWindowHandle, brightness);
                 }
             }
-            internal static int GetBrightness(System.Runtime.InteropServices.SafeHandle glWindowHandle) {
+            internal static int GetBrightness(global::System.Runtime.InteropServices.SafeHandle glWindowHandle) {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
                     return GetBrightness_vk(glWindowHandle);
@@ -157,7 +157,7 @@ namespace Tizen.TV.NUI
             /// <summary>
             /// Position is passed as a native handle pointer, not a managed value.
             /// </summary>
-            internal static void SetPosition(System.Runtime.InteropServices.SafeHandle glWindowHandle, IntPtr position)
+            internal static void SetPosition(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, IntPtr position)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -173,7 +173,7 @@ namespace Tizen.TV.NUI
             /// Returns a raw native pointer that the caller wraps; the wrapper decides who frees
             /// it.
             /// </summary>
-            internal static IntPtr GetPosition(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static IntPtr GetPosition(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -185,7 +185,7 @@ namespace Tizen.TV.NUI
                 }
             }
 
-            internal static void SetTransparency(System.Runtime.InteropServices.SafeHandle glWindowHandle, bool transparent)
+            internal static void SetTransparency(global::System.Runtime.InteropServices.SafeHandle glWindowHandle, bool transparent)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -197,7 +197,7 @@ namespace Tizen.TV.NUI
                 }
             }
 
-            internal static bool IsTransparent(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static bool IsTransparent(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -209,7 +209,7 @@ namespace Tizen.TV.NUI
                 }
             }
 
-            internal static void Raise(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static void Raise(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -220,7 +220,7 @@ namespace Tizen.TV.NUI
                     Raise_gl(glWindowHandle);
                 }
             }
-            internal static void Lower(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static void Lower(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -231,7 +231,7 @@ namespace Tizen.TV.NUI
                     Lower_gl(glWindowHandle);
                 }
             }
-            internal static void Activate(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static void Activate(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {
@@ -247,7 +247,7 @@ namespace Tizen.TV.NUI
             /// Destroys the native window. The handle must not be used through any other wrapper
             /// afterwards.
             /// </summary>
-            internal static void Delete(System.Runtime.InteropServices.SafeHandle glWindowHandle)
+            internal static void Delete(global::System.Runtime.InteropServices.SafeHandle glWindowHandle)
             {
                 if (Tizen.NUI.Graphics.Backend == Tizen.NUI.Graphics.BackendType.Vulkan)
                 {

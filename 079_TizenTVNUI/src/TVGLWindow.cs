@@ -166,7 +166,7 @@ namespace Tizen.TV.NUI
                 throw new ArgumentNullException("EcoreWindowHandle is invalid!");
             }
             var errorCode = (Interop.WindowUtil.ErrorType)Interop.WindowUtil.InitializeEcoreWindow(nativeWindowHandle);
-            if (errorCode != Interop.WindowUtil.ErrorType.None)
+            if (errorCode != Interop.WindowUtil.ErrorType.Success)
             {
                 throw new InvalidOperationException("Failed to InitializeDaliWindow , Error type : " + errorCode);
             }

@@ -84,21 +84,6 @@ namespace Tizen.NUI
         public uint GetKeyFrameCount() => (uint)frames.Count;
     }
 
-    public class Path : BaseHandle
-    {
-        internal readonly List<Position> points = new List<Position>();
-
-        public void AddPoint(Position point) => points.Add(point);
-
-        public void AddControlPoint(Vector3 point) { }
-
-        public void GenerateControlPoints(float curvature) { }
-
-        public PropertyArray Points { get; set; }
-
-        public PropertyArray ControlPoints { get; set; }
-    }
-
     public class Animation : BaseHandle
     {
         public enum EndActions
@@ -193,14 +178,6 @@ namespace Tizen.NUI
 
         public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
         public void AnimateBetween(View target, string property, KeyFrames keyFrames, int startTime, int endTime, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
-
-        public void AnimatePath(View view, Path path, Vector3 forward, AlphaFunction alphaFunction = null)
-        {
-            if (path != null && path.points.Count > 0)
-                Add(view, "Position", path.points[path.points.Count - 1], false);
-        }
-
-        public void AnimatePath(View view, Path path, Vector3 forward, int startTime, int endTime, AlphaFunction alphaFunction = null) => AnimatePath(view, path, forward, alphaFunction);
 
         public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true, false);
 

@@ -114,3 +114,18 @@ namespace Tizen.NUI.Accessibility
     {
     }
 }
+
+namespace Tizen.NUI
+{
+    /// <summary>Called by the window on every frame it renders, once added with Window.AddFrameUpdateCallback.</summary>
+    public class FrameCallbackInterface : Disposable
+    {
+        public FrameCallbackInterface()
+        {
+        }
+
+        public virtual void OnUpdate(float elapsedSeconds)
+        {
+        }
+    }
+}

@@ -124,6 +124,8 @@ namespace Tizen.NUI
             }
             windowSize = new Size2D(width, height);
             Transparency = isTranslucent;
+            // An opaque handle that stands for the native window (nothing is behind it).
+            swigCPtr = new System.Runtime.InteropServices.HandleRef(this, System.Runtime.InteropServices.Marshal.AllocHGlobal(IntPtr.Size));
             AddLayer(new Layer { Name = "RootLayer" });
         }
 
@@ -134,7 +136,8 @@ namespace Tizen.NUI
 
         internal static bool HasInstance => instance != null;
 
-        public static bool IsInstalled() => true;
+        /// <summary>True on the main thread (or before the main loop runs).</summary>
+        public static bool IsInstalled() => MainLoop.Thread == null || MainLoop.IsMainThread;
 
         public string Title { get; set; }
 
@@ -404,5 +407,39 @@ namespace Tizen.NUI
         }
 
         public void Destroy() => Dispose();
+
+        // Frame callbacks: called every frame (about 60 a second) on the main loop while registered.
+
+        readonly List<FrameCallbackInterface> frameCallbacks = new List<FrameCallbackInterface>();
+        long lastFrame;
+
+        public void AddFrameUpdateCallback(FrameCallbackInterface frameCallback)
+        {
+            if (frameCallback == null || frameCallbacks.Contains(frameCallback))
+                return;
+            frameCallbacks.Add(frameCallback);
+            if (frameCallbacks.Count == 1)
+            {
+                lastFrame = MainLoop.Now;
+                MainLoop.Post(RenderFrame, FrameInterval);
+            }
+        }
+
+        public void RemoveFrameUpdateCallback(FrameCallbackInterface frameCallback) => frameCallbacks.Remove(frameCallback);
+
+        const int FrameInterval = 16;
+
+        void RenderFrame()
+        {
+            if (frameCallbacks.Count == 0)
+                return;
+            long now = MainLoop.Now;
+            float elapsed = (now - lastFrame) / 1000f;
+            lastFrame = now;
+            foreach (var callback in frameCallbacks.ToArray())
+                callback.OnUpdate(elapsed);
+            if (frameCallbacks.Count > 0)
+                MainLoop.Post(RenderFrame, FrameInterval);
+        }
     }
 }
