@@ -230,7 +230,7 @@ namespace Tizen.NUI
 
         public bool Empty() => entries.Count == 0;
 
-        void Set(object key, PropertyValue propertyValue)
+        void SetEntry(object key, PropertyValue propertyValue)
         {
             for (int i = 0; i < entries.Count; i++)
                 if (Equals(entries[i].Key, key))
@@ -241,27 +241,27 @@ namespace Tizen.NUI
             entries.Add(new KeyValuePair<object, PropertyValue>(key, propertyValue));
         }
 
-        public void Insert(string key, PropertyValue propertyValue) => Set(key, propertyValue);
+        public void Insert(string key, PropertyValue propertyValue) => SetEntry(key, propertyValue);
 
-        public void Insert(int key, PropertyValue propertyValue) => Set(key, propertyValue);
+        public void Insert(int key, PropertyValue propertyValue) => SetEntry(key, propertyValue);
 
         public void Insert(KeyValue keyValue)
         {
             if (keyValue.KeyInt.HasValue)
-                Set(keyValue.KeyInt.Value, keyValue.TrueValue);
+                SetEntry(keyValue.KeyInt.Value, keyValue.TrueValue);
             else
-                Set(keyValue.KeyString, keyValue.TrueValue);
+                SetEntry(keyValue.KeyString, keyValue.TrueValue);
         }
 
         public PropertyMap Add(string key, PropertyValue propertyValue)
         {
-            Set(key, propertyValue);
+            SetEntry(key, propertyValue);
             return this;
         }
 
         public PropertyMap Add(int key, PropertyValue propertyValue)
         {
-            Set(key, propertyValue);
+            SetEntry(key, propertyValue);
             return this;
         }
 
@@ -310,7 +310,7 @@ namespace Tizen.NUI
             if (from == null)
                 return;
             foreach (var e in from.entries.ToArray())
-                Set(e.Key, e.Value);
+                SetEntry(e.Key, e.Value);
         }
 
         internal static HandleRef getCPtr(PropertyMap obj) => Disposable.getCPtr(obj);
