@@ -256,10 +256,6 @@ namespace Tizen.NUI
         {
         }
 
-        public void Finalize()
-        {
-        }
-
         public void Reset()
         {
         }
