@@ -129,3 +129,51 @@ namespace Tizen.NUI
         }
     }
 }
+
+namespace Tizen.NUI.Image
+{
+    /// <summary>Marks the namespace of the toolkit's image classes, which callers import.</summary>
+    internal static class ImageNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.EventSystem
+{
+    /// <summary>Marks the namespace of the toolkit's eventsystem classes, which callers import.</summary>
+    internal static class EventSystemNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Utility
+{
+    /// <summary>Marks the namespace of the toolkit's utility classes, which callers import.</summary>
+    internal static class UtilityNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Effects
+{
+    /// <summary>Marks the namespace of the toolkit's effects classes, which callers import.</summary>
+    internal static class EffectsNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Text
+{
+    /// <summary>Marks the namespace of the toolkit's text classes, which callers import.</summary>
+    internal static class TextNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Xaml
+{
+    /// <summary>Marks the namespace of the toolkit's xaml classes, which callers import.</summary>
+    internal static class XamlNamespace
+    {
+    }
+}

@@ -74,8 +74,6 @@ namespace Tizen.NUI
 
         public void SetBackground(PropertyMap map) => Background = map;
 
-        public void ClearBackground() => Background = new PropertyMap();
-
         public void EnableGestureDetection(Gesture.GestureType type)
         {
         }

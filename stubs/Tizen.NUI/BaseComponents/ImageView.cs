@@ -15,6 +15,13 @@ namespace Tizen.NUI.BaseComponents
             public ResourceLoadingStatusType Status { get; set; }
         }
 
+        public enum LoadingStatusType
+        {
+            Preparing,
+            Ready,
+            Failed,
+        }
+
         public enum MaskingModeType
         {
             MaskingOnRendering,
@@ -159,7 +166,8 @@ namespace Tizen.NUI.BaseComponents
         {
         }
 
-        public ResourceLoadingStatusType LoadingStatus => ResourceLoadingStatusType.Ready;
+        /// <summary>Nothing is loaded here: an image with a URL reads as ready, one without as preparing.</summary>
+        public LoadingStatusType LoadingStatus => resourceUrl.Length > 0 ? LoadingStatusType.Ready : LoadingStatusType.Preparing;
 
         public override string ToString() => base.ToString() + " " + resourceUrl;
     }

@@ -529,6 +529,17 @@ namespace Tizen.NUI.BaseComponents
             set => background = value ?? new PropertyMap();
         }
 
+        public void ClearBackground()
+        {
+            background = new PropertyMap();
+            backgroundImage = "";
+            backgroundColor = new Color(0, 0, 0, 0);
+        }
+
+        public HorizontalAlignmentType CellHorizontalAlignment { get; set; } = HorizontalAlignmentType.Left;
+
+        public VerticalAlignmentType CellVerticalAlignment { get; set; } = VerticalAlignmentType.Top;
+
         public Rectangle BackgroundImageBorder { get; set; } = new Rectangle(0, 0, 0, 0);
 
         public Vector4 CornerRadius { get; set; } = new Vector4(0, 0, 0, 0);
