@@ -149,7 +149,7 @@ namespace Tizen.TV.NUI
             Tizen.NUI.FocusManager.Instance.FocusIndicator = defaultFocusIndicator;
 
             // Any platform type other than the two hub values falls back to Full.
-            switch (system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.PLATFORM_TYPE))
+            switch (system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyPlatformTypeEntryPlusFullfn))
             {
                 case (int)SystemInfoPlatformTypeE.HUB_FULL:
                     Environment.SetEnvironmentVariable(envKey, envValueFull);
