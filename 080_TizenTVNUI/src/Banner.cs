@@ -577,7 +577,7 @@ namespace Tizen.TV.NUI
                 maskBG.RaiseToTop();
 
                 float offset = rightDir ? -30 : 30;
-                float direct = SystemProperty.Instance.UIDirection == UIDirection.Ltr ? 1 : -1;
+                float direct = SystemProperty.Instance.UIDirection == UIDirection.LTR ? 1 : -1;
 
                 flipAni.Clear();
                 if (currentView != null)
@@ -1446,7 +1446,7 @@ namespace Tizen.TV.NUI
 
             // Keys are mirrored in right-to-left layouts, so that Left still moves toward the
             // visually left neighbour.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 if (Direction.Left == direction)
                 {
@@ -2810,7 +2810,7 @@ namespace Tizen.TV.NUI
             {
                 layoutItem.Scale = new Vector3(scaleFocus, scaleFocus, 1f);
             }
-            float direct = SystemProperty.Instance.UIDirection == UIDirection.Ltr ? 1 : -1;
+            float direct = SystemProperty.Instance.UIDirection == UIDirection.LTR ? 1 : -1;
             for (int i = 1; i <= layoutItemList.Count/2; i++)
             {
                 LayoutItem layoutItemL = layoutItemList[j++];
@@ -2976,7 +2976,7 @@ namespace Tizen.TV.NUI
 
             int itemSpacing = focusIn ? focusItemSpacing ?? 0 : normalItemSpacing ?? 0;
             TNLog.I($"[{Name}] itemSpacing: {itemSpacing}.focusItemSpacing: {focusItemSpacing} normalItemSpacing: {normalItemSpacing} offset: {offset}");
-            float direct = SystemProperty.Instance.UIDirection == UIDirection.Ltr ? 1 : -1;
+            float direct = SystemProperty.Instance.UIDirection == UIDirection.LTR ? 1 : -1;
             for (int i = 1; i <= layoutItemList.Count/2; i++)
             {
                 LayoutItem layoutItemL = layoutItemList[j++];
@@ -3108,7 +3108,7 @@ namespace Tizen.TV.NUI
                 selectedAni.AnimateTo(layoutItem, "Scale", new Vector3(scaleFocus*1.3f, scaleFocus*1.3f, 1), 33, 33+1833);
 
                 int j = 1;
-                float direct = SystemProperty.Instance.UIDirection == UIDirection.Ltr ? 1 : -1;
+                float direct = SystemProperty.Instance.UIDirection == UIDirection.LTR ? 1 : -1;
                 for (int i = 1; i <= layoutItemList.Count/2; i++)
                 {
                     LayoutItem layoutItemL = layoutItemList[j++];
@@ -3185,7 +3185,7 @@ namespace Tizen.TV.NUI
                 layoutItem.Scale = new Vector3(scaleFocus*1.3f, scaleFocus*1.3f, 1f);
                 returnedAni.AnimateTo(layoutItem, "Scale", new Vector3(scaleFocus, scaleFocus, 1), 0, 1667);
 
-                float direct = SystemProperty.Instance.UIDirection == UIDirection.Ltr ? 1 : -1;
+                float direct = SystemProperty.Instance.UIDirection == UIDirection.LTR ? 1 : -1;
                 for (int i = 1; i <= layoutItemList.Count/2; i++)
                 {
                     LayoutItem layoutItemL = layoutItemList[j++];
@@ -3312,7 +3312,7 @@ namespace Tizen.TV.NUI
             {
                 // MoveFocus mirrors the direction again in right-to-left layouts, so this still
                 // moves to the next item in the list.
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     MoveFocus(Direction.Left);
                 }
@@ -3332,7 +3332,7 @@ namespace Tizen.TV.NUI
                 return;
 
             int i = 1;
-            float direct = e.ParentUIDirection == UIDirection.Ltr ? 1 : -1;
+            float direct = e.ParentUIDirection == UIDirection.LTR ? 1 : -1;
             for (int j = 1; j <= layoutItemList.Count/2; j++)
             {
                 LayoutItem layoutItemL = layoutItemList[i++];

@@ -1,9 +1,9 @@
 namespace Tizen.TV.NUI
 {
     using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.ComponentModel;
+    using global::System.Linq;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
 
@@ -459,7 +459,7 @@ namespace Tizen.TV.NUI
             // Steps from toFocusItemIndex, the last requested target. In right-to-left layouts the
             // keys are swapped and the direction handed to SetFocus is flipped, so Right always
             // means the next index and Left the previous one.
-            if (!(SystemProperty.Instance.UIDirection == UIDirection.Rtol))
+            if (!(SystemProperty.Instance.UIDirection == UIDirection.RTL))
             {
 
                 if (Direction.Left == direction)
@@ -745,7 +745,7 @@ namespace Tizen.TV.NUI
 
             // In right-to-left layouts the group hangs from the top right, so its negated offset
             // mirrors the left-to-right one.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopRight;
                 itemGroup.PivotPoint = PivotPoint.TopRight;
@@ -875,7 +875,7 @@ namespace Tizen.TV.NUI
                     TNLog.I($"[Name : {this.Name}] Item view is not Control class");
                 }
                 this.itemGroup.Add(item.itemView);
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     item.itemView.ParentOrigin = ParentOrigin.TopRight;
                 }
@@ -890,7 +890,7 @@ namespace Tizen.TV.NUI
                 item.itemView.PositionUsesPivotPoint = false;
             }
 
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // Mirrors the position for right-to-left layouts. With the view anchored at the
                 // top right, X = -width - rect.X puts a 400 wide item with rect.X 100 at -500, so
@@ -1069,7 +1069,7 @@ namespace Tizen.TV.NUI
                 
                 // In right-to-left layouts the group is anchored at the right edge, so its offset
                 // is applied negated.
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     itemGroupScrollAni.AnimateTo(itemGroup, "PositionX", -itemGroupRect.X);
                 }
@@ -1108,7 +1108,7 @@ namespace Tizen.TV.NUI
             // StopFinal jumps the animation to its end. PositionX is then written directly so the
             // group rests at the target in either direction.
             itemGroupScrollAni.Stop(AnimationPlayer.EndActions.StopFinal);
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 itemGroup.PositionX = -itemGroupRect.X;
             }
@@ -1123,7 +1123,7 @@ namespace Tizen.TV.NUI
             if (view == null)
                 return;
 
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // Mirrors x the same way LoadItem does, using the view's current width.
                 view.PositionX = (-view.SizeWidth - x);
@@ -1281,7 +1281,7 @@ namespace Tizen.TV.NUI
 
             if (IsValidItemIndex(focusedItemIndex + 1) || flagLoop)
             {
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     this.MoveFocus(Direction.Left);
                 }
@@ -1306,7 +1306,7 @@ namespace Tizen.TV.NUI
 
             // Re-anchors the group and every item to the mirrored edge using the stored rects, so
             // nothing has to be recomputed.
-            if (e.ParentUIDirection == UIDirection.Rtol)
+            if (e.ParentUIDirection == UIDirection.RTL)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopRight;
                 itemGroup.PivotPoint = PivotPoint.TopRight;
@@ -1317,7 +1317,7 @@ namespace Tizen.TV.NUI
                     bannerItem.itemView.Position = new Position(-bannerItem.rect.Width - bannerItem.rect.X, bannerItem.rect.Y, 0);
                 }
             }
-            else if (e.ParentUIDirection == UIDirection.Ltor)
+            else if (e.ParentUIDirection == UIDirection.LTR)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopLeft;
                 itemGroup.PivotPoint = PivotPoint.TopLeft;

@@ -964,7 +964,7 @@ namespace Tizen.TV.NUI
             PositionUsesPivotPoint = false;
             ParentOrigin = ParentOrigin.TopLeft;
             PivotPoint = PivotPoint.Center;
-            isRTL = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            isRTL = SystemProperty.Instance.UIDirection == UIDirection.RTL;
 
             // Maps each (from, to) state pair to the motion it plays; PlayMotion does nothing for
             // a pair not listed here, such as Normal to Selected.
@@ -1283,7 +1283,7 @@ namespace Tizen.TV.NUI
         {
             // Direction comes from the event's parent direction, which may differ from the system
             // direction read in Initialize.
-            isRTL = e.ParentUIDirection == UIDirection.Rtl;
+            isRTL = e.ParentUIDirection == UIDirection.RTL;
 
             LayoutContents(isRTL);
         }

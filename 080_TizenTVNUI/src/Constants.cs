@@ -166,6 +166,30 @@ namespace Tizen.TV.NUI
         public static readonly float SPINCONTROL_POSITIONY_OFFSET = 45.0f;
 
         /// <summary>
+        /// The rate of the window width to the 1920 wide layout the styles are drawn for.
+        /// </summary>
+        public static float UiScaleRate
+        {
+            get
+            {
+                return Window.Instance.WindowSize.Width / 1920.0f;
+            }
+        }
+
+        /// <summary>
+        /// The bounce curves of the list: a middle one where a fixed area stays in place, the outer one
+        /// otherwise.
+        /// </summary>
+        public const int BOUNCE_MIDDLE = (int)AnimationCurve.BounceS;
+        public const int BOUNCE_OUT = (int)AnimationCurve.BounceL;
+
+        /// <summary>
+        /// The standard curve, the basic one's control points.
+        /// </summary>
+        public static readonly Vector2 CURVE_STANDARD_V1 = new Vector2(0.300f, 0.000f);
+        public static readonly Vector2 CURVE_STANDARD_V2 = new Vector2(0.150f, 1.000f);
+
+        /// <summary>
         /// Curve Control ElasticOut, Focus In
         /// v1 is {0.21f, 2.00f} ,pixel - xy
         /// v2 is {0.54f, 1.00f} ,pixel - xy

@@ -151,7 +151,7 @@ namespace Tizen.TV.NUI
         public FlexPopup(Attributes attr) :base((Control.Attributes)attr, null )
         {
             UIDirectionChangedEvent += OnUIDirectionChagned;
-            rtlEnable = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            rtlEnable = SystemProperty.Instance.UIDirection == UIDirection.RTL;
 
             TNLog.D(" [------enter into FlexPopup constructor with attribute parameter ------]");
 
@@ -171,7 +171,7 @@ namespace Tizen.TV.NUI
         public FlexPopup(string style) : base(style ,null)
         {
             UIDirectionChangedEvent += OnUIDirectionChagned;
-            rtlEnable = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            rtlEnable = SystemProperty.Instance.UIDirection == UIDirection.RTL;
 
             var attr = StyleSet.GetAttribute(style, null, false, EnlargeType.TextOnly);
             if (attr is Attributes attrs)
@@ -1145,11 +1145,11 @@ namespace Tizen.TV.NUI
 
             // Any other direction value leaves rtlEnable unchanged. rtlEnable only affects how
             // Left and Right move through a bottom row.
-            if (e.ParentUIDirection == UIDirection.Ltr)
+            if (e.ParentUIDirection == UIDirection.LTR)
             {
                 rtlEnable = false;
             }
-            else if (e.ParentUIDirection == UIDirection.Rtl)
+            else if (e.ParentUIDirection == UIDirection.RTL)
             {
                 rtlEnable = true;
             }

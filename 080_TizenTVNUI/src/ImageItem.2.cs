@@ -157,7 +157,7 @@ namespace Tizen.TV.NUI
 
         // Positions are given for left-to-right layout, so in right-to-left mode they are mirrored
         // after everything else has been applied.
-        if (this.uiDirection == UIDirection.Rtl) {
+        if (this.uiDirection == UIDirection.RTL) {
             RelayoutSubText2();
         }
     }
@@ -221,7 +221,7 @@ namespace Tizen.TV.NUI
             }
         }
 
-        if (this.uiDirection == UIDirection.Rtl) {
+        if (this.uiDirection == UIDirection.RTL) {
             RelayoutInformationIcon();
         }
     }
@@ -515,7 +515,7 @@ namespace Tizen.TV.NUI
             subIcon.Position = new Position(subIconX, subIconY, 0f);
             TNLog.I("width = " + subIconWidth + ", height = " + subIconHeight + ", x = " + subIconX + ", y = " + subIconY, "UpdateSubIconForStyle");
 
-            if (this.uiDirection == UIDirection.Rtl) {
+            if (this.uiDirection == UIDirection.RTL) {
                 RelayoutSubIcon();
             }
         }

@@ -105,7 +105,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("orientation : " + po1 + ", alignment : " + po2);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
                 result = null;
@@ -140,7 +140,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayout po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -186,7 +186,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("RequestLayout po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -217,7 +217,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutingRequired po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -248,7 +248,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutHeightSpecificationFixed po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -280,7 +280,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("GetLayoutHeightSpecificationFixed po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -311,7 +311,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutWidthSpecificationFixed po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -341,7 +341,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("GetLayoutWidthSpecificationFixed po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -375,7 +375,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutHeightSpecificationAsWrapConent po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -405,7 +405,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutHeightSpecificationAsMatchParent po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -437,7 +437,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutWidthSpecificationAsWrapContent po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }
@@ -469,7 +469,7 @@ namespace Tizen.TV.NUI
                     TNLog.E("SetLayoutWidthSpecificationAsMatchParent po is null");
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 TNLog.E(e.Message);
             }

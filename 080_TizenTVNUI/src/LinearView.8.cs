@@ -811,7 +811,7 @@ namespace Tizen.TV.NUI
         private void OnUIDirectionChangedEvent(object sender, DirectionChangedEventArgs e)
         {
             TNLog.I($"[Name : " + Name + "]");
-            LayoutContents(e.ParentUIDirection == UIDirection.Rtl);
+            LayoutContents(e.ParentUIDirection == UIDirection.RTL);
 
             TNLog.I($"[Name : {Name} IsHighContrast : {IsHighContrast}" +
                 $"  IsHighConstrastEnable : {SystemProperty.Instance.HighContrast}]");

@@ -330,7 +330,7 @@ namespace Tizen.TV.NUI
 
         public void Show()
         {
-            System.Console.WriteLine("DatePicker shown");
+            global::System.Console.WriteLine("DatePicker shown");
             Scale = new Vector3(Constants.SCALE_APPEAR, Constants.SCALE_APPEAR, Constants.SCALE_APPEAR);
             if(appearAnimationPlayer == null)
             {
@@ -418,7 +418,7 @@ namespace Tizen.TV.NUI
         /// </summary>
         protected override void Dispose(DisposeTypes type)
         {
-            System.Console.WriteLine ("Picker Dispose++++++++++++++disposed {0} type {1}", disposed, type);
+            global::System.Console.WriteLine ("Picker Dispose++++++++++++++disposed {0} type {1}", disposed, type);
             if (disposed == true)
                 return;
 
@@ -466,7 +466,7 @@ namespace Tizen.TV.NUI
 
         protected override void OnUpdate(Control.Attributes attrs)
         {
-            System.Console.WriteLine("Picker on update Call ");
+            global::System.Console.WriteLine("Picker on update Call ");
             Attributes rhs = attrs as Attributes;
             if (rhs == null)
             {
@@ -480,11 +480,11 @@ namespace Tizen.TV.NUI
             }
             if (rhs.PickerBgAttr != null && pickerAttr.PickerBgAttr != rhs.PickerBgAttr)
             {
-                System.Console.WriteLine("picker update bg");
+                global::System.Console.WriteLine("picker update bg");
             }
             if (rhs.SlashAttr != null && pickerAttr.SlashAttr != rhs.SlashAttr)
             {
-                System.Console.WriteLine("picker update slashs");
+                global::System.Console.WriteLine("picker update slashs");
             }
 
         }
@@ -603,7 +603,7 @@ namespace Tizen.TV.NUI
                 Border = pickerAttr.PickerBgAttr.Border,
             };
 
-            System.Console.WriteLine("pickerAttr.PickerBgAttr.ResourceURL " + pickerAttr.PickerBgAttr.ResourceURL);
+            global::System.Console.WriteLine("pickerAttr.PickerBgAttr.ResourceURL " + pickerAttr.PickerBgAttr.ResourceURL);
 
             bgImage.ResourceUrl = pickerAttr.PickerBgAttr.ResourceURL;
             this.Add(bgImage);
@@ -639,7 +639,7 @@ namespace Tizen.TV.NUI
                     break;
                 }
             }
-            System.Console.WriteLine("DatePicker initialize");
+            global::System.Console.WriteLine("DatePicker initialize");
             // Each spin is followed by a gap, a slash and another gap. With MarginX 10, spin width
             // 100, gap 5 and slash width 13, the spins sit at x 10, 133 and 256, and the slashes
             // at 115 and 238.
@@ -728,7 +728,7 @@ namespace Tizen.TV.NUI
         /// </summary>
         private void InitTimeSpin()
         {
-            System.Console.WriteLine("DatePicker initialize");
+            global::System.Console.WriteLine("DatePicker initialize");
 
             switch(pickerFormat)
             {
@@ -929,7 +929,7 @@ namespace Tizen.TV.NUI
         private int GetValidDay()
         {
             int days = DateTime.DaysInMonth(year, month);
-            System.Console.WriteLine("GetValidDay year {0} month {1} has {2} days " ,year, month, days);
+            global::System.Console.WriteLine("GetValidDay year {0} month {1} has {2} days " ,year, month, days);
             return days;
         }
     }

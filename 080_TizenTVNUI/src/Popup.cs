@@ -50,7 +50,7 @@ namespace Tizen.TV.NUI
             // Subscribed before anything else so a direction change during construction still
             // relays the buttons. Dispose removes the handler.
             this.UIDirectionChangedEvent += OnUIDirectionChagned;
-            rtlEnable = (SystemProperty.Instance.UIDirection == UIDirection.Rtl) ? true : false;
+            rtlEnable = (SystemProperty.Instance.UIDirection == UIDirection.RTL) ? true : false;
 
             TNLog.D(" [------enter into Popup constructor with attribute parameter ------]");
             if (attr != null)
@@ -72,7 +72,7 @@ namespace Tizen.TV.NUI
         public Popup(string style) : base(style, null)
         {
             this.UIDirectionChangedEvent += OnUIDirectionChagned;
-            rtlEnable = (SystemProperty.Instance.UIDirection == UIDirection.Rtl) ? true : false;
+            rtlEnable = (SystemProperty.Instance.UIDirection == UIDirection.RTL) ? true : false;
 
             // An unknown style gives default attributes but skips Initialize, so the child views
             // are never created.
@@ -850,7 +850,7 @@ namespace Tizen.TV.NUI
             {
                 rtlEnable = false;
             }
-            else if (e.ParentUIDirection == UIDirection.Rtl)
+            else if (e.ParentUIDirection == UIDirection.RTL)
             {
                 rtlEnable = true;
             }

@@ -2944,7 +2944,7 @@ namespace Tizen.TV.NUI
         /// PanGestureEventArgs.
         /// </summary>
         /// <since_tizen> 3 </since_tizen>
-        public class PanGestureEventArgs : System.EventArgs
+        public class PanGestureEventArgs : global::System.EventArgs
         {
             /// <since_tizen> 3 </since_tizen>
             public int currentValue;
@@ -4000,7 +4000,7 @@ namespace Tizen.TV.NUI
                 {
                     // Fraction of the range, rounded to a whole pixel. Example: value 30 of 0..100
                     // on a 600-pixel track gives 0.3 * 600 + 0.5 = 180.5, which becomes 180.
-                    float ratio = System.Math.Abs(((float)curVal - (float)minVal) / ((float)maxVal - (float)minVal));
+                    float ratio = global::System.Math.Abs(((float)curVal - (float)minVal) / ((float)maxVal - (float)minVal));
                     curSlidedOffset = (int)(ratio * maxSlidedOffset + 0.5f);
                 }
                 // Stores the offset so the next pan starts from the value that was just shown.
@@ -4077,7 +4077,7 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
-                        float ratio = System.Math.Abs(((float)loadVal - (float)minVal) / ((float)maxVal - (float)minVal));
+                        float ratio = global::System.Math.Abs(((float)loadVal - (float)minVal) / ((float)maxVal - (float)minVal));
 
                         // The loading track uses the same rounding as the slided track.
                         loadSlideOffset = (int)(ratio * maxSlidedOffset + 0.5f);
@@ -4105,7 +4105,7 @@ namespace Tizen.TV.NUI
                 }
                 else
                 {
-                    float ratio = System.Math.Abs(((float)curVal - (float)minVal) / ((float)maxVal - (float)minVal));
+                    float ratio = global::System.Math.Abs(((float)curVal - (float)minVal) / ((float)maxVal - (float)minVal));
                     curSlidedOffset = (int)(ratio * maxSlidedOffset + 0.5f);
                 }
                 currentSlidedOffset = curSlidedOffset;
@@ -4185,7 +4185,7 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
-                        float ratio = System.Math.Abs(((float)loadVal - (float)minVal) / ((float)maxVal - (float)minVal));
+                        float ratio = global::System.Math.Abs(((float)loadVal - (float)minVal) / ((float)maxVal - (float)minVal));
 
                         loadSlideOffset = (int)(ratio * maxSlidedOffset + 0.5f);
                     }

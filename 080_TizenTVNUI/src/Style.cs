@@ -1,7 +1,7 @@
 namespace Tizen.TV.NUI
 {
     using System;
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// This class attribute of View.<br />
@@ -41,7 +41,7 @@ namespace Tizen.TV.NUI
         /// If not specified, false is set to PositionUsesAnchorPoint.
         /// </summary>
         [Obsolete("Please do not use! This will be deprecated! Please use PositionUsesPivotPoint instead!")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public bool? PositionUsesAnchorPoint;
         /// <summary>
         /// If true, The view's position is anchored by its pivot point, false overwise.
@@ -55,7 +55,7 @@ namespace Tizen.TV.NUI
         /// </summary>
         public Tizen.NUI.Position ParentOrigin;
         [Obsolete("Please do not use! This will be deprecated! Please use PivotPoint instead!")]
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public Tizen.NUI.Position AnchorPoint;
         /// <summary>
         /// Specifies the point defined by one of Nine values of a view's x and y axes.

@@ -1054,7 +1054,7 @@ namespace Tizen.TV.NUI
         private int selectedTabItemIndex;
         private int selectedTabItemPreviousIndex;
         private bool autoChangeFocusedStateToSelectedState = false;
-        private UIDirection uiDirection = UIDirection.Ltr;
+        private UIDirection uiDirection = UIDirection.LTR;
         private EventHandler<StateChangedEventArgs> stateChangedHandler;
         private EventHandler<TabItemSelectionChangeEventArgs> tabItemSelectionChangeHandler;
         /// <summary>
@@ -1130,7 +1130,7 @@ namespace Tizen.TV.NUI
             {
                 // In RTL the list header is pinned to the right edge. Example: Tab 1920 wide,
                 // header 384 wide, x = 1536.
-                var tAbheaderxPos = uiDirection == UIDirection.Ltr ? 0f : this.SizeWidth - headerContentListView.SizeWidth;
+                var tAbheaderxPos = uiDirection == UIDirection.LTR ? 0f : this.SizeWidth - headerContentListView.SizeWidth;
                 headerContentListView.Position = new Position(tAbheaderxPos, 0, 0);
                 UpdateTapPage();
             }
@@ -1189,7 +1189,7 @@ namespace Tizen.TV.NUI
                     // In LTR the page sits right of the header, e.g. width 1920 with ratio 0.2
                     // gives X = 384. In RTL the header moves to the right edge, so the page starts
                     // at 0.
-                    this.contentPagePos.X = (uiDirection == UIDirection.Ltr) ? (int)(SizeWidth * headerContentRatioSize) : 0;
+                    this.contentPagePos.X = (uiDirection == UIDirection.LTR) ? (int)(SizeWidth * headerContentRatioSize) : 0;
                     break;
             }
 
@@ -1218,7 +1218,7 @@ namespace Tizen.TV.NUI
                     // In RTL the row is offset negatively so its items end up mirrored. When the
                     // linear view is as wide as the Tab (1920), the offset is -(1920-1920+444) =
                     // -444.
-                    var xPos = (uiDirection == UIDirection.Ltr) ? leftPadding : -(headerContentLinearView.Size2D.Width - Size2D.Width + leftPadding);
+                    var xPos = (uiDirection == UIDirection.LTR) ? leftPadding : -(headerContentLinearView.Size2D.Width - Size2D.Width + leftPadding);
                     headerContentLinearView.Position2D = new Position2D(xPos, 0);
                 }
             }
@@ -1249,7 +1249,7 @@ namespace Tizen.TV.NUI
                         headerContentLinearView.GetFocusItemIndex(out group, out item);
                         // In RTL the visual ends are swapped, so Left stops at the last item
                         // instead of the first.
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                         {
                             if (item == (TabItemCount - 1))
                             {
@@ -1269,7 +1269,7 @@ namespace Tizen.TV.NUI
                         return true;
                     case "Right":
                         headerContentLinearView.GetFocusItemIndex(out group, out item);
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                         {
                             if (item == 0)
                             {
@@ -1756,7 +1756,7 @@ namespace Tizen.TV.NUI
                     headerContentListView.FakeFocusEnable = false;
                     this.Add(headerContentListView);
                     headerContentListView.Size2D = new Size2D((int)(this.SizeWidth * HeaderContentRatioSize), (int)(this.SizeHeight));
-                    var tAbheaderxPos = uiDirection == UIDirection.Ltr ? 0f : this.SizeWidth - headerContentListView.SizeWidth;
+                    var tAbheaderxPos = uiDirection == UIDirection.LTR ? 0f : this.SizeWidth - headerContentListView.SizeWidth;
                     headerContentListView.Position = new Position(tAbheaderxPos, 0, 0);
 
                     headerContentListView.SetBridge(headerContentListBridge);

@@ -516,7 +516,7 @@ namespace Tizen.TV.NUI
             }
 
             // Runs last, so it works from the size and position set above.
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 RelayoutMainIcon();
             }

@@ -113,7 +113,7 @@ namespace Tizen.TV.NUI
 
             // The position above is always worked out in LTR terms. In RTL it is mirrored here. In
             // LTR no call is needed, because the value was just written in LTR coordinates.
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 RelayoutCheckIcon();
             }
@@ -239,7 +239,7 @@ namespace Tizen.TV.NUI
             // edge up with the parent's right edge at X = 0. This is what lets the sign flip
             // mirror the child.
             checkBox.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 checkBox.ParentOrigin = ParentOrigin.TopRight;
                 checkBox.PivotPoint = PivotPoint.TopRight;
@@ -249,7 +249,7 @@ namespace Tizen.TV.NUI
                 // returns the original offset.
                 checkBox.PositionX = -checkBox.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 checkBox.ParentOrigin = ParentOrigin.TopLeft;
                 checkBox.PivotPoint = PivotPoint.TopLeft;
@@ -265,13 +265,13 @@ namespace Tizen.TV.NUI
             }
 
             mainIcon.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 mainIcon.ParentOrigin = ParentOrigin.TopRight;
                 mainIcon.PivotPoint = PivotPoint.TopRight;
                 mainIcon.PositionX = -mainIcon.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 mainIcon.ParentOrigin = ParentOrigin.TopLeft;
                 mainIcon.PivotPoint = PivotPoint.TopLeft;
@@ -287,13 +287,13 @@ namespace Tizen.TV.NUI
             }
 
             mainText.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 mainText.ParentOrigin = ParentOrigin.TopRight;
                 mainText.PivotPoint = PivotPoint.TopRight;
                 mainText.PositionX = -mainText.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 mainText.ParentOrigin = ParentOrigin.TopLeft;
                 mainText.PivotPoint = PivotPoint.TopLeft;
@@ -309,13 +309,13 @@ namespace Tizen.TV.NUI
             }
 
             subText1.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 subText1.ParentOrigin = ParentOrigin.TopRight;
                 subText1.PivotPoint = PivotPoint.TopRight;
                 subText1.PositionX = -subText1.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 subText1.ParentOrigin = ParentOrigin.TopLeft;
                 subText1.PivotPoint = PivotPoint.TopLeft;
@@ -331,13 +331,13 @@ namespace Tizen.TV.NUI
             }
 
             subText2.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 subText2.ParentOrigin = ParentOrigin.TopRight;
                 subText2.PivotPoint = PivotPoint.TopRight;
                 subText2.PositionX = -subText2.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 subText2.ParentOrigin = ParentOrigin.TopLeft;
                 subText2.PivotPoint = PivotPoint.TopLeft;
@@ -353,13 +353,13 @@ namespace Tizen.TV.NUI
             }
 
             iconText.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 iconText.ParentOrigin = ParentOrigin.TopRight;
                 iconText.PivotPoint = PivotPoint.TopRight;
                 iconText.PositionX = -iconText.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 iconText.ParentOrigin = ParentOrigin.TopLeft;
                 iconText.PivotPoint = PivotPoint.TopLeft;
@@ -375,13 +375,13 @@ namespace Tizen.TV.NUI
             }
 
             checkIcon.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 checkIcon.ParentOrigin = ParentOrigin.TopRight;
                 checkIcon.PivotPoint = PivotPoint.TopRight;
                 checkIcon.PositionX = -checkIcon.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 checkIcon.ParentOrigin = ParentOrigin.TopLeft;
                 checkIcon.PivotPoint = PivotPoint.TopLeft;
@@ -397,13 +397,13 @@ namespace Tizen.TV.NUI
             }
 
             progressBar.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 progressBar.ParentOrigin = ParentOrigin.TopRight;
                 progressBar.PivotPoint = PivotPoint.TopRight;
                 progressBar.PositionX = -progressBar.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 progressBar.ParentOrigin = ParentOrigin.TopLeft;
                 progressBar.PivotPoint = PivotPoint.TopLeft;
@@ -419,13 +419,13 @@ namespace Tizen.TV.NUI
             }
 
             switchObj.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 switchObj.ParentOrigin = ParentOrigin.TopRight;
                 switchObj.PivotPoint = PivotPoint.TopRight;
                 switchObj.PositionX = -switchObj.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 switchObj.ParentOrigin = ParentOrigin.TopLeft;
                 switchObj.PivotPoint = PivotPoint.TopLeft;
@@ -441,13 +441,13 @@ namespace Tizen.TV.NUI
             }
 
             slider.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 slider.ParentOrigin = ParentOrigin.TopRight;
                 slider.PivotPoint = PivotPoint.TopRight;
                 slider.PositionX = -slider.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 slider.ParentOrigin = ParentOrigin.TopLeft;
                 slider.PivotPoint = PivotPoint.TopLeft;
@@ -480,14 +480,14 @@ namespace Tizen.TV.NUI
                 // Null slots are skipped, so the array may have gaps.
                 if (informationIconArray[i] != null)
                 {
-                    if (uiDirection == UIDirection.Rtl)
+                    if (uiDirection == UIDirection.RTL)
                     {
                         informationIconArray[i].PositionUsesPivotPoint = true;
                         informationIconArray[i].ParentOrigin = ParentOrigin.TopRight;
                         informationIconArray[i].PivotPoint = PivotPoint.TopRight;
                         informationIconArray[i].PositionX = -informationIconArray[i].PositionX;
                     }
-                    else if (uiDirection == UIDirection.Ltr)
+                    else if (uiDirection == UIDirection.LTR)
                     {
                         informationIconArray[i].PositionUsesPivotPoint = true;
                         informationIconArray[i].ParentOrigin = ParentOrigin.TopLeft;
@@ -534,7 +534,7 @@ namespace Tizen.TV.NUI
                 TNLog.I("selectedOutOffsetX = " + selectedOutOffsetX);
             }
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 // The "in" move runs from 0 to the first duration. The "out" move starts where it
                 // ends and lasts the second duration. In RTL both target offsets are negated so
@@ -549,7 +549,7 @@ namespace Tizen.TV.NUI
                 // it flips on every direction change.
                 informationRootView.PositionX = -informationRootView.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 selectedInAni.AnimateTo(informationRootView, "PositionX", selectedInOffsetX, 0, selectedDurationFirst, AnimationCurve.Basic);
                 selectedOutAni.AnimateTo(informationRootView, "PositionX", selectedOutOffsetX, selectedDurationFirst, selectedDurationFirst + selectedDurationSecond, AnimationCurve.Basic);

@@ -401,7 +401,7 @@ namespace Tizen.TV.NUI
             timer.Tick += TimerTick;
             timer.Start();
         }
-        private bool TimerTick(System.Object source, EventArgs e)
+        private bool TimerTick(global::System.Object source, EventArgs e)
         {
             TNLog.I("Time out callback, dispose ToastPopup itself! ");
             // The timer is torn down before hiding, because hiding with autoDestroy may dispose

@@ -70,7 +70,7 @@ namespace Tizen.TV.NUI
         private string iconResourceUrl = null;
         private Size iconSize = null;
         private float margin = 0;
-        private UIDirection uiDirection = UIDirection.Ltr;
+        private UIDirection uiDirection = UIDirection.LTR;
         private float textHeight = 0;
 
         /// <summary>
@@ -672,8 +672,8 @@ namespace Tizen.TV.NUI
             arrowImage = new ImageView()
             {
                 Name = "MyArrowImageView",
-                PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.TopLeft : PivotPoint.TopRight,
-                ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.TopLeft : ParentOrigin.TopRight,
+                PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.TopLeft : PivotPoint.TopRight,
+                ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.TopLeft : ParentOrigin.TopRight,
                 PositionUsesPivotPoint = true,
             };
             Add(arrowImage);
@@ -691,8 +691,8 @@ namespace Tizen.TV.NUI
             Tizen.TV.NUI.TNLog.D("CreateIconImage! ");
             iconImage = new ImageView()
             {
-                ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight,
-                PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.CenterLeft : PivotPoint.CenterRight,
+                ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight,
+                PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.CenterLeft : PivotPoint.CenterRight,
                 WidthResizePolicy = ResizePolicyType.Fixed,
                 HeightResizePolicy = ResizePolicyType.Fixed,
                 PositionUsesPivotPoint = true,
@@ -777,7 +777,7 @@ namespace Tizen.TV.NUI
             // then anchored to the right edge.
             if (iconImage.Position != null && !iconImage.Position.X.Equals(attr.Position.X))
             {
-                iconImage.Position = uiDirection == UIDirection.Ltr ?
+                iconImage.Position = uiDirection == UIDirection.LTR ?
                     new Position(tooltipAttrs.IconAttrs.Position.X, 0, 0) : new Position(-tooltipAttrs.IconAttrs.Position.X, 0, 0);
             }
             // The icon and arrow are raised above the background so it does not cover them.
@@ -891,13 +891,13 @@ namespace Tizen.TV.NUI
                     // For left and right arrows YOffset acts as the horizontal push outward, less
                     // a fixed overlap of 5. Example: a 20-wide arrow with YOffset 0 on the left
                     // gives X = -15.
-                    x = uiDirection == UIDirection.Ltr ? -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5 : tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5;
+                    x = uiDirection == UIDirection.LTR ? -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5 : tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5;
                     // This uses the swapped arrow height, so the arrow is centered vertically on
                     // the background.
                     y = (tooltipAttrs.BackgroundAttrs.Size.Height - arrowImage.Size.Height) / 2;
                     break;
                 case ArrowImagePosition.RightCenter:
-                    x = uiDirection == UIDirection.Ltr ? tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5 : -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5;
+                    x = uiDirection == UIDirection.LTR ? tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5 : -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5;
                     y = (tooltipAttrs.BackgroundAttrs.Size.Height - arrowImage.Size.Height) / 2;
                     break;
                 default:
@@ -914,7 +914,7 @@ namespace Tizen.TV.NUI
             }
             else
             {
-                arrowImage.Position = uiDirection == UIDirection.Ltr ? new Position(x, y, 0) : new Position(-x, y, 0);
+                arrowImage.Position = uiDirection == UIDirection.LTR ? new Position(x, y, 0) : new Position(-x, y, 0);
             }
         }
 
@@ -949,21 +949,21 @@ namespace Tizen.TV.NUI
                     }
                     break;
                 case ArrowImagePosition.LeftCenter:
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs.ArrowAttrs.ResourceUrl[2] != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs.ArrowAttrs.ResourceUrl[2] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[2];
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs.ArrowAttrs.ResourceUrl[3] != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs.ArrowAttrs.ResourceUrl[3] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[3];
                     }
                     break;
                 case ArrowImagePosition.RightCenter:
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs.ArrowAttrs.ResourceUrl[3] != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs.ArrowAttrs.ResourceUrl[3] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[3];
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs.ArrowAttrs.ResourceUrl[2] != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs.ArrowAttrs.ResourceUrl[2] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[2];
                     }
@@ -1020,9 +1020,9 @@ namespace Tizen.TV.NUI
                 float posX = tooltipAttrs.TextAttrs.Position.X + iconImage.Size.Width;
                 textContent.HorizontalAlignment = HorizontalAlignment.Begin;
                 textContent.VerticalAlignment = VerticalAlignment.Center;
-                textContent.ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
-                textContent.PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
-                textContent.Position = uiDirection == UIDirection.Ltr ? new Position(posX, 0, 0) : new Position(-posX, 0, 0);
+                textContent.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
+                textContent.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
+                textContent.Position = uiDirection == UIDirection.LTR ? new Position(posX, 0, 0) : new Position(-posX, 0, 0);
             }
 
             AdjustTextHeight(width, textNaturalWidth);
@@ -1140,9 +1140,9 @@ namespace Tizen.TV.NUI
                     float posX = tooltipAttrs.TextAttrs.Position.X + iconImage.Size.Width;
                     textContent.HorizontalAlignment = HorizontalAlignment.Begin;
                     textContent.VerticalAlignment = VerticalAlignment.Center;
-                    textContent.ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
-                    textContent.PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
-                    textContent.Position = uiDirection == UIDirection.Ltr ? new Position(posX, 0, 0) : new Position(-posX, 0, 0);
+                    textContent.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
+                    textContent.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
+                    textContent.Position = uiDirection == UIDirection.LTR ? new Position(posX, 0, 0) : new Position(-posX, 0, 0);
                 }
             }
         }
@@ -1184,8 +1184,8 @@ namespace Tizen.TV.NUI
                 // The icon's X is negated and it is re-anchored to the opposite edge, which keeps
                 // the same gap from the new leading edge.
                 iconImage.Position = new Position(-iconImage.Position.X, iconImage.Position.Y, 0);
-                iconImage.ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
-                iconImage.PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
+                iconImage.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
+                iconImage.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
             }
         }
         private void RelayoutArrowImage()
@@ -1206,19 +1206,19 @@ namespace Tizen.TV.NUI
                     // The side arrows are fully recomputed here with the same rules as
                     // UpdateArrowPosition: the image is swapped by direction and pushed out by
                     // YOffset less 5.
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs?.ArrowAttrs?.ResourceUrl[2] != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs?.ArrowAttrs?.ResourceUrl[2] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[2];
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs?.ArrowAttrs?.ResourceUrl[3] != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs?.ArrowAttrs?.ResourceUrl[3] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[3];
                     }
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs?.ArrowAttrs != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs?.ArrowAttrs != null)
                     {
                         x = -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5;
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs?.BackgroundAttrs?.Size != null && tooltipAttrs?.ArrowAttrs != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs?.BackgroundAttrs?.Size != null && tooltipAttrs?.ArrowAttrs != null)
                     {
                         x = tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5;
                     }
@@ -1231,19 +1231,19 @@ namespace Tizen.TV.NUI
                 case ArrowImagePosition.RightCenter:
                     arrowImage.ParentOrigin = ParentOrigin.TopLeft;
                     arrowImage.PivotPoint = PivotPoint.TopLeft;
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs?.ArrowAttrs?.ResourceUrl[3] != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs?.ArrowAttrs?.ResourceUrl[3] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[3];
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs?.ArrowAttrs?.ResourceUrl[2] != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs?.ArrowAttrs?.ResourceUrl[2] != null)
                     {
                         arrowImage.ResourceUrl = tooltipAttrs.ArrowAttrs.ResourceUrl[2];
                     }
-                    if (uiDirection == UIDirection.Ltr && tooltipAttrs?.BackgroundAttrs?.Size != null && tooltipAttrs?.ArrowAttrs != null)
+                    if (uiDirection == UIDirection.LTR && tooltipAttrs?.BackgroundAttrs?.Size != null && tooltipAttrs?.ArrowAttrs != null)
                     {
                         x = tooltipAttrs.BackgroundAttrs.Size.Width - tooltipAttrs.ArrowAttrs.YOffset - 5;
                     }
-                    else if (uiDirection == UIDirection.Rtl && tooltipAttrs?.ArrowAttrs != null)
+                    else if (uiDirection == UIDirection.RTL && tooltipAttrs?.ArrowAttrs != null)
                     {
                         x = -arrowImage.Size.Width + tooltipAttrs.ArrowAttrs.YOffset + 5;
                     }
@@ -1254,8 +1254,8 @@ namespace Tizen.TV.NUI
                     }
                     break;
                 default:
-                    arrowImage.ParentOrigin = uiDirection == UIDirection.Ltr ? ParentOrigin.TopLeft : ParentOrigin.TopRight;
-                    arrowImage.PivotPoint = uiDirection == UIDirection.Ltr ? PivotPoint.TopLeft : PivotPoint.TopRight;
+                    arrowImage.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.TopLeft : ParentOrigin.TopRight;
+                    arrowImage.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.TopLeft : PivotPoint.TopRight;
                     if (arrowImage.Position != null)
                     {
                         // Top and bottom arrows switch corner anchors, so negating the current X
