@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.NUI
+{
+    /// <summary>
+    /// The data of a LinearView, in groups of items, and the views made for them. A list asks the
+    /// bridge for counts, sizes and views; the bridge tells the list of every change of its data
+    /// through DataChangeEvent, with the indexes in param.
+    /// </summary>
+    public class LinearBridge
+    {
+        public enum DataChangeEventType
+        {
+            Add,
+            Remove,
+            Insert,
+            Clear,
+            Load,
+            Reset,
+            Update,
+            AddToHome,
+            InsertToHome
+        }
+
+        public enum ItemVisibleChangeType
+        {
+            BeforeShow,
+            AfterShow,
+            BeforeHide,
+            AfterHide
+        }
+
+        public enum GroupDividerPosition
+        {
+            Left,
+            Right
+        }
+
+        /// <summary>
+        /// param[0] is the group, param[1] the item (-1 for a whole group), param[2] and param[3] the
+        /// change's flags.
+        /// </summary>
+        public class DataChangeEventArgs : EventArgs
+        {
+            public DataChangeEventType ChangeType;
+            public int[] param = new int[4];
+        }
+
+        private List<List<object>> objects;
+
+        public event EventHandler<DataChangeEventArgs> DataChangeEvent;
+
+        public LinearBridge()
+        {
+            objects = new List<List<object>>();
+        }
+
+        public LinearBridge(List<List<object>> objects)
+        {
+            this.objects = objects ?? new List<List<object>>();
+        }
+
+        public LinearBridge(List<object> objects)
+        {
+            this.objects = new List<List<object>>();
+            this.objects.Add(objects ?? new List<object>());
+        }
+
+        public List<List<object>> GetObjects()
+        {
+            return objects;
+        }
+
+        public virtual int GetGroupCount()
+        {
+            return objects.Count;
+        }
+
+        public virtual int GetItemCount(int groupIndex)
+        {
+            if (groupIndex < 0 || groupIndex >= objects.Count)
+            {
+                return 0;
+            }
+            return objects[groupIndex].Count;
+        }
+
+        public virtual int GetTotalCount()
+        {
+            int count = 0;
+            foreach (List<object> group in objects)
+            {
+                count += group.Count;
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// The data of an item; null out of range.
+        /// </summary>
+        public virtual object GetData(int itemIndex, int groupIndex = 0)
+        {
+            if (groupIndex < 0 || groupIndex >= objects.Count || itemIndex < 0 || itemIndex >= objects[groupIndex].Count)
+            {
+                return null;
+            }
+            return objects[groupIndex][itemIndex];
+        }
+
+        public virtual View GetItemView(int groupIndex, int itemIndex)
+        {
+            return null;
+        }
+
+        public virtual void UpdateItem(int groupIndex, int itemIndex, View view)
+        {
+        }
+
+        public virtual void UnloadItem(int groupIndex, int itemIndex, View view)
+        {
+        }
+
+        public virtual void UnloadItemByViewType(int viewType, View view)
+        {
+        }
+
+        public virtual void FocusChange(int groupIndex, int itemIndex, View view, bool flagFocused, bool bSelected = false)
+        {
+        }
+
+        public virtual void ItemVisibleChange(int groupIndex, int itemIndex, View view, ItemVisibleChangeType type)
+        {
+        }
+
+        public virtual Size GetNormalSize(int groupIndex, int itemIndex)
+        {
+            return new Size(0, 0, 0);
+        }
+
+        public virtual Size GetFocusedSize(int groupIndex, int itemIndex)
+        {
+            return GetNormalSize(groupIndex, itemIndex);
+        }
+
+        public virtual Size GetSelectedSize(int groupIndex, int itemIndex)
+        {
+            return GetNormalSize(groupIndex, itemIndex);
+        }
+
+        public virtual int GetItemTypeCount()
+        {
+            return 1;
+        }
+
+        public virtual int GetItemType(int groupIndex, int itemIndex)
+        {
+            return 0;
+        }
+
+        public virtual bool IsNeedScale(int groupIndex, int itemIndex)
+        {
+            return true;
+        }
+
+        public virtual bool IsItemEnabled(int groupIndex, int itemIndex)
+        {
+            return true;
+        }
+
+        public virtual View GetRemindView(int groupIndex, int itemIndex, View itemView)
+        {
+            return null;
+        }
+
+        public virtual View GetGroupTitleView(int groupIndex)
+        {
+            return null;
+        }
+
+        public virtual GroupDividerPosition GetGroupDividerPosition(int groupIndex)
+        {
+            return GroupDividerPosition.Left;
+        }
+
+        public virtual bool IsNeedGroupDivider(int groupIndex)
+        {
+            return true;
+        }
+
+        public virtual bool IsNeedItemDivider(int groupIndex)
+        {
+            return false;
+        }
+
+        public virtual bool IsGroupTitleNeedBounce(int groupIndex)
+        {
+            return false;
+        }
+
+        public virtual bool IsGroupDividerNeedBounce(int groupIndex)
+        {
+            return false;
+        }
+
+        public virtual bool IsItemDividerNeedBounce(int groupIndex, int itemIndex)
+        {
+            return false;
+        }
+
+        public virtual void GetMovingArrowState(int groupIndex, int itemIndex, out bool leftShow, out bool rightShow)
+        {
+            leftShow = itemIndex > 0;
+            rightShow = itemIndex < GetItemCount(groupIndex) - 1;
+        }
+
+        /// <summary>
+        /// Swaps two items of a group, as a move of an item in the list does.
+        /// </summary>
+        public virtual void SwapGroupData(int groupIndex, int fromItemIndex, int toItemIndex)
+        {
+            List<object> group = objects[groupIndex];
+            object data = group[fromItemIndex];
+            group[fromItemIndex] = group[toItemIndex];
+            group[toItemIndex] = data;
+        }
+
+        /// <summary>
+        /// Adds an item at the end of a group (a new group when it is the next one).
+        /// </summary>
+        public void Add(object data, int groupIndex = 0, bool notify = true)
+        {
+            while (objects.Count <= groupIndex)
+            {
+                objects.Add(new List<object>());
+            }
+            objects[groupIndex].Add(data);
+            if (notify)
+            {
+                Notify(DataChangeEventType.Add, groupIndex, objects[groupIndex].Count - 1, 0, 0);
+            }
+        }
+
+        public void AddAll(List<object> datas, int groupIndex = 0)
+        {
+            foreach (object data in datas)
+            {
+                Add(data, groupIndex, false);
+            }
+            Notify(DataChangeEventType.Load, groupIndex, -1, 0, 0);
+        }
+
+        /// <summary>
+        /// Inserts an item before itemIndex in a group.
+        /// </summary>
+        public void Insert(int itemIndex, object data, int groupIndex = 0, bool notify = true)
+        {
+            objects[groupIndex].Insert(itemIndex, data);
+            if (notify)
+            {
+                Notify(DataChangeEventType.Insert, groupIndex, itemIndex, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// Removes an item; with animation the list plays its delete motion.
+        /// </summary>
+        public void Remove(int itemIndex, int groupIndex = 0, bool animation = false, bool notify = true)
+        {
+            objects[groupIndex].RemoveAt(itemIndex);
+            if (notify)
+            {
+                Notify(DataChangeEventType.Remove, groupIndex, itemIndex, 0, animation ? 1 : 0);
+            }
+        }
+
+        /// <summary>
+        /// Replaces the data of an item; the list updates the item's view.
+        /// </summary>
+        public void Update(int groupIndex, int itemIndex, object data, bool notify = true)
+        {
+            objects[groupIndex][itemIndex] = data;
+            if (notify)
+            {
+                Notify(DataChangeEventType.Update, groupIndex, itemIndex, 0, 0);
+            }
+        }
+
+        public void Clear(bool notify = true)
+        {
+            objects.Clear();
+            if (notify)
+            {
+                Notify(DataChangeEventType.Clear, -1, -1, 0, 0);
+            }
+        }
+
+        protected void Notify(DataChangeEventType type, int param0, int param1, int param2, int param3)
+        {
+            DataChangeEventArgs e = new DataChangeEventArgs();
+            e.ChangeType = type;
+            e.param[0] = param0;
+            e.param[1] = param1;
+            e.param[2] = param2;
+            e.param[3] = param3;
+            DataChangeEvent?.Invoke(this, e);
+        }
+    }
+}
