@@ -207,20 +207,14 @@ namespace Tizen.TV.NUI
             }
         }
 
-        public bool IsShowAnimationPlaying
+        public bool IsShowAnimationPlaying()
         {
-            get
-            {
-                return showAnimation != null && showAnimation.State == Animation.States.Playing;
-            }
+            return showAnimation != null && showAnimation.State == Animation.States.Playing;
         }
 
-        public bool IsHideAnimationPlaying
+        public bool IsHideAnimationPlaying()
         {
-            get
-            {
-                return hideAnimation != null && hideAnimation.State == Animation.States.Playing;
-            }
+            return hideAnimation != null && hideAnimation.State == Animation.States.Playing;
         }
 
         private Animation showAnimation;

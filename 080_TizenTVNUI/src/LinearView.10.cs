@@ -665,7 +665,7 @@ namespace Tizen.TV.NUI
                 StopAllAni();
                 if (itemView != null)
                 {
-                    itemView.ParentOrigin = bRTL ? ParentOrigin.TopRight : ParentOrigin.TopLeft;
+                    itemView.ParentOrigin = bRTL ? Tizen.NUI.ParentOrigin.TopRight : Tizen.NUI.ParentOrigin.TopLeft;
                     // RTL places the item from the parent's right side. For rect.X 100, W 200 and
                     // offset 10, PositionX is 110 in LTR and -310 in RTL.
                     itemView.PositionX = bRTL ? (-rect.W - (rect.X + offset)) : (rect.X + offset);
@@ -686,7 +686,7 @@ namespace Tizen.TV.NUI
             {
                 if (itemView != null)
                 {
-                    itemView.ParentOrigin = bRTL ? ParentOrigin.TopRight : ParentOrigin.TopLeft;
+                    itemView.ParentOrigin = bRTL ? Tizen.NUI.ParentOrigin.TopRight : Tizen.NUI.ParentOrigin.TopLeft;
                     float destX = bRTL ? (-rect.W - (rect.X + offset)) : (rect.X + offset);
                     TNLog.I("group : " + groupIndex + " itemIndex : " + index + " cur : " + itemView.PositionX + " position : " + destX);
                     // With bCheckOffset, a call whose offset is within EPSINON of the last applied
@@ -720,7 +720,7 @@ namespace Tizen.TV.NUI
             {
                 if (divider != null)
                 {
-                    divider.ParentOrigin = bRTL ? ParentOrigin.TopRight : ParentOrigin.TopLeft;
+                    divider.ParentOrigin = bRTL ? Tizen.NUI.ParentOrigin.TopRight : Tizen.NUI.ParentOrigin.TopLeft;
                     // The divider sits at the item's far edge: 100 + 200 + 10 = 310 for the
                     // numbers above. RTL mirrors it using the divider's own width instead of the
                     // item's.
@@ -754,7 +754,7 @@ namespace Tizen.TV.NUI
                 float destX = 0.0f;
                 if (itemView != null)
                 {
-                    itemView.ParentOrigin = bRTL ? ParentOrigin.TopRight : ParentOrigin.TopLeft;
+                    itemView.ParentOrigin = bRTL ? Tizen.NUI.ParentOrigin.TopRight : Tizen.NUI.ParentOrigin.TopLeft;
                     // The item moves half the offset, except in RTL with bFixed for group 0, where
                     // it moves all of it; with offset 40 it shifts 20. The divider below always
                     // gets the full offset.
