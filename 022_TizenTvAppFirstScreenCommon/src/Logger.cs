@@ -8,7 +8,6 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Common.Util.Message;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 
 namespace Tizen.Tv.App.FirstScreen.Common

@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
         {
             // If the key cannot be read, useMode keeps whatever value GetConfigInt leaves in the
             // out parameter.
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONFIG_UI_USEMODE, out int useMode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UseMode, out int useMode);
             Logger.Debug(string.Format("useMode :{0}", useMode));
 
             if (useMode == 0)
@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
         {
             Logger.Debug("storedId: " + storedId);
             Logger.Debug("actionUrl: " + actionUrl);
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.ConfigYoutubePrefix, out string prefix);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.YoutubeUrl, out string prefix);
             string suffix = actionUrl;
 
             ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication("9Ur5IzDKqV");
@@ -384,7 +384,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
         {
             Logger.Debug(String.Format("Reqest:[{0}] reply result: [{1}]", launchRequest.ApplicationId, result));
 
-            Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.UseAppId, launchRequest.ApplicationId);
+            Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.CallerAppId, launchRequest.ApplicationId);
             try
             {
                 Dictionary<string, string> dictionary = new Dictionary<string, string>();
@@ -396,7 +396,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                     dictionary.Add(key, value);
                 }
                 String jsonString = JsonConvert.SerializeObject(dictionary);
-                Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.ItemController, jsonString);
+                Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.AppControlReplyData, jsonString);
                 Logger.Debug(String.Format("ExtraData: [{0}]", jsonString));
             }
             catch (Exception e)

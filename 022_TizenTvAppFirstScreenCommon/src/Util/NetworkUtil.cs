@@ -69,7 +69,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                     return EthernetStatus(connectionState, flagOnline);
                 case ConnectionType.Cellular:
                     return CellularStatus(connectionState, flagOnline);
-                case ConnectionType.Wifi:
+                case ConnectionType.WiFi:
                     return WiFiStatus(flagOnline);
                 case ConnectionType.Disconnected:
                     return EStatus.Disconnected;
@@ -196,11 +196,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
         {
             Logger.Debug($"WiFiRssiLevel: {rssiLevel} ,/FlagOnline: {flagOnline}");
 
-            // Signal levels map one step shifted: VeryLow gives Weak and Low gives Medium.
-            // VeryHigh and Highest both give VeryStrong. The VeryWeak values are never returned.
+            // Signal levels map one step shifted: Level0 gives Weak and Level1 gives Medium.
+            // Level3 and Level4 both give VeryStrong. The VeryWeak values are never returned.
             switch (rssiLevel)
             {
-                case WiFiRssiLevel.VeryLow /*Weak*/:
+                case WiFiRssiLevel.Level0 /*Weak*/:
                     if (flagOnline)
                     {
                         return EStatus.WifiWeakConnected;
@@ -209,7 +209,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                     {
                         return EStatus.WifiWeakNoAccess;
                     }
-                case WiFiRssiLevel.Low: /*Medium*/
+                case WiFiRssiLevel.Level1: /*Medium*/
                     if (flagOnline)
                     {
                         return EStatus.WifiMediumConnected;
@@ -218,7 +218,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                     {
                         return EStatus.WifiMediumNoAccess;
                     }
-                case WiFiRssiLevel.High:
+                case WiFiRssiLevel.Level2:
                     if (flagOnline)
                     {
                         return EStatus.WifiStrongConnected;
@@ -227,8 +227,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                     {
                         return EStatus.WifiStrongNoAccess;
                     }
-                case WiFiRssiLevel.VeryHigh:
-                case WiFiRssiLevel.Highest:
+                case WiFiRssiLevel.Level3:
+                case WiFiRssiLevel.Level4:
                     if (flagOnline)
                     {
                         return EStatus.WifiVeryStrongConnected;

@@ -39,18 +39,18 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
         private Disclaimer()
         {
-            // The cache is loaded once at construction and refreshed only when LIFESTYLE_AGREEMENT
+            // The cache is loaded once at construction and refreshed only when DisclaimerAgree
             // changes, so the query methods never read the config themselves.
             DisclaimerDataCache = GetDisclaimerAgree();
 
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.LIFESTYLE_AGREEMENT, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.DISCLAIMER_REVISED, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.DisclaimerAgree, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.DisclaimerRevise, this);
         }
 
         ~Disclaimer()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.LIFESTYLE_AGREEMENT, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.DISCLAIMER_REVISED, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.DisclaimerAgree, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.DisclaimerRevise, this);
         }
 
         public void RegisterEventHandler(IDisclaimerChangedListener handler)
@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
         {
             Logger.Debug(string.Format("VConf Changed: [{0}] => [{1}]", key, changedValue));
 
-            if (key == ConfigAdapter.EStrKey.LIFESTYLE_AGREEMENT)
+            if (key == ConfigAdapter.EStrKey.DisclaimerAgree)
             {
                 DisclaimerDataCache = GetDisclaimerAgree();
 
@@ -156,27 +156,27 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
         public void CheckDisclaimerRevised()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.DISCLAIMER_REVISED, out int revisedSet);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.DisclaimerRevise, out int revisedSet);
 
             if (revisedSet != 0)
             {
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.DISCLAIMER_REVISED_COUNT, out int revisedCount);
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.STB_CHANNEL_NUMBER, out string stbChannel);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RevisedListNum, out int revisedCount);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.RevisedList, out string stbChannel);
 
-                string popupTitle = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_DISCLAIMER_TITLE);
-                string popupStr = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_DISCLAIMER_MSG);
+                string popupTitle = ResourceCommon.Text(ResourceCommon.ETextType.UID_UPDATE);
+                string popupStr = ResourceCommon.Text(ResourceCommon.ETextType.COM_SID_TERMS_AND_CONDITIONS_UPDATED_OK_FESURES_SERVICE);
 
                 // A count of 1 uses the singular text. Any other value, zero included, uses the
                 // plural text with "{0}" replaced by the number; for example, 3 gives "…3…".
                 if (revisedCount == 1)
                 {
-                    popupStr += "\n\n" + ResourceCommon.Text(ResourceCommon.ETextType.TEXT_DISCLAIMER_SINGLE_MSG);
+                    popupStr += "\n\n" + ResourceCommon.Text(ResourceCommon.ETextType.TV_SID_EDEN_1_TERM_BEEN_UPDATED);
                 }
                 else
                 {
                     // If the plural text is missing, the null-conditional makes the appended part
                     // empty instead of throwing.
-                    popupStr += "\n\n" + ResourceCommon.Text(ResourceCommon.ETextType.TEXT_DISCLAIMER_MULTIPLE_MSG)?.Replace("{0}", revisedCount.ToString());
+                    popupStr += "\n\n" + ResourceCommon.Text(ResourceCommon.ETextType.TV_SID_EDEN_MIX_TERMS_UPDATED)?.Replace("{0}", revisedCount.ToString());
                 }
 
                 popupStr += "\n" + stbChannel;
@@ -188,14 +188,14 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 new MessageBox(popupTitle, popupStr,
                 new List<MessageBox.Button>
                 {
-                    new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.IDS_COM_SK_OK), OnRevisedBtnOk)
+                    new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.Ok), OnRevisedBtnOk)
                 },
-                MessageBox.DimType.DIM_DEFAULT, MessageBox.DimType.DIM_SMALL)
+                0, MessageBox.DimType.Gray)
                 .Show();
 
                 // The flag is cleared once the box is shown, so each revision produces the notice
                 // only once.
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.DISCLAIMER_REVISED, 0);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.DisclaimerRevise, 0);
             }
         }
 
@@ -217,7 +217,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
         {
             try
             {
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LIFESTYLE_AGREEMENT, out string configData);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.DisclaimerAgree, out string configData);
 
                 return JsonConvert.DeserializeObject<DisclaimerAgreeData>(configData);
             }
@@ -286,7 +286,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
         public bool ShowCISBlock()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.FACTORY_WORKING_TYPE, out int cisBlock);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CisBlock, out int cisBlock);
             Logger.Debug("cisBlock: " + cisBlock);
 
             // Only the value 2 blocks; every other value, including an unset 0, lets setup go

@@ -285,7 +285,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 // Load runs before the config registration, so change callbacks always see the
                 // maps already restored from disk.
                 Load();
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.GLOBAL_MANAGE_WEBAPP_LIST, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.WebAppChanged, this);
             }
 
             Dictionary<string, ApplicationInfo> dicAppInfo = new Dictionary<string, ApplicationInfo>(); //application_id, application_info pair
@@ -296,7 +296,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 {
                     // One config key drives both checks. USB listeners always get a callback,
                     // while lock listeners only hear about real changes.
-                    case ConfigAdapter.EIntKey.GLOBAL_MANAGE_WEBAPP_LIST:
+                    case ConfigAdapter.EIntKey.WebAppChanged:
                         OnChangedUSBApp(key, changedValue);
                         OnChangedLockApp(key, changedValue);
                         break;
@@ -957,7 +957,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                     using (new CheckTime("GetAppList"))
                     {
                         AppDB db = new AppDB();
-                        return db.GetAppList(APPFeature.AppFeatureAll, APPViewMode.ViewModeBadge);
+                        return db.GetAppList(APPFeature.ALL, APPViewMode.BADGE);
                     }
                 }
                 catch (DownLoadableAppException e)

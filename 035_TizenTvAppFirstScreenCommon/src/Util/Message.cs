@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.CPM;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
 namespace Tizen.Tv.App.FirstScreen.Common.Util
@@ -69,7 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
             {
                 // The return value is ignored, so drmInstaller is whatever the out parameter holds
                 // if the read fails.
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.WV_INSTALL_STATUS, out drmInstaller);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AppDrmInstaller, out drmInstaller);
             }
 
             Logger.Debug("drmInstaller: " + drmInstaller);
@@ -90,10 +89,10 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.TEXT_OK))
+                new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.Ok))
             };
-            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.DRM_WARMING_TITLE);
-            string descText = ResourceCommon.Text(ResourceCommon.ETextType.DRM_WARMING_DESC);
+            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.Information);
+            string descText = ResourceCommon.Text(ResourceCommon.ETextType.DrmWarning);
             MessageBox messageBox = new MessageBox(titleText, descText, buttonList);
             messageBox.Show();
 
@@ -125,8 +124,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 return true;
             }
 
-            string okButtonText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_TROUBLE_SHOOOTING);
-            string cancelButtonText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_CANCEL);
+            string okButtonText = ResourceCommon.Text(ResourceCommon.ETextType.TroubleShoot);
+            string cancelButtonText = ResourceCommon.Text(ResourceCommon.ETextType.Cancel);
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>
             {
@@ -134,8 +133,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 new MessageBox.Button(cancelButtonText)
             };
 
-            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.NETWORK_DISABLE_TITLE);
-            string descText = ResourceCommon.Text(ResourceCommon.ETextType.NETWORK_DISABLE_DESC);
+            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.Error);
+            string descText = ResourceCommon.Text(ResourceCommon.ETextType.NetworkWarning);
 
             MessageBox messageBox = new MessageBox(titleText, descText, buttonList);
             messageBox.Show();
@@ -184,11 +183,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.TEXT_OK), OnDisclaimerOkSelected)
+                new MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.Ok), OnDisclaimerOkSelected)
             };
 
-            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.DISCLAIMER_WARMING_TITLE);
-            string descText = ResourceCommon.Text(ResourceCommon.ETextType.DISCLAIMER_WARMING_DESC);
+            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.TermAndPolish);
+            string descText = ResourceCommon.Text(ResourceCommon.ETextType.AgreeTerms);
             MessageBox messageBox = new MessageBox(titleText, descText, buttonList);
             messageBox.Show();
 
@@ -212,8 +211,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 return false;
             }
 
-            string okButtonText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_UNINSTALL);
-            string cancelButtonText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_CLOSE);
+            string okButtonText = ResourceCommon.Text(ResourceCommon.ETextType.Yes);
+            string cancelButtonText = ResourceCommon.Text(ResourceCommon.ETextType.No);
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>
             {
@@ -221,10 +220,10 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 new MessageBox.Button(cancelButtonText)
             };
 
-            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.DRM_WARMING_TITLE);
+            string titleText = ResourceCommon.Text(ResourceCommon.ETextType.Information);
             // The app title fills the placeholder in the first description text, and the second
             // text is appended after a space.
-            string descText = $"{string.Format(ResourceCommon.Text(ResourceCommon.ETextType.NEED_TO_UNINSTALL_DESC1), WebApp.Title(storeId))} {ResourceCommon.Text(ResourceCommon.ETextType.NEED_TO_UNINSTALL_DESC2)}";
+            string descText = $"{string.Format(ResourceCommon.Text(ResourceCommon.ETextType.NoLongerAvailableMix), WebApp.Title(storeId))} {ResourceCommon.Text(ResourceCommon.ETextType.ConfirmDelete)}";
 
             // The extra argument 1 is passed straight to MessageBox. Its meaning is defined there.
             MessageBox messageBox = new MessageBox(titleText, descText, buttonList, 1);

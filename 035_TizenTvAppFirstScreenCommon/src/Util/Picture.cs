@@ -2,7 +2,6 @@
 
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Avoc.LibavocEnum;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.PQ;
 
 namespace Tizen.Tv.App.FirstScreen.Common.Util
 {
@@ -14,16 +13,16 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
         public static bool GetCurrentPictureMode(out AvocPictureModee pictureModeType)
         {
             // The whole native call runs inside the CheckDeadlock scope.
-            using (new CheckDeadlock())
+            using (new CheckDeadlock("GetCurrentPictureMode"))
             {
                 // An out parameter must be set before any early return.
                 pictureModeType = 0;
                 try
                 {
-                    int ret = (int)Avocd.AvocGetPictureMode(out pictureModeType, AvocSaveTypee.AVOC_TYPE_VOLATILE);
+                    int ret = (int)Avocd.AvocGetPictureMode(out pictureModeType, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
                     Logger.Debug("AvocGetPictureMode return: " + ret + " /pictureMode: " + pictureModeType);
 
-                    if (ret != (int)AvocResType.AVOC_RES_OK)
+                    if (ret != (int)AvocErrore.AVOC_ERROR_NONE)
                     {
                         return false;
                     }
@@ -61,7 +60,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
             AvocPictureModee mode;
             if (GetCurrentPictureMode(out mode) == false)
             {
-                pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_AVAILABILITY_CHECK_MODE);
+                pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Unknown);
                 return false;
             }
             return GetPictureMode(mode, out pictureModeText);
@@ -79,35 +78,35 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
             {
                 case AvocPictureModee.PQM_CUSTOM_DYNAMIC:  // 65536
                 case AvocPictureModee.PQM_CUSTOM_ATV_VIVID:    // 65541
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_VIVID);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Dynamic);
                     return true;
                 case AvocPictureModee.PQM_CUSTOM_STANDARD: // 65537
                 case AvocPictureModee.PQM_CUSTOM_MONITOR_STANDARD: // 458753
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_STANDARD);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Standard);
                     return true;
                 case AvocPictureModee.PQM_CUSTOM_NATURAL:  // 65542
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_NATURAL);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Natural);
                     return true;
                 case AvocPictureModee.PQM_CUSTOM_MONITOR_CUSTOMISED:   // 65538
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_CUSTOM);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Movie);
                     return true;
                 case AvocPictureModee.PQM_CUSTOM_STANDARD_FILMMAKER: //65548
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_FILMMAKER);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Movie);
                     return true;
                 case AvocPictureModee.PQM_CUSTOM_USER:  // 65547
                 case AvocPictureModee.PQM_CUSTOM_MONITOR_MOVIE:    // 393222
                 case AvocPictureModee.PQM_CUSTOM_MONITOR_HDR1:    // 458754
                 case AvocPictureModee.PQM_CUSTOM_ATV_FILMMAKER:    // 458757
             {
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_MOVIE);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Movie);
                     return true;
                 }
                 case AvocPictureModee.PQM_CUSTOM_CINEMA:   // 393220
                 case AvocPictureModee.PQM_CUSTOM_ATV_CINEMA:   // 393221
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_CINEMA);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Movie);
                     return true;
                 default:
-                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.TEXT_AVAILABILITY_CHECK_MODE);
+                    pictureModeText = ResourceCommon.Text(ResourceCommon.ETextType.Unknown);
                     return false;
             }
         }

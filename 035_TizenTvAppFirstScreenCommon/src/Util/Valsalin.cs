@@ -16,14 +16,14 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
         public static bool IsRunning()
         {
             int valsalinStatus;
-            if (ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.VALSALIN_STATUS, out valsalinStatus))
+            if (ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.ValsalinVodRunning, out valsalinStatus))
             {
                 Logger.Info($"Valsalin IntKey {valsalinStatus != 0 }");
                 return valsalinStatus != 0;
             }
 
             bool isValsalin;
-            if (ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.IS_VALSALIN, out isValsalin))
+            if (ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.ValsalinVodRunning, out isValsalin))
             {
                 Logger.Info($"Valsalin BoolKey {isValsalin }");
                 return isValsalin;
@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 }
 
                 int countryCode;
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_COUNTRY, out countryCode);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Country, out countryCode);
 
                 SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)countryCode;
                 Logger.Debug("KEY_COUNTRY: " + countryCode + " /systemInfoCountry: " + systemInfoCountry);
@@ -69,7 +69,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
                 // On failure the window is still hidden, so the screen does not stay stuck in
                 // front of the module.
-                BPI.GetInstance().SetWindowVisible(false);
+                BPI.GetInstance().SetWindowVisible(false, false);
                 return true;
             }
         }
@@ -91,7 +91,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
 
                 caGeneral.SendAskRelease();
 
-                BPI.GetInstance().SetWindowVisible(false);
+                BPI.GetInstance().SetWindowVisible(false, false);
                 Logger.Error("SendAskRelease OK");
                 return true;
             }

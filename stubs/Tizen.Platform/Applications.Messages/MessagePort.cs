@@ -27,6 +27,8 @@ namespace Tizen.Applications.Messages
 
         public bool Trusted { get; }
 
+        public bool Listening => listen;
+
         public void Listen()
         {
             lock (locker)
@@ -60,6 +62,27 @@ namespace Tizen.Applications.Messages
             {
                 if (remoteAppId == Application.SelfId)
                     listening.TryGetValue((remotePortName, Trusted), out target);
+            }
+            if (target == null)
+                throw new InvalidOperationException("Remote port not found: " + remoteAppId + "/" + remotePortName);
+            var args = new MessageReceivedEventArgs(message, new RemoteValues { AppId = Application.SelfId, PortName = PortName, Trusted = Trusted });
+            void Deliver() => target.MessageReceived?.Invoke(target, args);
+            if (MainLoop.Thread == null)
+                Deliver();
+            else
+                MainLoop.Post(Deliver);
+        }
+
+        /// <summary>Sends to the remote port of the given kind (trusted or not).</summary>
+        public void Send(Bundle message, string remoteAppId, string remotePortName, bool trusted)
+        {
+            if (message == null)
+                throw new ArgumentNullException(nameof(message));
+            MessagePort target = null;
+            lock (locker)
+            {
+                if (remoteAppId == Application.SelfId)
+                    listening.TryGetValue((remotePortName, trusted), out target);
             }
             if (target == null)
                 throw new InvalidOperationException("Remote port not found: " + remoteAppId + "/" + remotePortName);

@@ -24,6 +24,12 @@ namespace Tizen.Applications
         public string RootPath => Device.ResolvePath(Device.GetString(node, "root", ""));
 
         public IEnumerable<string> Privileges => (node["privileges"] as JsonArray)?.Select(p => p.ToString()).ToList() ?? new List<string>();
+
+        /// <summary>The package's apps of that kind ("component" in device.json, "ui" when absent).</summary>
+        public IEnumerable<ApplicationInfo> GetApplications(ApplicationType type) =>
+            Device.List("apps").Where(a => Device.GetString(a, "package", Device.GetString(a, "id")) == Id)
+                .Where(a => type == ApplicationType.All || string.Equals(Device.GetString(a, "component", "ui"), type.ToString(), StringComparison.OrdinalIgnoreCase))
+                .Select(a => ApplicationManager.GetInstalledApplication(Device.GetString(a, "id"))).ToList();
     }
 
     public static class PackageManager

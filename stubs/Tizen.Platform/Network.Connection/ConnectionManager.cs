@@ -11,5 +11,7 @@ namespace Tizen.Network.Connection
         {
             return handle;
         }
+
+        public static ConnectionItem CurrentConnection => new ConnectionItem();
     }
 }

@@ -1,5 +1,6 @@
 // Stands in for the TV platform: the Wi-Fi manager; its one handle holds no native Wi-Fi session here.
 using System;
+using Tizen.StandIn;
 
 namespace Tizen.Network.WiFi
 {
@@ -11,5 +12,11 @@ namespace Tizen.Network.WiFi
         {
             return handle;
         }
+
+        /// <summary>The access point of device.json "network" "wifi", or null when Wi-Fi is not connected.</summary>
+        public static WiFiAP GetConnectedAP() => Device.Section("network")["wifi"] is System.Text.Json.Nodes.JsonObject ap ? new WiFiAP(ap) : null;
+
+        public static WiFiConnectionState ConnectionState =>
+            Enum.TryParse(Device.GetString(Device.Section("network")["wifi"], "state", ""), true, out WiFiConnectionState state) ? state : WiFiConnectionState.Disconnected;
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Common.Wrapper.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
 {

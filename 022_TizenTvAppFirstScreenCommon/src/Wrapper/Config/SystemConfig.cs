@@ -34,23 +34,23 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             // Every system info bool key lying between 12 and 30 appears here. A key added to that
             // range but not to this map is routed here by the adapter and then returns false.
             systemBoolKey = new Dictionary<ConfigAdapter.EBoolKey, SystemInfoKeye>();
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.TtvSupport, SystemInfoKeye.TtvSupport);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.SpdifSupport, SystemInfoKeye.SpdifSupport);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.OneConnectMiniSupport, SystemInfoKeye.OneconnectMini);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.MultiTaskingSupport, SystemInfoKeye.MultiTasking);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.MbrSupport, SystemInfoKeye.MbrSupport);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotPlugAutoDetectSupport, SystemInfoKeye.HotplugAutodetect);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.HdrSupport, SystemInfoKeye.HdrSupport);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.FrameTv, SystemInfoKeye.FrameTv);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.AmbientScreenSupport, SystemInfoKeye.AmbientScreen);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.CxCoreIrBlasting, SystemInfoKeye.CxCoreIrBlasting);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.BtProfileBtSmartRc, SystemInfoKeye.HAL_SYSINFO_KEY_BT_PROFILE_BTSMARTRC);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.SeniorModeSupport, SystemInfoKeye.SeniorMode);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.B2bOptionSupport, SystemInfoKeye.B2bFullModel);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelDataReset, SystemInfoKeye.HAL_SYSINFO_KEY_HOTEL_DATA_RESET);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelMenuDisplay, SystemInfoKeye.HAL_SYSINFO_KEY_HOTEL_MENU_DISPLAY);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.AppsDownloadable, SystemInfoKeye.HAL_SYSINFO_KEY_DOWNLOADABLE_PACKAGE);
-            systemBoolKey.Add(ConfigAdapter.EBoolKey.UsbEnable, SystemInfoKeye.UsbEnable);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.TtvSupport, SystemInfoKeye.SystemInfoKeyTtvSupported);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.SpdifSupport, SystemInfoKeye.SystemInfoKeySpdifSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.OneConnectMiniSupport, SystemInfoKeye.SystemInfoKeyOneConnectMiniSupported);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.MultiTaskingSupport, SystemInfoKeye.SystemInfoKeyMultitaskingSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.MbrSupport, SystemInfoKeye.SystemInfoKeyMbrSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotPlugAutoDetectSupport, SystemInfoKeye.SystemInfoKeyHotPlugAutoDetectSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HdrSupport, SystemInfoKeye.SystemInfoKeyHdrSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.FrameTv, SystemInfoKeye.SystemInfoKeyFrameTv);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.AmbientScreenSupport, SystemInfoKeye.SystemInfoKeyAmbientScreenSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.CxCoreIrBlasting, SystemInfoKeye.SystemInfoKeyCxCoreIrBlasting);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.BtProfileBtSmartRc, SystemInfoKeye.SystemInfoKeyBtProfileBtSmartControl);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.SeniorModeSupport, SystemInfoKeye.SystemInfoKeyGetSeniorModeSupported);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.B2bOptionSupport, SystemInfoKeye.SystemInfoKeyB2bOptionSupport);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelDataReset, SystemInfoKeye.SystemInfoKeyHotelDataReset);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelMenuDisplay, SystemInfoKeye.SystemInfoKeyHotelMenuDisplay);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.AppsDownloadable, SystemInfoKeye.SystemInfoKeyAppsDownloadable);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.UsbEnable, SystemInfoKeye.SystemInfoKeyUsbEnable);
         }
 
         /// <summary>
@@ -65,25 +65,25 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             }
 
             systemIntKey = new Dictionary<ConfigAdapter.EIntKey, SystemInfoKeye>();
-            systemIntKey.Add(ConfigAdapter.EIntKey.InfoLinkServerType, SystemInfoKeye.InfolinkServerType);
-            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKind, SystemInfoKeye.RegionKind);
-            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfTuner, SystemInfoKeye.NumberOfTuner);
-            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDtv, SystemInfoKeye.NumberOfDTV);
-            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfAtv, SystemInfoKeye.NumberOfATV);
-            systemIntKey.Add(ConfigAdapter.EIntKey.EdenQuickSetting, SystemInfoKeye.HAL_SYSINFO_KEY_EDEN_QNUMBER);
-            systemIntKey.Add(ConfigAdapter.EIntKey.ErrorPopupOnOff, SystemInfoKeye.CaErrorName);
-            systemIntKey.Add(ConfigAdapter.EIntKey.PvrSupported, SystemInfoKeye.PvrSupport);
-            systemIntKey.Add(ConfigAdapter.EIntKey.PanelResolutionHeight, SystemInfoKeye.CxCorePanelResHeight);
-            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKindEnum, SystemInfoKeye.RegionKindEnum);
-            systemIntKey.Add(ConfigAdapter.EIntKey.VirtualChannelSupport, SystemInfoKeye.VirtualChSupport);
-            systemIntKey.Add(ConfigAdapter.EIntKey.DdrMemorySize, SystemInfoKeye.DramSize);
-            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfPreloading, SystemInfoKeye.NumPreload);
-            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDisplay, SystemInfoKeye.NumDisplay);
-            systemIntKey.Add(ConfigAdapter.EIntKey.PlatformSmartType, SystemInfoKeye.PlatformSmartType);
-            systemIntKey.Add(ConfigAdapter.EIntKey.FlashSize, SystemInfoKeye.FlashSize);
-            systemIntKey.Add(ConfigAdapter.EIntKey.VoiceRecognitionSupported, SystemInfoKeye.Voice);
-            systemIntKey.Add(ConfigAdapter.EIntKey.TvModelType, SystemInfoKeye.TvModelType);
-            systemIntKey.Add(ConfigAdapter.EIntKey.GameMode, SystemInfoKeye.GameMode);
+            systemIntKey.Add(ConfigAdapter.EIntKey.InfoLinkServerType, SystemInfoKeye.SystemInfoKeyInfoLinkServerType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKind, SystemInfoKeye.SystemInfoKeyRegionKind);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfTuner, SystemInfoKeye.SystemInfoKeyNumOfTuner);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDtv, SystemInfoKeye.SystemInfoKeyNumOfDtv);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfAtv, SystemInfoKeye.SystemInfoKeyNumOfAtv);
+            systemIntKey.Add(ConfigAdapter.EIntKey.EdenQuickSetting, SystemInfoKeye.SystemInfoKeyEdenQuickSetting);
+            systemIntKey.Add(ConfigAdapter.EIntKey.ErrorPopupOnOff, SystemInfoKeye.SystemInfoKeyErrorPopupOnOff);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PvrSupported, SystemInfoKeye.SystemInfoKeyPvrSupported);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PanelResolutionHeight, SystemInfoKeye.SystemInfoKeyPanelResolutionHeight);
+            systemIntKey.Add(ConfigAdapter.EIntKey.RegionKindEnum, SystemInfoKeye.SystemInfoKeyRegionKindEnum);
+            systemIntKey.Add(ConfigAdapter.EIntKey.VirtualChannelSupport, SystemInfoKeye.SystemInfoKeyVirtualChannelSupport);
+            systemIntKey.Add(ConfigAdapter.EIntKey.DdrMemorySize, SystemInfoKeye.SystemInfoKeyDdrMemorySize);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfPreloading, SystemInfoKeye.SystemInfoKeyNumOfPreloading);
+            systemIntKey.Add(ConfigAdapter.EIntKey.NumberOfDisplay, SystemInfoKeye.SystemInfoKeyNumOfDisplay);
+            systemIntKey.Add(ConfigAdapter.EIntKey.PlatformSmartType, SystemInfoKeye.SystemInfoKeyPlatformSmartType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.FlashSize, SystemInfoKeye.SystemInfoKeyFlashSize);
+            systemIntKey.Add(ConfigAdapter.EIntKey.VoiceRecognitionSupported, SystemInfoKeye.SystemInfoKeyVoiceRecognitionSupported);
+            systemIntKey.Add(ConfigAdapter.EIntKey.TvModelType, SystemInfoKeye.SystemInfoKeyTvModelType);
+            systemIntKey.Add(ConfigAdapter.EIntKey.GameMode, SystemInfoKeye.SystemInfoKeyGameMode);
         }
 
         /// <summary>
@@ -98,11 +98,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             }
 
             systemStrKey = new Dictionary<ConfigAdapter.EStrKey, SystemInfoKeye>();
-            systemStrKey.Add(ConfigAdapter.EStrKey.LocalSet, SystemInfoKeye.LocalSet);
-            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersion, SystemInfoKeye.BuildVersion);
-            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersionModel, SystemInfoKeye.XxctClientSwVersionNumber);
-            systemStrKey.Add(ConfigAdapter.EStrKey.BuildString, SystemInfoKeye.HAL_SYSINFO_KEY_BUILD_VERSION);
-            systemStrKey.Add(ConfigAdapter.EStrKey.PluginPath, SystemInfoKeye.HAL_SYSINFO_KEY_APPLET_PLUGIN_PATH);
+            systemStrKey.Add(ConfigAdapter.EStrKey.LocalSet, SystemInfoKeye.SystemInfoKeyLocalSet);
+            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersion, SystemInfoKeye.SystemInfoKeySwVersion);
+            systemStrKey.Add(ConfigAdapter.EStrKey.SwVersionModel, SystemInfoKeye.SystemInfoKeySwVersionModel);
+            systemStrKey.Add(ConfigAdapter.EStrKey.BuildString, SystemInfoKeye.SystemInfoKeyBuildString);
+            systemStrKey.Add(ConfigAdapter.EStrKey.PluginPath, SystemInfoKeye.SystemInfoKeyFirstscreenPluginPath);
         }
 
         /// <summary>

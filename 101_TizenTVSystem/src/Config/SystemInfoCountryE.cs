@@ -1,0 +1,10 @@
+namespace Tizen.TV.System.Config
+{
+    /// <summary>
+    /// Country ids the device keeps under "db/system/country".
+    /// </summary>
+    public enum SystemInfoCountryE
+    {
+        SYSTEM_INFO_COUNTRY_NL,
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+namespace Tizen.TV.System.Manager
+{
+    /// <summary>
+    /// Power states of the device, in the order of the numbers the device keeps for them.
+    /// </summary>
+    public enum PowerState
+    {
+        START,
+        NORMAL,
+        SUSPEND,
+        POWEROFF,
+    }
+
+    /// <summary>
+    /// The device daemon's power state. The device keeps the state under the vconf key
+    /// "memory/pm/state", the key whose change listeners read the state again through here.
+    /// </summary>
+    public static class Deviced
+    {
+        private const string PowerStateKey = "memory/pm/state";
+
+        /// <summary>
+        /// Throws InvalidOperationException when the state cannot be read.
+        /// </summary>
+        public static PowerState DevicePowerGetState()
+        {
+            int ret = Vconf.GetInt(PowerStateKey, out int value);
+            if (ret != 0)
+            {
+                throw new InvalidOperationException("Cannot read " + PowerStateKey + ": " + ret);
+            }
+            return (PowerState)value;
+        }
+    }
+}
