@@ -4,7 +4,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
     /// Single entry point for all config reads and writes. Each key is routed by its numeric range
     /// to the common store, the system info store or the system settings store.
     /// </summary>
-    public sealed class ConfigAdapter : IConfigTarget
+    public sealed partial class ConfigAdapter : IConfigTarget
     {
         /// <summary>
         /// Values are compared by range in ConfigType, so a new key must fall strictly between the
