@@ -64,7 +64,7 @@ namespace Tizen.TV.NUI
             // from a played one.
             if (StateAudioFeedbackEnable)
             {
-                return FeedbackPlay(pattern);
+                return FeedbackPlay((PatternType)pattern);
             }
             return 0;
         }

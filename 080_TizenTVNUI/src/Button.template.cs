@@ -931,7 +931,7 @@ namespace Tizen.TV.NUI
         public void OnWindowConnection(object sender, EventArgs e)
         {
             TNLog.I($"[{Name}] enter into button OnStageConnection");
-            Container cParent = this.GetParent();
+            Tizen.NUI.Container cParent = this.GetParent();
             if (cParent == null)
             {
                 TNLog.E($"[{Name}] parent is null, abnormal!!");

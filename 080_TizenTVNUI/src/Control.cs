@@ -43,7 +43,7 @@ namespace Tizen.TV.NUI
         protected Attributes attrs;
 
         private Attributes initialAttrs;
-        private string style;
+        protected string style;
         private bool isUpdated;
         private bool controlFocused;
         private Control focusedControl;
@@ -71,6 +71,17 @@ namespace Tizen.TV.NUI
         /// The index a voice command moves focus to: the target control and the item in it.
         /// </summary>
         public VoiceIndex VoiceIndex { get; } = new VoiceIndex();
+
+        /// <summary>
+        /// The name of the style the control was created with; empty when it was given attributes.
+        /// </summary>
+        public string ControlStyle
+        {
+            get
+            {
+                return style ?? string.Empty;
+            }
+        }
 
         /// <summary>
         /// Words that focus and select this control by voice.

@@ -769,7 +769,7 @@ namespace Tizen.TV.NUI
                     // Only a move past the edge matching ListPosition closes the list. When
                     // ListPosition is null neither test is true, so moving out never closes it,
                     // although ShowList and HideList treat null as Down.
-                    if (((dropdownAttrs?.ListPosition == ListPosition.Up) && e.param[0] == (int)Direction.DIRECTION_UP) || ((dropdownAttrs?.ListPosition == ListPosition.Down) && e.param[0] == (int)Direction.DIRECTION_DOWN))
+                    if (((dropdownAttrs?.ListPosition == ListPosition.Up) && e.param[0] == (int)Direction.Up) || ((dropdownAttrs?.ListPosition == ListPosition.Down) && e.param[0] == (int)Direction.Down))
                     {
                         FocusedControl = dropdownButton;
                         HideList();

@@ -931,7 +931,7 @@ namespace Tizen.TV.NUI
 
             // The mask image is used as the blend mask. ColorPickColor then chooses the tint
             // applied through it.
-            colorBlendEffect.SetImage(flexpopupAttrs.ColorPickMaskImageAttrs.ResourceURL, ColorBlendEffect.ImageTypes.Mask);
+            colorBlendEffect.SetImage(flexpopupAttrs.ColorPickMaskImageAttrs.ResourceURL, ColorBlendEffect.ImageTypes.NPatch);
             colorBlendEffect.SetBorder(flexpopupAttrs.ColorPickMaskImageAttrs.Border);
         }
 
@@ -1028,13 +1028,13 @@ namespace Tizen.TV.NUI
             // Set AutoScrollSpeed
             if (flexpopupAttrs.TitleAttributes.AutoScrollSpeed != null)
             {
-                titleTextLabel.AutoScrollSpeed = (float)flexpopupAttrs.TitleAttributes.AutoScrollSpeed;
+                titleTextLabel.AutoScrollSpeed = (int)flexpopupAttrs.TitleAttributes.AutoScrollSpeed;
             }
 
             // Set AutoScrollStopMode
             if (flexpopupAttrs.TitleAttributes.AutoScrollStopMode != null)
             {
-                titleTextLabel.AutoScrollStopMode = (bool)flexpopupAttrs.TitleAttributes.AutoScrollStopMode;
+                titleTextLabel.AutoScrollStopMode = (AutoScrollStopMode)flexpopupAttrs.TitleAttributes.AutoScrollStopMode;
             }
         }
 

@@ -1,6 +1,5 @@
 using Tizen.NUI;
 using static Tizen.TV.NUI.BaseButton;
-using static Tizen.TV.NUI.BaseView;
 
 namespace Tizen.TV.NUI
 {

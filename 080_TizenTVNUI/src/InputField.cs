@@ -728,7 +728,7 @@ namespace Tizen.TV.NUI
                         imfSetting.AutoCapital = InputMethod.AutoCapitalType.Sentence;
                         break;
                     case AutoCapitalTypes.AllCharacter:
-                        imfSetting.AutoCapital = InputMethod.AutoCapitalType.AllCharacter;
+                        imfSetting.AutoCapital = InputMethod.AutoCapitalType.Allcharacter;
                         break;
                 }
                 if (single != null)

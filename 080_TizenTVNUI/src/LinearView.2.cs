@@ -40,7 +40,7 @@ namespace Tizen.TV.NUI
             Group group = GetGroup(curFocusGroupIndex);
             // Restores the normal duration for the right-side items so the move-back is not
             // animated with the move-mode timing.
-            ResetRightItemDuration();
+            ResetRightItemDuration(curFocusGroupIndex, curFocusItemIndex);
             if (isLeft)
             {
                 // The moved view is detached here and reattached at originalItemIndex after the

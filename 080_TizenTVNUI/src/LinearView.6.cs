@@ -4,8 +4,6 @@ using System.Linq;
 
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GenericComponents;
-using Tizen.TV.NUI.Interfaces;
 
 
 namespace Tizen.TV.NUI

@@ -536,7 +536,7 @@ namespace Tizen.TV.NUI
             StopRemindAni();
             StopRemindTimer();
             StopDeleteAni();
-            ResetRightItemDuration();
+            ResetRightItemDuration(curFocusGroupIndex, curFocusItemIndex);
 
             // With a dedicated remind view, the float runs around Y 0 in its own frame. Otherwise
             // the item view floats around its own Y.
@@ -553,7 +553,7 @@ namespace Tizen.TV.NUI
             TNLog.I(string.Format($"[Name : {this.Name}] remindViewPosY : {remindViewPosY}"));
             remindView = remindView ?? curFocusItem.itemView;
 
-            SysConfig.SystemInfoPlatformTypeE type = (SysConfig.SystemInfoPlatformTypeE)SysConfig.system_info.GetInt(SysConfig.SystemInfoKeye.PlatformType);
+            SysConfig.SystemInfoPlatformTypeE type = (SysConfig.SystemInfoPlatformTypeE)SysConfig.system_info.GetInt(SysConfig.SystemInfoKeye.SystemInfoKeyPlatformTypeEntryPlusFullfn);
             TNLog.I(string.Format($"[Name : {this.Name}] type : {type}"));
             // The floating animation is skipped on the IntegratedTv platform type. The indicator
             // is still created.

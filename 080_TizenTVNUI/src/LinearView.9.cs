@@ -583,7 +583,7 @@ namespace Tizen.TV.NUI
                 {
                     // In the translate style, the title rises by half of the enlarged item height
                     // when the group gains focus, and returns to 0 when it loses focus.
-                    float titleTranslate = GetEnlargeSize(groupIndex).Height / 2;
+                    float titleTranslate = GetEnlargeSize(groupIndex, 0).Height / 2;
 
                     group.titleFocusAni.Duration = focusOutDuration;
                     group.titleFocusAni.Clear();

@@ -775,7 +775,7 @@ namespace Tizen.TV.NUI
             // The offset is measured for the current focus, because the focused item moves
             // neighbours aside and the reported position must include that shift.
             float offset = GetPositionMoveOffset(curFocusGroupIndex, curFocusItemIndex);
-            Position2D parentPos = new Position2D(scrollArea.ScreenPosition.X, scrollArea.ScreenPosition.Y);
+            Position2D parentPos = new Position2D((int)scrollArea.ScreenPosition.X, (int)scrollArea.ScreenPosition.Y);
             TNLog.I(string.Format("[Name : {0}] groupIndex = {1}, ItemIndex = {2},ScreenPosition.X = {3}, ScreenPosition.Y = {4}", Name, groupIndex, itemIndex, ScreenPosition.X, ScreenPosition.Y));
             Position2D pos = new Position2D();
             float posX = itemGroupRect.X;

@@ -577,6 +577,15 @@ namespace Tizen.TV.NUI
             PickerReturned = 1
         }
 
+        /// <summary>
+        /// The meridiem spin's value, an index into StringArray.
+        /// </summary>
+        internal enum TimeType
+        {
+            AM = 0,
+            PM = 1
+        }
+
         public enum Format
         {
             MonthDayYear = 0,

@@ -30,6 +30,14 @@ namespace Tizen.TV.NUI
             Focused,
             Selected
         }
+        /// <summary>
+        /// The number of pins of a one-line and a two-line field.
+        /// </summary>
+        internal enum PinCount
+        {
+            PinCount_1Line = 4,
+            PinCount_2Line = 8
+        }
         private Attributes attributes = null;
 
         //Events
@@ -296,7 +304,7 @@ namespace Tizen.TV.NUI
             this.isPinGainedFocusFromUpPress = false;
             // XF86More is grabbed at the top position only while focused, so that the window key
             // handler can reopen the number pad.
-            TVWindow.GrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.TOP_POSITION_GRAB);
+            TVWindow.GrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
         }
 
         /// <summary>
@@ -312,7 +320,7 @@ namespace Tizen.TV.NUI
             {
                timer.Stop();
             }
-            TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.TOP_POSITION_GRAB);
+            TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
         }
 
         /// <summary>
@@ -344,7 +352,7 @@ namespace Tizen.TV.NUI
                 // The number pad is closed first so that it does not stay open after the control
                 // is gone.
                 HideNumberPad();
-                TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.TOP_POSITION_GRAB);
+                TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
                 Tizen.NUI.Window.Instance.KeyEvent -= OnKeyEventFromWindow;
                 if (timer != null)
                 {

@@ -535,7 +535,7 @@ namespace Tizen.TV.NUI
 
             // XF86More is grabbed only while the pin area holds focus. OnFocusLost and Dispose
             // release it, and OnKeyEventFromWindow uses it to reopen the number pad.
-            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.OwnerManager);
+            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
         }
 
 
@@ -553,7 +553,7 @@ namespace Tizen.TV.NUI
                 timer.Stop();
             }
 
-            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.OwnerManager);
+            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace Tizen.TV.NUI
             if (type == DisposeTypes.Explicit)
             {
                 HideNumberPad();
-                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.OwnerManager);
+                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.Topmost);
                 Window.Instance.KeyEvent -= OnKeyEventFromWindow;
 
                 if (timer != null)

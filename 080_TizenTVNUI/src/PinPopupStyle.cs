@@ -51,7 +51,7 @@ namespace Tizen.TV.NUI
 
                 // The checks use PinField's PinState values, so these indices must match
                 // PinField's state numbering.
-                if( i == (int)PinField.PinState.Focused )
+                if( i == (int)PinField.StateType.Focused )
                 {
                     attributes.PinBgImageAttrs[i].Size = new Size( 80, 88 );
                     attributes.PinBgImageAttrs[i].Border = new Rectangle( 14, 14, 20, 20 );
@@ -65,15 +65,15 @@ namespace Tizen.TV.NUI
 
             if( !highContrastState )
             {
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Normal].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_normal_9patch.png";
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Focused].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_focus_9patch.png";
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Selected].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_selected_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Normal].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_normal_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Focused].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_focus_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Selected].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_white_bg_selected_9patch.png";
             }
             else
             {
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Normal].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_normal_9patch.png";
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Focused].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_focus_9patch.png";
-                attributes.PinBgImageAttrs[(int)PinField.PinState.Selected].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_selected_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Normal].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_normal_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Focused].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_focus_9patch.png";
+                attributes.PinBgImageAttrs[(int)PinField.StateType.Selected].ResourceURL = GetResourcePath() + "component/c_inputfield/c_inputfield_highcontrast_bg_selected_9patch.png";
             }
 
             attributes.PinAsteriskImageAttrs = new ImageAttributes[pinAsteriskStateCount];
@@ -81,7 +81,7 @@ namespace Tizen.TV.NUI
             {
                 attributes.PinAsteriskImageAttrs[i] = new ImageAttributes();
 
-                if( i == (int)PinPopup.AsteriskState.Focused )
+                if( i == (int)PinField.StateType.Focused )
                 {
                     attributes.PinAsteriskImageAttrs[i].Size = new Size( 20, 20 );
                     attributes.PinAsteriskImageAttrs[i].ResourceURL = GetResourcePath() + "component/c_pin/c_pin_white_asterisk_focus.png";

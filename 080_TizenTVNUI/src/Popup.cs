@@ -309,6 +309,10 @@ namespace Tizen.TV.NUI
         public enum ButtonPositionStyle { ButtonBottom, ButtonRight };
         public enum EventType { ButtonKeyUp, ButtonKeyDown, ButtonKeyLeft, ButtonKeyRight, ButtonClicked};
         /// <summary>
+        /// Index of ButtonWidth for a popup with that many buttons.
+        /// </summary>
+        public enum ButtonNumber { _1_BUTTON, _2_BUTTON, _3_BUTTON, _4_BUTTON, _5_BUTTON };
+        /// <summary>
         /// If this method called, parents control give focus to the lowest control of the focus tree.
         /// this method implements ability of Control.
         /// </summary>
@@ -617,7 +621,7 @@ namespace Tizen.TV.NUI
         private void UpdateColorPickMask()
         {
             colorPickMask.Size = popupAttrs.ColorPickMaskImageAttrs.Size;
-            colorBlendEffect.SetImage(popupAttrs.ColorPickMaskImageAttrs.ResourceURL, ColorBlendEffect.ImageTypes.IMAGE_MASK);
+            colorBlendEffect.SetImage(popupAttrs.ColorPickMaskImageAttrs.ResourceURL, ColorBlendEffect.ImageTypes.NPatch);
             colorBlendEffect.SetBorder(popupAttrs.ColorPickMaskImageAttrs.Border);
         }
 
@@ -840,13 +844,13 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// Only explicit Lrt or Rtl values change the flag. Any other value keeps the current
+        /// Only explicit LTR or RTL values change the flag. Any other value keeps the current
         /// direction but still relays the buttons.
         /// </summary>
         private void OnUIDirectionChagned(object sender, DirectionChangedEventArgs e)
         {
             Tizen.Log.Fatal("test", "ParentDirection: " + e.ParentUIDirection);
-            if (e.ParentUIDirection == UIDirection.Lrt)
+            if (e.ParentUIDirection == UIDirection.LTR)
             {
                 rtlEnable = false;
             }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.Accessibility;
 using Tizen.TV.Security;
 using Tizen.TV.System;
 using static Tizen.NUI.TapGestureDetector;

@@ -1,6 +1,6 @@
 namespace Tizen.TV.NUI
 {
-    using System;
+    using global::System;
     using global::System.Collections.Generic;
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace Tizen.TV.NUI
 
             int i = 0;
             // background image for states
-            for (; i < (int)Tab.TabStates.MAX; i++)
+            for (; i < (int)Tab.States.StateAll; i++)
             {
                 // The focus highlight image is 14 wider and 20 taller than the header (372 x 100)
                 // and centred, so it spills 7 px left and right and 10 px above and below.
@@ -62,7 +62,7 @@ namespace Tizen.TV.NUI
 
             int y = 0;
             // icon image for states
-            for (; y < (int)Tab.TabStates.MAX; y++)
+            for (; y < (int)Tab.States.StateAll; y++)
             {
                 ImageAttributes iconAttributes = new ImageAttributes()
                 {
@@ -87,18 +87,18 @@ namespace Tizen.TV.NUI
                 // White tab variant
                 case "C_Tab_White":
                     {
-                        for (int x = 0; x < (int)Tab.TabStates.MAX; x++)
+                        for (int x = 0; x < (int)Tab.States.StateAll; x++)
                         {
                             // Each state starts from the Normal text style and is then overridden
                             // for Focused and Selected.
                             TextAttributes textAttributes = FontStyle.GetAttribute("R_BLACKTEXT_TITLE2", "Normal", enlargeState, enlargeType, highContrastState);
 
-                            if (x == (int)Tab.TabStates.FOCUSED)
+                            if (x == (int)Tab.States.Focused)
                             {
                                 textAttributes = FontStyle.GetAttribute("R_BLACKTEXT_TITLE2", "Focused", enlargeState, enlargeType, highContrastState);
                             }
 
-                            if (x == (int)Tab.TabStates.SELECTED)
+                            if (x == (int)Tab.States.Selected)
                             {
                                 textAttributes = FontStyle.GetAttribute("R_BLACKTEXT_TITLE2", "Selected", enlargeState, enlargeType, highContrastState);
                             }
@@ -123,14 +123,14 @@ namespace Tizen.TV.NUI
                 // Black tab variant
                 case "C_Tab_Black":
                     {
-                        for (int x = 0; x < (int)Tab.TabStates.MAX; x++)
+                        for (int x = 0; x < (int)Tab.States.StateAll; x++)
                         {
                             // The black tab uses white text normally and black text when focused,
                             // so it stays readable on the light focus highlight; Selected keeps
                             // the Normal white style.
                             TextAttributes textAttributes = FontStyle.GetAttribute("R_WHITETEXT_TITLE2", "Normal", enlargeState, enlargeType, highContrastState);
 
-                            if (x == (int)Tab.TabStates.FOCUSED)
+                            if (x == (int)Tab.States.Focused)
                             {
                                 textAttributes = FontStyle.GetAttribute("R_BLACKTEXT_TITLE2", "Focused", enlargeState, enlargeType, highContrastState);
                             }

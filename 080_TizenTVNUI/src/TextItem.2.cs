@@ -1,9 +1,7 @@
 #define TV_NUI_INFO
 
-using Tizen.TV.Log;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.BaseComponents;
 
 namespace Tizen.TV.NUI
 {
@@ -410,7 +408,7 @@ namespace Tizen.TV.NUI
                 float paddingTop = 0.0f;
 
                 //calculate padding top according to type.
-                if (stateType != TypeState.Unknown)
+                if (stateType != TypeState.None)
                 {
                     if (textItemAttrs.parentGap.HasValue)
                     {
@@ -558,7 +556,7 @@ namespace Tizen.TV.NUI
             var stateType = StyleTypeState();
             float offsetWidth = 0.0f;
             // For Unknown, no space is reserved for the other parts.
-            if (stateType != TypeState.Unknown)
+            if (stateType != TypeState.None)
             {
                 offsetWidth = UsedSpaceForStyle(stateType);
                 TNLog.I("offsetWidth = " + offsetWidth);

@@ -1,6 +1,5 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Exception;
 
 namespace Tizen.TV.NUI
 {

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using Application = Tizen.NUI.CoreApplication;
 
 namespace Tizen.TV.NUI
 {

@@ -386,6 +386,8 @@ namespace Tizen.NUI.BaseComponents
 
         public Extents Margin { get; set; } = new Extents(0, 0, 0, 0);
 
+        public Vector4 FlexMargin { get; set; } = new Vector4(0, 0, 0, 0);
+
         public Vector4 PaddingEX { get; set; } = new Vector4(0, 0, 0, 0);
 
         public float Weight { get; set; }
