@@ -123,6 +123,28 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
+        /// The TV motion the player plays. Setting it takes the motion's curve and queues the
+        /// motion's animation of each target again (a player without targets queues nothing).
+        /// </summary>
+        internal TVMotionType MotionType
+        {
+            get
+            {
+                return motionType.GetValueOrDefault();
+            }
+            set
+            {
+                motionType = value;
+                if (AnimationStyle.TVMotionCuveTable.ContainsKey(value))
+                {
+                    DefaultAnimationCurve = AnimationStyle.TVMotionCuveTable[value];
+                }
+                Clear();
+                QueueMotion();
+            }
+        }
+
+        /// <summary>
         /// The curve of an AnimateTo that names none.
         /// </summary>
         public AnimationCurve DefaultAnimationCurve { get; set; }

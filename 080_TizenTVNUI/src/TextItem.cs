@@ -331,7 +331,7 @@ namespace Tizen.TV.NUI
 
             if (slider == null)
             {
-                slider = new Slider(null)
+                slider = new Slider((Slider.Attributes)null)
                 {
                     WidthResizePolicy = ResizePolicyType.Fixed,
                     HeightResizePolicy = ResizePolicyType.Fixed,
