@@ -181,7 +181,7 @@ namespace Tizen.TV.NUI
                 ", isSelected = " + isSelected.ToString() + ", isEnabled = " + isEnabled.ToString() +
                 ", enlargeState = " + isEnlarge.ToString());
 
-            TextAttributes attr = new TextAttributes();
+            Tizen.TV.NUI.TextAttributes attr = new Tizen.TV.NUI.TextAttributes();
             // Focus takes priority over selection. A disabled item only gets its own look while
             // focused. When it is unfocused it uses Selected or Normal like an enabled one.
             if (isFocused == true)
@@ -348,7 +348,7 @@ namespace Tizen.TV.NUI
                 ", isSelected = " + isSelected.ToString() + ", isEnabled = " + isEnabled.ToString() +
                 ", enlargeState = " + isEnlarge.ToString());
 
-            TextAttributes attr = new TextAttributes();
+            Tizen.TV.NUI.TextAttributes attr = new Tizen.TV.NUI.TextAttributes();
             if (isFocused == true)
             {
                 if (isEnabled == true)
@@ -452,7 +452,7 @@ namespace Tizen.TV.NUI
                 ", isSelected = " + isSelected.ToString() + ", isEnabled = " + isEnabled.ToString() +
                 ", enlargeState = " + isEnlarge.ToString());
 
-            TextAttributes attr = new TextAttributes();
+            Tizen.TV.NUI.TextAttributes attr = new Tizen.TV.NUI.TextAttributes();
             if (isFocused == true)
             {
                 if (isEnabled == true)
