@@ -45,6 +45,10 @@ namespace Tizen.TV.NUI
         private Attributes initialAttrs;
         protected string style;
         private bool isUpdated;
+        // Set while the current attributes are those of the style, taken for styledSize.
+        private bool attrsFromStyle;
+        private bool restyling;
+        private Size styledSize;
         private bool controlFocused;
         private Control focusedControl;
         private EnlargeType enlargeType = EnlargeType.TextOnly;
@@ -237,6 +241,7 @@ namespace Tizen.TV.NUI
         public void Update(Attributes attrs)
         {
             isUpdated = true;
+            attrsFromStyle = false;
             OnUpdate(attrs);
             this.attrs = attrs;
         }
@@ -479,6 +484,7 @@ namespace Tizen.TV.NUI
                 FocusLost -= OnControlFocusLost;
                 KeyEvent -= OnControlKeyEvent;
                 AddedToWindow -= OnControlAddedToWindow;
+                Relayout -= OnControlRelayout;
                 AccessibilityManager.Instance.EnlargeChanged -= OnEnlargeChanged;
                 showAnimation?.Dispose();
                 showAnimation = null;
@@ -501,6 +507,7 @@ namespace Tizen.TV.NUI
             FocusLost += OnControlFocusLost;
             KeyEvent += OnControlKeyEvent;
             AddedToWindow += OnControlAddedToWindow;
+            Relayout += OnControlRelayout;
             AccessibilityManager.Instance.EnlargeChanged += OnEnlargeChanged;
         }
 
@@ -516,16 +523,47 @@ namespace Tizen.TV.NUI
             }
 
             Attributes first = initialAttrs;
+            initialAttrs = null;
             if (first == null && style != null)
             {
-                first = StyleSet.GetAttribute(style, Size, AccessibilityManager.Instance.Enlarge, enlargeType, AccessibilityManager.Instance.HighContrast);
+                UpdateFromStyle();
+                return;
             }
-            initialAttrs = null;
 
             if (first != null)
             {
                 Update(first);
             }
+        }
+
+        /// <summary>
+        /// The attributes of the style are made for a size: while the control shows them, a new
+        /// size takes them again for that size (a list, for one, sizes its items after adding
+        /// them). Attributes given through Update stay as they are.
+        /// </summary>
+        private void OnControlRelayout(object sender, EventArgs e)
+        {
+            if (!attrsFromStyle || restyling || (SizeWidth == styledSize.Width && SizeHeight == styledSize.Height))
+            {
+                return;
+            }
+
+            restyling = true;
+            UpdateFromStyle();
+            restyling = false;
+        }
+
+        private void UpdateFromStyle()
+        {
+            Attributes styleAttrs = StyleSet.GetAttribute(style, Size, AccessibilityManager.Instance.Enlarge, enlargeType, AccessibilityManager.Instance.HighContrast);
+            if (styleAttrs == null)
+            {
+                return;
+            }
+
+            Update(styleAttrs);
+            attrsFromStyle = true;
+            styledSize = new Size(SizeWidth, SizeHeight, 0);
         }
 
         private void OnControlFocusGained(object sender, EventArgs e)
