@@ -43,8 +43,12 @@ namespace Tizen.TV.NUI
         protected Attributes attrs;
 
         private Attributes initialAttrs;
-        private string style;
+        protected string style;
         private bool isUpdated;
+        // Set while the current attributes are those of the style, taken for styledSize.
+        private bool attrsFromStyle;
+        private bool restyling;
+        private Size styledSize;
         private bool controlFocused;
         private Control focusedControl;
         private EnlargeType enlargeType = EnlargeType.TextOnly;
@@ -71,6 +75,17 @@ namespace Tizen.TV.NUI
         /// The index a voice command moves focus to: the target control and the item in it.
         /// </summary>
         public VoiceIndex VoiceIndex { get; } = new VoiceIndex();
+
+        /// <summary>
+        /// The name of the style the control was created with; empty when it was given attributes.
+        /// </summary>
+        public string ControlStyle
+        {
+            get
+            {
+                return style ?? string.Empty;
+            }
+        }
 
         /// <summary>
         /// Words that focus and select this control by voice.
@@ -226,6 +241,7 @@ namespace Tizen.TV.NUI
         public void Update(Attributes attrs)
         {
             isUpdated = true;
+            attrsFromStyle = false;
             OnUpdate(attrs);
             this.attrs = attrs;
         }
@@ -468,6 +484,7 @@ namespace Tizen.TV.NUI
                 FocusLost -= OnControlFocusLost;
                 KeyEvent -= OnControlKeyEvent;
                 AddedToWindow -= OnControlAddedToWindow;
+                Relayout -= OnControlRelayout;
                 AccessibilityManager.Instance.EnlargeChanged -= OnEnlargeChanged;
                 showAnimation?.Dispose();
                 showAnimation = null;
@@ -490,6 +507,7 @@ namespace Tizen.TV.NUI
             FocusLost += OnControlFocusLost;
             KeyEvent += OnControlKeyEvent;
             AddedToWindow += OnControlAddedToWindow;
+            Relayout += OnControlRelayout;
             AccessibilityManager.Instance.EnlargeChanged += OnEnlargeChanged;
         }
 
@@ -505,16 +523,47 @@ namespace Tizen.TV.NUI
             }
 
             Attributes first = initialAttrs;
+            initialAttrs = null;
             if (first == null && style != null)
             {
-                first = StyleSet.GetAttribute(style, Size, AccessibilityManager.Instance.Enlarge, enlargeType, AccessibilityManager.Instance.HighContrast);
+                UpdateFromStyle();
+                return;
             }
-            initialAttrs = null;
 
             if (first != null)
             {
                 Update(first);
             }
+        }
+
+        /// <summary>
+        /// The attributes of the style are made for a size: while the control shows them, a new
+        /// size takes them again for that size (a list, for one, sizes its items after adding
+        /// them). Attributes given through Update stay as they are.
+        /// </summary>
+        private void OnControlRelayout(object sender, EventArgs e)
+        {
+            if (!attrsFromStyle || restyling || (SizeWidth == styledSize.Width && SizeHeight == styledSize.Height))
+            {
+                return;
+            }
+
+            restyling = true;
+            UpdateFromStyle();
+            restyling = false;
+        }
+
+        private void UpdateFromStyle()
+        {
+            Attributes styleAttrs = StyleSet.GetAttribute(style, Size, AccessibilityManager.Instance.Enlarge, enlargeType, AccessibilityManager.Instance.HighContrast);
+            if (styleAttrs == null)
+            {
+                return;
+            }
+
+            Update(styleAttrs);
+            attrsFromStyle = true;
+            styledSize = new Size(SizeWidth, SizeHeight, 0);
         }
 
         private void OnControlFocusGained(object sender, EventArgs e)
