@@ -1,7 +1,8 @@
 namespace Tizen.Tv.App.FirstScreen.Presentation
 {
     /// <summary>
-    /// Remote keys and show or hide transitions reported to every registered OnBPIListener.
+    /// Remote keys, show or hide transitions and the end of a channel scan, reported to every
+    /// registered OnBPIListener.
     /// </summary>
     public enum BPIEvent
     {
@@ -15,7 +16,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         Hide,
         HideTimeOut,
         ShowPopup,
-        HidePopup
+        HidePopup,
+        ChannelScanFinished
     };
 
     public interface OnBPIListener

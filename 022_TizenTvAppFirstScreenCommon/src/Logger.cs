@@ -760,7 +760,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
             
         }
 
-        public static void Debug(string s,
+        public static void Debug(string s = "",
             [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)

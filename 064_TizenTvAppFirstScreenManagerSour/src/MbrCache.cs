@@ -187,7 +187,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
                             // Single mode uses the first device's key map; every other mode uses
                             // the second's.
-                            if (entry.activityMode == MbrActivityMode.Single)
+                            if (entry.activityMode == MbrActivityMode.ActivityModeSTB)
                             {
                                 Logger.Info($"Use supportedKeyMapForFirst");
                                 cacheEntry.SupportedKeyMap = entry.supportedKeyMapForFirst;

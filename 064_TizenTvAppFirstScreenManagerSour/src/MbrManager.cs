@@ -1,17 +1,12 @@
-using FSCommon;
 using System;
 using System.Collections.Generic;
 using System.Runtime;
 using Tizen.TV.System.Framework.Lwipc;
 using Tizen.TV.System.Mbr;
-using Tizen.TV.Service.Source_List;
-using Tizen.TV.TVService;
 using Tizen.Tv.App.FirstScreen.Common;
 using static Tizen.Tv.App.FirstScreen.Common.EventManager;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.Fs;
-using Tizen.TV.Process.CA;
 using Tizen.TV.System;
 using Newtonsoft.Json.Linq;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
@@ -78,7 +73,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 // the cache or queuing the job throws. The deferred-key path still works then, but
                 // cache lookups would hit a null cache.
                 ConfigAdapter.GetInstance().RegisterConfigStrChanged(
-                    ConfigAdapter.EStrKey.FirstScreen_MBR_Updated, this);
+                    ConfigAdapter.EStrKey.CurrentSource, this);
             }
         }
 
@@ -94,7 +89,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 }
 
                 ConfigAdapter.GetInstance().UnregisterConfigStrChanged(
-                    ConfigAdapter.EStrKey.FirstScreen_MBR_Updated, this);
+                    ConfigAdapter.EStrKey.CurrentSource, this);
             }
             catch (Exception e)
             {
@@ -131,7 +126,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                         // side still holds it. The same instance is passed to unregister in the
                         // finalizer.
                         cbMbrStateChanged = new MBREventCallBack(OnMbrStateChanged);
-                        Mbr.RegisterEventCallback(cbMbrStateChanged, IntPtr.Zero, ReceiveType.GET_INFO_FROM_OTHER_MODULE);
+                        Mbr.RegisterEventCallback(cbMbrStateChanged, IntPtr.Zero, ReceiveType.AppRegisterMBREvent);
                     }
                 }
                 catch (Exception)
@@ -183,27 +178,27 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 // defaults and listeners are still notified.
                 switch ((ActivityModifyType)((object[])obj.param)[0])
                 {
-                    case ActivityModifyType.ACTIVITY_ADDED:
+                    case ActivityModifyType.ModifyTypeAdd:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.ADD;
                         mbrStateChangedEvent.Source = (ESourceType)int.Parse(sourceType);
                         break;
 
-                    case ActivityModifyType.ACTIVITY_DELETED:
+                    case ActivityModifyType.ModifyTypeDelete:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.DELETE;
                         mbrStateChangedEvent.Source = (ESourceType)int.Parse(sourceType);
                         break;
 
-                    case ActivityModifyType.ACTIVITY_MODIFIED:
+                    case ActivityModifyType.ModifyTypeSourceChange:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.MODIFY;
                         mbrStateChangedEvent.Source = (ESourceType)int.Parse(sourceType);
                         mbrStateChangedEvent.OldSource = (ESourceType)int.Parse(oldSourceType);
                         break;
 
-                    case ActivityModifyType.ACTIVITY_OPTICAL_ADDED:
+                    case ActivityModifyType.ModifyTypeOpticalAdd:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.OPTICAL_ADD;
                         break;
 
-                    case ActivityModifyType.ACTIVITY_OPTICAL_DELETED:
+                    case ActivityModifyType.ModifyTypeOpticalDelete:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.OPTICAL_DELETE;
                         break;
                 }
@@ -282,18 +277,16 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
                     switch (nmbrEventType)
                     {
-                        case MbrEventMessage.MBR_EVENT_SYSTEM_READY:
-                        case MbrEventMessage.MBR_EVENT_UPDATE_MBRACTIVITYINFO:
-                        case MbrEventMessage.MBR_EVENT_SYSTEM_MODIFIED:
-                        case MbrEventMessage.MBR_EVENT_SYSTEM_OPTICAL_ADD_COMPLETE:
-                        case MbrEventMessage.MBR_EVENT_SYSTEM_OPTICAL_DEL_COMPLETE:
+                        case MbrEventMessage.MessageServiceReady:
+                        case MbrEventMessage.MessageInfoChangeDone:
+                        case MbrEventMessage.MessageActivityModified:
                             cache.Build();
                             break;
                     }
 
                     // Only system-modified events reach listeners. The other rebuild events
                     // refresh the cache silently.
-                    if (nmbrEventType == MbrEventMessage.MBR_EVENT_SYSTEM_MODIFIED)
+                    if (nmbrEventType == MbrEventMessage.MessageActivityModified)
                     {
                         var objNotify = new Common.EventManager.Object(null, new object[] { nModifyType, sourceType, oldSourceType });
                         Send(NotifyMbrStateChanged, objNotify, Priority.Low);
@@ -315,7 +308,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             Logger.Debug($"[Key changed] {key}");
 
-            if (key == ConfigAdapter.EStrKey.FirstScreen_MBR_Updated && deferredJob != null)
+            if (key == ConfigAdapter.EStrKey.CurrentSource && deferredJob != null)
             {
                 if (CheckCurrentSource(deferredJob.SourceType))
                 {
@@ -398,20 +391,20 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             MbrCacheEntry entry = cache.Get(source);
             if (entry != null)
             {
-                Logger.Debug($"[{source}] MbrKeyIndex.STBMenu => {entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_MENU]}");
-                if (entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_MENU])
+                Logger.Debug($"[{source}] MbrKeyIndex.STBMenu => {entry.SupportedKeyMap[(int)MbrKeyIndex.STBMenu]}");
+                if (entry.SupportedKeyMap[(int)MbrKeyIndex.STBMenu])
                 {
                     list.Add("Home");
                 }
 
-                Logger.Debug($"[{source}] MbrKeyIndex.STBGuide => {entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_GUIDE]}");
-                if (entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_GUIDE])
+                Logger.Debug($"[{source}] MbrKeyIndex.STBGuide => {entry.SupportedKeyMap[(int)MbrKeyIndex.STBGuide]}");
+                if (entry.SupportedKeyMap[(int)MbrKeyIndex.STBGuide])
                 {
                     list.Add("EPG");
                 }
 
-                Logger.Debug($"[{source}] MbrKeyIndex.STBDVR => {entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_DVR]}");
-                if (entry.SupportedKeyMap[(int)MbrKeyIndex.KEY_STB_DVR])
+                Logger.Debug($"[{source}] MbrKeyIndex.STBDVR => {entry.SupportedKeyMap[(int)MbrKeyIndex.STBDVR]}");
+                if (entry.SupportedKeyMap[(int)MbrKeyIndex.STBDVR])
                 {
                     list.Add("Recording");
                 }
@@ -537,17 +530,17 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                     return;
                 }
 
-                MbrKeyIndex mbrKeyIndex = MbrKeyIndex.KEY_STB_MENU;
+                MbrKeyIndex mbrKeyIndex = MbrKeyIndex.STBMenu;
                 switch (functionName.ToUpperInvariant())
                 {
                     case "HOME":
-                        mbrKeyIndex = MbrKeyIndex.KEY_STB_MENU;
+                        mbrKeyIndex = MbrKeyIndex.STBMenu;
                         break;
                     case "EPG":
-                        mbrKeyIndex = MbrKeyIndex.KEY_STB_GUIDE;
+                        mbrKeyIndex = MbrKeyIndex.STBGuide;
                         break;
                     case "RECORDING":
-                        mbrKeyIndex = MbrKeyIndex.KEY_STB_DVR;
+                        mbrKeyIndex = MbrKeyIndex.STBDVR;
                         break;
                     default:
                         Logger.Error($"[STB send function key] FAILED to map from function name to key index.");
@@ -560,7 +553,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
                     // In main mode the key goes to the first device, and otherwise to the second
                     // device of the activity.
-                    if (mbrActivityInfo.activityMode == MbrActivityMode.MBR_ACTIVITY_MODE_MAIN)
+                    if (mbrActivityInfo.activityMode == MbrActivityMode.ActivityModeSTB)
                     {
                         deviceType = mbrActivityInfo.firstDeviceType;
                     }
@@ -616,7 +609,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             try
             {
                 ConfigAdapter.GetInstance().GetConfigStr(
-                    ConfigAdapter.EStrKey.FirstScreen_MBR_Updated, out string curSource);
+                    ConfigAdapter.EStrKey.CurrentSource, out string curSource);
 
                 Logger.Info($"cur. source = {curSource}");
 

@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             bool sad = true;
             string hacc = null;
-            Config.ConfigAdapter.GetInstance().GetConfigStr(Config.ConfigAdapter.EStrKey.SEF_STOP_HDMI_AUTO_CHANGE_CONDITION, out hacc);
+            Config.ConfigAdapter.GetInstance().GetConfigStr(Config.ConfigAdapter.EStrKey.HdmiAutoDetection, out hacc);
             // A null config string leaves the menu setting on.
             if (hacc?.StartsWith("OFF") == true)
             {
@@ -96,23 +96,23 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             Logger.Info("  HDMI Auto Detection Menu : " + sad.ToString());
 
             bool sscs = false;
-            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.SSC_SUPPORT, out sscs);
+            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.BtProfileBtSmartRc, out sscs);
             Logger.Info("  Quavilor Smart Control : " + sscs.ToString());
 
             bool cscs = true;
-            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.STANDARD_SUPPORT_IR_BLASTER, out cscs);
+            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.IrBlasterSupport, out cscs);
             Logger.Info("  IR Blaster : " + cscs.ToString());
 
             bool scx = false;
-            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.SUPPORT_IRB, out scx);
+            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.CxCoreIrBlasting, out scx);
             Logger.Info("  Support Cx Core : " + scx.ToString());
 
             bool shad = false;
-            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.SUPPORT_AUTO_CHANGE_HOTPLUG, out shad);
+            Config.ConfigAdapter.GetInstance().GetConfigBool(Config.ConfigAdapter.EBoolKey.HotPlugAutoDetectSupport, out shad);
             Logger.Info("  Support Hotplug Auto Detect : " + shad.ToString());
 
             int sadw = 0;
-            Config.ConfigAdapter.GetInstance().GetConfigInt(Config.ConfigAdapter.EIntKey.SUPPORT_AUTO_CHANGE_HOTPLUG_WIZARD, out sadw);
+            Config.ConfigAdapter.GetInstance().GetConfigInt(Config.ConfigAdapter.EIntKey.WizardAutoDetectStart, out sadw);
             Logger.Info("  Auto Detection Wizard Support : " + sadw);
 
             bool pm = false;
@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             Logger.Info("  Production Mode : " + pm.ToString());
 
             int t2m = 0;
-            Config.ConfigAdapter.GetInstance().GetConfigInt(Config.ConfigAdapter.EIntKey.TV_TO_MOBILE_OPERATION_MODE, out t2m);
+            Config.ConfigAdapter.GetInstance().GetConfigInt(Config.ConfigAdapter.EIntKey.TvToMobile, out t2m);
             Logger.Info("  TV to Mobile : " + t2m);
 
             // A zero timeout only polls the event, so a zero result means an update is already in
@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
                 // The MBR activity index is set before the viewer starts, so the viewer launches
                 // with the chosen index already in place.
-                Mbr.SetActivityIndex(sourceInfo.MbrActivityIndex);               
+                Mbr.SetActivityIndex((MbrActivityIndex)sourceInfo.MbrActivityIndex);               
 
                 AppLauncher.LaunchApp("org.tizen.tv-viewer", extras, false);
             }
@@ -267,8 +267,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 // The disposable guard covers only the SetSource call.
                 using (CheckDeadlock cdl = new CheckDeadlock("TVS: SetSource"))
                 {
-                    Tizen.TV.Broadcast.TVService.API.Interface.ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.PVR);
-                    int res = sourceControl.SetSource(sourceInfo.SourceType, "NoAppId");
+                    Tizen.TV.Broadcast.TVService.API.Interface.ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0);
+                    int res = sourceControl.SetSource((Tizen.TV.Broadcast.TVService.Types.Source)sourceInfo.SourceType, "NoAppId");
                     // Only a result of 1 counts as success. Any other value is logged and not
                     // raised.
                     if (res != 1)

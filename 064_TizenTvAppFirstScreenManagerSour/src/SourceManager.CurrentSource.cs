@@ -50,13 +50,13 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
       switch (key)
       {
-        case Config.EStrKey.ExtraCurSource:
+        case Config.EStrKey.CurrentSource:
           Logger.Debug($"[{key}] changed value : {changedValue}");
           // The new value is passed straight through. A last-service change passes null so the
           // current-source config is read again.
           EventManager.Send(OnCurrentSourceEventForMainThreadSwitching, new EventManager.Object(GetInstance(), ECurrentSourceEvent.Vconf, changedValue), EventManager.Priority.High);
           break;
-        case Config.EStrKey.LastSvcType:
+        case Config.EStrKey.LastService:
           Logger.Debug($"[{key}] changed value : {changedValue}");
           EventManager.Send(OnCurrentSourceEventForMainThreadSwitching, new EventManager.Object(GetInstance(), ECurrentSourceEvent.Vconf, null), EventManager.Priority.High);
           break;
@@ -218,7 +218,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
           {
             using (Tizen.TV.Broadcast.TVService.Types.ServiceData serviceData = Util.Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Main))
             {
-              if (serviceData.GetChannelType() == ChannelType.CHANNEL_TYPE_AIR_IP)
+              if (serviceData.GetChannelType() == ChannelType.Virtual)
               {
                 sourceID = "TVPLUS";
               }
@@ -351,7 +351,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                     case ESourceType.HDMI4:
                       if (!empty)
                       {
-                        ESourceMbrActivityIndex currentActivityIndex = Mbr.GetActivityIndex();
+                        ESourceMbrActivityIndex currentActivityIndex = (ESourceMbrActivityIndex)Mbr.GetActivityIndex();
 
                         // Matches the HDMI entry for the currently active MBR activity. If none
                         // matches, the ID is built from the per-source activity index and must
@@ -555,7 +555,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       {
         if (json == null)
         {
-          Config.GetInstance().GetConfigStr(Config.EStrKey.ExtraCurSource, out json);
+          Config.GetInstance().GetConfigStr(Config.EStrKey.CurrentSource, out json);
         }
 
         string currentSource = null;
@@ -573,7 +573,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         }
 
         string lastService;
-        Config.GetInstance().GetConfigStr(Config.EStrKey.LastSvcType, out lastService);
+        Config.GetInstance().GetConfigStr(Config.EStrKey.LastService, out lastService);
 
         Logger.Info($"CurrentSource : [{currentSource}]    LastService: [{lastService}]");
 

@@ -642,8 +642,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
     private void InitVconf()
     {
-      Config.GetInstance().RegisterConfigStrChanged(Config.EStrKey.ExtraCurSource, this);
-      Config.GetInstance().RegisterConfigStrChanged(Config.EStrKey.LastSvcType, this);
+      Config.GetInstance().RegisterConfigStrChanged(Config.EStrKey.CurrentSource, this);
+      Config.GetInstance().RegisterConfigStrChanged(Config.EStrKey.LastService, this);
     }
 
     private void DeinitSourceList()
@@ -654,8 +654,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
     private void DeinitVconf()
     {
-      Config.GetInstance().UnregisterConfigStrChanged(Config.EStrKey.ExtraCurSource, this);
-      Config.GetInstance().UnregisterConfigStrChanged(Config.EStrKey.LastSvcType, this);
+      Config.GetInstance().UnregisterConfigStrChanged(Config.EStrKey.CurrentSource, this);
+      Config.GetInstance().UnregisterConfigStrChanged(Config.EStrKey.LastService, this);
     }
 
     private void _GetSourceInfo(string sourceID, out SourceInfo sourceInfo)
@@ -926,13 +926,13 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         // type is Undefined.
         brandName = new List<string> { null, null };
 
-        if (info != null && info.firstDeviceType != MbrDeviceType.Undefined || (info != null && info.firstDeviceType == MbrDeviceType.FollowMainDeviceType))
+        if (info != null && info.firstDeviceType != MbrDeviceType.DeviceNone || (info != null && info.firstDeviceType == MbrDeviceType.DeviceTV))
         {
           brandName[0] = info.firstBrand.ToString();
           Logger.Info($"1st Brand: {brandName[0]}");
         }
 
-        if (info != null && info.secondDeviceType != MbrDeviceType.Undefined || (info != null && info.secondDeviceType == MbrDeviceType.FollowMainDeviceType))
+        if (info != null && info.secondDeviceType != MbrDeviceType.DeviceNone || (info != null && info.secondDeviceType == MbrDeviceType.DeviceTV))
         {
           brandName[1] = info.secondBrand.ToString();
           Logger.Info($"2nd Brand: {brandName[1]}");
@@ -947,16 +947,16 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       switch (sourceType)
       {
         case ESourceType.HDMI1:
-          Config.GetInstance().GetConfigInt(Config.EIntKey.OnHdmi5v, out cableState);
+          Config.GetInstance().GetConfigInt(Config.EIntKey.Hdmi1, out cableState);
           break;
         case ESourceType.HDMI2:
-          Config.GetInstance().GetConfigInt(Config.EIntKey.OnHdmi5v2, out cableState);
+          Config.GetInstance().GetConfigInt(Config.EIntKey.Hdmi2, out cableState);
           break;
         case ESourceType.HDMI3:
-          Config.GetInstance().GetConfigInt(Config.EIntKey.OnHdmi5v3, out cableState);
+          Config.GetInstance().GetConfigInt(Config.EIntKey.Hdmi3, out cableState);
           break;
         case ESourceType.HDMI4:
-          Config.GetInstance().GetConfigInt(Config.EIntKey.OnHdmi5v4, out cableState);
+          Config.GetInstance().GetConfigInt(Config.EIntKey.Hdmi4, out cableState);
           break;
         default:
           return false;
@@ -975,16 +975,16 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       switch (sourceType)
       {
         case ESourceType.HDMI1:
-          key = Config.EStrKey.OnHdmiDetection1;
+          key = Config.EStrKey.Hdmi1DetectState;
           break;
         case ESourceType.HDMI2:
-          key = Config.EStrKey.OnHdmiDetection2;
+          key = Config.EStrKey.Hdmi2DetectState;
           break;
         case ESourceType.HDMI3:
-          key = Config.EStrKey.OnHdmiDetection3;
+          key = Config.EStrKey.Hdmi3DetectState;
           break;
         case ESourceType.HDMI4:
-          key = Config.EStrKey.OnHdmiDetection4;
+          key = Config.EStrKey.Hdmi4DetectState;
           break;
         default:
           return false;
@@ -1067,10 +1067,10 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       {
         Logger.Error($"{readyForUse} ===> use previous data [{sourceInfo.SourceCategory}|{sourceInfo.MbrActivityIndex}|{sourceInfo.MbrActivityMode}]");
         // Before Done, only the stored fields are used: a cable box, or a home theater on an MBR
-        // activity at or above ONLY_HTS in STBHTS mode.
+        // activity at or above First in STBHTS mode.
         return (sourceInfo.SourceCategory == ESourceCategory.CABLE_BOX ||
           (sourceInfo.SourceCategory == ESourceCategory.HOME_THEATER &&
-           sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.ONLY_HTS &&
+           sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.First &&
            sourceInfo.MbrActivityMode == ESourceMbrActivityMode.STBHTS));
       }
 
@@ -1085,7 +1085,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
         Logger.Error($"Invalid Source: [{category}] [ORG:{sourceInfo.SourceCategory}]");
 
-        if (category == ESourceCategory.HOME_THEATER && sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.ONLY_HTS)
+        if (category == ESourceCategory.HOME_THEATER && sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.First)
         {
           ESourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);
 
@@ -1121,7 +1121,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
           Logger.Error($"Invalid Source: [{category}] [ORG:{sourceInfo.SourceCategory}]");
 
-          if (category == ESourceCategory.HOME_THEATER && sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.ONLY_HTS)
+          if (category == ESourceCategory.HOME_THEATER && sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.First)
           {
             ESourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);
 
@@ -1286,7 +1286,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     private bool _HasProviderSetting()
     {
       string mso;
-      Config.GetInstance().GetConfigStr(Config.EStrKey.OnTvStrMso, out mso);
+      Config.GetInstance().GetConfigStr(Config.EStrKey.OnTvSupport, out mso);
 
       Logger.Info("ontv support setting : " + mso);
 
@@ -1387,7 +1387,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
     public void OnPowerChange(Common.Manager.PowerManager.State state)
     {
-      if (state == Common.Manager.PowerManager.State.ACTIVE)
+      if (state == Common.Manager.PowerManager.State.On)
       {
         Logger.Info("Power State changed to ON");
         // The list is updated before the current source so the current ID can be resolved against
@@ -1410,13 +1410,13 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     {
       // Before the power manager exists the device is treated as on, so events during early init
       // are not dropped.
-      return (powerManager == null || powerManager.PowerState() == Common.Manager.PowerManager.State.ACTIVE);
+      return (powerManager == null || powerManager.PowerState() == Common.Manager.PowerManager.State.On);
     }
 
     /// <summary>
     /// ID is the type name plus a discriminator. Network and USB types append UniqueKey, for
     /// example "USB/key". Analog and HDMI types append the MBR index only when it is at or above
-    /// ONLY_HTS, for example "HDMI1/3". Every other type is the bare name, such as "TV".
+    /// First, for example "HDMI1/3". Every other type is the bare name, such as "TV".
     /// </summary>
     private string _GenerateSourceID(SourceInfo sourceInfo)
     {
@@ -1445,7 +1445,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
           case ESourceType.HDMI2:
           case ESourceType.HDMI3:
           case ESourceType.HDMI4:
-            if (sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.ONLY_HTS)
+            if (sourceInfo.MbrActivityIndex >= ESourceMbrActivityIndex.First)
             {
               sourceID = sourceID + "/" + Convert.ToInt32(sourceInfo.MbrActivityIndex);
             }
@@ -1641,7 +1641,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     private static void DelegateSourceListChanged(SourceChangedEventType eventType, IntPtr userData)
     {
       Logger.Debug("SourceChangedEventType : " + eventType.ToString());
-      if (eventType == SourceChangedEventType.SOURCE_CHANGE_EVENT_NONE)
+      if (eventType == SourceChangedEventType.invalid)
       {
         return;
       }

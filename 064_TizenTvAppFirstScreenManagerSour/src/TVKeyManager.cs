@@ -163,8 +163,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                     }
 
                     // op application tvkey & operator install signal check 
-                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationChanged, System.IntPtr.Zero, Profile.TV, 0);
-                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationReChanged, System.IntPtr.Zero, Profile.TV, 0);
+                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationChanged, System.IntPtr.Zero, Profile.Main, 0);
+                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationReChanged, System.IntPtr.Zero, Profile.Main, 0);
                 }
                 catch (System.DllNotFoundException e)
                 {

@@ -1,4 +1,3 @@
-using CSFS.Manager.Source.API;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -122,7 +121,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             {
                 foreach (var data in cache)
                 {
-                    if (data.Value.GetChannelType() != ChannelType.NON_RF)
+                    if (data.Value.GetChannelType() != ChannelType.Virtual)
                         count++;
                 }
             }
@@ -145,12 +144,12 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                     // The result is the first match in dictionary enumeration order. If nothing
                     // matches, the return value is 0, so callers cannot tell that from a real id
                     // of 0.
-                    if ((isSourceRF == true) && (channelType != ChannelType.NON_RF))
+                    if ((isSourceRF == true) && (channelType != ChannelType.Virtual))
                     {
                         serviceId = data.GetServiceId();
                         break;
                     }
-                    else if ((isSourceRF == false) && (channelType == ChannelType.NON_RF))
+                    else if ((isSourceRF == false) && (channelType == ChannelType.Virtual))
                     {
                         serviceId = data.GetServiceId();
                         break;
@@ -161,7 +160,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             return serviceId;
         }
 
-        public void SyncCache(bool loadFileFirst)
+        public void SyncCache(bool loadFileFirst = false)
         {
             lock (autolock)
             {
@@ -324,18 +323,18 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             var tempCache = new Dictionary<ulong, ServiceData>();
             tempCache.Clear();
             // The order matters. Dictionary enumeration order is what GetFirstServiceID and the
-            // saved file follow, so favorite lists come first. NON_RF entries come last.
+            // saved file follow, so favorite lists come first. Virtual (non-RF) entries come last.
             var types = new ChannelType[]
             {
-                        ChannelType.CHANNEL_TYPE_SATELLITE_FAVORITE,
-                        ChannelType.CHANNEL_TYPE_CABLE_FAVORITE,
-                        ChannelType.CHANNEL_TYPE_TERRESTRIAL_FAVORITE,
-                        ChannelType.CHANNEL_TYPE_SATELLITE,
-                        ChannelType.CHANNEL_TYPE_CABLE,
-                        ChannelType.NON_RF
+                        ChannelType.SDTV,
+                        ChannelType.CDTV,
+                        ChannelType.DTV,
+                        ChannelType.SDTV,
+                        ChannelType.CDTV,
+                        ChannelType.Virtual
             };
 
-            var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.PRIMARY, 0);
+            var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
             var mode_ = new TvMode();
             serviceNavigation.GetTvMode(mode_);
 
@@ -352,7 +351,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 {
                     try
                     {
-                        var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.PRIMARY, 0);
+                        var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0);
                         string serviceName = "";
                         if (serviceDataUtility.GetServiceName(data.GetServiceId(), ref serviceName, true))
                         {
@@ -416,25 +415,25 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             var cri = new CriteriaHelper();
 
-            cri.Fetch(CriteriaFieldName.SERVICE_ID);
-            cri.Fetch(CriteriaFieldName.SERVICE_NAME);
-            cri.Fetch(CriteriaFieldName.MAJOR);
-            cri.Fetch(CriteriaFieldName.MINOR);
-            cri.Fetch(CriteriaFieldName.CHANNEL_TYPE);
+            cri.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_ID_LONGINT);
+            cri.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_NAME);
+            cri.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MAJOR_CHANNEL_NUM_INTEGER);
+            cri.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MINOR_CHANNEL_NUM_INTEGER);
+            cri.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM);
 
             // A value of -1 means no channel-type filter. A null serviceID means no id filter.
             // ulong.Parse throws on an id that is not a number.
             if (channelType != (ChannelType)(-1))
             {
-                cri.Where(CriteriaFieldName.CHANNEL_TYPE, (int)channelType);
+                cri.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)channelType);
             }
 
             if (serviceID != null)
             {
-                cri.Where(CriteriaFieldName.SERVICE_ID, ulong.Parse(serviceID));
+                cri.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_ID_LONGINT, ulong.Parse(serviceID));
             }
 
-            cri.OrderBy(CriteriaFieldName.MAJOR);
+            cri.OrderBy(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MAJOR_CHANNEL_NUM_INTEGER);
 
             return cri;
         }

@@ -38,9 +38,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 TVSCache.SyncCache(true);
                 checkTime.Check();
 
-                ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.MODIFY_CHANNEL_INFO, this);
-                ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.CHANNEL_SEARCH_ACTIVATE, this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NUM_OF_VIRTUAL_SERVICE, this);
+                ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.ModifyChannelInfo, this);
+                ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.ChannelSearchActivate, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
 
                 Presentation.BPI.GetInstance().RegisterEvent(this);
                 
@@ -61,9 +61,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             Logger.Debug("Destructor");
 
-            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.MODIFY_CHANNEL_INFO, this);
-            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.CHANNEL_SEARCH_ACTIVATE, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NUM_OF_VIRTUAL_SERVICE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.ModifyChannelInfo, this);
+            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.ChannelSearchActivate, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
 
             TVKeyManager.GetInstance().UnregisterEventHandler(this);
             Presentation.BPI.GetInstance().UnregisterEvent(this);
@@ -177,10 +177,10 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             switch (state)
             {
                 // Channel is not loaded yet at view state
-                case PowerManager.State.OPERATING_VIEW:
+                case PowerManager.State.On:
                     // If all three counts are zero, the cache may have been filled before channels
                     // were loaded, so it is resynced once in this state.
-                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NUM_OF_VIRTUAL_SERVICE, out var channelTypeTVPlus);
+                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumOfVirtualService, out var channelTypeTVPlus);
                     var channelTypeRF = TVSCache.GetRFChannelCount();
                     var channelTypeMbrStb = MbrManager.GetInstance().MbrSTBCount();
 
@@ -266,7 +266,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         /// Always returns an object. If the query throws, the result is a default ServiceData, not
         /// null.
         /// </summary>
-        public ServiceData GetCurrentServiceData(Profile profile = Profile.PERSIST)
+        public ServiceData GetCurrentServiceData(Profile profile = Profile.Main)
         {
             ServiceData serviceData = new ServiceData();
 
@@ -310,7 +310,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 IServiceNavigation contents;
                 using (new CheckDeadlock("CreateServiceNavigation"))
                 {
-                    contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.PERSIST, 0);
+                    contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                 }
                 TvMode tvmode = new TvMode();
                 using (new CheckDeadlock("IServiceNavigation::GetTvMode"))
@@ -335,7 +335,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             try
             {
-                IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.PERSIST, 0);
+                IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
 
                 TvMode tvMode = new TvMode();
 
@@ -357,7 +357,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             try
             {
-                IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.PERSIST, 0);
+                IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
 
                 TvMode tvmode = new TvMode();
                 ulong serviceId = 0;
@@ -406,36 +406,35 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             {
                 using (new CheckTime("GetServiceCount"))
                 {
-                    IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.PERSIST, 0);
+                    IServiceNavigation contents = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
 
                     TvMode requestTvMode = new TvMode();
                     requestTvMode.antennaMode = antennaMode;
                     requestTvMode.serviceMode = serviceMode;
 
                     CriteriaHelper criteria = new CriteriaHelper();
-                    criteria.Fetch(GetServiceListDataFilter.ALL_FILTER);
+                    criteria.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_ID_LONGINT);
 
                     switch (antennaMode)
                     {
-                        case AntennaMode.AIR:
+                        case AntennaMode.Air:
                             // Two Where calls on the same Kind field are expected to match either
                             // kind, for example terrestrial or analog for AIR.
-                            criteria.Where(GetServiceListDataFilter.Kind, (int)ChannelType.TerrestrialRF);
-                            criteria.Where(GetServiceListDataFilter.Kind, (int)ChannelType.AnalogRF);
+                            criteria.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)ChannelType.DTV);
+                            criteria.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)ChannelType.ATV);
                             break;
-                        case AntennaMode.CABLE:
-                            criteria.Where(GetServiceListDataFilter.Kind, (int)ChannelType.CableRF);
-                            criteria.Where(GetServiceListDataFilter.Kind, (int)ChannelType.AnalogCableRF);
+                        case AntennaMode.Cable:
+                            criteria.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)ChannelType.CDTV);
+                            criteria.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)ChannelType.CATV);
                             break;
-                        case AntennaMode.MEDIA:
                         // Any antenna mode other than AIR or CABLE counts media content.
                         default:
-                            criteria.Where(GetServiceListDataFilter.Kind, (int)ChannelType.MediaContent);
+                            criteria.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)ChannelType.Media);
                             break;
                     }
 
                     List<ServiceData> serviceList = new List<ServiceData>();
-                    contents.GetServiceList(criteria, serviceList, requestTvMode, ServiceListType.SortOrder, false);
+                    contents.GetServiceList(criteria, serviceList, requestTvMode, ServiceListType.All, false);
 
                     Logger.Info($"[AntennaMode {requestTvMode.antennaMode}, ServieMode {requestTvMode.serviceMode}] Count {serviceList.Count}");
                     count = serviceList.Count;
@@ -452,7 +451,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             Logger.Info($"OnVConfChangedBool {key} => {changedValue}");
 
-            if (key == ConfigAdapter.EBoolKey.CHANNEL_SEARCH_ACTIVATE)
+            if (key == ConfigAdapter.EBoolKey.ChannelSearchActivate)
             {
                 // This case means the ChannelSearchSettings is finished.
                 if (IsChannelSearchRunning && changedValue == false)
@@ -466,7 +465,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 IsChannelSearchRunning = changedValue;
             }
 
-            if (key == ConfigAdapter.EBoolKey.MODIFY_CHANNEL_INFO)
+            if (key == ConfigAdapter.EBoolKey.ModifyChannelInfo)
             {
                 // Only a change to true triggers a sync. Clearing the flag does nothing.
                 if (changedValue == true)
@@ -482,7 +481,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             Logger.Info($"OnVConfChangedInt {key} => {changedValue}");
 
             // Any change to this value triggers a sync, including a change to 0.
-            if (key == ConfigAdapter.EIntKey.NUM_OF_VIRTUAL_SERVICE)
+            if (key == ConfigAdapter.EIntKey.NumOfVirtualService)
             {
                 Logger.Error("Sync TVService cache because of NumOfVirtualService");
                 TVSCache.SyncCache();

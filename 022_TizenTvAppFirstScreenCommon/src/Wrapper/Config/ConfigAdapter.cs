@@ -46,11 +46,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             HotelMenuDisplay = 27,
             AppsDownloadable = 28,
             UsbEnable = 29,
-            SystemInfoKeyEnd = 30,
+            IrBlasterSupport = 30,
+            SystemInfoKeyEnd = 31,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 81 to 83 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 82 to 84 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -115,35 +116,36 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             PmState = 56,
             DeletePrivateInfo = 57,
             CheckInStatus = 58,
-            CommonKeyEnd = 59,
+            TvToMobile = 59,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 60,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            InfoLinkServerType = 61,
-            RegionKind = 62,
-            NumberOfTuner = 63,
-            NumberOfDtv = 64,
-            NumberOfAtv = 65,
-            EdenQuickSetting = 66,
-            ErrorPopupOnOff = 67,
-            PvrSupported = 68,
-            PanelResolutionHeight = 69,
-            RegionKindEnum = 70,
-            VirtualChannelSupport = 71,
-            DdrMemorySize = 72,
-            NumberOfPreloading = 73,
-            NumberOfDisplay = 74,
-            PlatformSmartType = 75,
-            FlashSize = 76,
-            VoiceRecognitionSupported = 77,
-            TvModelType = 78,
-            GameMode = 79,
-            SystemInfoKeyEnd = 80,
+            SystemInfoKeyStart = 61,
+            InfoLinkServerType = 62,
+            RegionKind = 63,
+            NumberOfTuner = 64,
+            NumberOfDtv = 65,
+            NumberOfAtv = 66,
+            EdenQuickSetting = 67,
+            ErrorPopupOnOff = 68,
+            PvrSupported = 69,
+            PanelResolutionHeight = 70,
+            RegionKindEnum = 71,
+            VirtualChannelSupport = 72,
+            DdrMemorySize = 73,
+            NumberOfPreloading = 74,
+            NumberOfDisplay = 75,
+            PlatformSmartType = 76,
+            FlashSize = 77,
+            VoiceRecognitionSupported = 78,
+            TvModelType = 79,
+            GameMode = 80,
+            SystemInfoKeyEnd = 81,
 
             // system setting key
-            SystemSettingKeyStart = 81,
-            CountrySetting = 82,
-            SystemSettingKeyEnd = 83,
+            SystemSettingKeyStart = 82,
+            CountrySetting = 83,
+            SystemSettingKeyEnd = 84,
         };
 
         /// <summary>
@@ -204,16 +206,17 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             MusicInfo = 48,
             SpeakerID = 49,
             CloneResult = 50,
-            CommonKeyEnd = 51,
+            HdmiAutoDetection = 51,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 52,
 
             // system info keys
-            SystemInfoKeyStart = 52,
-            LocalSet = 53,
-            SwVersion = 54,
-            SwVersionModel = 55,
-            BuildString = 56,
-            PluginPath = 57,
-            SystemInfoKeyEnd = 58,
+            SystemInfoKeyStart = 53,
+            LocalSet = 54,
+            SwVersion = 55,
+            SwVersionModel = 56,
+            BuildString = 57,
+            PluginPath = 58,
+            SystemInfoKeyEnd = 59,
         };
 
         private CommonConfig commonConfigAdaptee = null;

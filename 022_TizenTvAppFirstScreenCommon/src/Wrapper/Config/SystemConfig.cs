@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
                 return;
             }
 
-            // Every system info bool key lying between 12 and 30 appears here. A key added to that
+            // Every system info bool key lying between 12 and 31 appears here. A key added to that
             // range but not to this map is routed here by the adapter and then returns false.
             systemBoolKey = new Dictionary<ConfigAdapter.EBoolKey, SystemInfoKeye>();
             systemBoolKey.Add(ConfigAdapter.EBoolKey.TtvSupport, SystemInfoKeye.SystemInfoKeyTtvSupported);
@@ -51,6 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             systemBoolKey.Add(ConfigAdapter.EBoolKey.HotelMenuDisplay, SystemInfoKeye.SystemInfoKeyHotelMenuDisplay);
             systemBoolKey.Add(ConfigAdapter.EBoolKey.AppsDownloadable, SystemInfoKeye.SystemInfoKeyAppsDownloadable);
             systemBoolKey.Add(ConfigAdapter.EBoolKey.UsbEnable, SystemInfoKeye.SystemInfoKeyUsbEnable);
+            systemBoolKey.Add(ConfigAdapter.EBoolKey.IrBlasterSupport, SystemInfoKeye.SystemInfoKeyUartIrBlasterSupported);
         }
 
         /// <summary>
