@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Linq;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.StandIn;
+using Tizen.TV.NUI;
+using Xunit;
+
+namespace Tests
+{
+    public class ComponentTests
+    {
+        static ComponentTests() => new ComponentEntry().Initialize();
+
+        static Key Press(string name) => new Key(name, Key.StateType.Down);
+
+        static T Find<T>(View root, string name) where T : View
+        {
+            for (uint i = 0; i < root.ChildCount; i++)
+            {
+                View child = root.GetChildAt(i);
+                if (child.Name == name && child is T found)
+                    return found;
+                T inner = Find<T>(child, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+
+        // Runs what the stand-in host has queued so far (finished animations, posted work).
+        static void Drain()
+        {
+            MainLoop.Post(MainLoop.Quit);
+            MainLoop.Run();
+        }
+
+        static TextItem ShownTextItem(string style, int width, int height)
+        {
+            var item = new TextItem(style) { Size = new Size(width, height, 0) };
+            Window.Instance.Add(item);
+            return item;
+        }
+
+        class ItemBridge : LinearBridge
+        {
+            public ItemBridge(int count) : base(Enumerable.Range(0, count).Cast<object>().ToList()) { }
+            public override View GetItemView(int groupIndex, int itemIndex) => new View();
+            public override Size GetNormalSize(int groupIndex, int itemIndex) => new Size(100, 50, 0);
+        }
+
+        [Theory]
+        [InlineData(null, null, 360, 0, 0)]
+        [InlineData("sub", null, 175, 205, 175)]
+        [InlineData("sub", 0.75f, 262, 292, 87)]
+        public void SingleLine05MainTextTakesTheSubTextRoomOrItsRatioOfTheRow(string subText, float? ratio, int mainWidth, int subX, int subWidth)
+        {
+            // The style's text box is 400 - 40 - 10 = 350 wide, starts at 20, with a 10 gap and a 0.5 ratio.
+            TextItem item = ShownTextItem("C_TextItem_WhiteSingleline05", 400, 80);
+            item.MainText = "main";
+            item.SubText1 = subText;
+            item.MainTextOccupyRatio = ratio;
+
+            Assert.Equal(mainWidth, Find<TextLabel>(item, "MainText").Size2D.Width);
+            TextLabel sub = Find<TextLabel>(item, "SubText1");
+            Assert.Equal(subText == null, sub == null);
+            if (sub != null)
+            {
+                Assert.Equal(subX, (int)sub.PositionX);
+                Assert.Equal(subWidth, sub.Size2D.Width);
+                Assert.Equal("sub", sub.Text);
+            }
+        }
+
+        [Theory]
+        [InlineData(true, false, "highlight/r_highlight_bg_focus_9patch.png", 314, 104)]
+        [InlineData(true, true, "highlight/r_highlight_bg_focus_9patch.png", 314, 104)]
+        [InlineData(false, true, "c_textitem/c_textitem_bg_select_9patch.png", 300, 80)]
+        [InlineData(false, false, "c_textitem/c_textitem_normal_transparentbg.png", 300, 80)]
+        public void TextItemBackgroundShowsFocusOverSelectionGrownByTheStateBorder(bool focused, bool selected, string image, int width, int height)
+        {
+            TextItem item = ShownTextItem("C_TextItem_WhiteSingleline05", 300, 80);
+            item.StateFocused = focused;
+            item.StateSelected = selected;
+
+            ImageView background = Find<ImageView>(item, "BackgroundView");
+            Assert.EndsWith(image, background.ResourceUrl);
+            Assert.Equal(new[] { width, height }, new[] { background.Size2D.Width, background.Size2D.Height });
+        }
+
+        [Theory]
+        [InlineData(false, 2)]
+        [InlineData(true, 0)]
+        public void LinearViewStopsAtTheLastItemUnlessCircular(bool circular, int expected)
+        {
+            var list = new LinearView("C_LinearView_Default") { Size = new Size(1000, 100, 0), StateRightCircularEnable = circular };
+            Window.Instance.Add(list);
+            list.SetBridge(new ItemBridge(3));
+            FocusManager.Instance.SetCurrentFocusView(list);
+            Drain();
+
+            for (int i = 0; i < 3; i++)
+            {
+                list.MoveFocus("Right");
+                Drain();
+            }
+            list.GetFocusItemIndex(out int group, out int item);
+            Assert.Equal((0, expected), (group, item));
+        }
+
+        [Theory]
+        [InlineData("Up", 1)]
+        [InlineData("Down", -1)]
+        public void LinearViewHandsVerticalKeysOutAsListFocusOut(string key, int direction)
+        {
+            var list = new LinearView("C_LinearView_Default") { Size = new Size(1000, 100, 0) };
+            Window.Instance.Add(list);
+            list.SetBridge(new ItemBridge(2));
+            FocusManager.Instance.SetCurrentFocusView(list);
+            Drain();
+            var events = new List<LinearView.ListEventArgs>();
+            list.LinearViewEvent += (s, e) => events.Add(e);
+
+            list.MoveFocus(key);
+
+            LinearView.ListEventArgs focusOut = Assert.Single(events, e => e.EventType == LinearView.ListEventType.ListFocusOut);
+            Assert.Equal(direction, focusOut.param[2]);
+            list.GetFocusItemIndex(out _, out int item);
+            Assert.Equal(0, item);
+        }
+
+        [Fact]
+        public void BottomPopupMovesAlongItsButtonRowAndLeavesTheEndsAndUpToItsOwner()
+        {
+            var popup = new Popup("C_PopupBasic_WhiteBottom") { Size = new Size(966, 440, 0) };
+            popup.ButtonCount = 3;
+            Window.Instance.Add(popup);
+            var events = new List<Popup.EventType>();
+            popup.PopupEvent += (s, e) => events.Add(e.PopupEventType);
+
+            Assert.False(popup.OnKey(Press("Left")));
+            Assert.True(popup.OnKey(Press("Right")));
+            Assert.True(popup.OnKey(Press("Right")));
+            Assert.False(popup.OnKey(Press("Right")));
+            Assert.Equal(2, popup.FocusedButtonIndex);
+
+            Assert.False(popup.OnKey(Press("Up")));
+            Assert.Equal(new[] { Popup.EventType.ButtonKeyUp }, events);
+        }
+
+        [Fact]
+        public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
+        {
+            var list = new ListView((ListView.Attributes)null) { Size = new Size(400, 300, 0) };
+            Window.Instance.Add(list);
+            var bridge = new ListBridge(new List<object> { "a", "b" });
+            list.SetBridge(bridge);
+            var events = new List<ListView.ListEventArgs>();
+            list.ListEvent += (s, e) => events.Add(e);
+
+            Assert.False(list.OnKey(Press("Up")));
+            Assert.True(list.OnKey(Press("Down")));
+            Assert.False(list.OnKey(Press("Down")));
+            Assert.True(list.OnKey(Press("Return")));
+
+            Assert.Equal(new[] { ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemFocused, ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemSelected },
+                events.Select(e => e.EventType));
+            Assert.Equal((int)Direction.Up, events[0].param[0]);
+            Assert.Equal((0, 1), (events[1].param[0], events[1].param[1]));
+            Assert.Equal((int)Direction.Down, events[2].param[0]);
+            Assert.Equal(1, events[3].param[0]);
+        }
+    }
+}
