@@ -9,9 +9,6 @@ using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper;
 using Newtonsoft.Json;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.SourceManager;
-using Tizen.Tv.App.FirstScreen.Manager.MakeYourSmartHuba;
-using Tizen.Applications.PackageManagerWrapper;
 using Tizen.Tv.App.FirstScreen.Components.Web;
 
 namespace Tizen.Tv.App.FirstScreen.Components
@@ -66,11 +63,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             Logger.Error($"OnComplete:{success}");
             if (success)
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.MAKE_YOUR_SMARTHUB, "done");
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.MakeYourSmartHub, "done");
             else
             {
-                Logger.Error($"ChangeAppLayer:{Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.CHANGE_LANGUAGE)}");
-                if (Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.CHANGE_LANGUAGE) == 0)
+                Logger.Error($"ChangeAppLayer:{Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer)}");
+                if (Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer) == 0)
                 {
                     EventManager.Send(CbRetryMakeYourSmartHub, new EventManager.Object(this));
                 }
@@ -98,14 +95,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             using (new CheckTime("LoadSmartHub"))
             {
-                Logger.Debug("RET: " + ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MAKE_YOUR_SMARTHUB, out string value) + " KEY_MAKE_YOUR_SMARTHUB:" + value.Length + "->" + value ?? "NULL.");
+                Logger.Debug("RET: " + ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MakeYourSmartHub, out string value) + " KEY_MAKE_YOUR_SMARTHUB:" + value.Length + "->" + value ?? "NULL.");
 
                 FileInfo file = new FileInfo(DB.PATH_DATA + filename);
                 Logger.Debug("file Path: " + DB.PATH_DATA + filename);
                 Logger.Debug("file.Exists: " + file.Exists);
                 Logger.Debug("force:  " + force);
 
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.USER_AGREE, out int isAgree);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.DefaultDisclaimerAgree, out int isAgree);
                 Logger.Debug($"isAgree:{isAgree}");
 
                 List<string> list = new List<string>();
@@ -114,12 +111,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 // Without consent the import branch is skipped, and listeners can still fill the
                 // empty list on reset.
-                if ((Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.SMARTHUB_NOTIFY) == 1) || force)
+                if ((Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.TryMakeYourSmartHub) == 1) || force)
                 {
                     if (isAgree == 1)
                     {
-                        Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.SMARTHUB_NOTIFY, 0);
-                        ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.MAKE_YOUR_SMARTHUB, "");
+                        Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TryMakeYourSmartHub, 0);
+                        ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.MakeYourSmartHub, "");
 
                         Logger.Debug("LoadSmartHub START");
 
@@ -359,15 +356,15 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             LoadApps();
 
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.INIT, out int init);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AppLayerInit, out int init);
 
             // First run only. Web apps, the browser and the TV-plus live entry are stripped from
             // the loaded row.
             if (init == 0)
             {
-                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.CHECK_LAUNCH_WEBAPPS, 1);
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.INIT, 1);
-                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.CHECK_LAUNCH_WEBAPPS, 0);
+                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerSmartHubReset, 1);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.AppLayerInit, 1);
+                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerSmartHubReset, 0);
 
                 Logger.Debug($"Delete all webapps.");
 
@@ -393,7 +390,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     if (itemid == "org.tizen.browser")
                     {
                         Logger.Debug($"Change for empty value");
-                        ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.NORMAL_BROWSER, "");
+                        ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.ThirdPartyInternetPreviousId, "");
                     }
                 }
 

@@ -52,23 +52,23 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 demoThread.Start();
 
                 Singleton<Disclaimer>.GetInstance().RegisterEventHandler(this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FIRSTSCREEN_RESET, this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SMARTHUB_RESET_READY, this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SMARTHUB_RESET_EVENT, this);
-                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.TRIGGER_SMARTHUB_RESET, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenReset, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenResetReady, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SmartHubResetEvent, this);
+                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
             }
         }
 
         ~AppListManagerST()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.FIRSTSCREEN_RESET, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SMARTHUB_RESET_READY, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SMARTHUB_RESET_EVENT, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenReset, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenResetReady, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SmartHubResetEvent, this);
             Logger.UnregisterException(this);
             Singleton<Disclaimer>.GetInstance().UnregisterEventHandler(this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MakeYourSmartHub, this);
             bgLoading.Destroy();
-            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.TRIGGER_SMARTHUB_RESET, this);
+            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
         }
 
         protected void NotifyComponent()
@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             FSWebAppCommon webCommon = new FSWebAppCommon();
             String setting = string.Format("{0};true", "com.quavilor.tv.store");
             int preloadingCount = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.PRELOADING_COUNT, out preloadingCount);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfPreloading, out preloadingCount);
             Logger.Debug("PreloadingCount: " + preloadingCount);
             // The string has the form
             // "<store>;true|PreloadingCount;N|MAX;M|BEGIN;|<id>;true|...|END;<count>". Each tile
@@ -133,14 +133,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
             }
 
             setting += string.Format("|END;{0}", totalcount);
-            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SMART_HUB_ICON_HIDE_LIST, setting);
+            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.LauncherList, setting);
         }
 
         public void OnChange(ConfigAdapter.EStrKey key, String changedValue)
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB:
+                case ConfigAdapter.EStrKey.MakeYourSmartHub:
                     OnMakeYourSmartHub(key, changedValue);
                     break;
 
@@ -153,15 +153,15 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             switch (key)
             {
-                case ConfigAdapter.EIntKey.FIRSTSCREEN_RESET:
+                case ConfigAdapter.EIntKey.FirstScreenReset:
                     OnFirstScreenReset(key, changedValue);
                     break;
 
-                case ConfigAdapter.EIntKey.SMARTHUB_RESET_READY:
+                case ConfigAdapter.EIntKey.FirstScreenResetReady:
                     OnFirstScreenResetReady(key, changedValue);
                     break;
 
-                case ConfigAdapter.EIntKey.SMARTHUB_RESET_EVENT:
+                case ConfigAdapter.EIntKey.SmartHubResetEvent:
                     OnSmartHubResetEvent(key, changedValue);
                     break;
 
@@ -178,7 +178,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             switch (key)
             {
-                case Vdb.IntegerKey.TRIGGER_SMARTHUB_RESET:
+                case Vdb.IntegerKey.TriggerSmartHubReset:
                     OnTriggerSmartHubReset(key, value);
                     break;
             }
@@ -227,7 +227,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                         if (id == "org.tizen.browser")
                         {
                             Logger.Debug($"Change for empty value");
-                            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.THIRD_PARTY_INTERNET_PREVIOUS_ID, "");
+                            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.ThirdPartyInternetPreviousId, "");
                         }
                     }
 
@@ -367,7 +367,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             PowerManager pm = new PowerManager();
 
             string path;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MOUNT_PATH_NAME, out path);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MountPathName, out path);
             // The flag file name is the configured mount path name followed by "-demo", looked up
             // on the first USB drive only.
             path += "-demo";
@@ -378,12 +378,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 Thread.Sleep(3000);
 
-                if (pm.PowerState() != PowerStateType.NORMAL)
+                if (pm.PowerState() != PowerManager.State.On)
                 {
                     continue;
                 }
 
-                if (!ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.USB_MOUNTED, out var usbStatus) || usbStatus == 0)
+                if (!ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UsbMounted, out var usbStatus) || usbStatus == 0)
                 {
                     continue;
                 }
@@ -415,14 +415,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             Logger.Debug("A");
             AppListManagerST app = (AppListManagerST)obj.userdata;
-            app.OnMakeYourSmartHub(ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB, null);
+            app.OnMakeYourSmartHub(ConfigAdapter.EStrKey.MakeYourSmartHub, null);
         }
 
         private void OnMakeYourSmartHub(ConfigAdapter.EStrKey key, String changedValue)
         {
             Logger.Debug("OnMakeYourSmartHub : " + changedValue);
 
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB, out string makeYourSmartHub);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MakeYourSmartHub, out string makeYourSmartHub);
             if (makeYourSmartHub == "done")
             {
                 using (CheckTime check = new CheckTime("OnMakeYourSmartHub done"))
@@ -432,7 +432,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     {
                         // Voice commands are unregistered before the children go away; LoadApp
                         // registers them again through UpdateNoti.
-                        Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TRIGGER_THIRD_PARTY_INTERNET_PREVIOUS_ID, 1);
+                        Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TryMakeYourSmartHub, 1);
                         Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommandList(componentSystemLayer?.ChildAll(), VCAction.CompSelect, false);
                         Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommandList(componentAppLayer?.ChildAll(), VCAction.CompSelect, false);
 
@@ -517,7 +517,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 Logger.Debug("=> DATA:" + json);
 
-                var f = new DirectoryInfo("/home/owner/share/voltapps/firstscreen_data/");
+                var f = new global::System.IO.DirectoryInfo("/home/owner/share/voltapps/firstscreen_data/");
                 if (!f.Exists)
                 {
                     f.Create();
@@ -597,7 +597,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             // TRIGGER_USER_MOVING is set only when the caller asks for a move.
             if (move)
             {
-                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TRIGGER_USER_MOVING, 1);
+                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerUserMoving, 1);
             }
 
             return ret;
@@ -632,7 +632,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             if (move)
             {
-                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TRIGGER_USER_MOVING, 1);
+                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerUserMoving, 1);
             }
 
             return ret;
@@ -694,7 +694,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             // A move always counts as user movement, unlike add and insert, which set it only on
             // request.
-            Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TRIGGER_USER_MOVING, 1);
+            Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerUserMoving, 1);
         }
 
         public List<String> Components()
@@ -985,8 +985,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 Logger.CheckTime("LoadApp - Register events");
                 // Unregistering first keeps the listener from being registered twice when LoadApp
                 // runs again after a reset.
-                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB, this);
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.MAKE_YOUR_SMART_HUB, this);
+                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MakeYourSmartHub, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.MakeYourSmartHub, this);
 
                 check.Check();
 
@@ -1062,7 +1062,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             if (checkEntryPoint)
             {
-                string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APP_CONTROL_DATA);
+                string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
                 Logger.Debug("AppControlData: " + appControlData);
                 if (appControlData == null || appControlData == "")
                 {
@@ -1119,7 +1119,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private bool SetFocusOnVoiceCommand()
         {
-            string caller = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APPID);
+            string caller = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + caller);
             // Applies only when launched by the voice app with entry point "settings"; focus goes
             // to the first settings item.
@@ -1127,7 +1127,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 return false;
             }
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APP_CONTROL_DATA);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
             if (appControlData == null || appControlData == "")
             {
@@ -1158,13 +1158,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private bool SetFocusOnBixby()
         {
-            string caller = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APPID);
+            string caller = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug($"CallerAppId: {caller}");
             if (caller != "com.quavilor.bixby-agent")
             {
                 return false;
             }
-            string setfocus = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.SETFOCUS_COMPID);
+            string setfocus = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.BixbySetFocusCompID);
             Logger.Debug($"SetFocusCompID: {setfocus}");
             if (setfocus == null || setfocus == "")
             {
@@ -1178,7 +1178,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             }
             SetFocus(ptr);
             // reset after one time use
-            Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.SETFOCUS_COMPID, "");
+            Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.BixbySetFocusCompID, "");
             Logger.Debug("SetFocusOnBixby !!!");
             return true;
         }

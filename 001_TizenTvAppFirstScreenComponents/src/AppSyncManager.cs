@@ -110,7 +110,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.SYNC_APP_INSTALL_STORE_ID:
+                case ConfigAdapter.EStrKey.AppInstall:
                     OnAppInstallChange(key, changedValue);
                     break;
             }
@@ -133,12 +133,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             // Subscribes at construction, and the finalizer unsubscribes, so callbacks can arrive
             // for as long as the instance lives.
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.SYNC_APP_INSTALL_STORE_ID, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall, this);
         }
 
         ~AppSyncManager()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.SYNC_APP_INSTALL_STORE_ID, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall, this);
         }
 
         public bool GetAppSyncState()
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 // the result callbacks arrive on threads other than the caller's.
                 Task.Run(() =>
                 {
-                    // Reset before each sync and set true only by an FS_APP_SYNC_OK result, so
+                    // Reset before each sync and set true only by an SyncSuccess result, so
                     // GetAppSyncState reports false while a sync is in flight.
                     appSyncState = false;
                     IntPtr ptr = new IntPtr();
@@ -182,15 +182,15 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 // During an update the icon is dimmed; during install it is not, though progress
                 // is still shown.
-                case AppManager.SyncResult.FS_APP_SYNC_UPDATE:
+                case AppManager.SyncResult.SyncDownloadProgress:
                     Logger.Debug($"Progress:{eventArgs.Progress}, StoreId:{eventArgs.StoreId}, Result:{eventArgs.Result}");
                     m_UpdateAppSync(eventArgs.StoreId, true, eventArgs.Progress).InvokeListener();
                     break;
-                case AppManager.SyncResult.FS_APP_SYNC_INSTALL:
+                case AppManager.SyncResult.SyncInstallProgress:
                     Logger.Debug($"Progress:{eventArgs.Progress}, StoreId:{eventArgs.StoreId}, Result:{eventArgs.Result}");
                     m_UpdateAppSync(eventArgs.StoreId, false, eventArgs.Progress).InvokeListener();
                     break;
-                case AppManager.SyncResult.FS_APP_SYNC_OK:
+                case AppManager.SyncResult.SyncSuccess:
                     appSyncState = true;
                     // The OK result also sends install-complete to that store id's listeners,
                     // besides the config-driven path.
@@ -312,7 +312,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             appDB.GetDBSyncStatus(out syncState);
             Logger.Debug($"syncState:{syncState}");
 
-            if (syncState == WASDBSyncState.FS_APP_SYNC_ST_COMPLETE)
+            if (syncState == WASDBSyncState.SYNC_FINISHED)
             {
                 return true;
             }
@@ -338,7 +338,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     }
                     // The state is marked started before the install request, so a repeat call
                     // finds a non-final state and is refused until a final event arrives.
-                    SetAppInstallState(storedId, AppManager.CallBackEventType.FS_APPS_EVENT_INSTALL_START);
+                    SetAppInstallState(storedId, AppManager.CallBackEventType.WAS_EVENT_INSTALL_START);
 
                     Logger.Debug($"AppInstall! storedId:{storedId}");
                     var cb = new AppManager.InstallEventHandler(InstallNotify);
@@ -372,10 +372,10 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             switch (callBackEventType)
             {
-                case AppManager.CallBackEventType.FS_APPS_EVENT_DOWNLOAD_ERROR:
-                case AppManager.CallBackEventType.FS_APPS_EVENT_DOWNLOAD_CANCELED:
-                case AppManager.CallBackEventType.FS_APPS_EVENT_INSTALL_COMPLETE:
-                case AppManager.CallBackEventType.FS_APPS_EVENT_INSTALL_ERROR:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     return true;
                 default:
                     break;
@@ -406,35 +406,35 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             switch (type)
             {
-                case CallBackEventType.FS_APPS_EVENT_INSTALL_START:
+                case CallBackEventType.WAS_EVENT_INSTALL_START:
                     Logger.Debug($"Case [{subCategory}]: {category} install start");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_DOWNLOAD_START:
+                case CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                     Logger.Debug($"Case [{subCategory}]: {category} download progress = {progress}");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_DOWNLOAD_COMPLETE:
+                case CallBackEventType.WAS_EVENT_DOWNLOAD_SUCCESS:
                     Logger.Debug($"Case [{subCategory}]: {category} download success");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_DOWNLOAD_ERROR:
+                case CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
                     Logger.Debug($"Case [{subCategory}]: {category} download failed, errorcode {errorcode}");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_DOWNLOAD_CANCELED:
+                case CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
                     Logger.Debug($"Case [{subCategory}]: {category} download canceled");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_INSTALL_PROGRESS:
+                case CallBackEventType.WAS_EVENT_INSTALL_PROGRESS:
                     Logger.Debug($"Case [{subCategory}]: {category} install progress = {progress}");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_INSTALL_COMPLETE:
+                case CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                     Logger.Debug($"Case [{subCategory}]: {category} install success");
                     break;
 
-                case CallBackEventType.FS_APPS_EVENT_INSTALL_ERROR:
+                case CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     Logger.Debug($"Case [{subCategory}]: {category} install failed, errorcode {errorcode}");
                     break;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Tizen.Applications.PackageManager;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.TV.System.Manager;
@@ -137,12 +136,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 Logger.Debug($"pattern : {pattern}");
                 Common.Manager.PowerManager.State powerState = powerManager.PowerState();
                 Logger.Debug($"powerState : {powerState}");
-                // Sound is played only when the power manager reports POWER_OFF_STATE. Exceptions
+                // Sound is played only when the power manager reports Off. Exceptions
                 // from the power query or playback are logged, not rethrown, so the worker thread
                 // survives.
-                if (powerState == Common.Manager.PowerManager.State.POWER_OFF_STATE)
+                if (powerState == Common.Manager.PowerManager.State.Off)
                 {
-                    Feedback.FeedbackPlay(pattern);
+                    Feedback.FeedbackPlay((Feedback.PatternType)pattern);
                 }
             }
             catch (Exception e)

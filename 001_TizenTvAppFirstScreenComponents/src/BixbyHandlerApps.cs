@@ -29,8 +29,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         public void PreparePreviewData(TDownloadableApp app)
         {
             PreviewManager pm = new PreviewManager();
-            pm.Set(app.StoreId, "focused_icon", Common.Util.WebApp.GetWasIcon(app, Common.Util.WebApp.EWasIconType.focused), true );
-            pm.Set(app.StoreId, "unfocused_icon", Common.Util.WebApp.GetWasIcon(app, Common.Util.WebApp.EWasIconType.unfocused), true);
+            pm.Set(app.StoreId, "focused_icon", Common.Util.WebApp.GetWasIcon(app, Common.Util.WebApp.EWasIconType.WasLauncherFocusedSize), true );
+            pm.Set(app.StoreId, "unfocused_icon", Common.Util.WebApp.GetWasIcon(app, Common.Util.WebApp.EWasIconType.WasLauncherNormalSize), true);
             pm.Set(app.StoreId, "stored_id", app.StoreId, true );
             pm.Set(app.StoreId, "title", app.Title, true);
         }

@@ -39,13 +39,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 // A focus request that arrived while the launcher was hidden is parked in Vdb;
                 // apply it once the launcher can show, then clear it so it runs only once.
-                case BPIEvent.ReadyToShow:
+                case BPIEvent.Show:
                 {
-                    string focusID = Common.Util.Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.BixbyFocusComponentID);
+                    string focusID = Common.Util.Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.BixbySetFocusCompID);
                     if (!string.IsNullOrEmpty(focusID))
                     {
                         SetFocusOnLauncher(focusID);
-                        Common.Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.BixbyFocusComponentID, "");
+                        Common.Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.BixbySetFocusCompID, "");
                     }
                 }   break;
 
@@ -240,7 +240,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 }
                 else
                 {
-                    Common.Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.BixbyFocusComponentID, id);
+                    Common.Util.Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.BixbySetFocusCompID, id);
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             if (task.compType == EBixbyCompType.This)
             {
-                SelectMenuOnFocused(MenuItem.VoiceMenuType.CompAddToHome, task.compName);
+                SelectMenuOnFocused(MenuItem.VoiceMenuType.AddToHome, task.compName);
             }
             else
             {
@@ -270,14 +270,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             if (task.compType == EBixbyCompType.This)
             {
-                SelectMenuOnFocused(MenuItem.VoiceMenuType.CompMove, task.compName);
+                SelectMenuOnFocused(MenuItem.VoiceMenuType.Move, task.compName);
             }
             else if (!SetFocusOnLauncher(task.compID))
             {
                 BixbyResponse.NLGCompNotFound(EBixbyAction.CompMove, task.compName);
             }
             else
-                SelectMenuOnFocused(MenuItem.VoiceMenuType.CompMove, task.compName);
+                SelectMenuOnFocused(MenuItem.VoiceMenuType.Move, task.compName);
         }
 
         /// <summary>
@@ -287,14 +287,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             if (task.compType == EBixbyCompType.This)
             {
-                SelectMenuOnFocused(MenuItem.VoiceMenuType.CompRemove, task.compName);
+                SelectMenuOnFocused(MenuItem.VoiceMenuType.Remove, task.compName);
             }
             else if (!SetFocusOnLauncher(task.compID))
             {
                 BixbyResponse.NLGCompNotFound(EBixbyAction.CompRemove, task.compName);
             }
             else
-                SelectMenuOnFocused(MenuItem.VoiceMenuType.CompRemove, task.compName);
+                SelectMenuOnFocused(MenuItem.VoiceMenuType.Remove, task.compName);
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 //--------------------------------
                 case EBixbyAction.PreviewRemoveAll:
                 {
-                    SelectMenuOnScreen(MenuItem.VoiceMenuType.PreviewRemoveAll, task.compName);
+                    SelectMenuOnScreen(MenuItem.VoiceMenuType.ClearAll, task.compName);
                 } break;
 
                 //--------------------------------

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.EventManager;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
@@ -106,12 +105,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
             // here.
             switch (e)
             {
-                case BPIEvent.EVENT_BIXBY_CHOOSER_REQUEST:
+                case BPIEvent.BixbyChooserRequest:
                     RunBixbyChooser();
                     break;
 
-                case BPIEvent.EVENT_BIXBY_CHOOSER_HIDE:
-                case BPIEvent.EVENT_BIXBY_CHOOSER_DESTROY:
+                case BPIEvent.BixbyChooserHide:
+                case BPIEvent.BixbyChooserDestroy:
                     ClearBixbyChooser();
                     break;
             }
@@ -142,7 +141,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 chooserList = null;
             }
 
-            PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Ok));
+            PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
         }
 
         private void ClearBixbyChooser()
@@ -167,7 +166,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         public static bool IsCSFSOnScreen()
         {
             int currentScreen = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.EIntKeyCurrentScreen, out currentScreen);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.FirstScreenState, out currentScreen);
 
             return (currentScreen != 0);
         }
@@ -287,8 +286,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                         {
                             Logger.Error(string.Format("Skip Pathrule. because of ambient mode = {0}", ambient));
                             var nlgInfo = BixbyResponse.CreateNLGReqeustInfo("NLG_PRECONDITION", "TVSmartHub", "CurrentScreen", "Ambient");
-                            PathRuleClient.SendCommand(new NlgRequestCommand(nlgInfo, NlgParamMode.Parameter));
-                            PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Ok));
+                            PathRuleClient.SendCommand(new NlgRequestCommand(nlgInfo, NlgParamMode.NONE));
+                            PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
                             return;
                         }
 
@@ -345,7 +344,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     BixbyResponse.NLGCompNotFound(action, compName);
                 }
 
-                PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Ok));
+                PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
             }
         }
 

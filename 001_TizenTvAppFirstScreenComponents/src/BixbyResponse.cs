@@ -76,26 +76,26 @@ namespace Tizen.Tv.App.FirstScreen.Components
             NlgRequestInfo info = null;
             switch (type)
             {
-                case VoiceMenuType.DELETE:
+                case VoiceMenuType.Remove:
                     info = CreateNLGReqeustInfo("EdenHome", "TileType", "Removable", "No");
                     break;
 
-                case VoiceMenuType.MOVE:
+                case VoiceMenuType.Move:
                     info = CreateNLGReqeustInfo("EdenHome", "TileType", "Movable", "No");
                     break;
 
-                case VoiceMenuType.ADD:
+                case VoiceMenuType.AddToHome:
                     info = CreateNLGReqeustInfo("EdenHome", "TileType", "Addible", "No");
 
                     // request NLG won't go to precondition if contain parameter.
                     if (string.IsNullOrEmpty(name))
                     {
-                        name = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.EXTERNAL_DEVICE);
+                        name = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.ExternalDevice);
                     }
                     info.AddResultParameter("LauncherTileNameParam", name);
                     break;
 
-                case VoiceMenuType.DELETE_APP_LIST:
+                case VoiceMenuType.ClearAll:
                     info = CreateNLGReqeustInfo("EdenHome", "AppListType", "Removable", "No");
                     break;
 
@@ -105,7 +105,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             if (info != null)
             {
-                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.Parameter));
+                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.NONE));
             }
         }
 
@@ -129,13 +129,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 NlgRequestInfo info = CreateNLGReqeustInfo("EdenHome", "TileType", attrValue, "No");
                 // request NLG won't go to precondition if contain parameter.
                 info.AddResultParameter("LauncherTileNameParam", name);
-                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.Parameter));
+                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.NONE));
             }
             else
             {
                 NlgRequestInfo info = CreateNLGReqeustInfo("EdenHome", "LauncherTileNameParam", "Exist", "No");
                 info.AddResultParameter("LauncherTileNameParam", name);
-                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.Parameter));
+                PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.NONE));
             }
         }
 
@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Info(string.Format("{0}", name));
             NlgRequestInfo info = CreateNLGReqeustInfo("EdenHome", "TileStatus", "Valid", "No");
             info.AddResultParameter("LauncherTileNameParam", name);
-            PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.Parameter));
+            PathRuleClient.SendCommand(new NlgRequestCommand(info, NlgParamMode.NONE));
         }
     }
 }

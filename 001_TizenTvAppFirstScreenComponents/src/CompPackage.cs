@@ -131,7 +131,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
        public override void OnSelected(Element element)
         {
-            Logger.Debug();
+            Logger.Debug("");
 
             base.OnSelected(element);
 

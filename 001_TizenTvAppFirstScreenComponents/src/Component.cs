@@ -494,9 +494,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
 		/// </summary>
 		public override void OnFocused(Element element)
 		{
-			Util.Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.LAUNCHER_FOCUSED, 1);
+			Common.Util.Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.FocusMove, 1);
 
-			if (Util.Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.DEBUG_MODE) == 1)
+			if (Common.Util.Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GuiLog) == 1)
 			{
 				BPI.GetInstance().ShowToastDebugPopup(new ToastPopup(String.Format("Focus : {0} / {1}", ID, GC.GetTotalMemory(false))));
 				BPI.GetInstance().ShowToastDebugPopup(new ToastPopup(String.Format("  {0}", element.UIJson)));
@@ -506,8 +506,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
 			{
 				Logger.Debug("ID:" + ID);
 
-				Util.Singleton<ComponentObserver>.GetInstance().SetFocused(this, element.Parent.ID);
-				Util.Singleton<KPILogger>.GetInstance().SetCurFocusedComp(this);
+				Common.Util.Singleton<ComponentObserver>.GetInstance().SetFocused(this, element.Parent.ID);
+				Common.Util.Singleton<KPILogger>.GetInstance().SetCurFocusedComp(this);
 				base.OnFocused(element);
 			}
 
@@ -529,7 +529,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 		public override void OnUnfocused(Element element)
 		{
 			Logger.Debug("ID:" + ID);
-			Util.Singleton<ComponentObserver>.GetInstance().SetUnfocused(element.Parent.ID);
+			Common.Util.Singleton<ComponentObserver>.GetInstance().SetUnfocused(element.Parent.ID);
 			base.OnUnfocused(element);
 		}
 
@@ -539,10 +539,10 @@ namespace Tizen.Tv.App.FirstScreen.Components
 			{
 				Logger.Debug(string.Format("UIJson:{0}", element.UIJson));
 
-				Util.Singleton<ComponentObserver>.GetInstance().SetSelected(element.Parent.ID);
+				Common.Util.Singleton<ComponentObserver>.GetInstance().SetSelected(element.Parent.ID);
 				check.Check();
 
-				var kpi = Util.Singleton<KPILogger>.GetInstance();
+				var kpi = Common.Util.Singleton<KPILogger>.GetInstance();
 				kpi.SetHideReason("click", this);
 				check.Check();
 

@@ -81,7 +81,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 };
                 MessageBox mb = new MessageBox(ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.EMessageType.ItemMaxTitle),
                     ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.EMessageType.ItemMaxTitle),
-                    listButton,0,  MessageBox.DimType.Basic);
+                    listButton,0,  MessageBox.DimType.Gray);
 
                 mb.Show();
 

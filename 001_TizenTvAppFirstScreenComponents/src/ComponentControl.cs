@@ -170,7 +170,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 // Posted at high priority so that adding and running children happens in the event
                 // loop rather than on the worker.
-                EventManager.Send(CbThreadAllocForMainThread, new EventManager.Object(this, new object[] { list }), EventManager.Priority.HIGH);
+                EventManager.Send(CbThreadAllocForMainThread, new EventManager.Object(this, new object[] { list }), EventManager.Priority.High);
             }
             else
             {

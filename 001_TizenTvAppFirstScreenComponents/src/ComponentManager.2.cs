@@ -67,7 +67,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private static void ReleaseInstance()
         {
-            Logger.Debug();
+            Logger.Debug("");
             lock (autolock)
             {
                 if (!flagAllocInstance)
@@ -184,7 +184,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                     // Plugin loading
                     string additionalDll = "";
-                    ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CSFS_ADDITIONAL_DLL, out additionalDll);
+                    ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PluginPath, out additionalDll);
 
                     Logger.Debug(String.Format("additionalDll : {0}", additionalDll));
                     if (!string.IsNullOrEmpty(additionalDll))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 
 namespace Tizen.Tv.App.FirstScreen.Components

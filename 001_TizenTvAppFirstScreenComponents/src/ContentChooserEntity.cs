@@ -1,5 +1,6 @@
 using System;
 using Tizen.Tv.App.FirstScreen.Common;
+using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Uix.Bixby;
 using VoiceMenuType = Tizen.Tv.App.FirstScreen.Presentation.MenuItem.VoiceMenuType;
@@ -64,7 +65,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     }
                     else
                     {
-                        Singleton<BixbyHandlerDefault>.GetInstance().SelectMenuOnFocused(VoiceMenuType.MOVE, compName);
+                        Singleton<BixbyHandlerDefault>.GetInstance().SelectMenuOnFocused(VoiceMenuType.Move, compName);
                     }
                     break;
                 }
@@ -77,7 +78,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     }
                     else
                     {
-                        Singleton<BixbyHandlerDefault>.GetInstance().SelectMenuOnFocused(VoiceMenuType.DELETE, compName);
+                        Singleton<BixbyHandlerDefault>.GetInstance().SelectMenuOnFocused(VoiceMenuType.Remove, compName);
                     }
                     break;
                 }

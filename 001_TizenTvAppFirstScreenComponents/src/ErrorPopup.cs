@@ -1,6 +1,6 @@
 using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 
-using static ResourceBaseComponent.ResourceBaseComponent;
+using static Tizen.Tv.App.FirstScreen.Components.ResourceBaseComponent;
 
 namespace Tizen.Tv.App.FirstScreen.Components
 {
@@ -12,15 +12,15 @@ namespace Tizen.Tv.App.FirstScreen.Components
     {
         public static void ShowErrorMessageBox()
         {
-            var okText =  Text(ETextType.OK);
+            var okText =  ResourceBaseComponent.Text(ETextType.OK);
             var listButton = new System.Collections.Generic.List<Presentation.MessageBox.Button>()
             {
                 new Presentation.MessageBox.Button(okText, null)
             };
 
-            string title =  Text(ETextType.NOTIFICATION);
-            string content =  Text(ETextType.NETWORK_ERROR);
-            var popup = new Presentation.MessageBox(title, content, listButton, 0, DimType.DIM_28);
+            string title =  ResourceBaseComponent.Text(ETextType.ErrorTitle);
+            string content =  ResourceBaseComponent.Text(ETextType.ErrorMessage);
+            var popup = new Presentation.MessageBox(title, content, listButton, 0, DimType.Dim);
             popup.Show();
         }
     }

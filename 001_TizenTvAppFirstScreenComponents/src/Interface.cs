@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tizen.Tv.App.FirstScreen.Common.EventManager;
 
 namespace Tizen.Tv.App.FirstScreen.Components
 {

@@ -242,7 +242,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         public void DefaultDescription(out string desc)
         {
             int autoStart;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AUTOSTART, out autoStart);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SmartHubAutoStart, out autoStart);
             // Any AUTOSTART value other than exactly 1 is reported as 0.
             autoStart = (autoStart == 1) ? 1 : 0;
             desc = Combine("ssoact", (autoStart).ToString()) +

@@ -122,7 +122,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug(string.Format("[Event Received] {0}", e));
             switch (e)
             {
-                case BPIEvent.LauncherShow:
+                case BPIEvent.Show:
                     hideReason = null;
                     selectedComp = null;
                     lastShowTime = DateTime.Now;
@@ -138,30 +138,30 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     GetQuickSettingValues(out settingValuesOnShow);
                     break;
 
-                case BPIEvent.LauncherHide:
+                case BPIEvent.Hide:
                     isHiding = true;
 
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.LauncherForceHideTimeOut:
+                case BPIEvent.HideTimeOut:
                     // Forced hides supply only the reason. The event is still sent only after
                     // LauncherHide has set isHiding.
                     SetHideReason("timeout", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.KeyForceHidingHome:
+                case BPIEvent.KeyHome:
                     SetHideReason("smarthub", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.KeyForceHidingBack:
+                case BPIEvent.KeyBack:
                     SetHideReason("return", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.KeyForceHidingExit:
+                case BPIEvent.KeyExit:
                     SetHideReason("exit", null);
                     SendHideKPIEvent();
                     break;

@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.SELECT_LAUNCHER;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 int acceleratorTileCount;
                 comp.AcceleratorTileCount(out acceleratorTileCount);
@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.SELECT_ACCEL;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 int positionIndex;
                 string sectionTitle;
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.SELECT_ADDTOHOME;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 // indexOnLauncher is sent unchanged, so the caller must already pass a 1-based
                 // position, unlike the other senders, which add 1.
@@ -187,7 +187,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.EDIT_ACCEL;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 int acceleratorTileCount;
                 comp.Parent.Parent.AcceleratorTileCount(out acceleratorTileCount);
@@ -216,7 +216,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.DEL_ACCEL;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 int acceleratorTileCount;
                 comp.Parent.Parent.AcceleratorTileCount(out acceleratorTileCount);
@@ -247,7 +247,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.CLEARALL_ACCEL;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 // After a clear-all there are no accelerators left, so counts are zero and the
                 // descriptive fields get the fixed value "n".
@@ -274,7 +274,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.DEL_LAUNCHER;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 int indexOnLauncher;
                 string sectionTitle;
@@ -298,7 +298,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 KPIData kpiData = new KPIData();
                 kpiData.TcName = KPIData.ETcName.SELECT_MOVE;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.TileCount = new AppListManager().VisibleChildCount(AppListManager.Type.All);
                 // fromPositionIndex is the 0-based slot before the move; comp.PositionIndex gives
                 // the slot after it. Both are sent 1-based.
@@ -347,10 +347,10 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 kpiData.TcName = KPIData.ETcName.SMARTHUB_LAUNCHER;
                 kpiData.Duration = duration;
                 kpiData.TileCount = appListManager.VisibleChildCount(AppListManager.Type.All);
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AUTO_START, out kpiData.AutoStart);
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.APP_BOOTING, out kpiData.AppBooting);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SmartHubAutoStart, out kpiData.AutoStart);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AppBooting, out kpiData.AppBooting);
 
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
                 kpiData.HideReason = hideReason;
 
                 kpiData.ContentTypeList = cTypeList;
@@ -384,8 +384,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 // is caught, and no report is sent.
                 focusedLauncherComp.AcceleratorTileCount(out kpiData.AcceleratorTileCount);
                 kpiData.SectionCount = focusedLauncherComp.VisibleChildCount();
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AUTO_START, out kpiData.AutoStart);
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.APP_BOOTING, out kpiData.AppBooting);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SmartHubAutoStart, out kpiData.AutoStart);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AppBooting, out kpiData.AppBooting);
 
                 kpiData.ContentType = focusedLauncherComp.ContentType();
                 kpiData.ContentInfo = focusedLauncherComp.ContentInfo();
@@ -397,7 +397,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 kpiData.QuickSettingAfter = settingsAfter;
 
                 kpiData.HideReason = hideReason;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
 
                 // The report is dropped when the launcher has no visible sections or no
                 // accelerators.
@@ -425,8 +425,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 kpiData.Duration = duration;
                 focusedLauncherComp.AcceleratorTileCount(out kpiData.AcceleratorTileCount);
                 kpiData.SectionCount = focusedLauncherComp.VisibleChildCount();
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AUTO_START, out kpiData.AutoStart);
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.APP_BOOTING, out kpiData.AppBooting);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SmartHubAutoStart, out kpiData.AutoStart);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.AppBooting, out kpiData.AppBooting);
 
                 kpiData.ContentType = focusedLauncherComp.ContentType();
                 kpiData.ContentInfo = focusedLauncherComp.ContentInfo();
@@ -435,7 +435,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 kpiData.PreviewInfoList = aInfoList;
 
                 kpiData.HideReason = hideReason;
-                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CurrentA);
+                kpiData.InReference = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
 
                 kpiData.AccelOnScreen = 0;
                 kpiData.RecommendCount = 0;

@@ -12,12 +12,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
 		public LauncherMenuMove(Component comp)
 		{
 			component = comp;
-			VoiceType = VoiceMenuType.Default;
+			VoiceType = VoiceMenuType.Move;
 		}
 
 		public override void Update()
 		{
-			Title = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.Move);
+			Title = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.MenuMove);
 		}
 
 		public override void OnSelected()

@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         public LauncherMenuRemove(Component comp)
         {
             this.component = comp;
-            VoiceType = VoiceMenuType.BothCloudAndLocal;
+            VoiceType = VoiceMenuType.Remove;
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             m.RemoveComponent (component.ID);
 
             ToastPopup toast = new ToastPopup(ResourceBaseComponent.ToastPopupMessage(
-                ResourceBaseComponent.EMessageType.RemoveLauncher, removeTitle));
+                ResourceBaseComponent.EMessageType.RemoveTile, removeTitle));
             toast.Show();
         }
 
@@ -53,8 +53,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         /// </summary>
         public override void OnSelected()
         {
-            string okText = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.CommonButtonOk);
-            string cancelText = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.CommonButtonCancel);
+            string okText = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.BtnOk);
+            string cancelText = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.BtnCancel);
 
             List<MessageBox.Button> listButton = new List<MessageBox.Button>
             {
@@ -62,13 +62,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 new MessageBox.Button(cancelText, OnCancel)
             };
 
-            ResourceBaseComponent.EAppType appType = ResourceBaseComponent.EAppType.Common;
+            ResourceBaseComponent.EAppType appType = ResourceBaseComponent.EAppType.WebApp;
 
             // A parse failure only clears the title, so the dialog still opens with a null title
             // and nothing propagates.
             if (component.ClassID != CompWebApp.CLASS_ID && component.ClassID != "org.tizen.browser")
             {
-                appType = ResourceBaseComponent.EAppType.Native;
+                appType = ResourceBaseComponent.EAppType.Tv;
                 try
                 {
                     string uiJson = component.CurrentElement.UIJson;
@@ -112,9 +112,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
             // The 1 passed here is forwarded to MessageBox together with the OK and Cancel
             // buttons.
             MessageBox mb = new MessageBox(
-                ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.EMessageType.RemoveLauncher),
-                ResourceBaseComponent.MessageBoxContent(appType, ResourceBaseComponent.EMessageType.RemoveLauncher, removeTitle),
-                listButton, 1, MessageBox.DimType.Basic);
+                ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.EMessageType.RemoveTile),
+                ResourceBaseComponent.MessageBoxContent(appType, ResourceBaseComponent.EMessageType.RemoveTile, removeTitle),
+                listButton, 1, MessageBox.DimType.Gray);
 
             string appPath = ResourceBaseComponent.ImagePath(appType);
             mb.SetImage(appPath);
@@ -125,7 +125,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         public override void Update()
         {
-            Title = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.LauncherMenuRemove);
+            Title = ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.MenuRemove);
         }
     }
 }

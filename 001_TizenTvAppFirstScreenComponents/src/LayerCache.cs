@@ -112,7 +112,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     // until SaveLater clears the flag.
                     dirty = true;
                     // it would be bad if save behavior happens while drag behavior because of performance, so save behavior should be happen immediately
-                    EventManager.Send<EventManager.Object>(OnSaveOnMainThread, new EventManager.Object(this), EventManager.Priority.HIGH);
+                    EventManager.Send<EventManager.Object>(OnSaveOnMainThread, new EventManager.Object(this), EventManager.Priority.High);
                     EventManager.Send<EventManager.Object>(OnSaveOnMainThread, new EventManager.Object(this));
                 }
             }

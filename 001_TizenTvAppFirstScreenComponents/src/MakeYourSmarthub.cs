@@ -315,7 +315,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             string appId = inTokenBase["packageId"].ToString();
             string region;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.REGION, out region);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CountryCode, out region);
             if (region.Equals("CN"))
             {
                 Logger.Debug("CN do not permit browser");

@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             }
         }
 
-        public void Set(string id, string key, string value, bool save)
+        public void Set(string id, string key, string value, bool save = false)
         {
             Logger.Debug($"id:{id}, key:{key}, value:{value}");
             lock (singleton.singletonLock)

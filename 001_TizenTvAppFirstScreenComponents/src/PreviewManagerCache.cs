@@ -8,6 +8,7 @@ using Tizen.Tv.App.FirstScreen.Common.Manager;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
+using ITimer = Tizen.Tv.App.FirstScreen.Presentation.Library.ITimer;
 
 namespace Tizen.Tv.App.FirstScreen.Components
 {
@@ -385,7 +386,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     {
                         dirty = new PreviewManager();
 
-                        EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnSaveOnMainThread), new EventManager.Object(this), EventManager.Priority.NORMAL);
+                        EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnSaveOnMainThread), new EventManager.Object(this), EventManager.Priority.Low);
                     }
                 }
                 else
@@ -895,7 +896,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             Logger.Debug("END");
             // Posted even when loading failed, so the download timer still starts.
-            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnLoadDone), new EventManager.Object(this), EventManager.Priority.NORMAL);
+            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnLoadDone), new EventManager.Object(this), EventManager.Priority.Low);
         }
 
         public string DebugInfo()

@@ -79,8 +79,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     list.Add("s/search");
                     list.Add("s/apps");
 
-                    ConfigAdapter.GetInstance().GetConfigBool(EBoolKey.USE_ART, out var art);
-                    ConfigAdapter.GetInstance().GetConfigBool(EBoolKey.USE_AMBIENT, out var ambient);
+                    ConfigAdapter.GetInstance().GetConfigBool(EBoolKey.FrameTv, out var art);
+                    ConfigAdapter.GetInstance().GetConfigBool(EBoolKey.AmbientScreenSupport, out var ambient);
 
                     Logger.Debug($"FrameTV:{art} {ambient}");
 

@@ -6,16 +6,16 @@ using Tizen;
 using Tizen.Uix.VoiceControl;
 
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Lifecycle;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
+using ITimer = Tizen.Tv.App.FirstScreen.Presentation.Library.ITimer;
 
 namespace Tizen.Tv.App.FirstScreen.Components
 {
    /// <summary>
    /// VoiceManager works as below.
-   /// - Timer is setted when BPIEvent.VOICE_REGISTER invoked.
+   /// - Timer is setted when BPIEvent.ShowFinished invoked.
    ///   - OnTimer register VC list.
    /// - When VC recognized, CbVCRecognitionResult invoked. 
    ///   - CbVCRecognitionResult select an appropriate action for VC result.
@@ -39,8 +39,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
       private List<VCRecord> listVCRecord = new List<VCRecord>()
       {
          new VCRecord("UID_OPTIONS", VCAction.FocusedCompShowMenu, null),
-         new VCRecord("UID_REMOVE", VCAction.FocusedCompSelectMenu, Presentation.MenuItem.VoiceMenuType.REMOVE),
-         new VCRecord("UID_ADD_TO_HOME", VCAction.FocusedCompSelectMenu, Presentation.MenuItem.VoiceMenuType.ADD_TO_HOME),
+         new VCRecord("UID_REMOVE", VCAction.FocusedCompSelectMenu, Presentation.MenuItem.VoiceMenuType.Remove),
+         new VCRecord("UID_ADD_TO_HOME", VCAction.FocusedCompSelectMenu, Presentation.MenuItem.VoiceMenuType.AddToHome),
       };
       /// <summary>
       /// Guards listVCRecord and commandList between the register and unregister callers and
@@ -132,14 +132,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
          {
             switch (ev.Current)
             {
-               case State.READY:
+               case State.Ready:
                   // Becoming READY is what schedules the first registration. flagVCServiceReady
                   // gates the refreshes requested by the Register and Unregister methods.
                   flagVCServiceReady = true;
-                  EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+                  EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
                   break;
 
-               case State.NOT_READY:
+               case State.Initialized:
                   flagVCServiceReady = false;
                   break;
 
@@ -166,7 +166,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
       {
          Logger.Debug($"VC CurrentLanguage Changed [{e.CurrentLanguage}]");
          // A language change re-runs registration so the phrases are reloaded in the new culture.
-         EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+         EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
       }
 
       public void OnBPIEvent(BPIEvent e)
@@ -176,12 +176,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
          // Don't check FocusedEntity here. OnVoiceCommand order / timing issue !!!!
          switch (e)
          {
-            case BPIEvent.VOICE_REGISTER:
+            case BPIEvent.ShowFinished:
                Logger.Error($"Register VCRecords because of {e}");
                OnRegisterVCRecord(null);
                break;
 
-            case BPIEvent.VOICE_UNREGISTER:
+            case BPIEvent.Hide:
                Logger.Error($"Clear VCRecords because of {e}");
                // The pending registration is cancelled first; otherwise a queued OnTimer could
                // send the list again right after it was cleared.
@@ -199,7 +199,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
          try
          {
             // UnsetCommandList is only called in READY; in any other state the clear is skipped.
-            if (VoiceControlClient.State != State.READY)
+            if (VoiceControlClient.State != State.Ready)
             {
                Logger.Debug($"VoiceControlClient.State is NOT ready. {VoiceControlClient.State}");
                return;
@@ -224,7 +224,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                {
                   // If the client is not READY, nothing is registered. Entering READY triggers
                   // OnRegisterVCRecord again, so the list is sent then.
-                  if (VoiceControlClient.State != State.READY)
+                  if (VoiceControlClient.State != State.Ready)
                   {
                      Logger.Error($"VoiceControlClient.State is NOT ready. {VoiceControlClient.State}");
                      return false;
@@ -714,7 +714,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
          // full registration that picks up this change.
          if (flagVCServiceReady & applyNow)
          {
-            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
          }
       }
 
@@ -769,7 +769,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
          if (flagVCServiceReady & applyNow)
          {
-            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
          }
       }
 
@@ -804,7 +804,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
          if (flagVCServiceReady & applyNow)
          {
-            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
          }
       }
 
@@ -844,7 +844,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
          if (flagVCServiceReady & applyNow)
          {
-            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.HIGH);
+            EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnRegisterVCRecord), new EventManager.Object(null), EventManager.Priority.High);
          }
       }
    }

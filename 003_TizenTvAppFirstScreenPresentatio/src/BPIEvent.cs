@@ -15,7 +15,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         Hide,
         HideTimeOut,
         ShowPopup,
-        HidePopup
+        HidePopup,
+        BixbyChooserRequest,
+        BixbyChooserHide,
+        BixbyChooserDestroy
     };
 
     public interface OnBPIListener

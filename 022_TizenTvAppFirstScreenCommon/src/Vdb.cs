@@ -19,7 +19,8 @@ namespace Tizen.Tv.App.FirstScreen.Common
             TriggerSmartHubReset = 2,
             FocusMove = 3,
             ChangeAppLayer = 4,
-            AutoVideoPlayPercent = 5
+            AutoVideoPlayPercent = 5,
+            TriggerUserMoving = 6
         }
 
         public enum StringKey

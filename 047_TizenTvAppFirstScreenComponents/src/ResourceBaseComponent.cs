@@ -21,6 +21,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 			ErrorTitle,
 			OK,
 			Item,
+			ExternalDevice,
 		}
 
 		/// <summary>
@@ -50,6 +51,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
 				return Tizen.Tv.App.FirstScreen.Text.Resources.UID_OK;
 			case ETextType.Item:
 				return Tizen.Tv.App.FirstScreen.Text.Resources.COM_ITEM;
+			// The resources hold no external-device text: a device without a name reads as unknown.
+			case ETextType.ExternalDevice:
+				return Tizen.Tv.App.FirstScreen.Text.Resources.SID_UNKNOWN;
 			}
 			Logger.Debug("Wrong type !!! : " + type.ToString());
 			return "Wrong Type:" + type.ToString();

@@ -80,6 +80,13 @@ namespace Tizen.Uix.Bixby
             PathRuleId = pathRuleId;
         }
 
+        /// <summary>
+        /// A request for a state alone, with no path rule.
+        /// </summary>
+        public NlgRequestInfo(string stateId) : this(stateId, null)
+        {
+        }
+
         public void AddScreenParameter(string parameterName, string attributeName, string attributeValue)
         {
             ScreenParameters.Add(new NlgScreenParameter()

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 
         public ClearAllMenuItem(Component parentComponent)
         {
-            VoiceType = VoiceMenuType.Shared;
+            VoiceType = VoiceMenuType.ClearAll;
             this.parentComponent = parentComponent;
             Logger.Debug(string.Format("parentComponent : {0}", parentComponent.InstanceID));
             Logger.Debug(string.Format("parentComponent : {0}", parentComponent.ID));
@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 
         void ShowConfirmMessageBox()
         {
-            string buttonConfirm = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmClearAllTitle);
+            string buttonConfirm = ResourceCommon.Text(ResourceCommon.ETextType.RemoveAllTitle);
             string buttonCancel = ResourceCommon.Text(ResourceCommon.ETextType.No);
 
             // The confirm button reuses the title text; only the confirm button has a handler, so
@@ -44,8 +44,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             var buttons = new List<MessageBox.Button>() { new MessageBox.Button(buttonConfirm, OnConfirmButtonSelected),
                                                                                new MessageBox.Button(buttonCancel) };
 
-            string title = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmClearAllTitle);
-            string content = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmClearAllContent);
+            string title = ResourceCommon.Text(ResourceCommon.ETextType.RemoveAllTitle);
+            string content = ResourceCommon.Text(ResourceCommon.ETextType.RemoveAllMessage);
 
             // The argument 1 appears to select the second button, No, as the default focus, as it
             // does in RemoveMenuItem.

@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             foreach (string item in items)
             {
                 Logger.Debug("    ITEM: " + item);
-                dm.RequestDownloadImage(new DownloadManager.Url(packageName, key, item));
+                dm.RequestDownloadImage(new DownloadManager.Url(packageName, key, item), null);
                 // Only URLs whose count was actually taken go into the list, so the finalizer
                 // never releases a reference it did not add.
                 if (dm.IncReferenceCount(item))

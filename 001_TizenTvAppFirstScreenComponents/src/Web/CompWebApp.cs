@@ -238,7 +238,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                         }
                     }
                     // W15-25441 - Explorer2-164 - [Explorer] The thread name is not set when the Explorer thread is created
-                    EventManager.Send(this.LoadExternalData, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.Prime);
+                    EventManager.Send(this.LoadExternalData, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.High);
                 }
 
                 this.CheckMenu();
@@ -314,7 +314,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                 }
             }
 
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.LOG_LAUNCH, out string logfmt);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.LogLaunch, out string logfmt);
 
             // Fix #ETC-00136 - It's confused which pkgName is being used (nativeID or applicationId?).
             Logger.Debug(String.Format("nativeID:{0} applicationId:{1}", this.nativeID, this.applicationId), "WantToFocus", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/BaseComponent/CompWeb/CompWebApp.cs", 379);
@@ -402,7 +402,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                 this.OnUpdate(this.InstanceID);
 
                 // UpdateAll은 Thread를 따로 만들 필요가 없음.
-                EventManager.Send(this.CbUpdateAll, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.Prime);
+                EventManager.Send(this.CbUpdateAll, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.High);
             }
         }
 
@@ -484,7 +484,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             base.Run(syncCount);
 
             // The preview refresh is queued rather than run inline, after base.Run has completed.
-            EventManager.Send(this.OnUpdatePreview, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(), Priority.Prime);
+            EventManager.Send(this.OnUpdatePreview, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(), Priority.High);
         }
 
         public void OnUpdatePreview(Tizen.Tv.App.FirstScreen.Common.EventManager.Object obj)
@@ -571,7 +571,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                 }
 
                 int screenSaverOn = 0;
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SCREENSAVER_ON, out screenSaverOn);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.ScreenSaverOn, out screenSaverOn);
                 // ushort.MaxValue serves as a sentinel meaning "type not found": if the lookup
                 // throws, it stays set and the switch below caches Preloading.No.
                 DownloadableApp.AppsType type = (DownloadableApp.AppsType)ushort.MaxValue;
@@ -730,8 +730,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                 pm.RegisterContentStatusListener(this, this.cache.packageName);
 
                 // W15-25441 - Explorer2-164 - [Explorer] The thread name is not set when the Explorer thread is created
-                EventManager.Send(this.LoadExternalData, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.Prime);
-                EventManager.Send(this.OnUpdatePreview, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(), Priority.Prime);
+                EventManager.Send(this.LoadExternalData, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(this), Priority.High);
+                EventManager.Send(this.OnUpdatePreview, new Tizen.Tv.App.FirstScreen.Common.EventManager.Object(), Priority.High);
             }
             Logger.Debug(".", "OnInstallcomplete", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/BaseComponent/CompWeb/CompWebApp.cs", 729);
         }
@@ -786,7 +786,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             {
                 bool bMemoryOutOfError = false;
 
-                ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.OUT_FOR_RAM, out bMemoryOutOfError);
+                ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.MemoryLack, out bMemoryOutOfError);
 
                 // Preloading is skipped when the out-of-RAM flag is set or when running on Tizen
                 // Lite.
@@ -803,7 +803,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                 else
                 {
                     string bList;
-                    ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PRELOAD_INFO, out bList);
+                    ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LauncherList, out bList);
 
                     // PRELOAD_INFO is a '|'-separated list of "instanceId;flag" pairs, for example
                     // "a;true|b;false". Entries with fewer than two fields are skipped. Any

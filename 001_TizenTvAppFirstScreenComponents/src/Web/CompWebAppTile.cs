@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Tizen.Tv.App.FirstScreen.Common.Primitive;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Components.Anynet;
-using Tizen.Tv.App.FirstScreen.Components.Local;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common;
 

@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 
         public RemoveMenuItem(Component parentComponent, string text)
         {
-            VoiceType = VoiceMenuType.RemoveFromHome;
+            VoiceType = VoiceMenuType.Remove;
             this.parentComponent = parentComponent;
             this.text = text;
             Logger.Debug(string.Format("parentComponent : {0}", parentComponent.InstanceID));
@@ -41,13 +41,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             // Exceptions are logged so that a bad format string or resource cannot break the menu.
             try
             {
-                string buttonConfirm = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmRemoveTitle);
+                string buttonConfirm = ResourceCommon.Text(ResourceCommon.ETextType.PopupRemove);
                 string buttonCancel = ResourceCommon.Text(ResourceCommon.ETextType.No);
 
                 var buttons = new List<MessageBox.Button>() { new MessageBox.Button(buttonConfirm, OnConfirmButtonSelected),
                                                                                          new MessageBox.Button(buttonCancel) };
 
-                string title = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmRemoveTitle);
+                string title = ResourceCommon.Text(ResourceCommon.ETextType.PopupRemove);
                 var messageBox = new MessageBox(title, ContentsText(), buttons, 1, MessageBox.DimType.Dim);
                 messageBox.Show();
             }
@@ -63,7 +63,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
         /// </summary>
         string ContentsText()
         {
-            string contents = ResourceCommon.Text(ResourceCommon.ETextType.ConfirmRemoveContent);
+            string contents = ResourceCommon.Text(ResourceCommon.ETextType.RemoveMessage);
             // The left-to-right mark keeps the title's direction under right-to-left text.
             char ltrmark = '\u200E';    // for hebrew language
             text += ltrmark;

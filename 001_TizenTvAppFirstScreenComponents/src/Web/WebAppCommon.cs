@@ -7,14 +7,12 @@ using System.IO;
 
 using Tizen.Applications;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.DownloadableApplications.PackageManager;
 using Tizen.TV.Service.ContentService;
 
 using MDictionary = System.Collections.Generic.Dictionary<string, string>;
-using MList = System.Collections.Generic.List<System.WeakReference<Tizen.Tv.App.FirstScreen.Components.Web.IChangedWebAppListener>>;
+using MList = System.Collections.Generic.List<System.WeakReference<Tizen.Tv.App.FirstScreen.Common.Util.IChangedWebAppListener>>;
 
 
-using Tizen.Tv.App.FirstScreen.Components.Base;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Common.Util;
@@ -148,7 +146,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 				// see the loaded cache.
 				Load();
 
-				ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.USE_STATUS, this);
+				ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.WebAppChanged, this);
 			}
 
 			~WebAppCommonST() {
@@ -268,7 +266,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 			public void OnChange(ConfigAdapter.EIntKey key, int changedValue) {
 
 				switch(key) {
-					case ConfigAdapter.EIntKey.USE_STATUS:
+					case ConfigAdapter.EIntKey.WebAppChanged:
 						// USB-app listeners are notified before lock listeners for the same
 						// change.
 						OnChangedUSBApp(key, changedValue);

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Components.Local;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Web
 {

@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 			Logger.Debug($"Launch Type: {launchData?.action_type}");
 			if (GetForceLaunch() == false)
 			{
-				if (Singleton<Disclaimer>.GetInstance().Launch(Disclaimer.ELaunchType.TILE) == true)
+				if (Singleton<Disclaimer>.GetInstance().Launch(Disclaimer.ELaunchType.SmartHubSetup) == true)
 				{
 					Logger.Debug($"Launch Disclaimer");
 					return true;

@@ -16,5 +16,7 @@ public static partial class Interop
         public const string Rotator = "librotator.so";
         public const string Avoc = "libavoc.so";
         public const string AvocBd = "libavoc-bd.so";
+        /// <summary>The library the Feedback class wraps: sound feedback of the remote-control keys.</summary>
+        public const string Feedback = "libfeedback.so.0";
     }
 }

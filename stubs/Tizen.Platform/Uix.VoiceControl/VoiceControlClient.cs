@@ -13,7 +13,7 @@ namespace Tizen.Uix.VoiceControl
         Ready = 2,
     }
 
-    public static class VoiceControlClient
+    public static partial class VoiceControlClient
     {
         public static State State { get; private set; } = State.None;
 

@@ -836,6 +836,9 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonIntKey.Add(ConfigAdapter.EIntKey.PmState, "memory/pm/state");
             commonIntKey.Add(ConfigAdapter.EIntKey.DeletePrivateInfo, "memory/eden/hotel/delete_private_info");
             commonIntKey.Add(ConfigAdapter.EIntKey.CheckInStatus, "db/htv/customer_status");
+            commonIntKey.Add(ConfigAdapter.EIntKey.AppLayerInit, "db/first_screen/app_layer_init");
+            commonIntKey.Add(ConfigAdapter.EIntKey.UsbMounted, "memory/sysman/usbhost_status");
+            commonIntKey.Add(ConfigAdapter.EIntKey.ScreenSaverOn, "db/first_screen/screensaver_on");
 
             // Creates the null notifier entries for the number keys, as for yes/no.
             foreach (var item in commonIntKey)
@@ -903,6 +906,9 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonStrKey.Add(ConfigAdapter.EStrKey.MusicInfo, "db/music_service/info");
             commonStrKey.Add(ConfigAdapter.EStrKey.SpeakerID, "db/voice_engine/speaker_ID");
             commonStrKey.Add(ConfigAdapter.EStrKey.CloneResult, "db/eden/hotel/cloning/result");
+            commonStrKey.Add(ConfigAdapter.EStrKey.ThirdPartyInternetPreviousId, "db/first_screen/third_party_internet_previous_id");
+            commonStrKey.Add(ConfigAdapter.EStrKey.LogLaunch, "db/first_screen/log_launch");
+            commonStrKey.Add(ConfigAdapter.EStrKey.MountPathName, "db/first_screen/mount_path_name");
 
             // Creates the null notifier entries for the text keys, as for yes/no.
             foreach (var item in commonStrKey)

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 81 to 83 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 84 to 86 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -115,35 +115,38 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             PmState = 56,
             DeletePrivateInfo = 57,
             CheckInStatus = 58,
-            CommonKeyEnd = 59,
+            AppLayerInit = 59,
+            UsbMounted = 60,
+            ScreenSaverOn = 61,
+            CommonKeyEnd = 62,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            InfoLinkServerType = 61,
-            RegionKind = 62,
-            NumberOfTuner = 63,
-            NumberOfDtv = 64,
-            NumberOfAtv = 65,
-            EdenQuickSetting = 66,
-            ErrorPopupOnOff = 67,
-            PvrSupported = 68,
-            PanelResolutionHeight = 69,
-            RegionKindEnum = 70,
-            VirtualChannelSupport = 71,
-            DdrMemorySize = 72,
-            NumberOfPreloading = 73,
-            NumberOfDisplay = 74,
-            PlatformSmartType = 75,
-            FlashSize = 76,
-            VoiceRecognitionSupported = 77,
-            TvModelType = 78,
-            GameMode = 79,
-            SystemInfoKeyEnd = 80,
+            SystemInfoKeyStart = 63,
+            InfoLinkServerType = 64,
+            RegionKind = 65,
+            NumberOfTuner = 66,
+            NumberOfDtv = 67,
+            NumberOfAtv = 68,
+            EdenQuickSetting = 69,
+            ErrorPopupOnOff = 70,
+            PvrSupported = 71,
+            PanelResolutionHeight = 72,
+            RegionKindEnum = 73,
+            VirtualChannelSupport = 74,
+            DdrMemorySize = 75,
+            NumberOfPreloading = 76,
+            NumberOfDisplay = 77,
+            PlatformSmartType = 78,
+            FlashSize = 79,
+            VoiceRecognitionSupported = 80,
+            TvModelType = 81,
+            GameMode = 82,
+            SystemInfoKeyEnd = 83,
 
             // system setting key
-            SystemSettingKeyStart = 81,
-            CountrySetting = 82,
-            SystemSettingKeyEnd = 83,
+            SystemSettingKeyStart = 84,
+            CountrySetting = 85,
+            SystemSettingKeyEnd = 86,
         };
 
         /// <summary>
@@ -204,16 +207,19 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             MusicInfo = 48,
             SpeakerID = 49,
             CloneResult = 50,
-            CommonKeyEnd = 51,
+            ThirdPartyInternetPreviousId = 51,
+            LogLaunch = 52,
+            MountPathName = 53,
+            CommonKeyEnd = 54,
 
             // system info keys
-            SystemInfoKeyStart = 52,
-            LocalSet = 53,
-            SwVersion = 54,
-            SwVersionModel = 55,
-            BuildString = 56,
-            PluginPath = 57,
-            SystemInfoKeyEnd = 58,
+            SystemInfoKeyStart = 55,
+            LocalSet = 56,
+            SwVersion = 57,
+            SwVersionModel = 58,
+            BuildString = 59,
+            PluginPath = 60,
+            SystemInfoKeyEnd = 61,
         };
 
         private CommonConfig commonConfigAdaptee = null;
