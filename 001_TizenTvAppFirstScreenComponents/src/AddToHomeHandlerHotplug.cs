@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         private void InitializeHotplug()
         {
             HotplugState = new InitialState(this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CONF_KEY_INT_LAUNCH_TIME_UP_HOTPLUG_EVENT, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.HotplugStatus, this);
         }
 
         private void OnHotplugEvent(EventManager.Object context)

@@ -4,7 +4,6 @@ using System.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.SourceApp;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 
 
@@ -18,8 +17,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         private void InitializeSetup()
         {
             CheckInSetupProcessMode();
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CONF_KEY_STR_LAUNCH_TIME_SETUP, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CONF_KEY_STR_LAUNCH_TIME_SETUP_DONE, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.WizardMode, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.WizardDone, this);
         }
 
         /// <summary>
@@ -29,7 +28,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         private bool CheckInSetupProcessMode()
         {
             string setupValue;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CONF_KEY_STR_LAUNCH_TIME_SETUP, out setupValue);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.WizardMode, out setupValue);
 
             switch (setupValue)
             {
@@ -43,7 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 default:
                     {
                         int noEnableAddToHome;
-                        ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONF_KEY_INT_CPLSYSTEM_SOURCE_DEVICE_NO_ENABLE_ADD_TO_HOME_STATE, out noEnableAddToHome);
+                        ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NoEnableAddToHome, out noEnableAddToHome);
                         inSetupProcess = noEnableAddToHome == 1;
                     }
                     break;
@@ -104,7 +103,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     }
 
                     int tvPlusConfigured;
-                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONF_KEY_INT_VIRTUAL_SERVICE_NUMBER, out tvPlusConfigured);
+                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumOfVirtualService, out tvPlusConfigured);
 
                     if (tvPlusConfigured != 0)
                     {
@@ -179,7 +178,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                                 ESourceCategory sourceCategory = SourceManager.GetInstance().SourceCategory(info);
 
                                 // Inputs whose category is still NONE are left off the launcher.
-                                if (sourceCategory == ESourceCategory.NONE)
+                                if (sourceCategory == ESourceCategory.None)
                                 {
                                     Logger.Info(string.Format("SKIP adding [{0}] to launcher", id));
                                     SourceManager.PrintSourceInfo(info);

@@ -67,7 +67,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private static void ReleaseInstance()
         {
-            Logger.Debug("");
+            Logger.Debug();
             lock (autolock)
             {
                 if (!flagAllocInstance)

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.EventManager;
-using Tizen.Tv.App.FirstScreen.Common.Type;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using static Tizen.Tv.App.FirstScreen.Components.AddToHomeHandler;

@@ -1,7 +1,8 @@
 namespace Tizen.Tv.App.FirstScreen.Presentation
 {
     /// <summary>
-    /// Remote keys and show or hide transitions reported to every registered OnBPIListener.
+    /// Remote keys, show or hide transitions, the end of a channel scan and the Bixby chooser
+    /// requests, reported to every registered OnBPIListener.
     /// </summary>
     public enum BPIEvent
     {
@@ -16,6 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         HideTimeOut,
         ShowPopup,
         HidePopup,
+        ChannelScanFinished,
         BixbyChooserRequest,
         BixbyChooserHide,
         BixbyChooserDestroy

@@ -839,6 +839,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonIntKey.Add(ConfigAdapter.EIntKey.AppLayerInit, "db/first_screen/app_layer_init");
             commonIntKey.Add(ConfigAdapter.EIntKey.UsbMounted, "memory/sysman/usbhost_status");
             commonIntKey.Add(ConfigAdapter.EIntKey.ScreenSaverOn, "db/first_screen/screensaver_on");
+            commonIntKey.Add(ConfigAdapter.EIntKey.NoEnableAddToHome, "memory/cplsystem/source_device/no_enable_add_to_home_state");
 
             // Creates the null notifier entries for the number keys, as for yes/no.
             foreach (var item in commonIntKey)
@@ -909,6 +910,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonStrKey.Add(ConfigAdapter.EStrKey.ThirdPartyInternetPreviousId, "db/first_screen/third_party_internet_previous_id");
             commonStrKey.Add(ConfigAdapter.EStrKey.LogLaunch, "db/first_screen/log_launch");
             commonStrKey.Add(ConfigAdapter.EStrKey.MountPathName, "db/first_screen/mount_path_name");
+            commonStrKey.Add(ConfigAdapter.EStrKey.WizardDone, "memory/wizard/wizard_done");
 
             // Creates the null notifier entries for the text keys, as for yes/no.
             foreach (var item in commonStrKey)

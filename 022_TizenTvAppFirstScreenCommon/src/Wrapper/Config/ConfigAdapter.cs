@@ -46,11 +46,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             HotelMenuDisplay = 27,
             AppsDownloadable = 28,
             UsbEnable = 29,
-            SystemInfoKeyEnd = 30,
+            IrBlasterSupport = 30,
+            SystemInfoKeyEnd = 31,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 84 to 86 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 86 to 88 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -115,38 +116,40 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             PmState = 56,
             DeletePrivateInfo = 57,
             CheckInStatus = 58,
-            AppLayerInit = 59,
-            UsbMounted = 60,
-            ScreenSaverOn = 61,
-            CommonKeyEnd = 62,
+            TvToMobile = 59,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            AppLayerInit = 60,
+            UsbMounted = 61,
+            ScreenSaverOn = 62,
+            NoEnableAddToHome = 63,
+            CommonKeyEnd = 64,
 
             // system info keys
-            SystemInfoKeyStart = 63,
-            InfoLinkServerType = 64,
-            RegionKind = 65,
-            NumberOfTuner = 66,
-            NumberOfDtv = 67,
-            NumberOfAtv = 68,
-            EdenQuickSetting = 69,
-            ErrorPopupOnOff = 70,
-            PvrSupported = 71,
-            PanelResolutionHeight = 72,
-            RegionKindEnum = 73,
-            VirtualChannelSupport = 74,
-            DdrMemorySize = 75,
-            NumberOfPreloading = 76,
-            NumberOfDisplay = 77,
-            PlatformSmartType = 78,
-            FlashSize = 79,
-            VoiceRecognitionSupported = 80,
-            TvModelType = 81,
-            GameMode = 82,
-            SystemInfoKeyEnd = 83,
+            SystemInfoKeyStart = 65,
+            InfoLinkServerType = 66,
+            RegionKind = 67,
+            NumberOfTuner = 68,
+            NumberOfDtv = 69,
+            NumberOfAtv = 70,
+            EdenQuickSetting = 71,
+            ErrorPopupOnOff = 72,
+            PvrSupported = 73,
+            PanelResolutionHeight = 74,
+            RegionKindEnum = 75,
+            VirtualChannelSupport = 76,
+            DdrMemorySize = 77,
+            NumberOfPreloading = 78,
+            NumberOfDisplay = 79,
+            PlatformSmartType = 80,
+            FlashSize = 81,
+            VoiceRecognitionSupported = 82,
+            TvModelType = 83,
+            GameMode = 84,
+            SystemInfoKeyEnd = 85,
 
             // system setting key
-            SystemSettingKeyStart = 84,
-            CountrySetting = 85,
-            SystemSettingKeyEnd = 86,
+            SystemSettingKeyStart = 86,
+            CountrySetting = 87,
+            SystemSettingKeyEnd = 88,
         };
 
         /// <summary>
@@ -207,19 +210,33 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             MusicInfo = 48,
             SpeakerID = 49,
             CloneResult = 50,
-            ThirdPartyInternetPreviousId = 51,
-            LogLaunch = 52,
-            MountPathName = 53,
-            CommonKeyEnd = 54,
+            HdmiAutoDetection = 51,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            ThirdPartyInternetPreviousId = 52,
+            LogLaunch = 53,
+            MountPathName = 54,
+            WizardDone = 55,
+            CommonKeyEnd = 56,
 
             // system info keys
-            SystemInfoKeyStart = 55,
-            LocalSet = 56,
-            SwVersion = 57,
-            SwVersionModel = 58,
-            BuildString = 59,
-            PluginPath = 60,
-            SystemInfoKeyEnd = 61,
+            SystemInfoKeyStart = 57,
+            LocalSet = 58,
+            SwVersion = 59,
+            SwVersionModel = 60,
+            BuildString = 61,
+            PluginPath = 62,
+            SystemInfoKeyEnd = 63,
+        };
+
+        /// <summary>
+        /// The states the hotplug detection of an external device reports through HotplugStatus.
+        /// </summary>
+        public enum EIntHotplugEvent
+        {
+            HOTPLUG_EVENT_NONE = 0,
+            HOTPLUG_EVENT_INITIAL = 1,
+            HOTPLUG_EVENT_DETECTING = 2,
+            HOTPLUG_EVENT_DETECTING_SUCCESS = 3,
+            HOTPLUG_EVENT_DETECTING_FAIL = 4,
         };
 
         private CommonConfig commonConfigAdaptee = null;
