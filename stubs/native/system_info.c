@@ -1,81 +1,89 @@
-/* Stands in for the TV platform: system information (libcapi-system-info.so.0). Answers from the "systemInfo"
-   section of device.json: platform and custom keys by their name, TV keys by their number ("804"). A key
-   device.json does not hold is not known to the device (-1). */
-#include "device_json.h"
+/* Stands in for the TV platform: system information (libcapi-system-info.so.0), the values of device.json "systemInfo".
+   String keys ("http://tizen.org/feature/...") are listed under their name, numbered TV keys under their number
+   ("701"). A key the device does not list reads as 0, false or "". */
+#include "devicejson.h"
+#include <pthread.h>
 
-#define SI_OK 0
-#define SI_ERROR -1
+typedef struct entry {
+    char *key;
+    int kind;
+    char *str;
+    double num;
+    struct entry *next;
+} entry_t;
 
-static struct dj_entry *info;
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static entry_t *entries;
 static int loaded;
 
-static struct dj_entry *find(const char *key)
+static void seed(const char *name, int kind, const char *str, double num)
 {
+    entry_t *e = calloc(1, sizeof *e);
+    e->key = strdup(name);
+    e->kind = kind;
+    e->str = str ? strdup(str) : NULL;
+    e->num = num;
+    e->next = entries;
+    entries = e;
+}
+
+static entry_t *find(const char *key)
+{
+    pthread_mutex_lock(&lock);
     if (!loaded) {
-        info = dj_section("systemInfo");
         loaded = 1;
+        dj_section("systemInfo", seed);
     }
-    return key ? dj_find(info, key) : NULL;
+    pthread_mutex_unlock(&lock);
+    for (entry_t *e = entries; e; e = e->next)
+        if (!strcmp(e->key, key))
+            return e;
+    return NULL;
 }
 
-static struct dj_entry *find_num(int key)
+static int get_int(const char *key, int *value)
 {
-    char name[16];
-    snprintf(name, sizeof name, "%d", key);
-    return find(name);
+    if (!key || !value)
+        return -1;
+    entry_t *e = find(key);
+    *value = !e ? 0 : e->kind == DJ_STRING ? atoi(e->str) : (int)e->num;
+    return 0;
 }
 
-static int get_int(struct dj_entry *e, int *value)
+static int get_bool(const char *key, int *value)
 {
-    if (!e || e->type == DJ_STRING || e->type == DJ_OTHER)
-        return SI_ERROR;
-    *value = e->type == DJ_BOOL ? strcmp(e->text, "true") == 0 : atoi(e->text);
-    return SI_OK;
+    int v;
+    int ret = get_int(key, &v);
+    if (ret == 0)
+        *value = v != 0;
+    return ret;
 }
 
-static int get_bool(struct dj_entry *e, int *value)
+static int get_string(const char *key, char **value)
 {
-    if (get_int(e, value) != SI_OK)
-        return SI_ERROR;
-    *value = *value != 0;
-    return SI_OK;
+    if (!key || !value)
+        return -1;
+    entry_t *e = find(key);
+    char buf[64] = "";
+    if (e && e->kind != DJ_STRING)
+        snprintf(buf, sizeof buf, "%g", e->num);
+    *value = strdup(e && e->kind == DJ_STRING ? e->str : buf);
+    return 0;
 }
 
-static int get_string(struct dj_entry *e, char **value)
+static const char *number(int key, char *buf)
 {
-    if (!e)
-        return SI_ERROR;
-    *value = strdup(e->text);
-    return SI_OK;
+    sprintf(buf, "%d", key);
+    return buf;
 }
 
-int system_info_get_platform_bool(const char *key, int *value) { return get_bool(find(key), value); }
-int system_info_get_platform_int(const char *key, int *value) { return get_int(find(key), value); }
-int system_info_get_platform_string(const char *key, char **value) { return get_string(find(key), value); }
-int system_info_get_custom_bool(const char *key, int *value) { return get_bool(find(key), value); }
-int system_info_get_custom_int(const char *key, int *value) { return get_int(find(key), value); }
-int system_info_get_custom_string(const char *key, char **value) { return get_string(find(key), value); }
-int system_info_get_value_int(int key, int *value) { return get_int(find_num(key), value); }
-int system_info_get_value_bool(int key, int *value) { return get_bool(find_num(key), value); }
-int system_info_get_value_string(int key, char **value) { return get_string(find_num(key), value); }
+int system_info_get_platform_bool(const char *key, int *value) { return get_bool(key, value); }
+int system_info_get_platform_int(const char *key, int *value) { return get_int(key, value); }
+int system_info_get_platform_string(const char *key, char **value) { return get_string(key, value); }
+int system_info_get_custom_bool(const char *key, int *value) { return get_bool(key, value); }
+int system_info_get_custom_int(const char *key, int *value) { return get_int(key, value); }
+int system_info_get_custom_string(const char *key, char **value) { return get_string(key, value); }
 
-struct value_array {
-    int value_num;
-    int *values;
-};
-
-/* An array key holds its numbers as one string, "1,2,3". */
-int system_info_get_value_int_array(int key, struct value_array *value)
-{
-    struct dj_entry *e = find_num(key);
-    if (!e || e->type != DJ_STRING)
-        return SI_ERROR;
-    value->value_num = 0;
-    value->values = malloc(sizeof(int) * (strlen(e->text) / 2 + 1));
-    for (char *p = e->text; *p;) {
-        value->values[value->value_num++] = (int)strtol(p, &p, 10);
-        while (*p == ',' || *p == ' ')
-            p++;
-    }
-    return SI_OK;
-}
+int system_info_get_value_int(int key, int *value) { char buf[16]; return get_int(number(key, buf), value); }
+int system_info_get_value_bool(int key, int *value) { char buf[16]; return get_bool(number(key, buf), value); }
+int system_info_get_value_string(int key, char **value) { char buf[16]; return get_string(number(key, buf), value); }

@@ -1,13 +1,13 @@
-/* Stands in for the TV platform: the vconf key store (libvconf.so.0). Keys start with the values of the
-   "vconf" section of device.json and are kept in memory; a set tells the key's listeners at once. */
-#include "device_json.h"
+/* Stands in for the TV platform: the vconf key store (libvconf.so.0). Keys start with the values of device.json "vconf";
+   a key the device does not list reads as 0, false or "". Writes stay in memory and reach the callbacks registered for
+   the key at once, on the writer's thread. */
+#include "devicejson.h"
 #include <pthread.h>
 
-#define VCONF_OK 0
-#define VCONF_ERROR -1
-#define TYPE_STRING 40
-#define TYPE_INT 41
-#define TYPE_BOOL 43
+#define VCONF_TYPE_STRING 40
+#define VCONF_TYPE_INT 41
+#define VCONF_TYPE_DOUBLE 42
+#define VCONF_TYPE_BOOL 43
 
 typedef struct keynode {
     char *keyname;
@@ -22,150 +22,184 @@ typedef struct keynode {
 
 typedef void (*vconf_callback_fn)(keynode_t *node, void *user_data);
 
-struct listener {
+typedef struct watch {
     char *key;
     vconf_callback_fn cb;
     void *user_data;
-    struct listener *next;
-};
+    struct watch *next;
+} watch_t;
 
-static pthread_mutex_t lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
-static struct dj_entry *store;
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static keynode_t *keys;
+static watch_t *watches;
 static int loaded;
-static struct listener *listeners;
 
-static struct dj_entry *find(const char *key)
+static keynode_t *find(const char *key, int create)
+{
+    for (keynode_t *n = keys; n; n = n->next)
+        if (!strcmp(n->keyname, key))
+            return n;
+    if (!create)
+        return NULL;
+    keynode_t *n = calloc(1, sizeof *n);
+    n->keyname = strdup(key);
+    n->type = VCONF_TYPE_INT;
+    n->next = keys;
+    keys = n;
+    return n;
+}
+
+static void seed(const char *name, int kind, const char *str, double num)
+{
+    keynode_t *n = find(name, 1);
+    if (kind == DJ_STRING) {
+        n->type = VCONF_TYPE_STRING;
+        n->value.s = strdup(str);
+    } else if (kind == DJ_BOOL) {
+        n->type = VCONF_TYPE_BOOL;
+        n->value.i = (int)num;
+    } else if (kind == DJ_NUMBER && num != (double)(int)num) {
+        n->type = VCONF_TYPE_DOUBLE;
+        n->value.d = num;
+    } else {
+        n->type = VCONF_TYPE_INT;
+        n->value.i = (int)num;
+    }
+}
+
+static keynode_t *get(const char *key)
 {
     if (!loaded) {
-        store = dj_section("vconf");
         loaded = 1;
+        dj_section("vconf", seed);
     }
-    return key ? dj_find(store, key) : NULL;
+    return find(key, 0);
 }
 
-static void put(const char *key, enum dj_type type, const char *text)
+static int as_int(const keynode_t *n)
 {
-    struct dj_entry *e = find(key);
-    if (!e) {
-        e = calloc(1, sizeof *e);
-        e->key = strdup(key);
-        e->next = store;
-        store = e;
-    } else {
-        free(e->text);
-    }
-    e->type = type;
-    e->text = strdup(text);
-}
-
-static void notify(const char *key)
-{
-    struct dj_entry *e = find(key);
-    keynode_t node = { 0 };
-    node.keyname = (char *)key;
-    if (e->type == DJ_STRING) {
-        node.type = TYPE_STRING;
-        node.value.s = e->text;
-    } else if (e->type == DJ_BOOL) {
-        node.type = TYPE_BOOL;
-        node.value.i = strcmp(e->text, "true") == 0;
-    } else {
-        node.type = TYPE_INT;
-        node.value.i = atoi(e->text);
-    }
-    for (struct listener *l = listeners; l; l = l->next)
-        if (strcmp(l->key, key) == 0)
-            l->cb(&node, l->user_data);
+    if (!n)
+        return 0;
+    if (n->type == VCONF_TYPE_STRING)
+        return atoi(n->value.s ? n->value.s : "");
+    if (n->type == VCONF_TYPE_DOUBLE)
+        return (int)n->value.d;
+    return n->value.i;
 }
 
 int vconf_get_int(const char *key, int *value)
 {
+    if (!key || !value)
+        return -1;
     pthread_mutex_lock(&lock);
-    struct dj_entry *e = find(key);
-    int ret = VCONF_ERROR;
-    if (e && (e->type == DJ_NUMBER || e->type == DJ_BOOL)) {
-        *value = e->type == DJ_BOOL ? strcmp(e->text, "true") == 0 : atoi(e->text);
-        ret = VCONF_OK;
+    *value = as_int(get(key));
+    pthread_mutex_unlock(&lock);
+    return 0;
+}
+
+int vconf_get_bool(const char *key, int *value)
+{
+    if (!key || !value)
+        return -1;
+    pthread_mutex_lock(&lock);
+    *value = as_int(get(key)) != 0;
+    pthread_mutex_unlock(&lock);
+    return 0;
+}
+
+char *vconf_get_str(const char *key)
+{
+    if (!key)
+        return NULL;
+    char buf[64] = "";
+    pthread_mutex_lock(&lock);
+    keynode_t *n = get(key);
+    char *ret;
+    if (n && n->type == VCONF_TYPE_STRING)
+        ret = strdup(n->value.s ? n->value.s : "");
+    else {
+        if (n)
+            snprintf(buf, sizeof buf, "%d", as_int(n));
+        ret = strdup(buf);
     }
     pthread_mutex_unlock(&lock);
     return ret;
 }
 
-int vconf_get_bool(const char *key, int *value)
+/* Stores the value and calls the key's callbacks with a copy of the node. */
+static int set(const char *key, int type, int i, const char *s)
 {
-    return vconf_get_int(key, value) == VCONF_OK ? (*value = *value != 0, VCONF_OK) : VCONF_ERROR;
+    if (!key || (type == VCONF_TYPE_STRING && !s))
+        return -1;
+    pthread_mutex_lock(&lock);
+    keynode_t *n = get(key);
+    if (!n)
+        n = find(key, 1);
+    if (n->type == VCONF_TYPE_STRING)
+        free(n->value.s);
+    n->type = type;
+    if (type == VCONF_TYPE_STRING)
+        n->value.s = strdup(s);
+    else
+        n->value.i = i;
+    keynode_t copy = *n;
+    copy.keyname = strdup(key);
+    if (type == VCONF_TYPE_STRING)
+        copy.value.s = strdup(s);
+    copy.next = NULL;
+    int count = 0;
+    for (watch_t *w = watches; w; w = w->next)
+        if (!strcmp(w->key, key))
+            count++;
+    watch_t *calls = count ? calloc(count, sizeof *calls) : NULL;
+    count = 0;
+    for (watch_t *w = watches; w; w = w->next)
+        if (!strcmp(w->key, key))
+            calls[count++] = *w;
+    pthread_mutex_unlock(&lock);
+    for (int c = 0; c < count; c++)
+        calls[c].cb(&copy, calls[c].user_data);
+    free(calls);
+    free(copy.keyname);
+    if (type == VCONF_TYPE_STRING)
+        free(copy.value.s);
+    return 0;
 }
 
-char *vconf_get_str(const char *key)
-{
-    pthread_mutex_lock(&lock);
-    struct dj_entry *e = find(key);
-    char *ret = e && e->type == DJ_STRING ? strdup(e->text) : NULL;
-    pthread_mutex_unlock(&lock);
-    return ret;
-}
+int vconf_set_int(const char *key, int value) { return set(key, VCONF_TYPE_INT, value, NULL); }
 
-int vconf_set_int(const char *key, int value)
-{
-    if (!key)
-        return VCONF_ERROR;
-    char text[32];
-    snprintf(text, sizeof text, "%d", value);
-    pthread_mutex_lock(&lock);
-    put(key, DJ_NUMBER, text);
-    notify(key);
-    pthread_mutex_unlock(&lock);
-    return VCONF_OK;
-}
+int vconf_set_bool(const char *key, int value) { return set(key, VCONF_TYPE_BOOL, value != 0, NULL); }
 
-int vconf_set_bool(const char *key, int value)
-{
-    if (!key)
-        return VCONF_ERROR;
-    pthread_mutex_lock(&lock);
-    put(key, DJ_BOOL, value ? "true" : "false");
-    notify(key);
-    pthread_mutex_unlock(&lock);
-    return VCONF_OK;
-}
-
-int vconf_set_str(const char *key, const char *value)
-{
-    if (!key || !value)
-        return VCONF_ERROR;
-    pthread_mutex_lock(&lock);
-    put(key, DJ_STRING, value);
-    notify(key);
-    pthread_mutex_unlock(&lock);
-    return VCONF_OK;
-}
+int vconf_set_str(const char *key, const char *value) { return set(key, VCONF_TYPE_STRING, 0, value); }
 
 int vconf_notify_key_changed(const char *key, vconf_callback_fn cb, void *user_data)
 {
     if (!key || !cb)
-        return VCONF_ERROR;
-    struct listener *l = calloc(1, sizeof *l);
-    l->key = strdup(key);
-    l->cb = cb;
-    l->user_data = user_data;
+        return -1;
+    watch_t *w = calloc(1, sizeof *w);
+    w->key = strdup(key);
+    w->cb = cb;
+    w->user_data = user_data;
     pthread_mutex_lock(&lock);
-    l->next = listeners;
-    listeners = l;
+    w->next = watches;
+    watches = w;
     pthread_mutex_unlock(&lock);
-    return VCONF_OK;
+    return 0;
 }
 
 int vconf_ignore_key_changed(const char *key, vconf_callback_fn cb)
 {
-    int ret = VCONF_ERROR;
+    if (!key || !cb)
+        return -1;
+    int ret = -1;
     pthread_mutex_lock(&lock);
-    for (struct listener **p = &listeners; *p; p = &(*p)->next) {
-        if (strcmp((*p)->key, key) == 0 && (*p)->cb == cb) {
-            struct listener *l = *p;
-            *p = l->next;
-            free(l->key);
-            free(l);
-            ret = VCONF_OK;
+    for (watch_t **p = &watches; *p; p = &(*p)->next) {
+        if (!strcmp((*p)->key, key) && (*p)->cb == cb) {
+            watch_t *w = *p;
+            *p = w->next;
+            free(w->key);
+            free(w);
+            ret = 0;
             break;
         }
     }
@@ -173,7 +207,10 @@ int vconf_ignore_key_changed(const char *key, vconf_callback_fn cb)
     return ret;
 }
 
-const char *vconf_keynode_get_name(keynode_t *node) { return node ? node->keyname : NULL; }
-int vconf_keynode_get_int(keynode_t *node) { return node ? node->value.i : 0; }
-int vconf_keynode_get_bool(keynode_t *node) { return node ? node->value.i : 0; }
-const char *vconf_keynode_get_str(keynode_t *node) { return node && node->type == TYPE_STRING ? node->value.s : NULL; }
+char *vconf_keynode_get_name(keynode_t *node) { return node ? node->keyname : NULL; }
+
+int vconf_keynode_get_int(keynode_t *node) { return as_int(node); }
+
+int vconf_keynode_get_bool(keynode_t *node) { return as_int(node) != 0; }
+
+char *vconf_keynode_get_str(keynode_t *node) { return node && node->type == VCONF_TYPE_STRING ? node->value.s : NULL; }

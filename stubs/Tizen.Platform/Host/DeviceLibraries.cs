@@ -1,0 +1,31 @@
+// Stands in for the TV platform: the device's library folders. A native library named by a device path (/usr/lib/...)
+// that this machine lacks is taken from the program's folder, where the native stand-ins are built, or else from the
+// machine's own library of that name.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
+
+namespace Tizen.StandIn
+{
+    static class DeviceLibraries
+    {
+        [ModuleInitializer]
+        internal static void Initialize()
+        {
+            AssemblyLoadContext.Default.ResolvingUnmanagedDll += Resolve;
+        }
+
+        static IntPtr Resolve(Assembly assembly, string name)
+        {
+            if (!Path.IsPathRooted(name))
+                return IntPtr.Zero;
+            string file = Path.GetFileName(name);
+            if (NativeLibrary.TryLoad(Path.Combine(AppContext.BaseDirectory, file), out IntPtr handle))
+                return handle;
+            return NativeLibrary.TryLoad(file, out handle) ? handle : IntPtr.Zero;
+        }
+    }
+}
