@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             syncMYSH.RequestMakeYourSmartHub(this);
         }
         /// <summary>
-        /// On failure a retry is queued only while CHANGE_LANGUAGE is 0, so a language change does
+        /// On failure a retry is queued only while ChangeAppLayer is 0, so a language change does
         /// not start a retry loop.
         /// </summary>
         public void OnComplete(bool success)
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         }
 
         /// <summary>
-        /// Imports only when SMARTHUB_NOTIFY is 1 or force is set, and only after USER_AGREE is 1.
+        /// Imports only when TryMakeYourSmartHub is 1 or force is set, and only after DefaultDisclaimerAgree is 1.
         /// Clearing the flag first makes one notification trigger a single import.
         /// </summary>
         protected void LoadSmartHub(bool force = false)
@@ -386,7 +386,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     Logger.Debug($"RemoveComponent [{itemid}]");
                     applist.Remove(itemid);
 
-                    // Clearing the browser entry also clears the NORMAL_BROWSER setting.
+                    // Clearing the browser entry also clears the ThirdPartyInternetPreviousId setting.
                     if (itemid == "org.tizen.browser")
                     {
                         Logger.Debug($"Change for empty value");

@@ -594,7 +594,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             UpdateEdenMobile();
             NotifyComponent();
 
-            // TRIGGER_USER_MOVING is set only when the caller asks for a move.
+            // TriggerUserMoving is set only when the caller asks for a move.
             if (move)
             {
                 Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TriggerUserMoving, 1);

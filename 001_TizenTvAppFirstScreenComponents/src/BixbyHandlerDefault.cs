@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 }
 
                 // With the launcher hidden, focus cannot be set yet, so the id is stored and
-                // applied by OnBPIEvent on ReadyToShow.
+                // applied by OnBPIEvent on Show.
                 if (BixbyManager.IsCSFSOnScreen())
                 {
                     SetFocusOnLauncher(id);

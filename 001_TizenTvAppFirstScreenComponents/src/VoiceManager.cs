@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
          registerTimer = BPI.GetInstance().GetLibrary().GetTimer((uint)REGISTER_DELAY);
          registerTimer.SetHandler(this);
 
-         // Receives VOICE_REGISTER and VOICE_UNREGISTER through OnBPIEvent.
+         // Receives ShowFinished and Hide (register and clear) through OnBPIEvent.
          BPI.GetInstance().RegisterEvent(this);
 
          (new Thread(InitializeThread)).Start();

@@ -805,7 +805,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
                     string bList;
                     ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LauncherList, out bList);
 
-                    // PRELOAD_INFO is a '|'-separated list of "instanceId;flag" pairs, for example
+                    // LauncherList is a '|'-separated list of "instanceId;flag" pairs, for example
                     // "a;true|b;false". Entries with fewer than two fields are skipped. Any
                     // matching entry with "true" enables preloading, and later duplicates cannot
                     // clear it.

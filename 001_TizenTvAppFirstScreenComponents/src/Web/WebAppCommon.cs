@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 		}
 
 		/// <summary>
-		/// Holds three id caches plus per-store-id listener state, and reacts to USE_STATUS config
+		/// Holds three id caches plus per-store-id listener state, and reacts to WebAppChanged config
 		/// changes.
 		/// </summary>
 		private class WebAppCommonST : IConfigIntListener
@@ -261,7 +261,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 			private Dictionary<string, ApplicationInfo> dicAppInfo = new Dictionary<string, ApplicationInfo>();
 
 			/// <summary>
-			/// Only USE_STATUS is registered, so any other key throws.
+			/// Only WebAppChanged is registered, so any other key throws.
 			/// </summary>
 			public void OnChange(ConfigAdapter.EIntKey key, int changedValue) {
 
