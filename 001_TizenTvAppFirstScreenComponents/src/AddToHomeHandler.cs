@@ -4,7 +4,6 @@ using System.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.SourceApp;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 
 namespace Tizen.Tv.App.FirstScreen.Components
@@ -65,8 +64,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             TVServiceManager mgr = Singleton<TVServiceManager>.GetInstance();
             mgr.RegisterServiceListChangedHandler(this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CONF_KEY_INT_VIRTUAL_SERVICE_NUMBER, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CONF_KEY_STR_MSO_ID, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.MsoConfig, this);
         }
 
         /// <summary>
@@ -77,8 +76,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             TVServiceManager mgr = Singleton<TVServiceManager>.GetInstance();
             mgr.UnregisterServiceListChangedHandler(this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.CONF_KEY_INT_VIRTUAL_SERVICE_NUMBER, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.CONF_KEY_STR_MSO_ID, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MsoConfig, this);
         }
 
         /// <summary>
@@ -342,9 +341,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                     switch (sourceCategory)
                     {
-                        case ESourceCategory.NONE:
-                        case ESourceCategory.DVD_BDKIT:// STB & BDKIT - No need to handle these device even though there is CEC connection
-                        case ESourceCategory.HTS:
+                        case ESourceCategory.None:
+                        case ESourceCategory.DISC_PLAYER:// STB & BDKIT - No need to handle these device even though there is CEC connection
+                        case ESourceCategory.HOME_THEATER:
                             Logger.Error(string.Format("Hotplug - NONE : {0}", item.Key));
                             SourceManager.PrintSourceInfo(item.Value);
                             break;
@@ -355,10 +354,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
                             SourceManager.PrintSourceInfo(item.Value);
                             break;
 
-                        case ESourceCategory.GAME:
+                        case ESourceCategory.GAME_CONSOLE:
                         case ESourceCategory.PC:
-                        case ESourceCategory.MEDIA:
-                        case ESourceCategory.CAM:
+                        case ESourceCategory.OTT:
                         // Any category not listed above, including future ones, falls through to
                         // Movable.
                         default: // Movable Mode
@@ -418,11 +416,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             switch (key)
             {
-                case ConfigAdapter.EIntKey.CONF_KEY_INT_LAUNCH_TIME_UP_HOTPLUG_EVENT:
+                case ConfigAdapter.EIntKey.HotplugStatus:
                     EventManager.Send(OnHotplugEvent, new EventManager.Object(this, new object[] { changedValue }));
                     break;
 
-                case ConfigAdapter.EIntKey.CONF_KEY_INT_VIRTUAL_SERVICE_NUMBER:
+                case ConfigAdapter.EIntKey.NumOfVirtualService:
                     EventManager.Send(OnVirtualServiceEvent, new EventManager.Object(this, new object[] { changedValue }));
                     break;
             }
@@ -434,13 +432,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             switch (key)
             {
-                case ConfigAdapter.EStrKey.CONF_KEY_STR_LAUNCH_TIME_SETUP:
-                case ConfigAdapter.EStrKey.CONF_KEY_STR_LAUNCH_TIME_SETUP_DONE:
+                case ConfigAdapter.EStrKey.WizardMode:
+                case ConfigAdapter.EStrKey.WizardDone:
                     // Called directly, not through EventManager, and currently only logs.
                     OnSetupEvent(new EventManager.Object(this, new object[] { changedValue }));
                     break;
 
-                case ConfigAdapter.EStrKey.CONF_KEY_STR_MSO_ID:
+                case ConfigAdapter.EStrKey.MsoConfig:
                     EventManager.Send(OnMsoConfigEvent, new EventManager.Object(this, new object[] { changedValue }));
                     break;
             }

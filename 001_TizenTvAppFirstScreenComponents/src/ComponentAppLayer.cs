@@ -77,11 +77,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 List<MessageBox.Button> listButton = new List<MessageBox.Button>
                 {
-                    new MessageBox.Button(ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.PopupButtonOk), OnOkButtonSelected)
+                    new MessageBox.Button(ResourceBaseComponent.Text(ResourceBaseComponent.ETextType.BtnOk), OnOkButtonSelected)
                 };
-                MessageBox mb = new MessageBox(ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.EMessageType.ItemMaxTitle),
-                    ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.EMessageType.ItemMaxTitle),
-                    listButton,0,  MessageBox.DimType.Basic);
+                MessageBox mb = new MessageBox(ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.EMessageType.TooManyItems),
+                    ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.EMessageType.TooManyItems),
+                    listButton,0,  MessageBox.DimType.Gray);
 
                 mb.Show();
 

@@ -1,8 +1,8 @@
 namespace Tizen.Tv.App.FirstScreen.Presentation
 {
     /// <summary>
-    /// Remote keys, show or hide transitions and the end of a channel scan, reported to every
-    /// registered OnBPIListener.
+    /// Remote keys, show or hide transitions, the end of a channel scan and the Bixby chooser
+    /// requests, reported to every registered OnBPIListener.
     /// </summary>
     public enum BPIEvent
     {
@@ -17,7 +17,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         HideTimeOut,
         ShowPopup,
         HidePopup,
-        ChannelScanFinished
+        ChannelScanFinished,
+        BixbyChooserRequest,
+        BixbyChooserHide,
+        BixbyChooserDestroy
     };
 
     public interface OnBPIListener

@@ -7,14 +7,12 @@ using System.IO;
 
 using Tizen.Applications;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.DownloadableApplications.PackageManager;
 using Tizen.TV.Service.ContentService;
 
 using MDictionary = System.Collections.Generic.Dictionary<string, string>;
-using MList = System.Collections.Generic.List<System.WeakReference<Tizen.Tv.App.FirstScreen.Components.Web.IChangedWebAppListener>>;
+using MList = System.Collections.Generic.List<System.WeakReference<Tizen.Tv.App.FirstScreen.Common.Util.IChangedWebAppListener>>;
 
 
-using Tizen.Tv.App.FirstScreen.Components.Base;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Common.Util;
@@ -131,7 +129,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 		}
 
 		/// <summary>
-		/// Holds three id caches plus per-store-id listener state, and reacts to USE_STATUS config
+		/// Holds three id caches plus per-store-id listener state, and reacts to WebAppChanged config
 		/// changes.
 		/// </summary>
 		private class WebAppCommonST : IConfigIntListener
@@ -148,7 +146,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 				// see the loaded cache.
 				Load();
 
-				ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.USE_STATUS, this);
+				ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.WebAppChanged, this);
 			}
 
 			~WebAppCommonST() {
@@ -263,12 +261,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 			private Dictionary<string, ApplicationInfo> dicAppInfo = new Dictionary<string, ApplicationInfo>();
 
 			/// <summary>
-			/// Only USE_STATUS is registered, so any other key throws.
+			/// Only WebAppChanged is registered, so any other key throws.
 			/// </summary>
 			public void OnChange(ConfigAdapter.EIntKey key, int changedValue) {
 
 				switch(key) {
-					case ConfigAdapter.EIntKey.USE_STATUS:
+					case ConfigAdapter.EIntKey.WebAppChanged:
 						// USB-app listeners are notified before lock listeners for the same
 						// change.
 						OnChangedUSBApp(key, changedValue);

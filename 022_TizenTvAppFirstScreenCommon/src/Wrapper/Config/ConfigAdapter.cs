@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 82 to 84 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 86 to 88 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -117,35 +117,39 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             DeletePrivateInfo = 57,
             CheckInStatus = 58,
             TvToMobile = 59,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 60,
+            AppLayerInit = 60,
+            UsbMounted = 61,
+            ScreenSaverOn = 62,
+            NoEnableAddToHome = 63,
+            CommonKeyEnd = 64,
 
             // system info keys
-            SystemInfoKeyStart = 61,
-            InfoLinkServerType = 62,
-            RegionKind = 63,
-            NumberOfTuner = 64,
-            NumberOfDtv = 65,
-            NumberOfAtv = 66,
-            EdenQuickSetting = 67,
-            ErrorPopupOnOff = 68,
-            PvrSupported = 69,
-            PanelResolutionHeight = 70,
-            RegionKindEnum = 71,
-            VirtualChannelSupport = 72,
-            DdrMemorySize = 73,
-            NumberOfPreloading = 74,
-            NumberOfDisplay = 75,
-            PlatformSmartType = 76,
-            FlashSize = 77,
-            VoiceRecognitionSupported = 78,
-            TvModelType = 79,
-            GameMode = 80,
-            SystemInfoKeyEnd = 81,
+            SystemInfoKeyStart = 65,
+            InfoLinkServerType = 66,
+            RegionKind = 67,
+            NumberOfTuner = 68,
+            NumberOfDtv = 69,
+            NumberOfAtv = 70,
+            EdenQuickSetting = 71,
+            ErrorPopupOnOff = 72,
+            PvrSupported = 73,
+            PanelResolutionHeight = 74,
+            RegionKindEnum = 75,
+            VirtualChannelSupport = 76,
+            DdrMemorySize = 77,
+            NumberOfPreloading = 78,
+            NumberOfDisplay = 79,
+            PlatformSmartType = 80,
+            FlashSize = 81,
+            VoiceRecognitionSupported = 82,
+            TvModelType = 83,
+            GameMode = 84,
+            SystemInfoKeyEnd = 85,
 
             // system setting key
-            SystemSettingKeyStart = 82,
-            CountrySetting = 83,
-            SystemSettingKeyEnd = 84,
+            SystemSettingKeyStart = 86,
+            CountrySetting = 87,
+            SystemSettingKeyEnd = 88,
         };
 
         /// <summary>
@@ -207,16 +211,32 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             SpeakerID = 49,
             CloneResult = 50,
             HdmiAutoDetection = 51,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            CommonKeyEnd = 52,
+            ThirdPartyInternetPreviousId = 52,
+            LogLaunch = 53,
+            MountPathName = 54,
+            WizardDone = 55,
+            CommonKeyEnd = 56,
 
             // system info keys
-            SystemInfoKeyStart = 53,
-            LocalSet = 54,
-            SwVersion = 55,
-            SwVersionModel = 56,
-            BuildString = 57,
-            PluginPath = 58,
-            SystemInfoKeyEnd = 59,
+            SystemInfoKeyStart = 57,
+            LocalSet = 58,
+            SwVersion = 59,
+            SwVersionModel = 60,
+            BuildString = 61,
+            PluginPath = 62,
+            SystemInfoKeyEnd = 63,
+        };
+
+        /// <summary>
+        /// The states the hotplug detection of an external device reports through HotplugStatus.
+        /// </summary>
+        public enum EIntHotplugEvent
+        {
+            HOTPLUG_EVENT_NONE = 0,
+            HOTPLUG_EVENT_INITIAL = 1,
+            HOTPLUG_EVENT_DETECTING = 2,
+            HOTPLUG_EVENT_DETECTING_SUCCESS = 3,
+            HOTPLUG_EVENT_DETECTING_FAIL = 4,
         };
 
         private CommonConfig commonConfigAdaptee = null;
