@@ -2207,12 +2207,11 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
           {
             continue;
           }
-          // Because of && / || precedence, an ID that is a new MBR target is always skipped.
-          // Otherwise an ID is added to removed only if it already appears in some list.
-          if (!addedList.Contains(notDetectedRemoved) &&
-              !removedList.Contains(notDetectedRemoved) &&
-              !modifiedList.Contains(notDetectedRemoved) &&
-              !mbrChangedList.ContainsKey(notDetectedRemoved) ||
+          // An ID that some change list already accounts for is skipped.
+          if (addedList.Contains(notDetectedRemoved) ||
+              removedList.Contains(notDetectedRemoved) ||
+              modifiedList.Contains(notDetectedRemoved) ||
+              mbrChangedList.ContainsKey(notDetectedRemoved) ||
               mbrChangedList.ContainsValue(notDetectedRemoved))
           {
             continue;
