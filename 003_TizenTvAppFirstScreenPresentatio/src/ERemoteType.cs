@@ -6,6 +6,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
     public enum ERemoteType
     {
         IR,
-        Bluetooth
+        Bluetooth,
+        NONE
     }
 }

@@ -4,6 +4,7 @@ using System.Threading;
 using Tizen.TV.NUI;
 using Tizen.Applications;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
+using ITimer = Tizen.Tv.App.FirstScreen.Presentation.Library.ITimer;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.ImplNUI

@@ -1,12 +1,6 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.Components;
-using CSFS.Common;
-using CSFS.Common.App;
-using CSFS.Common.Core;
-using CSFS.Common.Netwk;
-using CSFS.Common.Util;
-using CSFS.Meta.AppTile;
 
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 

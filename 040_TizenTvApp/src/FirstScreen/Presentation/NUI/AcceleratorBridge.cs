@@ -4,7 +4,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.LinearBridge;
+using static Tizen.TV.NUI.LinearBridge;
 using Tizen.Tv.App.FirstScreen.Common;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 

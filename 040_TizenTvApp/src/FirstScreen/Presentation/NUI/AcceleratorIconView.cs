@@ -1,7 +1,6 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Model;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using ResourceManager;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GenericComponents;
 using Tizen.TV.System;
 using Tizen.TV.System.Framework;
-using Tizen.TV.System.Framework.Common.Rotator;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using View = Tizen.NUI.BaseComponents.View;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Core;
-using Tizen.Tv.App.FirstScreen.Entities;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Model;
 using Tizen.TV.NUI;
 using Tizen.Uix.Tts;
 

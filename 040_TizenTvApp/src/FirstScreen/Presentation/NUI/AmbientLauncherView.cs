@@ -1,5 +1,4 @@
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Model;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI;

@@ -4,11 +4,8 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.Xaml;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.ImageLoader;
-using Tizen.Tv.App.FirstScreen.Core;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
-using Tizen.Tv.App.FirstScreen.Util;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -1,4 +1,3 @@
-using Tizen.Tv.App.FirstScreen.Presentation.NUI.Model;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -1,5 +1,5 @@
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -2,8 +2,7 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
-using Tizen.Tv.App.FirstScreen.SchemeHandler;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

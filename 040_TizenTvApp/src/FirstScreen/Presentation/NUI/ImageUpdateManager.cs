@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TextResource;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

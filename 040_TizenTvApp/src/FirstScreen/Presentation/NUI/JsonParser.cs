@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using TextResource;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

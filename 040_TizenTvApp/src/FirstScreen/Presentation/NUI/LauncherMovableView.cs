@@ -3,8 +3,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
-using Tizen.TV.NUI.Focus;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

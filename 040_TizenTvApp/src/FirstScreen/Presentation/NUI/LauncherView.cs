@@ -4,7 +4,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -4,7 +4,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
 
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Deco;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -2,8 +2,7 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
-using Tizen.TV.NUI.PhysicsAnimation;
+using static Tizen.TV.NUI.PhysicsAnimation;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -6,8 +6,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Uix.Tts;
-using Tizen.Tv.App.FirstScreen.Frameworks.Interface;
-using static Tizen.Tv.App.FirstScreen.Presentation.ResourcePool;
 using Newtonsoft.Json.Linq;
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

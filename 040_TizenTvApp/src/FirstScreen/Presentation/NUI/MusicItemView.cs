@@ -5,9 +5,6 @@ using Tizen.NUI;
 using Tizen.NUI.Components;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Frameworks.Interface;
-using Tizen.Tv.App.FirstScreen.Presentation.WebAppImageView;
-using TV.NUI.GUIComponent;
 using Tizen.Uix.Tts;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -9,8 +9,6 @@ using static Tizen.TV.NUI.TVConstants;
 using static Tizen.NUI.Window;
 using Tizen.Tv.App.FirstScreen.Common;
 using View = Tizen.NUI.BaseComponents.View;
-using Tizen.Tv.App.FirstScreen.Config;
-using Tizen.Tv.App.FirstScreen.Config.DataBaseModule;
 using CommonUtils = Tizen.Tv.App.FirstScreen.Common.Utils;
 using Newtonsoft.Json.Linq; 
 

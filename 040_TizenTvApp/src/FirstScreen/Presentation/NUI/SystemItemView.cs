@@ -4,8 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Image;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Binding;
-using Tizen.Tv.App.FirstScreen.Feature.Widget.Abstract;
 using Container = Tizen.NUI.Container;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
 using Tizen.Uix.Tts;
-using Tizen.Tv.App.FirstScreen.Feature.TV.Home;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.NUI;
-using ResourceGUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.FirstScreen.Common;
 

@@ -1,9 +1,7 @@
 using Tizen.NUI;
-using Tizen.TV.NUI.Components;
 using Tizen.Uix.Tts;
 using Tizen.TV.System.Framework.Lwipc;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Interface;
 using Tizen.Tv.App.FirstScreen.Common.Manager;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

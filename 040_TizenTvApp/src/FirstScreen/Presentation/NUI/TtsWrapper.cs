@@ -2,7 +2,6 @@ using Tizen;
 using System;
 using Tizen.Applications;
 using Tizen.Uix.Tts;
-using CSFS.OIC.Messages;
 using Tizen.TV.System.Framework.Lwipc;
 using System.Threading.Tasks;
 using Tizen.Tv.App.FirstScreen.Common;

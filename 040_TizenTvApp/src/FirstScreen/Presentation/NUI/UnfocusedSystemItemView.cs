@@ -1,7 +1,6 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.Tv.App.FirstScreen.Feature.Widget.Unfocused;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
 using Newtonsoft.Json;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.System;
 using Tizen.Uix.Tts;
 using Tizen.Tv.App.FirstScreen.Common;

@@ -2,9 +2,7 @@ using System.Linq;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.NUI;
-using Tizen.Tv.App.FirstScreen.Presentation.Overlay;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Deco;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {

@@ -1,4 +1,3 @@
-using CSFS.Common;
 using Newtonsoft.Json.Linq;
 using Tizen.NUI.BaseComponents;
 using Tizen.Tv.App.FirstScreen.Common;
