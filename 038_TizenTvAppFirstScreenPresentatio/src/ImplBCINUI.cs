@@ -56,13 +56,13 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         {
             switch(command)
             {
-                case BCICommand.Left:
+                case BCICommand.Prev:
                     bixbyChooserHandler.MoveFocus("Left");
                     break;
-                case BCICommand.Right:
+                case BCICommand.Next:
                     bixbyChooserHandler.MoveFocus("Right");
                     break;
-                case BCICommand.Show:
+                case BCICommand.SelectNth:
                     // Here nth is a zero-based item index. The default of -1 is rejected by
                     // SetFocus and leaves the focus as it is.
                     bixbyChooserHandler.SetFocus(nth);
@@ -70,7 +70,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
             }
         }
 
-        public static ImplBciNUI Alloc()
+        /// <summary>
+        /// BCI.AllocInstance hands its root view here (null so far); the chooser makes its own layer.
+        /// </summary>
+        public static ImplBciNUI Alloc(object rootView)
         {
             Logger.Debug($"ImplBciNUI.Alloc");
             return new ImplBciNUI();

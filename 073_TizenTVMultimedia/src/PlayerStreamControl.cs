@@ -57,6 +57,16 @@ namespace Tizen.TV.Multimedia
                     NativePlayer.SetIniParam(player.Handle, "use alternative resource = 2");
                 }
             }
+
+            /// <summary>
+            /// Leaves this stream out of playback (a preview that plays muted video, for one), as an
+            /// ini parameter, so it is only accepted while the player is Idle.
+            /// </summary>
+            public void Deactivate()
+            {
+                player.ValidatePlayerState(PlayerState.Idle);
+                NativePlayer.SetIniParam(player.Handle, _streamType == StreamType.Audio ? "deactivate audio stream = 1" : "deactivate video stream = 1");
+            }
         }
     }
 }

@@ -79,6 +79,28 @@ namespace Tizen.TV.NUI
             }
         }
 
+        /// <summary>
+        /// Stops, then leaves the view on the image the end action names: the last one for
+        /// StopFinal, the first one for Discard, the current one for Cancel.
+        /// </summary>
+        public void Stop(Animation.EndActions endAction)
+        {
+            Stop();
+            if (target == null || ImageArray == null || ImageArray.Length == 0)
+            {
+                return;
+            }
+            if (endAction == Animation.EndActions.StopFinal)
+            {
+                frameIndex = ImageArray.Length - 1;
+            }
+            else if (endAction == Animation.EndActions.Discard)
+            {
+                frameIndex = 0;
+            }
+            target.ResourceUrl = ImageArray[Math.Min(frameIndex, ImageArray.Length - 1)];
+        }
+
         public void Dispose()
         {
             Detach();

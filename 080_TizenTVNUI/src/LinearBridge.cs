@@ -30,13 +30,15 @@ namespace Tizen.TV.NUI
             BeforeShow,
             AfterShow,
             BeforeHide,
-            AfterHide
+            AfterHide,
+            ContentChangeInvisible
         }
 
         public enum GroupDividerPosition
         {
             Left,
-            Right
+            Right,
+            Bottom
         }
 
         /// <summary>
@@ -265,15 +267,16 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// Removes an item; with animation the list plays its delete motion.
+        /// Removes an item; with animation the list plays its delete motion. The list is told
+        /// first (one item, param[2]), while the item still answers its size, then the data goes.
         /// </summary>
         public void Remove(int itemIndex, int groupIndex = 0, bool animation = false, bool notify = true)
         {
-            objects[groupIndex].RemoveAt(itemIndex);
             if (notify)
             {
-                Notify(DataChangeEventType.Remove, groupIndex, itemIndex, 0, animation ? 1 : 0);
+                Notify(DataChangeEventType.Remove, groupIndex, itemIndex, 1, animation ? 1 : 0);
             }
+            objects[groupIndex].RemoveAt(itemIndex);
         }
 
         /// <summary>

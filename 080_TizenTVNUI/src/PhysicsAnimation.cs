@@ -26,7 +26,15 @@ namespace Tizen.TV.NUI
             DoubleSwingingInOut,
             DoubleSwingingInOutReverse,
             BounceInOut,
-            BounceInOut3
+            BounceInOut3,
+            ProgressiveCubic,
+            ProgressiveBacktrackCubic,
+            ProgressiveCubicHeavy,
+            ProgressiveCubicSnap,
+            CriticallyDampedEaseIn,
+            CriticallyDampedEaseOut,
+            OvershootIn,
+            EaseInCubic
         }
 
         public PhysicsAnimation(int durationMilliSeconds = 0) : base(durationMilliSeconds)
@@ -51,8 +59,14 @@ namespace Tizen.TV.NUI
             switch (function)
             {
                 case BuiltinFunctions.EaseIn:
+                case BuiltinFunctions.CriticallyDampedEaseIn:
+                case BuiltinFunctions.EaseInCubic:
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.EaseIn);
                 case BuiltinFunctions.EaseOut:
+                case BuiltinFunctions.CriticallyDampedEaseOut:
+                case BuiltinFunctions.ProgressiveCubic:
+                case BuiltinFunctions.ProgressiveCubicHeavy:
+                case BuiltinFunctions.ProgressiveCubicSnap:
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.EaseOut);
                 case BuiltinFunctions.EaseInOut:
                 case BuiltinFunctions.EaseInOutCubic:
@@ -62,6 +76,9 @@ namespace Tizen.TV.NUI
                 case BuiltinFunctions.BounceInOut:
                 case BuiltinFunctions.BounceInOut3:
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.Bounce);
+                case BuiltinFunctions.OvershootIn:
+                case BuiltinFunctions.ProgressiveBacktrackCubic:
+                    return new AlphaFunction(AlphaFunction.BuiltinFunctions.EaseOutBack);
                 case BuiltinFunctions.BasicToneOut:
                     return new AlphaFunction(Constants.CURVE_BASIC_V1, Constants.CURVE_BASIC_V2);
                 case BuiltinFunctions.OptFastInOut:

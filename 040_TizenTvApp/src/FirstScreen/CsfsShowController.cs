@@ -9,6 +9,7 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
+using ITimer = Tizen.Tv.App.FirstScreen.Presentation.Library.ITimer;
 using Tizen.TV.System.Manager;
 
 namespace Tizen.Tv.App.FirstScreen
@@ -22,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen
                                       PowerManager.IListener, IConfigStrListener, OnBPIListener
     {
         /// <summary>
-        /// Milliseconds to wait after FirstScreenReady before the /tmp/firstscreen_ready marker
+        /// Milliseconds to wait after ShowFinished before the /tmp/firstscreen_ready marker
         /// file is created.
         /// </summary>
         private static readonly uint CSFS_READY_DELAY = 5000;
@@ -75,7 +76,7 @@ namespace Tizen.Tv.App.FirstScreen
             timer = bpi.GetLibrary().GetTimer(TIMER_DELAY);
             timer.SetHandler(this);
 
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.PnP, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.WizardMode, this);
 
             powerManager = new PowerManager();
             powerManager.SetListener(this);
@@ -89,7 +90,7 @@ namespace Tizen.Tv.App.FirstScreen
             powerManager.RemoveListener(this);
             powerManager = null;
 
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.PnP, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.WizardMode, this);
 
             timer = null;
 
@@ -123,7 +124,7 @@ namespace Tizen.Tv.App.FirstScreen
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.PnP:
+                case ConfigAdapter.EStrKey.WizardMode:
                     OnPnpModeChanged(key, changedValue);
                     break;
 
@@ -154,7 +155,7 @@ namespace Tizen.Tv.App.FirstScreen
                     ShowCSFSByStandbyMode();
                     break;
 
-                case PowerManager.State.Active:
+                case PowerManager.State.On:
                     isStanbyMode = false;
                     break;
 
@@ -172,12 +173,12 @@ namespace Tizen.Tv.App.FirstScreen
 
             ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SmartHubAutoStart, out int smartHubAutoStart);
 
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.StoreDemoMode, out int storeDemoMode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UseMode, out int storeDemoMode);
 
             var ambientMode = Deviced.GetAmbientMode();
 
             PowerWakeupReason wakeupReason = Deviced.DevicePowerGetWakeupReason();
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.isTVToMobile, out int isTVToMobile);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.TvToMobile, out int isTVToMobile);
 
             Logger.Error($"Try to show CSFS when power is stanby. SmartHubAutoStart = {smartHubAutoStart}, AmbientMode = {ambientMode}, storeMode = {storeDemoMode}, wakeupReason {wakeupReason} / {(int)wakeupReason}, isTVToMobile {isTVToMobile}");
 
@@ -236,7 +237,7 @@ namespace Tizen.Tv.App.FirstScreen
             Logger.Debug($"[Event Received] {e}");
             switch (e)
             {
-                case BPIEvent.FirstScreenReady:
+                case BPIEvent.ShowFinished:
                     TriggerFirstScreenReady();
                     break;
 
@@ -428,7 +429,7 @@ namespace Tizen.Tv.App.FirstScreen
 
                 Logger.Error($"isLaunchByBootManager {isLaunchByBootManager}, isColdboot {isColdboot}, isInstantOn {isInstantOn}");
 
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NeedWizard, out int needWizard);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NeedSetupWizard, out int needWizard);
 
                 if (isColdboot && needWizard != 0)
                 {
@@ -462,7 +463,7 @@ namespace Tizen.Tv.App.FirstScreen
                 {
                     if (CommonApp.IsRunning("org.tizen.wizard") || CommonApp.IsRunning("org.tizen.mbr-app"))
                     {
-                        ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PnP, out string wizardMode);
+                        ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.WizardMode, out string wizardMode);
 
                         if (wizardMode != "OFF")
                         {

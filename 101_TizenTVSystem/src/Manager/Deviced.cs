@@ -14,10 +14,19 @@ namespace Tizen.TV.System.Manager
     }
 
     /// <summary>
+    /// Whether the TV shows its ambient screen instead of being off or watched.
+    /// </summary>
+    public enum AmbientMode
+    {
+        Off,
+        On,
+    }
+
+    /// <summary>
     /// The device daemon's power state. The device keeps the state under the vconf key
     /// "memory/pm/state", the key whose change listeners read the state again through here.
     /// </summary>
-    public static class Deviced
+    public static partial class Deviced
     {
         private const string PowerStateKey = "memory/pm/state";
 
@@ -32,6 +41,22 @@ namespace Tizen.TV.System.Manager
                 throw new InvalidOperationException("Cannot read " + PowerStateKey + ": " + ret);
             }
             return (PowerState)value;
+        }
+
+        private const string AmbientModeKey = "db/ambientapp/status";
+
+        /// <summary>
+        /// On while the ambient app runs (its status key nonzero). Throws InvalidOperationException
+        /// when the status cannot be read.
+        /// </summary>
+        public static AmbientMode GetAmbientMode()
+        {
+            int ret = Vconf.GetInt(AmbientModeKey, out int value);
+            if (ret != 0)
+            {
+                throw new InvalidOperationException("Cannot read " + AmbientModeKey + ": " + ret);
+            }
+            return value == 0 ? AmbientMode.Off : AmbientMode.On;
         }
     }
 }

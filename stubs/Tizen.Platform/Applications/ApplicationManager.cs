@@ -85,6 +85,10 @@ namespace Tizen.Applications
         public static Task<IEnumerable<ApplicationInfo>> GetInstalledApplicationsAsync() =>
             Task.FromResult<IEnumerable<ApplicationInfo>>(Device.List("apps").Select(a => GetInstalledApplication(Device.GetString(a, "id"))).ToList());
 
+        /// <summary>The recently used applications: device.json "recentApps", ids, most recent first.</summary>
+        public static IEnumerable<RecentApplicationInfo> GetRecentApplications() =>
+            Device.List("recentApps").Select(id => new RecentApplicationInfo(id.ToString())).ToList();
+
         public static bool IsRunning(string applicationId)
         {
             lock (running)

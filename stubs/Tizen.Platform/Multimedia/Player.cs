@@ -23,7 +23,7 @@ namespace Tizen.Multimedia
         Text,
     }
 
-    public class Player
+    public partial class Player
     {
         public Player()
         {

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 81 to 83 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 83 to 85 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -115,35 +115,37 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             PmState = 56,
             DeletePrivateInfo = 57,
             CheckInStatus = 58,
-            CommonKeyEnd = 59,
+            TvToMobile = 59,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SupportAcceleratorMultiPage = 60,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 61,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            InfoLinkServerType = 61,
-            RegionKind = 62,
-            NumberOfTuner = 63,
-            NumberOfDtv = 64,
-            NumberOfAtv = 65,
-            EdenQuickSetting = 66,
-            ErrorPopupOnOff = 67,
-            PvrSupported = 68,
-            PanelResolutionHeight = 69,
-            RegionKindEnum = 70,
-            VirtualChannelSupport = 71,
-            DdrMemorySize = 72,
-            NumberOfPreloading = 73,
-            NumberOfDisplay = 74,
-            PlatformSmartType = 75,
-            FlashSize = 76,
-            VoiceRecognitionSupported = 77,
-            TvModelType = 78,
-            GameMode = 79,
-            SystemInfoKeyEnd = 80,
+            SystemInfoKeyStart = 62,
+            InfoLinkServerType = 63,
+            RegionKind = 64,
+            NumberOfTuner = 65,
+            NumberOfDtv = 66,
+            NumberOfAtv = 67,
+            EdenQuickSetting = 68,
+            ErrorPopupOnOff = 69,
+            PvrSupported = 70,
+            PanelResolutionHeight = 71,
+            RegionKindEnum = 72,
+            VirtualChannelSupport = 73,
+            DdrMemorySize = 74,
+            NumberOfPreloading = 75,
+            NumberOfDisplay = 76,
+            PlatformSmartType = 77,
+            FlashSize = 78,
+            VoiceRecognitionSupported = 79,
+            TvModelType = 80,
+            GameMode = 81,
+            SystemInfoKeyEnd = 82,
 
             // system setting key
-            SystemSettingKeyStart = 81,
-            CountrySetting = 82,
-            SystemSettingKeyEnd = 83,
+            SystemSettingKeyStart = 83,
+            CountrySetting = 84,
+            SystemSettingKeyEnd = 85,
         };
 
         /// <summary>

@@ -4,10 +4,7 @@ using Tizen.NUI.Components;
 
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 
-using BootProxy = Tizen.Tv.Boot.BootA4Application;
-using BootPhase = Tizen.Tv.Boot.BootA4Application.Phase;
 using Tizen.Multimedia;
-using Tizen.TV.Multimedia.MediaPlayer;
 using Tizen.TV.Multimedia;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
 using Newtonsoft.Json.Linq;

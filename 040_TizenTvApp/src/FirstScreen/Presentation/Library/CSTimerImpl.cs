@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 
 using System.Diagnostics;
 using Tizen.Multimedia;
-using Tizen.System;
+using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.Library
 {
@@ -115,7 +115,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.Library
 		public override void Start([CallerMemberName] String memberName = "", [CallerFilePath] String sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
 		{
 			Logger.Debug("CSTimer:Start");
-			EventManager.Send(CbStart, new Object(timer), EventManager.Priority.Normal, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
+			EventManager.Send(CbStart, new Object(timer), EventManager.Priority.High, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
 		}
 
 		private static void CbStop(Object o)
@@ -141,7 +141,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.Library
 			else
 			{
 				Logger.Debug("CSTimer:Stop");
-				EventManager.Send(CbStop, new Object(timer), EventManager.Priority.Normal, "Stop");
+				EventManager.Send(CbStop, new Object(timer), EventManager.Priority.High, "Stop");
 			}
         }
 	}

@@ -5,7 +5,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Newtonsoft.Json.Linq;
 
-using ElementType = Tizen.Tv.App.FirstScreen.Domain.Entity.ModelContext.Tile.ElementType;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -461,7 +461,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             Logger.Debug($"Reset {tag}'s focus status after hide menu, StateSelectEnable = {linearView.StateSelectEnable}, current state = {linearView.CurrentState}");
             // Leaves select state after the menu closes. The FocusHolder keeps FocusToSelf from
             // passing focus elsewhere while the state changes.
-            if (linearView.CurrentState == LinearView.States.SELECT)
+            if (linearView.CurrentState == LinearView.States.Select)
             {
                 using (new FocusHolder())
                 {
@@ -527,7 +527,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     OnFocusAnimationStart(groupIndex, itemIndex);
                     // Group titles fade out when focus settles on the first item of a group,
                     // except in select state. They fade in on ItemFocusIn unless a menu is open.
-                    if (itemIndex == 0 && linearView.CurrentState != LinearView.States.SELECT)
+                    if (itemIndex == 0 && linearView.CurrentState != LinearView.States.Select)
                     {
                         ShowOrHideGroupTitle(groupIndex, false);
                     }

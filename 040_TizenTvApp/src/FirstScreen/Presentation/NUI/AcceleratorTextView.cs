@@ -6,7 +6,6 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using Model = Domain.Entity.ModelContext;
     using Tizen.Tv.App.FirstScreen.Common;
 
     /// <summary>
@@ -61,7 +60,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 return;
             }
 
-            Model.Tile.TileElement element = tile.CurrentElement;
+            TileElement element = tile.CurrentElement;
             title.Text = element.Title;
         }
 

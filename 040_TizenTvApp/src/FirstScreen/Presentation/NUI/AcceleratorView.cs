@@ -85,8 +85,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             acceleratorVM = vm;
 
             viewRecycler = new Recycler<AcceleratorBridge.AcceleratorType, TileView>(
-                preservationRecommend: 20,
-                maxKeepNum: 5);
+                maxTotal: 20,
+                maxByKey: 5);
 
             viewRecycler.DestroyValue += (AcceleratorBridge.AcceleratorType type, TileView view) => view.DisposeItem();
             viewRecycler.ResetValue += (TileView view) => view.Show();
@@ -239,10 +239,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 // The sampled rectangle is 1360 × 260 at (560, 490). Y = 490 is the base view
                 // height, so the region starts at its bottom edge.
                 previewColorPick?.StartColorPick(
-                        X: 560,
-                        Y: 490,
-                        Width: 1360,
-                        Height: 260);
+                        x: 560,
+                        y: 490,
+                        width: 1360,
+                        height: 260);
             }
         }
 
@@ -917,7 +917,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             Logger.Debug("AcceleratorView.FocusedToPopup");
 
-            if (dimType == Presentation.MessageBox.DimType.DIM)
+            if (dimType == Presentation.MessageBox.DimType.Dim)
             {
                 ShowDisabler();
             }
@@ -981,7 +981,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if (newFocus.Type == FocusType.Popup)
                 {
                     // A popup whose state carries no dim type is treated as dimming.
-                    FocusedToPopup((newFocus as PopupState)?.DimType ?? Presentation.MessageBox.DimType.DIM);
+                    FocusedToPopup((newFocus as PopupState)?.DimType ?? Presentation.MessageBox.DimType.Dim);
                 }
                 else if (newFocus.Type == FocusType.LauncherMenu)
                 {

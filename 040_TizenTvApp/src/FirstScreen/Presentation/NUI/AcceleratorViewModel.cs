@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             // Stays 0 if the config read leaves it unchanged, which keeps the single-page default
             // of 3.
             int boolValue = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SUPPORT_Accelerator_MULTI_PAGE, out boolValue);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SupportAcceleratorMultiPage, out boolValue);
             if (boolValue > 0)
             {
                 PageCount = 20;

@@ -19,6 +19,13 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 Duration = duration;
             }
         }
+        /// <summary>
+        /// Animates over the whole duration of the animation.
+        /// </summary>
+        public void AnimationToExtension(View target, string property, object destinationValue, AlphaFunction alphaFunction = null)
+        {
+            AnimationToExtension(target, property, destinationValue, 0, Duration, alphaFunction);
+        }
         public void AnimationToExtension(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null)
         {
             if(GUIDef.TIZEN_LITE_FLAG)

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public ColorPick(View belongView)
         {
             colorPickEffect = new ColorBlendEffect();
-            colorPickEffect.SetImage(GUIDef.IMG_ACCELERATOR_COLORPICK, ColorBlendEffect.ImageTypes.Mask);
+            colorPickEffect.SetImage(GUIDef.IMG_ACCELERATOR_COLORPICK, ColorBlendEffect.ImageTypes.Image);
             this.belongView = belongView;
             timer = null;
             currentColor = new Vector3(1, 1, 1);

@@ -420,7 +420,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
             // Right-to-left layouts mirror the position across the opened width. In the example
             // the width is 2*90+120=300, so item 2 moves to 40.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Kright_To_Left)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 Size2D itemSize = GetFocusedSize(data);
                 int width = itemSize.Width;

@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if (tile == null) {
                     throw new Exception("Should not delete local image resource in any cases!");
                 }
-                EventManager.Send<Tile>(tile.InvokeImageError, null, EventManager.Priority.HIGH);
+                EventManager.Send<Tile>(tile.InvokeImageError, null, EventManager.Priority.High);
                 return GUIDef.IMG_BAD;
             }
         }

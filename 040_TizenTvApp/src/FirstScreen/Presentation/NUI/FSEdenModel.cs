@@ -446,7 +446,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             ImageSizeHandler = sizeHandler;
         }
 
-        internal void OnItemClick(Core.Tile tile)
+        internal void OnItemClick(Tile tile)
         {
             if (tile == null) return;
             tile.Selected?.Invoke();

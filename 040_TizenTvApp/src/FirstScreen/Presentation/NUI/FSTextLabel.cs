@@ -1,3 +1,4 @@
+using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using System;
 using Tizen.Tv.App.FirstScreen.Common;

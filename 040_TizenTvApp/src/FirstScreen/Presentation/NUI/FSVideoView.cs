@@ -371,9 +371,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
 
             // Only raises the stored value; a shorter later viewing never lowers it.
-            if (percent > Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.VideoLengthWatched))
+            if (percent > Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.AutoVideoPlayPercent))
             {
-                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.VideoLengthWatched, percent);
+                Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.AutoVideoPlayPercent, percent);
             }
         }
 

@@ -103,12 +103,12 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
     internal class MenuState : TemporaryState
     {
-        public Core.Tile Tile { get; }
+        public Tile Tile { get; }
         /// <summary>
         /// The return state is derived from the menu type. Any type other than the two menu types
         /// throws.
         /// </summary>
-        public MenuState(FocusType focusType, Core.Tile tile) : base(focusType, GetReturnState(focusType))
+        public MenuState(FocusType focusType, Tile tile) : base(focusType, GetReturnState(focusType))
         {
             Tile = tile;
         }

@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             gui.ShowFinished += () => nuiApp.TriggerBpiEvent(BPIEvent.ShowFinished);
             // Popup visibility is forwarded as a pair of separate events, so listeners see
             // PopupShowed or PopupHid and never a bool.
-            gui.PopupVisibilityChanged += (bool visible) => nuiApp.TriggerBpiEvent(visible ? BPIEvent.PopupShowed : BPIEvent.PopupHid);
+            gui.PopupVisibilityChanged += (bool visible) => nuiApp.TriggerBpiEvent(visible ? BPIEvent.ShowPopup : BPIEvent.HidePopup);
 
             Logger.CheckTime("GUI Start - 1");
             // Events raised through nuiApp, including those from the gui hooks above, reach the
@@ -486,7 +486,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             CheckMainThread();
             // Debug toasts are shown only in develop mode; otherwise the message is only written
             // to the log.
-            if (SystemProperty.IsDevelopMode)
+            if (Common.Util.SystemProperty.IsDevelopMode)
             {
                 EventManager.Send(CbShowToastDebugPopup, new EventManager.Object(gui, new object[] { toastPopup }));
             }

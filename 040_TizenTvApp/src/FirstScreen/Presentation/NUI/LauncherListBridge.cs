@@ -166,7 +166,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     {
                         view.OnFocused(
                             data,
-                            FirstFocus ? TtsPlayer.Mode.LaunchTileFirstFocused : TtsPlayer.Mode.LaunchTileFocused,
+                            FirstFocus ? TtsPlayer.Mode.FirstPlay : TtsPlayer.Mode.Short,
                             GetTotalCount()
                         );
                     }

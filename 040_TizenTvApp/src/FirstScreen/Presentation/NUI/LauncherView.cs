@@ -208,7 +208,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             Logger.Debug($"StartMoveMode at groupIndex={pos.Group} itemIndex={pos.Item}");
             Singleton.Resolve<ViewController>().MoveModeUpdated(MoveMode.Move);
             // Focus is moved to the moving tile before StateMoveEnable is set. SetFocus does
-            // nothing while the list is already in the MoveFocused state.
+            // nothing while the list is already in the Moving state.
             SetFocus(pos.Group, pos.Item, -1, false);
             listView.FocusToSelf();
             listView.StateMoveEnable = true;
@@ -390,9 +390,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             switch (SystemProperty.Instance.UIDirection)
             {
-                case UIDirection.Ltr:
+                case UIDirection.LTR:
                     return direction == "Left";
-                case UIDirection.Rtl:
+                case UIDirection.RTL:
                     return direction == "Right";
             }
 
@@ -406,9 +406,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             switch (SystemProperty.Instance.UIDirection)
             {
-                case UIDirection.Ltr:
+                case UIDirection.LTR:
                     return false;
-                case UIDirection.Rtl:
+                case UIDirection.RTL:
                     return true;
             }
 
@@ -865,7 +865,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             // Focus requests are ignored while an item is being moved, so the moving tile keeps
             // focus.
-            if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.MoveFocused)
+            if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.Moving)
             {
                 return;
             }
@@ -1098,17 +1098,17 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                             listView.StopAppearAni();
                         }
 
-                        CheckTime.Check();
+                        Logger.CheckTime("LauncherView LauncherNavigation BEGIN");
 
                         LauncherNavigation(e.Key.KeyPressedName);
 
-                        CheckTime.Check();
+                        Logger.CheckTime("LauncherView LauncherNavigation END");
 
                         break;
                     case "Up":
                         if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.Focused)
                         {
-                            Singleton.Resolve<ViewController>().FocusToAccelerator();
+                            Singleton.Resolve<ViewController>().FocusToAccelerator(true);
                         }
                         break;
                     case "Down":
@@ -1123,7 +1123,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                         OnItemClick();
                         break;
                     case "XF86Back":
-                        if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.MoveFocused)
+                        if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.Moving)
                         {
                             CancelMoveMode();
                             return true;
@@ -1288,7 +1288,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                         launcherVM.OnItemClick(groupIndex, itemIndex, compositeTileView?.FocusedSubItem ?? -1);
                     }
                 }
-                else if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.MoveFocused)
+                else if (listView.CurrentState == Tizen.TV.NUI.LinearView.States.Moving)
                 {
                     FinishMoveMode();
                 }
@@ -1620,7 +1620,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         private void FocusedToPopup(DimType dimType)
         {
             // Popup is drawn right above launcher, so needs to be dimmed as well
-            if (dimType == DimType.ForBlockerAndLauncher)
+            if (dimType == DimType.Dim)
             {
                 ShowDisabler();
             }
@@ -1676,7 +1676,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             else if (newFocus.Type == FocusType.Popup)
             {
                 // A popup with no DimType, or a non-popup state, defaults to dimming the launcher.
-                FocusedToPopup((newFocus as PopupState)?.DimType ?? DimType.ForBlockerAndLauncher);
+                FocusedToPopup((newFocus as PopupState)?.DimType ?? DimType.Dim);
             }
             else if (newFocus.Type == FocusType.None)
             {

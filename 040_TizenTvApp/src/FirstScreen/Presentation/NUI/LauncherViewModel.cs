@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /// Rebuilds the rows and then, while moving, folds every picked-up tile into one item at
         /// the origin's slot shifted by moveShift.
         /// </summary>
-        protected override (List<TileViewModel> groups, List<List<TileViewModel>> items) GenerateGroupsAndItems()
+        protected override (List<TileViewModel>, List<List<TileViewModel>>) GenerateGroupsAndItems()
         {
             (List<TileViewModel> groups, List<List<TileViewModel>> items) = base.GenerateGroupsAndItems();
             Logger.Debug("original:" + TileUtils.Describe(items));

@@ -358,12 +358,12 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         private void NotifyInsertChild(TileViewModel tile, int groupIndex, int itemIndex)
         {
-            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelInsertItem, child: tile, groupIndex: groupIndex, itemIndex: itemIndex));
+            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelInsertItem, tile: tile, groupIndex: groupIndex, itemIndex: itemIndex));
         }
 
         private void NotifyInsertGroup(TileViewModel group, int groupIndex)
         {
-            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelInsertGroup, child: group, groupIndex: groupIndex));
+            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelInsertGroup, tile: group, groupIndex: groupIndex));
         }
 
         private void NotifyRemoveChild(int groupIndex, int itemIndex)
@@ -378,12 +378,12 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         private void NotifyUpdateChild(TileViewModel tile, int groupIndex, int itemIndex)
         {
-            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelUpdateItem, child: tile, groupIndex: groupIndex, itemIndex: itemIndex));
+            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelUpdateItem, tile: tile, groupIndex: groupIndex, itemIndex: itemIndex));
         }
 
         private void NotifyUpdateGroup(TileViewModel tile, int groupIndex)
         {
-            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelUpdateGroup, child: tile, groupIndex: groupIndex));
+            Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelUpdateGroup, tile: tile, groupIndex: groupIndex));
         }
 
         public virtual void OnItemClick(int groupIndex, int itemIndex)
@@ -410,8 +410,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             Debug($"                before= {beforeItems.Describe()}");
             Debug($"                 after= {afterItems.Describe()}");
 
-            Debug($"Keeping head {beforeItems.Describe(startIndex: 0, length: commonHeadLength)}");
-            Debug($"Keeping tail {beforeItems.Describe(startIndex: beforeItems.Count - commonTailLength, length: commonTailLength)}");
+            Debug($"Keeping head {beforeItems.Describe(from: 0, count: commonHeadLength)}");
+            Debug($"Keeping tail {beforeItems.Describe(from: beforeItems.Count - commonTailLength, count: commonTailLength)}");
             for (int i = 0; i < commonHeadLength; ++i)
             {
                 if (!beforeItems[i].HasSameVersion(afterItems[i]))

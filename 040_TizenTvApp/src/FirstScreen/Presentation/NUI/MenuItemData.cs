@@ -13,6 +13,18 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public delegate void DelegateMenuNoParam();
 
         /// <summary>
+        /// Carries an element's menu item to the menu view: its title and state, and its handlers.
+        /// </summary>
+        public MenuItemData(MenuItem item)
+        {
+            Title = item.Title;
+            Enable = item.Enable;
+            Selected = item.OnSelected;
+            Show = item.OnShow;
+            Hide = item.OnHide;
+        }
+
+        /// <summary>
         /// 菜单内容
         /// </summary>
         public string Title { get; set; }

@@ -282,8 +282,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
             // Starts small so the animation looks like the small item growing into the large one.
             focusedBG.Scale = scaleRateForFocused;
-            scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_NORMAL, delay: 0, duration: 500, BuiltinFunctions.OvershootIn);
-            textAni.AnimateTo(text, "Scale", SCALE_RATE_TEXT, delay: 0, duration: 500, BuiltinFunctions.OvershootIn);
+            scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_NORMAL, startTime: 0, endTime: 500, BuiltinFunctions.OvershootIn);
+            textAni.AnimateTo(text, "Scale", SCALE_RATE_TEXT, startTime: 0, endTime: 500, BuiltinFunctions.OvershootIn);
 
             scaleAni.Play();
             textAni.Play();
@@ -301,8 +301,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             textAni.Clear();
 
             unfocusedBG.Scale = scaleRateForUnfocused;
-            scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_NORMAL, delay: 0, duration: 367, BuiltinFunctions.CriticallyDampedEaseOut);
-            textAni.AnimateTo(text, "Scale", SCALE_RATE_NORMAL, delay: 0, duration: 367, BuiltinFunctions.CriticallyDampedEaseOut);
+            scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_NORMAL, startTime: 0, endTime: 367, BuiltinFunctions.CriticallyDampedEaseOut);
+            textAni.AnimateTo(text, "Scale", SCALE_RATE_NORMAL, startTime: 0, endTime: 367, BuiltinFunctions.CriticallyDampedEaseOut);
 
             scaleAni.Play();
             textAni.Play();
@@ -408,10 +408,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             {
                 text.StartAutoScroll();
                 focusedBG.Scale = SCALE_RATE_INITIAL;
-                scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_NORMAL, delay: 0, duration: 1400, BuiltinFunctions.CriticallyDampedEaseIn);
+                scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_NORMAL, startTime: 0, endTime: 1400, BuiltinFunctions.CriticallyDampedEaseIn);
                 text.Scale = SCALE_RATE_INITIAL * SCALE_RATE_TEXT;
-                textAni.AnimateTo(text, "Scale", SCALE_RATE_TEXT, delay: 0, duration: 1400, BuiltinFunctions.CriticallyDampedEaseIn);
-                opacityAni.AnimateTo(this, "Opacity", 1.0f, duration: 100);
+                textAni.AnimateTo(text, "Scale", SCALE_RATE_TEXT, startTime: 0, endTime: 1400, BuiltinFunctions.CriticallyDampedEaseIn);
+                opacityAni.AnimateTo(this, "Opacity", 1.0f, startTime: 0, endTime: 100);
             }
             else
             {
@@ -419,10 +419,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 // (focus - Index) * 83 ms staggers items by their distance from the focused item,
                 // e.g. one item away waits 83 ms and runs 1483 ms. Items below the focus get a
                 // negative value.
-                scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_NORMAL, delay: (focus - Index) * ANIMATION_GAP, duration: 1400 + (focus - Index) * ANIMATION_GAP, BuiltinFunctions.CriticallyDampedEaseIn);
+                scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_NORMAL, startTime: (focus - Index) * ANIMATION_GAP, endTime: 1400 + (focus - Index) * ANIMATION_GAP, BuiltinFunctions.CriticallyDampedEaseIn);
                 text.Scale = SCALE_RATE_INITIAL;
-                textAni.AnimateTo(text, "Scale", SCALE_RATE_NORMAL, delay: (focus - Index) * ANIMATION_GAP, duration: 1400 + (focus - Index) * ANIMATION_GAP, BuiltinFunctions.CriticallyDampedEaseIn);
-                opacityAni.AnimateTo(this, "Opacity", 1.0f, delay: (focus - Index) * ANIMATION_GAP, duration: 400 + (focus - Index) * ANIMATION_GAP);
+                textAni.AnimateTo(text, "Scale", SCALE_RATE_NORMAL, startTime: (focus - Index) * ANIMATION_GAP, endTime: 1400 + (focus - Index) * ANIMATION_GAP, BuiltinFunctions.CriticallyDampedEaseIn);
+                opacityAni.AnimateTo(this, "Opacity", 1.0f, startTime: (focus - Index) * ANIMATION_GAP, endTime: 400 + (focus - Index) * ANIMATION_GAP);
             }
             opacityAni.Play();
             scaleAni.Play();
@@ -440,14 +440,14 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 text.StopAutoScroll();
                 // Both backgrounds shrink to zero width and height while the whole item fades out
                 // within 150 ms.
-                scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_RESET, delay: 0, duration: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
+                scaleAni.AnimateTo(focusedBG, "Scale", SCALE_RATE_RESET, startTime: 0, endTime: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
             }
             else
             {
-                scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_RESET, delay: 0, duration: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
+                scaleAni.AnimateTo(unfocusedBG, "Scale", SCALE_RATE_RESET, startTime: 0, endTime: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
             }
-            opacityAni.AnimateTo(this, "Opacity", 0.0f, duration: 150);
-            textAni.AnimateTo(text, "Scale", SCALE_RATE_RESET, delay: 0, duration: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
+            opacityAni.AnimateTo(this, "Opacity", 0.0f, startTime: 0, endTime: 150);
+            textAni.AnimateTo(text, "Scale", SCALE_RATE_RESET, startTime: 0, endTime: 1400, BuiltinFunctions.CriticallyDampedEaseOut);
             opacityAni.Play();
             scaleAni.Play();
             textAni.Play();

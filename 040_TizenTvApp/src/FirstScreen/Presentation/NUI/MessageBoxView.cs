@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /// </summary>
         private void PopupEventHandler(object sender, Tizen.TV.NUI.Popup.PopupEventArgs e)
         {
-            if (e.PopupEventType != Tizen.TV.NUI.Popup.EventType.Clicked) return;
+            if (e.PopupEventType != Tizen.TV.NUI.Popup.EventType.ButtonClicked) return;
 
             Hide();
 
@@ -132,7 +132,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 selectHandler[selectIndex]?.Invoke();
             }
 
-            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
         }
 
         private void FocusChangedHandler(object o, Tizen.TV.NUI.Popup.FocusChangedEventArgs args)
@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if (e.Key.KeyPressedName == "XF86Back")
                 {
                     Hide();
-                    VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+                    VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
                     return true;
                 }
             }

@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 			title.Position = new Position(60f, 220f, 0f);
 			title.FontFamily = "QuavilorOne 400";
 			title.SizeWidth = 120f;
-			title.PointSize = ResourcePool.GUIDef.FONT_SIZE_26;
+			title.PointSize = GUIDef.FONT_SIZE_26;
 			title.PivotPoint = Position.PivotPointCenterLeft;
 			title.PositionUsesPivotPoint = true;
 			title.AutoScrollStopMode = AutoScrollStopMode.Immediate;
@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 			// in OnUnfocused and DisposeItem.
 			if (itemOutlineShadow == null)
 			{
-				itemOutlineShadow = new FSEdenImageView(ResourcePool.GUIDef.LAUNCHER_TILE_SHADOW_F);
+				itemOutlineShadow = new FSEdenImageView(GUIDef.LAUNCHER_TILE_SHADOW_F);
 				itemOutlineShadow.ParentOrigin = Position.PivotPointTopLeft;
 				itemOutlineShadow.PivotPoint = Position.PivotPointTopLeft;
 				itemOutlineShadow.WidthResizePolicy = ResizePolicyType.SizeFixedOffsetFromParent;

@@ -200,7 +200,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI {
                 Show();
                 // Publishes the window resource ID so other processes can locate this window after
                 // it is shown.
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.CSFS_WINID_INT_KEY, TVWindow.GetResourceID(Window.Instance));
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.FsWindowId, TVWindow.GetResourceID(Window.Instance));
                 Logger.Debug(String.Format("Window.Instance.GetResourceID() : {0}", TVWindow.GetResourceID(Window.Instance)));
             }
         }
@@ -239,7 +239,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI {
             Singleton.Resolve<ViewController>()?.OnShow();
 
             using (new CheckTime("BPIEvent.Show")) {
-                BpiEvent?.Invoke(BPIEvent.SHOW);
+                BpiEvent?.Invoke(BPIEvent.Show);
             }
 
             windowHider.StartAutoHideIfEnabled();
@@ -263,7 +263,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI {
             }
             windowHider.StopAutoHide();
             using (new CheckDeadlock("NUIApp.Hide, invoke BPIEvent.Hide")) {
-                BpiEvent?.Invoke(BPIEvent.HIDE);
+                BpiEvent?.Invoke(BPIEvent.Hide);
             }
         }
         public void StartHide()

@@ -10,7 +10,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
     /// </summary>
     internal class RemoteUtil
     {
-        public static ERemoteType LastInputRemoteType { get; set; } = ERemoteType.Normal;
+        public static ERemoteType LastInputRemoteType { get; set; } = ERemoteType.IR;
 
         public static void SetLastInputRemoteType(string remoteName)
         {
@@ -18,11 +18,11 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             // Normal. A null remoteName throws.
             if (remoteName.StartsWith("Smart"))
             {
-                RemoteUtil.LastInputRemoteType = ERemoteType.Smart;
+                RemoteUtil.LastInputRemoteType = ERemoteType.Bluetooth;
             } 
             else
             {
-                RemoteUtil.LastInputRemoteType = ERemoteType.Normal;
+                RemoteUtil.LastInputRemoteType = ERemoteType.IR;
             }
 
             Logger.Debug($"Remote type for {remoteName} is {LastInputRemoteType}");

@@ -63,7 +63,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 // The view is flipped only on a real change of state, so setting the same value
                 // twice does not undo the mirror. Turning it off in right-to-left flips it back,
                 // because the same transform is its own inverse.
-                if (value != autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (value != autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     // With a ParentOrigin X of 0 (left edge), the mirrored value is 1 (right
                     // edge). PositionX 30 becomes -30.
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public float GetPositionXWithDirection(float positionX)
         {
             Common.Logger.Assert(Value != null, "Param view can not be empty!");
-            if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+            if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 return -positionX;
             }
@@ -127,7 +127,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             set
             {
                 Common.Logger.Assert(Value != null, "Param view can not be empty!");
-                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     Value.PositionX = -value;
                 }
@@ -148,7 +148,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             set
             {
                 Common.Logger.Assert(Value != null, "Param view can not be empty!");
-                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     Value.Position2D = new Position2D(-value.X, value.Y);
                 }
@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             set
             {
                 Common.Logger.Assert(Value != null, "Param view can not be empty!");
-                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     Value.Position = new Position(-value.X, value.Y, value.Z);
                 }
@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             set
             {
                 Common.Logger.Assert(Value != null, "Param view can not be empty!");
-                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     // Anchors are fractions of the parent, so mirroring is 1 - X rather than -X.
                     Value.ParentOrigin = new Position(1f - value.X, value.Y, value.Z);
@@ -213,7 +213,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             set
             {
                 Common.Logger.Assert(Value != null, "Param view can not be empty!");
-                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTOL)
+                if (autoReverse && SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     Value.PivotPoint = new Position(1f - value.X, value.Y, value.Z);
                 }

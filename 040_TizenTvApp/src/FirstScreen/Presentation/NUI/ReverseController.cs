@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Tizen.TV.NUI;
-using NUIView = Tizen.TV.NUI.View;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

@@ -5,11 +5,9 @@ using Tizen.TV.NUI;
 using Tizen.NUI;
 using Tizen.NUI.Accessibility;
 using Tizen.NUI.BaseComponents;
-using static Tizen.TV.NUI.TVConstants;
 using static Tizen.NUI.Window;
 using Tizen.Tv.App.FirstScreen.Common;
 using View = Tizen.NUI.BaseComponents.View;
-using CommonUtils = Tizen.Tv.App.FirstScreen.Common.Utils;
 using Newtonsoft.Json.Linq; 
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI

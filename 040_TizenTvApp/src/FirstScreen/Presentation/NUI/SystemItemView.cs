@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     textX = (size.Width - totalWidth) / 2;
                     iconX = textX + systemText.SizeWidth + 2;
                     break;
-                case UIDirection.NORMAL:
+                case UIDirection.LTR:
                 default:
                     iconX = (size.Width - totalWidth) / 2;
                     textX = iconX + focusedIcon.NaturalSize2D.Width + 2;

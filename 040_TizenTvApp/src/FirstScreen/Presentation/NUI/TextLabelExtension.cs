@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             return alpha;
         }
 
-        internal static string FixRTLText(string text)
+        internal static string FixRTLText(this string text)
         {
             // Prepends U+200F, the right-to-left mark, so bidi layout treats text that starts
             // neutral as RTL.

@@ -262,7 +262,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 var viewFactory = knownUiTypes.GetOrDefault(uiType, null);
 
                 string uiJson = MakeUIJson(tile);
-                Size? size = viewFactory?.GetUnfocusedSize(uiJson);
+                System.Drawing.Size? size = viewFactory?.GetUnfocusedSize(uiJson);
                 Logger.Debug($"TileViewFactory.GetUnfocusedSize id={GetId(tile)} uiType={uiType} = {size}");
                 cache.UnfocusedSize = size.HasValue ? new Size2D(size.Value.Width, size.Value.Height) : new Size2D(0, 0);
             }
@@ -282,7 +282,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 var viewFactory = knownUiTypes.GetOrDefault(uiType, null);
 
                 string uiJson = MakeUIJson(tile);
-                Size? size = viewFactory?.GetFocusedSize(uiJson);
+                System.Drawing.Size? size = viewFactory?.GetFocusedSize(uiJson);
                 Logger.Debug($"TileViewFactory.GetFocusedSize id={GetId(tile)} uiType={uiType} = {size}");
                 cache.FocusedSize = size.HasValue ? new Size2D(size.Value.Width, size.Value.Height) : new Size2D(0, 0);
             }

@@ -134,7 +134,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             int highContrast;
             // 0 means high contrast is off, giving dark text on red. Any other value gives white
             // text on near-black.
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.GENERAL_HIGH_CONTRAST, out highContrast);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out highContrast);
             if (highContrast == 0)
             {
                 message.TextColor = new Color(0.067f, 0.067f, 0.067f, 1.00f);

@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     case "XF86Back":
                     case "XF86Home":
                         Hide();
-                        VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+                        VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
                         return true;
                 }
             }
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             Logger.Debug("OnToastPopupTimerTick");
             Hide();
-            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
             return false;
         }
 

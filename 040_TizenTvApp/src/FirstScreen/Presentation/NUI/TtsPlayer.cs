@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if(mode != Mode.SetupPreview)
                 {
                     // SetupPreview skips the item count, so groupCount is ignored in that mode.
-                    tts += $"{string.Format(ResourceTts.Text(ResourceTts.ETextType.KEY_NUM_ITEMS), groupCount.ToString())} ";
+                    tts += $"{string.Format(ResourceTts.Text(ResourceTts.ETextType.MixItems), groupCount.ToString())} ";
                 }
             }
 
@@ -65,7 +65,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
             if(isItemDimmed)
             {   //WhenDimmed
-                tts += ResourceTts.Text(ResourceTts.ETextType.KEY_DIM_TTS);
+                tts += ResourceTts.Text(ResourceTts.ETextType.Disable);
             }
             else
             {
@@ -83,9 +83,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     // zero-based, so Item1 0 of Item2 3 is read as position 1 of 3.
                     if(all > 1)
                     {
-                        tts += " " + ResourceTts.Text(ResourceTts.ETextType.KEY_INDEX_INFO); // "current" text
+                        tts += " " + ResourceTts.Text(ResourceTts.ETextType.IndexInfo); // "current" text
                         int index = tile.CurrentElement.IndexInAllElements.Item1 + 1;
-                        tts += " " + string.Format(ResourceTts.Text(ResourceTts.ETextType.KEY_INDEX_POS), index.ToString(), all.ToString());
+                        tts += " " + string.Format(ResourceTts.Text(ResourceTts.ETextType.MixOf), index.ToString(), all.ToString());
                     }
                 }
             }

@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         public bool FlagEnable()
         {
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.TTS_ON,out bool flagValue);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.Tts,out bool flagValue);
             return flagValue;
         }
 

@@ -117,7 +117,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /// </summary>
         private bool TimeUpHandler(object source, Timer.TickEventArgs e)
         {
-            VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.NO_Dim);
+            VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.Transparent);
             return false;
         }
 
@@ -365,7 +365,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 return;
             }
 
-            VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.NO_Dim);
+            VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.Transparent);
         }
 
         private bool KeyEventHandler(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
@@ -384,7 +384,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if (e.Key.KeyPressedName == "XF86Back")
                 {
                     Hide();
-                    VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.NO_Dim);
+                    VisibleChangeHandler?.Invoke(false, true, Presentation.MessageBox.DimType.Transparent);
                     return true;
                 }
             }

@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 		/// This has the same signature as HandlePopupVisibleChange, which is hooked to the popup
 		/// views.
 		/// </summary>
-		public delegate void WidgetVisibleChangeHandler(bool bVisible, bool bAni = true, MessageBox.DimType dimType = MessageBox.DimType.DarkOpacity);
+		public delegate void WidgetVisibleChangeHandler(bool bVisible, bool bAni = true, MessageBox.DimType dimType = MessageBox.DimType.Dim);
 
 		internal event Action<bool> PopupVisibilityChanged;
 
@@ -679,7 +679,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 				bool animate = shown;
 
 				Logger.Debug($"Focus transition: [{focusedViewType}] -> [{newFocus}], animate = {animate}");
-				using (new CheckTime())
+				using (new CheckTime("DoFocusTransition"))
 				{
 					// The new state is stored before the views are notified, so any query they
 					// make sees the new focus.
@@ -769,7 +769,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 			}
 		}
 		
-		public void HandlePopupVisibleChange(bool bVisible, bool bAni = true, MessageBox.DimType dimType = MessageBox.DimType.DarkOpacity)
+		public void HandlePopupVisibleChange(bool bVisible, bool bAni = true, MessageBox.DimType dimType = MessageBox.DimType.Dim)
 		{
 			Logger.Debug("ViewController.HandlePopupVisibleChange bVisible = " + bVisible);
 
@@ -972,15 +972,15 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 				{
 					switch (popupState.DimType)
 					{
-						// DimType.None hides the launcher background behind the popup; the other
+						// DimType.Transparent hides the launcher background behind the popup; the other
 						// kinds keep it opaque.
-						case MessageBox.DimType.None:
+						case MessageBox.DimType.Transparent:
 							background.Opacity = 0.0f;
 							break;
-						case MessageBox.DimType.DarkOpacity:
+						case MessageBox.DimType.Dim:
 							background.Opacity = 1.0f;
 							break;
-						case MessageBox.DimType.FocusViewColor:
+						case MessageBox.DimType.Gray:
 						default:
 							background.Opacity = 1.0f;
 							break;

@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 timer.Tick += (source, e) =>
                 {
                     // The idle event is raised only on timeout, never on a key-driven hide.
-                    parent.TriggerBpiEvent(BPIEvent.IDLE_SCREEN_ENTER);
+                    parent.TriggerBpiEvent(BPIEvent.HideTimeOut);
                     Hide();
                     return false;
                 };

@@ -19,6 +19,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             MixItems,
             QuickSetting,
             EditMode,
+            IndexInfo,
+            Menu,
+            MenuItemDescribe,
+            MenuItemLast,
         }
 
         /// <summary>
