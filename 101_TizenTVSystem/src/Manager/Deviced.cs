@@ -26,7 +26,7 @@ namespace Tizen.TV.System.Manager
     /// The device daemon's power state. The device keeps the state under the vconf key
     /// "memory/pm/state", the key whose change listeners read the state again through here.
     /// </summary>
-    public static class Deviced
+    public static partial class Deviced
     {
         private const string PowerStateKey = "memory/pm/state";
 

@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 86 to 88 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 87 to 89 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -121,35 +121,36 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             UsbMounted = 61,
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
-            CommonKeyEnd = 64,
+            SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 65,
 
             // system info keys
-            SystemInfoKeyStart = 65,
-            InfoLinkServerType = 66,
-            RegionKind = 67,
-            NumberOfTuner = 68,
-            NumberOfDtv = 69,
-            NumberOfAtv = 70,
-            EdenQuickSetting = 71,
-            ErrorPopupOnOff = 72,
-            PvrSupported = 73,
-            PanelResolutionHeight = 74,
-            RegionKindEnum = 75,
-            VirtualChannelSupport = 76,
-            DdrMemorySize = 77,
-            NumberOfPreloading = 78,
-            NumberOfDisplay = 79,
-            PlatformSmartType = 80,
-            FlashSize = 81,
-            VoiceRecognitionSupported = 82,
-            TvModelType = 83,
-            GameMode = 84,
-            SystemInfoKeyEnd = 85,
+            SystemInfoKeyStart = 66,
+            InfoLinkServerType = 67,
+            RegionKind = 68,
+            NumberOfTuner = 69,
+            NumberOfDtv = 70,
+            NumberOfAtv = 71,
+            EdenQuickSetting = 72,
+            ErrorPopupOnOff = 73,
+            PvrSupported = 74,
+            PanelResolutionHeight = 75,
+            RegionKindEnum = 76,
+            VirtualChannelSupport = 77,
+            DdrMemorySize = 78,
+            NumberOfPreloading = 79,
+            NumberOfDisplay = 80,
+            PlatformSmartType = 81,
+            FlashSize = 82,
+            VoiceRecognitionSupported = 83,
+            TvModelType = 84,
+            GameMode = 85,
+            SystemInfoKeyEnd = 86,
 
             // system setting key
-            SystemSettingKeyStart = 86,
-            CountrySetting = 87,
-            SystemSettingKeyEnd = 88,
+            SystemSettingKeyStart = 87,
+            CountrySetting = 88,
+            SystemSettingKeyEnd = 89,
         };
 
         /// <summary>

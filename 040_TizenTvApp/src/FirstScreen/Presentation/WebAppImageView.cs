@@ -1,19 +1,10 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.Components;
-using CSFS.Common;
-using CSFS.Common.App;
-using CSFS.Common.Core;
-using CSFS.Common.Netwk;
-using CSFS.Common.Util;
-using CSFS.Meta.AppTile;
 
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 
-using BootProxy = Tizen.Tv.Boot.BootA4Application;
-using BootPhase = Tizen.Tv.Boot.BootA4Application.Phase;
 using Tizen.Multimedia;
-using Tizen.TV.Multimedia.MediaPlayer;
 using Tizen.TV.Multimedia;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
 using Newtonsoft.Json.Linq;

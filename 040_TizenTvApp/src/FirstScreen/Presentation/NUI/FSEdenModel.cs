@@ -4,11 +4,8 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.Xaml;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.ImageLoader;
-using Tizen.Tv.App.FirstScreen.Core;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
-using Tizen.Tv.App.FirstScreen.Util;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 {
@@ -449,7 +446,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             ImageSizeHandler = sizeHandler;
         }
 
-        internal void OnItemClick(Core.Tile tile)
+        internal void OnItemClick(Tile tile)
         {
             if (tile == null) return;
             tile.Selected?.Invoke();

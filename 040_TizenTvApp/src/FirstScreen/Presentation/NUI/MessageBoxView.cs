@@ -5,7 +5,6 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.UIComponents;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
@@ -114,7 +113,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /// </summary>
         private void PopupEventHandler(object sender, Tizen.TV.NUI.Popup.PopupEventArgs e)
         {
-            if (e.PopupEventType != Tizen.TV.NUI.Popup.EventType.Clicked) return;
+            if (e.PopupEventType != Tizen.TV.NUI.Popup.EventType.ButtonClicked) return;
 
             Hide();
 
@@ -133,7 +132,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 selectHandler[selectIndex]?.Invoke();
             }
 
-            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
         }
 
         private void FocusChangedHandler(object o, Tizen.TV.NUI.Popup.FocusChangedEventArgs args)
@@ -246,7 +245,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 if (e.Key.KeyPressedName == "XF86Back")
                 {
                     Hide();
-                    VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.No);
+                    VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
                     return true;
                 }
             }

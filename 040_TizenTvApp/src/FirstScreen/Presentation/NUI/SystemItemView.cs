@@ -4,8 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Image;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Binding;
-using Tizen.Tv.App.FirstScreen.Feature.Widget.Abstract;
 using Container = Tizen.NUI.Container;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 
@@ -230,7 +228,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                     textX = (size.Width - totalWidth) / 2;
                     iconX = textX + systemText.SizeWidth + 2;
                     break;
-                case UIDirection.NORMAL:
+                case UIDirection.LTR:
                 default:
                     iconX = (size.Width - totalWidth) / 2;
                     textX = iconX + focusedIcon.NaturalSize2D.Width + 2;

@@ -2,7 +2,6 @@ using Tizen;
 using System;
 using Tizen.Applications;
 using Tizen.Uix.Tts;
-using CSFS.OIC.Messages;
 using Tizen.TV.System.Framework.Lwipc;
 using System.Threading.Tasks;
 using Tizen.Tv.App.FirstScreen.Common;
@@ -53,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         public bool FlagEnable()
         {
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.TTS_ON,out bool flagValue);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.Tts,out bool flagValue);
             return flagValue;
         }
 
