@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.FirstScreen
         {
             // Only error entries in developer mode reach the screen; everything else returns
             // straight away.
-            if (level != LogLevel.ERROR)
+            if (level != LogLevel.ERR)
                 return;
             if (!SystemProperty.IsDevelopMode)
                 return;

@@ -23,16 +23,38 @@ namespace Tizen.StandIn
         {
             MainLoop.Post(() =>
             {
-                app.HostCreate();
-                Started?.Invoke();
-                if (app.IsUIApp)
-                    app.HostResume();
-                if (args != null && args.Length > 0)
-                    app.HostAppControl(ParseAppControl(args, 0));
-                var reader = new Thread(() => ReadCommands(app)) { IsBackground = true, Name = "stand-in commands" };
-                reader.Start();
+                try
+                {
+                    app.HostCreate();
+                    Started?.Invoke();
+                    if (app.IsUIApp)
+                        app.HostResume();
+                    if (args != null && args.Length > 0)
+                        app.HostAppControl(ParseAppControl(args, 0));
+                }
+                finally
+                {
+                    var reader = new Thread(() => ReadCommands(app)) { IsBackground = true, Name = "stand-in commands" };
+                    reader.Start();
+                }
             });
             MainLoop.Run();
+            ExitWithMain();
+        }
+
+        /// <summary>
+        /// On the TV the process ends when its Main returns, whatever threads it still runs; here the
+        /// runtime would wait for them, so the process is ended once the main thread is done.
+        /// </summary>
+        static void ExitWithMain()
+        {
+            var main = Thread.CurrentThread;
+            new Thread(() =>
+            {
+                main.Join();
+                Console.Out.Flush();
+                Environment.Exit(Environment.ExitCode);
+            }) { IsBackground = true, Name = "stand-in exit" }.Start();
         }
 
         /// <summary>Builds the request of "OPERATION [key=value ...]" from words[start..].</summary>
