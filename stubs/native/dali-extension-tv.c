@@ -158,3 +158,14 @@ EXPORT void Csharp_DaliExt_KeyCombinationFinalize(void) { }
 EXPORT int Csharp_DaliExt_KeyCombinationAddHandler(int combination, key_combination_cb callback) { return callback != NULL; }
 
 EXPORT int Csharp_DaliExt_KeyCombinationRemoveHandler(int combination, key_combination_cb callback) { return callback != NULL; }
+
+/* Compressed textures: the device answers a property map describing the texture's visual. The stand-in toolkit
+   keeps its property maps in managed memory, so the handle answered is that of an empty map (the view then
+   shows no image); NULL for no path. */
+
+static char compressed_texture_map;
+
+EXPORT void *Csharp_DaliExt_CreateCompressedTextureEffect(const char *path)
+{
+    return path == NULL ? NULL : &compressed_texture_map;
+}

@@ -17,9 +17,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public FocusState(FocusType type)
         {
             Type = type;
-            // None and Popup have to be created through a subclass, so this public constructor
+            // Launcher and Popup have to be created through a subclass, so this public constructor
             // rejects them.
-            if (type == FocusType.None || type == FocusType.Popup)
+            if (type == FocusType.Launcher || type == FocusType.Popup)
             {
                 throw new Exception("Should use inherited state type");
             }

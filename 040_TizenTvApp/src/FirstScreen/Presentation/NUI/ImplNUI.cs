@@ -71,9 +71,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
             uiSynchronizationContext = System.Threading.SynchronizationContext.Current;
 
-            initPerf = LoggingPerfStopwatch.StartNew("ImplNUI Total initialization");
+            initPerf = LoggingPerfStopwatch.StartNew("ImplNUI Total initialization", perfStopwatchEnabled);
 
-            var perf = LoggingPerfStopwatch.StartNew("ImplNUI()");
+            var perf = LoggingPerfStopwatch.StartNew("ImplNUI()", perfStopwatchEnabled);
 
             Logger.Debug("ImplNUI");
 
@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /** BPI interface starts here! */
         public void Create()
         {
-            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Create");
+            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Create", perfStopwatchEnabled);
 
             Logger.Debug("ImplNUI.Create");
 
@@ -122,7 +122,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         public void Destroy()
         {
-            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Destroy");
+            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Destroy", perfStopwatchEnabled);
 
             Logger.Debug("ImplNUI.Destroy");
 
@@ -164,7 +164,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         public void Start()
         {
-            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Start");
+            LoggingPerfStopwatch perf = LoggingPerfStopwatch.StartNew("ImplNUI.Start", perfStopwatchEnabled);
 
             Logger.CheckTime("GUI Start - START");
 

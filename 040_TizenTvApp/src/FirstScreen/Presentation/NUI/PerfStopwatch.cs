@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         /// <summary>
         /// Returns null when disabled, so callers must use null-conditional calls.
         /// </summary>
-        public static LoggingPerfStopwatch StartNew(string name, bool enabled = true)
+        public static LoggingPerfStopwatch StartNew(string name, bool enabled)
         {
             if (enabled)
             {

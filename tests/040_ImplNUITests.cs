@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.NUI;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using Tizen.Tv.App.FirstScreen.Presentation.NUI;
+using Xunit;
+
+namespace Tests
+{
+    public class ImplNUITests
+    {
+        class TestElement : Element
+        {
+            public TestElement(Entity parent, string json) : base(parent, json) { }
+            public override void Update() { }
+        }
+
+        class TestEntity : Entity
+        {
+            public TestEntity(string id, string json = "{\"title\":\"t\"}", bool visible = true, bool hasElement = true)
+            {
+                ClassID = id;
+                Visible = visible;
+                if (hasElement)
+                {
+                    CurrentElement = new TestElement(this, json);
+                    Elements = new[] { CurrentElement };
+                }
+            }
+        }
+
+        // The back end keeps its model in a process-wide singleton, so the tests share one.
+        static readonly BPIBase bpi = BPI.AllocInstance(BPI.Type.IMPL_NUI);
+        static readonly object root = bpi.AddItem(null, new TestEntity("s/firstscreen", hasElement: false));
+
+        static string[] Children(object parent) =>
+            Singleton.Resolve<FSModelBase>().GetChildren((Tile)parent)?.Select(t => t.ID).ToArray() ?? new string[0];
+
+        static object Group(string id, params string[] children)
+        {
+            var group = bpi.AddItem(root, new TestEntity(id));
+            foreach (var child in children)
+            {
+                bpi.AddItem(group, new TestEntity(child));
+            }
+            return group;
+        }
+
+        [Fact]
+        public void OnlyTheFirstScreenEntityBecomesTheRoot()
+        {
+            Assert.Null(bpi.AddItem(null, new TestEntity("s/other")));
+            Assert.Same(root, bpi.AddItem(null, new TestEntity("s/firstscreen", hasElement: false)));
+        }
+
+        [Fact]
+        public void InsertAndMovePlaceAfterThePreviousItemOrAtTheHead()
+        {
+            var group = Group("g/order", "a", "b");
+            var a = Singleton.Resolve<FSModelBase>().GetChildren((Tile)group)[0];
+            var c = bpi.InsertItem(group, a, new TestEntity("c"));
+            bpi.InsertItem(group, null, new TestEntity("d"));
+            Assert.Equal(new[] { "d", "a", "c", "b" }, Children(group));
+
+            Assert.True(bpi.MoveItem(group, null, c));
+            Assert.Equal(new[] { "c", "d", "a", "b" }, Children(group));
+            Assert.True(bpi.MoveItem(group, a, c));
+            Assert.Equal(new[] { "d", "a", "c", "b" }, Children(group));
+        }
+
+        [Fact]
+        public void RemoveDropsTheSubtreeOnce()
+        {
+            var group = Group("g/remove", "x");
+            Assert.True(bpi.RemoveItem(group));
+            Assert.Empty(Children(group));
+            Assert.False(bpi.RemoveItem(group));
+            Assert.DoesNotContain("g/remove", Children(root));
+        }
+
+        [Fact]
+        public void VisibilityFollowsTheEntityAndItsUiJson()
+        {
+            var group = Group("g/visible");
+            var tile = bpi.AddItem(group, new TestEntity("v"));
+            Assert.True(bpi.IsVisible(tile));
+            Assert.True(bpi.UpdateItem(tile, new TestEntity("v", visible: false)));
+            Assert.False(bpi.IsVisible(tile));
+            // An element without UI JSON marks the tile as failed to load, which hides it.
+            Assert.True(bpi.UpdateItem(tile, new TestEntity("v", null)));
+            Assert.False(bpi.IsVisible(tile));
+            Assert.False(bpi.UpdateItem(tile, null));
+        }
+
+        [Fact]
+        public void FocusStatesCarryTheirOwnEquality()
+        {
+            Assert.Throws<Exception>(() => new FocusState(FocusType.Launcher));
+            Assert.Throws<Exception>(() => new FocusState(FocusType.Popup));
+            Assert.Equal(new FocusState(FocusType.None), new FocusState(FocusType.None));
+            Assert.Equal(new PopupState(FocusType.Launcher, MessageBox.DimType.Dim), new PopupState(FocusType.Accelerator, MessageBox.DimType.Dim));
+            Assert.NotEqual(new LauncherState(true), new LauncherState(false));
+            Assert.Equal(FocusType.Accelerator, new MenuState(FocusType.AcceleratorMenu, null).ReturnToState);
+            Assert.Throws<Exception>(() => new MenuState(FocusType.Launcher, null));
+        }
+
+        [Theory]
+        [InlineData("SmartRemote", ERemoteType.Bluetooth)]
+        [InlineData("IR Remote", ERemoteType.IR)]
+        public void TheLastRemoteIsSmartByItsName(string device, ERemoteType expected)
+        {
+            RemoteUtil.SetLastInputRemoteType(device);
+            Assert.Equal(expected, bpi.RemoteType());
+        }
+
+        enum Kind { Plain, Wide }
+
+        class TestBridge : BindBridge<string, Kind, View>
+        {
+            public TestBridge(IReadOnlyList<IReadOnlyList<string>> items, IReadOnlyList<string> groups = null) : base(items, groups) { }
+            protected override View CreateViewForType(Kind type) => new View();
+            protected override void BindData(View view, string data) => view.Name = data;
+            protected override Kind GetItemType(string data) => data.StartsWith("w") ? Kind.Wide : Kind.Plain;
+            protected override Tizen.NUI.Size2D GetNormalViewSize(string data) => new Tizen.NUI.Size2D(data.Length, 1);
+            protected override View CreateGroupTitleView() => new TextLabel();
+            protected override void BindGroupTitleView(View view, string data) => ((TextLabel)view).Text = data;
+        }
+
+        [Fact]
+        public void TheBridgeTellsTheListBeforeDataGoesAndResetsInTwoSteps()
+        {
+            var bridge = new TestBridge(new[] { new[] { "a", "wb" } });
+            var seen = new List<string>();
+            bridge.DataChangeEvent += (s, e) => seen.Add($"{e.ChangeType}:{string.Join(",", e.param)}:{bridge.GetItemCount(0)}");
+
+            Assert.Equal((int)Kind.Wide, bridge.GetItemType(0, 1));
+            bridge.Remove(0, 0, true);
+            Assert.Equal("Remove:0,0,1,1:2", seen.Last());
+            Assert.Equal("wb", bridge.GetDataItem(0, 0));
+
+            bridge.Reset(new[] { new[] { "x" } }, null);
+            Assert.Equal(new[] { "Clear:-1,-1,0,0:1", "Reset:0,0,0,0:1" }, seen.Skip(1));
+            bridge.Reset(new string[0][], null);
+            Assert.Equal("Clear:-1,-1,0,0:1", seen.Last());
+        }
+
+        [Fact]
+        public void GroupTitlesAreBoundAgainWhenTheGroupChanges()
+        {
+            var bridge = new TestBridge(new[] { new[] { "a" }, new[] { "bb", "c" } }, new[] { "one", "two" });
+            var title = (TextLabel)bridge.GetGroupTitleView(1);
+            Assert.Equal("two", title.Text);
+            bridge.UpdateGroup(1, "deux");
+            Assert.Equal("deux", title.Text);
+        }
+    }
+}
