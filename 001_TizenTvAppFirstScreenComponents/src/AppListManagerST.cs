@@ -987,6 +987,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 // runs again after a reset.
                 ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.MakeYourSmartHub, this);
                 ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.MakeYourSmartHub, this);
+                // A hand-off the smart hub finished before this listener was registered is taken now.
+                EventManager.Send(OnChanged, new EventManager.Object(this));
 
                 check.Check();
 

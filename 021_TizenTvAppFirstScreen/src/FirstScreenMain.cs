@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;
@@ -57,7 +58,6 @@ namespace Tizen.Tv.App.FirstScreen
 
         public void OnTerminate()
         {
-            bpi.Stop();
             imageManager.Destroy();
             bpi.Destroy();
         }
@@ -66,8 +66,17 @@ namespace Tizen.Tv.App.FirstScreen
         {
         }
 
+        /// <summary>
+        /// Hands the request on to the launcher, which reads the caller and the request's data
+        /// (its entry point) from the Vdb.
+        /// </summary>
         public void OnAppControlReceived(AppControlEventArgs e)
         {
+            if (e.control != null)
+            {
+                Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.AppControlData, JsonConvert.SerializeObject(e.control));
+            }
+            Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.CallerAppId, e.CallerAppId);
         }
 
         public void OnLocaleChanged(string changedLocale)

@@ -161,3 +161,40 @@ static void dj_section(const char *section, dj_member_cb cb)
     }
     free(text);
 }
+
+/* The raw JSON text of member `key` of the object at text (a malloc'd copy), or NULL. */
+static char *dj_member_raw(const char *text, const char *key)
+{
+    const char *p = dj_ws(text);
+    if (*p != '{')
+        return NULL;
+    p++;
+    while (*(p = dj_ws(p)) == '"') {
+        char *name;
+        p = dj_ws(dj_string(p, &name));
+        if (*p == ':')
+            p = dj_ws(p + 1);
+        int kind;
+        char *str = NULL;
+        double num;
+        const char *end = dj_value(p, &kind, &str, &num);
+        free(str);
+        int found = !strcmp(name, key);
+        free(name);
+        if (found)
+            return strndup(p, end - p);
+        p = dj_ws(end);
+        if (*p == ',')
+            p++;
+    }
+    return NULL;
+}
+
+/* The raw JSON text of the top-level member `key` of device.json, or NULL. */
+static char *dj_raw(const char *key)
+{
+    char *text = dj_read_file();
+    char *raw = text ? dj_member_raw(text, key) : NULL;
+    free(text);
+    return raw;
+}

@@ -43,15 +43,15 @@ namespace Tizen.StandIn
         }
 
         /// <summary>
-        /// On the TV the process ends when its Main returns, whatever threads it still runs; here the
-        /// runtime would wait for them, so the process is ended once the main thread is done.
+        /// On the TV the process ends with its application, whatever threads it still runs; here the
+        /// runtime would wait for them. So once the main loop is done, Main is given a moment to finish
+        /// and the process then ends.
         /// </summary>
         static void ExitWithMain()
         {
-            var main = Thread.CurrentThread;
             new Thread(() =>
             {
-                main.Join();
+                Thread.Sleep(1000);
                 Console.Out.Flush();
                 Environment.Exit(Environment.ExitCode);
             }) { IsBackground = true, Name = "stand-in exit" }.Start();
