@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Tizen.Tv.App.FirstScreen;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using Xunit;
+using static Tizen.Tv.App.FirstScreen.CsfsShowController;
+
+namespace Tests
+{
+    // Shares the components' collection: those tests use the same hand-off file and back end.
+    [Collection("FirstScreen components")]
+    public class FirstScreenStartTests
+    {
+        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
+
+        const string DeviceState = @"{
+            ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" } ],
+            ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
+                          { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
+            ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
+                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"" },
+            ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
+
+        static string Entry(string appId, string title) =>
+            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""/tmp/{appId}.png"",""normalIcon"":""/tmp/{appId}.png""}}";
+
+        // Where a run writes outside the repository: the hand-off folder, the exception logs, the image downloads.
+        static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
+
+        static IEnumerable<string> Entries(string dir) =>
+            Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
+
+        // The top folder of path that does not exist yet, or null.
+        static string Missing(string path)
+        {
+            string missing = null;
+            for (var dir = new DirectoryInfo(path); dir != null && !dir.Exists; dir = dir.Parent)
+                missing = dir.FullName;
+            return missing;
+        }
+
+        [Fact]
+        public void SmartHubKeyShowsTheBarWithAWebAppTileForEachAppOfTheHandOff()
+        {
+            string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
+            string device = Path.GetTempFileName();
+            var before = new HashSet<string>(Written.SelectMany(Entries));
+            string[] missing = Written.Select(Missing).ToArray();
+            string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
+            try
+            {
+                File.WriteAllText(device, DeviceState);
+                Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
+                File.WriteAllText(HandOff, "[" + Entry("t1Guide0001.Guide", "Guide") + "," + Entry("t2News0002.News", "News") + "]");
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+
+                string output = StandInRun.Run(Program,
+                    "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\ndump\nexit\n", device);
+
+                Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true *", output);
+                Assert.Contains("WebAppLauncherView name=\"d/webapp@t1Guide0001.Guide\"", output);
+                Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", output);
+                foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen" })
+                    Assert.Contains("ImplNUI.AddItem entity=" + builtIn, StandInRun.LastError);
+            }
+            finally
+            {
+                File.Delete(device);
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+                foreach (string entry in Written.SelectMany(Entries).Where(e => !before.Contains(e)).OrderByDescending(e => e.Length).ToList())
+                {
+                    if (File.Exists(entry))
+                        File.Delete(entry);
+                    else if (Directory.Exists(entry))
+                        Directory.Delete(entry, true);
+                }
+                foreach (string dir in missing.Where(d => d != null && Directory.Exists(d)))
+                    Directory.Delete(dir, true);
+                if (oldHandOff != null)
+                    File.WriteAllText(HandOff, oldHandOff);
+            }
+        }
+    }
+
+    // The show controller decides on each request whether the bar shows; the back end is the dummy one.
+    [Collection("FirstScreen components")]
+    public class CsfsShowControllerTests
+    {
+        const string AutoStart = "db/menu/smart_hub/ontvsetting/auto_start", Wizard = "db/boot/need_setup_wizard",
+            Ambient = "db/ambientapp/status", State = "memory/volt/firstscreen_state";
+
+        static AppControlEventArgs Request(params string[] pairs) =>
+            new AppControlEventArgs { control = pairs.ToDictionary(p => p.Split('=')[0], p => p.Split('=')[1]) };
+
+        // Runs check with a new controller and the vconf keys set, putting back the keys and the back end after.
+        static void With(Dictionary<string, int> vconf, Action<CsfsShowController> check)
+        {
+            FieldInfo backEnd = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            object previous = backEnd.GetValue(null);
+            var saved = vconf.Keys.ToDictionary(k => k, k => { Tizen.TV.System.Vconf.GetInt(k, out int v); return v; });
+            try
+            {
+                BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
+                foreach (var pair in vconf)
+                    Tizen.TV.System.Vconf.SetInt(pair.Key, pair.Value);
+                check((CsfsShowController)Activator.CreateInstance(typeof(CsfsShowController), true));
+            }
+            finally
+            {
+                foreach (var pair in saved)
+                    Tizen.TV.System.Vconf.SetInt(pair.Key, pair.Value);
+                backEnd.SetValue(null, previous);
+            }
+        }
+
+        // The first request is a cold boot (as is "cold_booting"): auto start off or a pending setup wizard
+        // hide it; later requests ignore both; ambient mode hides any.
+        [Theory]
+        [InlineData(true, "smarthub_key", 1, 0, 0, ShowStatus.Show)]
+        [InlineData(true, "smarthub_key", 0, 0, 0, ShowStatus.Hide)]
+        [InlineData(true, "smarthub_key", 1, 1, 0, ShowStatus.Hide)]
+        [InlineData(false, "smarthub_key", 0, 1, 0, ShowStatus.Show)]
+        [InlineData(false, "cold_booting", 0, 0, 0, ShowStatus.Hide)]
+        [InlineData(false, "smarthub_key", 1, 0, 1, ShowStatus.Hide)]
+        public void ColdBootRulesAndAmbientModeDecideTheShow(bool first, string entryPoint, int autoStart, int wizard, int ambient, ShowStatus expected)
+        {
+            With(new Dictionary<string, int> { [AutoStart] = autoStart, [Wizard] = wizard, [Ambient] = ambient }, controller =>
+            {
+                if (!first)
+                    controller.OnAppControlReceived(Request("entry_point=smarthub_key"));
+                Assert.Equal(expected, controller.CheckShowStatus(Request("entry_point=" + entryPoint)));
+            });
+        }
+
+        // An icon update keeps the bar as the first screen state says, whatever else holds; otherwise a
+        // registered check that says no hides it.
+        [Fact]
+        public void IconUpdateFollowsTheStateAndARegisteredCheckCanHide()
+        {
+            With(new Dictionary<string, int> { [AutoStart] = 0, [State] = 1 }, controller =>
+            {
+                Assert.Equal(ShowStatus.Show, controller.CheckShowStatus(Request("icon_updated=1")));
+                Tizen.TV.System.Vconf.SetInt(State, 0);
+                Assert.Equal(ShowStatus.Hide, controller.CheckShowStatus(Request("icon_updated=1")));
+
+                controller.OnAppControlReceived(Request("entry_point=smarthub_key"));
+                CheckShowHandler no = () => false;
+                controller.RegisterCheckShowHandler(no);
+                Assert.Equal(ShowStatus.Hide, controller.CheckShowStatus(Request("entry_point=smarthub_key")));
+                controller.UnregisterCheckShowHandler(no);
+                Assert.Equal(ShowStatus.Show, controller.CheckShowStatus(Request("entry_point=smarthub_key")));
+            });
+        }
+    }
+}
