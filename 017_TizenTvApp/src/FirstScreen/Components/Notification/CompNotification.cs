@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
 
             // Listens for badge count changes so the tile refreshes; the finalizer removes this
             // same registration.
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CI_SYS_TWINS_POPUP_HELP_NOTIFICATION_BADGE_STATUS_INT, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NotiCount, this);
 
             Logger.CheckTime("End   CompNotification");
         }
@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
         /// </summary>
         ~CompNotification()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.CI_SYS_TWINS_POPUP_HELP_NOTIFICATION_BADGE_STATUS_INT, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NotiCount, this);
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -104,7 +104,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
             {
                 // Rebuilds the element's layout with the new count, then redraws the item; other
                 // keys are ignored.
-                case ConfigAdapter.EIntKey.CI_SYS_TWINS_POPUP_HELP_NOTIFICATION_BADGE_STATUS_INT:
+                case ConfigAdapter.EIntKey.NotiCount:
                     CurrentElement?.Update();
                     UpdateItem();
                     break;

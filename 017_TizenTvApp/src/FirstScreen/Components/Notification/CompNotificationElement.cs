@@ -15,14 +15,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
         }
 
         /// <summary>
-        /// The layout depends on both language and count, so both are read fresh on every update.
+        /// The layout depends on both high contrast and count, so both are read fresh on every update.
         /// </summary>
         public override void Update()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CI_INT_LANGUAGE_INDEX_INT, out int langIndex);
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CI_SYS_TWINS_POPUP_HELP_NOTIFICATION_BADGE_STATUS_INT, out int notificationCount);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out int highContrast);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NotiCount, out int notificationCount);
 
-            UIJson = ResourceNotification.SystemLayer(langIndex, notificationCount);
+            UIJson = ResourceNotification.SystemLayer(highContrast, notificationCount);
             Logger.Debug($"UIJson : {UIJson}");
 
             ExtractTitle();
