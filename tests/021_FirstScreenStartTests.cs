@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Tizen.Tv.App.FirstScreen;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Xunit;
@@ -18,11 +19,15 @@ namespace Tests
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
 
         const string DeviceState = @"{
-            ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" } ],
+            ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" },
+                      { ""id"": ""com.quavilor.tv.notification-app"", ""package"": ""com.quavilor.tv.notification-app"" },
+                      { ""id"": ""com.quavilor.tv.store"", ""package"": ""com.quavilor.tv.store"" } ],
             ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
                           { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
             ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
+                       ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
                        ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"" },
+            ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
             ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
 
         static string Entry(string appId, string title) =>
@@ -43,6 +48,30 @@ namespace Tests
             return missing;
         }
 
+        // The tile whose focused shadow shows: the named view above a shown "dropshadow_launcher_focused" image
+        // with no hidden view between them.
+        static string FocusedTile(string dump)
+        {
+            string[] lines = dump.Split('\n');
+            for (int i = 0; i < lines.Length; i++)
+            {
+                int indent = lines[i].Length - lines[i].TrimStart().Length;
+                for (int j = i; j >= 0 && lines[i].Contains("dropshadow_launcher_focused"); j--)
+                {
+                    int depth = lines[j].Length - lines[j].TrimStart().Length;
+                    if (j < i && depth >= indent)
+                        continue;
+                    indent = depth;
+                    if (!lines[j].Contains("visible=true"))
+                        break;
+                    var name = Regex.Match(lines[j], "name=\"([ds]/[^\"]+)\"");
+                    if (name.Success)
+                        return name.Groups[1].Value;
+                }
+            }
+            return null;
+        }
+
         [Fact]
         public void SmartHubKeyShowsTheBarWithAWebAppTileForEachAppOfTheHandOff()
         {
@@ -60,13 +89,20 @@ namespace Tests
                     Directory.Delete(data, true);
 
                 string output = StandInRun.Run(Program,
-                    "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\ndump\nexit\n", device);
+                    "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\ndump\n" +
+                    "key Right\ndump\nkey Return\nwait 500\nkey Right\ndump\nkey Return\nwait 500\nexit\n", device);
+                string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
                 Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true *", output);
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t1Guide0001.Guide\"", output);
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", output);
-                foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen" })
+                foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen", "s/notification to parent=s/system.layer" })
                     Assert.Contains("ImplNUI.AddItem entity=" + builtIn, StandInRun.LastError);
+                // The focus starts on the notification tile (the plug-in) and moves right along the bar.
+                Assert.Equal(new[] { "s/notification", "d/webapp@t1Guide0001.Guide", "d/webapp@t2News0002.News" }, dumps.Skip(1).Select(FocusedTile));
+                // An installed web app is launched through the web-app service, one not installed opens its store page.
+                Assert.Contains("I/WebAppService: launch app=t1Guide0001.Guide", StandInRun.LastError);
+                Assert.Matches("I/AppManager: .*launch app=com.quavilor.tv.store .*widget_id=t2News0002.News", StandInRun.LastError);
             }
             finally
             {

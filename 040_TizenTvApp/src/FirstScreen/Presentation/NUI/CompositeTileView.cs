@@ -150,7 +150,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
             this.data = compositeTileData;
 
-            unfocusedIcon.SetImage(GUIDef.LAUNCHER_ICON_HAMBURGER);
+            unfocusedIcon.SetImage(GUIDef.LAUNCHER_ICON_HAMBURGER, null);
 
             int badgeNumber = 0;
             if (listFocusedSubItems.Count == 0)

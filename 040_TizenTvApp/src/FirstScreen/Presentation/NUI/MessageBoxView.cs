@@ -198,13 +198,13 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             if (url != null && url != string.Empty)
             {
                 extentHeight = extentHeight + 247; /** + spaceTop + spaceBottom + extentHeight of image */
-                contentImage.SetImage(url);
+                contentImage.SetImage(url, null);
                 contentImage.Position = new Position(64, MessageBoxView.ContentHeight + 114 + 12, 0);
                 contentImage.Show();
             }
             else
             {
-                contentImage.SetImage(string.Empty);
+                contentImage.SetImage(string.Empty, null);
                 contentImage.Hide();
             }
         }
