@@ -4,8 +4,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.NUI
 {
     /// <summary>
-    /// The body of a PIN popup: a text drawn in the style's font (textStyle, with the enlarge and
-    /// high-contrast states of the attributes) and the BodyAttributes on top of it.
+    /// The PIN popup body, as far as the tree uses it: the attributes its style builds.
     /// </summary>
     public class FlexPinPopup : Control
     {
@@ -40,62 +39,6 @@ namespace Tizen.TV.NUI
             {
                 return new Attributes(this);
             }
-        }
-
-        private TextLabel bodyText = null;
-
-        public FlexPinPopup(Attributes attrs = null) : base(attrs, "FlexPinPopup")
-        {
-            Initialize();
-        }
-
-        public FlexPinPopup(string style) : base(style, "FlexPinPopup")
-        {
-            Initialize();
-        }
-
-        /// <summary>
-        /// The body text.
-        /// </summary>
-        public string BodyText
-        {
-            get
-            {
-                return bodyText.Text;
-            }
-            set
-            {
-                bodyText.Text = value;
-            }
-        }
-
-        protected override void OnUpdate(Control.Attributes attrs)
-        {
-            Attributes newAttrs = attrs as Attributes;
-            if (newAttrs == null)
-            {
-                return;
-            }
-
-            if (newAttrs.textStyle != null)
-            {
-                ApplyAttributes(bodyText, FontStyle.GetAttribute(newAttrs.textStyle, "Normal", newAttrs.enlargeState ?? false, EnlargeType.TextOnly, newAttrs.highContrastState ?? false));
-            }
-            ApplyAttributes(bodyText, newAttrs.BodyAttributes);
-        }
-
-        private void Initialize()
-        {
-            bodyText = new TextLabel
-            {
-                MultiLine = true,
-                PositionUsesPivotPoint = true,
-                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
-                PivotPoint = Tizen.NUI.PivotPoint.Center,
-                MatchSystemLanguageDirection = true,
-                Name = "BodyText",
-            };
-            Add(bodyText);
         }
     }
 }

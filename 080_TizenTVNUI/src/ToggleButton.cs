@@ -1,13 +1,10 @@
-using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.NUI
 {
     /// <summary>
-    /// A button that is switched on and off by Return. Its background follows its state (normal,
-    /// focused, or on while unfocused); while focused it shows its tooltip, TooltipGapToButton
-    /// above it.
+    /// The toggle button, as far as the tree uses it: its states and the attributes its style builds.
     /// </summary>
     public class ToggleButton : Control
     {
@@ -57,159 +54,6 @@ namespace Tizen.TV.NUI
             {
                 return new Attributes(this);
             }
-        }
-
-        private Attributes toggleAttrs = null;
-        private ImageView background = null;
-        private Tooltip tooltip = null;
-        private bool isOn = false;
-
-        public ToggleButton(Attributes attrs = null) : base(attrs, "ToggleButton")
-        {
-            Initialize();
-        }
-
-        public ToggleButton(string style) : base(style, "ToggleButton")
-        {
-            Initialize();
-        }
-
-        /// <summary>
-        /// Raised when Return has switched the button over.
-        /// </summary>
-        public event EventHandler StateChangedEvent;
-
-        /// <summary>
-        /// Whether the button is on.
-        /// </summary>
-        public bool IsOn
-        {
-            get
-            {
-                return isOn;
-            }
-            set
-            {
-                isOn = value;
-                UpdateBackground();
-            }
-        }
-
-        /// <summary>
-        /// The text of the tooltip.
-        /// </summary>
-        public string TooltipText
-        {
-            get
-            {
-                return tooltip.Text;
-            }
-            set
-            {
-                tooltip.Text = value;
-            }
-        }
-
-        public override bool OnKey(Key key)
-        {
-            if (key.State == Key.StateType.Down && key.KeyPressedName == "Return")
-            {
-                IsOn = !isOn;
-                StateChangedEvent?.Invoke(this, EventArgs.Empty);
-                return true;
-            }
-            return false;
-        }
-
-        public override void OnFocusGained()
-        {
-            UpdateBackground();
-            tooltip.Show();
-        }
-
-        public override void OnFocusLost()
-        {
-            UpdateBackground();
-            tooltip.Hide(false);
-        }
-
-        protected override void OnUpdate(Control.Attributes attrs)
-        {
-            Attributes newAttrs = attrs as Attributes;
-            if (newAttrs == null)
-            {
-                return;
-            }
-
-            toggleAttrs = newAttrs.Clone() as Attributes;
-            if (toggleAttrs.TooltipAttrs != null)
-            {
-                tooltip.Update(toggleAttrs.TooltipAttrs);
-            }
-            // The tooltip stands above the button, TooltipGapToButton away from its top edge.
-            tooltip.PositionY = -(toggleAttrs.TooltipGapToButton ?? 0);
-            UpdateBackground();
-        }
-
-        protected override void Dispose(DisposeTypes type)
-        {
-            if (disposed)
-            {
-                return;
-            }
-
-            if (type == DisposeTypes.Explicit)
-            {
-                if (tooltip != null)
-                {
-                    Remove(tooltip);
-                    tooltip.Dispose();
-                    tooltip = null;
-                }
-                if (background != null)
-                {
-                    Remove(background);
-                    background.Dispose();
-                    background = null;
-                }
-            }
-            base.Dispose(type);
-        }
-
-        private void Initialize()
-        {
-            background = new ImageView
-            {
-                PositionUsesPivotPoint = true,
-                ParentOrigin = Tizen.NUI.ParentOrigin.Center,
-                PivotPoint = Tizen.NUI.PivotPoint.Center,
-                Name = "Background",
-            };
-            Add(background);
-
-            tooltip = new Tooltip((Tooltip.Attributes)null)
-            {
-                PositionUsesPivotPoint = true,
-                ParentOrigin = Tizen.NUI.ParentOrigin.TopCenter,
-                PivotPoint = Tizen.NUI.PivotPoint.BottomCenter,
-            };
-            Add(tooltip);
-            tooltip.Hide(false);
-        }
-
-        /// <summary>
-        /// Focus wins over the on state: a focused button shows the focused background either way.
-        /// </summary>
-        private void UpdateBackground()
-        {
-            if (toggleAttrs == null || background == null)
-            {
-                return;
-            }
-
-            ButtonStates state = IsFocused ? ButtonStates.FOCUSED : (isOn ? ButtonStates.SELECTED : ButtonStates.NORMAL);
-            ImageAttributes imageAttrs = toggleAttrs.BackgroundAttrsArry[(int)state] ?? toggleAttrs.BackgroundAttrsArry[(int)ButtonStates.NORMAL];
-            ApplyAttributes(background, imageAttrs);
         }
     }
 }
