@@ -16,14 +16,10 @@ namespace Tizen.NUI
             Default,
             Linear,
             Reverse,
-            EaseInSquare,
-            EaseOutSquare,
-            EaseIn,
+            EaseIn = 5,
             EaseOut,
             EaseInOut,
-            EaseInSine,
-            EaseOutSine,
-            EaseInOutSine,
+            EaseInOutSine = 10,
             Bounce,
             Sin,
             EaseOutBack,
@@ -33,17 +29,11 @@ namespace Tizen.NUI
         public enum Modes
         {
             BuiltinFunction,
-            CustomFunction,
-            Bezier,
+            Bezier = 2,
         }
 
         Vector4 bezier;
         BuiltinFunctions builtin = BuiltinFunctions.Default;
-
-        public AlphaFunction()
-        {
-            Mode = Modes.BuiltinFunction;
-        }
 
         public AlphaFunction(BuiltinFunctions function)
         {
@@ -57,31 +47,9 @@ namespace Tizen.NUI
             Mode = Modes.Bezier;
         }
 
-        public AlphaFunction(Func<float, float> func)
-        {
-            Mode = Modes.CustomFunction;
-        }
-
         public Modes Mode { get; }
 
-        public BuiltinFunctions GetBuiltinFunction() => builtin;
-
-        public Vector4 GetBezierControlPoints() => bezier?.Copy() ?? new Vector4(0, 0, 0, 0);
-
         public Modes GetMode() => Mode;
-    }
-
-    public class KeyFrames : BaseHandle
-    {
-        internal readonly List<KeyValuePair<float, object>> frames = new List<KeyValuePair<float, object>>();
-
-        public void Add(float progress, object value) => frames.Add(new KeyValuePair<float, object>(progress, value));
-
-        public void Add(float progress, object value, AlphaFunction alpha) => Add(progress, value);
-
-        public void Add(float progress, PropertyValue value) => Add(progress, (object)value);
-
-        public uint GetKeyFrameCount() => (uint)frames.Count;
     }
 
     public class Animation : BaseHandle
@@ -98,12 +66,6 @@ namespace Tizen.NUI
             Stopped,
             Playing,
             Paused,
-        }
-
-        public enum LoopingModes
-        {
-            Restart,
-            AutoReverse,
         }
 
         class Step
@@ -144,23 +106,9 @@ namespace Tizen.NUI
             set => LoopCount = value ? 0 : 1;
         }
 
-        public LoopingModes LoopingMode { get; set; }
-
         public EndActions EndAction { get; set; } = EndActions.StopFinal;
 
-        public EndActions DisconnectAction { get; set; } = EndActions.StopFinal;
-
-        public int CurrentLoop => State == States.Stopped ? 0 : 1;
-
-        public float CurrentProgress { get; set; }
-
-        public float SpeedFactor { get; set; } = 1.0f;
-
-        public RelativeVector2 PlayRange { get; set; } = new RelativeVector2(0, 1);
-
         public float ProgressNotification { get; set; }
-
-        public bool IsPlaying => State == States.Playing;
 
         // Targets: plain end values.
 
@@ -168,26 +116,10 @@ namespace Tizen.NUI
         public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
         public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue, false);
         public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
-        public void AnimateTo(Animatable target, string property, object destinationValue, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
-        public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
-
-        public void AnimateBy(View target, string property, object relativeValue) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
-
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, int startTime, int endTime, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
 
         public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true, false);
 
         public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false, false);
-
-        void AddFrames(View target, string property, KeyFrames keyFrames)
-        {
-            if (keyFrames != null && keyFrames.frames.Count > 0)
-                Add(target, property, keyFrames.frames.OrderBy(f => f.Key).Last().Value, false);
-        }
 
         void Add(object target, string property, object value, bool relative)
         {
@@ -204,7 +136,6 @@ namespace Tizen.NUI
             State = States.Playing;
             foreach (var step in steps.ToArray())
                 Apply(step);
-            CurrentProgress = 1.0f;
             if (LoopCount == 0)
                 return;
             MainLoop.Post(() =>
@@ -215,10 +146,6 @@ namespace Tizen.NUI
                 Finished?.Invoke(this, EventArgs.Empty);
             });
         }
-
-        public void PlayFrom(float progress) => Play();
-
-        public void PlayAfter(int delayMilliseconds) => MainLoop.Post(Play, Math.Max(0, delayMilliseconds));
 
         public void Pause()
         {
@@ -242,8 +169,6 @@ namespace Tizen.NUI
             Stop();
             steps.Clear();
         }
-
-        public States GetState() => State;
 
         protected override void Dispose(DisposeTypes type)
         {
@@ -320,21 +245,5 @@ namespace Tizen.NUI
                 return new Rotation(new Radian(v3.Z), new Vector3(0, 0, 1));
             throw new ArgumentException("cannot animate a " + type.Name + " to a " + value.GetType().Name);
         }
-    }
-
-    public enum Interpolation
-    {
-        Linear,
-        Cubic,
-    }
-
-    public class RelativeVector2 : Vector2
-    {
-        public RelativeVector2(float x, float y) : base(x, y) { }
-    }
-
-    public class RelativeVector4 : Vector4
-    {
-        public RelativeVector4(float x, float y, float z, float w) : base(x, y, z, w) { }
     }
 }

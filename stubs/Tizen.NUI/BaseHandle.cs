@@ -4,13 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using Tizen.NUI.BaseComponents;
-using Tizen.NUI.Binding;
 
 namespace Tizen.NUI
 {
     public delegate R EventHandlerWithReturnType<T, U, R>(T source, U e);
 
-    public class BaseHandle : Element, IDisposable
+    public class BaseHandle : IDisposable
     {
         protected bool disposed = false;
 
@@ -46,17 +45,9 @@ namespace Tizen.NUI
 
         public string GetTypeName() => GetType().Name;
 
-        public bool IsEqual(BaseHandle rhs) => ReferenceEquals(this, rhs);
-
         public static bool operator true(BaseHandle handle) => handle != null && handle.HasBody();
 
         public static bool operator false(BaseHandle handle) => handle == null || !handle.HasBody();
-
-        public static bool operator !(BaseHandle x) => x == null || !x.HasBody();
-
-        public static bool operator &(BaseHandle x, BaseHandle y) => x != null && y != null && x.HasBody() && y.HasBody();
-
-        public static bool operator |(BaseHandle x, BaseHandle y) => (x != null && x.HasBody()) || (y != null && y.HasBody());
 
         public void Dispose()
         {
@@ -68,18 +59,9 @@ namespace Tizen.NUI
         {
             if (disposed)
                 return;
-            ReleaseSwigCPtr(swigCPtr);
             swigCPtr = new HandleRef(null, IntPtr.Zero);
             disposed = true;
         }
-
-        protected virtual void ReleaseSwigCPtr(HandleRef swigCPtr)
-        {
-        }
-
-        public event PropertyChangedEventHandler PropertySet;
-
-        internal void OnPropertySet(string name) => PropertySet?.Invoke(this, new PropertyChangedEventArgs(name));
     }
 
     /// <summary>Keeps properties by index (registered ones by name too) and takes values by reflection for animations.</summary>
@@ -101,20 +83,8 @@ namespace Tizen.NUI
         {
             if (names.TryGetValue(name, out int index))
                 return index;
-            return Property.InvalidIndex;
+            return -1;
         }
-
-        public string GetPropertyName(int index)
-        {
-            foreach (var pair in names)
-                if (pair.Value == index)
-                    return pair.Key;
-            return "";
-        }
-
-        public bool IsPropertyWritable(int index) => true;
-
-        public bool IsPropertyAnimatable(int index) => true;
 
         public void SetProperty(int index, PropertyValue propertyValue) => properties[index] = propertyValue;
 
@@ -126,8 +96,6 @@ namespace Tizen.NUI
         }
 
         public PropertyValue GetProperty(int index) => properties.TryGetValue(index, out var value) ? value : new PropertyValue();
-
-        public PropertyValue GetCurrentProperty(int index) => GetProperty(index);
 
         public int RegisterProperty(string name, PropertyValue propertyValue)
         {
@@ -194,34 +162,7 @@ namespace Tizen.NUI
 
     public enum PropertyAccessMode
     {
-        ReadOnly,
-        ReadWrite,
+        ReadWrite = 1,
         Animatable,
-        AccessModeCount,
-    }
-
-    public class Property : Disposable
-    {
-        public const int InvalidIndex = -1;
-        public const int InvalidKey = -1;
-        public const int InvalidComponentIndex = -1;
-
-        public Property(Animatable animatable, int propertyIndex)
-        {
-            Object = animatable;
-            PropertyIndex = propertyIndex;
-        }
-
-        public Property(Animatable animatable, string propertyName)
-        {
-            Object = animatable;
-            PropertyIndex = animatable.GetPropertyIndex(propertyName);
-        }
-
-        public int PropertyIndex { get; set; }
-
-        public int ComponentIndex { get; set; } = InvalidComponentIndex;
-
-        public Animatable Object { get; set; }
     }
 }

@@ -18,8 +18,6 @@ namespace Tizen.NUI
         /// <summary>The handle the native layer would hold; here only a plain, empty marker.</summary>
         internal HandleRef swigCPtr;
 
-        protected internal bool swigCMemOwn;
-
         public Disposable()
         {
             swigCPtr = new HandleRef(this, IntPtr.Zero);
@@ -28,12 +26,9 @@ namespace Tizen.NUI
         internal Disposable(IntPtr cPtr, bool cMemoryOwn)
         {
             swigCPtr = new HandleRef(this, cPtr);
-            swigCMemOwn = cMemoryOwn;
         }
 
         protected internal bool Disposed => disposed;
-
-        public bool IsDisposed => disposed;
 
         internal HandleRef SwigCPtr => swigCPtr;
 
@@ -49,13 +44,8 @@ namespace Tizen.NUI
         {
             if (disposed)
                 return;
-            ReleaseSwigCPtr(swigCPtr);
             swigCPtr = new HandleRef(null, IntPtr.Zero);
             disposed = true;
-        }
-
-        protected virtual void ReleaseSwigCPtr(HandleRef swigCPtr)
-        {
         }
     }
 }

@@ -15,7 +15,6 @@ namespace Tizen.NUI
         View current;
         View keyInputFocus;
         bool defaultAlgorithm;
-        readonly HashSet<View> focusGroups = new HashSet<View>();
 
         public class FocusChangedEventArgs : EventArgs
         {
@@ -28,7 +27,6 @@ namespace Tizen.NUI
         public class FocusGroupChangedEventArgs : EventArgs
         {
             public View CurrentView { get; set; }
-            public bool ForwardDirection { get; set; }
         }
 
         public class FocusedViewActivatedEventArgs : EventArgs
@@ -36,42 +34,23 @@ namespace Tizen.NUI
             public View View { get; set; }
         }
 
-        public class FocusedViewEnterKeyEventArgs : EventArgs
-        {
-            public View View { get; set; }
-        }
-
         public class PreFocusChangeEventArgs : EventArgs
         {
             public View CurrentView { get; set; }
-            public View ProposedView { get; set; }
             public View.FocusDirection Direction { get; set; }
             public View Current { get => CurrentView; set => CurrentView = value; }
-            public View Proposed { get => ProposedView; set => ProposedView = value; }
-        }
-
-        public interface ICustomFocusAlgorithm
-        {
-            View GetNextFocusableView(View current, View proposed, View.FocusDirection direction);
         }
 
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
         public event EventHandler<FocusGroupChangedEventArgs> FocusGroupChanged;
         public event EventHandler<FocusedViewActivatedEventArgs> FocusedViewActivated;
-        public event EventHandler<FocusedViewEnterKeyEventArgs> FocusedViewEnterKeyPressed;
         public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
-
-        ICustomFocusAlgorithm customAlgorithm;
 
         public static FocusManager Instance => instance ??= new FocusManager();
 
         public static FocusManager Get() => Instance;
 
         public View FocusIndicator { get; set; }
-
-        public bool FocusGroupLoop { get; set; }
-
-        public bool FocusIndicatorEnabled { get; set; } = true;
 
         public View GetCurrentFocusView() => current != null && current.IsDisposed ? null : current;
 
@@ -104,14 +83,6 @@ namespace Tizen.NUI
             }
         }
 
-        internal void SetKeyInputFocus(View view) => keyInputFocus = view;
-
-        internal void ClearKeyInputFocus(View view)
-        {
-            if (keyInputFocus == view)
-                keyInputFocus = null;
-        }
-
         public bool MoveFocus(View.FocusDirection direction)
         {
             View from = GetCurrentFocusView();
@@ -125,10 +96,8 @@ namespace Tizen.NUI
                 next = ExplicitNext(from, direction);
             if (next == null)
             {
-                if (customAlgorithm != null)
-                    next = customAlgorithm.GetNextFocusableView(from, null, direction);
-                else if (PreFocusChange != null)
-                    next = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = from, ProposedView = null, Direction = direction });
+                if (PreFocusChange != null)
+                    next = PreFocusChange(this, new PreFocusChangeEventArgs { CurrentView = from, Direction = direction });
                 else if (defaultAlgorithm)
                     next = Nearest(from, direction);
             }
@@ -138,42 +107,6 @@ namespace Tizen.NUI
                 return MoveWithinLayout(control, from, direction);
             return SetCurrentFocusView(next);
         }
-
-        public void MoveFocusBackward()
-        {
-        }
-
-        public void SetAsFocusGroup(View view, bool isFocusGroup)
-        {
-            if (view == null)
-                return;
-            if (isFocusGroup)
-                focusGroups.Add(view);
-            else
-                focusGroups.Remove(view);
-        }
-
-        public bool IsFocusGroup(View view) => view != null && focusGroups.Contains(view);
-
-        public View GetFocusGroup(View view)
-        {
-            for (View v = view; v != null; v = v.Parent)
-                if (focusGroups.Contains(v))
-                    return v;
-            return null;
-        }
-
-        public void EnableDefaultAlgorithm(bool enable) => defaultAlgorithm = enable;
-
-        public bool IsDefaultAlgorithmEnabled() => defaultAlgorithm;
-
-        public void SetCustomAlgorithm(ICustomFocusAlgorithm algorithm) => customAlgorithm = algorithm;
-
-        public void SetFocusFinderRootView(View rootView) => finderRoot = rootView;
-
-        public void ResetFocusFinderRootView() => finderRoot = null;
-
-        View finderRoot;
 
         /// <summary>The focused (or key-input-focus) view and its parents get the key until one handles it.</summary>
         internal bool DeliverKeyToFocusedView(Key key)
@@ -203,22 +136,13 @@ namespace Tizen.NUI
                     case "Down": MoveFocus(View.FocusDirection.Down); break;
                     case "Prior": MoveFocus(View.FocusDirection.PageUp); break;
                     case "Next": MoveFocus(View.FocusDirection.PageDown); break;
-                    case "Return":
-                    case "KP_Enter":
-                        var view = GetCurrentFocusView();
-                        if (view != null)
-                            FocusedViewEnterKeyPressed?.Invoke(this, new FocusedViewEnterKeyEventArgs { View = view });
-                        break;
                 }
             }
             else if (key.State == Key.StateType.Up && (name == "Return" || name == "KP_Enter"))
             {
                 var view = GetCurrentFocusView();
                 if (view != null)
-                {
-                    (view as CustomView)?.OnKeyboardEnter();
                     FocusedViewActivated?.Invoke(this, new FocusedViewActivatedEventArgs { View = view });
-                }
             }
         }
 
@@ -231,8 +155,6 @@ namespace Tizen.NUI
                 case View.FocusDirection.Right: next = from.RightFocusableView; break;
                 case View.FocusDirection.Up: next = from.UpFocusableView; break;
                 case View.FocusDirection.Down: next = from.DownFocusableView; break;
-                case View.FocusDirection.Clockwise: next = from.ClockwiseFocusableView; break;
-                case View.FocusDirection.CounterClockwise: next = from.CounterClockwiseFocusableView; break;
                 default: next = null; break;
             }
             return next != null && !next.IsDisposed && next.Focusable && next.IsOnWindow ? next : null;
@@ -248,7 +170,7 @@ namespace Tizen.NUI
 
         bool MoveWithinLayout(CustomView layout, View from, View.FocusDirection direction)
         {
-            View next = layout.GetNextFocusableView(from, direction, FocusGroupLoop);
+            View next = layout.GetNextFocusableView(from, direction, false);
             if (next == null || !next.Focusable)
                 return false;
             if (next != layout && next is CustomView inner && inner.FocusNavigationSupport)
@@ -260,13 +182,10 @@ namespace Tizen.NUI
         View Nearest(View from, View.FocusDirection direction)
         {
             var candidates = new List<View>();
-            if (finderRoot != null)
-                Collect(finderRoot, candidates);
-            else
-                foreach (var layer in Window.Instance.layers)
-                    if (layer.Visibility)
-                        foreach (var child in layer.Children)
-                            Collect(child, candidates);
+            foreach (var layer in Window.Instance.layers)
+                if (layer.Visibility)
+                    foreach (var child in layer.Children)
+                        Collect(child, candidates);
             if (from == null)
                 return candidates.FirstOrDefault();
             var a = Centre(from);

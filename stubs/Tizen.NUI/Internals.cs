@@ -16,14 +16,11 @@ namespace Tizen.NUI
             Up = Finished,
             Motion,
             Leave,
-            Stationary,
-            Interrupted,
-            Last,
+            Last = 6,
         }
 
         public TouchPoint(int id, StateType state, float screenX, float screenY)
         {
-            DeviceId = id;
             State = state;
             Screen = new Vector2(screenX, screenY);
             Local = new Vector2(screenX, screenY);
@@ -33,8 +30,6 @@ namespace Tizen.NUI
         internal TouchPoint(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
         {
         }
-
-        public int DeviceId { get; set; }
 
         public StateType State { get; set; } = StateType.Last;
 
@@ -46,18 +41,6 @@ namespace Tizen.NUI
     public struct HiddenInputProperty
     {
         public static readonly int Mode = 0;
-        public static readonly int SubstituteCharacter = 1;
-        public static readonly int SubstituteCount = 2;
-        public static readonly int ShowLastCharacterDuration = 3;
-    }
-
-    public enum HiddenInputModeType
-    {
-        HideNone,
-        HideAll,
-        HideCount,
-        ShowCount,
-        ShowLastCharacter,
     }
 
     /// <summary>Handles finalized off the main thread are disposed on the main loop.</summary>
@@ -76,10 +59,22 @@ namespace Tizen.NUI
         public void Initialize()
         {
         }
+    }
+}
 
-        public void ProcessDisposables()
-        {
-        }
+namespace Tizen.NUI.Binding
+{
+    /// <summary>Marks the namespace of the toolkit's bindable objects, which callers import.</summary>
+    internal static class BindingNamespace
+    {
+    }
+}
+
+namespace Tizen.NUI.Binding.Internals
+{
+    /// <summary>Marks the namespace of the toolkit's binding internals, which callers import.</summary>
+    internal static class BindingInternalsNamespace
+    {
     }
 }
 

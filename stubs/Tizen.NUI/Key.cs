@@ -33,8 +33,6 @@ namespace Tizen.NUI
 
         public string KeyString { get; set; } = "";
 
-        public string KeyPressed => KeyString;
-
         public int KeyCode { get; set; }
 
         public int KeyModifier { get; set; }
@@ -47,15 +45,7 @@ namespace Tizen.NUI
 
         public DeviceClassType DeviceClass { get; set; } = DeviceClassType.Keyboard;
 
-        public DeviceSubClassType DeviceSubClass { get; set; } = DeviceSubClassType.None;
-
-        public bool IsRepeat { get; set; }
-
-        public bool IsShiftModifier() => (KeyModifier & 1) != 0;
-
         public bool IsCtrlModifier() => (KeyModifier & 2) != 0;
-
-        public bool IsAltModifier() => (KeyModifier & 4) != 0;
 
         public override string ToString() => KeyPressedName + " " + State;
     }
@@ -63,30 +53,10 @@ namespace Tizen.NUI
     public enum DeviceClassType
     {
         None,
-        Seat,
-        Keyboard,
-        Mouse,
-        Touch,
-        Pen,
-        Pointer,
+        Keyboard = 2,
+        Touch = 4,
+        Pointer = 6,
         Gamepad,
-    }
-
-    public enum DeviceSubClassType
-    {
-        None,
-        Finger,
-        FingerNail,
-        Knuckle,
-        Palm,
-        HandSize,
-        HandFlat,
-        PenTip,
-        Trackpad,
-        Trackpoint,
-        Trackball,
-        Remocon,
-        VirtualKeyboard,
     }
 
     public class Touch : BaseHandle
@@ -95,68 +65,12 @@ namespace Tizen.NUI
         internal Vector2 localPosition = new Vector2(0, 0);
         internal PointStateType state = PointStateType.Down;
 
-        public uint GetTime() => 0;
-
-        public uint GetPointCount() => 1;
-
-        public int GetDeviceId(uint point) => 0;
-
         public PointStateType GetState(uint point) => state;
 
         public Vector2 GetLocalPosition(uint point) => localPosition.Copy();
-
-        public Vector2 GetScreenPosition(uint point) => screenPosition.Copy();
-
-        public Vector2 GetRadius(uint point) => new Vector2(0, 0);
-
-        public float GetPressure(uint point) => 1.0f;
-
-        public Degree GetAngle(uint point) => new Degree(0);
-
-        public Tizen.NUI.BaseComponents.View GetHitView(uint point) => null;
-
-        public MouseButton GetMouseButton(uint point) => MouseButton.Primary;
-    }
-
-    public enum MouseButton
-    {
-        Invalid = -1,
-        Primary = 1,
-        Secondary = 3,
-        Tertiary = 2,
     }
 
     public class Hover : BaseHandle
     {
-        public uint GetTime() => 0;
-
-        public uint GetPointCount() => 0;
-
-        public PointStateType GetState(uint point) => PointStateType.Stationary;
-
-        public Vector2 GetLocalPosition(uint point) => new Vector2(0, 0);
-
-        public Vector2 GetScreenPosition(uint point) => new Vector2(0, 0);
-    }
-
-    public class Wheel : BaseHandle
-    {
-        public enum WheelType
-        {
-            MouseWheel,
-            CustomWheel,
-        }
-
-        public WheelType Type { get; set; }
-
-        public int Direction { get; set; }
-
-        public uint Modifiers { get; set; }
-
-        public Vector2 Point { get; set; } = new Vector2(0, 0);
-
-        public int Z { get; set; }
-
-        public uint TimeStamp { get; set; }
     }
 }

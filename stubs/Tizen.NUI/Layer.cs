@@ -6,17 +6,6 @@ namespace Tizen.NUI
 {
     public class Layer : Container
     {
-        public enum LayerBehavior
-        {
-            LayerUI,
-            Layer3D,
-        }
-
-        public enum TreeDepthMultiplier
-        {
-            TREE_DEPTH_MULTIPLIER = 10000,
-        }
-
         internal Window window;
         bool visible = true;
 
@@ -60,30 +49,7 @@ namespace Tizen.NUI
             return null;
         }
 
-        public View FindChildById(uint id)
-        {
-            foreach (var child in childViews)
-            {
-                if (child.ID == id)
-                    return child;
-                var found = child.FindChildById(id);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         public uint Depth => window == null ? 0 : (uint)window.layers.IndexOf(this);
-
-        public uint GetDepth() => Depth;
-
-        public LayerBehavior Behavior { get; set; } = LayerBehavior.LayerUI;
-
-        public bool ClippingEnable { get; set; }
-
-        public Rectangle ClippingBox { get; set; } = new Rectangle(0, 0, 0, 0);
-
-        public Rectangle Viewport { get; set; } = new Rectangle(0, 0, 0, 0);
 
         public float Opacity { get; set; } = 1.0f;
 
@@ -93,24 +59,6 @@ namespace Tizen.NUI
             set => visible = value;
         }
 
-        public bool IgnoreDepthTest { get; set; }
-
-        public bool IsHoverConsumed { get; set; }
-
-        public bool IsTouchConsumed { get; set; }
-
-        public void SetHoverConsumed(bool consume) => IsHoverConsumed = consume;
-
-        public void SetTouchConsumed(bool consume) => IsTouchConsumed = consume;
-
-        public void SetSortFunction(object function)
-        {
-        }
-
-        public bool IsDepthTestDisabled() => IgnoreDepthTest;
-
-        public void SetDepthTestDisabled(bool disable) => IgnoreDepthTest = disable;
-
         public void Raise() => window?.MoveLayer(this, (int)Depth + 1);
 
         public void Lower() => window?.MoveLayer(this, (int)Depth - 1);
@@ -118,22 +66,6 @@ namespace Tizen.NUI
         public void RaiseToTop() => window?.MoveLayer(this, int.MaxValue);
 
         public void LowerToBottom() => window?.MoveLayer(this, 0);
-
-        public void RaiseAbove(Layer target)
-        {
-            if (window != null && target?.window == window)
-                window.MoveLayer(this, (int)target.Depth + (Depth < target.Depth ? 0 : 1));
-        }
-
-        public void LowerBelow(Layer target)
-        {
-            if (window != null && target?.window == window)
-                window.MoveLayer(this, (int)target.Depth - (Depth > target.Depth ? 0 : 1));
-        }
-
-        public void MoveAbove(Layer target) => RaiseAbove(target);
-
-        public void MoveBelow(Layer target) => LowerBelow(target);
 
         /// <summary>Added to or removed from a window: tells its views.</summary>
         internal void SetWindow(Window owner)

@@ -7,15 +7,7 @@ namespace Tizen.NUI
 {
     public class LayoutItem : IDisposable
     {
-        public View Owner { get; internal set; }
-
-        public Extents Padding { get; set; } = new Extents(0, 0, 0, 0);
-
         public Extents Margin { get; set; } = new Extents(0, 0, 0, 0);
-
-        public bool LayoutWithTransition { get; set; }
-
-        public bool SetPositionByLayout { get; set; } = true;
 
         public void RequestLayout()
         {
@@ -26,15 +18,7 @@ namespace Tizen.NUI
         }
     }
 
-    public class LayoutGroup : LayoutItem
-    {
-    }
-
-    public class AbsoluteLayout : LayoutGroup
-    {
-    }
-
-    public class LinearLayout : LayoutGroup
+    public class LinearLayout : LayoutItem
     {
         public enum Orientation
         {
@@ -49,7 +33,6 @@ namespace Tizen.NUI
             CenterHorizontal = 2,
             Top = 3,
             Bottom = 4,
-            CenterVertical = 5,
             Center = 6,
         }
 
@@ -57,75 +40,8 @@ namespace Tizen.NUI
 
         public Alignment LinearAlignment { get; set; } = Alignment.Top;
 
-        public Size2D CellPadding { get; set; } = new Size2D(0, 0);
-
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Begin;
 
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Top;
-    }
-
-    public class GridLayout : LayoutGroup
-    {
-        public enum Orientation
-        {
-            Horizontal,
-            Vertical,
-        }
-
-        public int Columns { get; set; } = 1;
-
-        public int Rows { get; set; } = 1;
-
-        public float ColumnSpacing { get; set; }
-
-        public float RowSpacing { get; set; }
-
-        public Orientation GridOrientation { get; set; }
-    }
-
-    public class FlexLayout : LayoutGroup
-    {
-        public enum FlexDirection
-        {
-            Column,
-            ColumnReverse,
-            Row,
-            RowReverse,
-        }
-
-        public enum FlexJustification
-        {
-            FlexStart,
-            Center,
-            FlexEnd,
-            SpaceBetween,
-            SpaceAround,
-            SpaceEvenly,
-        }
-
-        public enum FlexWrapType
-        {
-            NoWrap,
-            Wrap,
-        }
-
-        public enum AlignmentType
-        {
-            Auto,
-            FlexStart,
-            Center,
-            FlexEnd,
-            Stretch,
-        }
-
-        public FlexDirection Direction { get; set; }
-
-        public FlexJustification Justification { get; set; }
-
-        public FlexWrapType WrapType { get; set; }
-
-        public AlignmentType Alignment { get; set; }
-
-        public AlignmentType ItemsAlignment { get; set; }
     }
 }

@@ -13,8 +13,6 @@ namespace Tizen.NUI
 
             public static bool Pending => pending != null;
 
-            public static void Set(Exception e) => pending = e;
-
             public static Exception Retrieve()
             {
                 var e = pending;
@@ -25,12 +23,6 @@ namespace Tizen.NUI
 
         internal static void delete_BaseHandle(System.Runtime.InteropServices.HandleRef jarg1)
         {
-        }
-
-        internal static void ThrowExceptionIfExists()
-        {
-            if (SWIGPendingException.Pending)
-                throw SWIGPendingException.Retrieve();
         }
     }
 }

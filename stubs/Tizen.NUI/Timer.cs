@@ -60,8 +60,6 @@ namespace Tizen.NUI
                 Schedule(++generation);
         }
 
-        public uint GetInterval() => interval;
-
         void Schedule(int gen)
         {
             MainLoop.Post(() =>

@@ -16,7 +16,6 @@ namespace Tizen.NUI
         Utility,
         Dialog,
         IME,
-        Desktop,
     }
 
     public enum NotificationLevel
@@ -28,36 +27,12 @@ namespace Tizen.NUI
         Top = 40,
     }
 
-    public enum ScreenOffMode
-    {
-        Timout,
-        Never,
-    }
-
-    public enum KeyGrabMode
-    {
-        Topmost = 0,
-        Shared,
-        OverrideExclusive,
-        Exclusive,
-    }
-
     public class Window : BaseHandle
     {
-        public enum WindowOrientation
-        {
-            Portrait = 0,
-            Landscape = 90,
-            PortraitInverse = 180,
-            LandscapeInverse = 270,
-            NoOrientationPreference = -1,
-        }
-
         static Window instance;
 
         internal readonly List<Layer> layers = new List<Layer>();
         readonly Dictionary<string, string> auxiliaryHints = new Dictionary<string, string>();
-        readonly List<int> grabbedKeys = new List<int>();
         Size2D windowSize;
         Position2D windowPosition = new Position2D(0, 0);
         bool visible = true;
@@ -65,16 +40,6 @@ namespace Tizen.NUI
         public class KeyEventArgs : EventArgs
         {
             public Key Key { get; set; }
-        }
-
-        public class TouchEventArgs : EventArgs
-        {
-            public Touch Touch { get; set; }
-        }
-
-        public class WheelEventArgs : EventArgs
-        {
-            public Wheel Wheel { get; set; }
         }
 
         public class FocusChangedEventArgs : EventArgs
@@ -87,43 +52,17 @@ namespace Tizen.NUI
             public bool FocusGained { get; set; }
         }
 
-        public class ResizedEventArgs : EventArgs
-        {
-            public Size2D WindowSize { get; set; }
-        }
-
-        public class VisibilityChangedEventArgs : EventArgs
-        {
-            public bool Visibility { get; set; }
-        }
-
         public event EventHandler<KeyEventArgs> KeyEvent;
-        public event EventHandler<TouchEventArgs> TouchEvent;
-        public event EventHandler<WheelEventArgs> WheelEvent;
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
         public event EventHandler<WindowFocusChangedEventArgs> WindowFocusChanged;
-        public event EventHandler<ResizedEventArgs> Resized;
-        public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
-        public event EventHandler<KeyEventArgs> InterceptKeyEvent;
 
-        public Window(Rectangle windowPosition = null, bool isTranslucent = false) : this("", windowPosition, isTranslucent)
+        Window()
         {
-        }
-
-        public Window(string name, Rectangle windowPosition = null, bool isTranslucent = false)
-        {
-            Title = name ?? "";
+            Title = "";
             var screen = Device.State["screen"];
             int width = int.TryParse(Device.GetString(screen, "width"), out int w) ? w : 1920;
             int height = int.TryParse(Device.GetString(screen, "height"), out int h) ? h : 1080;
-            if (windowPosition != null && windowPosition.Width > 0 && windowPosition.Height > 0)
-            {
-                width = windowPosition.Width;
-                height = windowPosition.Height;
-                this.windowPosition = new Position2D(windowPosition.X, windowPosition.Y);
-            }
             windowSize = new Size2D(width, height);
-            Transparency = isTranslucent;
             // An opaque handle that stands for the native window (nothing is behind it).
             swigCPtr = new System.Runtime.InteropServices.HandleRef(this, System.Runtime.InteropServices.Marshal.AllocHGlobal(IntPtr.Size));
             AddLayer(new Layer { Name = "RootLayer" });
@@ -146,11 +85,7 @@ namespace Tizen.NUI
         public Size2D WindowSize
         {
             get => windowSize.Copy();
-            set
-            {
-                windowSize = value?.Copy() ?? windowSize;
-                Resized?.Invoke(this, new ResizedEventArgs { WindowSize = windowSize.Copy() });
-            }
+            set => windowSize = value?.Copy() ?? windowSize;
         }
 
         public Position2D WindowPosition
@@ -179,26 +114,22 @@ namespace Tizen.NUI
 
         public Size GetSize() => new Size(windowSize.Width, windowSize.Height, 0);
 
-        public Vector2 Dpi => new Vector2(96, 96);
-
         public Color BackgroundColor { get; set; } = new Color(0, 0, 0, 1);
 
-        public bool Transparency { get; private set; }
-
-        public void SetTransparency(bool transparent) => Transparency = transparent;
+        public void SetTransparency(bool transparent)
+        {
+        }
 
         public bool IsVisible() => visible;
 
         public void Show()
         {
             visible = true;
-            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = true });
         }
 
         public void Hide()
         {
             visible = false;
-            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = false });
         }
 
         public void Raise()
@@ -213,65 +144,18 @@ namespace Tizen.NUI
         {
         }
 
-        public void Minimize(bool minimize)
+        public void SetAcceptFocus(bool accept)
         {
         }
-
-        public void SetClass(string name, string klass)
-        {
-        }
-
-        public void SetAcceptFocus(bool accept) => AcceptFocus = accept;
-
-        public bool IsFocusAcceptable() => AcceptFocus;
-
-        public bool AcceptFocus { get; private set; } = true;
 
         public bool SetNotificationLevel(NotificationLevel level)
         {
-            NotificationLevelValue = level;
             return true;
-        }
-
-        public NotificationLevel GetNotificationLevel() => NotificationLevelValue;
-
-        NotificationLevel NotificationLevelValue { get; set; } = NotificationLevel.None;
-
-        public bool SetScreenOffMode(ScreenOffMode screenOffMode)
-        {
-            ScreenOffModeValue = screenOffMode;
-            return true;
-        }
-
-        public ScreenOffMode GetScreenOffMode() => ScreenOffModeValue;
-
-        ScreenOffMode ScreenOffModeValue { get; set; } = ScreenOffMode.Timout;
-
-        public bool SetBrightness(int brightness)
-        {
-            Brightness = brightness;
-            return true;
-        }
-
-        public int GetBrightness() => Brightness;
-
-        int Brightness { get; set; } = 100;
-
-        public void SetOpaqueState(bool opaque) => Opaque = opaque;
-
-        public bool IsOpaqueState() => Opaque;
-
-        bool Opaque { get; set; } = true;
-
-        public void SetInputRegion(Rectangle inputRegion)
-        {
         }
 
         public int GetResourceID() => 1;
 
         public int GetNativeId() => 1;
-
-        public IntPtr GetNativeHandle() => IntPtr.Zero;
 
         public uint AddAuxiliaryHint(string hint, string value)
         {
@@ -279,65 +163,13 @@ namespace Tizen.NUI
             return (uint)auxiliaryHints.Count;
         }
 
-        public bool RemoveAuxiliaryHint(uint id) => true;
-
-        public bool SetAuxiliaryHintValue(uint id, string value) => true;
-
-        public string GetAuxiliaryHintValue(uint id) => "";
-
-        public uint GetAuxiliaryHintId(string hint) => 0;
-
-        public uint GetSupportedAuxiliaryHintCount() => 0;
-
-        public string GetSupportedAuxiliaryHint(uint index) => "";
-
-        public bool GrabKey(int DaliKey, KeyGrabMode GrabMode)
-        {
-            grabbedKeys.Add(DaliKey);
-            return true;
-        }
-
-        public bool UngrabKey(int DaliKey) => grabbedKeys.Remove(DaliKey);
-
-        public bool UnGrabKey(int DaliKey) => UngrabKey(DaliKey);
-
-        public bool GrabKeyTopmost(int DaliKey) => GrabKey(DaliKey, KeyGrabMode.Topmost);
-
-        public bool UngrabKeyTopmost(int DaliKey) => UngrabKey(DaliKey);
-
-        public bool KeyGrab(uint DaliKey, bool exclusive) => GrabKey((int)DaliKey, exclusive ? KeyGrabMode.Exclusive : KeyGrabMode.Shared);
-
-        public bool KeyUngrab(uint DaliKey) => UngrabKey((int)DaliKey);
-
-        public void AddAvailableOrientation(WindowOrientation orientation)
-        {
-        }
-
-        public void RemoveAvailableOrientation(WindowOrientation orientation)
-        {
-        }
-
-        public void SetPreferredOrientation(WindowOrientation orientation) => PreferredOrientation = orientation;
-
-        public WindowOrientation GetPreferredOrientation() => PreferredOrientation;
-
-        WindowOrientation PreferredOrientation { get; set; } = WindowOrientation.Landscape;
-
-        public WindowOrientation GetCurrentOrientation() => WindowOrientation.Landscape;
-
         // Layers
 
         public Layer GetDefaultLayer() => layers.Count > 0 ? layers[0] : null;
 
-        public Layer GetRootLayer() => GetDefaultLayer();
-
-        public List<Layer> LayersChildren => layers;
-
         internal IEnumerable<Layer> Layers => layers;
 
         public uint LayerCount => (uint)layers.Count;
-
-        public uint GetLayerCount() => LayerCount;
 
         public Layer GetLayer(uint depth) => depth < layers.Count ? layers[(int)depth] : null;
 
@@ -372,14 +204,6 @@ namespace Tizen.NUI
 
         public void Remove(Layer layer) => RemoveLayer(layer);
 
-        public void KeepRendering(float durationSeconds)
-        {
-        }
-
-        public void RenderOnce()
-        {
-        }
-
         // Keys
 
         /// <summary>Delivers a key as the platform does (see the class summary).</summary>
@@ -387,18 +211,12 @@ namespace Tizen.NUI
         {
             if (keyEvent == null)
                 return;
-            if (InterceptKeyEvent != null)
-                InterceptKeyEvent(this, new KeyEventArgs { Key = keyEvent });
             bool consumed = FocusManager.Instance.DeliverKeyToFocusedView(keyEvent);
             if (consumed)
                 return;
             KeyEvent?.Invoke(this, new KeyEventArgs { Key = keyEvent });
             FocusManager.Instance.OnWindowKey(keyEvent);
         }
-
-        public static void FeedKeyEvent(Key keyEvent) => Instance.FeedKey(keyEvent);
-
-        internal void FeedTouch(Touch touch) => TouchEvent?.Invoke(this, new TouchEventArgs { Touch = touch });
 
         internal void SetWindowFocus(bool gained)
         {

@@ -22,12 +22,6 @@ namespace Tizen.NUI.BaseComponents
             Failed,
         }
 
-        public enum MaskingModeType
-        {
-            MaskingOnRendering,
-            MaskingOnLoading,
-        }
-
         string resourceUrl = "";
         PropertyMap image = new PropertyMap();
 
@@ -41,24 +35,6 @@ namespace Tizen.NUI.BaseComponents
         public ImageView(string url)
         {
             ResourceUrl = url;
-        }
-
-        public ImageView(string url, Uint16Pair size)
-        {
-            ResourceUrl = url;
-        }
-
-        public ImageView(bool shown) : base(shown)
-        {
-        }
-
-        public ImageView(string url, bool shown) : base(shown)
-        {
-            ResourceUrl = url;
-        }
-
-        public ImageView(ViewStyle viewStyle) : base(viewStyle)
-        {
         }
 
         internal ImageView(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
@@ -106,49 +82,17 @@ namespace Tizen.NUI.BaseComponents
 
         public void SetImage(string url) => ResourceUrl = url;
 
-        public bool PreMultipliedAlpha { get; set; }
-
-        public RelativeVector4 PixelArea { get; set; } = new RelativeVector4(0, 0, 1, 1);
-
         public Rectangle Border { get; set; } = new Rectangle(0, 0, 0, 0);
 
         public bool BorderOnly { get; set; }
 
         public bool SynchronosLoading { get; set; }
 
-        public bool SynchronousLoading
-        {
-            get => SynchronosLoading;
-            set => SynchronosLoading = value;
-        }
-
-        public bool OrientationCorrection { get; set; } = true;
-
         public string AlphaMaskURL { get; set; }
-
-        public bool CropToMask { get; set; } = true;
-
-        public MaskingModeType MaskingMode { get; set; }
-
-        public FittingModeType FittingMode { get; set; } = FittingModeType.ShrinkToFit;
-
-        public SamplingModeType SamplingMode { get; set; } = SamplingModeType.BoxThenLinear;
 
         public int DesiredWidth { get; set; }
 
         public int DesiredHeight { get; set; }
-
-        public WrapModeType WrapModeU { get; set; }
-
-        public WrapModeType WrapModeV { get; set; }
-
-        public bool AdjustViewSize { get; set; }
-
-        public bool FastTrackUploading { get; set; }
-
-        public string PlaceHolderUrl { get; set; }
-
-        public bool TransitionEffect { get; set; }
 
         public void Reload()
         {

@@ -3,16 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using Tizen.NUI.Binding;
 
 namespace Tizen.NUI.BaseComponents
 {
-    public enum VisibilityChangeType
-    {
-        SELF,
-        PARENT,
-    }
-
     public class View : Container
     {
         static uint nextId = 1;
@@ -29,7 +22,6 @@ namespace Tizen.NUI.BaseComponents
         bool visible = true;
         float opacity = 1.0f;
         bool focusable;
-        bool sensitive = true;
         readonly List<Renderer> renderers = new List<Renderer>();
         PropertyMap background = new PropertyMap();
         string backgroundImage = "";
@@ -43,24 +35,10 @@ namespace Tizen.NUI.BaseComponents
             size.Changed = _ => OnSizeSet();
         }
 
-        public View(ViewStyle viewStyle) : this()
-        {
-        }
-
-        public View(bool shown) : this()
-        {
-            visible = shown;
-        }
-
         internal View(IntPtr cPtr, bool cMemoryOwn) : this()
         {
             swigCPtr = new HandleRef(this, cPtr);
             swigCMemOwn = cMemoryOwn;
-        }
-
-        internal View(IntPtr cPtr, bool cMemoryOwn, ViewStyle viewStyle, bool shown = true) : this(cPtr, cMemoryOwn)
-        {
-            visible = shown;
         }
 
         internal Container InternalParent { get; set; }
@@ -94,7 +72,6 @@ namespace Tizen.NUI.BaseComponents
             if (child == null)
                 throw new ArgumentNullException(nameof(child));
             AttachChild(child);
-            ChildAdded?.Invoke(this, new ChildAddedEventArgs(child));
         }
 
         public override void Remove(View child)
@@ -102,7 +79,6 @@ namespace Tizen.NUI.BaseComponents
             if (child == null || child.InternalParent != this)
                 return;
             DetachChild(child);
-            ChildRemoved?.Invoke(this, new ChildRemovedEventArgs(child));
         }
 
         public override View GetChildAt(uint index) => ChildAt(index);
@@ -116,21 +92,6 @@ namespace Tizen.NUI.BaseComponents
                 if (child.Name == childName)
                     return child;
                 var found = child.FindChildByName(childName);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        public View FindDescendantByName(string descendantName) => FindChildByName(descendantName);
-
-        public View FindChildById(uint id)
-        {
-            foreach (var child in childViews)
-            {
-                if (child.ID == id)
-                    return child;
-                var found = child.FindChildById(id);
                 if (found != null)
                     return found;
             }
@@ -164,24 +125,6 @@ namespace Tizen.NUI.BaseComponents
 
         public void Lower() => SiblingOrder = Math.Max(0, SiblingOrder - 1);
 
-        public void RaiseAbove(View target)
-        {
-            if (target?.InternalParent == InternalParent && InternalParent != null)
-            {
-                InternalParent.childViews.Remove(this);
-                InternalParent.childViews.Insert(InternalParent.childViews.IndexOf(target) + 1, this);
-            }
-        }
-
-        public void LowerBelow(View target)
-        {
-            if (target?.InternalParent == InternalParent && InternalParent != null)
-            {
-                InternalParent.childViews.Remove(this);
-                InternalParent.childViews.Insert(InternalParent.childViews.IndexOf(target), this);
-            }
-        }
-
         /// <summary>Called when the view gains or loses its parent: keeps the on-window state of the subtree.</summary>
         internal void OnParentChanged(bool added)
         {
@@ -211,7 +154,6 @@ namespace Tizen.NUI.BaseComponents
                 if (FocusManager.Instance.GetCurrentFocusView() == this)
                     FocusManager.Instance.ClearFocus();
                 OnSceneDisconnection();
-                RemovedFromWindow?.Invoke(this, EventArgs.Empty);
             }
             foreach (var child in childViews.ToArray())
                 child.SetOnWindow(now);
@@ -258,12 +200,6 @@ namespace Tizen.NUI.BaseComponents
             set => position.Y = value;
         }
 
-        public float PositionZ
-        {
-            get => position.Z;
-            set => position.Z = value;
-        }
-
         public Position CurrentPosition => position.Copy();
 
         public Position ParentOrigin
@@ -306,8 +242,6 @@ namespace Tizen.NUI.BaseComponents
                 return new Position(x, y, 0);
             }
         }
-
-        public Position WorldPosition => ScreenPosition;
 
         public Size Size
         {
@@ -358,10 +292,6 @@ namespace Tizen.NUI.BaseComponents
 
         public float GetHeightForWidth(float width) => size.Height;
 
-        public float GetWidthForHeight(float height) => size.Width;
-
-        public float GetRelayoutSize(DimensionType dimension) => dimension == DimensionType.Height ? size.Height : size.Width;
-
         public Size2D MinimumSize { get; set; } = new Size2D(0, 0);
 
         public Size2D MaximumSize { get; set; } = new Size2D(int.MaxValue, int.MaxValue);
@@ -374,35 +304,16 @@ namespace Tizen.NUI.BaseComponents
 
         public SizeScalePolicyType SizeScalePolicy { get; set; } = SizeScalePolicyType.UseSizeSet;
 
-        public bool WidthForHeight { get; set; }
-
-        public bool HeightForWidth { get; set; }
-
-        public int WidthSpecification { get; set; } = LayoutParamPolicies.WrapContent;
-
-        public int HeightSpecification { get; set; } = LayoutParamPolicies.WrapContent;
-
         public Extents Padding { get; set; } = new Extents(0, 0, 0, 0);
 
         public Extents Margin { get; set; } = new Extents(0, 0, 0, 0);
 
         public Vector4 FlexMargin { get; set; } = new Vector4(0, 0, 0, 0);
 
-        public Vector4 PaddingEX { get; set; } = new Vector4(0, 0, 0, 0);
-
-        public float Weight { get; set; }
-
-        public bool ExcludeLayouting { get; set; }
-
         public LayoutItem Layout
         {
             get => layout;
-            set
-            {
-                layout = value;
-                if (layout != null)
-                    layout.Owner = this;
-            }
+            set => layout = value;
         }
 
         public Vector3 Scale
@@ -423,33 +334,13 @@ namespace Tizen.NUI.BaseComponents
             set => scale.Y = value;
         }
 
-        public float ScaleZ
-        {
-            get => scale.Z;
-            set => scale.Z = value;
-        }
-
-        public Vector3 CurrentScale => scale.Copy();
-
         public Rotation Orientation
         {
             get => orientation;
             set => orientation = value ?? new Rotation();
         }
 
-        public Rotation CurrentOrientation => orientation;
-
-        public bool InheritPosition { get; set; } = true;
-
-        public bool InheritScale { get; set; } = true;
-
-        public bool InheritOrientation { get; set; } = true;
-
-        public bool InheritLayoutDirection { get; set; } = true;
-
         public ViewLayoutDirectionType LayoutDirection { get; set; } = ViewLayoutDirectionType.LTR;
-
-        public DrawModeType DrawMode { get; set; } = DrawModeType.Normal;
 
         public ClippingModeType ClippingMode { get; set; } = ClippingModeType.Disabled;
 
@@ -462,7 +353,6 @@ namespace Tizen.NUI.BaseComponents
             if (visible)
                 return;
             visible = true;
-            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { View = this, Visibility = true, Type = VisibilityChangeType.SELF });
         }
 
         public void Hide()
@@ -470,7 +360,6 @@ namespace Tizen.NUI.BaseComponents
             if (!visible)
                 return;
             visible = false;
-            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { View = this, Visibility = false, Type = VisibilityChangeType.SELF });
         }
 
         public float Opacity
@@ -479,38 +368,10 @@ namespace Tizen.NUI.BaseComponents
             set => opacity = value;
         }
 
-        public float CurrentOpacity => opacity;
-
-        public bool InheritOpacity { get; set; } = true;
-
         public Color Color
         {
             get => color;
             set => color = value?.Copy() ?? new Color(1, 1, 1, 1);
-        }
-
-        public float ColorRed
-        {
-            get => color.R;
-            set => color.R = value;
-        }
-
-        public float ColorGreen
-        {
-            get => color.G;
-            set => color.G = value;
-        }
-
-        public float ColorBlue
-        {
-            get => color.B;
-            set => color.B = value;
-        }
-
-        public Vector4 MixColor
-        {
-            get => color;
-            set => color = value;
         }
 
         public Color BackgroundColor
@@ -542,35 +403,7 @@ namespace Tizen.NUI.BaseComponents
 
         public VerticalAlignmentType CellVerticalAlignment { get; set; } = VerticalAlignmentType.Top;
 
-        public Rectangle BackgroundImageBorder { get; set; } = new Rectangle(0, 0, 0, 0);
-
-        public Vector4 CornerRadius { get; set; } = new Vector4(0, 0, 0, 0);
-
-        public VisualTransformPolicyType CornerRadiusPolicy { get; set; }
-
-        public float BorderlineWidth { get; set; }
-
-        public Color BorderlineColor { get; set; } = new Color(0, 0, 0, 1);
-
-        public float BorderlineOffset { get; set; }
-
-        public PropertyMap BoxShadow { get; set; }
-
-        public PropertyMap ImageShadow { get; set; }
-
-        public string StyleName { get; set; } = "";
-
         public States State { get; set; } = States.Normal;
-
-        public States SubState { get; set; } = States.Normal;
-
-        public string TooltipText { get; set; }
-
-        public bool EnableControlState { get; set; }
-
-        public Vector2 UpdateSizeHint { get; set; }
-
-        public string AutomationId { get; set; }
 
         // Input and focus
 
@@ -580,22 +413,6 @@ namespace Tizen.NUI.BaseComponents
             set => focusable = value;
         }
 
-        public bool FocusableInTouch { get; set; }
-
-        public bool FocusableChildren { get; set; } = true;
-
-        public bool Sensitive
-        {
-            get => sensitive;
-            set => sensitive = value;
-        }
-
-        public bool LeaveRequired { get; set; }
-
-        public bool KeyInputFocus { get; set; }
-
-        public bool DispatchKeyEvents { get; set; } = true;
-
         public View LeftFocusableView { get; set; }
 
         public View RightFocusableView { get; set; }
@@ -604,69 +421,7 @@ namespace Tizen.NUI.BaseComponents
 
         public View DownFocusableView { get; set; }
 
-        public View ClockwiseFocusableView { get; set; }
-
-        public View CounterClockwiseFocusableView { get; set; }
-
-        public int LeftFocusableViewId
-        {
-            get => (int)(LeftFocusableView?.ID ?? 0);
-            set => LeftFocusableView = FindOnWindow((uint)value);
-        }
-
-        public int RightFocusableViewId
-        {
-            get => (int)(RightFocusableView?.ID ?? 0);
-            set => RightFocusableView = FindOnWindow((uint)value);
-        }
-
-        public int UpFocusableViewId
-        {
-            get => (int)(UpFocusableView?.ID ?? 0);
-            set => UpFocusableView = FindOnWindow((uint)value);
-        }
-
-        public int DownFocusableViewId
-        {
-            get => (int)(DownFocusableView?.ID ?? 0);
-            set => DownFocusableView = FindOnWindow((uint)value);
-        }
-
-        static View FindOnWindow(uint id)
-        {
-            foreach (var layer in Window.Instance.Layers)
-                foreach (var child in layer.Children)
-                {
-                    if (child.ID == id)
-                        return child;
-                    var found = child.FindChildById(id);
-                    if (found != null)
-                        return found;
-                }
-            return null;
-        }
-
         public bool HasFocus() => FocusManager.Instance.GetCurrentFocusView() == this;
-
-        public void SetKeyInputFocus()
-        {
-            KeyInputFocus = true;
-            FocusManager.Instance.SetKeyInputFocus(this);
-        }
-
-        public void ClearKeyInputFocus()
-        {
-            KeyInputFocus = false;
-            FocusManager.Instance.ClearKeyInputFocus(this);
-        }
-
-        public bool HasKeyInputFocus() => KeyInputFocus;
-
-        public bool GrabTouchAfterLeave { get; set; }
-
-        public bool AllowOnlyOwnTouch { get; set; }
-
-        public bool InterceptTouchEvent { get; set; }
 
         // Renderers
 
@@ -679,33 +434,7 @@ namespace Tizen.NUI.BaseComponents
 
         public void RemoveRenderer(Renderer renderer) => renderers.Remove(renderer);
 
-        public void RemoveRenderer(uint index)
-        {
-            if (index < renderers.Count)
-                renderers.RemoveAt((int)index);
-        }
-
-        public Renderer GetRendererAt(uint index) => index < renderers.Count ? renderers[(int)index] : null;
-
         public uint RendererCount => (uint)renderers.Count;
-
-        // Animation helpers
-
-        public Animation AnimateBackgroundColor(object destinationValue, int startTime, int endTime, AlphaFunction.BuiltinFunctions? alphaFunction = null, object initialValue = null)
-        {
-            var animation = new Animation(endTime);
-            animation.AnimateTo(this, "BackgroundColor", destinationValue, startTime, endTime);
-            animation.Play();
-            return animation;
-        }
-
-        public Animation AnimateColor(string targetVisual, object destinationColor, int startTime, int endTime, AlphaFunction.BuiltinFunctions? alphaFunction = null, object initialColor = null)
-        {
-            var animation = new Animation(endTime);
-            animation.AnimateTo(this, "Color", destinationColor, startTime, endTime);
-            animation.Play();
-            return animation;
-        }
 
         public enum FocusDirection
         {
@@ -717,8 +446,6 @@ namespace Tizen.NUI.BaseComponents
             PageDown,
             Forward,
             Backward,
-            Clockwise,
-            CounterClockwise,
         }
 
         // Events
@@ -733,65 +460,13 @@ namespace Tizen.NUI.BaseComponents
             public Touch Touch { get; set; }
         }
 
-        public class HoverEventArgs : EventArgs
-        {
-            public Hover Hover { get; set; }
-        }
-
-        public class WheelEventArgs : EventArgs
-        {
-            public Wheel Wheel { get; set; }
-        }
-
-        public class VisibilityChangedEventArgs : EventArgs
-        {
-            public View View { get; set; }
-            public bool Visibility { get; set; }
-            public VisibilityChangeType Type { get; set; }
-        }
-
-        public class LayoutDirectionChangedEventArgs : EventArgs
-        {
-            public View View { get; set; }
-            public ViewLayoutDirectionType Type { get; set; }
-        }
-
-        public class ChildAddedEventArgs : EventArgs
-        {
-            public ChildAddedEventArgs(View added)
-            {
-                Added = added;
-            }
-
-            public View Added { get; }
-        }
-
-        public class ChildRemovedEventArgs : EventArgs
-        {
-            public ChildRemovedEventArgs(View removed)
-            {
-                Removed = removed;
-            }
-
-            public View Removed { get; }
-        }
-
         public event EventHandlerWithReturnType<object, KeyEventArgs, bool> KeyEvent;
         public event EventHandler FocusGained;
         public event EventHandler FocusLost;
         public event EventHandlerWithReturnType<object, TouchEventArgs, bool> TouchEvent;
-        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouch;
-        public event EventHandlerWithReturnType<object, HoverEventArgs, bool> HoverEvent;
-        public event EventHandlerWithReturnType<object, WheelEventArgs, bool> WheelEvent;
-        public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
-        public event EventHandler<LayoutDirectionChangedEventArgs> LayoutDirectionChanged;
         public event EventHandler Relayout;
         public event EventHandler AddedToWindow;
-        public event EventHandler RemovedFromWindow;
         public event EventHandler ResourcesLoaded;
-        public event EventHandler<ChildAddedEventArgs> ChildAdded;
-        public event EventHandler<ChildRemovedEventArgs> ChildRemoved;
-        public event EventHandler<ControlStateChangedEventArgs> ControlStateChangedEvent;
 
         /// <summary>Hands the key to the view's KeyEvent; true when a handler consumed it.</summary>
         internal virtual bool EmitKeyEvent(Key key)
@@ -802,15 +477,6 @@ namespace Tizen.NUI.BaseComponents
             var args = new KeyEventArgs { Key = key };
             foreach (EventHandlerWithReturnType<object, KeyEventArgs, bool> handler in KeyEvent.GetInvocationList())
                 handled |= handler(this, args);
-            return handled;
-        }
-
-        internal bool EmitTouchEvent(Touch touch)
-        {
-            bool handled = false;
-            if (TouchEvent != null)
-                foreach (EventHandlerWithReturnType<object, TouchEventArgs, bool> handler in TouchEvent.GetInvocationList())
-                    handled |= handler(this, new TouchEventArgs { Touch = touch });
             return handled;
         }
 
@@ -834,8 +500,6 @@ namespace Tizen.NUI.BaseComponents
         {
         }
 
-        internal void EmitRelayout() => Relayout?.Invoke(this, EventArgs.Empty);
-
         internal void EmitResourcesLoaded() => ResourcesLoaded?.Invoke(this, EventArgs.Empty);
 
         internal virtual void OnPositionSet()
@@ -845,28 +509,6 @@ namespace Tizen.NUI.BaseComponents
         internal virtual void OnSizeSet()
         {
             Relayout?.Invoke(this, EventArgs.Empty);
-        }
-
-        public bool IsResourceReady() => true;
-
-        public ResourceLoadingStatusType GetResourceStatus(int index) => ResourceLoadingStatusType.Ready;
-
-        public Vector2 ScreenToLocal(float screenX, float screenY)
-        {
-            var at = ScreenPosition;
-            return new Vector2(screenX - at.X, screenY - at.Y);
-        }
-
-        public void DoAction(int propertyIndexOfVisual, int propertyIndexOfActionId, PropertyValue attributes)
-        {
-        }
-
-        public void SetStyle(ViewStyle viewStyle)
-        {
-        }
-
-        public void UpdateBackgroundExtraData()
-        {
         }
 
         protected override void Dispose(DisposeTypes type)
@@ -881,13 +523,5 @@ namespace Tizen.NUI.BaseComponents
         }
 
         public override string ToString() => GetType().Name + (string.IsNullOrEmpty(name) ? "" : " " + name);
-    }
-
-    public class ViewStyle : BindableObject
-    {
-    }
-
-    public class ControlStateChangedEventArgs : EventArgs
-    {
     }
 }

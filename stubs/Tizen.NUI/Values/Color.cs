@@ -28,8 +28,6 @@ namespace Tizen.NUI
         public float B { get => b; set { b = value; OnChanged(); } }
         public float A { get => a; set { a = value; OnChanged(); } }
 
-        public bool EqualTo(Color rhs) => Equals(rhs);
-
         public bool NotEqualTo(Color rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Color other && r == other.r && g == other.g && b == other.b && a == other.a;
@@ -40,13 +38,6 @@ namespace Tizen.NUI
 
         internal Color Copy() => new Color(r, g, b, a);
 
-        public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        public static Color operator /(Color a, Color b) => new Color(a.r / b.r, a.g / b.g, a.b / b.b, a.a / b.a);
-        public static Color operator *(Color a, float s) => new Color((float)(a.r * s), (float)(a.g * s), (float)(a.b * s), (float)(a.a * s));
-        public static Color operator /(Color a, float s) => new Color((float)(a.r / s), (float)(a.g / s), (float)(a.b / s), (float)(a.a / s));
-        public static Color operator -(Color a) => new Color(-a.r, -a.g, -a.b, -a.a);
         public float this[uint index] { get { switch (index) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public Color(float[] array) : this(array[0], array[1], array[2], array[3]) { }
@@ -82,16 +73,10 @@ namespace Tizen.NUI
         public static Color Green => new Color(0, 1, 0, 1);
         public static Color Blue => new Color(0, 0, 1, 1);
         public static Color Yellow => new Color(1, 1, 0, 1);
-        public static Color Magenta => new Color(1, 0, 1, 1);
         public static Color Cyan => new Color(0, 1, 1, 1);
         public static Color Transparent => new Color(0, 0, 0, 0);
         public static Color Grey => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color Gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color DarkGray => new Color(0.663f, 0.663f, 0.663f, 1);
-        public static Color LightGray => new Color(0.827f, 0.827f, 0.827f, 1);
-        public static Color Orange => new Color(1, 0.647f, 0, 1);
-        /// <summary>The color as 0xAARRGGBB.</summary>
-        public uint ToUInt() => ((uint)(a * 255) << 24) | ((uint)(r * 255) << 16) | ((uint)(g * 255) << 8) | (uint)(b * 255);
 
     }
 }

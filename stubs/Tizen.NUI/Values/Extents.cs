@@ -28,8 +28,6 @@ namespace Tizen.NUI
         public ushort Top { get => top; set { top = value; OnChanged(); } }
         public ushort Bottom { get => bottom; set { bottom = value; OnChanged(); } }
 
-        public bool EqualTo(Extents rhs) => Equals(rhs);
-
         public bool NotEqualTo(Extents rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Extents other && start == other.start && end == other.end && top == other.top && bottom == other.bottom;
@@ -40,7 +38,6 @@ namespace Tizen.NUI
 
         internal Extents Copy() => new Extents(start, end, top, bottom);
 
-        public Extents(Extents other) : this(other.start, other.end, other.top, other.bottom) { }
 
     }
 }

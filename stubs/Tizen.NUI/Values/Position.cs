@@ -26,8 +26,6 @@ namespace Tizen.NUI
         public float Y { get => y; set { y = value; OnChanged(); } }
         public float Z { get => z; set { z = value; OnChanged(); } }
 
-        public bool EqualTo(Position rhs) => Equals(rhs);
-
         public bool NotEqualTo(Position rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Position other && x == other.x && y == other.y && z == other.z;
@@ -39,12 +37,6 @@ namespace Tizen.NUI
         internal Position Copy() => new Position(x, y, z);
 
         public static Position operator +(Position a, Position b) => new Position(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Position operator -(Position a, Position b) => new Position(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Position operator *(Position a, Position b) => new Position(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Position operator /(Position a, Position b) => new Position(a.x / b.x, a.y / b.y, a.z / b.z);
-        public static Position operator *(Position a, float s) => new Position((float)(a.x * s), (float)(a.y * s), (float)(a.z * s));
-        public static Position operator /(Position a, float s) => new Position((float)(a.x / s), (float)(a.y / s), (float)(a.z / s));
-        public static Position operator -(Position a) => new Position(-a.x, -a.y, -a.z);
         public float this[uint index] { get { switch (index) { case 0: return x; case 1: return y; case 2: return z; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public Position(float x, float y) : this(x, y, 0) { }
@@ -55,11 +47,6 @@ namespace Tizen.NUI
         public static implicit operator Position(Vector3 vec) => vec == null ? null : new Position(vec.X, vec.Y, vec.Z);
         public static implicit operator Position(Position2D position2d) => position2d == null ? null : new Position(position2d.X, position2d.Y, 0);
         public static implicit operator Position2D(Position position) => position == null ? null : new Position2D((int)position.x, (int)position.y);
-        public static float ParentOriginTop => 0.0f;
-        public static float ParentOriginBottom => 1.0f;
-        public static float ParentOriginLeft => 0.0f;
-        public static float ParentOriginRight => 1.0f;
-        public static float ParentOriginMiddle => 0.5f;
         public static Position ParentOriginTopLeft => new Position(0.0f, 0.0f, 0.5f);
         public static Position ParentOriginTopCenter => new Position(0.5f, 0.0f, 0.5f);
         public static Position ParentOriginTopRight => new Position(1.0f, 0.0f, 0.5f);
@@ -68,7 +55,6 @@ namespace Tizen.NUI
         public static Position ParentOriginCenterRight => new Position(1.0f, 0.5f, 0.5f);
         public static Position ParentOriginBottomLeft => new Position(0.0f, 1.0f, 0.5f);
         public static Position ParentOriginBottomCenter => new Position(0.5f, 1.0f, 0.5f);
-        public static Position ParentOriginBottomRight => new Position(1.0f, 1.0f, 0.5f);
 
         // The view property ParentOrigin/PivotPoint (a Position) hides the classes of the same name inside views,
         // so callers there reach these points through the property's value.
@@ -81,26 +67,14 @@ namespace Tizen.NUI
         public Position BottomLeft => new Position(0.0f, 1.0f, 0.5f);
         public Position BottomCenter => new Position(0.5f, 1.0f, 0.5f);
         public Position BottomRight => new Position(1.0f, 1.0f, 0.5f);
-        public Position TopBegin => TopLeft;
-        public Position TopEnd => TopRight;
         public Position CenterBegin => CenterLeft;
-        public Position CenterEnd => CenterRight;
-        public Position BottomBegin => BottomLeft;
-        public Position BottomEnd => BottomRight;
-        public static float PivotPointTop => 0.0f;
-        public static float PivotPointBottom => 1.0f;
-        public static float PivotPointLeft => 0.0f;
-        public static float PivotPointRight => 1.0f;
-        public static float PivotPointMiddle => 0.5f;
         public static Position PivotPointTopLeft => new Position(0.0f, 0.0f, 0.5f);
         public static Position PivotPointTopCenter => new Position(0.5f, 0.0f, 0.5f);
         public static Position PivotPointTopRight => new Position(1.0f, 0.0f, 0.5f);
         public static Position PivotPointCenterLeft => new Position(0.0f, 0.5f, 0.5f);
         public static Position PivotPointCenter => new Position(0.5f, 0.5f, 0.5f);
-        public static Position PivotPointCenterRight => new Position(1.0f, 0.5f, 0.5f);
         public static Position PivotPointBottomLeft => new Position(0.0f, 1.0f, 0.5f);
         public static Position PivotPointBottomCenter => new Position(0.5f, 1.0f, 0.5f);
-        public static Position PivotPointBottomRight => new Position(1.0f, 1.0f, 0.5f);
 
     }
 }

@@ -24,8 +24,6 @@ namespace Tizen.NUI
         public int X { get => x; set { x = value; OnChanged(); } }
         public int Y { get => y; set { y = value; OnChanged(); } }
 
-        public bool EqualTo(Position2D rhs) => Equals(rhs);
-
         public bool NotEqualTo(Position2D rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Position2D other && x == other.x && y == other.y;
@@ -37,12 +35,6 @@ namespace Tizen.NUI
         internal Position2D Copy() => new Position2D(x, y);
 
         public static Position2D operator +(Position2D a, Position2D b) => new Position2D(a.x + b.x, a.y + b.y);
-        public static Position2D operator -(Position2D a, Position2D b) => new Position2D(a.x - b.x, a.y - b.y);
-        public static Position2D operator *(Position2D a, Position2D b) => new Position2D(a.x * b.x, a.y * b.y);
-        public static Position2D operator /(Position2D a, Position2D b) => new Position2D(a.x / b.x, a.y / b.y);
-        public static Position2D operator *(Position2D a, float s) => new Position2D((int)(a.x * s), (int)(a.y * s));
-        public static Position2D operator /(Position2D a, float s) => new Position2D((int)(a.x / s), (int)(a.y / s));
-        public static Position2D operator -(Position2D a) => new Position2D(-a.x, -a.y);
         public int this[uint index] { get { switch (index) { case 0: return x; case 1: return y; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: x = value; break; case 1: y = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public Position2D(Vector2 vector2) : this((int)vector2.X, (int)vector2.Y) { }

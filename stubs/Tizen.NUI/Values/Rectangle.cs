@@ -28,8 +28,6 @@ namespace Tizen.NUI
         public int Width { get => width; set { width = value; OnChanged(); } }
         public int Height { get => height; set { height = value; OnChanged(); } }
 
-        public bool EqualTo(Rectangle rhs) => Equals(rhs);
-
         public bool NotEqualTo(Rectangle rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Rectangle other && x == other.x && y == other.y && width == other.width && height == other.height;
@@ -40,15 +38,12 @@ namespace Tizen.NUI
 
         internal Rectangle Copy() => new Rectangle(x, y, width, height);
 
-        public Rectangle(Rectangle other) : this(other.x, other.y, other.width, other.height) { }
         public int Left() => x;
         public int Right() => x + width;
         public int Top() => y;
         public int Bottom() => y + height;
-        public int Area() => width * height;
         public bool IsEmpty() => width == 0 || height == 0;
         public bool Contains(Rectangle other) => other.x >= x && other.y >= y && other.x + other.width <= x + width && other.y + other.height <= y + height;
-        public bool Intersects(Rectangle other) => x < other.x + other.width && other.x < x + width && y < other.y + other.height && other.y < y + height;
         internal static global::System.Runtime.InteropServices.HandleRef getCPtr(Rectangle obj) => new global::System.Runtime.InteropServices.HandleRef(obj, global::System.IntPtr.Zero);
 
     }

@@ -38,13 +38,6 @@ namespace Tizen.NUI
 
         internal Size Copy() => new Size(width, height, depth);
 
-        public static Size operator +(Size a, Size b) => new Size(a.width + b.width, a.height + b.height, a.depth + b.depth);
-        public static Size operator -(Size a, Size b) => new Size(a.width - b.width, a.height - b.height, a.depth - b.depth);
-        public static Size operator *(Size a, Size b) => new Size(a.width * b.width, a.height * b.height, a.depth * b.depth);
-        public static Size operator /(Size a, Size b) => new Size(a.width / b.width, a.height / b.height, a.depth / b.depth);
-        public static Size operator *(Size a, float s) => new Size((float)(a.width * s), (float)(a.height * s), (float)(a.depth * s));
-        public static Size operator /(Size a, float s) => new Size((float)(a.width / s), (float)(a.height / s), (float)(a.depth / s));
-        public static Size operator -(Size a) => new Size(-a.width, -a.height, -a.depth);
         public float this[uint index] { get { switch (index) { case 0: return width; case 1: return height; case 2: return depth; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: width = value; break; case 1: height = value; break; case 2: depth = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public Size(float width, float height) : this(width, height, 0) { }

@@ -24,8 +24,6 @@ namespace Tizen.NUI
         public int Width { get => width; set { width = value; OnChanged(); } }
         public int Height { get => height; set { height = value; OnChanged(); } }
 
-        public bool EqualTo(Size2D rhs) => Equals(rhs);
-
         public bool NotEqualTo(Size2D rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Size2D other && width == other.width && height == other.height;
@@ -36,19 +34,10 @@ namespace Tizen.NUI
 
         internal Size2D Copy() => new Size2D(width, height);
 
-        public static Size2D operator +(Size2D a, Size2D b) => new Size2D(a.width + b.width, a.height + b.height);
-        public static Size2D operator -(Size2D a, Size2D b) => new Size2D(a.width - b.width, a.height - b.height);
-        public static Size2D operator *(Size2D a, Size2D b) => new Size2D(a.width * b.width, a.height * b.height);
-        public static Size2D operator /(Size2D a, Size2D b) => new Size2D(a.width / b.width, a.height / b.height);
-        public static Size2D operator *(Size2D a, float s) => new Size2D((int)(a.width * s), (int)(a.height * s));
-        public static Size2D operator /(Size2D a, float s) => new Size2D((int)(a.width / s), (int)(a.height / s));
-        public static Size2D operator -(Size2D a) => new Size2D(-a.width, -a.height);
         public int this[uint index] { get { switch (index) { case 0: return width; case 1: return height; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: width = value; break; case 1: height = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
-        public Size2D(int value) : this(value, value) { }
         public static implicit operator Vector2(Size2D size) => size == null ? null : new Vector2(size.width, size.height);
         public static implicit operator Size2D(Vector2 vec) => vec == null ? null : new Size2D((int)vec.X, (int)vec.Y);
-        public static implicit operator Size2D(Uint16Pair pair) => pair == null ? null : new Size2D(pair.Width, pair.Height);
 
     }
 }

@@ -24,8 +24,6 @@ namespace Tizen.NUI
         public float X { get => x; set { x = value; OnChanged(); } }
         public float Y { get => y; set { y = value; OnChanged(); } }
 
-        public bool EqualTo(Vector2 rhs) => Equals(rhs);
-
         public bool NotEqualTo(Vector2 rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Vector2 other && x == other.x && y == other.y;
@@ -36,13 +34,6 @@ namespace Tizen.NUI
 
         internal Vector2 Copy() => new Vector2(x, y);
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-        public static Vector2 operator /(Vector2 a, Vector2 b) => new Vector2(a.x / b.x, a.y / b.y);
-        public static Vector2 operator *(Vector2 a, float s) => new Vector2((float)(a.x * s), (float)(a.y * s));
-        public static Vector2 operator /(Vector2 a, float s) => new Vector2((float)(a.x / s), (float)(a.y / s));
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public float this[uint index] { get { switch (index) { case 0: return x; case 1: return y; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: x = value; break; case 1: y = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public static Vector2 Zero => new Vector2(0, 0);

@@ -26,8 +26,6 @@ namespace Tizen.NUI
         public float Y { get => y; set { y = value; OnChanged(); } }
         public float Z { get => z; set { z = value; OnChanged(); } }
 
-        public bool EqualTo(Vector3 rhs) => Equals(rhs);
-
         public bool NotEqualTo(Vector3 rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Vector3 other && x == other.x && y == other.y && z == other.z;
@@ -38,20 +36,15 @@ namespace Tizen.NUI
 
         internal Vector3 Copy() => new Vector3(x, y, z);
 
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 operator /(Vector3 a, Vector3 b) => new Vector3(a.x / b.x, a.y / b.y, a.z / b.z);
         public static Vector3 operator *(Vector3 a, float s) => new Vector3((float)(a.x * s), (float)(a.y * s), (float)(a.z * s));
         public static Vector3 operator /(Vector3 a, float s) => new Vector3((float)(a.x / s), (float)(a.y / s), (float)(a.z / s));
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public float this[uint index] { get { switch (index) { case 0: return x; case 1: return y; case 2: return z; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
         public Vector3(Vector2 vec2) : this(vec2.X, vec2.Y, 0) { }
         public static Vector3 Zero => new Vector3(0, 0, 0);
         public static Vector3 One => new Vector3(1, 1, 1);
-        public static Vector3 XAxis => new Vector3(1, 0, 0);
-        public static Vector3 YAxis => new Vector3(0, 1, 0);
         public static Vector3 ZAxis => new Vector3(0, 0, 1);
         public float Width { get => x; set { x = value; OnChanged(); } }
         public float Height { get => y; set { y = value; OnChanged(); } }
@@ -60,7 +53,6 @@ namespace Tizen.NUI
         public float G { get => y; set { y = value; OnChanged(); } }
         public float B { get => z; set { z = value; OnChanged(); } }
         public float Length() => (float)Math.Sqrt(x * x + y * y + z * z);
-        public Vector2 GetVectorXY() => new Vector2(x, y);
 
     }
 }

@@ -28,8 +28,6 @@ namespace Tizen.NUI
         public float Z { get => z; set { z = value; OnChanged(); } }
         public float W { get => w; set { w = value; OnChanged(); } }
 
-        public bool EqualTo(Vector4 rhs) => Equals(rhs);
-
         public bool NotEqualTo(Vector4 rhs) => !Equals(rhs);
 
         public override bool Equals(object obj) => obj is Vector4 other && x == other.x && y == other.y && z == other.z && w == other.w;
@@ -40,16 +38,8 @@ namespace Tizen.NUI
 
         internal Vector4 Copy() => new Vector4(x, y, z, w);
 
-        public static Vector4 operator +(Vector4 a, Vector4 b) => new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-        public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        public static Vector4 operator *(Vector4 a, Vector4 b) => new Vector4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w);
-        public static Vector4 operator /(Vector4 a, Vector4 b) => new Vector4(a.x / b.x, a.y / b.y, a.z / b.z, a.w / b.w);
-        public static Vector4 operator *(Vector4 a, float s) => new Vector4((float)(a.x * s), (float)(a.y * s), (float)(a.z * s), (float)(a.w * s));
-        public static Vector4 operator /(Vector4 a, float s) => new Vector4((float)(a.x / s), (float)(a.y / s), (float)(a.z / s), (float)(a.w / s));
-        public static Vector4 operator -(Vector4 a) => new Vector4(-a.x, -a.y, -a.z, -a.w);
         public float this[uint index] { get { switch (index) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; default: throw new ArgumentOutOfRangeException(nameof(index)); } } set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break; default: throw new ArgumentOutOfRangeException(nameof(index)); } OnChanged(); } }
 
-        public Vector4(float value) : this(value, value, value, value) { }
         public static Vector4 Zero => new Vector4(0, 0, 0, 0);
         public static Vector4 One => new Vector4(1, 1, 1, 1);
         public float R { get => x; set { x = value; OnChanged(); } }

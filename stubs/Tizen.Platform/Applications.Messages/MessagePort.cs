@@ -65,7 +65,7 @@ namespace Tizen.Applications.Messages
             }
             if (target == null)
                 throw new InvalidOperationException("Remote port not found: " + remoteAppId + "/" + remotePortName);
-            var args = new MessageReceivedEventArgs(message, new RemoteValues { AppId = Application.SelfId, PortName = PortName, Trusted = Trusted });
+            var args = new MessageReceivedEventArgs(message);
             void Deliver() => target.MessageReceived?.Invoke(target, args);
             if (MainLoop.Thread == null)
                 Deliver();
@@ -86,7 +86,7 @@ namespace Tizen.Applications.Messages
             }
             if (target == null)
                 throw new InvalidOperationException("Remote port not found: " + remoteAppId + "/" + remotePortName);
-            var args = new MessageReceivedEventArgs(message, new RemoteValues { AppId = Application.SelfId, PortName = PortName, Trusted = Trusted });
+            var args = new MessageReceivedEventArgs(message);
             void Deliver() => target.MessageReceived?.Invoke(target, args);
             if (MainLoop.Thread == null)
                 Deliver();
@@ -95,23 +95,13 @@ namespace Tizen.Applications.Messages
         }
     }
 
-    public class RemoteValues
-    {
-        public string AppId { get; set; }
-        public string PortName { get; set; }
-        public bool Trusted { get; set; }
-    }
-
     public class MessageReceivedEventArgs : EventArgs
     {
-        public MessageReceivedEventArgs(Bundle message, RemoteValues remote)
+        public MessageReceivedEventArgs(Bundle message)
         {
             Message = message;
-            Remote = remote;
         }
 
         public Bundle Message { get; }
-
-        public RemoteValues Remote { get; }
     }
 }

@@ -17,16 +17,8 @@ namespace Tizen.Applications
 
     public enum AppControlReplyResult
     {
-        AppStarted = 1,
-        Succeeded = 0,
         Failed = -1,
         Canceled = -2,
-    }
-
-    public enum AppControlLaunchMode
-    {
-        Single = 0,
-        Group,
     }
 
     public delegate void AppControlReplyCallback(AppControl launchRequest, AppControl replyRequest, AppControlReplyResult result);
@@ -51,9 +43,7 @@ namespace Tizen.Applications
         public string Operation { get; set; }
         public string ApplicationId { get; set; }
         public string Uri { get; set; }
-        public string Mime { get; set; }
         public string Category { get; set; }
-        public AppControlLaunchMode LaunchMode { get; set; }
         public ExtraDataCollection ExtraData { get; }
 
         /// <summary>Asks the stand-in app manager to launch the app the request names.</summary>
@@ -135,10 +125,5 @@ namespace Tizen.Applications
         public string CallerApplicationId { get; }
 
         public bool IsReplyRequest => false;
-
-        public void ReplyToLaunchRequest(AppControl replyRequest, AppControlReplyResult result)
-        {
-            Log.Info("StandIn", "reply " + result + " to " + CallerApplicationId);
-        }
     }
 }

@@ -56,9 +56,6 @@ namespace Tizen.Applications
 
         public event EventHandler Created;
         public event EventHandler Terminated;
-        public event EventHandler<AppControlReceivedEventArgs> AppControlReceived;
-        public event EventHandler<LowMemoryEventArgs> LowMemory;
-        public event EventHandler<LocaleChangedEventArgs> LocaleChanged;
 
         internal virtual bool IsUIApp => true;
 
@@ -95,17 +92,14 @@ namespace Tizen.Applications
 
         protected virtual void OnAppControlReceived(AppControlReceivedEventArgs e)
         {
-            AppControlReceived?.Invoke(this, e);
         }
 
         protected virtual void OnLowMemory(LowMemoryEventArgs e)
         {
-            LowMemory?.Invoke(this, e);
         }
 
         protected virtual void OnLocaleChanged(LocaleChangedEventArgs e)
         {
-            LocaleChanged?.Invoke(this, e);
         }
 
         /// <summary>Called by the host on pause; a UI application base overrides it to reach its own OnPause.</summary>
@@ -205,8 +199,5 @@ namespace Tizen.Applications
         public string Data => Sub("data");
         public string Cache => Sub("cache");
         public string Resource => Sub("res");
-        public string SharedData => Sub("shared/data");
-        public string SharedResource => Sub("shared/res");
-        public string SharedTrusted => Sub("shared/trusted");
     }
 }

@@ -33,7 +33,6 @@ namespace Tizen.Applications
         public string ExecutablePath => Device.GetString(node, "exec", "");
         public string IconPath => Device.GetString(node, "icon", "");
         public string ApplicationType => Device.GetString(node, "type", "dotnet");
-        public bool IsNoDisplay => node?["nodisplay"]?.GetValue<bool>() ?? false;
         public string SharedResourcePath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/res/";
         public string SharedTrustedPath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/trusted/";
 
@@ -48,8 +47,6 @@ namespace Tizen.Applications
                 return result;
             }
         }
-
-        public IEnumerable<string> Categories => (node?["categories"] as JsonArray)?.Select(c => c.ToString()).ToList() ?? new List<string>();
 
         public void Dispose()
         {
@@ -70,7 +67,6 @@ namespace Tizen.Applications
     {
         static readonly List<string> running = new List<string>();
 
-        public static event EventHandler<ApplicationEventArgs> ApplicationLaunched;
         public static event EventHandler<ApplicationEventArgs> ApplicationTerminated;
 
         /// <summary>The installed app, or null when device.json lists no app of that id.</summary>
@@ -108,7 +104,6 @@ namespace Tizen.Applications
                 lock (running)
                     if (!running.Contains(appId))
                         running.Add(appId);
-                ApplicationLaunched?.Invoke(null, new ApplicationEventArgs(appId));
             }
         }
 

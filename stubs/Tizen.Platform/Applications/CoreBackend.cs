@@ -32,7 +32,6 @@ namespace Tizen.Applications.CoreBackend
         public static readonly EventType LowBattery = "LowBattery";
         public static readonly EventType LocaleChanged = "LocaleChanged";
         public static readonly EventType RegionFormatChanged = "RegionFormatChanged";
-        public static readonly EventType DeviceOrientationChanged = "DeviceOrientationChanged";
 
         readonly string name;
 
@@ -69,17 +68,12 @@ namespace Tizen.Applications
 
         protected ICoreBackend Backend => backend;
 
-        public event EventHandler<LowBatteryEventArgs> LowBattery;
-        public event EventHandler<RegionFormatChangedEventArgs> RegionFormatChanged;
-
         protected virtual void OnLowBattery(LowBatteryEventArgs e)
         {
-            LowBattery?.Invoke(this, e);
         }
 
         protected virtual void OnRegionFormatChanged(RegionFormatChangedEventArgs e)
         {
-            RegionFormatChanged?.Invoke(this, e);
         }
 
         /// <summary>As the platform does with an application's own back end: the lifecycle handlers are handed to it and it runs.</summary>
@@ -115,20 +109,14 @@ namespace Tizen.Applications
     {
         public LowMemoryEventArgs(LowMemoryStatus status)
         {
-            LowMemoryStatus = status;
         }
-
-        public LowMemoryStatus LowMemoryStatus { get; }
     }
 
     public class LowBatteryEventArgs : EventArgs
     {
         public LowBatteryEventArgs(LowBatteryStatus status)
         {
-            LowBatteryStatus = status;
         }
-
-        public LowBatteryStatus LowBatteryStatus { get; }
     }
 
     public class RegionFormatChangedEventArgs : EventArgs
@@ -167,9 +155,6 @@ namespace Tizen.Applications
         /// <summary>A bundle over a native handle: the stand-in cannot read it, so it starts empty.</summary>
         public Bundle(SafeBundleHandle handle)
         {
-            SafeBundleHandle = handle;
         }
-
-        public SafeBundleHandle SafeBundleHandle { get; }
     }
 }

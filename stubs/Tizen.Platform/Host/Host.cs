@@ -16,9 +16,6 @@ namespace Tizen.StandIn
         /// <summary>Commands that other layers add (the UI layer adds key and dump).</summary>
         public static readonly Dictionary<string, Action<string[]>> UICommands = new Dictionary<string, Action<string[]>>();
 
-        /// <summary>Raised on the loop after OnCreate, before any command, for the UI layer to show its window.</summary>
-        public static event Action Started;
-
         internal static void Run(CoreApplication app, string[] args)
         {
             MainLoop.Post(() =>
@@ -26,7 +23,6 @@ namespace Tizen.StandIn
                 try
                 {
                     app.HostCreate();
-                    Started?.Invoke();
                     if (app.IsUIApp)
                         app.HostResume();
                     if (args != null && args.Length > 0)

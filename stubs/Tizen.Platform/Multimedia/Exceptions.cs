@@ -20,9 +20,6 @@ namespace Tizen.Multimedia
     {
         public CodecNotSupportedException(CodecKind codecKind) : base($"The {codecKind.ToString().ToLower()} codec is not supported.")
         {
-            CodecKind = codecKind;
         }
-
-        public CodecKind CodecKind { get; }
     }
 }

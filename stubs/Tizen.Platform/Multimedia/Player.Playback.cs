@@ -27,19 +27,8 @@ namespace Tizen.Multimedia
         public PlayerError Error { get; }
     }
 
-    public enum PlaybackInterruptionReason
-    {
-        ResourceConflict = 4,
-    }
-
     public class PlaybackInterruptedEventArgs : EventArgs
     {
-        public PlaybackInterruptedEventArgs(PlaybackInterruptionReason reason)
-        {
-            Reason = reason;
-        }
-
-        public PlaybackInterruptionReason Reason { get; }
     }
 
     public class PlayerStreamInfo

@@ -37,8 +37,6 @@ namespace Tizen.Multimedia
 
         public MediaSource Source { get; private set; }
 
-        public string SubtitlePath { get; private set; }
-
         public void SetSource(MediaSource source)
         {
             Source = source;
@@ -46,7 +44,6 @@ namespace Tizen.Multimedia
 
         public void SetSubtitle(string path)
         {
-            SubtitlePath = path;
         }
 
         /// <summary>Runs while the player prepares; derived players register their callbacks here.</summary>

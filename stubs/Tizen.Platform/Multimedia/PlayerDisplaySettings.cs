@@ -3,8 +3,7 @@ namespace Tizen.Multimedia
 {
     public enum PlayerDisplayMode
     {
-        LetterBox,
-        Roi,
+        Roi = 1,
     }
 
     public class PlayerDisplaySettings
@@ -18,11 +17,8 @@ namespace Tizen.Multimedia
 
         public PlayerDisplayMode Mode { get; set; }
 
-        public Rectangle Roi { get; private set; }
-
         public void SetRoi(Rectangle roi)
         {
-            Roi = roi;
         }
     }
 }

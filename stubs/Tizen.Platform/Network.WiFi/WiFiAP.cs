@@ -42,8 +42,6 @@ namespace Tizen.Network.WiFi
             this.node = node;
         }
 
-        public string Essid => Device.GetString(node, "essid", "");
-
         public int Rssi => int.TryParse(Device.GetString(node, "rssi", "0"), out int rssi) ? rssi : 0;
 
         public WiFiRssiLevel RssiLevel => Enum.TryParse(Device.GetString(node, "rssiLevel", ""), true, out WiFiRssiLevel level) ? level : WiFiRssiLevel.Level0;

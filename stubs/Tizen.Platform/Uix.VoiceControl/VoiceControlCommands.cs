@@ -87,8 +87,6 @@ namespace Tizen.Uix.VoiceControl
         public static event EventHandler<CurrentLanguageChangedEventArgs> CurrentLanguageChanged;
         public static event EventHandler<ErrorOccuredEventArgs> ErrorOccured;
 
-        public static string InvocationName { get; private set; }
-
         /// <summary>
         /// Connects to the (absent) voice service: the client becomes Ready and StateChanged says so.
         /// </summary>
@@ -101,7 +99,6 @@ namespace Tizen.Uix.VoiceControl
 
         public static void SetInvocationName(string name)
         {
-            InvocationName = name;
         }
 
         public static void SetCommandList(VoiceCommandList list, CommandType type)

@@ -22,10 +22,6 @@ namespace Tizen.Uix.VoiceControlWidget
     public enum CommandFormat
     {
         Fixed,
-        FixedAndVFixed,
-        VFixedAndFixed,
-        FixedAndNonFixed,
-        NonFixedAndFixed
     }
 
     public class VoiceCommand
