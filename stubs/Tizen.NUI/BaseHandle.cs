@@ -34,11 +34,7 @@ namespace Tizen.NUI
 
         public bool IsDisposed => disposed;
 
-        internal HandleRef SwigCPtr => swigCPtr;
-
         internal static HandleRef getCPtr(BaseHandle obj) => obj == null ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
-
-        internal HandleRef GetBaseHandleCPtrHandleRef => swigCPtr;
 
         /// <summary>A handle has a body until it is disposed.</summary>
         public bool HasBody() => !disposed;

@@ -30,8 +30,6 @@ namespace Tizen.NUI
 
         protected internal bool Disposed => disposed;
 
-        internal HandleRef SwigCPtr => swigCPtr;
-
         internal static HandleRef getCPtr(Disposable obj) => obj == null ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
 
         public void Dispose()

@@ -118,14 +118,6 @@ namespace Tizen.NUI
 
         public void Clear() => entries.Clear();
 
-        public void Merge(PropertyMap from)
-        {
-            if (from == null)
-                return;
-            foreach (var e in from.entries.ToArray())
-                SetEntry(e.Key, e.Value);
-        }
-
         internal static HandleRef getCPtr(PropertyMap obj) => Disposable.getCPtr(obj);
     }
 }

@@ -73,8 +73,6 @@ namespace Tizen.NUI
 
         public static Window Default => Instance;
 
-        internal static bool HasInstance => instance != null;
-
         /// <summary>True on the main thread (or before the main loop runs).</summary>
         public static bool IsInstalled() => MainLoop.Thread == null || MainLoop.IsMainThread;
 
@@ -166,8 +164,6 @@ namespace Tizen.NUI
         // Layers
 
         public Layer GetDefaultLayer() => layers.Count > 0 ? layers[0] : null;
-
-        internal IEnumerable<Layer> Layers => layers;
 
         public uint LayerCount => (uint)layers.Count;
 

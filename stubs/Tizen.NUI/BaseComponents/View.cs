@@ -434,8 +434,6 @@ namespace Tizen.NUI.BaseComponents
 
         public void RemoveRenderer(Renderer renderer) => renderers.Remove(renderer);
 
-        public uint RendererCount => (uint)renderers.Count;
-
         public enum FocusDirection
         {
             Left,
