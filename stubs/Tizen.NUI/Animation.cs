@@ -73,7 +73,6 @@ namespace Tizen.NUI
             public object Target;
             public string Property;
             public object Value;
-            public bool Relative;
         }
 
         readonly List<Step> steps = new List<Step>();
@@ -112,20 +111,20 @@ namespace Tizen.NUI
 
         // Targets: plain end values.
 
-        public void AnimateTo(View target, string property, object destinationValue) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
+        public void AnimateTo(View target, string property, object destinationValue) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue);
 
-        public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true, false);
+        public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true);
 
-        public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false, false);
+        public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false);
 
-        void Add(object target, string property, object value, bool relative)
+        void Add(object target, string property, object value)
         {
             if (target == null)
                 throw new ArgumentNullException(nameof(target));
-            steps.Add(new Step { Target = target, Property = property, Value = value, Relative = relative });
+            steps.Add(new Step { Target = target, Property = property, Value = value });
         }
 
         public void Play()
@@ -177,7 +176,7 @@ namespace Tizen.NUI
             base.Dispose(type);
         }
 
-        /// <summary>Sets the target's property to the end value (added to the current one for AnimateBy).</summary>
+        /// <summary>Sets the target's property to the end value.</summary>
         static void Apply(Step step)
         {
             if (step.Target is BaseHandle handle && handle.IsDisposed)
@@ -202,30 +201,10 @@ namespace Tizen.NUI
             if (prop == null)
             {
                 if (step.Target is Animatable animatable)
-                {
-                    if (step.Relative)
-                        value = Add(animatable.GetProperty(animatable.GetPropertyIndex(name)).Value, value);
                     animatable.SetProperty(name, new PropertyValue(value));
-                }
                 return;
             }
-            if (step.Relative)
-                value = Add(prop.GetValue(step.Target), value);
             prop.SetValue(step.Target, ConvertTo(value, prop.PropertyType));
-        }
-
-        static object Add(object current, object delta)
-        {
-            if (current == null)
-                return delta;
-            if (delta == null)
-                return current;
-            if (current is float f)
-                return f + Convert.ToSingle(delta);
-            if (current is int i)
-                return i + Convert.ToInt32(delta);
-            var op = current.GetType().GetMethod("op_Addition", new[] { current.GetType(), current.GetType() });
-            return op == null ? delta : op.Invoke(null, new[] { current, ConvertTo(delta, current.GetType()) });
         }
 
         internal static object ConvertTo(object value, Type type)

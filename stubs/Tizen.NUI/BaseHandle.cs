@@ -91,8 +91,6 @@ namespace Tizen.NUI
             properties[index] = propertyValue;
         }
 
-        public PropertyValue GetProperty(int index) => properties.TryGetValue(index, out var value) ? value : new PropertyValue();
-
         public int RegisterProperty(string name, PropertyValue propertyValue)
         {
             if (!names.TryGetValue(name, out int index))

@@ -108,6 +108,8 @@ namespace Tizen.NUI
             return SetCurrentFocusView(next);
         }
 
+        public void EnableDefaultAlgorithm(bool enable) => defaultAlgorithm = enable;
+
         /// <summary>The focused (or key-input-focus) view and its parents get the key until one handles it.</summary>
         internal bool DeliverKeyToFocusedView(Key key)
         {

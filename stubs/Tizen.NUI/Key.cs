@@ -1,4 +1,4 @@
-// Stands in for the TV platform: the UI toolkit's key event and pointer events (touch, hover, wheel), plain values.
+// Stands in for the TV platform: the UI toolkit's key event and pointer events (touch, hover), plain values.
 using System;
 
 namespace Tizen.NUI

@@ -1,4 +1,4 @@
-// Stands in for the TV platform: the UI toolkit's property values, maps and arrays, plain values kept in memory.
+// Stands in for the TV platform: the UI toolkit's property values and maps, plain values kept in memory.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the TV platform: the UI toolkit's rendering objects (renderer, shader, geometry, textures, pixel data).
+// Stands in for the TV platform: the UI toolkit's rendering objects (the renderer handle).
 // They keep what they are given; nothing is drawn.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stands in for the TV platform: a Wi-Fi access point and its network information (device.json "network" "wifi": "essid", "rssi", "rssiLevel", "state").
+// Stands in for the TV platform: a Wi-Fi access point and its network information (device.json "network" "wifi": "rssi", "rssiLevel", "state").
 using System;
 using System.Text.Json.Nodes;
 using Tizen.StandIn;
