@@ -38,7 +38,7 @@ namespace Tests
         static TextItem ShownTextItem(string style, int width, int height)
         {
             var item = new TextItem(style) { Size = new Size(width, height, 0) };
-            Window.Instance.Add(item);
+            Window.Instance.GetDefaultLayer().Add(item);
             return item;
         }
 
@@ -94,7 +94,7 @@ namespace Tests
         public void LinearViewStopsAtTheLastItemUnlessCircular(bool circular, int expected)
         {
             var list = new LinearView("C_LinearView_Default") { Size = new Size(1000, 100, 0), StateRightCircularEnable = circular };
-            Window.Instance.Add(list);
+            Window.Instance.GetDefaultLayer().Add(list);
             list.SetBridge(new ItemBridge(3));
             FocusManager.Instance.SetCurrentFocusView(list);
             Drain();
@@ -114,7 +114,7 @@ namespace Tests
         public void LinearViewHandsVerticalKeysOutAsListFocusOut(string key, int direction)
         {
             var list = new LinearView("C_LinearView_Default") { Size = new Size(1000, 100, 0) };
-            Window.Instance.Add(list);
+            Window.Instance.GetDefaultLayer().Add(list);
             list.SetBridge(new ItemBridge(2));
             FocusManager.Instance.SetCurrentFocusView(list);
             Drain();
@@ -134,7 +134,7 @@ namespace Tests
         {
             var popup = new Popup("C_PopupBasic_WhiteBottom") { Size = new Size(966, 440, 0) };
             popup.ButtonCount = 3;
-            Window.Instance.Add(popup);
+            Window.Instance.GetDefaultLayer().Add(popup);
             var events = new List<Popup.EventType>();
             popup.PopupEvent += (s, e) => events.Add(e.PopupEventType);
 
@@ -152,7 +152,7 @@ namespace Tests
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {
             var list = new ListView((ListView.Attributes)null) { Size = new Size(400, 300, 0) };
-            Window.Instance.Add(list);
+            Window.Instance.GetDefaultLayer().Add(list);
             var bridge = new ListBridge(new List<object> { "a", "b" });
             list.SetBridge(bridge);
             var events = new List<ListView.ListEventArgs>();

@@ -192,11 +192,7 @@ namespace Tizen.NUI
             layers.Insert(Math.Max(0, Math.Min(depth, layers.Count)), layer);
         }
 
-        public void Add(View view) => GetDefaultLayer().Add(view);
-
         public void Remove(View view) => GetDefaultLayer().Remove(view);
-
-        public void Add(Layer layer) => AddLayer(layer);
 
         public void Remove(Layer layer) => RemoveLayer(layer);
 
