@@ -16,14 +16,10 @@ namespace Tizen.NUI
             Default,
             Linear,
             Reverse,
-            EaseInSquare,
-            EaseOutSquare,
-            EaseIn,
+            EaseIn = 5,
             EaseOut,
             EaseInOut,
-            EaseInSine,
-            EaseOutSine,
-            EaseInOutSine,
+            EaseInOutSine = 10,
             Bounce,
             Sin,
             EaseOutBack,
@@ -33,17 +29,11 @@ namespace Tizen.NUI
         public enum Modes
         {
             BuiltinFunction,
-            CustomFunction,
-            Bezier,
+            Bezier = 2,
         }
 
         Vector4 bezier;
         BuiltinFunctions builtin = BuiltinFunctions.Default;
-
-        public AlphaFunction()
-        {
-            Mode = Modes.BuiltinFunction;
-        }
 
         public AlphaFunction(BuiltinFunctions function)
         {
@@ -57,31 +47,9 @@ namespace Tizen.NUI
             Mode = Modes.Bezier;
         }
 
-        public AlphaFunction(Func<float, float> func)
-        {
-            Mode = Modes.CustomFunction;
-        }
-
         public Modes Mode { get; }
 
-        public BuiltinFunctions GetBuiltinFunction() => builtin;
-
-        public Vector4 GetBezierControlPoints() => bezier?.Copy() ?? new Vector4(0, 0, 0, 0);
-
         public Modes GetMode() => Mode;
-    }
-
-    public class KeyFrames : BaseHandle
-    {
-        internal readonly List<KeyValuePair<float, object>> frames = new List<KeyValuePair<float, object>>();
-
-        public void Add(float progress, object value) => frames.Add(new KeyValuePair<float, object>(progress, value));
-
-        public void Add(float progress, object value, AlphaFunction alpha) => Add(progress, value);
-
-        public void Add(float progress, PropertyValue value) => Add(progress, (object)value);
-
-        public uint GetKeyFrameCount() => (uint)frames.Count;
     }
 
     public class Animation : BaseHandle
@@ -100,18 +68,11 @@ namespace Tizen.NUI
             Paused,
         }
 
-        public enum LoopingModes
-        {
-            Restart,
-            AutoReverse,
-        }
-
         class Step
         {
             public object Target;
             public string Property;
             public object Value;
-            public bool Relative;
         }
 
         readonly List<Step> steps = new List<Step>();
@@ -144,56 +105,26 @@ namespace Tizen.NUI
             set => LoopCount = value ? 0 : 1;
         }
 
-        public LoopingModes LoopingMode { get; set; }
-
         public EndActions EndAction { get; set; } = EndActions.StopFinal;
-
-        public EndActions DisconnectAction { get; set; } = EndActions.StopFinal;
-
-        public int CurrentLoop => State == States.Stopped ? 0 : 1;
-
-        public float CurrentProgress { get; set; }
-
-        public float SpeedFactor { get; set; } = 1.0f;
-
-        public RelativeVector2 PlayRange { get; set; } = new RelativeVector2(0, 1);
 
         public float ProgressNotification { get; set; }
 
-        public bool IsPlaying => State == States.Playing;
-
         // Targets: plain end values.
 
-        public void AnimateTo(View target, string property, object destinationValue) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue, false);
-        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue, false);
-        public void AnimateTo(Animatable target, string property, object destinationValue, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
-        public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null) => Add(target, property, destinationValue, false);
+        public void AnimateTo(View target, string property, object destinationValue) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, AlphaFunction alphaFunction) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime) => Add(target, property, destinationValue);
+        public void AnimateTo(View target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, destinationValue);
 
-        public void AnimateBy(View target, string property, object relativeValue) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime) => Add(target, property, relativeValue, true);
-        public void AnimateBy(View target, string property, object relativeValue, int startTime, int endTime, AlphaFunction alphaFunction) => Add(target, property, relativeValue, true);
+        public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true);
 
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
-        public void AnimateBetween(View target, string property, KeyFrames keyFrames, int startTime, int endTime, Interpolation interpolation = Interpolation.Linear, AlphaFunction alphaFunction = null) => AddFrames(target, property, keyFrames);
+        public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false);
 
-        public void Show(View view, int delayMilliseconds) => Add(view, "Visibility", true, false);
-
-        public void Hide(View view, int delayMilliseconds) => Add(view, "Visibility", false, false);
-
-        void AddFrames(View target, string property, KeyFrames keyFrames)
-        {
-            if (keyFrames != null && keyFrames.frames.Count > 0)
-                Add(target, property, keyFrames.frames.OrderBy(f => f.Key).Last().Value, false);
-        }
-
-        void Add(object target, string property, object value, bool relative)
+        void Add(object target, string property, object value)
         {
             if (target == null)
                 throw new ArgumentNullException(nameof(target));
-            steps.Add(new Step { Target = target, Property = property, Value = value, Relative = relative });
+            steps.Add(new Step { Target = target, Property = property, Value = value });
         }
 
         public void Play()
@@ -204,7 +135,6 @@ namespace Tizen.NUI
             State = States.Playing;
             foreach (var step in steps.ToArray())
                 Apply(step);
-            CurrentProgress = 1.0f;
             if (LoopCount == 0)
                 return;
             MainLoop.Post(() =>
@@ -215,10 +145,6 @@ namespace Tizen.NUI
                 Finished?.Invoke(this, EventArgs.Empty);
             });
         }
-
-        public void PlayFrom(float progress) => Play();
-
-        public void PlayAfter(int delayMilliseconds) => MainLoop.Post(Play, Math.Max(0, delayMilliseconds));
 
         public void Pause()
         {
@@ -243,8 +169,6 @@ namespace Tizen.NUI
             steps.Clear();
         }
 
-        public States GetState() => State;
-
         protected override void Dispose(DisposeTypes type)
         {
             generation++;
@@ -252,7 +176,7 @@ namespace Tizen.NUI
             base.Dispose(type);
         }
 
-        /// <summary>Sets the target's property to the end value (added to the current one for AnimateBy).</summary>
+        /// <summary>Sets the target's property to the end value.</summary>
         static void Apply(Step step)
         {
             if (step.Target is BaseHandle handle && handle.IsDisposed)
@@ -277,30 +201,10 @@ namespace Tizen.NUI
             if (prop == null)
             {
                 if (step.Target is Animatable animatable)
-                {
-                    if (step.Relative)
-                        value = Add(animatable.GetProperty(animatable.GetPropertyIndex(name)).Value, value);
                     animatable.SetProperty(name, new PropertyValue(value));
-                }
                 return;
             }
-            if (step.Relative)
-                value = Add(prop.GetValue(step.Target), value);
             prop.SetValue(step.Target, ConvertTo(value, prop.PropertyType));
-        }
-
-        static object Add(object current, object delta)
-        {
-            if (current == null)
-                return delta;
-            if (delta == null)
-                return current;
-            if (current is float f)
-                return f + Convert.ToSingle(delta);
-            if (current is int i)
-                return i + Convert.ToInt32(delta);
-            var op = current.GetType().GetMethod("op_Addition", new[] { current.GetType(), current.GetType() });
-            return op == null ? delta : op.Invoke(null, new[] { current, ConvertTo(delta, current.GetType()) });
         }
 
         internal static object ConvertTo(object value, Type type)
@@ -320,21 +224,5 @@ namespace Tizen.NUI
                 return new Rotation(new Radian(v3.Z), new Vector3(0, 0, 1));
             throw new ArgumentException("cannot animate a " + type.Name + " to a " + value.GetType().Name);
         }
-    }
-
-    public enum Interpolation
-    {
-        Linear,
-        Cubic,
-    }
-
-    public class RelativeVector2 : Vector2
-    {
-        public RelativeVector2(float x, float y) : base(x, y) { }
-    }
-
-    public class RelativeVector4 : Vector4
-    {
-        public RelativeVector4(float x, float y, float z, float w) : base(x, y, z, w) { }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the TV platform: a Wi-Fi access point and its network information (device.json "network" "wifi": "essid", "rssi", "rssiLevel", "state").
+// Stands in for the TV platform: a Wi-Fi access point and its network information (device.json "network" "wifi": "rssi", "rssiLevel", "state").
 using System;
 using System.Text.Json.Nodes;
 using Tizen.StandIn;
@@ -41,8 +41,6 @@ namespace Tizen.Network.WiFi
         {
             this.node = node;
         }
-
-        public string Essid => Device.GetString(node, "essid", "");
 
         public int Rssi => int.TryParse(Device.GetString(node, "rssi", "0"), out int rssi) ? rssi : 0;
 
