@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
-using ResourceAudioLang = Tizen.Tv.App.FirstScreen.Components.Setting.CompSettingAudioLangResource;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using ResourceAudioLang = Tizen.Tv.App.FirstScreen.Components.Setting.ResourceAudioLang;
 using Button = Tizen.Tv.App.FirstScreen.Presentation.MessageBox.Button;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Setting
@@ -41,9 +42,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
 
             List<Button> buttons = new List<Button>()
-                {new Button(ResourceAudioLang.Text(ResourceAudioLang.ETextType.TEXT_CLOSE))};
-            string title = ResourceAudioLang.Text(ResourceAudioLang.ETextType.TEXT_INFORMATION);
-            string description = ResourceAudioLang.Text(ResourceAudioLang.ETextType.DESC_AUDIO_LANGUAGE_DISABLED);
+                {new Button(ResourceAudioLang.Text(ResourceAudioLang.ETextType.Ok))};
+            string title = ResourceAudioLang.Text(ResourceAudioLang.ETextType.AudioLanguage);
+            string description = ResourceAudioLang.Text(ResourceAudioLang.ETextType.FunctionNotAvailable);
             var mb = new MessageBox(title, description, buttons);
 
             mb.Show();

@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             int region;
             // The return value of GetConfigInt is not checked, so region is whatever the out value
             // holds after the call.
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.REGION_KIND, out region);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out region);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)region;
             Logger.Debug("KEY_REGION_KIND: " + region + " /systemInfoRegion: " + systemInfoRegion);
 
@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     // For these regions the page depends on the country setting: an EU or RU
                     // country uses the DVB page, every other country uses the ISDB page.
                     int country;
-                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SETTING_COUNTRY, out country);
+                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Country, out country);
                     SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)country;
                     Logger.Debug("KEY_COUNTRY_SETTING: " + country + " /systemInfoCountry: " + systemInfoCountry);
                     if (systemInfoCountry == SystemInfoCountryE.EU || systemInfoCountry == SystemInfoCountryE.RU)

@@ -9,7 +9,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public override void Update()
         {
             // The icon glyph is passed as argument {0} of the localized BtDevice text.
-            Title = string.Format(ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDevice), "\uF008");
+            Title = string.Format(ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDeviceList), "\uF008");
         }
 
         public override string VoiceMenuCommandSid()

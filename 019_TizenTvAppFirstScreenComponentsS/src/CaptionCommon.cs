@@ -27,14 +27,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 List<Button> buttons = new List<Button>()
                          {
-                                                     new Button(ResourceCaption.Text(ResourceCaption.ETextType.Close), null)
+                                                     new Button(ResourceCaption.Text(ResourceCaption.ETextType.Ok), null)
                          };
 
-                string title = ResourceCaption.Text(ResourceCaption.ETextType.ServiceNotProvided);
-                string message = ResourceCaption.Text(ResourceCaption.ETextType.ServiceNotProvidedMessage);
+                string title = ResourceCaption.Text(ResourceCaption.ETextType.Caption);
+                string message = ResourceCaption.Text(ResourceCaption.ETextType.FunctionNotAvailable);
                 // Single Close button with no handler, default focus index 0, and a dimmed
                 // background.
-                MessageBox popup = new MessageBox(title, message, buttons, 0, DimType.DimBG);
+                MessageBox popup = new MessageBox(title, message, buttons, 0, DimType.Dim);
                 popup.Show();
                 flagShow = true;
             }

@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceCaption.Text(ResourceCaption.ETextType.SettingsMenu);
+            Title = ResourceCaption.Text(ResourceCaption.ETextType.CaptionOption);
         }
 
         public override string VoiceMenuCommandSid()

@@ -112,14 +112,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             // Changes to either key rebuild the list, since the sound mode decides which profile
             // the tracks are read from. Registered in the constructor and removed in OnExit.
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SIS_MENU_SwitchStatus, (IConfigIntListener)this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CXM_CMN_GetSoundMode, (IConfigIntListener)this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SisMenuSwitchStatus, (IConfigIntListener)this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SoundMode, (IConfigIntListener)this);
         }
 
         private void UnregisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SIS_MENU_SwitchStatus, (IConfigIntListener)this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.CXM_CMN_GetSoundMode, (IConfigIntListener)this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SisMenuSwitchStatus, (IConfigIntListener)this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SoundMode, (IConfigIntListener)this);
         }
 
         public void OnChange(ConfigAdapter.EIntKey key, int changedValue)
@@ -192,7 +192,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void GenerateAudioLanguageData()
         {
             int coreAppStatus = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CXM_CMN_Init_Done, out coreAppStatus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CxmCmnInitDone, out coreAppStatus);
             Logger.Debug("coreAppStatus: " + coreAppStatus.ToString());
 
             // A CXM_CMN_Init_Done value of 0 means tracks come from the TV service; any other
@@ -261,15 +261,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private Profile CurrentSoundProfie()
         {
             int soundMode = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CXM_CMN_GetSoundMode, out soundMode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SoundMode, out soundMode);
             
             // The default profile is used unless the sound mode is 1 and the master audio reports
             // the radio profile.
-            Profile soundProfile = Profile.Defaul;
+            Profile soundProfile = Profile.Main;
             if (soundMode == 1)
             {
                 Tizen.TV.Broadcast.TVService.API.Interface.IUtil iutil = TVServiceAPI.Instance().CreateUtil();
-                Profile masterAudioProfile = Profile.Defaul;
+                Profile masterAudioProfile = Profile.Main;
                 int masterAudioPid = -1;
                 iutil.GetMasterAudio(ref masterAudioProfile, ref masterAudioPid);
                 Logger.Debug("masterAudioProfile: " + masterAudioProfile.ToString());
@@ -293,7 +293,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             ulong currentServiceId = 0;
             try
             {
-                using (ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Defaul))
+                using (ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Main))
                 {
                     currentServiceId = serviceData.GetServiceId();
                 }
@@ -314,7 +314,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug("sizeOfAudioLanguage: " + sizeOfAudioLanguage.ToString());
 
             int currentAudioLanguageIndex;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CXM_CMN_GetCurrentAudioLanguageIndex, out currentAudioLanguageIndex);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CurrentAudioLanguage, out currentAudioLanguageIndex);
             Logger.Debug("currentAudioLanguageIndex: " + currentAudioLanguageIndex.ToString());
 
             // A zero or negative size skips the loop and leaves the list empty for the
@@ -352,7 +352,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug("currentIndex: " + currentIndex.ToString());
 
             int coreAppStatus = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CXM_CMN_Init_Done, out coreAppStatus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CxmCmnInitDone, out coreAppStatus);
             Logger.Debug("coreAppStatus: " + coreAppStatus.ToString());
 
             if (coreAppStatus == 0)
@@ -366,7 +366,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 // The new index is written to the same key that GenerateCoreAppAudioLanguageData
                 // reads as the current track.
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.CXM_CMN_GetCurrentAudioLanguageIndex, currentIndex);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.CurrentAudioLanguage, currentIndex);
             }
         }
 
@@ -377,19 +377,19 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 case Types.AudioEncodeType.Pcm:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_PCM);
                 case Types.AudioEncodeType.AC3:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC3);
-                case Types.AudioEncodeType.AC3Plus:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC3P);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AC3);
+                case Types.AudioEncodeType.EnhancedAC3:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.EnhancedAC3);
                 case Types.AudioEncodeType.AAC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AAC);
-                case Types.AudioEncodeType.Dra:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_DRA);
-                case Types.AudioEncodeType.Dts:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_DTS);
-                case Types.AudioEncodeType.Dtslbr:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_DTSLBR);
-                case Types.AudioEncodeType.Dtshd:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_DTSHD);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AAC);
+                case Types.AudioEncodeType.DRA:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.DRA);
+                case Types.AudioEncodeType.DTS:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.DTS);
+                case Types.AudioEncodeType.DTSHD_LBR:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.DTSHD_LBR);
+                case Types.AudioEncodeType.DTSHD:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.DTSHD);
                 case Types.AudioEncodeType.Dtse:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_DTSE);
                 case Types.AudioEncodeType.Dtsx:
@@ -410,22 +410,22 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_LPCM_DVD);
                 case Types.AudioEncodeType.Mlp:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_MLP);
-                case Types.AudioEncodeType.Mpeg:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_MPEG);
+                case Types.AudioEncodeType.MPEG2:
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.MPEG2);
                 case Types.AudioEncodeType.Ogg:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_OGG);
                 case Types.AudioEncodeType.BSSAC3:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_BS_AC3);
                 case Types.AudioEncodeType.BSSAAC:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_BS_AAC);
-                case Types.AudioEncodeType.Ac4:
+                case Types.AudioEncodeType.AC4:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC4);
-                case Types.AudioEncodeType.MpegH:
+                case Types.AudioEncodeType.MPEGH:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_MPEGH);
                 // Unlisted encode types are logged and shown with the generic other label.
                 default:
                     Logger.Error("Wrong encode type: " + code.ToString());
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_Other);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.Unknown);
             }
         }
 
@@ -435,17 +435,17 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (type)
             {
                 case AudioEncodingType.PCM:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC3);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AC3);
                 case AudioEncodingType.MPEG:
                     return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_PCM);
                 case AudioEncodingType.BSS_MPEG:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC3P);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.EnhancedAC3);
                 case AudioEncodingType.BSS_AAC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AAC);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AAC);
                 // Unlisted core app encoding types are logged and shown with the AC3 label.
                 default:
                     Logger.Error("Wrong index: " + type.ToString());
-                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AL_AC3);
+                    return ResourceAudioLang.Text(ResourceAudioLang.ETextType.AC3);
             }
         }
 

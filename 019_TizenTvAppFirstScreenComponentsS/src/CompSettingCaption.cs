@@ -6,7 +6,7 @@ using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Resource;
-using Tizen.Tv.System.Context;
+using Tizen.TV.System.Context;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper;
@@ -34,8 +34,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // is ActiveCAption.
             Elements = new Element[]
             {
-                new CaptionElement(this, Resource.ResourceCaption.EUIType.StationInfo,  settingEnable),
-                new CaptionElement(this, Resource.ResourceCaption.EUIType.ActiveCAption, settingEnable),
+                new CaptionElement(this, ResourceCaption.EUIType.Off,  settingEnable),
+                new CaptionElement(this, ResourceCaption.EUIType.On, settingEnable),
             };
             CurrentElement = Elements[Convert.ToInt32(CurrentCaptionStatus())];
         }
@@ -66,7 +66,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             switch (e)
             {
-                case BPIEvent.VisibilityChanged:
+                case BPIEvent.Show:
                     bool previousVisible = Visible;
                     SetVisible();
                     Logger.Debug(string.Format("previousVisible: {0}, Visible: {1}", previousVisible, Visible));
@@ -92,14 +92,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // While focused, the CaptionOnOff listener is removed, so the write in
             // ToggleCaptionOnOff does not also trigger OnChange; OnSelected updates the element
             // itself.
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.CaptionOnOff, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.Caption, this);
         }
 
         public override void OnUnfocused(Element element)
         {
             base.OnUnfocused(element);
             // Once unfocused, caption changes made elsewhere reach OnChange and refresh the tile.
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CaptionOnOff, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.Caption, this);
         }
 
         public override bool WantToMaintainLastFocus()
@@ -173,7 +173,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void RegisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.AccessibilityHighContrastState, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.HighContrast, this);
             // The delegate is kept in a field so the same instance can be passed to
             // UnregisterEventHandler.
             delegateCurrentSourceEvent = new SourceManager.CurrentSourceEvent(OnCurrentSourceChanged);
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void UnregisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.AccessibilityHighContrastState, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.HighContrast, this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
         }
@@ -227,7 +227,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private ECaptionOnOff CurrentCaptionStatus()
         {
             int captionOnOff;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CaptionOnOff, out captionOnOff);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Caption, out captionOnOff);
             Logger.Debug("captionOnOff: " + captionOnOff.ToString());
             // Only 0 counts as Off; any other stored value, such as 2, is On, so the element index
             // is always 0 or 1.
@@ -258,7 +258,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
 
             Logger.Debug("Set captionOnOff: " + eCaptionOnOff.ToString());
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.CaptionOnOff, Convert.ToInt32(eCaptionOnOff));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.Caption, Convert.ToInt32(eCaptionOnOff));
 
             return eCaptionOnOff;
         }

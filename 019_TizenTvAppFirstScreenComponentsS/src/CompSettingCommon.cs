@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public static string LanguageCodeText(LanguageCode code)
         {
             Logger.Debug("LanguageCode : " + code.ToString());
-            var dtvSettingKey = ConfigAdapter.EIntKey.DTV_SETTING;
+            var dtvSettingKey = ConfigAdapter.EIntKey.Country;
             // The return value of GetConfigInt is ignored, so whatever is left in dtvSetting is
             // used as the country.
             ConfigAdapter.GetInstance().GetConfigInt(dtvSettingKey, out var dtvSetting);
@@ -67,88 +67,88 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (code)
             {
                 case LanguageCode.Kor:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ko);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Korean);
                 case LanguageCode.Deu:
                 // Deu and Ger name the same language and share one text. Fra/Fre, Hrv/Scr and
                 // May/Msa below are paired the same way.
                 case LanguageCode.Ger:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.De);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.German);
                 case LanguageCode.Eng:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.En);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.English);
                 case LanguageCode.Spa:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Es);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Spanish);
                 case LanguageCode.Fra:
                 case LanguageCode.Fre:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Fr);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.French);
                 case LanguageCode.Jpn:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Jp);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Japanese);
                 case LanguageCode.Chi:
                     // For Chi, Taiwan gets the Traditional TW text and every other country gets
                     // Zh_CN.
                     if (systemInfoCountry == SystemInfoCountryE.Tw)
-                        return ResourceLanguage.Text(ResourceLanguage.ETextType.ZhHant_TW);
+                        return ResourceLanguage.Text(ResourceLanguage.ETextType.TChinese);
                     else
-                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Zh_CN);
+                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Chinese);
                 case LanguageCode.Chs:
                     // For Chs, Taiwan gets the Simplified TW text and Korea gets the Unknown text.
                     // All other countries get Zh_CN.
                     if (systemInfoCountry == SystemInfoCountryE.Tw)
-                        return ResourceLanguage.Text(ResourceLanguage.ETextType.ZhHans_TW);
+                        return ResourceLanguage.Text(ResourceLanguage.ETextType.SChinese);
                     else if (systemInfoCountry == SystemInfoCountryE.Kr)
-                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Unknown);
+                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Undefined);
                     else
-                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Zh_CN);
+                        return ResourceLanguage.Text(ResourceLanguage.ETextType.Chinese);
                 case LanguageCode.Ita:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.It);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Italian);
                 case LanguageCode.Rus:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ru);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Russian);
                 case LanguageCode.Dut:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nl);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Dutch);
                 case LanguageCode.Por:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Pt);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Portuguese);
                 case LanguageCode.Swe:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Sv);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Swedish);
                 case LanguageCode.Bul:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Bul);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Bulgarian);
                 case LanguageCode.Hrv:
                 case LanguageCode.Scr:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hr);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Croatian);
                 case LanguageCode.Cze:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Cs);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Czech);
                 case LanguageCode.Gre:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.El);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Greek);
                 case LanguageCode.Hun:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hu);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hungarian);
                 case LanguageCode.Pol:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Pl);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Polish);
                 case LanguageCode.Rum:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ro);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Romanian);
                 case LanguageCode.Tur:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tur);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Turkish);
                 case LanguageCode.Dan:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Dan);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Danish);
                 case LanguageCode.Fin:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Fi);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Finnish);
                 case LanguageCode.Nor:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nb);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Norwegian);
                 case LanguageCode.Srp:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Srp);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Serbian);
                 case LanguageCode.Cym:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Cym);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Welsh);
                 case LanguageCode.Gdh:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Gdh);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Gaelic);
                 case LanguageCode.Iri:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Iri);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Irish);
                 case LanguageCode.Slk:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Sk);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Slovakian);
                 case LanguageCode.Mao:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Mao);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Maori);
                 case LanguageCode.Cmn:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Cmn);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Mandarin);
                 case LanguageCode.Yue:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Yue);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Cantonese);
                 case LanguageCode.Hin:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hi);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hindi);
                 case LanguageCode.Qaa:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Qaa);
                 case LanguageCode.Qab:
@@ -158,122 +158,122 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 case LanguageCode.Ad:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Ad);
                 case LanguageCode.Cat:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Cat);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Catalan);
                 case LanguageCode.Val:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Val);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Valenciano);
                 case LanguageCode.Glg:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Glg);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Galician);
                 case LanguageCode.Eus:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Eus);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Basque);
                 case LanguageCode.Tam:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tam);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tamil);
                 case LanguageCode.Yyy:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Yyy);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Auto);
                 case LanguageCode.Est:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Est);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Estonian);
                 case LanguageCode.Ara:
                     // The language code and the text key are spelled differently here (Ara and
                     // Arb). Mul and MisMul below differ in the same way.
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Arb);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Arabic);
                 case LanguageCode.Tha:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tha);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Thai);
                 case LanguageCode.Heb:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Heb);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hebrew);
                 case LanguageCode.Ind:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.In);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Indonesian);
                 case LanguageCode.Vie:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Vi);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Vietnamese);
                 case LanguageCode.Afr:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Afr);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Afrikaans);
                 case LanguageCode.Zul:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Zul);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Zulu);
                 case LanguageCode.Xho:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Xho);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Xhosa);
                 case LanguageCode.Yor:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Yor);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Yoruba);
                 case LanguageCode.Igb:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Igb);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Igbo);
                 case LanguageCode.Hau:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hau);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Hausa);
                 case LanguageCode.Sca:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Sca);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Swahili);
                 case LanguageCode.Amh:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Amh);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Amharic);
                 case LanguageCode.Lit:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Lt);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Lithuanian);
                 case LanguageCode.Lav:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Lav);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Latvian);
                 case LanguageCode.Nbl:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nbl);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ndebele);
                 case LanguageCode.Nso:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nso);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.SohoNorthern);
                 case LanguageCode.Sot:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Sot);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.SohoSouthern);
                 case LanguageCode.Ssw:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ssw);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Swati);
                 case LanguageCode.Tso:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tso);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tsonga);
                 case LanguageCode.Tsn:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tsn);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tswana);
                 case LanguageCode.Ven:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ven);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Venda);
                 case LanguageCode.Mul:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.MisMul);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Multiple);
                 case LanguageCode.Ukr:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Uk);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ukraine);
                 case LanguageCode.Per:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Per);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Persian);
                 case LanguageCode.Gaa:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Gaa);
                 case LanguageCode.Nzi:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nzi);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Nzema);
                 case LanguageCode.Dag:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Dag);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Dagbani);
                 case LanguageCode.Ben:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ben);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Bengali);
                 case LanguageCode.Tel:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Tel);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Telugu);
                 case LanguageCode.Mar:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Mar);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Marathi);
                 case LanguageCode.Kok:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Kok);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Konkani);
                 case LanguageCode.Guj:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Guj);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Gujarati);
                 case LanguageCode.Kan:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Kan);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Kannada);
                 case LanguageCode.Mal:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Mal);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Malaylam);
                 case LanguageCode.Ori:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Ori);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Oriya);
                 case LanguageCode.Pan:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Pan);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Punjabi);
                 case LanguageCode.Asm:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Asm);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Assmese);
                 case LanguageCode.Slv:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Slv);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Slovakia);
                 case LanguageCode.Aka:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Aka);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Akan);
                 case LanguageCode.Twi:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Twi);
                 case LanguageCode.Ewe:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Ewe);
                 case LanguageCode.Xsm:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Xsm);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Kasem);
                 case LanguageCode.Zho:
                     // Unlike Chi and Chs, Zho ignores the country and always shows Zh_CN.
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Zh_CN);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Chinese);
                 case LanguageCode.May:
                 case LanguageCode.Msa:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.May);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Malay);
                 case LanguageCode.Code888:
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Code888);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Valsalin888);
                 case LanguageCode.Gos:
                     return ResourceLanguage.Text(ResourceLanguage.ETextType.Gos);
                 // Any code not listed above lands here, so a newly added LanguageCode shows as
                 // Unknown until it gets its own case.
                 default:
                     Logger.Debug("Undefiend Code or Wrong type !!!: " + code.ToString());
-                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Unknown);
+                    return ResourceLanguage.Text(ResourceLanguage.ETextType.Undefined);
             }
         }
     }

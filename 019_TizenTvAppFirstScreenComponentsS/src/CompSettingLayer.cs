@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Common.EventManager;
+using static Tizen.Tv.App.FirstScreen.Common.EventManager;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
@@ -140,13 +140,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             // Show and hide pair the AllSettings command. Show also refreshes enable status with
             // flagByOnShow set to true.
-            if (e == BPIEvent.SHOW_FINISHED)
+            if (e == BPIEvent.ShowFinished)
             {
                 Logger.Debug("GUI ShowFinished");
                 RegisterShowVoiceCommand();
                 EventManager.Send(UpdateEnableStatus, new EventManager.Object(true));
             }
-            else if (e == BPIEvent.HIDE)
+            else if (e == BPIEvent.Hide)
             {
                 Logger.Debug("GUI Hide");
                 UnregisterShowVoiceCommand();
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 Logger.Debug("comp ID: " + comp.ID);
                 flagShowVocieCommandRegister = true;
                 string vid = ResourceSettingLayer.VoiceId(ResourceSettingLayer.EVoiceId.AllSettings);
-                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vid, VCAction.EXECUTE, comp, true);
+                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vid, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -272,7 +272,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 Logger.Debug("comp ID: " + comp.ID);
                 flagShowVocieCommandRegister = false;
                 string vid = ResourceSettingLayer.VoiceId(ResourceSettingLayer.EVoiceId.AllSettings);
-                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vid, VCAction.EXECUTE, comp, true);
+                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vid, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -321,23 +321,23 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vidSelect, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vidSelect, VCAction.CompSelect, comp);
                     if (lstVidMenu != null)
                     {
                         foreach (string vidMenu in lstVidMenu)
                         {
-                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vidMenu, VCAction.MENU, comp);
+                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(vidMenu, VCAction.FocusedCompShowMenu, comp);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vidSelect, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vidSelect, VCAction.CompSelect, comp);
                     if (lstVidMenu != null)
                     {
                         foreach (string vidMenu in lstVidMenu)
                         {
-                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vidMenu, VCAction.MENU, comp);
+                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(vidMenu, VCAction.FocusedCompShowMenu, comp);
                         }
                     }
                 }
@@ -352,11 +352,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 if (flagRegister)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(e.Key, VCAction.TOAST, ack, e.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(e.Key, VCAction.ToastException, ack, e.Value);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(e.Key, VCAction.TOAST, ack, e.Value);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(e.Key, VCAction.ToastException, ack, e.Value);
                 }
             }
         }

@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
     /// </summary>
     public override bool WantToMaintainLastFocus()
     {
-      string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerId);
+      string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
       Logger.Debug("CallerAppId: " + callerAppId);
       string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
       Logger.Debug("AppControlData: " + appControlData);

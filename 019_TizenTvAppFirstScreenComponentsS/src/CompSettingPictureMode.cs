@@ -15,7 +15,7 @@ using Newtonsoft.Json;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Setting
 {
-    public sealed partial class CompSettingPictureMode : CompSettingAcceleratorBase, Wrapper.Config.IConfigIntListener, ITimer
+    public sealed partial class CompSettingPictureMode : CompSettingAcceleratorBase, Ws.Config.IConfigIntListener, ITimer
     {
         public static readonly string CLASS_ID = "s/setting.layer.picturemode";
 
@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-           string callerAppId = Vdb.GetInstance().Data(Vdb.StringKey.APP_ID_UPDATED_BEFORE);
+           string callerAppId = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug($"CallerAppId: {callerAppId}");
             // Focus is kept only when the previous app was org.tizen.menu and its app control data
             // holds type "backlight". Null or empty data returns false.
@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 return false;
             }
 
-            string appControlData = Vdb.GetInstance().Data(Vdb.StringKey.APP_CONTROL_DATA_ON_LASTAPP);
+            string appControlData = Vdb.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug($"AppControlData: {appControlData}");
             if (appControlData == null || appControlData == "")
             {
@@ -146,8 +146,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void RegisterUpdateHandler()
         {
             Avocd.PictureModeChanged += OnAvocPictureModeChanged;
-            Ws.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.INT_TVPOWER_STATE, this);
-            Ws.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.INT_DISPLAY_STATUS, this);
+            Ws.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.PmState, this);
+            Ws.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.DisplayStatus, this);
 
             // The delegate is kept in a field so that UnregisterUpdateHandler removes the same
             // instance.
@@ -157,8 +157,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void UnregisterUpdateHandler()
         {
             Avocd.PictureModeChanged -= OnAvocPictureModeChanged;
-            Ws.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.INT_TVPOWER_STATE, this);
-            Ws.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.INT_DISPLAY_STATUS, this);
+            Ws.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.PmState, this);
+            Ws.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Ws.Config.ConfigAdapter.EIntKey.DisplayStatus, this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
         }
@@ -167,10 +167,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug($"OnCommonConfigChanged key : {key} /changedValue: {changedValue}");
             switch (key)
             {
-                case Ws.Config.ConfigAdapter.EIntKey.INT_TVPOWER_STATE:
+                case Ws.Config.ConfigAdapter.EIntKey.PmState:
                     UpdateAllElements();
                     break;
-                case Ws.Config.ConfigAdapter.EIntKey.INT_DISPLAY_STATUS:
+                case Ws.Config.ConfigAdapter.EIntKey.DisplayStatus:
                     // A value of 1 means the display is on. The queued rebuild is cancelled and
                     // run now, so the tile does not wait out the rest of the delay.
                     if (changedValue == 1 && timerInProgress)
@@ -230,7 +230,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             int result = 0;
             // If the display status cannot be read or reports off, the rebuild is deferred by
             // TIMER_UPDATE_DELAY instead of running now.
-            if (!(Ws.Config.ConfigAdapter.GetInstance().GetConfigInt(Ws.Config.ConfigAdapter.EIntKey.INT_DISPLAY_STATUS, out result)) || result == 0)
+            if (!(Ws.Config.ConfigAdapter.GetInstance().GetConfigInt(Ws.Config.ConfigAdapter.EIntKey.DisplayStatus, out result)) || result == 0)
             {   //When display is off, queue update request and call timer. SEE-21054
                 updateTimer.Start();
                 timerInProgress = true;
@@ -411,7 +411,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         }
         private bool FlagPcPictureMode()
         {
-            using (new CheckDeadlock())
+            using (new CheckDeadlock("FlagPcPictureMode"))
             {
                 try
                 {
@@ -419,7 +419,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     // result, or an exception, hides the PC modes.
                     LibavocEnum.AvocErrore result = Avocd.AvocCheckPictureModeByMode((LibavocEnum.AvocPictureModee)65541);
                     Logger.Debug("AvocCheckPictureModeByMode return: " + result.ToString());
-                    if (result != LibavocEnum.AvocErrore.OK && result != LibavocEnum.AvocErrore.InvalidMode)
+                    if (result != LibavocEnum.AvocErrore.AVOC_ERROR_NONE && result != LibavocEnum.AvocErrore.AVOC_ERROR_INVALID_MODE)
                     {
                         Logger.Debug("GetPcPictureMode return false");
                         return false;
@@ -452,7 +452,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         }
         private void TogglePictureMode()
         {
-            using (new CheckDeadlock())
+            using (new CheckDeadlock("TogglePictureMode"))
             {
                 try
                 {
@@ -463,7 +463,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                         + pictureModeData[currentIndex].pictureMode.ToString());
 
                     var ret = Avocd.AvocSetPictureMode(
-                        pictureModeData[currentIndex].pictureMode, LibavocEnum.AvocSaveTypee.Control);
+                        (LibavocEnum.AvocPictureModee)pictureModeData[currentIndex].pictureMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                     Logger.Debug("AvocSetPictureMode return: " + ret.ToString());
                 }
                 catch (Exception e)

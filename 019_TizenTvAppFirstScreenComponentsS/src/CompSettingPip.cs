@@ -34,8 +34,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             UpdateEnableStatus();
             Elements = new Element[]
             {
-                new PipElement(this, ResourcePip.EUIType.OFF, settingEnable),
-                new PipElement(this, ResourcePip.EUIType.ON, settingEnable)
+                new PipElement(this, ResourcePip.EUIType.Off, settingEnable),
+                new PipElement(this, ResourcePip.EUIType.On, settingEnable)
             };
             EPipOnOff pipStatus = CurrentPipStatus();
             // Off maps to Elements[0] and On to Elements[1]. Reordering either the array or the
@@ -65,12 +65,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // While the tile has focus it stops listening to PIP_ONOFF, and it listens again once
             // unfocused. This listener is not added at construction, so PIP_ONOFF changes refresh
             // the tile only after the first unfocus.
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.PIP_ONOFF, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.PipOnOff, this);
         }
         public override void OnUnfocused(Element element)
         {
             base.OnUnfocused(element);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.PIP_ONOFF, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.PipOnOff, this);
         }
         public static Component Alloc(Component parent, string instanceId)
         {
@@ -83,14 +83,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.HomeCallerAppId);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.menu")
             {
                 return false;
             }
 
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.HomeAppcontrolData);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
             if (appControlData == null || appControlData == "")
             {
@@ -139,7 +139,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void RegisterUpdateHandler()
         {
             Avocd.PictureModeChanged += OnAvocPictureModeChanged;
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.GAME_MODE, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.GameMode, this);
             // The delegate is kept in a field so the same instance can be passed to
             // UnregisterEventHandler.
             delegateCurrentSourceEvent = new SourceManager.CurrentSourceEvent(OnCurrentSourceChanged);
@@ -148,7 +148,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void UnregisterUpdateHandler()
         {
             Avocd.PictureModeChanged -= OnAvocPictureModeChanged;
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.GAME_MODE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.GameMode, this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
         }
@@ -193,7 +193,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private EPipOnOff CurrentPipStatus()
         {
             Int32 pipOnOff;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.PIP_ONOFF, out pipOnOff);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.PipOnOff, out pipOnOff);
             Logger.Debug("pipOnOff: " + pipOnOff);
             // Any nonzero stored value counts as On, so the element index is always 0 or 1.
             if (pipOnOff == 0)
@@ -215,7 +215,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
 
             Logger.Debug("Set pipOnOff: " + pipStatus);
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.PIP_ONOFF, Convert.ToInt32(pipStatus));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.PipOnOff, Convert.ToInt32(pipStatus));
         }
 
         override public bool UpdateEnableStatus(bool flagByOnShow = false)

@@ -35,8 +35,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             Elements = new Element[]
             {
-                new SeniorModeElement(this, ResourceSeniorMode.EUIType.OFF, settingEnable),
-                new SeniorModeElement(this, ResourceSeniorMode.EUIType.ON, settingEnable)
+                new SeniorModeElement(this, ResourceSeniorMode.EUIType.Off, settingEnable),
+                new SeniorModeElement(this, ResourceSeniorMode.EUIType.On, settingEnable)
             };
 
             ESeniorOnOff currentSeniorModeValue = CurrentSeniorMode();
@@ -66,7 +66,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override bool WantToMaintainLastFocus() 
         {
-            string callerAppId = Vdb.GetInstance().Data(Vdb.StringKey.CALLER_APP_ID);
+            string callerAppId = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
 
             // Focus is kept only when the caller is org.tizen.menu and the app-control JSON has
@@ -74,7 +74,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             if (callerAppId != "org.tizen.menu")
                     return false;
            
-            string appControlData = Vdb.GetInstance().Data(Vdb.StringKey.APPCONTROL_DATA);
+            string appControlData = Vdb.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
 
             if (appControlData == null || appControlData == "")
@@ -125,8 +125,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Avocd.PictureModeChanged += OnAvocPictureModeChanged;
 
             // Register ConfigChanged
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.PICTURE_MODE, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SENIOR_MODE, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.PictureMode, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SeniorMode, this);
 
             // The delegate is kept in a field so that the same instance can be passed to
             // UnregisterEventHandler.
@@ -140,8 +140,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Avocd.PictureModeChanged -= OnAvocPictureModeChanged;
 
             // Unregister ConfigChanged
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.PICTURE_MODE, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SENIOR_MODE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.PictureMode, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SeniorMode, this);
 
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
@@ -192,7 +192,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     LibavocEnum.AvocSettingOnOffe seniorMode = LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_OFF;
                     // A failed read or an exception is reported as Off, so callers always get a
                     // valid index into Elements.
-                    if (Avocd.AvocGetSeniorMode(out seniorMode) == LibavocEnum.AvocErrore.AVOC_OK)
+                    if (Avocd.AvocGetSeniorMode(out seniorMode) == LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         Logger.Debug("AvocGetSeniorMode: " + seniorMode.ToString());
                         if (seniorMode == LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_ON)
@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 {
                     // The cast passes the numeric value 0 or 1 through unchanged, so ESeniorOnOff
                     // must keep the same numbering as AvocSettingOnOffe.
-                    if (Avocd.AvocSetSeniorMode((LibavocEnum.AvocSettingOnOffe)seniorModeOnOff) != LibavocEnum.AvocErrore.AVOC_OK)
+                    if (Avocd.AvocSetSeniorMode((LibavocEnum.AvocSettingOnOffe)seniorModeOnOff) != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         Logger.Error("AvocSetSeniorMode is failed");
                     }
@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 }
             }
             // The config value is written whether or not the AVOC call succeeded.
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SENIOR_MODE, Convert.ToInt32(seniorModeOnOff));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SeniorMode, Convert.ToInt32(seniorModeOnOff));
 
             // The returned state is read back from AVOC rather than taken from the requested
             // value, so the shown element follows whatever AVOC actually holds.
@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     bool flagEnable = false;
                     // Only an AVOC_FALSE result enables the item; any other result leaves it
                     // disabled.
-                    if (accessibility == LibavocEnum.AvocErrore.AVOC_FALSE)
+                    if (accessibility == LibavocEnum.AvocErrore.AVOC_ERROR)
                     {
                         flagEnable = true;
                     }

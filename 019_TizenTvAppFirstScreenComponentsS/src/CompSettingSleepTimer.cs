@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-using Tizen.Tv.System.Framework;
+using Tizen.TV.System.Framework;
 
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
@@ -51,10 +51,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             this.Elements = new Element[]
             {
                 new SleepTimerElement(this, ResourceSleepTimer.EUIType.TimerOff),
-                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer30Min),
-                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer60Min),
-                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer120Min),
-                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer180Min)
+                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer30),
+                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer60),
+                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer120),
+                new SleepTimerElement(this, ResourceSleepTimer.EUIType.Timer180)
             };
             sleepTimerType = CurrentSleepTimerType();
             CurrentElement = Elements[Convert.ToInt32(sleepTimerType)];
@@ -210,7 +210,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void InitializeSleepRemainTime(ESleepTimerType sleepTimerType)
         {
             String value;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.SleepTimerRemainTime, out value);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.SleepTimerTime, out value);
             Logger.Debug("remainTime: " + value);
             // The stored remaining time must parse as an integer, or Int32.Parse throws. Custom
             // minutes are shown only for a running step whose time left differs from its full
@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // matching values.
             ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SleepTimerSaveTime, value);
             Logger.Debug("toggleToOff: " + toggleToOff.ToString()+ " /Set sleep timer: " + (ESleepTimerType)value);
-            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SleepTimerRemainTime, remainSleepTime.ToString());
+            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SleepTimerTime, remainSleepTime.ToString());
 
             sleepTime = sleepTimeData[(ESleepTimerType)value];
             return (ESleepTimerType)value;
@@ -279,7 +279,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
             else
             {
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.SleepTimerRemainTime, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.SleepTimerTime, this);
             }
         }
 
@@ -291,7 +291,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
             else
             {
-                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.SleepTimerRemainTime, this);
+                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.SleepTimerTime, this);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.SleepTimerRemainTime:
+                case ConfigAdapter.EStrKey.SleepTimerTime:
                     OnSleepRemainTimeChanged(key, changedValue);
                     return;
             }

@@ -224,11 +224,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Avocd.PictureModeChanged += OnAvocPictureModeChanged;
             delegateCurrentSourceEvent = new SourceManager.CurrentSourceEvent(OnCurrentSourceChanged);
             SourceManager.GetInstance().RegisterEventHandler(delegateCurrentSourceEvent);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_EQUALIZER_SET_INT, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_AVOC_SOUNDMODE_MUSIC_INT, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_EXT_SPEAKER_HANDSHAKING_INT, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.VCONFKEY_SETAPPL_EARC_CUR_SOUND_MODE_STR, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.VCONFKEY_SETAPPL_EARC_CUR_SOUND_OUT_MODE_STR, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.EqualizerSet, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.AvocSoundModeMusic, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.ExtSpkHandShaking, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.EarcCurSoundMode, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.EarcCurSoundOutMode, this);
         }
 
         private void UnregisterUpdateHandler()
@@ -237,11 +237,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Avocd.PictureModeChanged -= OnAvocPictureModeChanged;
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_EQUALIZER_SET_INT, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_AVOC_SOUNDMODE_MUSIC_INT, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_EXT_SPEAKER_HANDSHAKING_INT, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.VCONFKEY_SETAPPL_EARC_CUR_SOUND_MODE_STR, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.VCONFKEY_SETAPPL_EARC_CUR_SOUND_OUT_MODE_STR, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.EqualizerSet, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.AvocSoundModeMusic, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.ExtSpkHandShaking, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.EarcCurSoundMode, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.EarcCurSoundOutMode, this);
         }
 
         private void OnSpeakerChanged(object sender, SpeakerSelectionChangeEvent e)
@@ -341,22 +341,22 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void InitializeSoundUiData()
         {
             soundUiData.Add(ESoundMode.Standard, ResourceSoundMode.EUIType.RELEASE); // Standard
-            soundUiData.Add(ESoundMode.Music, ResourceSoundMode.EUIType.MUSIC); // Music
-            soundUiData.Add(ESoundMode.Movie, ResourceSoundMode.EUIType.MOVIE); // Movie
-            soundUiData.Add(ESoundMode.ClearVoice, ResourceSoundMode.EUIType.CLEARVOICE); // ClearVoice
-            soundUiData.Add(ESoundMode.Optimize, ResourceSoundMode.EUIType.OPTIMIZE_LOUDNESS); // Optimize
-            soundUiData.Add(ESoundMode.Amplify, ResourceSoundMode.EUIType.AMPLIFY); // Amplify
-            soundUiData.Add(ESoundMode.Senior, ResourceSoundMode.EUIType.SENIOR); // Senior
-            soundUiData.Add(ESoundMode.Game, ResourceSoundMode.EUIType.GAME); // Game
-            soundUiData.Add(ESoundMode.SoundBarStandard, ResourceSoundMode.EUIType.SOUNDBAR_STANDARD); // SoundBarStandard   STANDARD
-            soundUiData.Add(ESoundMode.SoundBarMusic, ResourceSoundMode.EUIType.SOUNDBAR_MUSIC); // SoundBarMusic       MUSIC
-            soundUiData.Add(ESoundMode.SoundBarSpeech, ResourceSoundMode.EUIType.SOUNDBAR_SPEECH); // SoundBarSpeech     SPEECH
-            soundUiData.Add(ESoundMode.SoundBarSport, ResourceSoundMode.EUIType.SOUNDBAR_SPORT); // SoundBarSport       SPORT
-            soundUiData.Add(ESoundMode.SoundBarMovie, ResourceSoundMode.EUIType.SOUNDBAR_MOVIE); // SoundBarMovie       MOVIE
-            soundUiData.Add(ESoundMode.SoundBarNight, ResourceSoundMode.EUIType.SOUNDBAR_NIGHT); // SoundBarNight       NIGHT
-            soundUiData.Add(ESoundMode.SoundBarSurround, ResourceSoundMode.EUIType.SOUNDBAR_SURROUND); // SoundBarSurround SURROUND
-            soundUiData.Add(ESoundMode.SoundBarSmart, ResourceSoundMode.EUIType.SOUNDBAR_SMART); // SoundBarSmart       SMART
-            soundUiData.Add(ESoundMode.SoundBarGame, ResourceSoundMode.EUIType.SOUNDBAR_GAME); // SoundBarGame         GAME
+            soundUiData.Add(ESoundMode.Music, ResourceSoundMode.EUIType.Music); // Music
+            soundUiData.Add(ESoundMode.Movie, ResourceSoundMode.EUIType.Movie); // Movie
+            soundUiData.Add(ESoundMode.ClearVoice, ResourceSoundMode.EUIType.ClearVoice); // ClearVoice
+            soundUiData.Add(ESoundMode.Optimize, ResourceSoundMode.EUIType.Optimize); // Optimize
+            soundUiData.Add(ESoundMode.Amplify, ResourceSoundMode.EUIType.Amplify); // Amplify
+            soundUiData.Add(ESoundMode.Senior, ResourceSoundMode.EUIType.Senior); // Senior
+            soundUiData.Add(ESoundMode.Game, ResourceSoundMode.EUIType.Game); // Game
+            soundUiData.Add(ESoundMode.SoundBarStandard, ResourceSoundMode.EUIType.SoundbarStandard); // SoundBarStandard   STANDARD
+            soundUiData.Add(ESoundMode.SoundBarMusic, ResourceSoundMode.EUIType.SoundbarMusic); // SoundBarMusic       MUSIC
+            soundUiData.Add(ESoundMode.SoundBarSpeech, ResourceSoundMode.EUIType.SoundbarSpeech); // SoundBarSpeech     SPEECH
+            soundUiData.Add(ESoundMode.SoundBarSport, ResourceSoundMode.EUIType.SoundbarSport); // SoundBarSport       SPORT
+            soundUiData.Add(ESoundMode.SoundBarMovie, ResourceSoundMode.EUIType.SoundbarMovie); // SoundBarMovie       MOVIE
+            soundUiData.Add(ESoundMode.SoundBarNight, ResourceSoundMode.EUIType.SoundbarNight); // SoundBarNight       NIGHT
+            soundUiData.Add(ESoundMode.SoundBarSurround, ResourceSoundMode.EUIType.SoundbarSurround); // SoundBarSurround SURROUND
+            soundUiData.Add(ESoundMode.SoundBarSmart, ResourceSoundMode.EUIType.SoundbarSmart); // SoundBarSmart       SMART
+            soundUiData.Add(ESoundMode.SoundBarGame, ResourceSoundMode.EUIType.SoundbarGame); // SoundBarGame         GAME
         }
 
         private void GenerateData()
@@ -429,7 +429,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private bool FlagSoundBarMode()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_EXT_SPEAKER_HANDSHAKING_INT, out var extSpeakerHandshaking);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.ExtSpkHandShaking, out var extSpeakerHandshaking);
 
             Logger.Debug("extSpeakerHandshaking: " + extSpeakerHandshaking);
             // The route is seeded with 7 before the query. If the query does not write a route,
@@ -440,7 +440,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug("speakerSelection: " + speakerSelection.ToString());
             // Soundbar modes are used only when the output is not the TV speaker and the external
             // speaker handshake value is non-zero. Both conditions must hold.
-            if (speakerSelection != SoundTvOutputRoute.TV && extSpeakerHandshaking != 0)
+            if (speakerSelection != SoundTvOutputRoute.SoundTvOutputSpeaker && extSpeakerHandshaking != 0)
             {
                 return true;
             }
@@ -516,7 +516,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug("Wrong Sound Mode: " + soundMode.ToString());
             // An unknown mode still produces an element, shown with the soundbar Standard UI, so
             // the positions in Elements stay aligned with soundModeData.
-            return new SoundModeElement(this, ResourceSoundMode.EUIType.SOUNDBAR_STANDARD, settingEnable);
+            return new SoundModeElement(this, ResourceSoundMode.EUIType.SoundbarStandard, settingEnable);
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     using (new CheckDeadlock("AvocGetSoundMode"))
                     {
                         var aSoundMode = (LibavocEnum.AvocAudioSoundModee)ESoundMode.Standard; // default
-                        if (Avocd.AvocGetSoundMode(out aSoundMode, LibavocEnum.AvocSaveTypee.AvocCurrentMode) != (int)LibavocEnum.AvocErrore.AvocNone)
+                        if (Avocd.AvocGetSoundMode(out aSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             Logger.Error("AvocGetSoundMode is failed");
                             return soundMode;
@@ -580,7 +580,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 {
                     using (new CheckDeadlock("AvocSetSoundMode"))
                     {
-                        if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AvocCurrentMode) != (int)LibavocEnum.AvocErrore.AvocNone)
+                        if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             Logger.Error("AvocSetSoundMode is failed");
                         }

@@ -123,7 +123,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             // Returns true only when the menu was reopened from one of the two apps below with
             // empty, null or "{}" control data.
-            var callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CSFS_MENU_CALLER_APP_ID);
+            var callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
 
             // bt speaker selection or multi room app only
@@ -132,7 +132,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 return false;
             }
 
-            var appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CSFS_MENU_CALLER_APP_CONTROL_DATA);
+            var appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
 
             // exit operation button press
@@ -164,13 +164,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void RegisterUpdateHandler()
         {
             // network speaker
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NETWORK_SPEAKER_DEVICELIST_SAVE_FLAG, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NETWORK_SPEAKER_PLAYER_STATUS_CHANGED, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.HDMI_ARC_CN_SPEAKER_DETAIL_INFORMATION_CHANGED, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NetworkSpeakerDevicelistSaveFlag, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NetworkSpeakerPlayerStatusChanged, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.HdmiArcCnSpeakerDetailInformationChanged, this);
 
             // bt
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.BT_SPEAKER_DEVICELIST_CHANGED, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.RECEIVER_SPEAKERLIST_DEVICELIST_CHANGED, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.BtDevice, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.ReceiverDevice, this);
 
             Audio.speakerChanged += this.OnSpeakerChanged;
             Singleton<MbrManager>.GetInstance().RegisterEventHandler(this);
@@ -178,12 +178,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void UnregisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NETWORK_SPEAKER_DEVICELIST_SAVE_FLAG, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.HDMI_ARC_CN_SPEAKER_DETAIL_INFORMATION_CHANGED, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NETWORK_SPEAKER_PLAYER_STATUS_CHANGED, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NetworkSpeakerDevicelistSaveFlag, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.HdmiArcCnSpeakerDetailInformationChanged, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NetworkSpeakerPlayerStatusChanged, this);
 
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.BT_SPEAKER_DEVICELIST_CHANGED, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.RECEIVER_SPEAKERLIST_DEVICELIST_CHANGED, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.BtDevice, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.ReceiverDevice, this);
 
             Audio.speakerChanged -= this.OnSpeakerChanged;
             Singleton<MbrManager>.GetInstance().UnregisterEventHandler(this);
@@ -398,14 +398,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private SoundOutputElement.ESoundOutput SoundOutput()
         {
             // External is only the starting value. The call writes the actual route into it.
-            var speakerSelection = SoundTvOutputRoute.External;
+            var speakerSelection = SoundTvOutputRoute.SoundTvOutputExternalSpeaker;
             Audio.SoundManagerGetSpeakerSelection(ref speakerSelection);
             Logger.Debug("speakerSelection: " + speakerSelection.ToString());
 
             // If DUAL SPEAKER OUT soundOutput is TV Speaker, not Loudspeaker
-            if (speakerSelection == SoundTvOutputRoute.DualSpeaker)
+            if (speakerSelection == SoundTvOutputRoute.SoundTvOutputDualBtSpeaker)
             {
-                speakerSelection = SoundTvOutputRoute.Speaker;
+                speakerSelection = SoundTvOutputRoute.SoundTvOutputSpeaker;
             }
 
             // Cast by numeric value. ESoundOutput and SoundTvOutputRoute must keep matching
@@ -473,7 +473,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             string recevierInfomation;
             ConfigAdapter.GetInstance().GetConfigStr(
-                ConfigAdapter.EStrKey.RECEIVER_SPEAKERLIST_DEVICELIST_CHANGED, out recevierInfomation);
+                ConfigAdapter.EStrKey.ReceiverDevice, out recevierInfomation);
 
             Logger.Debug("recevierInfomation: " + recevierInfomation);
 
@@ -528,7 +528,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             string btInformation;
             ConfigAdapter.GetInstance().GetConfigStr(
-                ConfigAdapter.EStrKey.BT_SPEAKER_DEVICELIST_CHANGED, out btInformation);
+                ConfigAdapter.EStrKey.BtDevice, out btInformation);
 
             var deviceInformation = btInformation.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             Logger.Debug("deviceInformation's Length: " + deviceInformation.Length);
@@ -649,10 +649,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             lastSelectTime = DateTime.Now;
             switch (soundOutput)
             {
-                case SoundTvOutputRoute.MultiRoomLink:
+                case SoundTvOutputRoute.SoundTvOutputMultiroomLink:
                     selectDelay = IGNORE_SELECT_MULTIROOM_DELAY;
                     break;
-                case SoundTvOutputRoute.BtSpeaker:
+                case SoundTvOutputRoute.SoundTvOutputBtHeadset:
                     selectDelay = IGNORE_SELECT_BT_DELAY;
                     break;
                 default:
@@ -661,13 +661,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
             Logger.Debug("lastSelectTime: " + lastSelectTime + ", selectDelay: " + selectDelay);
 
-            if (soundOutput == SoundTvOutputRoute.Receiver)
+            if (soundOutput == SoundTvOutputRoute.SoundTvOutputReceiver)
             {
                 // The receiver is powered on over CEC before audio is routed to it.
                 HdmiCec.CecSetReceiverOn();
                 Audio.SoundManagerSetSpeakerSelection(soundOutput);
             }
-            else if (soundOutput == SoundTvOutputRoute.MultiRoomLink)
+            else if (soundOutput == SoundTvOutputRoute.SoundTvOutputMultiroomLink)
             {
                 // If the multiroom request is refused, the highlight returns to the previous entry
                 // and the states are refreshed from the actual route.
@@ -690,7 +690,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
                 // ACR sound_output is changed to DS when current output is SS 
                 // If ACR sound_output is changed to DS, need to change ACR sound_output to SS
-                if (soundOutput == SoundTvOutputRoute.Speaker)
+                if (soundOutput == SoundTvOutputRoute.SoundTvOutputSpeaker)
                 {
                     Logger.Debug("SoundManagerSetMasterMute as false");
                     Audio.SoundManagerSetMasterMute(false);
@@ -736,7 +736,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 }
 
                 // Example: group id 3 is written as 1003.
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEYMENU_SPEAKER_SELECTED, soundOutputData[currentIndex].soundOutputData.multiRoomId + MULTI_ROOM_EXCEPT_LOADING_MAGIC_NUMBER);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KeymenuSpeakerSelected, soundOutputData[currentIndex].soundOutputData.multiRoomId + MULTI_ROOM_EXCEPT_LOADING_MAGIC_NUMBER);
             }
 
             return true;
@@ -746,8 +746,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             directPopupId = id;
             Logger.Debug("ShowPushDirectPopup directPopupId: " + directPopupId);
-            var noButtonStr = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.COM_SID_NO);
-            var yesButtonStr = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.COM_SID_OK);
+            var noButtonStr = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Cancel);
+            var yesButtonStr = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Ok);
 
             // The yes button comes first. The no button has no handler and only closes the popup.
             var buttons = new List<MessageBox.Button>()
@@ -756,10 +756,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 new MessageBox.Button(noButtonStr, null)
             };
 
-            var title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.COM_SID_SET_MULTIROOM_WITH_DIRECT_CONNECTION);
-            var content = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.COM_SID_WANT_TO_SET_MULTIROOM_WITH_DIRECT_CONNECTION);
+            var title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SetupGuide);
+            var content = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.PushDirectMessage);
 
-            var popup = new MessageBox(title, content, buttons, 0, MessageBox.DimType.ONLY_SOUND);
+            var popup = new MessageBox(title, content, buttons, 0, MessageBox.DimType.Transparent);
             popup.Show();
         }
 
@@ -773,7 +773,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 HdmiCec.CecSetReceiverOff();
             }
             // Example: group id 3 is written as 3 + 10000 + 1000 = 11003.
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEYMENU_SPEAKER_SELECTED, directPopupId + MULTI_ROOM_PUSH_DIRECT_MAGIC_NUMBER + MULTI_ROOM_EXCEPT_LOADING_MAGIC_NUMBER);
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KeymenuSpeakerSelected, directPopupId + MULTI_ROOM_PUSH_DIRECT_MAGIC_NUMBER + MULTI_ROOM_EXCEPT_LOADING_MAGIC_NUMBER);
         }
 
 

@@ -48,14 +48,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.SETTING_MENU_CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.menu")
             {
                 return false;
             }
 
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.SETTING_MENU_CALLER_APP_CONTROL_DATA);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
             // Null or empty caller data means no tools request, so focus is not kept.
             if (appControlData == null || appControlData == "")
@@ -89,14 +89,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void RegisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.LOCALSET_RETAIL_MODE, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.DONT_SHOW_START_DEMO, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.LocalsetRetailMode, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.DontShowStartDemo, this);
         }
 
         private void UnregisterUpdateHandler()
         {
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.DONT_SHOW_START_DEMO, this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.LOCALSET_RETAIL_MODE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.DontShowStartDemo, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.LocalsetRetailMode, this);
         }
 
         public void OnChange(ConfigAdapter.EIntKey key, int changedValue)
@@ -112,7 +112,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool IsStoreMode()
         {
             int storeMode;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.LOCALSET_RETAIL_MODE, out storeMode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.LocalsetRetailMode, out storeMode);
             Logger.Debug("storeMode: " + storeMode.ToString());
             // Any nonzero value counts as store mode.
             return storeMode != 0;

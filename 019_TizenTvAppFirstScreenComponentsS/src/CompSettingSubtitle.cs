@@ -46,7 +46,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public void OnBPIEvent(BPIEvent e)
         {
-            if( e == BPIEvent.AppVisibilityUpdate )
+            if( e == BPIEvent.Show )
             {
                 bool previousVisible = Visible;
                 SetVisible();
@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlCallerAppId);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
             // Focus is kept only when the caller is the menu app and its JSON data has the type
             // accessibility-shortcuts. Null or empty data returns false.
@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override string AcceleratorInfo()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SAM_PVDRSBT, out int currentModeState);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SamPvdrSbt, out int currentModeState);
 
             // Any nonzero value is reported as on.
             if( currentModeState == 0 )
@@ -166,13 +166,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             if( unfoucsUpdate )
             {
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PRSBTCAPTIONINDEX, this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PVDRDESIGNATEDLANGUAGEMODE, this);
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PVDRSBT, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SamPrsbtCaptionIndex, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SamPvdrDesignatedLanguageMode, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SamPvdrSbt, this);
             }
             else
             {
-                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_USER_SETTING_PRODUCT_INIT_RESET_VIDEO_CONTENTS, this);
+                ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.UserSettingProductInitResetVideoContents, this);
                 delegateCurrentSourceEvent = new SourceManager.CurrentSourceEvent(OnCurrentSourceChanged);
                 SourceManager.GetInstance().RegisterEventHandler(delegateCurrentSourceEvent);
             }
@@ -182,13 +182,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             if( unfoucsUpdate )
             {
-                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PRSBTCAPTIONINDEX, this);
-                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PVDRDESIGNATEDLANGUAGEMODE, this);
-                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_SAM_PVDRSBT, this);
+                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SamPrsbtCaptionIndex, this);
+                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SamPvdrDesignatedLanguageMode, this);
+                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SamPvdrSbt, this);
             }
             else
             {
-                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.KEY_USER_SETTING_PRODUCT_INIT_RESET_VIDEO_CONTENTS, this);
+                ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.UserSettingProductInitResetVideoContents, this);
 
                 // The same delegate instance that was registered must be passed here, so the field
                 // is cleared only after unregistering.
@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             // When subtitles are disabled, Off is shown even if a stored language index matched an
             // entry.
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_USER_SETTING_SUBTITLE_ENABLE, out int currentSubtitleEnable);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UserSettingSubtitleEnable, out int currentSubtitleEnable);
             if( currentSubtitleEnable == 0 )
             {
                 currentIndex = 0;
@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void GenerateSubtitleData(int startIndex)
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SETTING_SESSION_JSON_OBJECT_SIZE, out int coreAppStatus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SettingSessionJsonObjectSize, out int coreAppStatus);
             Logger.Debug("coreAppStatus: " + coreAppStatus);
             if( coreAppStatus == 0 )
             {
@@ -280,10 +280,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void GenerateTvServiceSubtitleData(int startIndex)
         {
             int index = startIndex;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SAM_PRSBTCAPTIONINDEX, out int currentSubtitleIndex);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SamPrsbtCaptionIndex, out int currentSubtitleIndex);
             Logger.Debug(string.Format("currentSubtitleIndex: {0}, startIndex: {1}", currentSubtitleIndex, startIndex));
 
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SAM_PVDRDESIGNATEDLANGUAGEMODE, out int currentMode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SamPvdrDesignatedLanguageMode, out int currentMode);
             Logger.Debug("currentMode: " + currentMode);
             try
             {
@@ -294,7 +294,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 Logger.Debug("subtilteSize: " + subtilteSize);
                 for (uint i = 0; i < subtilteSize; i++)
                 {
-                    TVServiceTypes.LanguageCode languageCode = TVServiceTypes.LanguageCode.UNKNOWN;
+                    TVServiceTypes.LanguageCode languageCode = TVServiceTypes.LanguageCode.Undefined;
                     TVServiceTypes.HybridSBT hybridSBT = new TVServiceTypes.HybridSBT();
 
                     serviceDataAux.GetHybridSBT(currentServiceId, i, ref languageCode, hybridSBT);
@@ -354,7 +354,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             int sizeOfSubtilte = Tizen.TV.Service.ServiceElementData.ServiceElementData.GetSizeOfSubtitleLanguageList();
             Logger.Debug("sizeOfSubtilte: " + sizeOfSubtilte);
 
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_USER_SETTING_PRODUCT_SELECTED_SUBTITLE_LANGUAGE_INDEX, out int currentSubtitleIndex);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UserSettingProductSelectedSubtitleLanguageIndex, out int currentSubtitleIndex);
             Logger.Debug("currentSubtitleIndex: " + currentSubtitleIndex);
 
             for (int i = 0; i < sizeOfSubtilte; i++)
@@ -394,7 +394,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             if( currentIndex == 0 )
             {
                 // when toggling to subtitle off state, only update subtitle enable as 0
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEY_USER_SETTING_SUBTITLE_ENABLE, 0);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.UserSettingSubtitleEnable, 0);
             }
             else
             {
@@ -402,10 +402,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 if( previousElementIndex == 0 )
                 {
                     // when toggling from subtitle off state, need update subtitle enable as 1
-                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEY_USER_SETTING_SUBTITLE_ENABLE, 1);
+                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.UserSettingSubtitleEnable, 1);
                 }
 
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SETTING_SESSION_JSON_OBJECT_SIZE, out int coreAppStatus);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SettingSessionJsonObjectSize, out int coreAppStatus);
                 Logger.Debug("coreAppStatus: coreAppStatus");
                 // This branch tests for 1, while GenerateSubtitleData tests for 0 and sends every
                 // other value to the core app.
@@ -415,7 +415,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     Logger.Debug(string.Format("CurrentSbtLanguage: {0}", currentIndex-1));
                     // Languages start at position 1 because position 0 is Off, so the core app's
                     // list index is one less. Position 2 stores language index 1.
-                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEY_USER_SETTING_PRODUCT_SELECTED_SUBTITLE_LANGUAGE_INDEX, currentIndex - 1);
+                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.UserSettingProductSelectedSubtitleLanguageIndex, currentIndex - 1);
                 }
                 else
                 {
@@ -423,13 +423,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     Logger.Debug(string.Format("SubtitleLanguage: {0}", ((SubtitleMultiLanguageElement)CurrentElement).elementData.index));
                     // The TV service path stores the index taken from the element rather than
                     // deriving it from the position.
-                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEY_SAM_PRSBTCAPTIONINDEX, ((SubtitleMultiLanguageElement)CurrentElement).elementData.index);
+                    ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SamPrsbtCaptionIndex, ((SubtitleMultiLanguageElement)CurrentElement).elementData.index);
                 }
 
                 // 2. update subtitle mode
                 Logger.Debug(string.Format("SubtitleMode: {0}", ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode));
                 // The mode is written after the language index on both paths.
-                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.KEY_SAM_PVDRDESIGNATEDLANGUAGEMODE, ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode);
+                ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SamPvdrDesignatedLanguageMode, ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode);
             }
         }
 

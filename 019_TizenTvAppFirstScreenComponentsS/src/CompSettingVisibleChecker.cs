@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public ESubtitleCaption VisibilitySubtitleCaption()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_SUBTITLE_CAPTION, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SubtitleCaption, out value);
             // The out value is compared without checking the call's result, so whatever
             // GetConfigInt leaves in it decides this branch.
             if (3 != value)
@@ -61,17 +61,17 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             if (FlagATSC())
             {
-                Log.Logger.Debug("ATSC region do not add subtitle component");
+                Common.Logger.Debug("ATSC region do not add subtitle component");
                 return false;
             }
             if (!FlagSupportDTV())
             {
-                Log.Logger.Debug("DTV is not supported do not add subtitle component");
+                Common.Logger.Debug("DTV is not supported do not add subtitle component");
                 return false;
             }
             if (!FlagRegionSupportSubtitle())
             {
-                Log.Logger.Debug("Region do not support subtilte. do not add subtitle component");
+                Common.Logger.Debug("Region do not support subtilte. do not add subtitle component");
                 return false;
             }
             return true;
@@ -84,9 +84,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagSupportISDBCaption()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_REGION_KIND, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out value);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)value;
-            Log.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
+            Common.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
 
             switch (systemInfoRegion)
             {
@@ -118,9 +118,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagSelaCountrySupportCaption()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_COUNTRY_SETTING, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Country, out value);
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)value;
-            Log.Logger.Debug("KEY_COUNTRY_SETTING: " + value + " /systemInfoCountry: " + systemInfoCountry);
+            Common.Logger.Debug("KEY_COUNTRY_SETTING: " + value + " /systemInfoCountry: " + systemInfoCountry);
 
             switch (systemInfoCountry)
             {
@@ -144,9 +144,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagRegionSupportSubtitle()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_REGION_KIND, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out value);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)value;
-            Log.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
+            Common.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
 
             switch (systemInfoRegion)
             {
@@ -191,9 +191,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagSelaCountrySupportSubtitle()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_COUNTRY_SETTING, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Country, out value);
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)value;
-            Log.Logger.Debug("KEY_COUNTRY_SETTING: " + value + " /systemInfoCountry: " + systemInfoCountry);
+            Common.Logger.Debug("KEY_COUNTRY_SETTING: " + value + " /systemInfoCountry: " + systemInfoCountry);
 
             switch (systemInfoCountry)
             {
@@ -228,24 +228,24 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 IDataControl dataControl = TVServiceAPI.Instance().CreateDataControl(Profile.Service, 0);
 
-                CaptionDataMode captionDataMode = CaptionDataMode.Unknown;
+                CaptionDataMode captionDataMode = CaptionDataMode.Invalid;
                 // Only a positive return counts as success; zero or negative is treated as
                 // failure.
                 if (dataControl.GetCaptionDataMode(ref captionDataMode) > 0)
                 {
-                    Log.Logger.Debug("captionDataMode: " + captionDataMode);
+                    Common.Logger.Debug("captionDataMode: " + captionDataMode);
                     if (captionDataMode == CaptionDataMode.Field) //field
                     {
                         return false;
                     }
                     return true;
                 }
-                Log.Logger.Error("GetCaptionDataMode failed");
+                Common.Logger.Error("GetCaptionDataMode failed");
                 return false;
             }
             catch (System.Exception e)
             {
-                Log.Logger.Exception(e);
+                Common.Logger.Exception(e);
                 return false;
             }
         }
@@ -256,10 +256,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagSupportDTV()
         {
             int numOfDTV = -1;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_NUM_OF_DTV, out numOfDTV);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfDtv, out numOfDTV);
             int numOfTuners = -1;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_NUM_OF_TUNER, out numOfTuners);
-            Log.Logger.Debug("KEY_NUM_OF_DTV: " + numOfDTV + " /KEY_NUM_OF_TUNER: " + numOfTuners);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfTuner, out numOfTuners);
+            Common.Logger.Debug("KEY_NUM_OF_DTV: " + numOfDTV + " /KEY_NUM_OF_TUNER: " + numOfTuners);
 
             if (0 == numOfTuners || 0 == numOfDTV)
             {
@@ -274,9 +274,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagATSC()
         {
             int value;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_REGION_KIND, out value);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out value);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)value;
-            Log.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
+            Common.Logger.Debug("KEY_REGION_KIND: " + value + " /systemInfoRegion: " + systemInfoRegion);
             if (systemInfoRegion == SystemInfoRegionE.SYSTEM_INFO_REGION_USA ||
                 systemInfoRegion == SystemInfoRegionE.SYSTEM_INFO_REGION_CANADA ||
                 systemInfoRegion == SystemInfoRegionE.SYSTEM_INFO_REGION_DTVAIR)

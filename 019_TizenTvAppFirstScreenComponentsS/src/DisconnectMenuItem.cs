@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDisconnect);
+            Title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Disconnect);
         }
 
         public override string VoiceMenuCommandSid()
@@ -43,9 +43,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void ShowConfirmMessageBox()
         {
-            string buttonDisconnect = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDisconnect);
+            string buttonDisconnect = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Disconnect);
             // Cancel has no callback, so choosing it only closes the box.
-            string buttonCancel = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Btn_Cancle);
+            string buttonCancel = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Cancel);
 
             List<Button> buttons = new List<Button>
             {
@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             };
 
 
-            string title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDisconnect);
+            string title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Disconnect);
             string contents = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.DisconnectContents);
  
             // A missing resource gets placeholder text, so the dialog still opens with content.
@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 contents = string.Format(contents, deviceName);
             }
             
-            MessageBox messageBox = new MessageBox(title, contents, buttons, (int)Button.EButtonType.DesindOrApply);
+            MessageBox messageBox = new MessageBox(title, contents, buttons, 0);
             messageBox.Show();
         }
 
@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             Logger.Debug("OnDisConnectButtonSelected result: " + result.ToString());
             // The result box is posted through EventManager rather than shown inline, so it opens
             // after the confirm callback has returned.
-            EventManager.Send<Object>(ShowResultMessageBox, new Object(this, new object[] { result }), Priority.Normal, "OnDisConnectButtonSelected");
+            EventManager.Send<Object>(ShowResultMessageBox, new Object(this, new object[] { result }), Priority.High, "OnDisConnectButtonSelected");
         }
         
         private bool DisconnectDevice()
@@ -104,7 +104,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
                     // The issue type is written before each disconnect, once per device
                     // disconnected.
-                    ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SYS_BT_ISSUE_TYPE, "bt_msg_set_dontuse");
+                    ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SysBtIssueType, "bt_msg_set_dontuse");
                     // Disconnects all audio profile types of the device.
                     audio.Disconnect(BluetoothAudioProfileType.All);
                     isDisconnected = true;
@@ -121,13 +121,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             bool result = (bool)((object[])obj.param)[0];
             Logger.Debug("Result: " + result.ToString());
 
-            string buttonOK = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Btn_Ok);
+            string buttonOK = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Ok);
             List<Button> buttons = new List<Button>
             {
                 new Button(buttonOK, null)
             };
-            string title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtDisconnect);
-            MessageBox messageBox = new MessageBox(title, ContentsText(result), buttons, (int)Button.EButtonType.Ok);
+            string title = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Disconnect);
+            MessageBox messageBox = new MessageBox(title, ContentsText(result), buttons, 0);
             messageBox.Show();
         }
 
@@ -137,10 +137,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 // On success deviceName fills {0} of the success text; on failure a generic text
                 // without the name is shown.
-                return string.Format(ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.DisconnectResultSucceed), deviceName);
+                return string.Format(ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.DisconnectCompelete), deviceName);
             }
             else
-                return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.DisconnectResultFailed);
+                return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Failed);
         }
     }
 }

@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
     /// </summary>
     public static bool ShowDisableInfomation()
     {
-      string message = ResourceGameMode.Text(ResourceGameMode.ETextType.DISABLE);
+      string message = ResourceGameMode.Text(ResourceGameMode.ETextType.NotAvailable);
       // Before the settings service is ready the enable flags cannot be trusted, so the popup is
       // always shown, with the LAZY text instead of DISABLE.
       if (Tizen.TV.Service.Settings.Settings.FlagServiceReady())
@@ -83,17 +83,17 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
       }
       else
       {
-        message = ResourceGameMode.Text(ResourceGameMode.ETextType.LAZY);
+        message = ResourceGameMode.Text(ResourceGameMode.ETextType.FunctionIsNotReady);
       }
 
       List<MessageBox.Button> button = new List<MessageBox.Button>
       {
-        new MessageBox.Button(ResourceGameMode.Text(ResourceGameMode.ETextType.OK), null),
+        new MessageBox.Button(ResourceGameMode.Text(ResourceGameMode.ETextType.Ok), null),
       };
 
-      string title = ResourceGameMode.Text(ResourceGameMode.ETextType.TITLE);
+      string title = ResourceGameMode.Text(ResourceGameMode.ETextType.GameMode);
       // A single OK button with no handler; it only dismisses the popup.
-      MessageBox popup = new MessageBox(title, message, button, 0, MessageBox.DimType.Qs);
+      MessageBox popup = new MessageBox(title, message, button, 0, MessageBox.DimType.Gray);
       popup.Show();
 
       return true;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using ResourceGameMode = Tizen.Tv.Csfs.Resource.Common.ResourceGameMode;
+using ResourceGameMode = Tizen.Tv.App.FirstScreen.Components.Setting.ResourceGameMode;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Setting
 {

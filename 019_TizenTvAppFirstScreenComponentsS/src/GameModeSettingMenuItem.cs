@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
       // Recomputed on every update, so the value passed to the constructor only lasts until the
       // first Update.
       Enable = GameModeCommon.FlagGameModeEnable();
-      Title = ResourceGameMode.Text(ResourceGameMode.ETextType.MENU_GAME_MODE);
+      Title = ResourceGameMode.Text(ResourceGameMode.ETextType.GotoGameModeSetting);
     }
     public override string VoiceMenuCommandSid()
     {

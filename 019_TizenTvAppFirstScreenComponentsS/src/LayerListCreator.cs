@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         protected void AddSeniorMode(List<string> componentList)
         {
             bool flagSeniorModeSupport;
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.KEY_SENIOR_MODE_SUPPORT, out flagSeniorModeSupport);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.SeniorModeSupport, out flagSeniorModeSupport);
             Logger.Debug("KEY_SENIOR_MODE_SUPPORT: " + flagSeniorModeSupport);
 
             // Added only when the config key reports support. The out value is used whatever the
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         protected void AddPip(List<string> componentList)
         {
             int numberOfDisplay;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_NUM_OF_DISPLAY, out numberOfDisplay);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfDisplay, out numberOfDisplay);
             Logger.Debug("numberOfDisplay: " + numberOfDisplay);
 
             // PIP does not supported

@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private bool FlagATSC()
         {
             int systemInfoRegionEValue;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_REGION_KIND, out systemInfoRegionEValue);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out systemInfoRegionEValue);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)systemInfoRegionEValue;
             Logger.Debug("KEY_REGION_KIND: " + systemInfoRegionEValue + " /systemInfoRegion: " + systemInfoRegion);
 
@@ -71,10 +71,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // Preset to -1 so that, when no value is written back, the count does not equal 0 and
             // the set is not treated as ATV-only.
             int num = -1;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_NUM_OF_DTV, out num);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfDtv, out num);
 
             int numOfAtv;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.KEY_NUM_OF_ATV, out numOfAtv);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfAtv, out numOfAtv);
             Logger.Debug("KEY_NUM_OF_DTV: " + num + " /KEY_NUM_OF_ATV: " + numOfAtv);
 
             // ATV-only means no digital tuners and at least one analog tuner. A set with neither

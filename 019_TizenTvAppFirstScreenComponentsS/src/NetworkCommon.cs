@@ -30,12 +30,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             if (flag == true)
                 return false;
 
-            List<Presentation.MessageBox.Button> pButton = new List<Presentation.MessageBox.Button>() { new Presentation.MessageBox.Button(ResourceNetwork.Text(ResourceNetwork.ETextType.MSGBOX_OK), null)};
-            string title = ResourceNetwork.Text(ResourceNetwork.ETextType.MSGBOX_NOT_SUPPORT);
-            string body = ResourceNetwork.Text(ResourceNetwork.ETextType.MSGBOX_NOT_SUPPORT_BODY);
+            List<Presentation.MessageBox.Button> pButton = new List<Presentation.MessageBox.Button>() { new Presentation.MessageBox.Button(ResourceNetwork.Text(ResourceNetwork.ETextType.Ok), null)};
+            string title = ResourceNetwork.Text(ResourceNetwork.ETextType.NetworkSetting);
+            string body = ResourceNetwork.Text(ResourceNetwork.ETextType.FunctionNotAvailable);
 
             // The single OK button has a null handler, and index 0 is passed alongside it.
-            Tizen.Tv.App.FirstScreen.Presentation.MessageBox msgbox = new Tizen.Tv.App.FirstScreen.Presentation.MessageBox(title, body, pButton, 0, MessageBox.DimType.MSGBOX_DIM);
+            Tizen.Tv.App.FirstScreen.Presentation.MessageBox msgbox = new Tizen.Tv.App.FirstScreen.Presentation.MessageBox(title, body, pButton, 0, MessageBox.DimType.Dim);
             msgbox.Show();
             // True tells callers the popup is shown and they should stop.
             return true;

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
     public override void Update()
     {
-      Title = ResourceNetwork.Text(ResourceNetwork.ETextType.TITLE);
+      Title = ResourceNetwork.Text(ResourceNetwork.ETextType.Network);
     }
 
     public override string VoiceMenuCommandSid()

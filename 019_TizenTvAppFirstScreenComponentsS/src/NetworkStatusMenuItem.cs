@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public NetworkStatusMenuItem(bool enable) { this.Enable = enable; }
         public override void Update()
         {
-            this.Title = ResourceNetwork.Text(ResourceNetwork.ETextType.NETWORK_STATUS);
+            this.Title = ResourceNetwork.Text(ResourceNetwork.ETextType.NetworkStatus);
         }
         public override string VoiceMenuCommandSid()
         {

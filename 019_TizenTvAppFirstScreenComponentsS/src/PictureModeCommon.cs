@@ -72,7 +72,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // Codes missing from the enum still cast without error and reach the default branch of
             // any switch.
             var mode = (EPictureMode)pictureMode;
-            Log.Debug("AvocGetPictureMode: " + pictureMode + " /pictureMode: " + mode);
+            Common.Logger.Debug("AvocGetPictureMode: " + pictureMode + " /pictureMode: " + mode);
 
             return mode;
         }
@@ -80,11 +80,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private static void ShowMessageBox(string message)
         {
             List<Button> buttonList = new List<Button>() {
-                new Button(ResourcePictureMode.Text(ResourcePictureMode.ETextType.BUTTON_OK))
+                new Button(ResourcePictureMode.Text(ResourcePictureMode.ETextType.Ok))
             };
 
             var messageBox = new MessageBox(
-                ResourcePictureMode.Text(ResourcePictureMode.ETextType.TITLE_PICTURE_MODE),
+                ResourcePictureMode.Text(ResourcePictureMode.ETextType.PictureMode),
                 message,
                 buttonList
             );
@@ -111,18 +111,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 case EPictureMode.PcGameHdr:
                     message = string.Format(message,
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.TITLE_PICTURE_MODE),
+                            ResourcePictureMode.ETextType.PictureMode),
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.MODE_GAME),
+                            ResourcePictureMode.ETextType.Game),
                         ResourcePictureMode.Text(
                             ResourcePictureMode.ETextType.MESSAGE_PICTURE_MODE_GUIDE));
                     return true;
                 case EPictureMode.Senior:
                     message = string.Format(message,
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.TITLE_PICTURE_MODE),
+                            ResourcePictureMode.ETextType.PictureMode),
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.MODE_SENIOR),
+                            ResourcePictureMode.ETextType.Senior),
                         ResourcePictureMode.Text(
                             ResourcePictureMode.ETextType.MESSAGE_PICTURE_MODE_GUIDE));
                     return true;
@@ -136,18 +136,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     }
                     message = string.Format(message,
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.TITLE_PICTURE_MODE),
+                            ResourcePictureMode.ETextType.PictureMode),
                         ResourcePictureMode.Text(ResourcePictureMode.ETextType.MODE_AI),
                         menuPathText);
                     return true;
                 case EPictureMode.SeeColors:
                     message = string.Format(message,
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.TITLE_PICTURE_MODE),
+                            ResourcePictureMode.ETextType.PictureMode),
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.MODE_SEECOLORS),
+                            ResourcePictureMode.ETextType.SeeColors),
                         ResourcePictureMode.Text(
-                            ResourcePictureMode.ETextType.MODE_SEECOLORS));
+                            ResourcePictureMode.ETextType.SeeColors));
                     return true;
                 default:
                     break;
@@ -159,14 +159,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     out resultMenuEnable );
             // If the checker fails, no message is produced and the caller shows nothing.
             if (ret == false) {
-                Log.Error("CompSettingEnableChecker.FlagMenuEnable return false");
+                Common.Logger.Error("CompSettingEnableChecker.FlagMenuEnable return false");
                 return false;
             }
 
             if (resultMenuEnable == false) {
                 // The format message is replaced completely here, not formatted.
                 message = ResourcePictureMode.Text(
-                    ResourcePictureMode.ETextType.TOOLTIP_EXPERT_SETTING);
+                    ResourcePictureMode.ETextType.ExpertSettings);
                 return true;
             }
 

@@ -69,8 +69,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // If the config read fails, ret keeps its initial false, so HDR is treated as
             // unsupported.
             ConfigAdapter.GetInstance().GetConfigBool(
-                ConfigAdapter.EBoolKey.INTERNAL_SUPPORT_HDR, out ret);
-            Log.Debug("HdrSupport: " + ret.ToString());
+                ConfigAdapter.EBoolKey.HdrSupport, out ret);
+            Logger.Debug("HdrSupport: " + ret.ToString());
             return ret;
         }
 
@@ -78,21 +78,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             using (new CheckDeadlock("HdrStatus")) {
                 LibavocEnum.AvocSettingOnOffe status
-                    = LibavocEnum.AvocSettingOnOffe.avoc_setting_off;
+                    = LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_OFF;
                 try {
                     // A nonzero return code means failure; HDR is then reported off rather than
                     // leaving status at its default.
                     if ((int)Avocd.AvocGetHdrStatus(out status) != 0) {
-                        Log.Error("AvocGetHdrStatus failed");
+                        Logger.Error("AvocGetHdrStatus failed");
                         return false;
                     } else {
-                        Log.Debug("AvocGetHdrStatus: " + status.ToString());
+                        Logger.Debug("AvocGetHdrStatus: " + status.ToString());
                     }
                     return status ==
-                            LibavocEnum.AvocSettingOnOffe.avoc_setting_on;
+                            LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_ON;
                 }
                 catch (Exception e) {
-                    Log.Exception(e);
+                    Logger.Exception(e);
                     return false;
                 }
             }

@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public override void Update()
         {
             Title = ResourcePictureMode.Text(
-                ResourcePictureMode.ETextType.MENU_PICTURE);
+                ResourcePictureMode.ETextType.Picture);
         }
 
         public override string VoiceMenuCommandSid()
@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             } else {
                 PictureModeCommon.ShowDisableInfomation(
                     ResourcePictureMode.Text(
-                        ResourcePictureMode.ETextType.TOOLTIP_EXPERT_SETTING)
+                        ResourcePictureMode.ETextType.ExpertSettings)
                 );
             }
         }

@@ -28,10 +28,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             }
 
             List<Button> buttonList = new List<Button>() {
-                new Button(ResourcePip.Text(ResourcePip.ETextType.BUTTON_OK)),
+                new Button(ResourcePip.Text(ResourcePip.ETextType.Ok)),
             };
-            string title = ResourcePip.Text(ResourcePip.ETextType.TOOLTIP_PIP_SETTING_TITLE);
-            string message = ResourcePip.Text(ResourcePip.ETextType.TOOLTIP_PIP_SETTING);
+            string title = ResourcePip.Text(ResourcePip.ETextType.PipSetup);
+            string message = ResourcePip.Text(ResourcePip.ETextType.PipIsNotAvaliable);
             var messageBox = new MessageBox(title,
                     message, buttonList, 0);
 

@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override void Update()
         {
-            Title = ResourcePip.Text(ResourcePip.ETextType.MENU_PIP);
+            Title = ResourcePip.Text(ResourcePip.ETextType.Pip);
         }
 
         public override string VoiceMenuCommandSid()

@@ -36,16 +36,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             List<Button> button = new List<Button>()
             {
                 // OK
-                new Button(ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.ButtonOk), null),
+                new Button(ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.Ok), null),
              };
 
             // Message
-            string title = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.Popup01);
+            string title = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.SeniorModeSetup);
             // Popup02 is the body text shown under the Popup01 title.
-            string message = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.Popup02);
+            string message = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.FunctionNotAvailable);
 
             // create message box
-            var messageBox = new MessageBox(title, message, button, 0, MessageBox.DimType.Base);
+            var messageBox = new MessageBox(title, message, button, 0, MessageBox.DimType.Gray);
 
             // show
             messageBox.Show();

@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public override void Update()
         {
             // Seniormode
-            Title = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.Menu);
+            Title = ResourceSeniorMode.Text(ResourceSeniorMode.ETextType.SeniorMode);
         }
 
         /// <summary>

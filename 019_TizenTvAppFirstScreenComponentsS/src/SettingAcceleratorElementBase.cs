@@ -7,7 +7,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
     /// </summary>
     public abstract class SettingAcceleratorElementBase : Element
     {
-        public SettingAcceleratorElementBase(Entity parent) : base(parent: parent, xpath: null)
+        public SettingAcceleratorElementBase(Entity parent) : base(parent: parent, json: null)
         {
         }
         public virtual void UpdateEnable(bool enable)

@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
     {
         public override void Update()
         {
-            Title = ResourceSleepTimer.Text(ResourceSleepTimer.ETextType.Title);
+            Title = ResourceSleepTimer.Text(ResourceSleepTimer.ETextType.SetupSleepTimer);
         }
 
         public override string VoiceMenuCommandSid()

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             // TvSpeaker is the default when SoundManagerGetSpeakerSelection leaves the value
             // unchanged.
-            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.TvSpeaker;
+            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.SoundTvOutputSpeaker;
             Audio.SoundManagerGetSpeakerSelection(ref speakerSelection);
             Logger.Debug("speakerSelection: " + speakerSelection.ToString());
 
@@ -87,11 +87,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         /// </summary>
         private static bool ShowErrorInfomation(LibavocEnum.AvocPictureModee pictureMode)
         {
-            string contentsText = ResourcePictureMode.Text(ResourcePictureMode.ETextType.CantChange);
+            string contentsText = ResourcePictureMode.Text(ResourcePictureMode.ETextType.FunctionNotAvailable);
             switch (pictureMode)
             {
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_GAME:
-                    contentsText = string.Format(contentsText, ResourceSoundMode.Text(ResourceSoundMode.ETextType.SoundMode), ResourcePictureMode.Text(ResourcePictureMode.ETextType.GameMenu), ResourcePictureMode.Text(ResourcePictureMode.ETextType.Custom));
+                    contentsText = string.Format(contentsText, ResourceSoundMode.Text(ResourceSoundMode.ETextType.SoundMode), ResourcePictureMode.Text(ResourcePictureMode.ETextType.Game), ResourcePictureMode.Text(ResourcePictureMode.ETextType.Custom));
                     break;
 
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_THX:
@@ -125,13 +125,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (type)
             {
                 case EMessageType.SoundModeUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.SoundModeUnavailableMessage);
+                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.EqualizerUnavailable);
 
                 case EMessageType.SpearkerUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.SpearkerUnavailableMessage);
+                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.SpeakerUnavailable);
 
                 case EMessageType.FunctionUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.FunctionUnavailableMessage);
+                    return ResourceSoundMode.Text(ResourceSoundMode.ETextType.FunctionUnavailable);
 
                 default:
                     // Unlisted message types show an empty body rather than failing.

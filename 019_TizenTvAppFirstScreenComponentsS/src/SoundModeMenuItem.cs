@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             {
                 using (CheckDeadlock check = new CheckDeadlock("AvocGetSoundMode"))
                 {
-                    if ((Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee avocSoundMode) == 0)
+                    if ((Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) == 0)
                         && (avocSoundMode != LibavocEnum.AvocAudioSoundModee.AVOC_AUDIO_SOUND_MODE_USER))
                     {
                         Enable = false;
@@ -67,7 +67,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // is shown.
             UpdateEnableBySoundMode();
 
-            Title = ResourceSoundMode.Text(ResourceSoundMode.ETextType.MenuTitle);
+            Title = ResourceSoundMode.Text(ResourceSoundMode.ETextType.SoundMode);
         }
 
         public override string VoiceMenuCommandSid()
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             using (CheckDeadlock check = new CheckDeadlock("AvocGetSoundMode"))
             {
-                var returnCode = Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee avocSoundMode);
+                var returnCode = Avocd.AvocGetSoundMode(out LibavocEnum.AvocAudioSoundModee avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
                 // A failed Avoc query falls through to the unavailable message, the same as a
                 // non-user mode.
                 if ((returnCode == 0)

@@ -175,7 +175,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 // Stays 0 if the config read fails, which does not equal the loading value, so no
                 // spinner is shown.
                 int mbrStatus = 0;
-                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.MBR_STATUS, out mbrStatus);
+                ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.MbrStatus, out mbrStatus);
 
                 inputData.flagLoading = mbrStatus == MULTI_ROOM_SPEAKER_LOADING;
             }
@@ -196,9 +196,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (soundOutputElementData.soundOutputType)
             {
                 case ESoundOutput.TvSpeaker:
-                    return ResourceSoundOutput.EUIType.BasicTVSpeaker;
+                    return ResourceSoundOutput.EUIType.Tv;
                 case ESoundOutput.ExternalSpeaker:
-                    return ResourceSoundOutput.EUIType.BasicExternalSpeaker;
+                    return ResourceSoundOutput.EUIType.Speaker;
             }
 
             Logger.Debug(String.Format("soundOutputElementData.deviceName: {0}", soundOutputElementData.deviceName));
@@ -207,30 +207,30 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (soundOutputElementData.deviceName)
             {
                 case "BT Audio Devices":
-                    return ResourceSoundOutput.EUIType.BasicBtAudioDevice;
+                    return ResourceSoundOutput.EUIType.BtAudioDevice;
                 case "BT Headphone":
-                    return ResourceSoundOutput.EUIType.BasicBtHeadset;
+                    return ResourceSoundOutput.EUIType.Headphone;
                 case "BT SoundShare":
                     return ResourceSoundOutput.EUIType.HeaderSoundShare;
                 case "Receiver":
-                    return ResourceSoundOutput.EUIType.HeaderReceiver;
+                    return ResourceSoundOutput.EUIType.Receiver;
                 case "Ambient360":
-                    return ResourceSoundOutput.EUIType.HeaderAmbient360;
+                    return ResourceSoundOutput.EUIType.Ambient360;
                 case "Multiroom":
                     return ResourceSoundOutput.EUIType.HeaderMultiroomT;
                 case "Soundbar":
-                    return ResourceSoundOutput.EUIType.HeaderSoundBar;
+                    return ResourceSoundOutput.EUIType.SoundBar;
             }
 
             Logger.Debug(String.Format("soundOutputElementData.modelName: {0}", soundOutputElementData.modelName));
             switch (soundOutputElementData.modelName)
             {
                 case "SD":
-                    return ResourceSoundOutput.EUIType.HeaderReceiver;
+                    return ResourceSoundOutput.EUIType.Receiver;
                 case "SA":
-                    return ResourceSoundOutput.EUIType.HeaderSoundBar;
+                    return ResourceSoundOutput.EUIType.SoundBar;
                 case "MA":
-                    return ResourceSoundOutput.EUIType.HeaderAmbient360;
+                    return ResourceSoundOutput.EUIType.Ambient360;
                 case "MR":
                     return ResourceSoundOutput.EUIType.HeaderMultiroomR;
                 case "MD":
@@ -277,7 +277,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             else
             {
                 string country = null;
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LOCAL_SET, out country);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LocalSet, out country);
 
                 Logger.Debug("localSet: " + country ?? "null");
                 
@@ -288,21 +288,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 {
                     // supportOptical stays false if the read fails, which picks the text without
                     // optical.
-                    ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.FN_SUPPORT_OPTICAL_OUT_EUMS_LOCALE, out supportOptical);
+                    ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.FnSupportOpticalOutEumsLocale, out supportOptical);
                     Logger.Debug("supportOptical: " + supportOptical.ToString());
 
                     if (supportOptical)
                     {
-                        return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SpeakerList_External);
+                        return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.AuidoOut);
                     }
                     else
                     {
-                        return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SpeakerList_External_Without_Optical);
+                        return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.AuidoOut);
                     }
                 }
                 else
                 {
-                    return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SpeakerList_External_Optical);
+                    return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.AudioOutOptical);
                 }
             }
 
@@ -313,7 +313,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             switch (soundOutputElementData.soundOutputType)
             {
                 case ESoundOutput.TvSpeaker:
-                    return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SpeakerList_TvSpeaker);
+                    return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.TvSpeaker);
                 case ESoundOutput.ExternalSpeaker:
                     return ExternalSpeakerTitle();
             }
@@ -322,7 +322,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // is shown as raw text, and a null name gives a null subtitle.
             if (soundOutputElementData.deviceName == "BT Audio Devices")
             {
-                return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.SpeakerList_Bt_Headset);
+                return ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.BtAudioDevices);
             }
             else
                 return soundOutputElementData.deviceName;

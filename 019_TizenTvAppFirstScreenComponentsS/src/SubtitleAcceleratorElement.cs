@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             data.subtitleName = elementData.subtitleName;
             data.subtitleHohMode = elementData.subtitleMode == (int)ResourceSubtitle.ESubtitleMode.HearingImpaired;
 
-            return ResourceSubtitle.Data(ResourceSubtitle.EUIType.Subtitle, data, flagDim);
+            return ResourceSubtitle.Data(ResourceSubtitle.EUIType.MultiLanguage, data, flagDim);
         }
 
         public override void UpdateEnable(bool enable)
@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceSubtitle.Text(ResourceSubtitle.ETextType.SubtitleMulti);
+            Title = ResourceSubtitle.Text(ResourceSubtitle.ETextType.SubtitleSetup);
         }
 
         public override string VoiceMenuCommandSid()

@@ -32,13 +32,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             // dialog.
             var buttons = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourceSubtitle.Text(ResourceSubtitle.ETextType.OkayButton), null),
+                new MessageBox.Button(ResourceSubtitle.Text(ResourceSubtitle.ETextType.Ok), null),
             };
 
-            var title = ResourceSubtitle.Text(ResourceSubtitle.ETextType.DisableInfomationTitle);
-            var description = ResourceSubtitle.Text(ResourceSubtitle.ETextType.DisableInfomationMessage);
+            var title = ResourceSubtitle.Text(ResourceSubtitle.ETextType.Subtitle);
+            var description = ResourceSubtitle.Text(ResourceSubtitle.ETextType.FunctionNotAvailable);
 
-            var dialog = new MessageBox(title, description, buttons, 0, MessageBox.DimType.Dimmed);
+            var dialog = new MessageBox(title, description, buttons, 0, MessageBox.DimType.Dim);
             dialog.Show();
 
             return true;

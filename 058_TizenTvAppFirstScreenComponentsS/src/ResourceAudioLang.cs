@@ -46,6 +46,23 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             AudioLanguage,
             FunctionNotAvailable,
             Ok,
+            AL_AC4,
+            AL_ADPCM,
+            AL_AIF,
+            AL_BS_AAC,
+            AL_BS_AC3,
+            AL_DTSE,
+            AL_DTSX,
+            AL_LPCM_BLUERAY,
+            AL_LPCM_DVD,
+            AL_MLP,
+            AL_MP3,
+            AL_MPEGH,
+            AL_OGG,
+            AL_PCM,
+            AL_WMA,
+            AL_WMAPRO,
+            Tv,
         }
 
         #endregion

@@ -27,7 +27,23 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 			DisconnectedWifiStrong,
 			DisconnectedWifiVeryStrong,
 			DisconnectedWifiVeryWeak,
-			DisconnectedWifiWeak
+			DisconnectedWifiWeak,
+			CableAndConnectionFailed,
+			CableAndIdentifyingWait,
+			CableAndSomeCapacity,
+			CableAndUnconfigureIp,
+			CableAndWifiAndIdentifyingWait,
+			CableAndWifiAndSomeCapacity,
+			CableWithSomeCapacityNotConnectedToTheInternet,
+			DhcpFailure,
+			OneWayCableAndEthernetAndUnconfigureIp,
+			OneWayCableAndWifiAndUnconfigureIp,
+			Wifi24GWithSomeCapacityNotConnectedToTheInternet,
+			Wifi24GandSomeCapacity,
+			Wifi5GWithSomeCapacity,
+			Wifi5GWithSomeCapacityNotConnectedToTheInternet,
+			WifiAndSomeCapacity,
+			emp,
 		}
 
 		public enum ETextType

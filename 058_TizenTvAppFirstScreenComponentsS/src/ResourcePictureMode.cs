@@ -22,7 +22,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 			Game,
 			GameHdr,
 			HdrPlus,
-			SeeColors
+			SeeColors,
+			SdrPlus,
 		}
 
 		public enum ETextType
@@ -41,7 +42,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 			ExpertSettings,
 			General,
 			ExternalDeviceManager,
-			Ok
+			Ok,
+			Custom,
+			GameModeNonEditable,
+			MENU_AI,
+			MENU_MODE_SOUND_BITSTREAM,
+			MENU_VIVID_SDR,
+			MESSAGE_FORMAT_PICTURE_MODE,
+			MESSAGE_PICTURE_MODE_GUIDE,
+			MODE_AI,
 		}
 
 		/// <summary>

@@ -28,6 +28,23 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             On,
             QuickSetting,
             ToastMessage,
+            Ack,
+            AllSettings,
+            AudioLanguage,
+            BlockProgram,
+            ChannelAdd,
+            DidYouMean,
+            GameMode,
+            Network,
+            PictureMode,
+            Pip,
+            Settings,
+            SleepTimer,
+            SoundMode,
+            SoundOutput,
+            StoreDemo,
+            Subtitle,
+            TimeSetting,
         }
 
         /// <summary>

@@ -37,6 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             SoundbarSurround,
             SoundbarSmart,
             SoundbarGame,
+            RELEASE,
         }
 
         /// <summary>

@@ -58,6 +58,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             SurrondSoundBar,
             Speaker,
             VL,
+            HeaderMultiroomOther,
+            HeaderMultiroomR,
+            HeaderMultiroomSoundBar,
+            HeaderMultiroomT,
+            HeaderSoundShare,
+            HeaderStorePackAppImage,
         }
 
         /// <summary>

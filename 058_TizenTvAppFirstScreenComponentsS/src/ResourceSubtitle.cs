@@ -22,6 +22,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             MultiLanguage,
         }
 
+        /// <summary>
+        /// The subtitle modes of a stream, numbered as the service element data gives them (normal 0, hard of hearing 1).
+        /// </summary>
+        public enum ESubtitleMode
+        {
+            Normal,
+            HearingImpaired,
+        }
+
         public class InputData
         {
            public string subtitleName { get; set; }

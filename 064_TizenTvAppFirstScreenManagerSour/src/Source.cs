@@ -125,5 +125,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         /// or modify event.
         /// </summary>
         UNDEFINED = 99,
+        ON_SOURCE_COMPLETED,
+        ON_SOURCE_CHANGED,
     }
 }

@@ -175,7 +175,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	{
 		Main = 0,		/**<Main TV profile*/
 		Sub,			/**<Second profile (the other view of the master audio)*/
-		BackGround		/**<Not toward a specific profile*/
+		BackGround,		/**<Not toward a specific profile*/
+		TV,
+		Radio,
+		Service,
 	}
 	/// <summary>
 	/// This enumeration type defines the resolution of the video.

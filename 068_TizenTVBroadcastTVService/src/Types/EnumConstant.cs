@@ -101,7 +101,21 @@ namespace Tizen.TV.Broadcast.TVService.Types
 		MPEGH,			/**<MPEGH encoding*/
 		TRUEHD,			/**<TRUE HD encoding*/
 		HE_ACC_INDICATOR_ACC, /**<Indicator of the presence of HE-AAC aggregate component*/
-		MAX			/**<Maximum encoding*/
+		MAX,			/**<Maximum encoding*/
+		Wmapro,
+		Wma,
+		Pcm,
+		Ogg,
+		Mp3,
+		Mlp,
+		LpcmDvd,
+		LpcmBluray,
+		Dtsx,
+		Dtse,
+		BSSAC3,
+		BSSAAC,
+		Aif,
+		Adpcm,
 	}
 	/// <summary>
 	/// This enumeration type defines the audio type.
@@ -267,7 +281,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	{
 		Invalid = -1, /**< Invalid caption dataMode caption dataMode.*/
 		Digital = 0, /**< Digital caption dataMode.*/
-		Analog /**< Analog caption dataMode.*/
+		Analog, /**< Analog caption dataMode.*/
+		Field,
 	}    
 	/// <summary>
 	/// This enumeration type defines the channel type (media type).

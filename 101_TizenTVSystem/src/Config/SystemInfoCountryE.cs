@@ -6,5 +6,14 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoCountryE
     {
         SYSTEM_INFO_COUNTRY_NL,
+        SYSTEM_INFO_COUNTRY_ARGENTINA,
+        SYSTEM_INFO_COUNTRY_URUGUAY,
+        SYSTEM_INFO_COUNTRY_ECUADOR,
+        SYSTEM_INFO_COUNTRY_PARAGUAY,
+        SYSTEM_INFO_COUNTRY_PERU,
+        Tw,
+        Kr,
+        EU,
+        RU,
     }
 }

@@ -3,7 +3,7 @@ using Tizen.StandIn;
 
 namespace Tizen.Network.Bluetooth
 {
-    public static class BluetoothAdapter
+    public static partial class BluetoothAdapter
     {
         public static bool IsBluetoothEnabled
         {

@@ -47,11 +47,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             AppsDownloadable = 28,
             UsbEnable = 29,
             IrBlasterSupport = 30,
-            SystemInfoKeyEnd = 31,
+            FnSupportOpticalOutEumsLocale = 31,  // no store entry: the tree names no key for it, so it reads as unset (false)
+            SystemInfoKeyEnd = 32,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 87 to 89 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 113 to 115 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -122,35 +123,61 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 65,
+            CxmCmnInitDone = 65,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SoundMode = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DontShowStartDemo = 67,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            HdmiArcCnSpeakerDetailInformationChanged = 68,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DisplayStatus = 69,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            KeymenuSpeakerSelected = 70,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPrsbtCaptionIndex = 71,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrDesignatedLanguageMode = 72,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrSbt = 73,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SettingSessionJsonObjectSize = 74,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SubtitleCaption = 75,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductInitResetVideoContents = 76,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductSelectedSubtitleLanguageIndex = 77,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingSubtitleEnable = 78,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            LocalsetRetailMode = 79,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MbrStatus = 80,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MenuPosition = 81,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerDevicelistSaveFlag = 82,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerPlayerStatusChanged = 83,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkOnline = 84,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            PictureMode = 85,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SeniorMode = 86,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SisMenuSwitchStatus = 87,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UnitSelection = 88,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            AvocSoundModeMusic = 89,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            EqualizerSet = 90,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 91,
 
             // system info keys
-            SystemInfoKeyStart = 66,
-            InfoLinkServerType = 67,
-            RegionKind = 68,
-            NumberOfTuner = 69,
-            NumberOfDtv = 70,
-            NumberOfAtv = 71,
-            EdenQuickSetting = 72,
-            ErrorPopupOnOff = 73,
-            PvrSupported = 74,
-            PanelResolutionHeight = 75,
-            RegionKindEnum = 76,
-            VirtualChannelSupport = 77,
-            DdrMemorySize = 78,
-            NumberOfPreloading = 79,
-            NumberOfDisplay = 80,
-            PlatformSmartType = 81,
-            FlashSize = 82,
-            VoiceRecognitionSupported = 83,
-            TvModelType = 84,
-            GameMode = 85,
-            SystemInfoKeyEnd = 86,
+            SystemInfoKeyStart = 92,
+            InfoLinkServerType = 93,
+            RegionKind = 94,
+            NumberOfTuner = 95,
+            NumberOfDtv = 96,
+            NumberOfAtv = 97,
+            EdenQuickSetting = 98,
+            ErrorPopupOnOff = 99,
+            PvrSupported = 100,
+            PanelResolutionHeight = 101,
+            RegionKindEnum = 102,
+            VirtualChannelSupport = 103,
+            DdrMemorySize = 104,
+            NumberOfPreloading = 105,
+            NumberOfDisplay = 106,
+            PlatformSmartType = 107,
+            FlashSize = 108,
+            VoiceRecognitionSupported = 109,
+            TvModelType = 110,
+            GameMode = 111,
+            SystemInfoKeyEnd = 112,
 
             // system setting key
-            SystemSettingKeyStart = 87,
-            CountrySetting = 88,
-            SystemSettingKeyEnd = 89,
+            SystemSettingKeyStart = 113,
+            CountrySetting = 114,
+            SystemSettingKeyEnd = 115,
         };
 
         /// <summary>
@@ -216,16 +243,19 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            CommonKeyEnd = 56,
+            SysBtIssueType = 56,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundMode = 57,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundOutMode = 58,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 59,
 
             // system info keys
-            SystemInfoKeyStart = 57,
-            LocalSet = 58,
-            SwVersion = 59,
-            SwVersionModel = 60,
-            BuildString = 61,
-            PluginPath = 62,
-            SystemInfoKeyEnd = 63,
+            SystemInfoKeyStart = 60,
+            LocalSet = 61,
+            SwVersion = 62,
+            SwVersionModel = 63,
+            BuildString = 64,
+            PluginPath = 65,
+            SystemInfoKeyEnd = 66,
         };
 
         /// <summary>

@@ -28,7 +28,10 @@ namespace Tizen.TV.Service.ServiceElementData
         /// <summary>
         /// HEAAV Audio Encoding.
         /// </summary>
-        HEAAV
+        HEAAV,
+        PCM,
+        BSS_MPEG,
+        BSS_AAC,
     }
 
     /// <summary>
