@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Components.HomeApp;
 using Tizen.Tv.App.FirstScreen.Components.Web;
-using Tizen.Tv.App.FirstScreen.Components.Web.CompWebApp;
+using static Tizen.Tv.App.FirstScreen.Components.Web.CompWebApp;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Ambient
@@ -145,7 +144,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ambient
             using (new CheckTime($"NeedToShowSetupPreview:{this.InstanceID}"))
             {
                 WebAppSetup webAppSetup = Common.Util.Singleton<WebAppSetup>.GetInstance();
-                return webAppSetup.WebAppSetupByInstanceID(this.InstanceID, WebAppSetup.WebAppType.AMBIENT_TILE);
+                return webAppSetup.WebAppSetupByInstanceID(this.InstanceID, WebAppSetup.WebAppType.AppId);
             }
         }
 

@@ -125,7 +125,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ambient
             Logger.Debug(string.Format("title.normal                : {0}", config.title.normal));
 
             int isEnableHCFeature;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.LANGUAGE_REGION_HC_FEATURE_ENABLE, out isEnableHCFeature);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out isEnableHCFeature);
 
             string focusedPath = "";
             string unfocusedPath = "";
@@ -230,7 +230,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ambient
             }
 
             int isEnableHCFeature;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.LANGUAGE_REGION_HC_FEATURE_ENABLE, out isEnableHCFeature);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out isEnableHCFeature);
 
             string focusedPath = "";
             string unfocusedPath = "";

@@ -38,18 +38,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.Common
             if ((!InstanceID.ToUpperInvariant().Equals("SETUPTV")) && (!InstanceID.ToUpperInvariant().Equals("TNCAGREE")))
             {
                 Logger.Debug("Other Setup");
-                LaunchType = Disclaimer.ELaunchType.eLaunchFromTermActivity;
+                LaunchType = Disclaimer.ELaunchType.OtherSetup;
                 uiData = Singleton<WebAppSetup>.GetInstance().WebAppSetupPreviewData(InstanceID);
                 Singleton<WebAppSetup>.GetInstance().WebAppSetupActionData(InstanceID, out actionType, out application, out payload);
             }
 
             if (InstanceID.ToUpperInvariant().Equals("SETUPTV") || actionType.Equals("TV"))
             {
-                LaunchType = Disclaimer.ELaunchType.eLaunchSetup;
+                LaunchType = Disclaimer.ELaunchType.TvSetup;
             }
             else if (InstanceID.ToUpperInvariant().Equals("TNCAGREE") || actionType.Equals("SMARTHUB"))
             {
-                LaunchType = Disclaimer.ELaunchType.eLaunchTnC;
+                LaunchType = Disclaimer.ELaunchType.SmartHubSetup;
             }
         }
 
@@ -114,13 +114,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Common
             switch (entity.InstanceID.ToUpperInvariant())
             {
                 case "SETUPTV":
-                    SetupType = ResourceSetup.ESetupType.eSetupLauncher;
+                    SetupType = ResourceSetup.ESetupType.SetupTV;
                     break;
                 case "TNCAGREE":
-                    SetupType = ResourceSetup.ESetupType.eSetupTnC;
+                    SetupType = ResourceSetup.ESetupType.TnCAgree;
                     break;
                 default:
-                    SetupType = ResourceSetup.ESetupType.eSetupPreview;
+                    SetupType = ResourceSetup.ESetupType.OtherSetup;
                     break;
             }
         }
@@ -135,7 +135,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Common
 
             // Custom previews re-fetch their data on every update. If none is returned, UIJson
             // keeps its previous value.
-            if (SetupType.Equals(ResourceSetup.ESetupType.eSetupPreview))
+            if (SetupType.Equals(ResourceSetup.ESetupType.OtherSetup))
             {
                 uiData = Singleton<WebAppSetup>.GetInstance().WebAppSetupPreviewData(instanceId);
 
