@@ -795,7 +795,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
             Puts(LogLevel.WRN, s, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void Info(string s,
+        public static void Info(string s = "",
             [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)

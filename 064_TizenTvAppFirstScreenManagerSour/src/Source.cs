@@ -109,6 +109,10 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         Edited = 4,                             // User edited , need to remove icon change "Edited"
         UltraHD = 8,                            // support ultra HD service
         MbrChanged = 16,                        // Detect MBR information change from MbrManager
+        UnregisteredNoConfiguration = 32,       // a device not registered and not configured
+        NotSupportedVersion = 64,               // a device whose version the TV does not support
+        DeviceTypeNotDecided = 128,             // a device whose type is not decided yet
+        SupportECS = 256,                       // a device that supports ECS (the BD player's function layer)
     }
 
     public enum EMbrStateEvent

@@ -13,5 +13,11 @@ namespace Tizen.Network.Connection
         }
 
         public static ConnectionItem CurrentConnection => new ConnectionItem();
+
+        // The connection here is device.json's and does not change while the program runs: nothing raises these.
+        public static event EventHandler ConnectionTypeChanged;
+        public static event EventHandler EthernetCableStateChanged;
+        public static event EventHandler IPAddressChanged;
+        public static event EventHandler ProxyAddressChanged;
     }
 }

@@ -18,5 +18,10 @@ namespace Tizen.Network.WiFi
 
         public static WiFiConnectionState ConnectionState =>
             Enum.TryParse(Device.GetString(Device.Section("network")["wifi"], "state", ""), true, out WiFiConnectionState state) ? state : WiFiConnectionState.Disconnected;
+
+        // The Wi-Fi state here is device.json's and does not change while the program runs: nothing raises these.
+        public static event EventHandler ConnectionStateChanged;
+        public static event EventHandler DeviceStateChanged;
+        public static event EventHandler RssiLevelChanged;
     }
 }

@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         public override void Update()
         {
-            Title = ResourceSearch.Text(ResourceSearch.ETextType.CLEAR_ALL_MENU);
+            Title = ResourceSearch.Text(ResourceSearch.ETextType.ClearAll);
         }
 
         public override void OnSelected()
@@ -29,18 +29,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         private void ShowConfirmMessageBox()
         {
-            string clearAllText = ResourceSearch.Text(ResourceSearch.ETextType.CLEAR_ALL);
-            string cancelText = ResourceSearch.Text(ResourceSearch.ETextType.CANCEL);
+            string clearAllText = ResourceSearch.Text(ResourceSearch.ETextType.PopupClearAll);
+            string cancelText = ResourceSearch.Text(ResourceSearch.ETextType.Cancel);
             var buttons = new List<MessageBox.Button>()
             {
                 new MessageBox.Button(clearAllText, OnConfirmButtonSelected),
                 new MessageBox.Button(cancelText, null),
             };
 
-            string title = ResourceSearch.Text(ResourceSearch.ETextType.CLEAR_ALL);
-            string body = ResourceSearch.Text(ResourceSearch.ETextType.REMOVE_HISTORY);
+            string title = ResourceSearch.Text(ResourceSearch.ETextType.PopupClearAll);
+            string body = ResourceSearch.Text(ResourceSearch.ETextType.ClearAllMessage);
 
-            MessageBox messageBox = new MessageBox(title, body, buttons, defaultFocusIndex: 1);
+            MessageBox messageBox = new MessageBox(title, body, buttons, focusButtonIndex: 1);
             messageBox.Show();
         }
 

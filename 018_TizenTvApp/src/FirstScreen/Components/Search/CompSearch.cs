@@ -36,13 +36,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
             Singleton<Disclaimer>.GetInstance().RegisterEventHandler(this);
 
             // Registers the events handler for the event that TV Profile changed event
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CUR_TV_PROFILE, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.WizardMode, this);
 
             // Registers the event handler for the event that Trigger SmartHub reset event
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.SMART_HUB_RESET_STATUS, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenReset, this);
 
             // Registers the events handler for the event that SmartHub reset trigger
-            Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.SMART_HUB_RESET, this);
+            Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
         }
 
         ~CompSearch()
@@ -62,13 +62,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
             Singleton<Disclaimer>.GetInstance().UnregisterEventHandler(this);
 
             // Unregisters the events handler for the event that the Pnp Mode Changed event
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.CUR_TV_PROFILE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.WizardMode, this);
 
             // Unregisters the event handler for the event that the First Screen reset event
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.SMART_HUB_RESET_STATUS, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.FirstScreenReset, this);
 
             // Unregisters the events handler for the event that SmartHub reset trigger
-            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.SMART_HUB_RESET, this);
+            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
         }
 
         public override void Run(int syncCount = 0)
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
         {
             switch (key)
             {
-                case ConfigAdapter.EIntKey.SMART_HUB_RESET_STATUS:
+                case ConfigAdapter.EIntKey.FirstScreenReset:
                     OnFirstScreenReset(key, changedValue);
                     break;
                 default:
@@ -108,7 +108,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.CUR_TV_PROFILE:
+                case ConfigAdapter.EStrKey.WizardMode:
                     OnPnpModeChanged(key, changedValue);
                     break;
                 default:
@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
             }
             KPIManager.SendSelect(this);
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
-            dictionary.Add("Title", ResourceSearch.Text(ResourceSearch.ETextType.NAME));
+            dictionary.Add("Title", ResourceSearch.Text(ResourceSearch.ETextType.Title));
             dictionary.Add("enter_point", "firstscreen");
             dictionary.Add("launcherType", "Volt");
             dictionary.Add("__K_SPLASH_SCREEN", "LA_UI_DEFAULT");
@@ -236,7 +236,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
             // Other integer keys are ignored here, unlike the config listeners, which throw.
             switch (key)
             {
-                case Vdb.IntegerKey.SMART_HUB_RESET:
+                case Vdb.IntegerKey.TriggerSmartHubReset:
                     OnTriggerSmartHubReset(key, value);
                     break;
             }

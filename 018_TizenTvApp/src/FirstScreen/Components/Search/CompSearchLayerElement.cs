@@ -11,7 +11,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         public override void Update()
         {
-            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.EMPTY, 0);
+            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.EmptyLayer, 0);
         }
     }
     /// <summary>
@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         public override void Update()
         {
-            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.SEARCH_LAYER, 0);
+            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.RecentPreviewLayer, 0);
         }
     }
 }

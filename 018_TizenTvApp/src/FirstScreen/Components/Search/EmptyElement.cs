@@ -19,21 +19,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
                 Logger.Debug("FlagNetworkConnected true", nameof(Update));
                 string groupCode;
 
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MCP_COUNTRY_ISO_3166,out groupCode);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CountryCode,out groupCode);
 
                 if (groupCode == "US")
                 {
-                    UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.MICPOPUP);
+                    UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.EmptyCountryUS);
                 }
                 else
                 {
-                    UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.CONTENTINQUIRY);
+                    UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.EmptyCountryOther);
                 }
             }
             else
             {
                 Logger.Debug("FlagNetworkConnected false", nameof(Update));
-                UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.OOBE);
+                UIJson = ResourceSearch.Data(ResourceSearch.EEmptyType.NetworkDisable);
             }
         }
     }

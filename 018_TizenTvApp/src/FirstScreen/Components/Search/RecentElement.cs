@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
+using static Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
 using Tizen.Tv.App.FirstScreen.Common.Manager;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Search
@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
                 // path rather than the source URL.
                 param.poster = downLoadManager.GetPath(data.poster, false);
             }
-            return ResourceSearch.Data(ResourceSearch.EUIType.RECENT, param);
+            return ResourceSearch.Data(ResourceSearch.EUIType.RecentPreview, param);
         }
     }
 }

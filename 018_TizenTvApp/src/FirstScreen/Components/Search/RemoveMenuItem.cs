@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Components;
-using Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
-using Tizen.Tv.App.FirstScreen.Helper;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Search
@@ -17,16 +17,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
         Component parentComponent;
         public RemoveMenuItem(string instanceId, Component parentComponent)
         {
-            // CONTINUE keeps voice control active so the confirmation dialog that follows can be
-            // answered by voice.
-            VoiceType = VoiceMenuType.CONTINUE;
+            // The voice menu's Remove command selects this entry.
+            VoiceType = VoiceMenuType.Remove;
             id = instanceId;
             this.parentComponent = parentComponent;
         }
 
         public override void Update()
         {
-            Title = ResourceSearch.Text(ResourceSearch.ETextType.REMOVE);
+            Title = ResourceSearch.Text(ResourceSearch.ETextType.Remove);
         }
 
         public override void OnSelected()
@@ -37,8 +36,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         void ShowConfirmMessageBox()
         {
-            string contents = ResourceSearch.Text(ResourceSearch.ETextType.CONFIRM_TO_REMOVE_SPECIFIED_ITEMS);
-            string cancel = ResourceSearch.Text(ResourceSearch.ETextType.COMMON_MESSAGE_CANCEL);
+            string contents = ResourceSearch.Text(ResourceSearch.ETextType.PopupRemove);
+            string cancel = ResourceSearch.Text(ResourceSearch.ETextType.Cancel);
             // Only the first button removes the entry; the cancel button has no handler, so it
             // just closes the box.
             List<Button> buttons = new List<Button>
@@ -47,10 +46,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
                      new Button(cancel, null)
             };
 
-            string title = ResourceSearch.Text(ResourceSearch.ETextType.CONFIRM_TO_REMOVE_SPECIFIED_ITEMS);
+            string title = ResourceSearch.Text(ResourceSearch.ETextType.PopupRemove);
             // The 1 passed here selects which button starts focused; with this list order that is
             // the cancel button.
-            MessageBox msgBox = new MessageBox(title, ContentsText(), buttons, 1, MessageBox.DimType.PARTIAL);
+            MessageBox msgBox = new MessageBox(title, ContentsText(), buttons, 1, MessageBox.DimType.Gray);
             msgBox.Show();
         }
 
@@ -60,7 +59,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
         /// </summary>
         private string ContentsText()
         {
-            string contents = ResourceSearch.Text(ResourceSearch.ETextType.CONFIRM_TO_REMOVE);
+            string contents = ResourceSearch.Text(ResourceSearch.ETextType.RemoveMessage);
             SearchData item = SearchManager.GetInstance().SearchDataById(id);
             Logger.Debug("Name: " + item?.name + " /Title: " + item?.title);
             string name = item?.name;

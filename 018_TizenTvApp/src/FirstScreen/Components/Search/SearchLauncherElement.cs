@@ -9,13 +9,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
         public SearchLauncherElement(Entity parent) : base(parent) { }
 
         /// <summary>
-        /// The UI data depends on whether a search key is assigned; keyStatus is passed on
-        /// unchanged.
+        /// The launcher's unfocused icon depends on the high contrast setting, passed on unchanged.
         /// </summary>
         public override void Update()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SEARCH_KEY_ASSIGNED, out int keyStatus);
-            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.SEARCH, keyStatus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out int keyStatus);
+            UIJson = ResourceSearch.Data(ResourceSearch.EUIType.Launcher, keyStatus);
         }
     }
 }

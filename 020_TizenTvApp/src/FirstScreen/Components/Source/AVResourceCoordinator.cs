@@ -14,24 +14,24 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public void CoordinateIconPath(SourceInfo sourceInfo, out Tuple<string, string, string> info)
         {
             //Edit
-            if ((sourceInfo.Conditions & EInstalledCondition.EDIT) == EInstalledCondition.EDIT ||
-                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners))
+            if ((sourceInfo.Conditions & ESourceCondition.Edited) == ESourceCondition.Edited ||
+                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX))
             {
                 Logger.Debug("try to get Edit resources");
                 try
                 {
                     var type = SourceManager.GetInstance().SourceCategory(sourceInfo).ToString();
-                    if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners)
+                    if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX)
                     {
                         // For that case the type is forced to AVATAR_HOME_USB before conversion,
                         // overriding the category.
-                        type = EEditMenuItem.AVATAR_HOME_USB.ToString();
+                        type = EEditMenuItem.CABLE_BOX.ToString();
                     }
                     EEditMenuItem deviceType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(type);
 
                     // With no edited device type, or with a brand logo installed, nothing is
                     // returned here, so the brand check below supplies the icon.
-                    if (string.IsNullOrEmpty(sourceInfo.EditDeviceType) || (sourceInfo.Conditions & EInstalledCondition.BRAND) == EInstalledCondition.BRAND)
+                    if (string.IsNullOrEmpty(sourceInfo.EditDeviceType) || (sourceInfo.Conditions & ESourceCondition.BrandLogo) == ESourceCondition.BrandLogo)
                     {
                         Logger.Error("Edited, but need to keep Original Source Icon Info");
                         // go to check BRAND LOGO data
@@ -39,12 +39,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     else
                     {
                         Tuple<string, string, string> dispatchInfo = null;
-                        ResourceSource.GetEditMenuResource(deviceType, ref dispatchInfo);
+                        ResourceSource.GetEditMenuResource(deviceType, out dispatchInfo);
                         // Item1 is null for the Cables-and-Tuners edit case and for an INVALID
                         // device type; Items 2 and 3 are always prefixed with BasePath.
                         info = new Tuple<string, string, string>(
-                                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners) 
-                                    ? null : ((deviceType == EEditMenuItem.INVALID) ? null : ResourceSource.SharedBasePath() + dispatchInfo.Item1), 
+                                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX) 
+                                    ? null : ((deviceType == EEditMenuItem.None) ? null : ResourceSource.SharedBasePath() + dispatchInfo.Item1), 
                                 ResourceSource.BasePath() + dispatchInfo.Item2, 
                                 ResourceSource.BasePath() + dispatchInfo.Item3);
                         return;
@@ -59,25 +59,25 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             //Brand Logo
-            if ((sourceInfo.Conditions & EInstalledCondition.BRAND) == EInstalledCondition.BRAND)
+            if ((sourceInfo.Conditions & ESourceCondition.BrandLogo) == ESourceCondition.BrandLogo)
             {
                 Logger.Debug("try to get Brand Logo resources");
                 try
                 {
-                    var nullCandidatePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.NULL_CANDIDATE);
+                    var nullCandidatePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Source);
 
                     // res is dereferenced without a null check; if it is null the exception sends
                     // control on to the MBR check.
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.NULL_CANDIDATE, sourceInfo.DetectedName, out var res);
-                    var path = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.EDIT);
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.EDIT, sourceInfo.DetectedName, out var editRes);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Source, sourceInfo.DetectedName, out var res);
+                    var path = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceInfo.DetectedName, out var editRes);
                     // With no edit-type brand logo, Items 2 and 3 come from the edit-menu
                     // resources of the source category instead.
                     if (editRes == null)
                     {
                         var type = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(sourceInfo.SourceCategory.ToString());
                         Tuple<string, string, string> dispatchInfo = null;
-                        ResourceSource.GetEditMenuResource(type, ref dispatchInfo);
+                        ResourceSource.GetEditMenuResource(type, out dispatchInfo);
 
                         info = new Tuple<string, string, string>(nullCandidatePath + res.Item1, ResourceSource.BasePath() + dispatchInfo.Item2, ResourceSource.BasePath() + dispatchInfo.Item3);
                     }
@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             //MBR
-            if ((sourceInfo.Conditions & EInstalledCondition.MBR) == EInstalledCondition.MBR)
+            if ((sourceInfo.Conditions & ESourceCondition.Mbr) == ESourceCondition.Mbr)
             {
                 Logger.Debug("try to get MBR resources");
                 try
@@ -107,7 +107,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     // path is skipped.
                     var mode = (EMbrActivityMode)Enum.Parse(typeof(EMbrActivityMode), activityMode.ToString(), true);
                     Tuple<string, string, string> sourceDispatchInfo = null;
-                    ResourceSource.GetActivityModeResource(mode, ref sourceDispatchInfo);
+                    ResourceSource.GetActivityModeResource(mode, out sourceDispatchInfo);
                     // A null lookup result falls through to info = null rather than returning a
                     // partial tuple.
                     if (sourceDispatchInfo != null)

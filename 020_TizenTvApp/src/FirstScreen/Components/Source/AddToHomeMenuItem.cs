@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.AddToHome);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.AddToHome);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.AnynetPlus);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.AnynetPlus);
         }
     }
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using Tizen.TV.TVBaseWindow;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components;
-using Tizen.Tv.App.FirstScreen.CompSource;
 using Tizen.Tv.App.FirstScreen.Manager;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Manager.Source;

@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // the listener stays registered.
             if (IsOriginalComponent())
             {
-                Vdb.GetInstance().RegisterListener(Vdb.StringKey.THIRD_PARTY_APP, this);
+                Vdb.GetInstance().RegisterListener(Vdb.StringKey.CallerAppId, this);
             }
         }
 
@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             if (IsOriginalComponent())
             {
-                Vdb.GetInstance().UnregisterListener(Vdb.StringKey.THIRD_PARTY_APP, this);
+                Vdb.GetInstance().UnregisterListener(Vdb.StringKey.CallerAppId, this);
             }
 
             // The delegates are cleared after removal so the same instances are not removed twice.
@@ -176,10 +176,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         ///        </summary>
         public override bool WantToMaintainLastFocus()
         {
-            Logger.Debug("WantToMaintainLastFocus: " + Vdb.GetInstance().Data(Vdb.StringKey.THIRD_PARTY_APP));
+            Logger.Debug("WantToMaintainLastFocus: " + Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId));
             // Focus is kept only while THIRD_PARTY_APP holds exactly this app id. Any other value,
             // including null, returns false.
-            if (Vdb.GetInstance().Data(Vdb.StringKey.THIRD_PARTY_APP) == "org.tizen.Add_Channels")
+            if (Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId) == "org.tizen.Add_Channels")
             {
                 return true;
             }
@@ -310,7 +310,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             /// 
             /// 단, EditInfo에 등록되지 않는 HDMI, USBC Source의 경우 Display Name을 파라메터로 전달하여 사용 
             /// ex) HDMI Card, HDMI Mobile, USB-C CARD 및 USB-C Mobile 등
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.COMPONENT_SOURCE, SourceInfo.SourceType.ToString(),
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, SourceInfo.SourceType.ToString(),
                 out var resourceInfo);
             var instanceId = InstanceID;    // Will be changed to correct Instance ID by receiver.
             // When DetectedName is null, the name comes from the resource lookup (Item1);
@@ -324,7 +324,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private Globals.ESourceLocation GetLayerType()
         {
             if (!IsOriginalComponent()
-                && SourceInfo.SourceCategory == ESourceCategory.STB_CHANGE)
+                && SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)
             {
                 return Globals.ESourceLocation.AppLayerForSetupTV;
             }
@@ -453,7 +453,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             /// 액세서리의 경우, Multi - External App에서만 구동되기 때문에
             /// CFG 이관 처리는 불필요함.
             /// 
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.EXT_INPUT_TYPE, Convert.ToInt32(SourceInfo.SourceType));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SetupTvSourceType, Convert.ToInt32(SourceInfo.SourceType));
 
             ///
             /// Tricky Media -> App for 2018
@@ -468,12 +468,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (brandName?[0] != null)
             {
                 Logger.Info("Set 1st BrandName : " + brandName[0]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.EXT_INPUT_BRAND_NAME, brandName[0]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandName[0]);
             }
             else if (brandName?[1] != null)
             {
                 Logger.Info("Set 2nd BrandName : " + brandName[1]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.EXT_INPUT_BRAND_NAME, brandName[1]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandName[1]);
             }
 
             // The payload always carries type PROVIDER_SETUP, whatever brand was found.
@@ -507,12 +507,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug($"{e.sourceID} is not mine!!!");
-                state = ECurrentSourceState.OTHER_SOURCE;
+                state = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = ECurrentSourceState.MY_SOURCE;
+                state = ECurrentSourceState.Selected;
             }
 
             CompSourceAVElement avElem = CurrentElement as CompSourceAVElement;
@@ -546,11 +546,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 /// Setup TV를 동작시켜야 하는 케이스이거나 동작시키는 케이스인 경우
                 /// Data 및 TVDB 갱신을 위해 RELOAD
                 if (m_control != null && !IsOriginalComponent()
-                    && ((Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != ESourceCategory.STB_CHANGE)
-                        || (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == ESourceCategory.STB_CHANGE)))
+                    && ((Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != ESourceCategory.CABLE_BOX)
+                        || (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)))
                 {
                     Logger.Info(">>>>> Reload");
-                    EventManager.Send(OnReload, new EventManager.Object(null), EventManager.Priority.ImmediateHighest);
+                    EventManager.Send(OnReload, new EventManager.Object(null), EventManager.Priority.High);
                 }
             }
         }
@@ -564,7 +564,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public void OnChangeValue(Vdb.StringKey key, string value)
         {
-            string vdb3 = Vdb.GetInstance().Data(Vdb.StringKey.THIRD_PARTY_APP);
+            string vdb3 = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug($"OnChangeValue: [{vdb3}]");
             // The key and value arguments are not used. The stored THIRD_PARTY_APP value is read
             // again and must match this exact string.

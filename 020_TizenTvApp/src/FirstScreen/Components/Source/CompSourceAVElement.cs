@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using static ResourceSource.ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public string title = null;
         public string rawTitle = null;
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.UNCHECKED;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         public CompSourceAVElement(Entity entity) : base(entity, null)
         {
@@ -47,10 +47,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             UpdateIconPath(sourceInfo);
 
             var isCurrentSource = false;
-            if (currentSourceState == ECurrentSourceState.UNCHECKED)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? ECurrentSourceState.CURRENT_SOURCE : ECurrentSourceState.NO;
+                this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrentSource = currentSourceState == ECurrentSourceState.CURRENT_SOURCE;
+                isCurrentSource = currentSourceState == ECurrentSourceState.Selected;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -88,13 +88,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 commonData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
                 commonData.focused_icon = launcherFocusedIconPath;
                 commonData.unfocused_icon = launcherUnfocusedIconPath;
-                UIJson = SourceLauncher(commonData, EComponentType.SourceAV);
+                UIJson = SourceLauncher(commonData, EComponentType.SourceLauncher);
             }
             Logger.Debug(UIJson);
 
             // The raw title is taken from the same commonData, so it follows whichever branch ran
             // above.
-            rawTitle = SourceRawTitle(commonData, EComponentType.SourceAV);
+            rawTitle = SourceRawTitle(commonData, EComponentType.SourceLauncher);
             Logger.Debug($@"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
             ExtractTitle();
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // UNCHECKED forces a lookup of the current source, so this overload never takes the
             // "no change" exit.
-            Update(ECurrentSourceState.UNCHECKED);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

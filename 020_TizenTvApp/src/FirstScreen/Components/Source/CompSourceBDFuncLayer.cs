@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Components.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.TV.System.Mbr;
-using static ResourceSource.ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
@@ -23,14 +23,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public static readonly Dictionary<string, int> funcItems = new Dictionary<string, int>
         {
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "play_disc", Convert.ToInt32(MbrKeyIndex.SOURCE_PLAY_DISC) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "disc_menu", Convert.ToInt32(MbrKeyIndex.SOURCE_DISC_MENU) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "title_menu", Convert.ToInt32(MbrKeyIndex.SOURCE_TITLE_MENU) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "tools", Convert.ToInt32(MbrKeyIndex.SOURCE_TOOLS) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "settings", Convert.ToInt32(MbrKeyIndex.SOURCE_SETTINGS) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "connected_device", Convert.ToInt32(MbrKeyIndex.SOURCE_DEVICE_CONNECT) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "openclose_tray", Convert.ToInt32(MbrKeyIndex.SOURCE_OPEN_CLOSE) },
-            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "power", Convert.ToInt32(MbrKeyIndex.SOURCE_POWER) }
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "play_disc", Convert.ToInt32(MbrKeyIndex.MBRPlay) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "disc_menu", Convert.ToInt32(MbrKeyIndex.BDDiskMenu) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "title_menu", Convert.ToInt32(MbrKeyIndex.BDPopUp) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "tools", Convert.ToInt32(MbrKeyIndex.BDTools) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "settings", Convert.ToInt32(MbrKeyIndex.BDSetting) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "connected_device", Convert.ToInt32(MbrKeyIndex.BDConnectedDevice) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "openclose_tray", Convert.ToInt32(MbrKeyIndex.BDEject) },
+            { SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "power", Convert.ToInt32(MbrKeyIndex.BDPower) }
         };
 
         /// <summary>
@@ -40,14 +40,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public static readonly Dictionary<int, MbrKeyIndex> mbrKeyMapper = new Dictionary<int, MbrKeyIndex>
         {
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "play_disc"], MbrKeyIndex.SOURCE_PLAY_DISC },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "disc_menu"], MbrKeyIndex.SOURCE_DISC_MENU },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "title_menu"], MbrKeyIndex.SOURCE_TITLE_MENU },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "tools"], MbrKeyIndex.SOURCE_TOOLS },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "settings"], MbrKeyIndex.SOURCE_SETTINGS },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "connected_device"], MbrKeyIndex.SOURCE_DEVICE_CONNECT },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "openclose_tray"], MbrKeyIndex.SOURCE_OPEN_CLOSE },
-            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "power"], MbrKeyIndex.SOURCE_POWER }
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "play_disc"], MbrKeyIndex.MBRPlay },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "disc_menu"], MbrKeyIndex.BDDiskMenu },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "title_menu"], MbrKeyIndex.BDPopUp },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "tools"], MbrKeyIndex.BDTools },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "settings"], MbrKeyIndex.BDSetting },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "connected_device"], MbrKeyIndex.BDConnectedDevice },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "openclose_tray"], MbrKeyIndex.BDEject },
+            { funcItems[SOURCE_BD_LAUNCHER_KEY + SOURCE_DELIMITER + "power"], MbrKeyIndex.BDPower }
         };
 
         public CompSourceBDFuncLayer(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)

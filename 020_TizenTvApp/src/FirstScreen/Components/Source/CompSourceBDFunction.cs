@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             try
             {
                 // An unmapped keyIndex throws KeyNotFoundException, which the general catch logs.
-                Mbr.SendKeyIndex(CompSourceBDFuncLayer.mbrKeyMapper[keyIndex], MbrDeviceType.BUILT_IN, false);
+                Mbr.SendKeyIndex(CompSourceBDFuncLayer.mbrKeyMapper[keyIndex], MbrDeviceType.DeviceBD, false);
             }
             catch(System.InvalidOperationException e)
             {

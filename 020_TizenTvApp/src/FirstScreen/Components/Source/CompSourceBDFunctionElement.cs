@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using static ResourceSource.ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {

@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // Set non-english resource id on payload to call org.volt.launcher.edit-menu app
             string nonMbrFlag = (sourceInfo.SourceType.ToString().StartsWith("HDMI") && !SourceManager.GetInstance().IsMbrSupported()) ? ResourceSource.NON_MBR_FLAG : "";
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.Source, sourceInfo.SourceType.ToString() + nonMbrFlag,
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, sourceInfo.SourceType.ToString() + nonMbrFlag,
                                                        out var resourceInfo);
             string multiLang = ResourceSource.EditMenu();
 
@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             var editDeviceType = string.IsNullOrEmpty(sourceInfo.EditDeviceType) ? "" : sourceInfo.EditDeviceType;
             // A device type is filled in from the category only when the user has set none and the
             // input reported no detected name. A NONE match sends no device type at all.
-            if (editDeviceType == "" && string.IsNullOrEmpty(sourceInfo.DetectedName) && orgEditInfo_menuItem != ResourceSource.EEditMenuItem.NONE)
+            if (editDeviceType == "" && string.IsNullOrEmpty(sourceInfo.DetectedName) && orgEditInfo_menuItem != ResourceSource.EEditMenuItem.None)
             {
                 editDeviceType = orgEditInfo_menuItem.ToString();
             }
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 return;
             }
 
-            var data = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.BUNDLEDATA);
+            var data = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             Logger.Debug($"Bundle Data : {data}");
             // A missing or empty bundle means the app was not relaunched with edit results.
             if (data == null || data.Length == 0) return;
@@ -182,19 +182,19 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     case ESourceType.AV1:
                     case ESourceType.AV2:
                     case ESourceType.AV3:
-                    case ESourceType.Component1:
-                    case ESourceType.Component2:
-                    case ESourceType.Component3:
+                    case ESourceType.COMP1:
+                    case ESourceType.COMP2:
+                    case ESourceType.COMP3:
                         return ConvertSourceDeviceTypeToMenuItem(sourceInfo.EditDeviceType);
                     default:
                         Logger.Error($"Invalid SourceType: [{sourceInfo.SourceType}]");
-                        return ResourceSource.EEditMenuItem.NONE;
+                        return ResourceSource.EEditMenuItem.None;
                 }
             }
             catch (Exception e)
             {
                 Logger.Debug($"Exception: {e.Message}");
-                return ResourceSource.EEditMenuItem.NONE;
+                return ResourceSource.EEditMenuItem.None;
             }
         }
 
@@ -211,7 +211,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             catch (Exception e)
             {
                 Logger.Debug($"Exception: {e.Message}");
-                return ResourceSource.EEditMenuItem.NONE;
+                return ResourceSource.EEditMenuItem.None;
             }
         }
 
@@ -241,7 +241,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // Only a copy, not the original component, counts as movable, and only while it is
             // WAITING for the user's answer.
-            if (originalComponent == false && comp.Status() == Component.EStatus.WAITING)
+            if (originalComponent == false && comp.Status() == Component.EStatus.WaitingForUserResponse)
             {
                 Logger.Info($"MovableState : {comp.ID} is waiting for user response on {comp.Parent.ID}.");
                 return true;
@@ -326,11 +326,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             Logger.Error("ShowUpdatingTryAgainMessage");
             List<Button> btnList = new List<Button>();
-            btnList.Add(new Button(ResourceCommon.Text(ResourceCommon.ETextType.BUTTON_OK)));
-            string title = ResourceCommon.Text(ResourceCommon.ETextType.SOURCE_UPDATING_TRY_AGAIN_TITLE);
-            string Msg = ResourceCommon.Text(ResourceCommon.ETextType.SOURCE_UPDATING_TRY_AGAIN_DESCRIPTION);
+            btnList.Add(new Button(ResourceCommon.Text(ResourceCommon.ETextType.Ok)));
+            string title = ResourceCommon.Text(ResourceCommon.ETextType.UID_UPDATE);
+            string Msg = ResourceCommon.Text(ResourceCommon.ETextType.UpdateingTryAgain);
             // There is a single OK button, and it is index 0, the one focused first.
-            var msgBox = new MessageBox(title, Msg, btnList, 0, MessageBox.DimType.DIM_TYPE_BLACK_97);
+            var msgBox = new MessageBox(title, Msg, btnList, 0, MessageBox.DimType.Dim);
             msgBox.Show();
         }
 

@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // test, so the parent must not change in between.
             if (IsOriginalComponent() == true)
             {
-                Vdb.GetInstance().RegisterListener(Vdb.StringKey.AppId, (IChangeValue)this);
+                Vdb.GetInstance().RegisterListener(Vdb.StringKey.CallerAppId, (IChangeValue)this);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             if (IsOriginalComponent() == true)
             {
-                Vdb.GetInstance().UnregisterListener(Vdb.StringKey.AppId, (IChangeValue)this);
+                Vdb.GetInstance().UnregisterListener(Vdb.StringKey.CallerAppId, (IChangeValue)this);
             }
 
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
@@ -106,10 +106,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            Logger.Debug("WantToMaintainLastFocus: " + Vdb.GetInstance().Data(Vdb.StringKey.AppId));
+            Logger.Debug("WantToMaintainLastFocus: " + Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId));
 
             // If invoked app is the Add Channels app, this component will retain focus.
-            if (Vdb.GetInstance().Data(Vdb.StringKey.AppId) == "org.tizen.Add_Channels")
+            if (Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId) == "org.tizen.Add_Channels")
             {
                 return true;
             }
@@ -229,7 +229,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             var currentElement = CurrentElement as CompSourceComponentElement;
 
             // Check Default Resource
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SOURCE, SourceInfo.SourceType.ToString(), out var defaultResource);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out var defaultResource);
 
             string instanceId = InstanceID;
             // Without a detected name, the label comes from the default resource; otherwise it is
@@ -243,7 +243,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // Only a non-original copy of a SET_UP_TV source gets the setup layer. The
             // short-circuit means SourceInfo is read only for copies.
-            if (IsOriginalComponent() == false && SourceInfo.SourceCategory == ESourceCategory.SET_UP_TV)
+            if (IsOriginalComponent() == false && SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)
             {
                 return Globals.ESourceLocation.AppLayerForSetupTV;
             }
@@ -376,7 +376,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // The source type is written to config before the brand lookup, whatever the lookup
             // returns.
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SETUPTV_SOURCE_TYPE, Convert.ToInt32(SourceInfo.SourceType));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SetupTvSourceType, Convert.ToInt32(SourceInfo.SourceType));
 
             Manager.Source.SourceManager.GetInstance().GetBrandNameForSTB(SourceInfo.SourceType, out var brandNameList);
 
@@ -385,12 +385,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (brandNameList?[0] != null)
             {
                 Logger.Info("Set 1st BrandName : " + brandNameList[0]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.INTENT_BRAND_NAME, brandNameList[0]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandNameList[0]);
             }
             else if (brandNameList?[1] != null)
             {
                 Logger.Info("Set 2nd BrandName : " + brandNameList[1]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.INTENT_BRAND_NAME, brandNameList[1]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandNameList[1]);
             }
 
             payload = new Dictionary<string, string>
@@ -439,12 +439,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");
-                sourceState = ECurrentSourceState.NOT_CURRENT;
+                sourceState = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                sourceState = ECurrentSourceState.CURRENT;
+                sourceState = ECurrentSourceState.Selected;
             }
 
             if (CurrentElement is CompSourceComponentElement currentElement)
@@ -489,12 +489,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
                 // Check Layer - If SetupTV Layer is null or AppType is SETUP_TV, then Reload
                 if (m_control != null && IsOriginalComponent() == false &&
-                    ((Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == ESourceCategory.SET_UP_TV) ||
-                     (Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != ESourceCategory.SET_UP_TV)))
+                    ((Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX) ||
+                     (Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != ESourceCategory.CABLE_BOX)))
                 {
                     // Action should exist in one context to avoid race condtion with OnExit()
                     Logger.Info(">>>>> Reload");
-                    EventManager.Send(OnReload, new EventManager.Object(), EventManager.Priority.MAIN_HIGH);
+                    EventManager.Send(OnReload, new EventManager.Object(), EventManager.Priority.High);
                 }
             }
         }
@@ -509,7 +509,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public void OnChangeValue(Vdb.StringKey key, string value)
         {
             // The value argument is ignored; the app ID is read again from Vdb.
-            var appId = Vdb.GetInstance().Data(Vdb.StringKey.AppId);
+            var appId = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug($"OnChangeValue: [{appId}]");
 
             // When the Add Channels app is invoked,

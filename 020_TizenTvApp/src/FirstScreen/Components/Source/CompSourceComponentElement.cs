@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public string launcherUnfocusedIconPath;
         public string title;
         public string rawTitle;
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.Invalid;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         public CompSourceComponentElement(Entity entity) : base(entity)
         {
@@ -38,12 +38,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             UpdateIconPath(sourceInfo);
 
             bool isCurrentSource = false;
-            if (currentSourceState == ECurrentSourceState.Invalid)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 // Invalid means the caller does not know, so the state is queried from
                 // SourceManager and cached for the next comparison.
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? ECurrentSourceState.Current : ECurrentSourceState.Not;
+                this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrentSource = currentSourceState == ECurrentSourceState.Current;
+                isCurrentSource = currentSourceState == ECurrentSourceState.Selected;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -79,12 +79,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 commonData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
                 commonData.focused_icon = launcherFocusedIconPath;
                 commonData.unfocused_icon = launcherUnfocusedIconPath;
-                UIJson = ResourceSource.SourceLauncher(commonData, ResourceSource.EComponentType.DoubleNISA);
+                UIJson = ResourceSource.SourceLauncher(commonData, ResourceSource.EComponentType.SourceLauncher);
             }
             Logger.Debug(UIJson);
 
             // Computed from commonData whichever branch ran, always with DoubleNISA.
-            rawTitle = ResourceSource.SourceRawTitle(commonData, ResourceSource.EComponentType.DoubleNISA);
+            rawTitle = ResourceSource.SourceRawTitle(commonData, ResourceSource.EComponentType.SourceLauncher);
             Logger.Debug($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
             ExtractTitle();
@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public override void Update()
         {
-            Update(ECurrentSourceState.Invalid);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

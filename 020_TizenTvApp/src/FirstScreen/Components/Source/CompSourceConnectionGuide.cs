@@ -33,9 +33,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            Logger.Debug("WantToMaintainLastFocus: " + Util.Singleton<Vdb>.GetInstance().Data(StringKey.LAST_ALLOC_APPID));
-            if (Util.Singleton<Vdb>.GetInstance().Data(StringKey.LAST_ALLOC_APPID) != "org.tizen.connection-guide-app") return false;
-            var appControlData = Util.Singleton<Vdb>.GetInstance().Data(StringKey.LAST_ALLOC_APP_CONTROL_DATA);
+            Logger.Debug("WantToMaintainLastFocus: " + Common.Util.Singleton<Vdb>.GetInstance().Data(StringKey.CallerAppId));
+            if (Common.Util.Singleton<Vdb>.GetInstance().Data(StringKey.CallerAppId) != "org.tizen.connection-guide-app") return false;
+            var appControlData = Common.Util.Singleton<Vdb>.GetInstance().Data(StringKey.AppControlData);
             Logger.Debug("AppControlData: " + appControlData);
             return appControlData != null && appControlData != "" && appControlData != "{}" ? false : true;
         }
@@ -46,7 +46,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // A shown Valsalin popup takes over the selection, so no KPI is sent and nothing is
             // launched.
-            if (Util.Valsalin.ShowPopup())
+            if (Common.Util.Valsalin.ShowPopup())
             {
                 // To do nothing because Valsalin blocked.
                 return;

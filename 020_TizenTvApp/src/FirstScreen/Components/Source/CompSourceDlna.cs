@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // If ShowPopup returns true, the selection stops there: no KPI is sent and the source
             // is not changed.
-            if (Util.Valsalin.ShowPopup())
+            if (Common.Util.Valsalin.ShowPopup())
                 return;
 
             KPIManager.SendSelect(this);
@@ -279,12 +279,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");
-                currentSourceState = ECurrentSourceState.DeActive;
+                currentSourceState = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                currentSourceState = ECurrentSourceState.Active;
+                currentSourceState = ECurrentSourceState.Selected;
             }
             CompSourceDlnaElement el = CurrentElement as CompSourceDlnaElement;
             // UpdateItem runs only when the element reports that its state actually changed.

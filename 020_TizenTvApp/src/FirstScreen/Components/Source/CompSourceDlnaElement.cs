@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public string title;
         public string rawTitle;
 
-        ECurrentSourceState currentSourceState = ECurrentSourceState.NONE;
+        ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         public CompSourceDlnaElement(Entity entity) : base(entity, null)
         {
@@ -39,10 +39,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             bool isCurrentSource = false;
 
-            if (currentSourceState == ECurrentSourceState.NONE)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? ECurrentSourceState.CURRENT_SOURCE : ECurrentSourceState.NOT_CURRENT_SOURCE;
+                this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == ECurrentSourceState.CURRENT_SOURCE);
+                isCurrentSource = (currentSourceState == ECurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -79,14 +79,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 data.source = sourceInfo.SourceType.ToString();
                 data.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
-                UIJson = ResourceSource.SourceLauncher(data, ResourceSource.EComponentType.DLNA);
+                UIJson = ResourceSource.SourceLauncher(data, ResourceSource.EComponentType.SourceLauncher);
             }
 
             Logger.Debug(this.UIJson);
 
             // rawTitle is worked out from the data, not from the JSON, so it can differ from the
             // parsed title.
-            rawTitle = ResourceSource.SourceRawTitle(data, ResourceSource.EComponentType.DLNA);
+            rawTitle = ResourceSource.SourceRawTitle(data, ResourceSource.EComponentType.SourceLauncher);
             Logger.Debug(string.Format("ID: [{0}]   rawTitle: [{1}]", (parent as Entity).ID, rawTitle));
             ExtractTitle();
 
@@ -122,7 +122,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Update(ECurrentSourceState.NONE);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

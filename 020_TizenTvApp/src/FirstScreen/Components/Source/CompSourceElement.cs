@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.Resource;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
@@ -20,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 		public override void Update()
 		{
 			// The layout JSON depends on the display proportion, so it is re-read on every Update.
-			ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONFIG_INT_SYSTEM_UI_PROPORTION, out var curUIType);
+			ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out var curUIType);
 			UIJson = Source.ResourceSource.SystemLayer( curUIType );
 
 			ExtractTitle();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.MBR;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components;
@@ -36,7 +35,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     switch (hdmiComponent.GetLayerType())
                     {
                         case Globals.ESourceLocation.AppLayerForBDPlayer:
-                            if (hdmiComponent.SourceInfo.MbrActivityIndex == -2)
+                            if (hdmiComponent.SourceInfo.MbrActivityIndex == ESourceMbrActivityIndex.Invalid)
                             {
                                 Logger.Debug("[" + hdmiComponent.ID + " has invalid mbrActivityIndex...");
                             }
@@ -107,7 +106,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 // Only the original component listens to PrevApp. OnExit unregisters under the
                 // same test, so the parent type must not change between construction and exit.
-                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.PrevApp, this);
+                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.CallerAppId, this);
             }
         }
 
@@ -122,7 +121,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             if (IsOriginalComponent())
             {
-                Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.PrevApp, this);
+                Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.CallerAppId, this);
             }
 
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
@@ -148,9 +147,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override bool WantToMaintainLastFocus()
         {
-            Logger.Debug("WantToMaintainLastFocus: " + Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.PrevApp));
+            Logger.Debug("WantToMaintainLastFocus: " + Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId));
             // Focus stays where it was after returning from the channel-adding app.
-            if (Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.PrevApp) == "org.tizen.Add_Channels")
+            if (Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId) == "org.tizen.Add_Channels")
             {
                 return true;
             }
@@ -295,7 +294,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // When MBR is unsupported, the resource key is the source type name followed by
             // NON_MBR_FLAG. Otherwise it is the bare name.
             string postfix = !SourceManager.GetInstance().IsMbrSupported() ? ResourceSource.NON_MBR_FLAG : "";
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.HDMI, SourceInfo.SourceType.ToString() + postfix, out Tuple<string, string, string, string, string> resInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, SourceInfo.SourceType.ToString() + postfix, out Tuple<string, string, string, string, string> resInfo);
 
             string sourceName = InstanceID;
             // With no detected name, the title comes from the resource table. Otherwise it is the
@@ -313,7 +312,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private Globals.ESourceLocation GetLayerType()
         {
             if (IsOriginalComponent() == false &&
-                SourceInfo.SourceCategory == ESourceCategory.Tuner)
+                SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)
             {
                 return Globals.ESourceLocation.AppLayerForSetupTV;
             }
@@ -406,8 +405,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 switch (state)
                 {
-                    case EReceiverConnectionState.Connected:
-                    case EReceiverConnectionState.NotConnected:
+                    case EReceiverConnectionState.Receiver:
+                    case EReceiverConnectionState.HTS1st:
                         return true;
                 }
             }
@@ -497,7 +496,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
         {
             // Set cb source type for provider path.
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.INT_SETUP_TV_SELECTED_SOURCE_TYPE,
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SetupTvSourceType,
                                             Convert.ToInt32(SourceInfo.SourceType));
 
             // Set cb brand name for provider path.
@@ -509,12 +508,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (cbBrandnameList?[0] != null)
             {
                 Logger.Info("Set 1st BrandName : " + cbBrandnameList[0]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.STR_SETUP_TV_PREDEFINED_CB_BRAND, cbBrandnameList[0]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, cbBrandnameList[0]);
             }
             else if (cbBrandnameList?[1] != null)
             {
                 Logger.Info("Set 2nd BrandName : " + cbBrandnameList[1]);
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.STR_SETUP_TV_PREDEFINED_CB_BRAND, cbBrandnameList[1]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, cbBrandnameList[1]);
             }
 
             payload = new Dictionary<string, string>()
@@ -533,12 +532,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");
-                state = ECurrentSourceState.OtherSource;
+                state = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = ECurrentSourceState.CurrentSource;
+                state = ECurrentSourceState.Selected;
             }
 
             // update data
@@ -604,9 +603,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 // a non-tuner source, or no SetupTV child on a tuner source.
                 if (!IsOriginalComponent() &&
                         ((Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null &&
-                            SourceInfo.SourceCategory != ESourceCategory.Tuner) ||
+                            SourceInfo.SourceCategory != ESourceCategory.CABLE_BOX) ||
                         (Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null &&
-                            SourceInfo.SourceCategory == ESourceCategory.Tuner)))
+                            SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)))
                 {
                     need_reload = true;
                 }
@@ -628,7 +627,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public void OnChangeValue(Vdb.StringKey key, string value)
         {
-            string preApp = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.PrevApp);
+            string preApp = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug(string.Format("OnChangeValue: [{0}]", preApp));
             // Only a return from this app applies the saved edit payload. The payload is null
             // until the edit menu has been opened once.

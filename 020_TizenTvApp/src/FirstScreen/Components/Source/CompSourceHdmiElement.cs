@@ -6,7 +6,7 @@ using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
-using S = ResourceSource.ResourceSource;
+using S = Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public string title;
         public string rawTitle;
 
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.Invalid;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         /// <summary>
         /// The menu is built only when the entity is a CompSourceHdmi that reports itself original;
@@ -54,10 +54,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             bool is_current_source = false;
 
-            if (currentSourceState == ECurrentSourceState.Invalid)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 is_current_source = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = (is_current_source == true) ? ECurrentSourceState.Current : ECurrentSourceState.Other;
+                this.currentSourceState = (is_current_source == true) ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                is_current_source = currentSourceState == ECurrentSourceState.Current;
+                is_current_source = currentSourceState == ECurrentSourceState.Selected;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 // A static media player source is always shown as powered off, whatever PowerState
                 // reports.
-                bool isOffState = SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.StaticMediaPlayer;
+                bool isOffState = SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.Invalid;
 
                 data.source = sourceInfo.SourceType.ToString() + nonMbrFlag;
                 data.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
@@ -111,13 +111,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 data.focused_icon = launcherFocusedIconPath;
                 data.unfocused_icon = launcherUnfocusedIconPath;
 
-                UIJson = S.SourceLauncher(data, isNoTitle ? S.EComponentType.ComponentNoTitle : S.EComponentType.ComponentMenu);
+                UIJson = S.SourceLauncher(data, isNoTitle ? S.EComponentType.SourceLauncherIcon : S.EComponentType.SourceLauncher);
             }
 
             Logger.Debug(UIJson);
 
             // rawTitle is always built as a menu component, whichever layout was chosen above.
-            rawTitle = S.SourceRawTitle(data, S.EComponentType.ComponentMenu);
+            rawTitle = S.SourceRawTitle(data, S.EComponentType.SourceLauncher);
             Logger.Debug(string.Format("ID: [{0}]   rawTitle: [{1}]", parent.ID, rawTitle));
 
             // Must run after UIJson is set, since the title is read back out of it.
@@ -187,13 +187,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         private bool CheckNoTitle()
         {
-            bool isUnregisteredNoConfiguration = (parent.SourceInfo.Conditions & Conditions.UnregisteredNoConfiguration) == Conditions.UnregisteredNoConfiguration;
+            bool isUnregisteredNoConfiguration = (parent.SourceInfo.Conditions & ESourceCondition.UnregisteredNoConfiguration) == ESourceCondition.UnregisteredNoConfiguration;
             // This condition counts only when the focused icon lies under the Alt brand-logo base
             // path; a null icon path makes it false.
-            bool isNotSupportedVersion = (parent.SourceInfo.Conditions & Conditions.NotSupportedVersion) == Conditions.NotSupportedVersion
-                                        && launcherFocusedIconPath?.StartsWith(BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Alt)) == true;
+            bool isNotSupportedVersion = (parent.SourceInfo.Conditions & ESourceCondition.NotSupportedVersion) == ESourceCondition.NotSupportedVersion
+                                        && launcherFocusedIconPath?.StartsWith(BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher)) == true;
 
-            bool isDeviceTypeNotDecided = (parent.SourceInfo.Conditions & Conditions.DeviceTypeNotDecided) == Conditions.DeviceTypeNotDecided;
+            bool isDeviceTypeNotDecided = (parent.SourceInfo.Conditions & ESourceCondition.DeviceTypeNotDecided) == ESourceCondition.DeviceTypeNotDecided;
 
             S.EEditMenuItem menu_item = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(parent.SourceInfo.SourceCategory.ToString());
             bool isUserEdited = CompSourceCommon.IsUserEditedSource(parent.SourceInfo, menu_item);
@@ -214,7 +214,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public override void Update()
         {
             Logger.Debug("Update");
-            Update(ECurrentSourceState.Invalid);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 
 using SourceManager =  Tizen.Tv.App.FirstScreen.Manager.Source.SourceManager;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
 			// When the notice is shown, selection stops here: no KPI report and no input switch,
 			// though the base selection handling has already run.
-			if (Util.Valsalin.ShowPopup() == true)
+			if (Common.Util.Valsalin.ShowPopup() == true)
 			{
 				return;
 			}
@@ -298,12 +298,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 			if (InstanceID != e.sourceID)
 			{
 				Logger.Debug($"{e.sourceID} is not mine!!!");
-				state = ECurrentSourceState.NOT_CURRENT;
+				state = ECurrentSourceState.Unselected;
 			}
 			else
 			{
 				Logger.Debug($"OnCurrentSourceEvent : {e.sourceID}");
-				state = ECurrentSourceState.CURRENT;
+				state = ECurrentSourceState.Selected;
 			}
 
 			// Update(state) decides whether a redraw is needed, so an unchanged state causes no

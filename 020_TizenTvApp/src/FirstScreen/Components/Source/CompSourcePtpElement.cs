@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private CompSourcePtp parent;
         public string title;
         public string rawTitle;
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.INITIAL;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         public CompSourcePtpElement(Entity entity)
             : base(entity)
@@ -40,10 +40,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             SourceInfo info = parent.SourceInfo;
             bool isCurrent = false;
 
-            if (currentSourceState == ECurrentSourceState.INITIAL)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 isCurrent = SourceManager.GetInstance().IsCurrentSource(info);
-                this.currentSourceState = isCurrent ? ECurrentSourceState.YES : ECurrentSourceState.NO;
+                this.currentSourceState = isCurrent ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrent = currentSourceState == ECurrentSourceState.YES ? true : false;
+                isCurrent = currentSourceState == ECurrentSourceState.Selected ? true : false;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -84,10 +84,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
                 // The plain launcher gets only source and title; the current state and icon are
                 // not put into its data.
-                UIJson = SourceLauncher(sourceData, EComponentType.PTP);
+                UIJson = SourceLauncher(sourceData, EComponentType.SourceLauncher);
             }
             Logger.Debug(UIJson);
-            rawTitle = SourceRawTitle(sourceData, EComponentType.PTP);
+            rawTitle = SourceRawTitle(sourceData, EComponentType.SourceLauncher);
             Logger.Debug(String.Format("ID: [{0}]   rawTitle: [{1}]", parent.ID, rawTitle));
             // Must run after UIJson is assigned, since the title is parsed out of it.
             ExtractTitle();
@@ -124,7 +124,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Update(ECurrentSourceState.INITIAL);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // While ShowPopup() returns true, selecting does nothing more: no KPI is sent and the
             // source is not changed.
-            if (Util.Valsalin.ShowPopup())
+            if (Common.Util.Valsalin.ShowPopup())
             {
             }
             else
@@ -296,7 +296,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // fields below read the cached SourceInfo.
             SourceManager.GetInstance().GetSourceInfo(InstanceID, out SourceInfo sourceInfo);
 
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.INPUT, sourceInfo.SourceType.ToString(),
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, sourceInfo.SourceType.ToString(),
                 out Tuple<string, string, string, string, string> sourceInfoInResource);
 
             var multilang = ResourceSource.EditMenu();
@@ -357,13 +357,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 Logger.Debug($"{e.sourceID} is not mine!!!");
 
-                state = ECurrentSourceState.IDLE;
+                state = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug($"OnCurrentSourceEvent : {e.sourceID}");
 
-                state = ECurrentSourceState.READY;
+                state = ECurrentSourceState.Selected;
             }
 
             if (CurrentElement is CompSourceRvuElement element)

@@ -3,7 +3,7 @@ using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using EModeType = Tizen.Tv.App.FirstScreen.Manager.Source.ECurrentSourceState;
 
 
@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (currentSourceState == EModeType.Unknown)
             {
                 isCurrent = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrent ? EModeType.IsCurrent : EModeType.NotCurrent;
+                this.currentSourceState = isCurrent ? EModeType.Selected : EModeType.Unselected;
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     Logger.Debug("No change on currentSourceState : " + currentSourceState.ToString());
                     return false;
                 }
-                isCurrent = currentSourceState == EModeType.IsCurrent;
+                isCurrent = currentSourceState == EModeType.Selected;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -85,12 +85,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 commonData.source = sourceInfo.SourceType.ToString();
                 commonData.title = (sourceInfo.EditName != null) ? sourceInfo.EditName : (sourceInfo.DetectedName != null) ? sourceInfo.DetectedName : null;
-                UIJson = ResourceSource.SourceLauncher(commonData, EComponentType.Small);
+                UIJson = ResourceSource.SourceLauncher(commonData, EComponentType.SourceLauncher);
             }
 
             Logger.Debug(UIJson);
             // Computed from whatever fields were set above, so it is shorter for the small layout.
-            rawTitle = ResourceSource.SourceRawTitle(commonData, EComponentType.Small);
+            rawTitle = ResourceSource.SourceRawTitle(commonData, EComponentType.SourceLauncher);
             Logger.Debug($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
             // For debugging

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent, false);
             SourceManager.GetInstance().RegisterEventHandler(delegateCurrentSourceEvent);
 
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.CONFIG_INT_TVPORTAL_NUM_OF_VIRTUAL_SERVICE, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
             Singleton<TVKeyManager>.GetInstance().RegisterEventHandler(this);
         }
 
@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             Logger.Info("");
 
             Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler(this);
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.CONFIG_INT_TVPORTAL_NUM_OF_VIRTUAL_SERVICE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NumOfVirtualService, this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
                 // The resource is looked up by the Type() name, so TV and TVPlus resolve to
                 // different resources.
-                ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.COMPONENTTYPE_SOURCE, Type().ToString(), out var resInfo);
+                ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, Type().ToString(), out var resInfo);
                 SourceManager.GetInstance().ChangeSource(InstanceID, Tuple.Create(resInfo.Item1, resInfo.Item2));
             }
         }
@@ -273,7 +273,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             Logger.Info("SourceType : " + type);
             switch (type)
             {
-                case ESourceType.STB:
+                case ESourceType.TV:
                     return false;
                 default:
                     break;
@@ -321,21 +321,32 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
         }
 
+        // The TV source is neither editable nor a USB device, so its menu offers neither item.
+        public void DelegateGetDetailInformation(out ResourceSource.UsbDetailInfo viewInfo)
+        {
+            viewInfo = null;
+        }
+
+        public void DelegateGetPayloadForEditMenu(out Dictionary<string, string> payload)
+        {
+            payload = null;
+        }
+
         public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
         {
             // The provider type is forced to STB before the set-up payload is built.
-            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.CONFIG_INT_SOURCE_PROVIDER_TYPE, Convert.ToInt32(ESourceType.STB));
+            ConfigAdapter.GetInstance().SetConfigInt(ConfigAdapter.EIntKey.SetupTvSourceType, Convert.ToInt32(ESourceType.TV));
 
-            SourceManager.GetInstance().GetBrandNameForSTB(ESourceType.STB, out var brandList);
+            SourceManager.GetInstance().GetBrandNameForSTB(ESourceType.TV, out var brandList);
             // The first non-null of the first two brand entries becomes the deeplink; a null list
             // writes no deeplink, but the payload is still returned.
             if (brandList?[0] != null)
             {
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CONFIG_STR_CLOUD_SERVICE_DEEPLINK, brandList[0]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandList[0]);
             }
             else if(brandList?[1] != null)
             {
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CONFIG_STR_CLOUD_SERVICE_DEEPLINK, brandList[1]);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.SetupTvBrandName, brandList[1]);
             }
             payload = new Dictionary<string, string> { { "type", "PROVIDER_SETUP" } };
         }
@@ -344,7 +355,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // Events for any other source ID reset the element to CLEAR, so only the matching ID
             // leaves it IN_USE.
-            ECurrentSourceState newState = ECurrentSourceState.CLEAR;
+            ECurrentSourceState newState = ECurrentSourceState.Unselected;
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");
@@ -352,7 +363,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                newState = ECurrentSourceState.IN_USE;
+                newState = ECurrentSourceState.Selected;
             }
 
             CompSourceTVElement element = this.CurrentElement as CompSourceTVElement;
@@ -378,7 +389,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             switch (key)
             {
-                case ConfigAdapter.EIntKey.CONFIG_INT_TVPORTAL_NUM_OF_VIRTUAL_SERVICE:
+                case ConfigAdapter.EIntKey.NumOfVirtualService:
                     // The element and item refresh happens in OnVirtualServiceEvent through
                     // EventManager rather than in this callback.
                     EventManager.Send(OnVirtualServiceEvent, new EventManager.Object(this, changedValue));
@@ -397,7 +408,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public ETVType Type()
         {
-            bool res = ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONFIG_INT_TVPORTAL_NUM_OF_VIRTUAL_SERVICE, out var changedValue);
+            bool res = ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumOfVirtualService, out var changedValue);
             // TVPlus needs both a successful config read and a positive virtual-service count; a
             // failed read or a count of 0 falls back to TV.
             return (res && changedValue > 0) ? ETVType.TVPlus : ETVType.TV;

@@ -1,6 +1,6 @@
 using System;
 
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using Newtonsoft.Json.Linq;
 
 using Tizen.Tv.App.FirstScreen.Common;
@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
     class CompSourceTVElement : Element
     {
         private CompSourceTV parent;
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.UNKNOWN;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
         public string rawTitle;
 
         public bool tvKeyEnabled = false;
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             if (parent != null && parent.IsOriginalComponent())
             {
-                Menu = SourceMenuCreator.CreateSubMenuList((SourceComponent)parent, Menu);
+                Menu = SourceMenuCreator.CreateSubMenuList((CompSourceTV)parent, Menu);
             }
 
             // Operator info must be loaded before the first Update, which reads tvKeyEnabled to
@@ -48,10 +48,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             bool isCurrentSource = false;
 
             // update without parameter
-            if (currentSourceState == ECurrentSourceState.UNKNOWN)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(parent.InstanceID);
-                this.currentSourceState = isCurrentSource ? ECurrentSourceState.CURRENT : ECurrentSourceState.NOT_CURRENT;
+                this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == ECurrentSourceState.CURRENT);
+                isCurrentSource = (currentSourceState == ECurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 extra.current_source = isCurrentSource;
                 // An operator logo replaces the input icon, so the icon is drawn smaller.
                 extra.icon_downscale = tvKeyEnabled;
-                UIJson = isMovableState ? ResourceSource.ResourceSource.SourceLauncherMovable(extra) : ResourceSource.ResourceSource.SourcePreview(extra);
+                UIJson = isMovableState ? ResourceSource.SourceLauncherMovable(extra) : ResourceSource.SourcePreview(extra);
 
                 // The operator name and logo overwrite the generated title and focused icon. If
                 // the JSON fails to parse, the unmodified layout is kept.
@@ -98,13 +98,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             else
             {
                 extra.source = parent.Type().ToString();
-                UIJson = ResourceSource.ResourceSource.SourceLauncher(extra, EComponentType.CURRENT_SOURCE_INFO);
+                UIJson = ResourceSource.SourceLauncher(extra, EComponentType.SourceLauncher);
             }
             Logger.Debug(UIJson);
 
             // rawTitle comes from the resource data, not the JSON, so it never carries the
             // operator name.
-            rawTitle = ResourceSource.ResourceSource.SourceRawTitle(extra, EComponentType.CURRENT_SOURCE_INFO);
+            rawTitle = ResourceSource.SourceRawTitle(extra, EComponentType.SourceLauncher);
             Logger.Debug("ID: [" + parent.ID + "]   rawTitle: [" + rawTitle + "]");
             return true;
         }
@@ -113,13 +113,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             if (parent.IsOriginalComponent())
             {
-                Menu = SourceMenuCreator.CreateSubMenuList((SourceComponent)parent, Menu);
+                Menu = SourceMenuCreator.CreateSubMenuList((CompSourceTV)parent, Menu);
             }
         }
 
         public override void Update()
         {
-            Update(ECurrentSourceState.UNKNOWN);
+            Update(ECurrentSourceState.Unknown);
         }
 
         /// <summary>

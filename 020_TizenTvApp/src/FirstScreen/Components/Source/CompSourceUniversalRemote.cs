@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             Logger.Debug("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.mbr-app")
             {
@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
             else
             {
-                string appControlReplyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APPCONTROL_REPLY_DATA);
+                string appControlReplyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlReplyData);
                 Logger.Debug("AppControlReplyData: " + appControlReplyData);
                 if (appControlReplyData == null || appControlReplyData == "")
                 {

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            UIJson = ResourceSource.ResourceSource.SourcePreviewWithoutExtension(CompSourceUniversalRemote.UNIVERSAL_REMOTE);
+            UIJson = ResourceSource.SourcePreviewWithoutExtension(CompSourceUniversalRemote.UNIVERSAL_REMOTE);
             Logger.Debug(UIJson);
 
             ExtractTitle();

@@ -1,10 +1,9 @@
 using System;
 using Newtonsoft.Json.Linq;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using static ResourceSource.SourceConstantValue;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
@@ -16,7 +15,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private CompSourceUsb parent;
         public string title;
         public string rawTitle;
-        private ECurrentSourceState currentSourceState = ECurrentSourceState.Undefined;
+        private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
         /// <summary>
         /// Constructor of CompSourceUsbElement
@@ -45,10 +44,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // Undefined forces a fresh lookup from SourceManager, so the cached state is always
             // refreshed; any other value is trusted as given.
-            if (currentSourceState == ECurrentSourceState.Undefined)
+            if (currentSourceState == ECurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = (isCurrentSource == true) ? ECurrentSourceState.Current : ECurrentSourceState.NotCurrent;
+                this.currentSourceState = (isCurrentSource == true) ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
             }
             else
             {
@@ -60,7 +59,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == ECurrentSourceState.Current) ? true : false;
+                isCurrentSource = (currentSourceState == ECurrentSourceState.Selected) ? true : false;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -91,13 +90,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 data.source = this.parent.SourceInfo.SourceType.ToString();
                 data.title = sourceInfo.UsbDeviceName ?? sourceInfo.EditName ?? null;
-                UIJson = SourceLauncher(data, EComponentType.CLONE);
+                UIJson = SourceLauncher(data, EComponentType.SourceLauncher);
             }
             Logger.Debug(UIJson);
 
             // The raw title is always built with the CLONE type, whichever layout was chosen
             // above.
-            rawTitle = SourceRawTitle(data, EComponentType.CLONE);
+            rawTitle = SourceRawTitle(data, EComponentType.SourceLauncher);
             Logger.Debug(string.Format("ID: [{0}]   rawTitle: [{1}]", parent.ID, rawTitle));
             ExtractTitle();
             return true;
@@ -143,7 +142,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // Undefined makes the current-source state be looked up again, so this call always
             // rebuilds.
-            Update(ECurrentSourceState.Undefined);
+            Update(ECurrentSourceState.Unknown);
         }
     }
 }

@@ -1,8 +1,6 @@
-using CSFS.Common;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using System;
 using System.Collections.Generic;
-using Tizen.TV.Framework.SDK.Common;
 using Tizen.TV.System.Mbr;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
@@ -332,12 +330,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");
-                state = ECurrentSourceState.IDLE;
+                state = ECurrentSourceState.Unselected;
             }
             else
             {
                 Logger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = ECurrentSourceState.CURRENT;
+                state = ECurrentSourceState.Selected;
             }
 
             CompSourceWIDIElement element = CurrentElement as CompSourceWIDIElement;

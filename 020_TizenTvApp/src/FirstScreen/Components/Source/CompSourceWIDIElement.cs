@@ -1,5 +1,5 @@
 using System;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 		public string title;
 		public string rawTitle;
 
-		private ECurrentSourceState currentSourceState = ECurrentSourceState.Init;
+		private ECurrentSourceState currentSourceState = ECurrentSourceState.Unknown;
 
 		public CompSourceWIDIElement(Entity entity) : base(entity)
 		{
@@ -38,10 +38,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 		{
 			SourceInfo sourceInfo = parent.SourceInfo;
 			bool isCurrentSource = false;
-			if (currentSourceState == ECurrentSourceState.Init)
+			if (currentSourceState == ECurrentSourceState.Unknown)
 			{
 				isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-				this.currentSourceState = isCurrentSource ? ECurrentSourceState.Yes : ECurrentSourceState.No;
+				this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
 			}
 			else
 			{
@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 					Logger.Debug("No change on currentSourceState : " + currentSourceState.ToString());
 					return false;
 				}
-				isCurrentSource = currentSourceState == ECurrentSourceState.Yes;
+				isCurrentSource = currentSourceState == ECurrentSourceState.Selected;
 				this.currentSourceState = currentSourceState;
 			}
 
@@ -82,14 +82,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 						source = sourceInfo.SourceType.ToString(),
 						title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null,
 					};
-				UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.EComponentType.WIDI);
+				UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.EComponentType.SourceLauncher);
 			}
 
 			Logger.Debug(UIJson);
 
 			// Built from whichever data object was used for the card, so on the launcher path it
 			// sees only source and title.
-			rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.EComponentType.WIDI);
+			rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.EComponentType.SourceLauncher);
 			Logger.Debug(string.Format("ID: [{0}]   rawTitle: [{1}]", parent.ID, rawTitle));
 
 			ExtractTitle();
@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 		/// </summary>
 		public override void Update()
 		{
-			Update(ECurrentSourceState.Init);
+			Update(ECurrentSourceState.Unknown);
 		}
 	}
 }

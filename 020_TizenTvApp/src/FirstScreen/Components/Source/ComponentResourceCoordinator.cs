@@ -15,24 +15,24 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public void CoordinateIconPath(SourceInfo sourceInfo, out Tuple<string, string, string> info)
         {
             //Edit
-            if ((sourceInfo.Conditions & EInstalledCondition.EDIT) == EInstalledCondition.EDIT ||
-                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners))
+            if ((sourceInfo.Conditions & ESourceCondition.Edited) == ESourceCondition.Edited ||
+                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX))
             {
                 Logger.Debug("try to get Edit resources");
                 try
                 {
                     var type = SourceManager.GetInstance().SourceCategory(sourceInfo).ToString();
-                    if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners)
+                    if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX)
                     {
                         // Forces the AVATAR_HOME_USB menu item for edited Cables-and-Tuners
                         // sources.
-                        type = EEditMenuItem.AVATAR_HOME_USB.ToString();
+                        type = EEditMenuItem.CABLE_BOX.ToString();
                     }
                     EEditMenuItem deviceType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(type);
 
                     // The edited device type is used only when it is set and no brand logo exists;
                     // otherwise it falls to the brand step.
-                    if (string.IsNullOrEmpty(sourceInfo.EditDeviceType) || (sourceInfo.Conditions & EInstalledCondition.BRAND) == EInstalledCondition.BRAND)
+                    if (string.IsNullOrEmpty(sourceInfo.EditDeviceType) || (sourceInfo.Conditions & ESourceCondition.BrandLogo) == ESourceCondition.BrandLogo)
                     {
                         Logger.Error("Edited, but need to keep Original Source Icon Info");
                         // go to check BRAND LOGO data
@@ -40,12 +40,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     else
                     {
                         Tuple<string, string, string> dispatchInfo = null;
-                        ResourceSource.GetEditMenuResource(deviceType, ref dispatchInfo);
+                        ResourceSource.GetEditMenuResource(deviceType, out dispatchInfo);
                         // Item1 is null for edited Cables-and-Tuners or an INVALID type; the other
                         // two are BasePath-prefixed.
                         info = new Tuple<string, string, string>(
-                                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CablesAndTuners) 
-                                    ? null : ((deviceType == EEditMenuItem.INVALID) ? null : ResourceSource.SharedBasePath() + dispatchInfo.Item1), 
+                                (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX) 
+                                    ? null : ((deviceType == EEditMenuItem.None) ? null : ResourceSource.SharedBasePath() + dispatchInfo.Item1), 
                                 ResourceSource.BasePath() + dispatchInfo.Item2, 
                                 ResourceSource.BasePath() + dispatchInfo.Item3);
                         return;
@@ -59,24 +59,24 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             //Brand Logo
-            if ((sourceInfo.Conditions & EInstalledCondition.BRAND) == EInstalledCondition.BRAND)
+            if ((sourceInfo.Conditions & ESourceCondition.BrandLogo) == ESourceCondition.BrandLogo)
             {
                 Logger.Debug("try to get Brand Logo resources");
                 try
                 {
-                    var nullCandidatePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.NULL_CANDIDATE);
+                    var nullCandidatePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Source);
 
                     // A null res throws on Item1 and the catch moves on to the MBR step.
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.NULL_CANDIDATE, sourceInfo.DetectedName, out var res);
-                    var path = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.EDIT);
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.EDIT, sourceInfo.DetectedName, out var editRes);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Source, sourceInfo.DetectedName, out var res);
+                    var path = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceInfo.DetectedName, out var editRes);
                     // Without an EDIT brand logo, Items 2 and 3 come from the category's edit-menu
                     // icons.
                     if (editRes == null)
                     {
                         var type = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(sourceInfo.SourceCategory.ToString());
                         Tuple<string, string, string> dispatchInfo = null;
-                        ResourceSource.GetEditMenuResource(type, ref dispatchInfo);
+                        ResourceSource.GetEditMenuResource(type, out dispatchInfo);
 
                         info = new Tuple<string, string, string>(nullCandidatePath + res.Item1, ResourceSource.BasePath() + dispatchInfo.Item2, ResourceSource.BasePath() + dispatchInfo.Item3);
                     }
@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             //MBR
-            if ((sourceInfo.Conditions & EInstalledCondition.MBR) == EInstalledCondition.MBR)
+            if ((sourceInfo.Conditions & ESourceCondition.Mbr) == ESourceCondition.Mbr)
             {
                 Logger.Debug("try to get MBR resources");
                 try
@@ -105,7 +105,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     // Parsed ignoring case; an unrecognised mode throws and is only logged.
                     var mode = (EMbrActivityMode)Enum.Parse(typeof(EMbrActivityMode), activityMode.ToString(), true);
                     Tuple<string, string, string> sourceDispatchInfo = null;
-                    ResourceSource.GetActivityModeResource(mode, ref sourceDispatchInfo);
+                    ResourceSource.GetActivityModeResource(mode, out sourceDispatchInfo);
                     // A null lookup leaves info to the final null assignment.
                     if (sourceDispatchInfo != null)
                     {

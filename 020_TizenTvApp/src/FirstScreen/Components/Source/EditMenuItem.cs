@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.Edit);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.Edit);
         }
     }
 }

@@ -77,18 +77,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             { ESourceType.AV1, CompSourceAV.CLASS_ID },
             { ESourceType.AV2, CompSourceAV.CLASS_ID },
             { ESourceType.AV3, CompSourceAV.CLASS_ID },
-            { ESourceType.Component1, CompSourceComponent.CLASS_ID },
-            { ESourceType.Component2, CompSourceComponent.CLASS_ID },
-            { ESourceType.Component3, CompSourceComponent.CLASS_ID },
+            { ESourceType.COMP1, CompSourceComponent.CLASS_ID },
+            { ESourceType.COMP2, CompSourceComponent.CLASS_ID },
+            { ESourceType.COMP3, CompSourceComponent.CLASS_ID },
             { ESourceType.HDMI1, CompSourceHdmi.CLASS_ID },
             { ESourceType.HDMI2, CompSourceHdmi.CLASS_ID },
             { ESourceType.HDMI3, CompSourceHdmi.CLASS_ID },
             { ESourceType.HDMI4, CompSourceHdmi.CLASS_ID },
             { ESourceType.USB, CompSourceUsb.CLASS_ID },
-            { ESourceType.PCShare, CompSourcePtp.CLASS_ID },
-            { ESourceType.MediaShare, CompSourceDlna.CLASS_ID },
-            { ESourceType.AnyView, CompSourceRvu.CLASS_ID },
-            { ESourceType.Widi, CompSourceWIDI.CLASS_ID }
+            { ESourceType.PTP, CompSourcePtp.CLASS_ID },
+            { ESourceType.DLNA, CompSourceDlna.CLASS_ID },
+            { ESourceType.RVU, CompSourceRvu.CLASS_ID },
+            { ESourceType.WIDI, CompSourceWIDI.CLASS_ID }
         };
 
         private static readonly List<string> fileSizeUnit = new List<string> { "B", "KB", "MB", "GB", "TB" };

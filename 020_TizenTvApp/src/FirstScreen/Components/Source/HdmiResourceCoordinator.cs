@@ -1,7 +1,7 @@
 using System;
 using Tizen.Tv.App.FirstScreen.Components.Source;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
-using ResourceSource;
+using static Tizen.Tv.App.FirstScreen.Components.Source.ResourceSource;
 using Tizen.Tv.App.FirstScreen.Common;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public void CoordinateIconPath(SourceInfo sourceInfo, out Tuple<string, string, string> info)
         {
-            Tuple<string, string, string> editBrandLogoTup = null, editMenuTup = null, activityModeTup = null;
+            Tuple<string, string, string> editMenuTup = null, activityModeTup = null;
 
             var editDeviceType = sourceInfo.EditDeviceType;
             var activityModeData = SourceManager.GetInstance().MbrActivityMode(sourceInfo);
@@ -24,14 +24,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             // Soundbar category, or an edited type of "Receiver" or "STB", takes the edit branch
             // even without Has_Edit_Icons, but only when an edited type is set at all.
-            bool isMultiviewDevice = editDeviceType != null && (sourceCategory == ESourceCategory.Soundbar || editDeviceType == "Receiver" || editDeviceType == "STB");
+            bool isMultiviewDevice = editDeviceType != null && (sourceCategory == ESourceCategory.HOME_THEATER || editDeviceType == "Receiver" || editDeviceType == "STB");
 
-            bool hasBrandLogo = sourceInfo.Conditions.HasFlag(ESourceCondition.Has_Brand_Logo)
-                ? BrandLogo.GetInstance().HasBrandLogo(BrandLogo.EBrandLogoType.Edit, sourceInfo.DetectedName) : false;
+            bool hasBrandLogo = sourceInfo.Conditions.HasFlag(ESourceCondition.BrandLogo)
+                ? BrandLogo.GetInstance().HasBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceInfo.DetectedName) : false;
 
             // Tried first: a successful edit lookup returns before brand logo or activity mode are
             // considered.
-            if ((sourceInfo.Conditions & ESourceCondition.Has_Edit_Icons) == ESourceCondition.Has_Edit_Icons ||
+            if ((sourceInfo.Conditions & ESourceCondition.Edited) == ESourceCondition.Edited ||
                 isMultiviewDevice)
             {
                 Logger.Debug($"try to get Edit resources");
@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     var editResKey = sourceCategory.ToString();
                     if (isMultiviewDevice) {
                         Logger.Debug($"HSM Device is {editDeviceType}");
-                        editResKey = EEditMenuItem.HomeSyncMultiView.ToString();
+                        editResKey = EEditMenuItem.HOME_THEATER.ToString();
                     }
                     EEditMenuItem itemType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem($"{editResKey}");
                     // With no edited type and an edit brand logo available, the edit branch is
@@ -64,16 +64,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             }
 
-            if ((sourceInfo.Conditions & ESourceCondition.Has_Brand_Logo) == ESourceCondition.Has_Brand_Logo)
+            if ((sourceInfo.Conditions & ESourceCondition.BrandLogo) == ESourceCondition.BrandLogo)
             {
                 Logger.Debug($"try to get Brand Logo resources");
                 try
                 {
-                    var originBasePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Original);
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Original, sourceInfo.DetectedName, out Tuple<string, string> originBrandLogoTup);
+                    var originBasePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Source);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Source, sourceInfo.DetectedName, out Tuple<string, string> originBrandLogoTup);
 
-                    var editBasePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Edit);
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Edit, sourceInfo.DetectedName, out editBrandLogoTup);
+                    var editBasePath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher);
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceInfo.DetectedName, out Tuple<string, string> editBrandLogoTup);
 
                     // Without an edit brand logo, the first path stays the original logo and the
                     // other two come from the generic edit icons for the source category.
@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             // Only used when no earlier step returned and an activity mode is set.
-            if ((sourceInfo.Conditions & ESourceCondition.Has_MBR_Source_Icons) == ESourceCondition.Has_MBR_Source_Icons
+            if ((sourceInfo.Conditions & ESourceCondition.Mbr) == ESourceCondition.Mbr
                 && activityModeData != ESourceMbrActivityMode.None)
             {
                 Logger.Debug($"try to get MBR resources");

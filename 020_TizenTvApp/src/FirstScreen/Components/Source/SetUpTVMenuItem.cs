@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             base.OnSelected();
 
             // When the popup is shown, the wizard is not launched.
-            if (Util.Valsalin.ShowPopup())
+            if (Common.Util.Valsalin.ShowPopup())
             {
                 return;
             }
@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.SetUpThisTV);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.SetUpTV);
         }
     }
 }

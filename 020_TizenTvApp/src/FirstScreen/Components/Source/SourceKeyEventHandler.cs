@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public void OnBPIEvent(BPIEvent e)
         {
-            if (e == BPIEvent.KEY_SOURCE)
+            if (e == BPIEvent.KeySource)
             {
                 // Ignores the key unless the source layer component is still valid.
                 if (CompSourceCommon.IsValidComponent(CompSourceLayer.CLASS_ID, this.sourceLayerComponent))
@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                         Common.Logger.Debug("currentSourceComponentID is null ---> Set To TV!!!");
                         // Without a current source ID, the TV (main) source is taken as current so
                         // the cycle still has a starting point.
-                        currentSourceComponentID = CompSourceCommon.GenerateComponentID(ESourceType.SOURCE_MAIN, ESourceType.SOURCE_MAIN.ToString());
+                        currentSourceComponentID = CompSourceCommon.GenerateComponentID(ESourceType.TV, ESourceType.TV.ToString());
                     }
 
                     /* Get Next Source Component ID */
@@ -334,7 +334,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     // Hands the change to EventManager with first priority instead of switching
                     // here on the timer thread. The ID travels as the first element of an object
                     // array.
-                    EventManager.Send(DoSourceChange, new EventManager.Object(this, new object[] { toBeSetFocusedComponentID }), EventManager.Priority.First);
+                    EventManager.Send(DoSourceChange, new EventManager.Object(this, new object[] { toBeSetFocusedComponentID }), EventManager.Priority.High);
                 }
             }
 
@@ -372,7 +372,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private bool FlagTtsEnable()
         {
             bool isTTSEnabled = false;
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.ACC_TTS, out isTTSEnabled);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.Tts, out isTTSEnabled);
 
             return isTTSEnabled;
         }
@@ -394,38 +394,38 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 // null component makes the change a no-op.
                 switch (SourceManager.GetInstance().SourceType(sourceIDNext))
                 {
-                    case ESourceType.SOURCE_MAIN:
+                    case ESourceType.TV:
                         (sourceComponentNext as CompSourceTV)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_AV1:
-                    case ESourceType.SOURCE_AV2:
-                    case ESourceType.SOURCE_AV3:
+                    case ESourceType.AV1:
+                    case ESourceType.AV2:
+                    case ESourceType.AV3:
                         (sourceComponentNext as CompSourceAV)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_COMP1:
-                    case ESourceType.SOURCE_COMP2:
-                    case ESourceType.SOURCE_COMP3:
+                    case ESourceType.COMP1:
+                    case ESourceType.COMP2:
+                    case ESourceType.COMP3:
                         (sourceComponentNext as CompSourceComponent)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_HDMI1:
-                    case ESourceType.SOURCE_HDMI2:
-                    case ESourceType.SOURCE_HDMI3:
-                    case ESourceType.SOURCE_HDMI4:
+                    case ESourceType.HDMI1:
+                    case ESourceType.HDMI2:
+                    case ESourceType.HDMI3:
+                    case ESourceType.HDMI4:
                         (sourceComponentNext as CompSourceHdmi)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_USB:
+                    case ESourceType.USB:
                         (sourceComponentNext as CompSourceUsb)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_PTP:
+                    case ESourceType.PTP:
                         (sourceComponentNext as CompSourcePtp)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_DLNA:
+                    case ESourceType.DLNA:
                         (sourceComponentNext as CompSourceDlna)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_RVU:
+                    case ESourceType.RVU:
                         (sourceComponentNext as CompSourceRvu)?.DoSourceChange();
                         break;
-                    case ESourceType.SOURCE_WIDI:
+                    case ESourceType.WIDI:
                         (sourceComponentNext as CompSourceWIDI)?.DoSourceChange();
                         break;
                     default:

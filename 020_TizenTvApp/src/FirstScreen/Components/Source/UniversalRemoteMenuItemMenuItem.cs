@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             base.OnSelected();
 
             // When the popup is shown, the remote app is not launched.
-            if (Util.Valsalin.ShowPopup())
+            if (Common.Util.Valsalin.ShowPopup())
             {
                 return;
             }
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.UniversalRemote);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.UniversalRemote);
         }
     }
 }

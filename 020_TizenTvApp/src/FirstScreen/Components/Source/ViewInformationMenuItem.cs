@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public ViewInformationMenuItem(DelegateGetDetailInformation handler)
         {
-            VoiceType = VoiceMenuType.ViewInformation;
+            VoiceType = VoiceMenuType.Information;
 
             Handler = handler;
 
@@ -34,9 +34,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public string UpdateViewInformation()
         {
-            Handler(out ResourceSource.ResourceSource.UsbDetailInfo info);
+            Handler(out ResourceSource.UsbDetailInfo info);
 
-            string usb_detail_info = ResourceSource.ResourceSource.UsbDetailInfoResource(info);
+            string usb_detail_info = ResourceSource.UsbDetailInfoResource(info);
             Logger.Debug(string.Format("USB Detail Info : {0}", usb_detail_info));
 
             return usb_detail_info;
@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.ResourceSource.MenuTitle(ResourceSource.ResourceSource.EMenuItem.ViewInformation);
+            Title = ResourceSource.MenuTitle(ResourceSource.EMenuItem.ViewInformation);
         }
     }
 }

@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
 using Config = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
+    // Inside the namespace, so that Log is this alias and not the platform's Tizen.Log.
+    using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
     public static partial class ResourceSource
     {
         /// <summary>
@@ -895,7 +896,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 // Config language codes starting with "en_" switch to the "<key>_EN" entry and a
                 // two-line title. Only CONNECTION_GUIDE and UNIVERSAL_REMOTE have such entries, so
                 // other keys fail the lookup and return JSON with only the type.
-                if (Config.GetInstance().GetConfigStr(Config.EStrKey.SOURCE_LANGUAGE, out value) && value.StartsWith("en_")) {
+                if (Config.GetInstance().GetConfigStr(Config.EStrKey.MenuLanguage, out value) && value.StartsWith("en_")) {
                     var sourcePreviewInfoEN = new Tuple<EComponentType, string>(EComponentType.SourcePreview, key + "_EN");
                     item.title = ResourceHelper.Text(resourceTable[sourcePreviewInfoEN].Item1) + "\n" +
                                 ResourceHelper.Text(resourceTable[sourcePreviewInfoEN].Item5);

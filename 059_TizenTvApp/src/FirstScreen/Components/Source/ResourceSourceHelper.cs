@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
-using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
 using FS = Tizen.Tv.App.FirstScreen.Text.Resources;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
+    // Inside the namespace, so that Log is this alias and not the platform's Tizen.Log.
+    using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
     /// <summary>
     /// The ResourceSource.
     /// Resource resource handling in this

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Source
 {
+    // Inside the namespace, so that Log is this alias and not the platform's Tizen.Log.
+    using Log = Tizen.Tv.App.FirstScreen.Common.Logger;
     /// <summary>
     /// The ResourceSource.
     /// Resource resource handling in this
