@@ -1,10 +1,8 @@
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Update;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components.Apps;
 using Newtonsoft.Json;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.SystemInformation;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
 namespace Tizen.Tv.App.FirstScreen.Components

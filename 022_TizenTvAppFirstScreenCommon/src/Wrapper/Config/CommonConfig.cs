@@ -760,6 +760,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonBoolKey.Add(ConfigAdapter.EBoolKey.ModifyChannelInfo, "memory/tv-viewer/modify_channel_info");
             commonBoolKey.Add(ConfigAdapter.EBoolKey.ValsalinVodRunning, "memory/org.tizen.ug-mheg/running-valsalin-vod");
             commonBoolKey.Add(ConfigAdapter.EBoolKey.AutoInitializeDone, "memory/eden/hotel/cloning/auto_initialize_done");
+            commonBoolKey.Add(ConfigAdapter.EBoolKey.CompAppsRunning, "memory/first_screen/comp_apps_running");
 
             // Every mapped key gets a null notifier entry, so registration can tell a known key
             // with no subscription from an unknown key.
@@ -911,6 +912,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             commonStrKey.Add(ConfigAdapter.EStrKey.LogLaunch, "db/first_screen/log_launch");
             commonStrKey.Add(ConfigAdapter.EStrKey.MountPathName, "db/first_screen/mount_path_name");
             commonStrKey.Add(ConfigAdapter.EStrKey.WizardDone, "memory/wizard/wizard_done");
+            commonStrKey.Add(ConfigAdapter.EStrKey.HomeGuideLastInputForRecents, "db/first_screen/homeguide_last_input_for_recents");
+            commonStrKey.Add(ConfigAdapter.EStrKey.PreviewServerAddr, "db/first_screen/preview_server_addr");
 
             // Creates the null notifier entries for the text keys, as for yes/no.
             foreach (var item in commonStrKey)

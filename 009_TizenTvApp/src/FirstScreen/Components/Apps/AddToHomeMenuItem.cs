@@ -1,4 +1,4 @@
-using Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
+using static Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
 using Tizen.Tv.App.FirstScreen.Components;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Apps
@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         string childId;
         public AddToHomeMenuItem(string id)
         {
-            VoiceType = VoiceMenuType.Apps_AddToHome;
+            VoiceType = VoiceMenuType.AddToHome;
             childId = id;
         }
 

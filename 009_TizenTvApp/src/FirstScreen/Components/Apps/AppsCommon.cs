@@ -29,28 +29,28 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
 		public void RegisterConfigChange()
 		{
-			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.LAST_SERVICE, this);
-			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.MOST_RECENT_FG_APP, this);
-			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.LAST_SERVICE_APP_RESUME, this);
+			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.LastService, this);
+			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.MostRecentFg, this);
+			ConfigAdapter.GetInstance().RegisterConfigStrChanged (ConfigAdapter.EStrKey.LastServiceAppResume, this);
 
-			ConfigAdapter.GetInstance().RegisterConfigIntChanged (ConfigAdapter.EIntKey.FIRST_SCREEN_SETTINGS_USEMODE, this);
+			ConfigAdapter.GetInstance().RegisterConfigIntChanged (ConfigAdapter.EIntKey.UseMode, this);
 		}
 
 		public void UnRegisterConfigChange()
 		{
 
-			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.LAST_SERVICE, this);
-			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.MOST_RECENT_FG_APP, this);
-			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.LAST_SERVICE_APP_RESUME, this);
+			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.LastService, this);
+			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.MostRecentFg, this);
+			ConfigAdapter.GetInstance().UnregisterConfigStrChanged (ConfigAdapter.EStrKey.LastServiceAppResume, this);
 
-			ConfigAdapter.GetInstance().UnregisterConfigIntChanged (ConfigAdapter.EIntKey.FIRST_SCREEN_SETTINGS_USEMODE, this);
+			ConfigAdapter.GetInstance().UnregisterConfigIntChanged (ConfigAdapter.EIntKey.UseMode, this);
 		}
 
 		public void OnChange(ConfigAdapter.EIntKey key, int changedValue)
 		{
 			switch(key)
 			{
-			case ConfigAdapter.EIntKey.FIRST_SCREEN_SETTINGS_USEMODE:
+			case ConfigAdapter.EIntKey.UseMode:
 				OnChangeUseMode(key, changedValue);
 				break;
 			default:
@@ -62,21 +62,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 		{
 			switch(key)
 			{
-			case ConfigAdapter.EStrKey.LAST_SERVICE:
+			case ConfigAdapter.EStrKey.LastService:
 				OnLastServiceChanged(key, changedValue);
 				break;
 
-			case ConfigAdapter.EStrKey.MOST_RECENT_FG_APP:
+			case ConfigAdapter.EStrKey.MostRecentFg:
 				OnMostRecentFgChanged(key, changedValue);
 				break;
 
-			case ConfigAdapter.EStrKey.LAST_SERVICE_APP_RESUME:
+			case ConfigAdapter.EStrKey.LastServiceAppResume:
 				OnLastServiceAppResumeChanged(key, changedValue);
 				break;
 			default:
 				// Any key not handled above throws. A key added to RegisterConfigChange needs a
 				// case here too.
-				throw new System.Exception(string.Format("Unknown key:{0}", key));
+				throw new global::System.Exception(string.Format("Unknown key:{0}", key));
 			}
 
 		}
@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
 			string currentSource;
 
-			ConfigAdapter.GetInstance().GetConfigStr (ConfigAdapter.EStrKey.HOMEGUIDE_LAST_INPUT_FOR_RECENTS, out currentSource);
+			ConfigAdapter.GetInstance().GetConfigStr (ConfigAdapter.EStrKey.HomeGuideLastInputForRecents, out currentSource);
 
 			Logger.Debug (string.Format ("currentSource:{0} / changedValue:{1}", currentSource, changedValue));
 
@@ -132,7 +132,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 				JObject NewCurrentSource = new JObject();
 				NewCurrentSource.Add("source_type", "app-source");
 
-				ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HOMEGUIDE_LAST_INPUT_FOR_RECENTS, NewCurrentSource.ToString());
+				ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HomeGuideLastInputForRecents, NewCurrentSource.ToString());
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 			JObject NewCurrentSource = new JObject();
 			NewCurrentSource.Add("source_type", "app-source");
 
-			ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HOMEGUIDE_LAST_INPUT_FOR_RECENTS, NewCurrentSource.ToString());
+			ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HomeGuideLastInputForRecents, NewCurrentSource.ToString());
 		}
 
 		private void OnLastServiceAppResumeChanged(ConfigAdapter.EStrKey key, string changedValue)
@@ -181,7 +181,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 			JObject NewCurrentSource = new JObject();
 			NewCurrentSource.Add("source_type", "app-source");
 
-			ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HOMEGUIDE_LAST_INPUT_FOR_RECENTS, NewCurrentSource.ToString());
+			ConfigAdapter.GetInstance().SetConfigStr (ConfigAdapter.EStrKey.HomeGuideLastInputForRecents, NewCurrentSource.ToString());
 		}
 
 		/// <summary>

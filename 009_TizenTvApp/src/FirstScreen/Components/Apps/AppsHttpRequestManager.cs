@@ -173,17 +173,17 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 						// これは98x52と140x78の2倍で表示させることを想定して決められたものである。そのため以下のリソースの取得をしている。
 						// iconNormal_normal_98_52
 						// iconSelect_normal_140_78
-						data.normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconNormal_normal_94_94);
-						data.focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconSelect_normal_138_138);
+						data.normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.SquareIconNormalSize);
+						data.focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.SquareIconFocusedSize);
 					}
 					else
 					{
-						data.normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconNormal_normal_98_52);
-						data.focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconSelect_normal_140_78);
+						data.normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasLauncherNormalSize);
+						data.focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasLauncherFocusedSize);
 					}
 
                     // To support accelerator's app per language
-                    data.acceleratorIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconAccelerator_normal_250_250);
+                    data.acceleratorIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasAcceleratorNormalSize);
 
 					// AppsDataの値がNull、空白の場合以下の処理をする。
 					// ① WASアプリのTizen.tv.xmlの<fs:service><fs:acceleratorIcon></>で指定されているアイコンを取ってくる。
@@ -313,9 +313,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 			// check Did it have icon info from server ?
 			if (appsAcceleratorList.ContainsKey(storeId) == true)
 			{
-				appsAcceleratorList[storeId].normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconNormal_normal_98_52);
-				appsAcceleratorList[storeId].focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconSelect_normal_140_78);
-                appsAcceleratorList[storeId].acceleratorIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.iconAccelerator_normal_250_250);
+				appsAcceleratorList[storeId].normalIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasLauncherNormalSize);
+				appsAcceleratorList[storeId].focusedIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasLauncherFocusedSize);
+                appsAcceleratorList[storeId].acceleratorIcon = WebApp.GetWasIcon(wasInfo, WebApp.EWasIconType.WasAcceleratorNormalSize);
 
 				// For icon download after installation, it need UI thread due to FileDownloader
 				Singleton<AppsRecommendManager>.GetInstance().UpdateAppInfo(storeId);

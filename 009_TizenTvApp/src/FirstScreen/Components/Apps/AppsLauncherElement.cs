@@ -23,8 +23,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         /// </summary>
         private string UIData()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.UIType, out int uiType);
-            return ResourceApps.Data(ResourceApps.EUIType.Focus, uiType);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out int uiType);
+            return ResourceApps.Data(ResourceApps.EUIType.LAUNCHER, uiType);
         }
     }
 }

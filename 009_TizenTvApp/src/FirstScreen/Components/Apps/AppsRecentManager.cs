@@ -78,16 +78,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         public void RegisterConfigChange()
         {
             ConfigAdapter.GetInstance().RegisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsAppInstall,
+                ConfigAdapter.EStrKey.AppInstall,
                 this);
             ConfigAdapter.GetInstance().RegisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsAppUnInstall,
+                ConfigAdapter.EStrKey.AppUnInstall,
                 this);
             ConfigAdapter.GetInstance().RegisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsRecent,
+                ConfigAdapter.EStrKey.AppRecentChanged,
                 this);
             ConfigAdapter.GetInstance().RegisterConfigIntChanged(
-                ConfigAdapter.EIntKey.FSAppsDefaultDisclaimerAgree,
+                ConfigAdapter.EIntKey.DefaultDisclaimerAgree,
                 this);
         }
 
@@ -95,13 +95,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.FSAppsAppInstall:
+                case ConfigAdapter.EStrKey.AppInstall:
                     OnAppInstallChange(key, changedValue);
                     break;
-                case ConfigAdapter.EStrKey.FSAppsAppUnInstall:
+                case ConfigAdapter.EStrKey.AppUnInstall:
                     OnAppUnInstallChange(key, changedValue);
                     break;
-                case ConfigAdapter.EStrKey.FSAppsRecent:
+                case ConfigAdapter.EStrKey.AppRecentChanged:
                     OnAppRecentChanged(key, changedValue);
                     break;
                 default:
@@ -115,7 +115,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             switch (key)
             {
-                case ConfigAdapter.EIntKey.FSAppsDefaultDisclaimerAgree:
+                case ConfigAdapter.EIntKey.DefaultDisclaimerAgree:
                     OnDisclaimerAgree(key, changedValue);
                     break;
                 default:
@@ -126,16 +126,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         public void UnRegisterConfigChange()
         {
             ConfigAdapter.GetInstance().UnregisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsAppInstall,
+                ConfigAdapter.EStrKey.AppInstall,
                 this);
             ConfigAdapter.GetInstance().UnregisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsAppUnInstall,
+                ConfigAdapter.EStrKey.AppUnInstall,
                 this);
             ConfigAdapter.GetInstance().UnregisterConfigStrChanged(
-                ConfigAdapter.EStrKey.FSAppsRecent,
+                ConfigAdapter.EStrKey.AppRecentChanged,
                 this);
             ConfigAdapter.GetInstance().UnregisterConfigIntChanged(
-                ConfigAdapter.EIntKey.FSAppsDefaultDisclaimerAgree,
+                ConfigAdapter.EIntKey.DefaultDisclaimerAgree,
                 this);
         }
 
@@ -202,7 +202,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         public void OnAppInstallChange(ConfigAdapter.EStrKey key, string storeId)
         {
             ConfigAdapter.GetInstance().GetConfigStr(
-                ConfigAdapter.EStrKey.FSWizardWizardMode,
+                ConfigAdapter.EStrKey.WizardMode,
                 out string wizardMode);
             Logger.Debug(string.Format("wizardMode:{0}", wizardMode));
 
@@ -256,7 +256,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             }
 
             ConfigAdapter.GetInstance().GetConfigInt(
-                ConfigAdapter.EIntKey.FSAppsDefaultDisclaimerAgree,
+                ConfigAdapter.EIntKey.DefaultDisclaimerAgree,
                 out int defaultDisclaimerAgree);
 
             // A disclaimer value of 0 is treated as the setup page being active, and the recent
@@ -269,10 +269,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
             bool appsSyncState = AppSyncManager.CheckAppsSyncState();
             ConfigAdapter.GetInstance().GetConfigInt(
-                ConfigAdapter.EIntKey.FSEmulAppsEnable,
+                ConfigAdapter.EIntKey.SdkEmulator,
                 out int isEmul);
             ConfigAdapter.GetInstance().GetConfigBool(
-                ConfigAdapter.EBoolKey.FSCPIsForCP,
+                ConfigAdapter.EBoolKey.PartnerRelease,
                 out bool isForCP);
             Logger.Debug(string.Format("appsSyncState:{0} / isEmul:{1} / isForCP:{2}",
                 appsSyncState, isEmul, isForCP));
@@ -601,12 +601,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             }
 
             ConfigAdapter.GetInstance().GetConfigInt(
-                ConfigAdapter.EIntKey.FSOperationUseMode,
+                ConfigAdapter.EIntKey.UseMode,
                 out int useMode);
             Logger.Debug(string.Format("useMode :{0}", useMode));
 
             ConfigAdapter.GetInstance().GetConfigInt(
-                ConfigAdapter.EIntKey.FSAppsDefaultDisclaimerAgree,
+                ConfigAdapter.EIntKey.DefaultDisclaimerAgree,
                 out int DefaultDisclaimerAgree);
             Logger.Debug(string.Format("DefaultDisclaimerAgree:{0}", DefaultDisclaimerAgree));
 
@@ -669,13 +669,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                     appsData.title = wasAppInfo.Title;
                     appsData.normalIcon = WebApp.GetWasIcon(
                         wasAppInfo,
-                        WebApp.EWasIconType.EWasIconTypeNormal);
+                        WebApp.EWasIconType.WasLauncherNormalSize);
                     appsData.focusedIcon = WebApp.GetWasIcon(
                         wasAppInfo,
-                        WebApp.EWasIconType.EWasIconTypeFocused);
+                        WebApp.EWasIconType.WasLauncherFocusedSize);
                     appsData.acceleratorIcon = WebApp.GetWasIcon(
                         wasAppInfo,
-                        WebApp.EWasIconType.EWasIconTypeHover);
+                        WebApp.EWasIconType.WasAcceleratorNormalSize);
                     appsData.installedSourceType = wasAppInfo.InstalledSourceType;
                     // New entries always start visible. Visibility is the only thing that
                     // separates shown entries from kept-but-hidden ones in the list.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 using Tizen.Tv.App.FirstScreen.Components;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Apps
@@ -10,12 +10,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
     {
         public ClearAllMenuItem()
         {
-            VoiceType = VoiceMenuType.Apps_ClearAll;
+            VoiceType = VoiceMenuType.ClearAll;
         }
 
         public override void Update()
         {
-            Title = ResourceApps.Text(ResourceApps.ETextType.ClearAll);
+            Title = ResourceApps.Text(ResourceApps.ETextType.RemoveAllTitle);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
         private void ShowConfirmMessageBox()
         {
-            string confirmButtonLabel = ResourceApps.Text(ResourceApps.ETextType.ClearAll);
+            string confirmButtonLabel = ResourceApps.Text(ResourceApps.ETextType.RemoveAllTitle);
             string cancelButtonLabel = ResourceApps.Text(ResourceApps.ETextType.Cancel);
 
             // MessageBox buttons map
@@ -40,11 +40,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                 new Button(cancelButtonLabel, null)                // Cancel button
             };
 
-            string title = ResourceApps.Text(ResourceApps.ETextType.ClearAll);
-            string contents = ResourceApps.Text(ResourceApps.ETextType.ClearAllContents);
+            string title = ResourceApps.Text(ResourceApps.ETextType.RemoveAllTitle);
+            string contents = ResourceApps.Text(ResourceApps.ETextType.RemoveAllMessage);
 
             // The cancel button has no callback, so dismissing just closes the box.
-            MessageBox messageBox = new MessageBox(title, contents, buttons, 1, MessageBox.DimType.LIGHT);
+            MessageBox messageBox = new MessageBox(title, contents, buttons, 1, MessageBox.DimType.Transparent);
             messageBox.Show();
         }
 

@@ -6,7 +6,6 @@ using Tizen.Tv.App.FirstScreen.Presentation.Library;
 using System;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Common.Wrapper.Content;
 using System.Collections.Generic;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Apps
@@ -22,7 +21,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         public CompApps(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
             // Stays true until OnExit clears it.
-            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.IS_COMP_APPS_RUNNING, true);
+            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.CompAppsRunning, true);
             Elements = new Element[]{ new AppsLauncherElement(this) };
             // There is a single launcher element, so it is also the current one.
             CurrentElement = Elements[0];
@@ -44,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             base.OnExit();
             // Cleared here to pair with the constructor, which sets it true.
-            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.IS_COMP_APPS_RUNNING, false);
+            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.CompAppsRunning, false);
             UnregisterUpdateHandler();
         }
 
@@ -57,7 +56,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             var curSourceServiceType = SourceManager.GetInstance().CurrentSourceServiceType();
             string lastServiceAppBooting;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LAST_SERVICE_APP_BOOTING, out lastServiceAppBooting);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LastServiceAppBooting, out lastServiceAppBooting);
             Logger.Debug("CompWebApp LastServiceAppBooting: " + lastServiceAppBooting + ", serviceType:" + curSourceServiceType);
             // The app store check comes first, so its priority 100 wins over the streaming
             // source's 4 when both hold.
@@ -67,7 +66,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                 Logger.Debug("CompApps :" + lastServiceAppBooting + " priority:" + priority);
                 return true;
             }
-            else if (curSourceServiceType == ESourceServiceType.NETFLIX)
+            else if (curSourceServiceType == ESourceServiceType.AppSource)
             {
                 priority = 4;
                 Logger.Debug("CompApps :" + lastServiceAppBooting + " priority:" + priority);

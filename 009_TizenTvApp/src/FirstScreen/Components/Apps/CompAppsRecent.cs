@@ -4,7 +4,6 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.TV.DownloadableApplications;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Presentation.StatusWindow;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Apps
 {

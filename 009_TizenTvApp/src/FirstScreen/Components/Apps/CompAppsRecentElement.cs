@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             preview.focused_icon = appsRecentData.acceleratorIcon;
             preview.type = "ImagePreview";
 
-            return ResourceApps.Data(ResourceApps.EUIType.AcceleratorLayer, preview);
+            return ResourceApps.Data(ResourceApps.EUIType.PREVIEW, preview);
         }
 
         public string CompAppsRecentTitle()

@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             preview.focused_icon = appsRecommendData.acceleratorIcon;
             preview.type = "ImagePreview";
 
-            return ResourceApps.Data(ResourceApps.EUIType.AcceleratorLayer, preview);
+            return ResourceApps.Data(ResourceApps.EUIType.PREVIEW, preview);
         }
 
         public string CompAppsRecommendTitle()

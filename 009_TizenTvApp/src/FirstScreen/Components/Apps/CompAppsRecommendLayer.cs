@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.EventManager;
+using static Tizen.Tv.App.FirstScreen.Common.EventManager;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Apps
@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                 Singleton<AppsRecommendManager>.GetInstance().HasUpdateAppsConfiguration();
                     
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Logger.Exception(e);
             }

@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
         private string UIData()
         {
-            return ResourceApps.Data(ResourceApps.EUIType.CardMake, 0);
+            return ResourceApps.Data(ResourceApps.EUIType.RECENT_LAYER, 0);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Presentation.MenuItem;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using Tizen.Tv.App.FirstScreen.Presentation;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Common;
 
@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         string instanceId;
         public RemoveMenuItem(string id)
         {
-            VoiceType = VoiceMenuType.Apps_Remove;
+            VoiceType = VoiceMenuType.Remove;
             instanceId = id;
         }
 
@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             try
             {
-                string confirmButtonLabel = ResourceApps.Text(ResourceApps.ETextType.Delete);
+                string confirmButtonLabel = ResourceApps.Text(ResourceApps.ETextType.PopupRemove);
                 string cancelButtonLabel = ResourceApps.Text(ResourceApps.ETextType.Cancel);
 
                 // MessageBox buttons map
@@ -45,10 +45,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                     new Button(cancelButtonLabel, null)                // Cancel button
                 };
 
-                string title = ResourceApps.Text(ResourceApps.ETextType.Delete);
+                string title = ResourceApps.Text(ResourceApps.ETextType.PopupRemove);
                 string contents = ContentsText();
 
-                MessageBox messageBox = new MessageBox(title, contents, buttons, 1, MessageBox.DimType.LIGHT);
+                MessageBox messageBox = new MessageBox(title, contents, buttons, 1, MessageBox.DimType.Transparent);
                 messageBox.Show();
             }
             catch (Exception e)
@@ -63,7 +63,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         /// </summary>
         private string ContentsText()
         {
-            string contents = ResourceApps.Text(ResourceApps.ETextType.RemoveContents);
+            string contents = ResourceApps.Text(ResourceApps.ETextType.RemoveMessage);
             AppsData appsData = Singleton<AppsRecentManager>.GetInstance().AppsDataById(instanceId);
             string title = "";
             if (appsData != null)

@@ -1,7 +1,7 @@
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 using System.Collections.Generic;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         private Component parentComponent;
         public ClearAllMenuItem(Component parentComponent, string userId)
         {
-            this.VoiceType = MenuItem.VoiceMenuType.Normal;
+            this.VoiceType = MenuItem.VoiceMenuType.None;
             this.parentComponent = parentComponent;
             this.userId = userId;
             Logger.Debug(string.Format("parentComponent : {0}", parentComponent.InstanceID));
@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
 
         public override void Update()
         {
-            this.Title = ResourceInternet.Text(ResourceInternet.ETextType.Clear_All);
+            this.Title = ResourceInternet.Text(ResourceInternet.ETextType.ClearAllMenu);
         }
         public override void OnSelected()
         {
@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
 
         private void ShowConfirmMessageBox()
         {
-            string succesBtnText = ResourceInternet.Text(ResourceInternet.ETextType.Clear_All_Popup);
+            string succesBtnText = ResourceInternet.Text(ResourceInternet.ETextType.PopupClearAll);
             string cancelBtnText = ResourceInternet.Text(ResourceInternet.ETextType.Cancel);
 
             // The cancel button has no handler, so choosing it only closes the box.
@@ -43,8 +43,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 new Button(succesBtnText, OnConfirmButtonSelected), new Button(cancelBtnText, null)
             };
 
-            string titleText = ResourceInternet.Text(ResourceInternet.ETextType.Clear_All_Popup);
-            string message = ResourceInternet.Text(ResourceInternet.ETextType.Clear_all_history_that_have_been_saved_will_be_deleted_in_this_mobile_accellerators);
+            string titleText = ResourceInternet.Text(ResourceInternet.ETextType.PopupClearAll);
+            string message = ResourceInternet.Text(ResourceInternet.ETextType.ClearAllMessage);
 
             // The 1 passed here is forwarded to MessageBox unchanged; its meaning is defined by
             // MessageBox.

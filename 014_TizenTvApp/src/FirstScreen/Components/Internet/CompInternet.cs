@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.ResourceInternet;
+using static Tizen.Tv.App.FirstScreen.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
 {
@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 return;
             }
 
-            if (Message.Show(Message.EType.NETWORK_DISABLE, "org.tizen.browser"))
+            if (Message.Show(Message.EType.NetworkDisable, "org.tizen.browser"))
             {
                 Logger.Debug("NetworkDisable return");
                 return;

@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             string[] items = null;
             try
             {
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CONF_KEY_SETUP_PREVIEW_SERVER_ADDR, out var url);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PreviewServerAddr, out var url);
                 // Null and empty both count as unset, leaving only the recommend layer.
                 if (url != null && url != "")
                 {

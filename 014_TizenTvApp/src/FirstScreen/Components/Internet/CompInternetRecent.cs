@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                     AppLauncher.LaunchWebBrowser(internetData.url);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 Logger.Exception(e);
                 AppLauncher.LaunchApp("org.tizen.browser", null, false);

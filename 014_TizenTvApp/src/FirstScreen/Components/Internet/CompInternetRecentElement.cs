@@ -2,7 +2,7 @@ using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Common;
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Components;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
 {
@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 // The page snapshot serves as the focused image.
                 inputData.focused_icon = internetRecentData.snapshot_data;
             }
-            return ResourceInternet.Data(ResourceInternet.EUIType.Internet, inputData);
+            return ResourceInternet.Data(ResourceInternet.EUIType.PREVIEW, inputData);
         }
     }
 }

@@ -1,6 +1,6 @@
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.ResourceInternet;
+using static Tizen.Tv.App.FirstScreen.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
 {

@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         }
         public override void Update()
         {
-            UIJson = ResourceInternet.Data(ResourceInternet.EUIType.UI_RECENT);
+            UIJson = ResourceInternet.Data(ResourceInternet.EUIType.RECENT_LAYER);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             }
             Logger.Debug("Recommend:" + inputData.title);
             Logger.Debug("Recommend:" + inputData.focused_icon);
-            return ResourceInternet.Data(ResourceInternet.EUIType.Internet, inputData);
+            return ResourceInternet.Data(ResourceInternet.EUIType.PREVIEW, inputData);
         }
     }
 }

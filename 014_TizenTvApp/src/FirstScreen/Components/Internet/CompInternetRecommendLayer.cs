@@ -1,7 +1,7 @@
 using System;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.ResourceInternet;
+using static Tizen.Tv.App.FirstScreen.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
 {

@@ -12,7 +12,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         }
         public override void Update()
         {
-            UIJson = ResourceInternet.Data(ResourceInternet.EUIType.UI_RECOMMEND);
+            UIJson = ResourceInternet.Data(ResourceInternet.EUIType.RECOMMEND_LAYER);
         }
     }
 }

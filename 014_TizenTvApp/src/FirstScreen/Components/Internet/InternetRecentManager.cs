@@ -50,15 +50,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         {
             Logger.Debug("InternetRecentManager");
             LoadRemoveData();
-            ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.INTERNET_PRE_LOAD, this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.INTERNET_RECENT, this);
+            ConfigAdapter.GetInstance().RegisterConfigBoolChanged(ConfigAdapter.EBoolKey.BrowserRecentUpdate, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.BrowserRecent, this);
         }
 
         ~InternetRecentManager()
         {
             Logger.Debug("~InternetRecentManager");
-            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.INTERNET_PRE_LOAD, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.INTERNET_RECENT, this);
+            ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(ConfigAdapter.EBoolKey.BrowserRecentUpdate, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.BrowserRecent, this);
         }
 
         public void OnChange(ConfigAdapter.EStrKey key, string changedValue)
@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         public void OnChange(ConfigAdapter.EBoolKey key, bool changedValue)
         {
             string atoken;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.A_TOKEN, out atoken);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.Atoken, out atoken);
             Logger.Debug($"atoken exists:{!string.IsNullOrEmpty(atoken)}");
             bool isRunning = Applications.ApplicationManager.IsRunning("org.tizen.browser");
             Logger.Debug($"isRunning:{isRunning.ToString()} /key: {key.ToString()} /changedValue: {changedValue.ToString()}");
@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             // Setting the flag back to true fires this handler again with true, and that call
             // returns early. This line runs even when sending failed, but only after the browser
             // and token checks have passed.
-            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.INTERNET_PRE_LOAD, true);
+            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.BrowserRecentUpdate, true);
         }
 
         public void RegisterEventHandler(ChangeDataHandler eventHandler)
@@ -136,7 +136,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             try
             {
                 Logger.Debug();
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.INTERNET_RECENT, out string browserRecent);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, out string browserRecent);
                 // "0" counts the same as no stored history. The method returns null in this case
                 // and on any exception. It returns an empty array when every entry is filtered
                 // out.
@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
 
                 // The stored history string is cleared before the current entries are marked
                 // removed.
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.INTERNET_RECENT, "");
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, "");
                 List<InternetRecentData> tmpList = new List<InternetRecentData>();
                 if (removeDataDB.ContainsKey(userId))
                 {
@@ -406,7 +406,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         {
             string loginUid = "";
             int isEmulator;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.IS_EMULATOR, out isEmulator);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SdkEmulator, out isEmulator);
             // On the emulator no SSO lookup is made and the uid is "".
             if (isEmulator == 1)
             {
@@ -422,7 +422,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 Logger.Error(ne);
                 loginUid = "";
             }
-            catch (System.InvalidOperationException ie)
+            catch (global::System.InvalidOperationException ie)
             {
                 Logger.Debug("MESSAGE :" + ie);
                 loginUid = "";

@@ -243,7 +243,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             DownloadDone listener = new DownloadDone();
             lock (autolock)
             {
-               string srcUrl = downloadManager.GetPath(internetData.icon);
+               string srcUrl = downloadManager.GetPath(internetData.icon, false);
                 Logger.Debug(string.Format("internetData.icon:{0} => srcUrl:{1}", internetData.icon, srcUrl));
                 // An empty path from GetPath means the icon is not cached yet, so only then is a
                 // download requested.

@@ -1,7 +1,7 @@
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
-using Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
+using static Tizen.Tv.App.FirstScreen.Presentation.MessageBox;
 using System.Collections.Generic;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Internet
@@ -14,13 +14,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         private string instanceId;
         public RemoveMenuItem(string instanceId)
         {
-            this.VoiceType = MenuItem.VoiceMenuType.Delete;
+            this.VoiceType = MenuItem.VoiceMenuType.Remove;
             this.instanceId = instanceId;
         }
 
         public override void Update()
         {
-            this.Title = ResourceInternet.Text(ResourceInternet.ETextType.Remove);
+            this.Title = ResourceInternet.Text(ResourceInternet.ETextType.RemoveMenu);
         }
         public override void OnSelected()
         {
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
 
         private void ShowConfirmMessageBox()
         {
-            string succesBtnText = ResourceInternet.Text(ResourceInternet.ETextType.Remove_Popup);
+            string succesBtnText = ResourceInternet.Text(ResourceInternet.ETextType.PopupRemove);
             string cancelBtnText = ResourceInternet.Text(ResourceInternet.ETextType.Cancel);
 
             List<Button> buttons = new List<Button>()
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 new Button(succesBtnText, OnConfirmButtonSelected), new Button(cancelBtnText, null)
             };
 
-            string titleText = ResourceInternet.Text(ResourceInternet.ETextType.Remove_Popup);
+            string titleText = ResourceInternet.Text(ResourceInternet.ETextType.PopupRemove);
 
             MessageBox messageBox = new MessageBox(titleText, ContentsText(), buttons, 1, MessageBox.DimType.Transparent);
             messageBox.Show();
@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         private string ContentsText()
         {
             // The Delete text is a format string; the page title fills its {0} slot.
-            string text = ResourceInternet.Text(ResourceInternet.ETextType.Delete);
+            string text = ResourceInternet.Text(ResourceInternet.ETextType.RemoveMessage);
             InternetRecentData internetData = InternetRecentManager.Instance.InternetDataById(instanceId);
             string title = "";
             // If the entry has already gone, an empty title is shown instead of failing.
