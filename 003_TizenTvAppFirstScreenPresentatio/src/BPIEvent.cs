@@ -20,7 +20,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         ChannelScanFinished,
         BixbyChooserRequest,
         BixbyChooserHide,
-        BixbyChooserDestroy
+        BixbyChooserDestroy,
+        COLD_BOOT
     };
 
     public interface OnBPIListener

@@ -2,7 +2,7 @@ using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
-using static ResourceAds;
+using static Tizen.Tv.App.FirstScreen.Components.Ads.ResourceAds;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Ads
 {
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
             // JSON with just the title.
             InputData inputData = new InputData
             {
-                type = EType.IMAGE,
+                type = EType.Launcher,
                 title = customTitle,
                 imageUrl = adsData?.imageUrl,
                 playImageUrl = adsData?.playImageUrl,

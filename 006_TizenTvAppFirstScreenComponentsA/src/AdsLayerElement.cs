@@ -1,5 +1,5 @@
 using Tizen.Tv.App.FirstScreen.Presentation;
-using static ResourceAds;
+using static Tizen.Tv.App.FirstScreen.Components.Ads.ResourceAds;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Ads
 {
@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 
         public override void Update()
         {
-            UIJson = Data(EType.IMAGE_TITLE, title);
+            UIJson = Data(EType.Layer, title);
         }
     }
 } // Tizen.Tv.App.FirstScreen.Components.Ads

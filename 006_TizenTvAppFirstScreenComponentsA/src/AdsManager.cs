@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
         {
             Logger.Debug("RequestAdsData start");
 
-            if (false == Singleton<Util.Disclaimer>.GetInstance().IsDisclaimerAgreeDefault())
+            if (false == Singleton<Disclaimer>.GetInstance().IsDisclaimerAgreeDefault())
             {
                 Logger.Debug("ads is not available because of DisclaimerRevise");
                 return false;
@@ -119,7 +119,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
                     }
                 default:
                     {
-                        if (false == Util.NetworkUtil.FlagNetworkConnected())
+                        if (false == NetworkUtil.FlagNetworkConnected())
                         {
                             Logger.Debug("Network is disconnected");
                             return false;
@@ -134,7 +134,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
                                                     "\"param_reqs_appid\": \"" + DB.PACKAGE_NAME + "\"," +
                                                     "\"param_reqs_pid\": \"" + REQUEST_PID + "\",";
                             // suspendui is 1 only while the power state is Active, otherwise 0.
-                            if (powerManager.PowerState() == PowerManager.State.Active)
+                            if (powerManager.PowerState() == PowerManager.State.On)
                             {
                                 param_add_data += "\"param_reqs_suspendui\": 1}";
                             }

@@ -1,7 +1,7 @@
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Presentation;
 
-using static ResourceAds;
+using static Tizen.Tv.App.FirstScreen.Components.Ads.ResourceAds;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Ads
 {
@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
             // on the next refresh.
             ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.AdsSettingMenuDescriptionString,
                 out title);
-            UIJson = Data(EType.IMAGE_TITLE, title);
+            UIJson = Data(EType.Layer, title);
         }
     }
 } // Tizen.Tv.App.FirstScreen.Components.Ads

@@ -3,7 +3,6 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.UIControl;
 
 namespace Tizen.Tv.App.FirstScreen.Components.Ads
 {
@@ -26,7 +25,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 		{
 			switch (e)
 			{
-				case BPIEvent.GUI_SHOW:
+				case BPIEvent.Show:
 					Logger.Debug("GUI Show");
 					// This fails until the first GUI_HIDE has registered the handlers, so a show
 					// before any hide keeps the tile hidden.
@@ -44,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 						this.UpdateItem();
 					}
 					break;
-				case BPIEvent.GUI_HIDE:
+				case BPIEvent.Hide:
 					Logger.Debug("GUI Hide");
 					// Closing also registers the handlers, so a later GUI_SHOW can request data.
 					// The handlers are added only once because of the requestAds guard, and

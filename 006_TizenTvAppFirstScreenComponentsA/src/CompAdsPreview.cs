@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 
             // When ShowPopup returns true the selection stops here, and neither the KPI event nor
             // the ad launch is sent.
-            if (Util.Valsalin.ShowPopup())
+            if (Valsalin.ShowPopup())
             {
                 return;
             }

@@ -1,5 +1,5 @@
 using System;
-using ResourceAds;
+using static Tizen.Tv.App.FirstScreen.Components.Ads.ResourceAds;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using System.Collections.Generic;
@@ -44,11 +44,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
             {
                 case EAdsType.AdsPreview:
                 case EAdsType.AppsAdsPreview:
-                    inputData.type = EType.AppsAdsPreview;
+                    inputData.type = EType.Preview;
                     break;
                 default:
                     Logger.Debug("Wrong Type!!! : " + adsData.type.ToString());
-                    inputData.type = EType.AppsAdsPreview;
+                    inputData.type = EType.Preview;
                     break;
             }
             inputData.title = adsData.adText;

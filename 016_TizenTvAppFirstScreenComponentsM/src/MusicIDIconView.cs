@@ -128,20 +128,20 @@ namespace  Tizen.Tv.App.FirstScreen.Components.MusicID
             // BindExtension that carries an extension.
             frameAnimation.FPS = 180;
 
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.Manual_Enlarge_Mode, this);
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.Manual_High_Contrast_Mode, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FocusZoom, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.HighContrast, this);
         }
 
         void InitAccessibility()
         {
             int highContrastvalue = -1;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Manual_High_Contrast_Mode, out highContrastvalue);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out highContrastvalue);
             // Any non-zero value counts as on. Should the read leave the out value untouched, -1
             // would also mean on.
             _highContrast = (highContrastvalue == 0 ? false : true);
 
             int enlargeValue = 0;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Manual_Enlarge_Mode, out enlargeValue);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.FocusZoom, out enlargeValue);
             // Here a read that leaves the value untouched falls back to 0, meaning off.
             _enlarge = (enlargeValue == 0 ? false : true);
         }
@@ -152,11 +152,11 @@ namespace  Tizen.Tv.App.FirstScreen.Components.MusicID
         /// </summary>
         public void OnChange(ConfigAdapter.EIntKey key, int changedValue)
         {
-            if (key == ConfigAdapter.EIntKey.Manual_Enlarge_Mode)
+            if (key == ConfigAdapter.EIntKey.FocusZoom)
             {
                 EnlargeChangeCB(changedValue);
             }
-            else if (key == ConfigAdapter.EIntKey.Manual_High_Contrast_Mode)
+            else if (key == ConfigAdapter.EIntKey.HighContrast)
             {
                 HighContrastChangeCB(changedValue);
             }

@@ -1,6 +1,6 @@
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using ResourceMusicID.Data;
+using Tizen.Tv.App.FirstScreen.Components.MusicID;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
@@ -61,19 +61,19 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 
             // Registration lasts until DisposeItem unregisters it, so a tile dropped without
             // DisposeItem keeps receiving changes.
-            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_ACCESSIBILITY_ENLARGE_MODE_STATE, this);
+            ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.FocusZoom, this);
         }
 
         private void InitAccessibility()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_ACCESSIBILITY_ENLARGE_MODE_STATE, out int enlarge);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.FocusZoom, out int enlarge);
             // Any nonzero value counts as enlarge on.
             _enlarge = (enlarge == 0) ? false : true;
         }
 
         public void OnChange(ConfigAdapter.EIntKey key, int changedValue)
         {
-            if(key == ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_ACCESSIBILITY_ENLARGE_MODE_STATE)
+            if(key == ConfigAdapter.EIntKey.FocusZoom)
             {
                 EnlargeChangeCB(changedValue);
             }
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
             {
                 MusicIDUtil.DisposeAndErase(ref itemOutlineShadow);
             }
-            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.VCONFKEY_SETAPPL_ACCESSIBILITY_ENLARGE_MODE_STATE, this);
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.FocusZoom, this);
         }
         /// <summary>
         /// Returns this so the factory can return the bound view directly; null data leaves the

@@ -3,7 +3,7 @@ using Tizen.Tv.App.FirstScreen.Presentation.Library;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Drawing;
-using ResourceMusicID.Data;
+using Tizen.Tv.App.FirstScreen.Components.MusicID;
 
 namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 {

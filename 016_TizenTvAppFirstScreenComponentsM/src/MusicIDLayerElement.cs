@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 		{
 			// The layer's own JSON never changes with detection state; only its listed children
 			// do.
-			this.UIJson = ResourceMusicID.Data(ResourceMusicID.EUIType.MUSICID_LAYER_NONE);
+			this.UIJson = ResourceMusicID.Data(ResourceMusicID.EUIType.MusicIDLayer);
 		}
 	}
 }

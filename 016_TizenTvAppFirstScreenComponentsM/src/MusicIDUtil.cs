@@ -5,7 +5,7 @@ using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.System.Manager;
-using ResourceMusicID.Data;
+using Tizen.Tv.App.FirstScreen.Components.MusicID;
 
 namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 {
@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
         public static bool IsSupportMusicID()
         {
             // get music ID state and history support state
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.FSC_MUSIC_ID_SUPPORT, out string musicSupport);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MusicInfo, out string musicSupport);
             if(musicSupport == null || musicSupport == "")
             {
                 Logger.Error($"musicSupport is null or is empty");

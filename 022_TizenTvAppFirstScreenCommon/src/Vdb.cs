@@ -20,7 +20,8 @@ namespace Tizen.Tv.App.FirstScreen.Common
             FocusMove = 3,
             ChangeAppLayer = 4,
             AutoVideoPlayPercent = 5,
-            TriggerUserMoving = 6
+            TriggerUserMoving = 6,
+            LauncherAdsWatchPercentage = 7
         }
 
         public enum StringKey

@@ -35,7 +35,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     Ptp,
     Usb,
     Widi,
-    AppSource
+    AppSource,
+    SOURCE_TYPE_SECURE_SOURCE
   };
 
   public enum ESourceType

@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
         private string UIData()
         {
             ResourceDemo res = new ResourceDemo();
-            return res.Data(ResourceDemo.EUIType.DEMO_LAUNCHER);
+            return res.Data(ResourceDemo.EUIType.LAUNCHER);
         }
     }
 

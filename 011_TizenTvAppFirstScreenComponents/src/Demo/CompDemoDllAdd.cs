@@ -55,12 +55,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
         }
 
         /// <summary>
-        /// The AppId "DLL_ADD" is passed with the DLL_ADD resource type.
+        /// The AppId "DLL_ADD" is passed with the PREVIEW resource type.
         /// </summary>
         private string UIData()
         {
             ResourceDemo res = new ResourceDemo();
-            return res.Data(ResourceDemo.EUIType.DLL_ADD, AppId);
+            return res.Data(ResourceDemo.EUIType.PREVIEW, AppId);
         }
     }
 }

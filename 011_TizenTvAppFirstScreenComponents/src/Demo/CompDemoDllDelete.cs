@@ -83,9 +83,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
         private string UIData()
         {
             ResourceDemo res = new ResourceDemo();
-            // This uses the DLL_ADD resource type, so the only difference from the add tile is the
+            // This uses the PREVIEW resource type, so the only difference from the add tile is the
             // AppId "DLL_DELETE".
-            return res.Data(ResourceDemo.EUIType.DLL_ADD, AppId);
+            return res.Data(ResourceDemo.EUIType.PREVIEW, AppId);
         }
     }
 }

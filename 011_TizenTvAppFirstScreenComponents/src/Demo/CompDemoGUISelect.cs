@@ -11,6 +11,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
     using Tizen.Tv.App.FirstScreen.Common.Util;
     using Tizen.Tv.App.FirstScreen.Presentation;
     using Tizen.Tv.App.FirstScreen.Presentation.Library;
+    using ITimer = Tizen.Tv.App.FirstScreen.Presentation.Library.ITimer;
 
     public class CompDemoGUISelect : Component, ITimer, OnBPIListener
     {
@@ -71,13 +72,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
 
         public void OnBPIEvent(BPIEvent e)
         {
-            if (e == BPIEvent.EventGUIShow)
+            if (e == BPIEvent.Show)
             {
                 Logger.Debug("GUI Show");
                 this.UpdateAll();
                 this.timer.Start();
             }
-            else if (e == BPIEvent.EventGUIHide)
+            else if (e == BPIEvent.Hide)
             {
                 Logger.Debug("GUI Hide");
                 this.timer.Stop(true);
@@ -244,8 +245,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
                 case "guilog":
                    // GUI_DEBUG is flipped between 0 and 1 by subtracting it from 1. This assumes
                    // the stored value is already 0 or 1.
-                   Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.GUI_DEBUG, 1 - Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GUI_DEBUG));
-                   BPI.GetInstance().ShowToastDebugPopup(new ToastPopup(String.Format("GUI Log : {0}", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GUI_DEBUG))));
+                   Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.GuiLog, 1 - Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GuiLog));
+                   BPI.GetInstance().ShowToastDebugPopup(new ToastPopup(String.Format("GUI Log : {0}", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GuiLog))));
                    break;
 
                 case "toggle_logging":
@@ -335,10 +336,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
                 case "bixby_chooser":
                     List<BixbyChooserEntity> chooserEntityList = new List<BixbyChooserEntity>
                     {
-                        new ChooserEntitySource(EBixbyAction.BIXBY_CA_SOURCE, EBixbyCompType.TITLE, "HDMI1", "s/livetv@HDMI11/0"),
-                        new ChooserEntitySource(EBixbyAction.BIXBY_CA_SOURCE, EBixbyCompType.TITLE, "HDMI2", "s/livetv@HDMI12/0"),
-                        new ChooserEntitySource(EBixbyAction.BIXBY_CA_SOURCE, EBixbyCompType.TITLE, "HDMI3", "s/livetv@HDMI13/0"),
-                        new ChooserEntitySource(EBixbyAction.BIXBY_CA_SOURCE, EBixbyCompType.TITLE, "HDMI4", "s/livetv@HDMI14/0"),
+                        new ChooserEntitySource(EBixbyAction.CompSetFocus, EBixbyCompType.Source, "HDMI1", "s/livetv@HDMI11/0"),
+                        new ChooserEntitySource(EBixbyAction.CompSetFocus, EBixbyCompType.Source, "HDMI2", "s/livetv@HDMI12/0"),
+                        new ChooserEntitySource(EBixbyAction.CompSetFocus, EBixbyCompType.Source, "HDMI3", "s/livetv@HDMI13/0"),
+                        new ChooserEntitySource(EBixbyAction.CompSetFocus, EBixbyCompType.Source, "HDMI4", "s/livetv@HDMI14/0"),
                     };
 
                     Logger.Error($"Show Bixby chooser {chooserEntityList.Count}");
@@ -403,10 +404,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
                   break;
                 // These resource-package IDs map to fixed preview keys. Every other ID, including
                 // "clock", is used as its own preview key.
-                case DB.PACKAGE_NAME + ".res.tizen-lite":
+                case var id when id == DB.PACKAGE_NAME + ".res.tizen-lite":
                   PreviewId = "GUI_SELECT_TIZEN-LITE";
                   break;
-                case DB.PACKAGE_NAME + ".res.tizen30":
+                case var id when id == DB.PACKAGE_NAME + ".res.tizen30":
                   PreviewId = "GUI_SELECT_TIZEN30";
                   break;
                 default:

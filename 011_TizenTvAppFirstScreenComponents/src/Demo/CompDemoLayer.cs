@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
         private string UIData()
         {
             ResourceDemo res = new ResourceDemo();
-            return res.Data(ResourceDemo.EUIType.DEMO);
+            return res.Data(ResourceDemo.EUIType.DEMO_LAYER);
         }
     }
 
