@@ -124,35 +124,36 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
             SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
-            CommonKeyEnd = 66,
+            Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 67,
 
             // system info keys
-            SystemInfoKeyStart = 67,
-            InfoLinkServerType = 68,
-            RegionKind = 69,
-            NumberOfTuner = 70,
-            NumberOfDtv = 71,
-            NumberOfAtv = 72,
-            EdenQuickSetting = 73,
-            ErrorPopupOnOff = 74,
-            PvrSupported = 75,
-            PanelResolutionHeight = 76,
-            RegionKindEnum = 77,
-            VirtualChannelSupport = 78,
-            DdrMemorySize = 79,
-            NumberOfPreloading = 80,
-            NumberOfDisplay = 81,
-            PlatformSmartType = 82,
-            FlashSize = 83,
-            VoiceRecognitionSupported = 84,
-            TvModelType = 85,
-            GameMode = 86,
-            SystemInfoKeyEnd = 87,
+            SystemInfoKeyStart = 68,
+            InfoLinkServerType = 69,
+            RegionKind = 70,
+            NumberOfTuner = 71,
+            NumberOfDtv = 72,
+            NumberOfAtv = 73,
+            EdenQuickSetting = 74,
+            ErrorPopupOnOff = 75,
+            PvrSupported = 76,
+            PanelResolutionHeight = 77,
+            RegionKindEnum = 78,
+            VirtualChannelSupport = 79,
+            DdrMemorySize = 80,
+            NumberOfPreloading = 81,
+            NumberOfDisplay = 82,
+            PlatformSmartType = 83,
+            FlashSize = 84,
+            VoiceRecognitionSupported = 85,
+            TvModelType = 86,
+            GameMode = 87,
+            SystemInfoKeyEnd = 88,
 
             // system setting key
-            SystemSettingKeyStart = 88,
-            CountrySetting = 89,
-            SystemSettingKeyEnd = 90,
+            SystemSettingKeyStart = 89,
+            CountrySetting = 90,
+            SystemSettingKeyEnd = 91,
         };
 
         /// <summary>
@@ -221,16 +222,19 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             SetupTvBrandName = 56,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (""); the set-up TV menu writes the brand name
             HomeGuideLastInputForRecents = 57,
             PreviewServerAddr = 58,
-            CommonKeyEnd = 59,
+            AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 62,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            LocalSet = 61,
-            SwVersion = 62,
-            SwVersionModel = 63,
-            BuildString = 64,
-            PluginPath = 65,
-            SystemInfoKeyEnd = 66,
+            SystemInfoKeyStart = 63,
+            LocalSet = 64,
+            SwVersion = 65,
+            SwVersionModel = 66,
+            BuildString = 67,
+            PluginPath = 68,
+            SystemInfoKeyEnd = 69,
         };
 
         /// <summary>
