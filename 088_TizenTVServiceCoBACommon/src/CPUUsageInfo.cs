@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e, "GetCpuUsage");
             }

@@ -62,7 +62,7 @@ namespace Tizen.TV.Service.CoBA.Common
                                 FSLogger.Debug("   Check Foreground : " + data.ApplicationId, "_IsForeground");
                             }
                         }
-                        catch (System.Exception ex)
+                        catch (global::System.Exception ex)
                         {
                             FSLogger.Error(ex, "_IsForeground");
                         }
@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 // A failure here, such as the app not running, is treated as "not foreground" and
                 // is not propagated.
@@ -149,11 +149,11 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.ArgumentException e)
+            catch (global::System.ArgumentException e)
             {
                 FSLogger.Debug($"ArgumentException: {e}", "IsRunning");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e, "IsRunning");
             }
@@ -182,7 +182,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error($"Exception: {e}", "IsInstalled");
             }

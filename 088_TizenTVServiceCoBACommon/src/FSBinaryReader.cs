@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     info.Delete();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("Message:" + e.Message);
             }
@@ -94,7 +94,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     info.Delete();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error("Message:" + e.Message);
             }
@@ -139,7 +139,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error("Message:" + e.Message);
                 }
@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error("Message:" + e.Message);
                 }
@@ -205,7 +205,7 @@ namespace Tizen.TV.Service.CoBA.Common
                             version = infoReader.ReadInt32();
                         }
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.Error("Message:" + e.Message);
                     }
@@ -252,7 +252,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 if (writer != null)
                 {
                     FSLogger.Debug($". : {writer.BaseStream}");
-                    System.IO.FileStream fileStream = (writer.BaseStream as FileStream);
+                    global::System.IO.FileStream fileStream = (writer.BaseStream as FileStream);
                     if (fileStream != null)
                     {
                         FSLogger.Debug("Flush");
@@ -268,7 +268,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 Dispose(true);
                 GC.SuppressFinalize(this);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -316,7 +316,7 @@ namespace Tizen.TV.Service.CoBA.Common
                                 version1 = reader1.ReadInt32();
                             }
                         }
-                        catch (System.Exception e)
+                        catch (global::System.Exception e)
                         {
                             FSLogger.Error("Message:" + e.Message);
                         }
@@ -327,7 +327,7 @@ namespace Tizen.TV.Service.CoBA.Common
                                 version2 = reader2.ReadInt32();
                             }
                         }
-                        catch (System.Exception e)
+                        catch (global::System.Exception e)
                         {
                             FSLogger.Error("Message:" + e.Message);
                         }
@@ -353,7 +353,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     int version = reader.ReadInt32();
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                 }
@@ -382,7 +382,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     // stays 0.
                     version = reader.ReadInt32();
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                 }

@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         static void Proxy(object sender, UnhandledExceptionEventArgs args)
         {
-            System.Console.WriteLine("CSFS: UnhandledExceptionHandler Called");
+            global::System.Console.WriteLine("CSFS: UnhandledExceptionHandler Called");
             FSLogger.Debug("CSFS: UnhandledExceptionHandler Called");
             Log.Error("CSFS", "UnhandledExceptionHandler Called");
 

@@ -374,7 +374,7 @@ namespace Tizen.TV.Service.CoBA.Common
             tempfilename = tempfilename.Substring(0, tempsize < 30 ? tempsize : 30);
 
             string filename = String.Format("Exception__{0}__{1}__{2}__{3}__{4}__{5}__{6}__{7}.log"
-                 , applicationId, processname, System.Diagnostics.Process.GetCurrentProcess().Id, threadname, tempfilename, buildstring, model, exceptionindex);
+                 , applicationId, processname, global::System.Diagnostics.Process.GetCurrentProcess().Id, threadname, tempfilename, buildstring, model, exceptionindex);
 
             return filename;
         }
@@ -402,7 +402,7 @@ namespace Tizen.TV.Service.CoBA.Common
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.SwVersionModel, out modemtemp);
             string model = modemtemp;
 
-            string processname = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
+            string processname = global::System.Diagnostics.Process.GetCurrentProcess().ProcessName;
 
             string libraryname = ExceptionFilename(s, memberName, sourceLineNumber, obj);
             string temp = name + "TEMP_" + libraryname;
@@ -421,7 +421,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     using (StreamWriter writer = new StreamWriter(stream))
                     {
                         String temp2 = String.Format("Exception !!! : [{0}] [{1}] {2} {3}\n\n{4}", applicationId,
-                            System.Diagnostics.Process.GetCurrentProcess().Id, level.ToString(), s, Environment.StackTrace);
+                            global::System.Diagnostics.Process.GetCurrentProcess().Id, level.ToString(), s, Environment.StackTrace);
 
                         body = temp2 + "\n\nException:" + sourceFilePath + "/" + memberName + "(" + sourceLineNumber + ")";
                         body += "\nEnd of exception\n";
@@ -672,7 +672,7 @@ namespace Tizen.TV.Service.CoBA.Common
             FSLogger.Debug("Write Seriailog");
 
             string errorstring = String.Format("Exception !!! : [{0}] [{1}] [{2}] {3} {4}", applicationId,
-                System.Diagnostics.Process.GetCurrentProcess().Id, ExceptionFilename(s, memberName, sourceLineNumber, obj), level.ToString(), s);
+                global::System.Diagnostics.Process.GetCurrentProcess().Id, ExceptionFilename(s, memberName, sourceLineNumber, obj), level.ToString(), s);
 
             InternalLog.Error(TAG, "-------------------\r\n" + errorstring);
 
@@ -748,7 +748,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// ordering is kept. dlog and the hardware logger always print on the calling thread.
         /// </summary>
         internal static void Puts(LogLevel level, String tag, String s,
-            string memberName, string sourceFilePath, int sourceLineNumber, bool sync = false, Object obj = null)
+            [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0, bool sync = false, Object obj = null)
         {
             // dloginittime shifts the stopwatch-relative microseconds onto the dlog time base.
             long currentTime = CurrentTime() + dloginittime;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Diagnostics;
-using ErrorCode = Tizen.Applications.Messages.MessagePortErrorCode;
 using EventArgs = Tizen.Applications.Messages.MessageReceivedEventArgs;
 
 namespace Tizen.TV.Service.CoBA.Common

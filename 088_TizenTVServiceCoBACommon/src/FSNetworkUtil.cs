@@ -116,7 +116,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 connectionState = connection.State;
                 FSLogger.Debug(string.Format("connectionType: {0}, connectionState: {1}", connectionType, connectionState));
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     return true;
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -237,17 +237,17 @@ namespace Tizen.TV.Service.CoBA.Common
                         return WiFiLevel(connectedAP.NetworkInformation.RssiLevel, flagOnline);
                 }
             }
-            catch (System.InvalidOperationException e)
+            catch (global::System.InvalidOperationException e)
             {
                 FSLogger.Debug("InvalidOperationException means no signal: " + e.Message);
                 return Status.WifiNoSignal;
             }
-            catch (System.NotSupportedException ne)
+            catch (global::System.NotSupportedException ne)
             {
                 FSLogger.Debug("System Not Supported: " + ne.Message);
                 return Status.WifiNoSignal;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
                 return Status.WifiNoSignal;
@@ -293,7 +293,7 @@ namespace Tizen.TV.Service.CoBA.Common
             }
             // Reached only for a level outside Level0 to Level4; WiFiStatus catches this and
             // reports WifiNoSignal.
-            throw new System.Exception("Invalid  RssiLevel: " + rssiLevel.ToString());
+            throw new global::System.Exception("Invalid  RssiLevel: " + rssiLevel.ToString());
         }
     }
 }

@@ -112,17 +112,17 @@ namespace Tizen.TV.Service.CoBA.Common
                 EventType et = EventType.Failed;
                 switch (type)
                 {
-                    case AppManager.CallBackEventType.InstallComplete:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                         et = EventType.Success;
                         break;
-                    case AppManager.CallBackEventType.InstallProgress:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_PROGRESS:
                         et = EventType.InProgress;
                         break;
-                    case AppManager.CallBackEventType.DownloadError:
-                    case AppManager.CallBackEventType.InstallError:
+                    case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                         et = EventType.Failed;
                         break;
-                    case AppManager.CallBackEventType.DownloadProgress:
+                    case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                         et = EventType.Downloading;
                         break;                        
                     default:

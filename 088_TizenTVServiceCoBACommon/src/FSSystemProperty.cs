@@ -25,7 +25,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     SystemInfoPlatformTypeE type = (SystemInfoPlatformTypeE)ret;
 
                     FSLogger.Debug($"PlatformSmartType: ({(int)type}) {type}");
-                    isTizenLite = (type == SystemInfoPlatformTypeE.TizenLite);
+                    isTizenLite = (type == SystemInfoPlatformTypeE.TIZENLITE_TYPE);
                 }
                 return isTizenLite.Value;
             }

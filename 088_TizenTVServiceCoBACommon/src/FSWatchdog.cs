@@ -280,7 +280,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             lock (autolock)
                             {
-                                FSLogger.Info($"PP[IN({watchPeriod})] {count} / {System.GC.GetTotalMemory(false)}");
+                                FSLogger.Info($"PP[IN({watchPeriod})] {count} / {(global::System.GC.GetTotalMemory(false))}");
                                 CheckWatchdogHandler();
                                 count++;
                                 MonitorCPU();
@@ -390,12 +390,12 @@ namespace Tizen.TV.Service.CoBA.Common
         *
         * @param name Code Section Name
         */
-        public CheckDeadlock(string name, [System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+        public CheckDeadlock(string name, [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "", [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "", [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
         {
             checkName = name;
             // Registers the current thread, so the watchdog compares against log activity of the
             // thread that built this object.
-            handle = FSThreadWatchdog.GetInstance().Register(name, System.Threading.Thread.CurrentThread, memberName, sourceFilePath, sourceLineNumber);
+            handle = FSThreadWatchdog.GetInstance().Register(name, global::System.Threading.Thread.CurrentThread, memberName, sourceFilePath, sourceLineNumber);
             FSLogger.Puts(LogLevel.DBG, FSLogger.TAG + "-DD", $"CheckDeadlock BEGIN: {name} : {sourceFilePath}:{memberName}({sourceLineNumber})", memberName, sourceFilePath, sourceLineNumber, false);
         }
 
@@ -465,11 +465,11 @@ namespace Tizen.TV.Service.CoBA.Common
         * @param sourceLineNumber  Caller function source line number
         */
         public CheckTime(string name,
-        [System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
-        [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
-        [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+        [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
+        [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
+        [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
         {
-            watch = System.Diagnostics.Stopwatch.StartNew();
+            watch = global::System.Diagnostics.Stopwatch.StartNew();
             FSLogger.Debug("CheckTime BEGIN: " + name, memberName, sourceFilePath, sourceLineNumber);
             this.memberName = memberName;
             this.sourceFilePath = sourceFilePath;
@@ -479,11 +479,11 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         public CheckTime(int hwclock, string name,
-        [System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
-        [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
-        [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+        [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
+        [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
+        [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
         {
-            watch = System.Diagnostics.Stopwatch.StartNew();
+            watch = global::System.Diagnostics.Stopwatch.StartNew();
 
             if (hwclock == 1)
             {
@@ -499,11 +499,11 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         public CheckTime(string name, bool checkdeadlock,
-        [System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
-        [System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
-        [System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+        [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
+        [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
+        [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
         {
-            watch = System.Diagnostics.Stopwatch.StartNew();
+            watch = global::System.Diagnostics.Stopwatch.StartNew();
             FSLogger.Debug("CheckTime BEGIN: " + name, memberName, sourceFilePath, sourceLineNumber);
             this.memberName = memberName;
             this.sourceFilePath = sourceFilePath;
@@ -514,16 +514,16 @@ namespace Tizen.TV.Service.CoBA.Common
 
             if (checkdeadlock)
             {
-                handle = FSThreadWatchdog.GetInstance().Register(name, System.Threading.Thread.CurrentThread, memberName, sourceFilePath, sourceLineNumber);
+                handle = FSThreadWatchdog.GetInstance().Register(name, global::System.Threading.Thread.CurrentThread, memberName, sourceFilePath, sourceLineNumber);
             }
         }
 
-        public void Check([System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
+        public void Check([global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)
         {
             // Converts ticks to microseconds: 1e9 / Frequency gives ns per tick; with Frequency
             // 1e9, 5000 ticks give 5000 ns, then /1000 = 5 us. The integer division loses
             // precision if Frequency does not divide 1e9.
-            var ms = (1000 * 1000 * 1000 / System.Diagnostics.Stopwatch.Frequency * watch.ElapsedTicks) / 1000;
+            var ms = (1000 * 1000 * 1000 / global::System.Diagnostics.Stopwatch.Frequency * watch.ElapsedTicks) / 1000;
             FSLogger.Debug("CheckTime CHECK: " + checkName + " TIME:" + ms + " / " + (ms - prevtime), memberName, sourceFilePath, sourceLineNumber);
             // The next Check prints the time since this one as the second number.
             prevtime = ms;
@@ -531,7 +531,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public void Dispose()
         {
-            var ms = (1000 * 1000 * 1000 / System.Diagnostics.Stopwatch.Frequency * watch.ElapsedTicks) / 1000;
+            var ms = (1000 * 1000 * 1000 / global::System.Diagnostics.Stopwatch.Frequency * watch.ElapsedTicks) / 1000;
             // The name is not part of the key, so two names at the same call site share one total.
             var id = sourceFilePath + sourceLineNumber;
             Int64 total_us = 0;

@@ -82,7 +82,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     // it will generate a "memory leaking" error in kernel level
                     // so, you must close it when your code is shutdown normally or unormally(daemon will call KILL)
                 }
-                catch (Exception e) when ((e is IOException) || (e is System.UnauthorizedAccessException))
+                catch (Exception e) when ((e is IOException) || (e is global::System.UnauthorizedAccessException))
                 {
                     logwriter = null;
 

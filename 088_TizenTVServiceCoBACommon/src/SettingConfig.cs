@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             settingIntKey = new Dictionary<IntKey, SystemSettingsKey>();
 
-            settingIntKey.Add(IntKey.CountrySetting, SystemSettingsKey.TizenInformationCountryCode);
+            settingIntKey.Add(IntKey.CountrySetting, SystemSettingsKey.LocaleCountry);
         }
     }
 }

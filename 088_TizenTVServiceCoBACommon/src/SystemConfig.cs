@@ -82,35 +82,35 @@ namespace Tizen.TV.Service.CoBA.Common
 
             // Add throws on a duplicate key, so listing the same enum twice fails inside the
             // constructor. That failure would stop the adapter singleton from being built.
-            systemBoolKey.Add(BoolKey.TtvSupport, SystemInfoKeye.TtvSupport);
-            systemBoolKey.Add(BoolKey.SpdifSupport, SystemInfoKeye.SpdifSupport);
-            systemBoolKey.Add(BoolKey.OneConnectMiniSupport, SystemInfoKeye.OneConnectMiniSupport);
-            systemBoolKey.Add(BoolKey.MultiTaskingSupport, SystemInfoKeye.MultiTaskingSupport);
-            systemBoolKey.Add(BoolKey.MbrSupport, SystemInfoKeye.MbrSupport);
-            systemBoolKey.Add(BoolKey.HotPlugAutoDetectSupport, SystemInfoKeye.HotPlugAutoDetectSupport);
-            systemBoolKey.Add(BoolKey.HdrSupport, SystemInfoKeye.HdrSupport);
-            systemBoolKey.Add(BoolKey.FrameTv, SystemInfoKeye.FrameTv);
-            systemBoolKey.Add(BoolKey.AmbientScreenSupport, SystemInfoKeye.AmbientScreenSupport);
-            systemBoolKey.Add(BoolKey.CxCoreIrBlasting, SystemInfoKeye.CxCoreIrBlasting);
-            systemBoolKey.Add(BoolKey.BtProfileBtSmartRc, SystemInfoKeye.BtProfileBtSmartRc);
-            systemBoolKey.Add(BoolKey.TheWallSupport, SystemInfoKeye.TheWallSupport);
-            systemBoolKey.Add(BoolKey.AutoMotionPlusSupport, SystemInfoKeye.AutoMotionPlusSupport);
-            systemBoolKey.Add(BoolKey.CxCoreIrOneRemote, SystemInfoKeye.CxCoreIrOneRemote);
-            systemBoolKey.Add(BoolKey.ColorSpaceSupport, SystemInfoKeye.ColorSpaceSupport);
-            systemBoolKey.Add(BoolKey.AiTechSupport, SystemInfoKeye.AiTechSupport);
-            systemBoolKey.Add(BoolKey.B2bOptionSupport, SystemInfoKeye.B2bOptionSupport);
-            systemBoolKey.Add(BoolKey.HotelDataReset, SystemInfoKeye.HotelDataReset);
-            systemBoolKey.Add(BoolKey.HotelMenuDisplay, SystemInfoKeye.HotelMenuDisplay);
-            systemBoolKey.Add(BoolKey.AppsDownloadable, SystemInfoKeye.AppsDownloadable);
-            systemBoolKey.Add(BoolKey.UsbEnable, SystemInfoKeye.UsbEnable);
-            systemBoolKey.Add(BoolKey.HotelAmbientEditable, SystemInfoKeye.EditAmbientSettingMenusInfo);
+            systemBoolKey.Add(BoolKey.TtvSupport, SystemInfoKeye.SystemInfoKeyTtvSupported);
+            systemBoolKey.Add(BoolKey.SpdifSupport, SystemInfoKeye.SystemInfoKeySpdifSupport);
+            systemBoolKey.Add(BoolKey.OneConnectMiniSupport, SystemInfoKeye.SystemInfoKeyOneConnectMiniSupported);
+            systemBoolKey.Add(BoolKey.MultiTaskingSupport, SystemInfoKeye.SystemInfoKeyMultitaskingSupport);
+            systemBoolKey.Add(BoolKey.MbrSupport, SystemInfoKeye.SystemInfoKeyMbrSupport);
+            systemBoolKey.Add(BoolKey.HotPlugAutoDetectSupport, SystemInfoKeye.SystemInfoKeyHotPlugAutoDetectSupport);
+            systemBoolKey.Add(BoolKey.HdrSupport, SystemInfoKeye.SystemInfoKeyHdrSupport);
+            systemBoolKey.Add(BoolKey.FrameTv, SystemInfoKeye.SystemInfoKeyFrameTv);
+            systemBoolKey.Add(BoolKey.AmbientScreenSupport, SystemInfoKeye.SystemInfoKeyAmbientScreenSupport);
+            systemBoolKey.Add(BoolKey.CxCoreIrBlasting, SystemInfoKeye.SystemInfoKeyCxCoreIrBlasting);
+            systemBoolKey.Add(BoolKey.BtProfileBtSmartRc, SystemInfoKeye.SystemInfoKeyBtProfileBtSmartControl);
+            systemBoolKey.Add(BoolKey.TheWallSupport, SystemInfoKeye.SystemInfoKeyTheWallSupport);
+            systemBoolKey.Add(BoolKey.AutoMotionPlusSupport, SystemInfoKeye.SystemInfoKeyMotionPlusSupported);
+            systemBoolKey.Add(BoolKey.CxCoreIrOneRemote, SystemInfoKeye.SystemInfoKeyCxCoreIrOneRemote);
+            systemBoolKey.Add(BoolKey.ColorSpaceSupport, SystemInfoKeye.SystemInfoKeyColorSpaceSupported);
+            systemBoolKey.Add(BoolKey.AiTechSupport, SystemInfoKeye.SystemInfoKeyAiTechSupport);
+            systemBoolKey.Add(BoolKey.B2bOptionSupport, SystemInfoKeye.SystemInfoKeyB2bOptionSupport);
+            systemBoolKey.Add(BoolKey.HotelDataReset, SystemInfoKeye.SystemInfoKeyHotelDataReset);
+            systemBoolKey.Add(BoolKey.HotelMenuDisplay, SystemInfoKeye.SystemInfoKeyHotelMenuDisplay);
+            systemBoolKey.Add(BoolKey.AppsDownloadable, SystemInfoKeye.SystemInfoKeyAppsDownloadable);
+            systemBoolKey.Add(BoolKey.UsbEnable, SystemInfoKeye.SystemInfoKeyUsbEnable);
+            systemBoolKey.Add(BoolKey.HotelAmbientEditable, SystemInfoKeye.SyetemInfoKeyHotelAmbientEditable);
 
             // These hotel keys (4001 and up) sit in the bool SystemInfo range, which ends at 5000.
             // The int and string SystemInfo ranges end at 4000.
-            systemBoolKey.Add(BoolKey.HotelClockTimerType, SystemInfoKeye.HotelClockTimerType);
-            systemBoolKey.Add(BoolKey.HotelGenreTVOnOff, SystemInfoKeye.HotelGenreTVOnOff);
-            systemBoolKey.Add(BoolKey.HotelSecurityModeHdmiEnable, SystemInfoKeye.HotelSecurityModeHdmiEnable);
-            systemBoolKey.Add(BoolKey.HotelPictureMenuLock, SystemInfoKeye.HotelPictureMenuLock);
+            systemBoolKey.Add(BoolKey.HotelClockTimerType, SystemInfoKeye.SystemInfoKeyHotelClockTimerType);
+            systemBoolKey.Add(BoolKey.HotelGenreTVOnOff, SystemInfoKeye.SystemInfoKeyHotelGenreTVOnOff);
+            systemBoolKey.Add(BoolKey.HotelSecurityModeHdmiEnable, SystemInfoKeye.SystemInfoKeyHotelSecurityModeHdmiEnable);
+            systemBoolKey.Add(BoolKey.HotelPictureMenuLock, SystemInfoKeye.SystemInfoKeyHotelPictureMenuLock);
         }
 
         private void InitializeIntKey()
@@ -120,28 +120,28 @@ namespace Tizen.TV.Service.CoBA.Common
 
             systemIntKey = new Dictionary<IntKey, SystemInfoKeye>();
 
-            systemIntKey.Add(IntKey.InfoLinkServerType, SystemInfoKeye.InfoLinkServerType);
-            systemIntKey.Add(IntKey.RegionKind, SystemInfoKeye.RegionKind);
-            systemIntKey.Add(IntKey.NumberOfTuner, SystemInfoKeye.NumberOfTuner);
-            systemIntKey.Add(IntKey.NumberOfDtv, SystemInfoKeye.NumberOfDtv);
-            systemIntKey.Add(IntKey.NumberOfAtv, SystemInfoKeye.NumberOfAtv);
-            systemIntKey.Add(IntKey.EdenQuickSetting, SystemInfoKeye.EdenQuickSetting);
-            systemIntKey.Add(IntKey.ErrorPopupOnOff, SystemInfoKeye.ErrorPopupOnOff);
-            systemIntKey.Add(IntKey.PvrSupported, SystemInfoKeye.PvrSupported);
-            systemIntKey.Add(IntKey.PanelResolutionHeight, SystemInfoKeye.PanelResolutionHeight);
-            systemIntKey.Add(IntKey.RegionKindEnum, SystemInfoKeye.RegionKindEnum);
-            systemIntKey.Add(IntKey.VirtualChannelSupport, SystemInfoKeye.VirtualChannelSupport);
-            systemIntKey.Add(IntKey.DdrMemorySize, SystemInfoKeye.DdrMemorySize);
-            systemIntKey.Add(IntKey.NumberOfPreloading, SystemInfoKeye.NumberOfPreloading);
-            systemIntKey.Add(IntKey.NumberOfDisplay, SystemInfoKeye.NumberOfDisplay);
-            systemIntKey.Add(IntKey.PlatformSmartType, SystemInfoKeye.PlatformSmartType);
-            systemIntKey.Add(IntKey.FlashSize, SystemInfoKeye.FlashSize);
-            systemIntKey.Add(IntKey.VoiceRecognitionSupported, SystemInfoKeye.VoiceRecognitionSupported);
-            systemIntKey.Add(IntKey.TvModelType, SystemInfoKeye.TvModelType);
-            systemIntKey.Add(IntKey.GameMode, SystemInfoKeye.GameMode);
-            systemIntKey.Add(IntKey.DtvType, SystemInfoKeye.DtvType);
-            systemIntKey.Add(IntKey.TizenYear, SystemInfoKeye.TizenYear);
-            systemIntKey.Add(IntKey.MrtHpLine, SystemInfoKeye.MrtHpLine);
+            systemIntKey.Add(IntKey.InfoLinkServerType, SystemInfoKeye.SystemInfoKeyInfoLinkServerType);
+            systemIntKey.Add(IntKey.RegionKind, SystemInfoKeye.SystemInfoKeyRegionKind);
+            systemIntKey.Add(IntKey.NumberOfTuner, SystemInfoKeye.SystemInfoKeyNumOfTuner);
+            systemIntKey.Add(IntKey.NumberOfDtv, SystemInfoKeye.SystemInfoKeyNumOfDtv);
+            systemIntKey.Add(IntKey.NumberOfAtv, SystemInfoKeye.SystemInfoKeyNumOfAtv);
+            systemIntKey.Add(IntKey.EdenQuickSetting, SystemInfoKeye.SystemInfoKeyEdenQuickSetting);
+            systemIntKey.Add(IntKey.ErrorPopupOnOff, SystemInfoKeye.SystemInfoKeyErrorPopupOnOff);
+            systemIntKey.Add(IntKey.PvrSupported, SystemInfoKeye.SystemInfoKeyPvrSupported);
+            systemIntKey.Add(IntKey.PanelResolutionHeight, SystemInfoKeye.SystemInfoKeyPanelResolutionHeight);
+            systemIntKey.Add(IntKey.RegionKindEnum, SystemInfoKeye.SystemInfoKeyRegionKindEnum);
+            systemIntKey.Add(IntKey.VirtualChannelSupport, SystemInfoKeye.SystemInfoKeyVirtualChannelSupport);
+            systemIntKey.Add(IntKey.DdrMemorySize, SystemInfoKeye.SystemInfoKeyDdrMemorySize);
+            systemIntKey.Add(IntKey.NumberOfPreloading, SystemInfoKeye.SystemInfoKeyNumOfPreloading);
+            systemIntKey.Add(IntKey.NumberOfDisplay, SystemInfoKeye.SystemInfoKeyNumOfDisplay);
+            systemIntKey.Add(IntKey.PlatformSmartType, SystemInfoKeye.SystemInfoKeyPlatformSmartType);
+            systemIntKey.Add(IntKey.FlashSize, SystemInfoKeye.SystemInfoKeyFlashSize);
+            systemIntKey.Add(IntKey.VoiceRecognitionSupported, SystemInfoKeye.SystemInfoKeyVoiceRecognitionSupported);
+            systemIntKey.Add(IntKey.TvModelType, SystemInfoKeye.SystemInfoKeyTvModelType);
+            systemIntKey.Add(IntKey.GameMode, SystemInfoKeye.SystemInfoKeyGameMode);
+            systemIntKey.Add(IntKey.DtvType, SystemInfoKeye.SystemInfoKeyDtvType);
+            systemIntKey.Add(IntKey.TizenYear, SystemInfoKeye.SystemInfoKeyTvYear);
+            systemIntKey.Add(IntKey.MrtHpLine, SystemInfoKeye.SystemInfoKeyMrtHpLine);
         }
 
         private void InitializeStrKey()
@@ -151,13 +151,13 @@ namespace Tizen.TV.Service.CoBA.Common
 
             systemStrKey = new Dictionary<StrKey, SystemInfoKeye>();
 
-            systemStrKey.Add(StrKey.LocalSet, SystemInfoKeye.LocalSet);
+            systemStrKey.Add(StrKey.LocalSet, SystemInfoKeye.SystemInfoKeyLocalSet);
             // The names differ between the two enums: SwVersion reads SoftwareVersion and
             // SwVersionModel reads ModelName.
-            systemStrKey.Add(StrKey.SwVersion, SystemInfoKeye.SoftwareVersion);
-            systemStrKey.Add(StrKey.SwVersionModel, SystemInfoKeye.ModelName);
-            systemStrKey.Add(StrKey.BuildString, SystemInfoKeye.BuildString);
-            systemStrKey.Add(StrKey.TizenVersion, SystemInfoKeye.TizenVersion);
+            systemStrKey.Add(StrKey.SwVersion, SystemInfoKeye.SystemInfoKeySwVersion);
+            systemStrKey.Add(StrKey.SwVersionModel, SystemInfoKeye.SystemInfoKeySwVersionModel);
+            systemStrKey.Add(StrKey.BuildString, SystemInfoKeye.SystemInfoKeyBuildString);
+            systemStrKey.Add(StrKey.TizenVersion, SystemInfoKeye.SystemInfoKeyTizenVersion);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     List<SourceItem> sourceItemList;
                     using (new CheckDeadlock("SourceList.GetSourceList"))
                     {
-                        SourceList.GetSourceList(out sourceItemList);
+                        Tizen.TV.Service.SourceList.SourceList.GetSourceList(out sourceItemList);
                         if (sourceItemList == null)
                         {
                             throw new global::System.InvalidOperationException("GetSourceList returns NULL");
@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                     foreach (SourceItem item in sourceItemList)
                     {
-                        if (item.sourceType != global::System.Convert.ToInt32(SourceType.SOURCE_TYPE_USB))
+                        if (item.sourceType != global::System.Convert.ToInt32(SourceType.USB))
                         {
                             continue;
                         }
@@ -133,7 +133,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         USBData usb;
                         using (new CheckDeadlock("SourceList.GetUsbData"))
                         {
-                            SourceList.GetUsbData(item.uniqueKey, out usb);
+                            Tizen.TV.Service.SourceList.SourceList.GetUsbData(item.uniqueKey, out usb);
                         }
 
                         // A USB source with no device data is skipped instead of ending the whole

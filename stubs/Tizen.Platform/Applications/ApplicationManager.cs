@@ -63,11 +63,22 @@ namespace Tizen.Applications
         public string ApplicationId { get; }
     }
 
+    /// <summary>An app that ended, with its running context (state Terminated).</summary>
+    public class ApplicationTerminatedEventArgs : ApplicationEventArgs
+    {
+        internal ApplicationTerminatedEventArgs(string appId) : base(appId)
+        {
+            ApplicationRunningContext = new ApplicationRunningContext(appId, ApplicationRunningContext.AppState.Terminated);
+        }
+
+        public ApplicationRunningContext ApplicationRunningContext { get; }
+    }
+
     public static class ApplicationManager
     {
         static readonly List<string> running = new List<string>();
 
-        public static event EventHandler<ApplicationEventArgs> ApplicationTerminated;
+        public static event EventHandler<ApplicationTerminatedEventArgs> ApplicationTerminated;
 
         /// <summary>The installed app, or null when device.json lists no app of that id.</summary>
         public static ApplicationInfo GetInstalledApplication(string applicationId)
@@ -111,7 +122,7 @@ namespace Tizen.Applications
         {
             lock (running)
                 running.Remove(appId);
-            ApplicationTerminated?.Invoke(null, new ApplicationEventArgs(appId));
+            ApplicationTerminated?.Invoke(null, new ApplicationTerminatedEventArgs(appId));
         }
     }
 }

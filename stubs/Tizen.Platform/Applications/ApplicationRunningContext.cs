@@ -3,7 +3,7 @@ using System;
 
 namespace Tizen.Applications
 {
-    public class ApplicationRunningContext
+    public class ApplicationRunningContext : IDisposable
     {
         public enum AppState
         {
@@ -24,9 +24,25 @@ namespace Tizen.Applications
             ApplicationId = applicationId;
         }
 
+        /// <summary>The context of an app that has ended.</summary>
+        internal ApplicationRunningContext(string applicationId, AppState state)
+        {
+            ApplicationId = applicationId;
+            ended = state;
+        }
+
+        readonly AppState? ended;
+
         public string ApplicationId { get; }
 
+        /// <summary>The apps the stand-in launches run inside the host's process, so they have none of their own: 0.</summary>
+        public int ProcessId => 0;
+
         /// <summary>An app the stand-in launched is shown, so it is in the foreground.</summary>
-        public AppState State => ApplicationManager.IsRunning(ApplicationId) ? AppState.Foreground : AppState.Terminated;
+        public AppState State => ended ?? (ApplicationManager.IsRunning(ApplicationId) ? AppState.Foreground : AppState.Terminated);
+
+        public void Dispose()
+        {
+        }
     }
 }
