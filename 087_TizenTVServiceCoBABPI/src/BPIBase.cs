@@ -112,7 +112,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         void NotifyDownloadDone(string url);
         void RegisterApp(BPIMain app);
         void RunApplication(string[] args);
-        void SendCallback(System.Action<object> func, object obj);
+        void SendCallback(global::System.Action<object> func, object obj);
 
         void ShowMessageBox(MessageBox msgBox);
         void ShowToastPopup(ToastPopup toastPopup);
@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         /// The returned object is disposable, so it can scope a group of operations in a using
         /// block.
         /// </summary>
-        System.IDisposable NewBulkOperation();
+        global::System.IDisposable NewBulkOperation();
         RemoteType RemoteType();
         int MainThreadID();
         LibraryBase GetLibrary();

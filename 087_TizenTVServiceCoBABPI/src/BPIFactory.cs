@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.CoBA.BPI
             sem = new Semaphore(0, 5);
             // The package lookup runs off the calling thread; package stays null until it finishes
             // and releases the semaphore.
-            System.Threading.Tasks.Task.Run(() => {
+            global::System.Threading.Tasks.Task.Run(() => {
                  package = PackageManager.GetPackage(PRESENTATION_PACKAGE_ID);
                  sem.Release();
             } );

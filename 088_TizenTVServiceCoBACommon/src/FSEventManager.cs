@@ -17,7 +17,7 @@ namespace Tizen.TV.Service.CoBA.Common
             public object userdata;
             public object[] param;
 
-            public Object(object ud, params object[] param)
+            public Object(object ud = null, params object[] param)
             {
                 this.userdata = ud;
                 this.param = param;
@@ -113,7 +113,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 func(state);
             }, obj);
         }
-        static public void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low,
+        static public void Send<T>(FunctionCallback<T> callback, T obj = default, Priority priority = Priority.Low,
                                [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             // High-priority callbacks are posted straight to the UI thread and skip the time-boxed
