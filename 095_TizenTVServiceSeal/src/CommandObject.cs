@@ -36,6 +36,19 @@ namespace Tizen.TV.Service.Seal
             parameters[key] = value;
         }
 
+        public void AddParameters(string key, bool value)
+        {
+            parameters[key] = value;
+        }
+
+        /// <summary>
+        /// A structured parameter; null is sent as an empty object.
+        /// </summary>
+        public void AddParameters(string key, JsonData value)
+        {
+            parameters[key] = value ?? JsonMapper.ToObject("{}");
+        }
+
         /// <summary>
         /// The command as JSON text, opening with "{" so that an id can be put in after it.
         /// </summary>
