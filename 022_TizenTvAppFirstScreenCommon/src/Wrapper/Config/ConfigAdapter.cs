@@ -25,34 +25,35 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ModifyChannelInfo = 8,
             ValsalinVodRunning = 9,
             AutoInitializeDone = 10,
-            CommonKeyEnd = 11,
+            CompAppsRunning = 11,
+            CommonKeyEnd = 12,
 
             // system info keys
-            SystemInfoKeyStart = 12,
-            TtvSupport = 13,
-            SpdifSupport = 14,
-            OneConnectMiniSupport = 15,
-            MultiTaskingSupport = 16,
-            MbrSupport = 17,
-            HotPlugAutoDetectSupport = 18,
-            HdrSupport = 19,
-            FrameTv = 20,
-            AmbientScreenSupport = 21,
-            CxCoreIrBlasting = 22,
-            BtProfileBtSmartRc = 23,
-            SeniorModeSupport = 24,
-            B2bOptionSupport = 25,
-            HotelDataReset = 26,
-            HotelMenuDisplay = 27,
-            AppsDownloadable = 28,
-            UsbEnable = 29,
-            IrBlasterSupport = 30,
-            FnSupportOpticalOutEumsLocale = 31,  // no store entry: the tree names no key for it, so it reads as unset (false)
-            SystemInfoKeyEnd = 32,
+            SystemInfoKeyStart = 13,
+            TtvSupport = 14,
+            SpdifSupport = 15,
+            OneConnectMiniSupport = 16,
+            MultiTaskingSupport = 17,
+            MbrSupport = 18,
+            HotPlugAutoDetectSupport = 19,
+            HdrSupport = 20,
+            FrameTv = 21,
+            AmbientScreenSupport = 22,
+            CxCoreIrBlasting = 23,
+            BtProfileBtSmartRc = 24,
+            SeniorModeSupport = 25,
+            B2bOptionSupport = 26,
+            HotelDataReset = 27,
+            HotelMenuDisplay = 28,
+            AppsDownloadable = 29,
+            UsbEnable = 30,
+            IrBlasterSupport = 31,
+            FnSupportOpticalOutEumsLocale = 32,  // no store entry: the tree names no key for it, so it reads as unset (false)
+            SystemInfoKeyEnd = 33,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 113 to 115 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 115 to 117 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -123,61 +124,63 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CxmCmnInitDone = 65,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SoundMode = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            DontShowStartDemo = 67,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            HdmiArcCnSpeakerDetailInformationChanged = 68,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            DisplayStatus = 69,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            KeymenuSpeakerSelected = 70,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SamPrsbtCaptionIndex = 71,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SamPvdrDesignatedLanguageMode = 72,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SamPvdrSbt = 73,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SettingSessionJsonObjectSize = 74,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SubtitleCaption = 75,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            UserSettingProductInitResetVideoContents = 76,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            UserSettingProductSelectedSubtitleLanguageIndex = 77,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            UserSettingSubtitleEnable = 78,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            LocalsetRetailMode = 79,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            MbrStatus = 80,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            MenuPosition = 81,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            NetworkSpeakerDevicelistSaveFlag = 82,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            NetworkSpeakerPlayerStatusChanged = 83,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            NetworkOnline = 84,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            PictureMode = 85,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SeniorMode = 86,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            SisMenuSwitchStatus = 87,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            UnitSelection = 88,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            AvocSoundModeMusic = 89,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            EqualizerSet = 90,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 91,
+            SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
+            Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CxmCmnInitDone = 67,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SoundMode = 68,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DontShowStartDemo = 69,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            HdmiArcCnSpeakerDetailInformationChanged = 70,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DisplayStatus = 71,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            KeymenuSpeakerSelected = 72,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPrsbtCaptionIndex = 73,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrDesignatedLanguageMode = 74,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrSbt = 75,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SettingSessionJsonObjectSize = 76,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SubtitleCaption = 77,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductInitResetVideoContents = 78,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductSelectedSubtitleLanguageIndex = 79,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingSubtitleEnable = 80,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            LocalsetRetailMode = 81,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MbrStatus = 82,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MenuPosition = 83,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerDevicelistSaveFlag = 84,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerPlayerStatusChanged = 85,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkOnline = 86,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            PictureMode = 87,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SeniorMode = 88,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SisMenuSwitchStatus = 89,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UnitSelection = 90,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            AvocSoundModeMusic = 91,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            EqualizerSet = 92,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 93,
 
             // system info keys
-            SystemInfoKeyStart = 92,
-            InfoLinkServerType = 93,
-            RegionKind = 94,
-            NumberOfTuner = 95,
-            NumberOfDtv = 96,
-            NumberOfAtv = 97,
-            EdenQuickSetting = 98,
-            ErrorPopupOnOff = 99,
-            PvrSupported = 100,
-            PanelResolutionHeight = 101,
-            RegionKindEnum = 102,
-            VirtualChannelSupport = 103,
-            DdrMemorySize = 104,
-            NumberOfPreloading = 105,
-            NumberOfDisplay = 106,
-            PlatformSmartType = 107,
-            FlashSize = 108,
-            VoiceRecognitionSupported = 109,
-            TvModelType = 110,
-            GameMode = 111,
-            SystemInfoKeyEnd = 112,
+            SystemInfoKeyStart = 94,
+            InfoLinkServerType = 95,
+            RegionKind = 96,
+            NumberOfTuner = 97,
+            NumberOfDtv = 98,
+            NumberOfAtv = 99,
+            EdenQuickSetting = 100,
+            ErrorPopupOnOff = 101,
+            PvrSupported = 102,
+            PanelResolutionHeight = 103,
+            RegionKindEnum = 104,
+            VirtualChannelSupport = 105,
+            DdrMemorySize = 106,
+            NumberOfPreloading = 107,
+            NumberOfDisplay = 108,
+            PlatformSmartType = 109,
+            FlashSize = 110,
+            VoiceRecognitionSupported = 111,
+            TvModelType = 112,
+            GameMode = 113,
+            SystemInfoKeyEnd = 114,
 
             // system setting key
-            SystemSettingKeyStart = 113,
-            CountrySetting = 114,
-            SystemSettingKeyEnd = 115,
+            SystemSettingKeyStart = 115,
+            CountrySetting = 116,
+            SystemSettingKeyEnd = 117,
         };
 
         /// <summary>
@@ -243,19 +246,25 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            SysBtIssueType = 56,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            EarcCurSoundMode = 57,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            EarcCurSoundOutMode = 58,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            CommonKeyEnd = 59,
+            SetupTvBrandName = 56,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (""); the set-up TV menu writes the brand name
+            HomeGuideLastInputForRecents = 57,
+            PreviewServerAddr = 58,
+            AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            SysBtIssueType = 62,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundMode = 63,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundOutMode = 64,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 65,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            LocalSet = 61,
-            SwVersion = 62,
-            SwVersionModel = 63,
-            BuildString = 64,
-            PluginPath = 65,
-            SystemInfoKeyEnd = 66,
+            SystemInfoKeyStart = 66,
+            LocalSet = 67,
+            SwVersion = 68,
+            SwVersionModel = 69,
+            BuildString = 70,
+            PluginPath = 71,
+            SystemInfoKeyEnd = 72,
         };
 
         /// <summary>
