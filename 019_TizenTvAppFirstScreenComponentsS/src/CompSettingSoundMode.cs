@@ -340,7 +340,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
         private void InitializeSoundUiData()
         {
-            soundUiData.Add(ESoundMode.Standard, ResourceSoundMode.EUIType.RELEASE); // Standard
+            soundUiData.Add(ESoundMode.Standard, ResourceSoundMode.EUIType.Standard); // Standard
             soundUiData.Add(ESoundMode.Music, ResourceSoundMode.EUIType.Music); // Music
             soundUiData.Add(ESoundMode.Movie, ResourceSoundMode.EUIType.Movie); // Movie
             soundUiData.Add(ESoundMode.ClearVoice, ResourceSoundMode.EUIType.ClearVoice); // ClearVoice

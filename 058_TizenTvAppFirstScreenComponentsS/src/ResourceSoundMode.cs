@@ -37,7 +37,6 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             SoundbarSurround,
             SoundbarSmart,
             SoundbarGame,
-            RELEASE,
         }
 
         /// <summary>

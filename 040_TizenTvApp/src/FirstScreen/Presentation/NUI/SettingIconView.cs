@@ -172,7 +172,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         private void PostSelected(Tile tile)
         {
-            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             title.StartAutoScroll();
             if (GUIDef.TIZEN_LITE_FLAG)
                 return;
@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 {
                     // The icon image is cleared so only the attached frame animation draws,
                     // restarting it after the selection swap.
-                    focusedIcon.SetImage(string.Empty);
+                    focusedIcon.SetImage(string.Empty, null);
                     frameAnimation.Attach(focusedIcon);
                     frameAnimation.Play();
                 }
@@ -376,7 +376,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                         ParentOrigin = ParentOrigin.Center,
                         Size2D = new Size2D(146, 146)
                     };
-                    loadingBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+                    loadingBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
                     focusedLayer.Add(loadingBg);
                     // loadingBg is only made visible when the tile already has focus; otherwise
                     // ShowFocusIcon shows it when focus arrives.
@@ -507,7 +507,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             base.ShowFocusIcon();
             if (supportFocusAnimation && frameAnimation != null)
             {
-                focusedIcon.SetImage(string.Empty);
+                focusedIcon.SetImage(string.Empty, null);
                 frameAnimation.Attach(focusedIcon);
                 frameAnimation.Play();
             }
