@@ -1,6 +1,6 @@
 /* Stands in for the TV platform: the source list service (libsource-api.so). The sources are the "sources" list
    of device.json (the service's own JSON), a USB source's data the member of "usbData" named by its unique key.
-   Names and device types set by the program are kept in memory; connecting a source succeeds. */
+   Names and device types set by the program are kept in memory; connecting a source succeeds and is logged. */
 #include "devicejson.h"
 #include <pthread.h>
 
@@ -79,8 +79,20 @@ int set_device_type(int source_type, int device_type, int mbr_index)
     return 1;
 }
 
-int connect_source(int source_type) { (void)source_type; return 1; }
-int connect_source_with_uniquekey(int source_type, const char *unique_key) { (void)source_type; (void)unique_key; return 1; }
+/* Switching the TV's input: logged to standard error, as the device would show the source. */
+int connect_source(int source_type)
+{
+    fprintf(stderr, "I/SourceService: connect source=%d\n", source_type);
+    fflush(stderr);
+    return 1;
+}
+
+int connect_source_with_uniquekey(int source_type, const char *unique_key)
+{
+    fprintf(stderr, "I/SourceService: connect source=%d unique_key=%s\n", source_type, unique_key ? unique_key : "");
+    fflush(stderr);
+    return 1;
+}
 
 /* The device's source list does not change while the stand-in runs, so no change is ever told. */
 void register_sourcelist_changed_callback(void *callback, void *user_data) { (void)callback; (void)user_data; }
