@@ -1,7 +1,8 @@
 /* Stands in for the TV platform: the web-app service (libwebappservice-api.so). Its app DB is the "webApps" object
    of device.json: one member per store id, holding the app's plain fields (tizen_app_id, app_title, is_locked,
    package_name, ...). A launch is logged to standard error, as the TV's launcher starts the app; installs,
-   syncs and updates succeed with nothing to do; a store id the DB does not hold is not found. */
+   syncs and updates succeed with nothing to do; a store id the DB does not hold is not found. An app launched to the
+   foreground is reported as the most recent app (see report_recent). */
 #include "devicejson.h"
 #include <pthread.h>
 
@@ -142,6 +143,20 @@ int WASGetAppList(void *filter, int viewmode, int offset, int limit, void **app_
 
 typedef void (*launch_status_cb)(const char *store_id, int state, int error, void *user_data);
 
+/* An app launched to the foreground becomes the TV's most recent app, which the platform tells the home screen
+   through the vconf key "memory/eden/apps/apps_recent_changed" ({"app_id":"..."}). */
+static void report_recent(const char *app_id)
+{
+    void *vconf = dlopen("libvconf.so.0", RTLD_NOW | RTLD_NOLOAD);
+    int (*set_str)(const char *, const char *) = vconf ? (int (*)(const char *, const char *))dlsym(vconf, "vconf_set_str") : NULL;
+    char value[512];
+    snprintf(value, sizeof value, "{\"app_id\":\"%s\"}", app_id);
+    if (set_str)
+        set_str("memory/eden/apps/apps_recent_changed", value);
+    if (vconf)
+        dlclose(vconf);
+}
+
 static int launch(const char *how, const char *store_id, const char *payload, const char *caller)
 {
     char *app = find_app(store_id);
@@ -151,6 +166,8 @@ static int launch(const char *how, const char *store_id, const char *payload, co
     fprintf(stderr, "I/WebAppService: %s app=%s store_id=%s caller=%s payload=%s\n", how, app_id, store_id,
             caller ? caller : "", payload ? payload : "");
     fflush(stderr);
+    if (!strstr(how, "background") && strcmp(how, "preload"))
+        report_recent(app_id);
     free(app_id);
     free(app);
     return WAS_RES_OK;
