@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 87 to 89 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 88 to 90 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -123,35 +123,37 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 65,
+            SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
+            Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 67,
 
             // system info keys
-            SystemInfoKeyStart = 66,
-            InfoLinkServerType = 67,
-            RegionKind = 68,
-            NumberOfTuner = 69,
-            NumberOfDtv = 70,
-            NumberOfAtv = 71,
-            EdenQuickSetting = 72,
-            ErrorPopupOnOff = 73,
-            PvrSupported = 74,
-            PanelResolutionHeight = 75,
-            RegionKindEnum = 76,
-            VirtualChannelSupport = 77,
-            DdrMemorySize = 78,
-            NumberOfPreloading = 79,
-            NumberOfDisplay = 80,
-            PlatformSmartType = 81,
-            FlashSize = 82,
-            VoiceRecognitionSupported = 83,
-            TvModelType = 84,
-            GameMode = 85,
-            SystemInfoKeyEnd = 86,
+            SystemInfoKeyStart = 68,
+            InfoLinkServerType = 69,
+            RegionKind = 70,
+            NumberOfTuner = 71,
+            NumberOfDtv = 72,
+            NumberOfAtv = 73,
+            EdenQuickSetting = 74,
+            ErrorPopupOnOff = 75,
+            PvrSupported = 76,
+            PanelResolutionHeight = 77,
+            RegionKindEnum = 78,
+            VirtualChannelSupport = 79,
+            DdrMemorySize = 80,
+            NumberOfPreloading = 81,
+            NumberOfDisplay = 82,
+            PlatformSmartType = 83,
+            FlashSize = 84,
+            VoiceRecognitionSupported = 85,
+            TvModelType = 86,
+            GameMode = 87,
+            SystemInfoKeyEnd = 88,
 
             // system setting key
-            SystemSettingKeyStart = 87,
-            CountrySetting = 88,
-            SystemSettingKeyEnd = 89,
+            SystemSettingKeyStart = 89,
+            CountrySetting = 90,
+            SystemSettingKeyEnd = 91,
         };
 
         /// <summary>
@@ -217,18 +219,22 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            HomeGuideLastInputForRecents = 56,
-            PreviewServerAddr = 57,
-            CommonKeyEnd = 58,
+            SetupTvBrandName = 56,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (""); the set-up TV menu writes the brand name
+            HomeGuideLastInputForRecents = 57,
+            PreviewServerAddr = 58,
+            AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 62,
 
             // system info keys
-            SystemInfoKeyStart = 59,
-            LocalSet = 60,
-            SwVersion = 61,
-            SwVersionModel = 62,
-            BuildString = 63,
-            PluginPath = 64,
-            SystemInfoKeyEnd = 65,
+            SystemInfoKeyStart = 63,
+            LocalSet = 64,
+            SwVersion = 65,
+            SwVersionModel = 66,
+            BuildString = 67,
+            PluginPath = 68,
+            SystemInfoKeyEnd = 69,
         };
 
         /// <summary>
