@@ -16,7 +16,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
 	{
 		public enum EStatus {
 			Normal,
-			WaitingForUserResponse
+			WaitingForUserResponse,
+			Movable
 		};
 
 		public enum SubMenu {

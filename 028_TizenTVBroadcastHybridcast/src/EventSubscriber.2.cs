@@ -30,7 +30,15 @@ namespace Tizen.TV.Broadcast.Hybridcast
         /// <summary>
         /// Indicate the status of thumbnail download.
         /// </summary>
-        ThumbnailDownloadComplete = 90024
+        ThumbnailDownloadComplete = 90024,
+        /// <summary>
+        /// A live event with no update of its own.
+        /// </summary>
+        LiveEvent,
+        /// <summary>
+        /// Indicate the closed caption or audio description option changed.
+        /// </summary>
+        CC_AD_OPTION_CHANGED
     }
 
     /// <summary>

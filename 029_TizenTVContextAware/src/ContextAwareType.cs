@@ -12,7 +12,9 @@ namespace Tizen.TV.ContextAware
         ChannelListChanged = 0, /**< The channel list change event */
         ChannelRemoved, /**< The channel removed event */
         STBChannelChanged, /**< The STB channel changed event */
-        OCRStatusChanged /**< The Auto-Tuning finish event */
+        OCRStatusChanged, /**< The Auto-Tuning finish event */
+        AddChnDone, /**< The channel add finish event */
+        None = -1, /**< No event (a refresh of its own) */
     }
 
     /// <summary>
@@ -28,6 +30,7 @@ namespace Tizen.TV.ContextAware
         ModelMru = 0, /**< Most recently used model */
         ModelMfu, /**< Most frequently used model */
         ModelSmart, /**< Smart */
+        ModelProvider, /**< The provider's channel list */
     }
 
     /// <summary>
@@ -62,6 +65,7 @@ namespace Tizen.TV.ContextAware
         SrcTypeRF = 0, /**< RF type */
         SrcTypeSTB, /**< STB type */
         SrcTypeAll, /**< All */
+        SrcTypeMedia, /**< Media (storage) type */
     }
 }
 

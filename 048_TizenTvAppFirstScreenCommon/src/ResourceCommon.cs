@@ -42,6 +42,8 @@ namespace Tizen.Tv.App.FirstScreen.Common
 			RemoveMessage,
 			RemoveAllTitle,
 			RemoveAllMessage,
+			SOURCE_MENU,
+			UI_NOT_AVAILABLE,
 		}
 
 		/// <summary>
@@ -118,6 +120,10 @@ namespace Tizen.Tv.App.FirstScreen.Common
 					return TRes.COM_IDS_3D_DELETE_ALL_FILE_V2;
 				case ETextType.RemoveAllMessage:
 					return TRes.COM_TV_SID_DO_YOU_WANT_TO_REMOVE_ALL_ITEMS_FROM_THIS_LIST;
+				case ETextType.SOURCE_MENU:
+					return TRes.UID_SOURCE;
+				case ETextType.UI_NOT_AVAILABLE:
+					return TRes.COM_SID_NOT_AVAILABLE;
 
 			}
 			// Reached only by values outside the enum, such as a cast integer; returns a marker

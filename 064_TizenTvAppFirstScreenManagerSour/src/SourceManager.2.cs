@@ -61,7 +61,16 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     PTP = 55,
     DLNA = 56,
     RVU = 57,
-    WIDI = 59
+    WIDI = 59,
+    DP = 33,    // the display port, numbered as the TV service's sources are
+    // The live TV tile's sources that the tree gives no number: the set-top box and DVB operator sources and
+    // the media sources (STORAGE to VIDEOS in this order, which the context-aware cache counts on).
+    DTVSTB = 60,
+    DVB,
+    STORAGE,
+    IMAGES,
+    AUDIO,
+    VIDEOS
   };
 
   public enum ESourcePowerState

@@ -212,6 +212,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
             Home,
             Guide,
+            ContentInfo,
         }
 
 

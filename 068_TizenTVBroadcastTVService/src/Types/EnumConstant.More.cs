@@ -237,6 +237,50 @@ namespace Tizen.TV.Broadcast.TVService.Types
 		CIOP2,
 		DVBNT,
 		Magyarorszag,
+		// The satellite operators the live TV tile names (and Normal, its plain mode).
+		Normal,
+		DishNetwork,
+		DishWally,
+		DistHopper,
+		DirecTVSWM3,
+		BellExpressVu,
+		TivuONID1,
+		TivuONID2,
+		TivuONID3,
+		TivuONID4,
+		TivuONID5,
+		TivuONID6,
+		TivuONID7,
+		HughesNetwork,
+		HospitilityNetwork,
+		HughesVip210,
+		HughesVip211,
+		StarCH32767,
+		StarCH32768,
+		StarCH32769,
+		StarCH32770,
+		StarCH32771,
+		StarCH32772,
+		SkyMex,
+		SkyBra,
+		SkyItaly,
+		SkyAustria,
+		SkyGermany,
+		SkyNzealand,
+		SkyIreland,
+		SkyUK,
+		TherayN2,
+		TherayN3,
+		TherayN4,
+		TherayN5,
+		TherayN6,
+		NorDigitalDzDD,
+		NorDigitalDzDN,
+		NorDigitalDzDB,
+		NorDigitalSaSatD,
+		NorDigitalSaSatC,
+		NorDigitalSaSatE,
+		Bev,
 		Max
 	}
 	/// <summary>
@@ -359,5 +403,18 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	public enum VideoEncodeType
 	{
 		Unknown = -1	/**<Unknown encoding*/
+	}
+}
+
+namespace Tizen.TV.Broadcast.TVService.Types
+{
+	/// <summary>
+	/// The result of a TV service call: the bridges return 0 for success and -1 when the connection is not
+	/// established or the IPC message is invalid.
+	/// </summary>
+	public enum ApiResultCode
+	{
+		Fail = -1,
+		Success = 0,
 	}
 }

@@ -6,5 +6,12 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoCountryE
     {
         SYSTEM_INFO_COUNTRY_NL,
+        // The live TV tile's country checks; the tree holds no number for them.
+        Us,
+        Uk,
+        Vn,
+        Ae,
+        Tr,
+        Za,
     }
 }

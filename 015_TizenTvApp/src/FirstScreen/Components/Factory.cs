@@ -1,7 +1,4 @@
-using Tizen.Tv.App.FirstScreen.Common.Enum;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Tui;
-using Tizen.Tv.App.FirstScreen.Common.Window;
 using SComponent = Tizen.Tv.App.FirstScreen.Components.LiveTV;
 using Tizen.Tv.App.FirstScreen.Common;
 

@@ -122,35 +122,36 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 65,
+            VIS_SMARTMENU = 65,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 66,
 
             // system info keys
-            SystemInfoKeyStart = 66,
-            InfoLinkServerType = 67,
-            RegionKind = 68,
-            NumberOfTuner = 69,
-            NumberOfDtv = 70,
-            NumberOfAtv = 71,
-            EdenQuickSetting = 72,
-            ErrorPopupOnOff = 73,
-            PvrSupported = 74,
-            PanelResolutionHeight = 75,
-            RegionKindEnum = 76,
-            VirtualChannelSupport = 77,
-            DdrMemorySize = 78,
-            NumberOfPreloading = 79,
-            NumberOfDisplay = 80,
-            PlatformSmartType = 81,
-            FlashSize = 82,
-            VoiceRecognitionSupported = 83,
-            TvModelType = 84,
-            GameMode = 85,
-            SystemInfoKeyEnd = 86,
+            SystemInfoKeyStart = 67,
+            InfoLinkServerType = 68,
+            RegionKind = 69,
+            NumberOfTuner = 70,
+            NumberOfDtv = 71,
+            NumberOfAtv = 72,
+            EdenQuickSetting = 73,
+            ErrorPopupOnOff = 74,
+            PvrSupported = 75,
+            PanelResolutionHeight = 76,
+            RegionKindEnum = 77,
+            VirtualChannelSupport = 78,
+            DdrMemorySize = 79,
+            NumberOfPreloading = 80,
+            NumberOfDisplay = 81,
+            PlatformSmartType = 82,
+            FlashSize = 83,
+            VoiceRecognitionSupported = 84,
+            TvModelType = 85,
+            GameMode = 86,
+            SystemInfoKeyEnd = 87,
 
             // system setting key
-            SystemSettingKeyStart = 87,
-            CountrySetting = 88,
-            SystemSettingKeyEnd = 89,
+            SystemSettingKeyStart = 88,
+            CountrySetting = 89,
+            SystemSettingKeyEnd = 90,
         };
 
         /// <summary>
@@ -216,16 +217,20 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            CommonKeyEnd = 56,
+            UIPlusAppId = 56,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            UIPlusAppEntryPoint = 57,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            TUNER_IMAGE_PATH = 58,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            OSP_STR_BUILD_PARTNER = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 60,
 
             // system info keys
-            SystemInfoKeyStart = 57,
-            LocalSet = 58,
-            SwVersion = 59,
-            SwVersionModel = 60,
-            BuildString = 61,
-            PluginPath = 62,
-            SystemInfoKeyEnd = 63,
+            SystemInfoKeyStart = 61,
+            LocalSet = 62,
+            SwVersion = 63,
+            SwVersionModel = 64,
+            BuildString = 65,
+            PluginPath = 66,
+            SystemInfoKeyEnd = 67,
         };
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 {
                     // For DTV, channels with no TVService data are dropped, so tiles are not built
                     // for services that no longer exist.
-                    if (ESourceType.DTV == comp.Param.SourceType)
+                    if (ESourceType.TV == comp.Param.SourceType)
                     {
                         // If TVService don't have Service data, skip this channel
                         if (null == TVService.GetInstance().GetServiceData(ca.ServiceID))

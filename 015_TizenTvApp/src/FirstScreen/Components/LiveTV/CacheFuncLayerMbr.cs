@@ -27,10 +27,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (component.Param.Source)
             {
                 case EParamSource.AV:
-                    stbSupportedFunctions = MbrManager.GetInstance().GetSTBSupportedFunctions(ESourceType.AV);
+                    stbSupportedFunctions = MbrManager.GetInstance().GetSTBSupportedFunctions(ESourceType.AV1);
                     break;
                 case EParamSource.COMP:
-                    stbSupportedFunctions = MbrManager.GetInstance().GetSTBSupportedFunctions(ESourceType.COMP);
+                    stbSupportedFunctions = MbrManager.GetInstance().GetSTBSupportedFunctions(ESourceType.COMP1);
                     break;
                 case EParamSource.HDMI:
                     stbSupportedFunctions = MbrManager.GetInstance().GetSTBSupportedFunctions(component.Param.HdmiPort);

@@ -26,14 +26,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             // Each entry appears only when the remote-key app supports it; the guide falls back to
             // the standard guide entry when it is not supported.
-            if(Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.ETVKeyApp.HOME))
+            if(Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.ETVKeyApp.Home))
             {
                 // Remote-key children use this layer's own instance ID as the prefix, while the
                 // channel list uses the source name.
                 childs.Add(Component.ComponentID("s/livetv.func.tv_key", string.Format("{0}.{1}", m_component.InstanceID, EParamFunction.Home)));
             }
 
-            if(Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.ETVKeyApp.EPG))
+            if(Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.ETVKeyApp.Guide))
             {
                 childs.Add(Component.ComponentID("s/livetv.func.tv_key", string.Format("{0}.{1}", m_component.InstanceID, EParamFunction.EPG)));
             }

@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 CurrentElement.Update();
                 UpdateItem();
 
-                EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.MEDIUM);
+                EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.Low);
             }
             else
             {
@@ -165,7 +165,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 CurrentElement.Update();
                 UpdateItem();
 
-                EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.MEDIUM);
+                EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.Low);
             }
         }
         #endregion
@@ -217,11 +217,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             }
             else if (Singleton<Disclaimer>.GetInstance().IsDisclaimerAgreeViewing())
             {
-                element.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.ETextType.Title_Viewing);
+                element.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.ETextType.OnNow);
             }
             else
             {
-                element.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.ETextType.Title_Viewed);
+                element.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.ETextType.Recent);
             }
 
             Logger.Debug($"Current Title Text: [{ID}] -> '{element.TitleText}'");
@@ -274,7 +274,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     CurrentElement.Update();
                     UpdateItem();
 
-                    EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.MEDIUM);
+                    EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.Low);
                     break;
             }
         }
@@ -288,7 +288,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             switch (eventArgs.EventName)
             {
-                case SLiveManager.SLiveEventArgs.TYPE.CC_AD_OPTION_CHANGED:
+                case Tizen.TV.Broadcast.Hybridcast.HybridcastEvent.CC_AD_OPTION_CHANGED:
                     // m_control is not null-checked here, unlike in OnServiceListChanged.
                     foreach (Component child in m_control.listComponent)
                     {
@@ -301,7 +301,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     CurrentElement.Update();
                     UpdateItem();
 
-                    EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.MEDIUM);
+                    EventManager.Send(OnReloadLayers, new EventManager.Object(null), EventManager.Priority.Low);
                     break;
 
                 default:

@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 // The event carries no payload. OnUpdateTiles rescans all the tiles itself.
                 CommonData.EventManager.Object d = new CommonData.EventManager.Object(null);
 
-                CommonData.EventManager.Send(parent.OnUpdateTiles, d, CommonData.EventManager.Priority.NORMAL);
+                CommonData.EventManager.Send(parent.OnUpdateTiles, d, CommonData.EventManager.Priority.Low);
 
                 // Returning true keeps the per-minute check repeating, unlike the one-shot reload
                 // handler.
@@ -178,7 +178,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             // The reload is queued through the event manager rather than run here, so it happens
             // on the event loop.
-            CommonData.EventManager.Send(OnReloadLayers, new CommonData.EventManager.Object(null), CommonData.EventManager.Priority.NORMAL);
+            CommonData.EventManager.Send(OnReloadLayers, new CommonData.EventManager.Object(null), CommonData.EventManager.Priority.Low);
         }
 
 

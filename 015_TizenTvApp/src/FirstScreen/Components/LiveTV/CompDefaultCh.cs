@@ -4,8 +4,6 @@ using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
-using Tizen.Tv.App.FirstScreen.Common.Window;
-using Tizen.Tv.App.FirstScreen.Components.Source;
 using Tizen.Tv.App.FirstScreen.Components.Web;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
@@ -173,9 +171,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
                 switch (service.GetChannelType())
                 {
-                    case ChannelType.ChTypeDigitalTvService:
-                    case ChannelType.ChTypeDigitalRadioService:
-                    case ChannelType.ChTypeDataService:
+                    case ChannelType.DTV:
+                    case ChannelType.CDTV:
+                    case ChannelType.SDTV:
                     {
                         isDigitalRFChannel = true;
                         break;
@@ -220,7 +218,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         {
             switch (eventArgs.EventName)
             {
-                case HybridcastEvent.MsoDownload:
+                case HybridcastEvent.ThumbnailDownloadComplete:
                     {
                         // event_param1: mso_download_id
                         if (logoDownloadID == eventArgs.param1)
@@ -232,7 +230,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                         }
                         break;
                     }
-                case HybridcastEvent.RfChannelListUpdated:
+                case HybridcastEvent.LiveUpdateComplete:
                     {
                         // A new RF list may change the logo, so a new request is made. That
                         // request replaces logoDownloadID, and the tile then waits for its
@@ -267,7 +265,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             // EPF Server Error: EPF will sends the wrong response after changing region or reseting channels.
             //  - EPF will sends 'hdmi' tile with 'tvplus' parameter.
             //  - A refresh is needed.
-            if (ExceptionCase.LaunchViaEPG(Param.Source, channelNum: Param.ServiceID) == true)
+            if (ExceptionCase.LaunchViaEPG(Param.Source, null, Param.ServiceID) == true)
             {
                 return;
             }

@@ -47,8 +47,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             base.OnExit();
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE_LIST, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
         }
 
         public override void SetID(string instanceID)
@@ -72,8 +72,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent, false);
                 break;
             case EParamSource.TVPlus:
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE, this);
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE_LIST, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
                 break;
             }
         }
@@ -117,7 +117,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             {
                 // The reload is queued through the event manager instead of running here in the
                 // event source's context.
-                EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnReloadLayers), new EventManager.Object(null), EventManager.Priority.NORMAL);
+                EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnReloadLayers), new EventManager.Object(null), EventManager.Priority.Low);
             }
         }
 
@@ -125,12 +125,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE:
-                case ConfigAdapter.EStrKey.TVLIVE_SUB_PACKAGE_LIST:
+                case ConfigAdapter.EStrKey.AppInstall:
+                case ConfigAdapter.EStrKey.AppUnInstall:
                     if(TVPLUS_APP_PACKAGE == changedValue)
                     {
                         Logger.Info(string.Format("{0} app is installed or uninstalled", TVPLUS_APP_PACKAGE));
-                        EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnReloadLayers), new EventManager.Object(null), EventManager.Priority.NORMAL);
+                        EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnReloadLayers), new EventManager.Object(null), EventManager.Priority.Low);
                     }
                     break;
             }

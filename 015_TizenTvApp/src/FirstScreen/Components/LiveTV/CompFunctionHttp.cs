@@ -1,6 +1,5 @@
 using System;
 
-using Tizen.Tv.App.FirstScreen.Extern;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Common;
@@ -103,7 +102,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             string mvpdValue;
             // The return code is not checked; the switch treats any value other than the two known
             // providers as an error.
-            int rst = ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PayTvMvpdValue, out mvpdValue);
+            bool rst = ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.IpControl, out mvpdValue);
             // Each provider maps to its own path on the same local service; the function name is
             // appended below, e.g. Guide gives ".../directv/remotekeycommand/Guide".
             switch (mvpdValue)

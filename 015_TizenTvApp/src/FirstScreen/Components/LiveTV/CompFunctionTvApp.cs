@@ -2,7 +2,6 @@ using Tizen.Tv.App.FirstScreen.Components.LiveTV;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
-using Tizen.Tv.App.FirstScreen.Device.ContextAware;
 using Tizen.Tv.App.FirstScreen.Manager;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
@@ -158,7 +157,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             else
             {
                 string tvviewerStatus;
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.cs_last_tvviewer_status, out tvviewerStatus);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.TvviewerStatus, out tvviewerStatus);
                 Logger.Info($"Current tvviewerStatus {tvviewerStatus}");
 
                 // The source is already current but the viewer is paused, so the viewer is

@@ -85,11 +85,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (Param.Function)
             {
                 case EParamFunction.Home:
-                    Singleton<TVKeyManager>.GetInstance().LaunchTVKeyApplication(TVKeyManager.ETVKeyApp.HOME);
+                    Singleton<TVKeyManager>.GetInstance().LaunchTVKeyApplication(TVKeyManager.ETVKeyApp.Home);
                     break;
                 // EPG opens the content-info TV-key application.
                 case EParamFunction.EPG:
-                    Singleton<TVKeyManager>.GetInstance().LaunchTVKeyApplication(TVKeyManager.ETVKeyApp.CONTENT_INFO);
+                    Singleton<TVKeyManager>.GetInstance().LaunchTVKeyApplication(TVKeyManager.ETVKeyApp.ContentInfo);
                     break;
                 default:
                     Logger.Error("Unknown TVKey function name.");

@@ -32,8 +32,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             SetID(this.InstanceID);
 
             // Register message -> receive install / uninstall message
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.OnAppInstalled,   this);
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.OnAppUninstalled, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall,   this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
         }
 
         /// <summary>
@@ -50,8 +50,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             // Both keys registered in the constructor must be removed, or the adapter keeps a
             // reference to this component after exit.
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.OnAppInstalled, this);
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.OnAppUninstalled, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppInstall, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
         }
 
         public override void SetID(string instanceID)
@@ -125,7 +125,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 Logger.Info($"Webapp {this.storeID} is NOT Installed.");
 
                 // BPI popup : This app is not installed.
-                BPI.GetInstance().ShowToastPopup(new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.TVPlusStoreIsNotInstalled)));
+                BPI.GetInstance().ShowToastPopup(new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.COM_SID_NOT_AVAILABLE)));
                 return;
             }
 
@@ -143,14 +143,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             // shows it on its next Update.
             switch (key)
             {
-                case ConfigAdapter.EStrKey.OnAppInstalled:
+                case ConfigAdapter.EStrKey.AppInstall:
                     if (this.storeID == changedValue)
                     {
                         Logger.Info($"{this.storeID} app is installed");
                         this.enabled = true;
                     }
                     break;
-                case ConfigAdapter.EStrKey.OnAppUninstalled:
+                case ConfigAdapter.EStrKey.AppUnInstall:
                     if (this.storeID == changedValue)
                     {
                         Logger.Info($"{this.storeID} app is uninstalled");

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using Tizen.Tv.App.FirstScreen.Models.Type;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Tizen.Tv.App.FirstScreen.Presentation;
@@ -98,7 +97,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			if (this.Param.Source == EParamSource.TVPlus)
 			{
 				PreviewManagerInstance?.RegisterContentStatusListener(this, "tvplus");
-				EventManager.Send((o) => RequestPreviewDBUpdate(o), new EventManager.Object("tvplus"), EventManager.Priority.HIGH);
+				EventManager.Send((o) => RequestPreviewDBUpdate(o), new EventManager.Object("tvplus"), EventManager.Priority.High);
 			}
 
 			// This runs after ParseInstanceID because every branch of the binding depends on the
@@ -115,7 +114,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
 			Singleton<TVServiceManager>.GetInstance().RegisterTvsSignalHandler(this);
 			Singleton<MbrManager>.GetInstance().RegisterEventHandler(this);
-			ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigKey.PDBLiveTVLatestServiceID, this);
+			ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigKey.IpControl, this);
 			Singleton<Disclaimer>.GetInstance().RegisterEventHandler(this);
 
 			// Which handlers are added depends on Param.Source. UnsetEventHandlers checks the same
@@ -159,7 +158,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
 			Singleton<TVServiceManager>.GetInstance().UnregisterTvsSignalHandler(this);
 			Singleton<MbrManager>.GetInstance().UnregisterEventHandler(this);
-			ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigKey.PDBLiveTVLatestServiceID, this);		
+			ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigKey.IpControl, this);		
 			Singleton<Disclaimer>.GetInstance().UnregisterEventHandler(this);
 
 			
@@ -195,8 +194,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			string prevPreviewDBAppID = PreviewDBAppID;
 
 			SourceManager.GetInstance().GetProviderSourceType(out ESourceType systemSourceType);
-			ConfigAdapter.GetInstance().GetConfigStr(ConfigKey.ProviderType, out string selected_MVPD);
-			ConfigAdapter.GetInstance().GetConfigStr(ConfigKey.PDBLiveTVLatestServiceID, out string providerIpControl);
+			ConfigAdapter.GetInstance().GetConfigStr(ConfigKey.SelectedMvpd, out string selected_MVPD);
+			ConfigAdapter.GetInstance().GetConfigStr(ConfigKey.IpControl, out string providerIpControl);
 			bool defaultDisclaimer = Singleton<Disclaimer>.GetInstance().IsDisclaimerAgreeDefault();
 
 			Logger.Info(String.Format(
@@ -239,7 +238,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 							FuncService = EFuncService.TvApp;
 							// The antenna uses the preview database only when all four conditions
 							// hold. If any one fails, it falls back to context-aware.
-							if (systemSourceType == ESourceType.Tv && defaultDisclaimer && selected_MVPD == "RF" && providerIpControl == "livetv_antenna")
+							if (systemSourceType == ESourceType.TV && defaultDisclaimer && selected_MVPD == "RF" && providerIpControl == "livetv_antenna")
 							{
 								ChannelService = EChannelService.PdbLiveTV;
 								PreviewDBAppID = providerIpControl;
@@ -257,7 +256,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
 						ChannelService = EChannelService.PdbTVPlus;
 
-						if (LiveTVUtil.GetDigitalCountryCode() == LiveTVUtil.DigitalCountryCode.UK)
+						if (LiveTVUtil.GetDigitalCountryCode() == (int)Tizen.TV.System.Config.SystemInfoCountryE.Uk)
 						{
 							// In the UK branch the key is an empty string, which is neither
 							// registered nor updated below. The later "else" sets it back to null
@@ -357,7 +356,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 					this.PreviewManagerInstance?.RegisterContentStatusListener(this, PreviewDBAppID);
 					
 				}
-				EventManager.Send((o) => RequestPreviewDBUpdate(o), new EventManager.Object(PreviewDBAppID), EventManager.Priority.HIGH);
+				EventManager.Send((o) => RequestPreviewDBUpdate(o), new EventManager.Object(PreviewDBAppID), EventManager.Priority.High);
 			}
 		}
 
@@ -434,11 +433,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			// registered in SetID is matched separately.
 			if (id == PreviewDBAppID)
             {
-				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 			}
 			else if (Param.Source == EParamSource.TVPlus && id == "tvplus")
 			{
-				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 			}
 		}
 
@@ -449,7 +448,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			// A zero service count does not trigger a reload.
 			if (eventArgs.TotalServiceData != 0)
 			{
-				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 			}
 		}
 
@@ -461,7 +460,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			{
 				case Tizen.TV.Broadcast.TVService.Types.SignalType.COMPLETE_UPDATE_SERVICELIST:
 					// update LiveTV layer. if user is selected mbr or rfinput.
-					EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+					EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 					break;
 
 				default:
@@ -472,9 +471,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 		public void OnMbrStateChanged(MbrStateChangedEventArgs eventArgs)
 		{
 			Logger.Debug(string.Format("[{0}] {1} {2} {3}", this.InstanceID, eventArgs.EventType, eventArgs.Source, eventArgs.OldSource));
-			if (eventArgs.EventType == EMbrStateEvent.StateConnected || eventArgs.EventType == EMbrStateEvent.StateDisconnected)
+			if (eventArgs.EventType == EMbrStateEvent.ADD || eventArgs.EventType == EMbrStateEvent.DELETE)
 			{
-				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 			}
 		}
 		private void OnSourceListChangedEvent(object sender, SourceListChangedEventArgs e)
@@ -491,7 +490,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 				AppListManager appListManager = new AppListManager(null);
 				appListManager.RenameComponent(base.ID, Component.ComponentID(CLASS_ID, newSource));
                 
-				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 			}
 			else if (Param.Source == EParamSource.AV || Param.Source == EParamSource.COMP || Param.Source == EParamSource.HDMI)
 			{
@@ -505,8 +504,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
 			switch (key)
 			{
-				case ConfigKey.PDBLiveTVLatestServiceID:
-					EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+				case ConfigKey.IpControl:
+					EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 					break;
 				case ConfigKey.UIPlusAppId:
 				case ConfigKey.UIPlusAppEntryPoint:
@@ -515,7 +514,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 					if (changedValue == "3201608010239")
 					{
 						Logger.Info(String.Format("Reload layers by {0} / {1}", key, changedValue));
-						EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+						EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 					}
 					break;
 
@@ -528,13 +527,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 		{
 			Logger.Debug("Disclaimer Changed. register to reload children.");
 			//just only run onChild.
-			EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+			EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 		}
 
 		public void OnTVKeyStatusChanged(bool isEnabled)
 		{
 			Logger.Debug(String.Format("OnTVKeyStatusChanged {0}", isEnabled));
-			EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.HIGH);
+			EventManager.Send((o) => OnReloadLayers(o), new EventManager.Object(null), EventManager.Priority.High);
 		}
 
 		private void OnReloadLayers(EventManager.Object obj)
@@ -544,7 +543,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 			{
 				// Stop and Start restart the delay, so each new event pushes the reload back by
 				// TIMER_DELAY.
-				this.timer.Stop(needPostProcess: true);
+				this.timer.Stop(sync: true);
 				this.timer.Start();
 			}
 		}

@@ -115,7 +115,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             BrandLogo brandLogo = BrandLogo.GetInstance();
             // Presence is checked with the Icon type even when the Logo type is fetched below, so
             // a brand with only a logo entry gets nothing.
-            var hasBrandLogo = brandLogo.HasBrandLogo(BrandLogo.EBrandLogoType.Icon, sourceName);
+            var hasBrandLogo = brandLogo.HasBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceName);
             Logger.Debug("[Check Brand Logo] " + sourceName + " => " + hasBrandLogo.ToString());
 
             if (hasBrandLogo == true)
@@ -127,14 +127,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 {
                     // Logo type uses Item1 of the pair, Icon type uses Item2; swapping them gives
                     // the wrong file.
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Logo, sourceName, out outLogo);
-                    intermsOfIconPath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Logo) + "/" + outLogo.Item1;
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Source, sourceName, out outLogo);
+                    intermsOfIconPath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Source) + "/" + outLogo.Item1;
                     Logger.Debug($"[LogoPath] {outLogo.Item1} ({intermsOfIconPath})");
                 }
                 else
                 {
-                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Icon, sourceName, out outLogo);
-                    intermsOfIconPath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Icon) + "/" + outLogo.Item2;
+                    BrandLogo.GetInstance().GetBrandLogo(BrandLogo.EBrandLogoType.Launcher, sourceName, out outLogo);
+                    intermsOfIconPath = BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher) + "/" + outLogo.Item2;
                     Logger.Debug($"[LogoPath] {outLogo.Item2} ({intermsOfIconPath})");
                 }
 
@@ -208,7 +208,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
                     switch (antennaMode)
                     {
-                    case AntennaMode.Terrestrial:
+                    case AntennaMode.Air:
                         // These country codes label terrestrial input as Terrestrial; all others
                         // use Air.
                         switch (digitalCountryCode)

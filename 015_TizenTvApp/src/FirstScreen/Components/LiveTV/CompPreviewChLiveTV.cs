@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             // EPF Server Error: EPF will sends the wrong response after changing region or reseting channels.
             //  - EPF will sends 'hdmi' tile with 'tvplus' parameter.
             //  - A refresh is needed.
-            if (ActionType == EActionType.TunnerRequest && ExceptionCase.LaunchViaEPG(Param.Source, channelNum: ActionData) == true)
+            if (ActionType == EActionType.TunnerRequest && ExceptionCase.LaunchViaEPG(Param.Source, null, ActionData) == true)
             {
                 return;
             }

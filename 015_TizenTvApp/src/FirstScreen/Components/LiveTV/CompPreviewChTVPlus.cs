@@ -322,7 +322,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         private CompDefaultCh Parent = null;
         public MenuItemRemoveChannelTileMenu(CompDefaultCh comp)
         {
-            VoiceType = MenuItem.VoiceMenuType.Text;
+            VoiceType = MenuItem.VoiceMenuType.Remove;
             Parent = comp;
         }
 
@@ -347,26 +347,26 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             var buttons = new List<MessageBox.Button>()
             {
-                new MessageBox.Button(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.MessageRemoveTileTitle),
+                new MessageBox.Button(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.Remove),
                     new MessageBox.Button.ButtonSelectHandler(OnBtnOk)),
-                new MessageBox.Button(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.MessageCancel),
+                new MessageBox.Button(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.Cancel),
                     new MessageBox.Button.ButtonSelectHandler(OnBtnCancel))
             };
 
             // Minor 0 or 65534 is treated as "no minor", so only the major is shown. For example,
             // 7/65534 shows "7" and 7/2 shows "7-2". The default index 1 focuses Cancel.
-            new MessageBox(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.MessageRemoveTileTitle),
-                           string.Format(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.MessageRemoveTileBody),
+            new MessageBox(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.Remove),
+                           string.Format(ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.WantToRemoveChannel),
                            Parent.ChMajor.ToString() +
                            (!(0 == Parent.ChMinor || 65534 == Parent.ChMinor) ? string.Format("-{0}", Parent.ChMinor) : "")),
                            buttons,
                            1, // default index
-                           MessageBox.DimType.Main /* Dim - MAIN */).Show();
+                           MessageBox.DimType.Dim /* Dim - MAIN */).Show();
         }
 
         public override void Update()
         {
-            Title = ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.SubmenuRemoveTile);
+            Title = ResourceDefaultCh.Text(ResourceDefaultCh.ETextType.Remove);
         }
     }
 

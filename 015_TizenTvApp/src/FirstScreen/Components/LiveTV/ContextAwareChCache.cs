@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
     {
         private const string CACHE_FILE_PREFIX = ".contextAwareCache.";
 
-        private ESourceType Source = ESourceType.UNKNOWN;
+        private ESourceType Source = ESourceType.Undefined;
         private string CacheFileName = null;
         private List<ContextAwareChannel> Cache = null;
 
@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             ContextAwareSrcExtType caExtSrcType;
             GetContextAwareSourceType(Source, out caSrcType, out caExtSrcType);
 
-            List<ContextAwareChannel> changedList = GetContextAwareChannels(caSrcType, caExtSrcType, ContextAwareModelType.PROVIDER);
+            List<ContextAwareChannel> changedList = GetContextAwareChannels(caSrcType, caExtSrcType, ContextAwareModelType.ModelProvider);
             if (changedList == null)
             {
                 Logger.Debug($"Sync ContextAware cache {Source} - FAILED");
@@ -252,34 +252,34 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 case ESourceType.IMAGES:
                 case ESourceType.AUDIO:
                 case ESourceType.VIDEOS:
-                    caSrcType = ContextAwareSrcType.MEDIA;
+                    caSrcType = ContextAwareSrcType.SrcTypeMedia;
                     // Relies on STORAGE, IMAGES, AUDIO, VIDEOS being consecutive and matching
                     // HDMI1..HDMI4 in order, e.g. AUDIO is STORAGE+2 and gives HDMI3.
-                    caExtSrcType = ContextAwareSrcExtType.HDMI1 + (source - ESourceType.STORAGE);
+                    caExtSrcType = ContextAwareSrcExtType.SrcExtTypeHdmi1 + (source - ESourceType.STORAGE);
                     break;
-                case ESourceType.DTV:
-                    caSrcType = ContextAwareSrcType.TV;
+                case ESourceType.TV:
+                    caSrcType = ContextAwareSrcType.SrcTypeRF;
                     antennaType = Singleton<TVServiceManager>.GetInstance().GetAntennaMode();
                     switch (antennaType)
                     {
-                        case AntennaMode.AIR:
-                            caExtSrcType = ContextAwareSrcExtType.Air;
+                        case AntennaMode.Air:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeAir;
                             break;
-                        case AntennaMode.CABLE:
-                            caExtSrcType = ContextAwareSrcExtType.Cable;
+                        case AntennaMode.Cable:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                             break;
-                        case AntennaMode.SAT:
-                            caExtSrcType = ContextAwareSrcExtType.Satellite;
+                        case AntennaMode.Satellite:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeSatellite;
                             break;
                         default:
                             // There is no information about ExtSourceType NONE.
-                            caExtSrcType = ContextAwareSrcExtType.Cable;
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                             break;
                     }
                     break;
                 default:
-                    caSrcType = ContextAwareSrcType.STB;
-                    caExtSrcType = ContextAwareSrcExtType.Cable;
+                    caSrcType = ContextAwareSrcType.SrcTypeSTB;
+                    caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                     break;
             }
         }
@@ -293,21 +293,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (sourceExt.ToUpperInvariant())
             {
                 case "AIR":
-                    return ContextAwareSrcExtType.Air;
+                    return ContextAwareSrcExtType.SrcExtTypeAir;
                 case "CABLE":
-                    return ContextAwareSrcExtType.Cable;
+                    return ContextAwareSrcExtType.SrcExtTypeCable;
                 case "SATELLITE":
-                    return ContextAwareSrcExtType.Satellite;
+                    return ContextAwareSrcExtType.SrcExtTypeSatellite;
                 case "HDMI1":
-                    return ContextAwareSrcExtType.HDMI1;
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi1;
                 case "HDMI2":
-                    return ContextAwareSrcExtType.HDMI2;
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi2;
                 case "HDMI3":
-                    return ContextAwareSrcExtType.HDMI3;
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi3;
                 case "HDMI4":
-                    return ContextAwareSrcExtType.HDMI4;
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi4;
                 default:
-                    return ContextAwareSrcExtType.Air;
+                    return ContextAwareSrcExtType.SrcExtTypeAir;
             }
         }
     }
@@ -459,7 +459,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             }
 
             Send(new FunctionCallback<EventManager.Object>(NotifyContextAwareChanged),
-                    new EventManager.Object(eventType), Priority.NORMAL);
+                    new EventManager.Object(eventType), Priority.Low);
         }
 
         private void OnContextAwareChanged(object sender, ChannelChangedEventArgs eventArg)

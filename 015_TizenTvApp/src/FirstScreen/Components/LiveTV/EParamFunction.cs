@@ -13,6 +13,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         RVU,
         AV,
         COMP,
+        UI,
+        LIVE,
+        TVBOX,
+        DTV,
         Unknown = 99
     }
 

@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV {
                 if (param.Source == EParamSource.RF || param.Source == EParamSource.TVPlus) {
                     // Both config values are read only for tuner sources; a value of 1 means that
                     // app is already on screen.
-                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.EPGLaunchState, out int isEPGShow);
+                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.GuideShow, out int isEPGShow);
                     ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.VIS_SMARTMENU, out int isSmShow);
                     Logger.Debug(string.Format("[Source] {0}, [Function] {1}, [isEPGShow] {2}, [isSmShow] {3}", param.Source, param.Function, isEPGShow, isSmShow));
 
@@ -98,7 +98,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV {
         /// the guide app instead; returns true only in that case.
         /// </summary>
         public static bool LaunchViaEPG(EParamSource source, string command, string serviceID) {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.EPGLaunchState, out int isEPGShow);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.GuideShow, out int isEPGShow);
             if (isEPGShow != 0 && (source == EParamSource.RF || source == EParamSource.TVPlus)) {
                 Logger.Info(string.Format("EPG is shown on the screen. launch by EPG. [cmd : '{0}', svcid : '{1}']", command, serviceID));
                 var extraData = new Dictionary<string, string> { { "called_app", DB.PACKAGE_NAME } };
@@ -114,36 +114,36 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV {
 
         #region Show MessageBox & ToastPopup
         static private void ShowMsgRecordingNotSupported() {
-            new MessageBox(ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_RECORDING_NOT_SUPPORTED_TITLE),
-                ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_RECORDING_NOT_SUPPORTED_STRING),
-                new List<MessageBox.Button>() { new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_OK), null) }, 0).Show();
+            new MessageBox(ResourceLiveTV.Text(ResourceLiveTV.ETextType.COM_SID_NOT_AVAILABLE),
+                ResourceLiveTV.Text(ResourceLiveTV.ETextType.COM_SID_WATCH_RECORDED_TV_SHOWS_TV_TRY_AGAIN),
+                new List<MessageBox.Button>() { new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.ETextType.UID_OK), null) }, 0).Show();
         }
 
         static public void ShowMsgUseMbrRemote() {
             try {
-                string titleString = ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_USE_MBR_REMOTE_TITLE);
-                string messageString = ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_USE_MBR_REMOTE_STRING);
+                string titleString = ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_INCORRECT_REMOTE_CONTROL);
+                string messageString = ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_EDEN_MIX_FUNCTION_NOT_AVAIL_USE);
 
                 // The message string holds a format placeholder that receives the link text.
-                messageString = string.Format(messageString, ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_USE_MBR_REMOTE_LINK));
+                messageString = string.Format(messageString, ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_QUAVILOR_SMART_REMOTE));
                 new MessageBox(titleString, messageString,
-                    new List<MessageBox.Button>() { new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_OK), null) }, 0).Show();
+                    new List<MessageBox.Button>() { new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.ETextType.UID_OK), null) }, 0).Show();
             } catch (System.Exception e) {
                 Logger.Error(string.Format("Can't show message box {0}", e.Message));
             }
         }
 
         static private void ShowToastNotAvailable() {
-            new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_NOT_AVAILABLE_ON_CURRENT_INPUT_SOURCE)).Show();
+            new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.COM_SID_NOT_AVAILABLE)).Show();
         }
 
         static private void ShowToastValsalinNotAvailable() {
-            new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.MESSAGE_VALSALIN_NOT_AVAILABLE)).Show();
+            new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_EDEN_FUNCTION_NOT_AVAIL_VALSALIN_VOD)).Show();
         }
 
         static public void ShowMsgSourceServiceNotReady() {
             var buttons = new List<Tizen.Tv.App.FirstScreen.Presentation.MessageBox.Button>() {
-                new Tizen.Tv.App.FirstScreen.Presentation.MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.BUTTON_NO_BTN), null)
+                new Tizen.Tv.App.FirstScreen.Presentation.MessageBox.Button(ResourceCommon.Text(ResourceCommon.ETextType.No), null)
             };
             string title = ResourceCommon.Text(ResourceCommon.ETextType.SOURCE_MENU);
             string msg = ResourceCommon.Text(ResourceCommon.ETextType.UI_NOT_AVAILABLE);

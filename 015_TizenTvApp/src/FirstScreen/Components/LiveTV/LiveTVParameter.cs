@@ -11,13 +11,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV {
             get {
                 switch (Source) {
                     case EParamSource.RF: return ESourceType.TV;
-                    case EParamSource.AV: return ESourceType.AV;
-                    case EParamSource.COMP: return ESourceType.Component;
+                    case EParamSource.AV: return ESourceType.AV1;
+                    case EParamSource.COMP: return ESourceType.COMP1;
                     // Port offset from HDMI1, e.g. HdmiPort 3 gives HDMI1 + 2; port 0 would land
                     // one before HDMI1.
                     case EParamSource.HDMI: return ESourceType.HDMI1 + (HdmiPort - 1);
                     case EParamSource.RVU: return ESourceType.DP;
-                    default: return ESourceType.Unknown;
+                    default: return ESourceType.Undefined;
                 }
             }
         }

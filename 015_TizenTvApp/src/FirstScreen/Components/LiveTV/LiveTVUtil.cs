@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static string GetCountryCode()
         {
             string countryCode;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.OSP_STR_COUNTRY_CODE, out countryCode);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CountryCode, out countryCode);
             
             return countryCode;
         }
@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static int GetDigitalCountryCode()
         {
             int countryCode;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.OSP_INT_DIGITAL_COUNTRY, out countryCode);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.Country, out countryCode);
 
             return countryCode;
         }
@@ -142,7 +142,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static string GetSelectedMVPD()
         {
             string numMVPD;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.OSP_STR_VIDEODEVICES_SELECTED_MVPD, out numMVPD);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.SelectedMvpd, out numMVPD);
 
             return numMVPD;
         }
@@ -156,7 +156,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static int GetTVPlusChannelCount()
         {
             int numTVPlus;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.OSP_INT_HAS_TVPLUS_CHANNEL, out numTVPlus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumOfVirtualService, out numTVPlus);
 
             return numTVPlus;
         }
@@ -201,12 +201,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             int numService = 0;
 
             // DTV Main Antenna
-            numService = Singleton<TVServiceManager>.GetInstance().GetServiceCount(AntennaMode.Main, ServiceMode.Normal);
+            numService = Singleton<TVServiceManager>.GetInstance().GetServiceCount(AntennaMode.Air, ServiceMode.Normal);
             // Each antenna counts once if it has any normal services, so the result is 0, 1 or 2.
             antennaCount += (numService == 0) ? 0 : 1; //DoNotKeep + Empty
 
             // DTV Sub Antenna
-            numService = Singleton<TVServiceManager>.GetInstance().GetServiceCount(AntennaMode.Aux, ServiceMode.Normal);
+            numService = Singleton<TVServiceManager>.GetInstance().GetServiceCount(AntennaMode.Cable, ServiceMode.Normal);
             antennaCount += (numService == 0) ? 0 : 1; //DoNotKeep + Empty
 
             return antennaCount;
@@ -276,17 +276,17 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             {
                 case EParamSource.RF:
                     infos = ResourceLiveTV.GetLiveTVSourceResource();
-                    payLoad.Add("change_source", ((int)ESourceType.DTV).ToString());
+                    payLoad.Add("change_source", ((int)ESourceType.TV).ToString());
                     payLoad.Add("sourceName", infos.Item1);
                     payLoad.Add("sourceIcon", infos.Item2);
-                    payLoad.Add("mbrIndex", Convert.ToInt32(ESourceMbrActivityIndex.NotSet).ToString());
+                    payLoad.Add("mbrIndex", Convert.ToInt32(ESourceMbrActivityIndex.Invalid).ToString());
                     break;
                 case EParamSource.TVPlus:
                     infos = ResourceLiveTV.GetTVPlusSourceResource();
-                    payLoad.Add("change_source", ((int)ESourceType.DTV).ToString());
+                    payLoad.Add("change_source", ((int)ESourceType.TV).ToString());
                     payLoad.Add("sourceName", infos.Item1);
                     payLoad.Add("sourceIcon", infos.Item2);
-                    payLoad.Add("mbrIndex", Convert.ToInt32(ESourceMbrActivityIndex.NotSet).ToString());
+                    payLoad.Add("mbrIndex", Convert.ToInt32(ESourceMbrActivityIndex.Invalid).ToString());
                     break;
                 case EParamSource.AV:
                     isNeededToSetMBRInfo = true;
@@ -438,12 +438,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         /// <returns>source type - TV.</returns>
         private static bool IsTVSource()
         {
-            Source sourceType = Source.NO_SOURCE;
+            Source sourceType = Source.Undefined;
             int referenceCount = 0;
 
             using (new CheckDeadlock("TVS: CreateReferenceCount"))
             {
-                IReferenceCount refCount = TVServiceAPI.Instance().CreateReferenceCount(Tizen.TV.Broadcast.TVService.Types.Profile.Dtv);
+                IReferenceCount refCount = TVServiceAPI.Instance().CreateReferenceCount(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0);
                 int result = refCount.GetReferenceCount(ref referenceCount);
 
                 if (result != (int)ApiResultCode.Success)
@@ -454,7 +454,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
             using (new CheckDeadlock("TVS: GetCurrentSourceInfo"))
             {
-                ISourceControl sourceCtrl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Dtv);
+                ISourceControl sourceCtrl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0);
                 int result = sourceCtrl.GetCurrentSourceInfo(ref sourceType);
 
                 if (result != (int)ApiResultCode.Success)
@@ -505,11 +505,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     {
                         try
                         {
-                            using (ServiceData curSvcData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Tizen.TV.Broadcast.TVService.Types.Profile.Dtv))
+                            using (ServiceData curSvcData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Tizen.TV.Broadcast.TVService.Types.Profile.Main))
                             {
-                                // A channel counts as TVPlus only when its type is Dvbc. A missing
+                                // A channel counts as TVPlus only when its type is Virtual. A missing
                                 // service (null) is treated as RF.
-                                bool isRFSource = !(curSvcData != null && curSvcData.GetChannelType() == ChannelType.Dvbc);
+                                bool isRFSource = !(curSvcData != null && curSvcData.GetChannelType() == ChannelType.Virtual);
                                 Logger.Info(string.Format("targetSource {0} / isRFSource {1}", targetSource, isRFSource));
                                 if ((isRFSource && targetSource == EParamSource.RF) || (!isRFSource && targetSource == EParamSource.TVPlus))
                                 {
@@ -576,7 +576,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static bool IsPVRSupported()
         {
             int pvrSupported;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.OSP_INT_SCHED_RECORDING_SUPPORT, out pvrSupported);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.PvrSupported, out pvrSupported);
             
             return pvrSupported != 0;
         }
@@ -712,9 +712,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (source)
             {
                 case EParamSource.RF:
-                    return ResourceLiveTV.Text(ResourceLiveTV.ETextType.LiveTV);
+                    return ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_CATEGORY_LIVE_TV);
                 case EParamSource.TVPlus:
-                    return ResourceLiveTV.Text(ResourceLiveTV.ETextType.TVPlus);
+                    return ResourceLiveTV.Text(ResourceLiveTV.ETextType.TV_SID_NON_TV_PLUS);
                 case EParamSource.HDMI:
                 case EParamSource.AV:
                 case EParamSource.COMP:
@@ -771,9 +771,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             ServiceData svcData = Singleton<TVServiceManager>.GetInstance().GetServiceData(serviceID);
             if (svcData != null)
             {
-                // Embedded NUL characters are trimmed from both ends of the MajorMinor string.
-                // This assumes the tag always holds a string; a null value would throw.
-                return ((string)svcData.Get(ServiceDataTag.MajorMinor)).Trim('\0');
+                // The service's major and minor numbers, e.g. "7-1".
+                return $"{svcData.GetMajor()}-{svcData.GetMinor()}";
             }
             
             return null;
@@ -801,13 +800,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static void LaunchMbrRequest(EParamSource source, int hdmiPort, int mbrIndex, bool isChannelKey, string action)
         {
             int tvModelType;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.OSP_INT_TV_MODEL_TYPE, out tvModelType);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.TvModelType, out tvModelType);
 
             Logger.Debug(string.Format("Tv Model Type : {0}", tvModelType));
 
             // On a standard RC remote, MBR keys are blocked unless the model type is 3. In that
             // case only a message is shown and no key is sent.
-            if ((BPI.GetInstance().RemoteType() == ERemoteType.RC) && (tvModelType != 3))
+            if ((BPI.GetInstance().RemoteType() == ERemoteType.IR) && (tvModelType != 3))
             {
                 Logger.Debug(string.Format("{0}/{1} => Show Messagebox (MBR function is only working on smart remote.)", source, mbrIndex));
                 ExceptionCase.ShowMsgUseMbrRemote();
@@ -933,7 +932,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         {
             var country_code = GetDigitalCountryCode();
             int numDTV;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.OSP_INT_NUM_OFDTV, out numDTV);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.NumberOfDtv, out numDTV);
 
             Logger.Debug($"[Country Code] {country_code} ({(SystemInfoCountryE)country_code}), [NumOfDTV] {numDTV}");
 
@@ -1017,7 +1016,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (source)
             {
                 case EParamSource.RF:
-                    return ESourceType.DTV;
+                    return ESourceType.TV;
                 case EParamSource.AV:
                     return ESourceType.AV1;
                 case EParamSource.COMP:
@@ -1031,7 +1030,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             }
 
             // TVPlus and unknown sources map to NONE.
-            return ESourceType.NONE;
+            return ESourceType.Undefined;
         }
 
         #endregion

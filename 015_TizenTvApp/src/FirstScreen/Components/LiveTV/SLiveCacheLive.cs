@@ -6,23 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using static Tizen.TV.Broadcast.Hybridcast.Types;
+using Tizen.TV.Broadcast.Hybridcast.Types;
 using Tizen.TV.Broadcast.Hybridcast;
-using static Tizen.TV.Broadcast.Hybridcast.Live.DataTypes;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetTuningStateEventV2;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.TuneEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetAvDevicesEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.PlayChannelEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetAvDeviceEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetTuningModeEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetBackgroundImageEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetAudioSettingEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.BgColourDataEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.RunScannerEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetSupportedPositionSizeEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetAvStreamEvent;
-using static Tizen.TV.Broadcast.Hybridcast.Live.Event.GetProgrammeListEvent;
 
 namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 {
@@ -162,9 +147,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     {
                         List<LiveChannelAttribute> channel_list = null;
                         if (iteration == 0)
-                            live_api.GetFeaturedChannels(LiveContentActivity.LiveContentActivityLinearTv, out channel_list);
+                            live_api.GetFeaturedChannels(LiveContentActivity.Slot0, out channel_list);
                         else
-                            live_api.GetTunableChannelList(LiveContentActivity.LiveContentActivityLinearTv, out channel_list);
+                            live_api.GetTunableChannelList(LiveContentActivity.Slot0, out channel_list);
 
                         Logger.Info($"Live Channel Count: Iteration #{iteration}, {channel_list?.Count}");
 
@@ -187,7 +172,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                                         try
                                         {
                                             ulong serviceId;
-                                            service_finder.GetServiceIDByLiveChannel(LiveContentActivity.LiveContentActivityLinearTv, chAttr, out serviceId);
+                                            service_finder.GetServiceIDByLiveChannel(LiveContentActivity.Slot0, chAttr, out serviceId);
                                             Logger.Info($"GetServiceIDByLiveChannel IN [{chAttr.ChannelName}], out [{serviceId}]");
 
                                             var serviceParam = Util.Singleton<TVServiceManager>.GetInstance().GetServiceData(serviceId.ToString());
@@ -273,7 +258,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     }
 
                     // Let the source manager re-initialize source map.
-                    CacheUpdateCallback?.Invoke(HybridcastEvent.LIVE_EVENT_CHANNEL_DB_CHANGED);
+                    CacheUpdateCallback?.Invoke(HybridcastEvent.LiveUpdateComplete);
 
                     // Save current Cache
                     Save();
@@ -310,7 +295,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     }
 
                     Cache = new_cache;
-                    CacheUpdateCallback?.Invoke(HybridcastEvent.LIVE_EVENT_CHANNEL_DB_CHANGED);
+                    CacheUpdateCallback?.Invoke(HybridcastEvent.LiveUpdateComplete);
 
                     // Debug Code
                     Logger.Debug($"Live Channel Cache [Current MSO Source]: {Cache?.MSOSource}");

@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
     /// </summary>
     public class SLiveChannelCache
     {
-        public ESourceType MSOSource = ESourceType.UNKNOWN;
+        public ESourceType MSOSource = ESourceType.Undefined;
         public Dictionary<string, SLiveChannelInfo> Entry = new Dictionary<string, SLiveChannelInfo>();
     }
 }

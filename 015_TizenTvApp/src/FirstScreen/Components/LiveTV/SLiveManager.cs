@@ -46,8 +46,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 // The handler must be set before subscribing, or events delivered between
                 // subscribe and set would have no handler.
                 hybridcastSubscriber.SetEventHandler(OnHybridcastEvent);
-                hybridcastSubscriber.SubscribeEvent(HybridcastEvent.LiveChannelListUpdated);
-                hybridcastSubscriber.SubscribeEvent(HybridcastEvent.MyTvplusEvent);
+                hybridcastSubscriber.SubscribeEvent(HybridcastEvent.LiveUpdateComplete);
+                hybridcastSubscriber.SubscribeEvent(HybridcastEvent.TvPlusUpdateComplete);
                 Logger.Debug("SLiveManager CREATED");
             }
         }
@@ -66,8 +66,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             }
             else
             {
-                hybridcastSubscriber.UnsubscribeEvent(HybridcastEvent.LiveChannelListUpdated);
-                hybridcastSubscriber.UnsubscribeEvent(HybridcastEvent.MyTvplusEvent);
+                hybridcastSubscriber.UnsubscribeEvent(HybridcastEvent.LiveUpdateComplete);
+                hybridcastSubscriber.UnsubscribeEvent(HybridcastEvent.TvPlusUpdateComplete);
                 Logger.Debug("SLiveManager DESTORYED");
             }
         }
@@ -80,12 +80,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             switch (eventName)
             {
                 case HybridcastEvent.LiveEvent: break;
-                case HybridcastEvent.LiveChannelListUpdated:
+                case HybridcastEvent.LiveUpdateComplete:
                     // The cache reports its own result through OnSLiveCacheUpdated, so listeners
                     // are notified from there rather than here.
                     LiveChannelCache.SyncCache();
                     break;
-                case HybridcastEvent.MyTvplusEvent:
+                case HybridcastEvent.TvPlusUpdateComplete:
                     // Handling events for popup UI
                     // If call popup UI directly, ecore event loop is not processed.
                     // because this callback function process in driverAPI dispatch thread.
@@ -250,7 +250,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                     var api = HybridcastAPIFactory.GetThumbnailAPI();
                     if ((api != null) && (chInfo.IconUrl != null))
                     {
-                        DownloadStatus status = api.RequestDownloadItem(chInfo.IconUrl, DownloadLocation.SharedContentCache, out logoDownloadID, out logoPath);
+                        DownloadStatus status = api.RequestDownloadItem(chInfo.IconUrl, DownloadLocation.LocationTemp, out logoDownloadID, out logoPath);
                         Logger.Info(string.Format("RequestDownloadItem [{0}] {1}, {2}, {3}", chKey, status, logoDownloadID, logoPath));
                         // An empty path is turned into null so callers only have to test for null.
                         if (string.IsNullOrEmpty(logoPath))
@@ -320,12 +320,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             if (msoAttr != null)
             {
                 Logger.Debug(string.Format("MSO IS SET to {0}.", msoAttr.SourceType));
-                return msoAttr.SourceType;
+                return (ESourceType)msoAttr.SourceType;
             }
             else
             {
                 Logger.Debug("MSO is NOT SET in this target.");
-                return ESourceType.UNKNOWN;
+                return ESourceType.Undefined;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 ILive api = HybridcastAPIFactory.GetLiveAPI();
                 if (api != null)
                 {
-                    api.GetLiveContentConfig(LiveContentActivity.Automatic, out msoAttr);
+                    api.GetLiveContentConfig(LiveContentActivity.SlotUnknown, out msoAttr);
                     // Called without a null check, so a null config coming out of the lookup
                     // throws here and is caught by the surrounding handler, which then returns
                     // null.

@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
         public static string GetFunctionText(string funcName)
         {
             int country;
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CONFIG_INT_HOME_REGION, out country);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.RegionKind, out country);
 
             switch (funcName.ToUpperInvariant())
             {
