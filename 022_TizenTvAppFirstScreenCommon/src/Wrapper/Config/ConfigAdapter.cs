@@ -25,33 +25,34 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ModifyChannelInfo = 8,
             ValsalinVodRunning = 9,
             AutoInitializeDone = 10,
-            CommonKeyEnd = 11,
+            CompAppsRunning = 11,
+            CommonKeyEnd = 12,
 
             // system info keys
-            SystemInfoKeyStart = 12,
-            TtvSupport = 13,
-            SpdifSupport = 14,
-            OneConnectMiniSupport = 15,
-            MultiTaskingSupport = 16,
-            MbrSupport = 17,
-            HotPlugAutoDetectSupport = 18,
-            HdrSupport = 19,
-            FrameTv = 20,
-            AmbientScreenSupport = 21,
-            CxCoreIrBlasting = 22,
-            BtProfileBtSmartRc = 23,
-            SeniorModeSupport = 24,
-            B2bOptionSupport = 25,
-            HotelDataReset = 26,
-            HotelMenuDisplay = 27,
-            AppsDownloadable = 28,
-            UsbEnable = 29,
-            IrBlasterSupport = 30,
-            SystemInfoKeyEnd = 31,
+            SystemInfoKeyStart = 13,
+            TtvSupport = 14,
+            SpdifSupport = 15,
+            OneConnectMiniSupport = 16,
+            MultiTaskingSupport = 17,
+            MbrSupport = 18,
+            HotPlugAutoDetectSupport = 19,
+            HdrSupport = 20,
+            FrameTv = 21,
+            AmbientScreenSupport = 22,
+            CxCoreIrBlasting = 23,
+            BtProfileBtSmartRc = 24,
+            SeniorModeSupport = 25,
+            B2bOptionSupport = 26,
+            HotelDataReset = 27,
+            HotelMenuDisplay = 28,
+            AppsDownloadable = 29,
+            UsbEnable = 30,
+            IrBlasterSupport = 31,
+            SystemInfoKeyEnd = 32,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 87 to 89 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 88 to 90 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -122,36 +123,38 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            VIS_SMARTMENU = 65,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 66,
+            SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
+            Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            VIS_SMARTMENU = 67,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 68,
 
             // system info keys
-            SystemInfoKeyStart = 67,
-            InfoLinkServerType = 68,
-            RegionKind = 69,
-            NumberOfTuner = 70,
-            NumberOfDtv = 71,
-            NumberOfAtv = 72,
-            EdenQuickSetting = 73,
-            ErrorPopupOnOff = 74,
-            PvrSupported = 75,
-            PanelResolutionHeight = 76,
-            RegionKindEnum = 77,
-            VirtualChannelSupport = 78,
-            DdrMemorySize = 79,
-            NumberOfPreloading = 80,
-            NumberOfDisplay = 81,
-            PlatformSmartType = 82,
-            FlashSize = 83,
-            VoiceRecognitionSupported = 84,
-            TvModelType = 85,
-            GameMode = 86,
-            SystemInfoKeyEnd = 87,
+            SystemInfoKeyStart = 69,
+            InfoLinkServerType = 70,
+            RegionKind = 71,
+            NumberOfTuner = 72,
+            NumberOfDtv = 73,
+            NumberOfAtv = 74,
+            EdenQuickSetting = 75,
+            ErrorPopupOnOff = 76,
+            PvrSupported = 77,
+            PanelResolutionHeight = 78,
+            RegionKindEnum = 79,
+            VirtualChannelSupport = 80,
+            DdrMemorySize = 81,
+            NumberOfPreloading = 82,
+            NumberOfDisplay = 83,
+            PlatformSmartType = 84,
+            FlashSize = 85,
+            VoiceRecognitionSupported = 86,
+            TvModelType = 87,
+            GameMode = 88,
+            SystemInfoKeyEnd = 89,
 
             // system setting key
-            SystemSettingKeyStart = 88,
-            CountrySetting = 89,
-            SystemSettingKeyEnd = 90,
+            SystemSettingKeyStart = 90,
+            CountrySetting = 91,
+            SystemSettingKeyEnd = 92,
         };
 
         /// <summary>
@@ -217,20 +220,26 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            UIPlusAppId = 56,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            UIPlusAppEntryPoint = 57,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            TUNER_IMAGE_PATH = 58,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            OSP_STR_BUILD_PARTNER = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            CommonKeyEnd = 60,
+            SetupTvBrandName = 56,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (""); the set-up TV menu writes the brand name
+            HomeGuideLastInputForRecents = 57,
+            PreviewServerAddr = 58,
+            AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            UIPlusAppId = 62,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            UIPlusAppEntryPoint = 63,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            TUNER_IMAGE_PATH = 64,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            OSP_STR_BUILD_PARTNER = 65,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 66,
 
             // system info keys
-            SystemInfoKeyStart = 61,
-            LocalSet = 62,
-            SwVersion = 63,
-            SwVersionModel = 64,
-            BuildString = 65,
-            PluginPath = 66,
-            SystemInfoKeyEnd = 67,
+            SystemInfoKeyStart = 67,
+            LocalSet = 68,
+            SwVersion = 69,
+            SwVersionModel = 70,
+            BuildString = 71,
+            PluginPath = 72,
+            SystemInfoKeyEnd = 73,
         };
 
         /// <summary>
