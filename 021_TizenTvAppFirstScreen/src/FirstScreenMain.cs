@@ -31,6 +31,8 @@ namespace Tizen.Tv.App.FirstScreen
 
             AppListManager.SetInstanceImpl(() => new AppListManagerST());
             Singleton<ComponentManager>.GetInstance();
+            // Adds the live sources to the bar (the live TV tile once the TV has channels) on each reset of the row.
+            SourceAppManager.GetInstance();
             alm = new AppListManager();
 
             imageManager = new BPIImageManager();
