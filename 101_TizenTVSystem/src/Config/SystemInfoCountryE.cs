@@ -15,5 +15,12 @@ namespace Tizen.TV.System.Config
         Kr,
         EU,
         RU,
+        // The live TV tile's country checks; the tree holds no number for them.
+        Us,
+        Uk,
+        Vn,
+        Ae,
+        Tr,
+        Za,
     }
 }
