@@ -6,6 +6,7 @@ using System.Net.WebSockets;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using Tizen.Tv.App.FirstScreen.Common;
+using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 
 namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 {
@@ -53,8 +54,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
             DetectionThreadParam param = new DetectionThreadParam();
             param.request = JsonConvert.SerializeObject(requestDetect);
             param.client = new ClientWebSocket();
-            // The sub-protocol string carries the app ID, a token and "async", joined by '|'.
-            param.client.Options.AddSubProtocol(AppID + "|<ACCESS_TOKEN>|async");
+            // The sub-protocol string carries the app ID, the device's access token and "async", joined by '|'.
+            param.client.Options.AddSubProtocol(AppID + "|" + AccessToken() + "|async");
             Logger.Error("Before AsyncConnect.");
             param.task = param.client.ConnectAsync(new Uri("ws://localhost:9012"), CancellationToken.None);
             Logger.Error("After  AsyncConnect.");
@@ -100,7 +101,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
                             // A ClientWebSocket cannot reconnect once it has failed, so a new
                             // instance with the same sub-protocol is built.
                             param.client = new ClientWebSocket();
-                            param.client.Options.AddSubProtocol(MusicHelperAPI.AppID + "|<ACCESS_TOKEN>|async");
+                            param.client.Options.AddSubProtocol(MusicHelperAPI.AppID + "|" + AccessToken() + "|async");
                             try
                             {
                                 param.task = param.client.ConnectAsync(new Uri("ws://localhost:9012"), CancellationToken.None);
@@ -172,6 +173,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
                     }
                 }
             });
+        }
+
+        static string AccessToken()
+        {
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.Atoken, out string token);
+            return token;
         }
 
         public static void DetectMusic(TaskScheduler taskSchedulerUI)
