@@ -25,33 +25,34 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ModifyChannelInfo = 8,
             ValsalinVodRunning = 9,
             AutoInitializeDone = 10,
-            CommonKeyEnd = 11,
+            CompAppsRunning = 11,
+            CommonKeyEnd = 12,
 
             // system info keys
-            SystemInfoKeyStart = 12,
-            TtvSupport = 13,
-            SpdifSupport = 14,
-            OneConnectMiniSupport = 15,
-            MultiTaskingSupport = 16,
-            MbrSupport = 17,
-            HotPlugAutoDetectSupport = 18,
-            HdrSupport = 19,
-            FrameTv = 20,
-            AmbientScreenSupport = 21,
-            CxCoreIrBlasting = 22,
-            BtProfileBtSmartRc = 23,
-            SeniorModeSupport = 24,
-            B2bOptionSupport = 25,
-            HotelDataReset = 26,
-            HotelMenuDisplay = 27,
-            AppsDownloadable = 28,
-            UsbEnable = 29,
-            IrBlasterSupport = 30,
-            SystemInfoKeyEnd = 31,
+            SystemInfoKeyStart = 13,
+            TtvSupport = 14,
+            SpdifSupport = 15,
+            OneConnectMiniSupport = 16,
+            MultiTaskingSupport = 17,
+            MbrSupport = 18,
+            HotPlugAutoDetectSupport = 19,
+            HdrSupport = 20,
+            FrameTv = 21,
+            AmbientScreenSupport = 22,
+            CxCoreIrBlasting = 23,
+            BtProfileBtSmartRc = 24,
+            SeniorModeSupport = 25,
+            B2bOptionSupport = 26,
+            HotelDataReset = 27,
+            HotelMenuDisplay = 28,
+            AppsDownloadable = 29,
+            UsbEnable = 30,
+            IrBlasterSupport = 31,
+            SystemInfoKeyEnd = 32,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 87 to 89 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 88 to 90 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -122,36 +123,37 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             ScreenSaverOn = 62,
             NoEnableAddToHome = 63,
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            Int_Connection_State = 65,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 66,
+            SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
+            Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 67,
 
             // system info keys
-            SystemInfoKeyStart = 67,
-            InfoLinkServerType = 68,
-            RegionKind = 69,
-            NumberOfTuner = 70,
-            NumberOfDtv = 71,
-            NumberOfAtv = 72,
-            EdenQuickSetting = 73,
-            ErrorPopupOnOff = 74,
-            PvrSupported = 75,
-            PanelResolutionHeight = 76,
-            RegionKindEnum = 77,
-            VirtualChannelSupport = 78,
-            DdrMemorySize = 79,
-            NumberOfPreloading = 80,
-            NumberOfDisplay = 81,
-            PlatformSmartType = 82,
-            FlashSize = 83,
-            VoiceRecognitionSupported = 84,
-            TvModelType = 85,
-            GameMode = 86,
-            SystemInfoKeyEnd = 87,
+            SystemInfoKeyStart = 68,
+            InfoLinkServerType = 69,
+            RegionKind = 70,
+            NumberOfTuner = 71,
+            NumberOfDtv = 72,
+            NumberOfAtv = 73,
+            EdenQuickSetting = 74,
+            ErrorPopupOnOff = 75,
+            PvrSupported = 76,
+            PanelResolutionHeight = 77,
+            RegionKindEnum = 78,
+            VirtualChannelSupport = 79,
+            DdrMemorySize = 80,
+            NumberOfPreloading = 81,
+            NumberOfDisplay = 82,
+            PlatformSmartType = 83,
+            FlashSize = 84,
+            VoiceRecognitionSupported = 85,
+            TvModelType = 86,
+            GameMode = 87,
+            SystemInfoKeyEnd = 88,
 
             // system setting key
-            SystemSettingKeyStart = 88,
-            CountrySetting = 89,
-            SystemSettingKeyEnd = 90,
+            SystemSettingKeyStart = 89,
+            CountrySetting = 90,
+            SystemSettingKeyEnd = 91,
         };
 
         /// <summary>
@@ -217,19 +219,22 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             LogLaunch = 53,
             MountPathName = 54,
             WizardDone = 55,
-            AdsSettingMenuDescriptionString = 56,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            VoiceSession_FirstScreen_Ads = 57,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            Str_Network_Gateway = 58,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            CommonKeyEnd = 59,
+            SetupTvBrandName = 56,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (""); the set-up TV menu writes the brand name
+            HomeGuideLastInputForRecents = 57,
+            PreviewServerAddr = 58,
+            AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 62,
 
             // system info keys
-            SystemInfoKeyStart = 60,
-            LocalSet = 61,
-            SwVersion = 62,
-            SwVersionModel = 63,
-            BuildString = 64,
-            PluginPath = 65,
-            SystemInfoKeyEnd = 66,
+            SystemInfoKeyStart = 63,
+            LocalSet = 64,
+            SwVersion = 65,
+            SwVersionModel = 66,
+            BuildString = 67,
+            PluginPath = 68,
+            SystemInfoKeyEnd = 69,
         };
 
         /// <summary>
