@@ -20,7 +20,9 @@ namespace Tizen.TV.Service.CoBA.BPI
         HideTimeOut = 8,
 
         ShowPopup = 9,
-        HidePopup = 10
+        HidePopup = 10,
+
+        ModifyChannelInfo = 11
     };
 
     public enum RemoteType {

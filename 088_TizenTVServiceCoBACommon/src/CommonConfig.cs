@@ -963,6 +963,11 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.RatingLock, "db/menu/broadcasting/program-rating-lock");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.AutoInitializeDone, "memory/eden/hotel/cloning/auto_initialize_done");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.HotelFactoryMode, "memory/ephotel/hotelmenu/hotelfactorymode");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.APP_MEMORY_PROFILING, "db/coba/app_memory_profiling");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.CONFIG_IS_BOOT_FOR_CP, "db/coba/config_is_boot_for_cp");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.IR_Blaster, "db/coba/ir_blaster");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.KEY_CA_SSM_SUPPORT, "db/coba/key_ca_ssm_support");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.hdmi_smart_control, "db/coba/hdmi_smart_control");
 
                     // Seeds one null entry per catalogue key. Registration relies on this to tell
                     // a known but unsubscribed key apart from an unknown one.
@@ -1053,6 +1058,19 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.AlarmMode, "db/epmenu/system/Alarm/Mode");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.OntimerManual, "db/menu/system/time/ontimer1/manual");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.OntimerId, "db/menu/system/time/ontimer1/timer_id");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.ACT_AGREEMENT_UPDATE_CNT, "db/coba/act_agreement_update_cnt");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.APP_GROUPUI_TIZEN_VERSION, "db/coba/app_groupui_tizen_version");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.CONFIG_USER_AGREE_FOR_CP, "db/coba/config_user_agree_for_cp");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.CONFIG_VPP_MAX_RES_HPIXEL, "db/coba/config_vpp_max_res_hpixel");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.DISCLAIMER_REVIEW_NOTI_INT, "db/coba/disclaimer_review_noti_int");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.HIDDEN_FW_DOWNLOAD_ON, "db/coba/hidden_fw_download_on");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_CA_HEAD_SUPPORT, "db/coba/int_ca_head_support");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MSOCONFIG, "db/coba/msoconfig");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SMART_LAUNCHER_AGREEMENT, "db/coba/smart_launcher_agreement");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.TVSERVICE_IS_CHANNEL_SEARCH_RUNNING, "db/coba/tvservice_is_channel_search_running");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.TV_to_Mobile, "db/coba/tv_to_mobile");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
                     // catalogue but not yet subscribed.
@@ -1142,6 +1160,34 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.EdenOnSelect, "memory/boot/dyboost/eden_onselect");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.EdenOnFocus, "memory/boot/dyboost/eden_onfocus");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.CloneResult, "db/eden/hotel/cloning/result");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ThirdPartyInternetPreviousId, "db/first_screen/third_party_internet_previous_id");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ACT_AGREEMENT_PP_LINK, "db/coba/act_agreement_pp_link");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ACT_FEATURE_AGREEMENT_STR, "db/coba/act_feature_agreement_str");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.APPS_VERSION, "db/coba/apps_version");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.APP_PRELOADING, "db/coba/app_preloading");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.BACKUP_WIZARD_MODE, "db/coba/backup_wizard_mode");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CFG_STR_HTTPREQUEST_RES_STATE, "db/coba/cfg_str_httprequest_res_state");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.COBA_SETUP_SKIPPED_STATUS, "db/coba/coba_setup_skipped_status");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CONFIG_LOCALE_STR_KEY, "db/coba/config_locale_str_key");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.FLAG_SELECTED_MULTI_LIVETV, "db/coba/flag_selected_multi_livetv");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.HgeServiceResults, "db/coba/hgeserviceresults");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INIT_READONLY_RUNMODE, "db/coba/init_readonly_runmode");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, "db/coba/input_changed_by_user");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, "db/coba/input_changed_by_var");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.IPTV_BROWSER_APP_ID, "db/coba/iptv_browser_app_id");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI1, "db/coba/minictrl_hdmi1");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI2, "db/coba/minictrl_hdmi2");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI3, "db/coba/minictrl_hdmi3");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI4, "db/coba/minictrl_hdmi4");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.MSO, "db/coba/mso");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.PRO_SETTING, "db/coba/pro_setting");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.REMOTE_CONTROL, "db/coba/remote_control");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.RUNMODE, "db/coba/runmode");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.TV_EDEN_CONTAINER_INFO, "db/coba/tv_eden_container_info");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.TV_EDEN_DIFFERENCE_RECOMMENDED, "db/coba/tv_eden_difference_recommended");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.YOUTUBE_PREVIEW_META_PREFIX, "db/coba/youtube_preview_meta_prefix");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.csc_system_hdmi_autodetection, "db/coba/csc_system_hdmi_autodetection");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.tvs_change_channel_mode_req_from_kds, "db/coba/tvs_change_channel_mode_req_from_kds");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

@@ -335,6 +335,11 @@ namespace Tizen.TV.Service.CoBA.Common
             /// </summary>
             AutoInitializeDone = 1001,
             HotelFactoryMode,
+            APP_MEMORY_PROFILING,
+            CONFIG_IS_BOOT_FOR_CP,
+            IR_Blaster,
+            KEY_CA_SSM_SUPPORT,
+            hdmi_smart_control,
 
             /// <summary>
             /// The range markers above and below are never valid keys, because the range checks
@@ -471,6 +476,19 @@ namespace Tizen.TV.Service.CoBA.Common
             AlarmMode,
             OntimerManual,
             OntimerId,
+            ACT_AGREEMENT_UPDATE_CNT,
+            APP_GROUPUI_TIZEN_VERSION,
+            CONFIG_USER_AGREE_FOR_CP,
+            CONFIG_VPP_MAX_RES_HPIXEL,
+            DISCLAIMER_REVIEW_NOTI_INT,
+            HIDDEN_FW_DOWNLOAD_ON,
+            INT_CA_HEAD_SUPPORT,
+            MSOCONFIG,
+            SMART_LAUNCHER_AGREEMENT,
+            TVSERVICE_IS_CHANNEL_SEARCH_RUNNING,
+            TV_to_Mobile,
+            USB_DEVICE,
+            VALSALIN_SUPPORT,
 
             CommonKeyEnd = 2000,
 
@@ -723,6 +741,34 @@ namespace Tizen.TV.Service.CoBA.Common
             /// which are read-only.
             /// </summary>
             CloneResult = 1001,
+            ThirdPartyInternetPreviousId,
+            ACT_AGREEMENT_PP_LINK,
+            ACT_FEATURE_AGREEMENT_STR,
+            APPS_VERSION,
+            APP_PRELOADING,
+            BACKUP_WIZARD_MODE,
+            CFG_STR_HTTPREQUEST_RES_STATE,
+            COBA_SETUP_SKIPPED_STATUS,
+            CONFIG_LOCALE_STR_KEY,
+            FLAG_SELECTED_MULTI_LIVETV,
+            HgeServiceResults,
+            INIT_READONLY_RUNMODE,
+            INPUT_CHANGED_BY_USER,
+            INPUT_CHANGED_BY_VAR,
+            IPTV_BROWSER_APP_ID,
+            MINICTRL_HDMI1,
+            MINICTRL_HDMI2,
+            MINICTRL_HDMI3,
+            MINICTRL_HDMI4,
+            MSO,
+            PRO_SETTING,
+            REMOTE_CONTROL,
+            RUNMODE,
+            TV_EDEN_CONTAINER_INFO,
+            TV_EDEN_DIFFERENCE_RECOMMENDED,
+            YOUTUBE_PREVIEW_META_PREFIX,
+            csc_system_hdmi_autodetection,
+            tvs_change_channel_mode_req_from_kds,
             CommonKeyEnd = 2000,
             
             //Only SystemInfo
@@ -738,6 +784,7 @@ namespace Tizen.TV.Service.CoBA.Common
             BuildString,
             // Type : String, Description : system_tizen_version
             TizenVersion,
+            PluginPath,
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>

@@ -891,7 +891,7 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
-        public static void Debug(String message, [CallerMemberName] string memberName = "",
+        public static void Debug(String message = "", [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
@@ -926,7 +926,7 @@ namespace Tizen.TV.Service.CoBA.Common
             Puts(LogLevel.INF, TAG, message, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void CheckTime(String message, [CallerMemberName] string memberName = "",
+        public static void CheckTime(String message = "", [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {

@@ -464,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Common
         * @param sourceFilePath  Caller function source file
         * @param sourceLineNumber  Caller function source line number
         */
-        public CheckTime(string name,
+        public CheckTime(string name = "",
         [global::System.Runtime.CompilerServices.CallerMemberName] string memberName = "",
         [global::System.Runtime.CompilerServices.CallerFilePath] string sourceFilePath = "",
         [global::System.Runtime.CompilerServices.CallerLineNumber] int sourceLineNumber = 0)

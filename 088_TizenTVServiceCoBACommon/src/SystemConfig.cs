@@ -158,6 +158,7 @@ namespace Tizen.TV.Service.CoBA.Common
             systemStrKey.Add(StrKey.SwVersionModel, SystemInfoKeye.SystemInfoKeySwVersionModel);
             systemStrKey.Add(StrKey.BuildString, SystemInfoKeye.SystemInfoKeyBuildString);
             systemStrKey.Add(StrKey.TizenVersion, SystemInfoKeye.SystemInfoKeyTizenVersion);
+            systemStrKey.Add(StrKey.PluginPath, SystemInfoKeye.SystemInfoKeyFirstscreenPluginPath);
         }
     }
 }

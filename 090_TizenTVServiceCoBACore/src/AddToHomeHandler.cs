@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Tizen.TV.Service.CoBA.BPI.DB;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
@@ -406,7 +405,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Info(string.Format(@"Config Changed : key[{0}] value[{1}]", key.ToString(), changedValue));
             switch (key)
             {
-                case FSConfigAdapter.IntKey.HOTKEY_STATUS:
+                case FSConfigAdapter.IntKey.HotplugStatus:
                     {
                         FSEventManager.Send(OnHotplugEvent, new FSEventManager.Object(this, new object[] { changedValue }));
                         break;

@@ -12,7 +12,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private void InitializeHotplug()
         {
             HotplugState = new InitialState(this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.HOTKEY_STATUS, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.HotplugStatus, this);
         }
 
         private void OnHotplugEvent(FSEventManager.Object context)

@@ -308,7 +308,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			Common.FSLogger.Error("OnComplete:" + success);
 			if (success)
 			{
-				Common.FSConfigAdapter.GetInstance().SetConfigStr(Common.FSConfigAdapter.StrKey.CONFIG_MAKE_YOUR_SMARTHUB, "done");
+				Common.FSConfigAdapter.GetInstance().SetConfigStr(Common.FSConfigAdapter.StrKey.MakeYourSmartHub, "done");
 			}
 			else
 			{
@@ -317,8 +317,8 @@ namespace Tizen.TV.Service.CoBA.Core
 				{
 					Common.FSEventManager.Send(
 						CbRetryMakeYourSmartHub,
-						new Common.FSEventManager.Object((System.Object)this),
-						Common.FSEventManager.Priority.Normal);
+						new Common.FSEventManager.Object((global::System.Object)this),
+						Common.FSEventManager.Priority.Low);
 				}
 			}
 		}
@@ -333,7 +333,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// </summary>
 		public async void RetryMakeYourSmartHub()
 		{
-			await System.Threading.Tasks.Task.Delay(1000);
+			await global::System.Threading.Tasks.Task.Delay(1000);
 			syncMYSH.RequestMakeYourSmartHub(this);
 		}
 
@@ -350,7 +350,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				using (Common.CheckTime checkTime = new Common.CheckTime(nameof(LoadSmartHub)))
 				{
 					string makeYourSmart_value;
-					bool bret = Common.FSConfigAdapter.GetInstance().GetConfigStr(Common.FSConfigAdapter.StrKey.CONFIG_MAKE_YOUR_SMARTHUB, out makeYourSmart_value);
+					bool bret = Common.FSConfigAdapter.GetInstance().GetConfigStr(Common.FSConfigAdapter.StrKey.MakeYourSmartHub, out makeYourSmart_value);
 					Common.FSLogger.Debug("RET: " + bret + " KEY_MAKE_YOUR_SMARTHUB:" + makeYourSmart_value.Length + "->" + makeYourSmart_value);
 
 					FileInfo file = new FileInfo(DB.PATH_DATA + filename);
@@ -373,7 +373,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					{
 						Common.Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.TryMakeYourSmartHub, 0);
 
-						Common.FSConfigAdapter.GetInstance().SetConfigStr(Common.FSConfigAdapter.StrKey.CONFIG_MAKE_YOUR_SMARTHUB, "");
+						Common.FSConfigAdapter.GetInstance().SetConfigStr(Common.FSConfigAdapter.StrKey.MakeYourSmartHub, "");
 
 						// try to load if FromSmarthubToFS.txt file exist
 						if (isAgree == 1)
@@ -477,8 +477,8 @@ namespace Tizen.TV.Service.CoBA.Core
 								// its OnComplete sets "done" so a later load can import.
 								Common.FSEventManager.Send(
 									CheckMakeYourSmartHub,
-									new Common.FSEventManager.Object((System.Object)this),
-									Common.FSEventManager.Priority.Normal);
+									new Common.FSEventManager.Object((global::System.Object)this),
+									Common.FSEventManager.Priority.Low);
 							}
 
 							// Reset listeners see only the non-front entries, then the front group

@@ -2,7 +2,6 @@ using Tizen.TV.Service.CoBA.Common;
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.Bnr;
-using Tizen.Applications.PackageManager;
 using Tizen.TV.Application.Utility;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
@@ -121,10 +120,10 @@ namespace Tizen.TV.Service.CoBA.Core
                         {
                             Bnr.Bnr.Initialize(OOBE_FIRSTSCREEN_ID, "OOBEFirstScreen");
 
-                            Bnr.Bnr.ErrorCode resultId = Bnr.Bnr.ErrorCode.NONE;
+                            Bnr.Bnr.ErrorCode resultId = Bnr.Bnr.ErrorCode.BNR_ERROR_SUCCESS;
                             resultId = Bnr.Bnr.Backup(OOBE_FIRSTSCREEN_ID, json, null);
 
-                            if (resultId == Bnr.Bnr.ErrorCode.NONE)
+                            if (resultId == Bnr.Bnr.ErrorCode.BNR_ERROR_SUCCESS)
                             {
                                 FSLogger.Debug("Backup requested successfully");
                                 currentJsonSchema = json;

@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void CheckMainThread()
         {
-            FSLogger.Assert(System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID());
+            FSLogger.Assert(global::System.Threading.Thread.CurrentThread.ManagedThreadId == BPIFactory.GetInstance().MainThreadID());
         }
 
         public void SetInitialFocusID(string CompID)

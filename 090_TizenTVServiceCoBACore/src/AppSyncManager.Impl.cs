@@ -16,26 +16,26 @@ namespace Tizen.TV.Service.CoBA.Core
             appSyncState = false;
             switch (eventArgs.Result)
             {
-                case AppManager.SyncResult.Download:
+                case AppManager.SyncResult.SyncDownloadProgress:
                     FSLogger.Debug("Progress:{0}, StoreId:{1}, Result:{2}".FormatEx(eventArgs.Progress, eventArgs.StoreId, eventArgs.Result));
                     // Download dims the icon with its progress; Update and Install leave it
                     // undimmed, Install with progress reset to 0.
                     m_UpdateAppSync(eventArgs.StoreId, true, eventArgs.Progress).InvokeListener();  // DIM 처리
                     break;
-                case AppManager.SyncResult.Update:
+                case AppManager.SyncResult.SyncInstallProgress:
                     FSLogger.Debug("Progress:{0}, StoreId:{1}, Result:{2}".FormatEx(eventArgs.Progress, eventArgs.StoreId, eventArgs.Result));
                     m_UpdateAppSync(eventArgs.StoreId, false, eventArgs.Progress).InvokeListener();  // Progress Icon 표시
                     break;
-                case AppManager.SyncResult.Install:
+                case AppManager.SyncResult.SyncInstallStart:
                     FSLogger.Debug("StoreId:{0}, Result:{1}".FormatEx(eventArgs.StoreId, eventArgs.Result));
                     m_UpdateAppSync(eventArgs.StoreId, false, 0).InvokeListener();  // Appicon에 Progress
                     break;
-                case AppManager.SyncResult.Complete:
+                case AppManager.SyncResult.SyncInstallComplete:
                     appSyncState = true;
                     // Complete notifies install-complete listeners instead of progress listeners.
                     m_UpdateAppSync(eventArgs.StoreId, false, eventArgs.Progress).InvokeInstallcomplete();
                     break;
-                case AppManager.SyncResult.Error:
+                case AppManager.SyncResult.SyncFail:
                         break;
             }
         }
@@ -103,10 +103,10 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             switch (callBackEventType)
             {
-                case AppManager.CallBackEventType.DownloadCanceled:
-                case AppManager.CallBackEventType.DownloadFailed:
-                case AppManager.CallBackEventType.InstallSuccess:
-                case AppManager.CallBackEventType.InstallFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     return true;
                 default:
                     break;
@@ -144,28 +144,28 @@ namespace Tizen.TV.Service.CoBA.Core
 
             switch (eventType)
             {
-                case AppManager.CallBackEventType.InstallStart:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_START:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " install start");
                     break;
-                case AppManager.CallBackEventType.DownloadProgress:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " download progress = " + eventProgress);
                     break;
-                case AppManager.CallBackEventType.DownloadSuccess:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_SUCCESS:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " download success");
                     break;
-                case AppManager.CallBackEventType.DownloadFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " download failed, errorcode " + eventErrorCode);
                     break;
-                case AppManager.CallBackEventType.DownloadCanceled:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " download canceled");
                     break;
-                case AppManager.CallBackEventType.InstallProgress:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_PROGRESS:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " install progress = " + eventProgress);
                     break;
-                case AppManager.CallBackEventType.InstallSuccess:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " install success");
                     break;
-                case AppManager.CallBackEventType.InstallFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     FSLogger.Debug("Case [" + functionName + "]: " + serviceId + " install failed, errorcode " + eventErrorCode);
                     break;
                 default:

@@ -40,7 +40,7 @@ namespace Tizen.TV.Service.CoBA.Core
             WASDBSyncState wasSyncState;
             appDB.GetDBSyncStatus(out wasSyncState);
             FSLogger.Debug("syncState:" + wasSyncState);
-            if (wasSyncState == WASDBSyncState.Sync_Finished)
+            if (wasSyncState == WASDBSyncState.SYNC_FINISHED)
             {
                 return true;
             }
@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // OnTimer 호출 이후 5초 지나기 전에 wasd에서 보낼때 처음 것은 무시하고 나중 것을 쓰게 해주기 위해서
                 timer.Stop(true);
                 timer.Start();
-            }, null, FSEventManager.Priority.MediumImmediately);
+            }, null, FSEventManager.Priority.High);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         // Marking InstallStart before calling Install makes a second request for
                         // the same id be refused until a final state is recorded.
-                        SetAppInstallState(storedId, AppManager.CallBackEventType.InstallStart);
+                        SetAppInstallState(storedId, AppManager.CallBackEventType.WAS_EVENT_INSTALL_START);
                         FSLogger.Debug("AppInstall! storedId:" + storedId);
                         AppManager.InstallEventHandler installEvent = new AppManager.InstallEventHandler(InstallNotify);
                         InstallControl installControl = new InstallControl(storedId);

@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             FSLogger.Debug(string.Format("EVENT : {0}", e));
             // Both opening and closing the home panel play the Home_Close pattern.
-            if( e == BPIEvent.OpenHomepanel || e == BPIEvent.CloseHomePanel)
+            if( e == BPIEvent.Show || e == BPIEvent.Hide)
             {
                 Play(Pattern.Home_Close);
             }
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 case CompEventType.Focused:
                     int fsState;
 
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FSSTATE, out fsState);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FirstScreenState, out fsState);
                     FSLogger.Debug(string.Format("firstcreenState:{0}", fsState));
                     // Navigation sound is queued only when the FSSTATE config value is 1.
                     if (fsState == 1)

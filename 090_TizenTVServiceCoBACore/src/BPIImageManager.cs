@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public void Create()
         {
             dm = new DownloadManager();
-            dm.SubscribeHandler(this);
+            dm.SubscribeHandler((IGlobalHandler)this);
             // The cast picks the ICheckRemoveHandler overload; the uncast call above registers the
             // IGlobalHandler side.
             dm.SubscribeHandler((ICheckRemoveHandler)this);
@@ -31,7 +31,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             BPIFactory.GetInstance().SetGetURLHandler(null);
             dm.UnsubscribeHandler((ICheckRemoveHandler)this);
-            dm.UnsubscribeHandler(this);
+            dm.UnsubscribeHandler((IGlobalHandler)this);
             dm = null;
         }
 

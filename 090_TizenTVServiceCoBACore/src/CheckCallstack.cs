@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         public void Print(LogLevel level, string tag, string message, string member, string file, int line, int threadId, long time)
         {
-            if (level != LogLevel.Exception)
+            if (level != LogLevel.EXCEPTION)
                 return;
             if (!FSSystemProperty.IsDevelopMode)
                 return;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MenuItem;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -44,7 +43,7 @@ namespace Tizen.TV.Service.CoBA.Core
             var title = ResourceCommon.Text(ResourceCommon.TextType.RemoveAllTitle);
             var message = ResourceCommon.Text(ResourceCommon.TextType.RemoveAllMessage);
 
-            var messageBox = new MessageBox(title, message, buttonList, MessageBox.CancelButtonPosition.Left, DimType.FullScreen);
+            var messageBox = new MessageBox(title, message, buttonList, 1, DimType.Dim);
             messageBox.Show();
         }
 

@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-    using System;
+    using global::System;
     using Tizen.Applications;
     using Tizen.TV.ContextAware;
     using Tizen.TV.Service.CoBA.BPI;
@@ -217,19 +217,19 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void RegisterConfigChange()
         {
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.LocaleCountry, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.CountrySetting, this);
         }
 
         private void UnRegisterConfigChange()
         {
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.LocaleCountry, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.CountrySetting, this);
         }
 
         public void OnChange(FSConfigAdapter.IntKey key, int changedValue)
         {
             switch (key)
             {
-                case FSConfigAdapter.IntKey.LocaleCountry:
+                case FSConfigAdapter.IntKey.CountrySetting:
                     alm?.UpdateAll();
                     break;
 

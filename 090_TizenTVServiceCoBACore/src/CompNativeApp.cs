@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.TV.Service.CoBA.Core

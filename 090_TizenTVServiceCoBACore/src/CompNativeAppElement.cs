@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.CoBA.Core
             int hconst;
             // A value of 0 selects the normal icons. Any other value selects the high-contrast
             // set.
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_ACCESSIBILITY_HIGH_CONTRAST, out hconst);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out hconst);
             string fcused_icon     = "";
             string unfocused_icon  = "";
 
@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             // Tiles under the app layer get the "WebAppLauncher" type. All other parents get the
             // ambient launcher type.
-            if (parentId.Equals(CompAppLayer.CLASS_ID))
+            if (parentId.Equals(ComponentAppLayer.CLASS_ID))
             {
                 JObject uiJson = new JObject
                 {
@@ -325,7 +325,7 @@ namespace Tizen.TV.Service.CoBA.Core
              * default
              */
             int hconst;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_ACCESSIBILITY_HIGH_CONTRAST, out hconst);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out hconst);
             string fcused_icon     = "";
             string unfocused_icon  = "";
 
@@ -346,7 +346,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Debug("unfocused_icon : " + unfocused_icon);
             FSLogger.Debug("title          : " + title);
 
-            if (parentId.Equals(CompAppLayer.CLASS_ID))
+            if (parentId.Equals(ComponentAppLayer.CLASS_ID))
             {
                 JObject uiJson = new JObject
                 {
@@ -436,7 +436,7 @@ namespace Tizen.TV.Service.CoBA.Core
              * default
              */
             int hconst;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_ACCESSIBILITY_HIGH_CONTRAST, out hconst);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out hconst);
 
             string fcused_icon     = "";
             string unfocused_icon  = "";
@@ -456,7 +456,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Debug("title          : " + title);
             FSLogger.Debug("tooltip_msg    : " + lang.tooltip?.message);
 
-            if (parentId.Equals(CompAppLayer.CLASS_ID))
+            if (parentId.Equals(ComponentAppLayer.CLASS_ID))
             {
                 JObject uiJson = new JObject
                 {

@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             items = new string[]
             {
-                    Component.ComponentID(CompSetupLayerPreview.CLASS_ID, m_component.InstanceID),
+                    Component.ComponentID(CompSetupPreview.CLASS_ID, m_component.InstanceID),
             };
             return true;
         }

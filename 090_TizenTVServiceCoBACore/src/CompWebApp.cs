@@ -8,7 +8,6 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.BoardUI;
 using Tizen.TV.Service.CoBA.Core.Util;
 using DownloadApp = Tizen.TV.DownloadableApplications.DownloadableApp;
 using DownloadDB = Tizen.TV.DownloadableApplications.AppDB;
@@ -104,7 +103,7 @@ namespace Tizen.TV.Service.CoBA.Core
               // processed.
               if (string.IsNullOrEmpty(sectionData))
               {
-                FSLogger.Exception(new System.Exception("sectionData cannot be null. item:" + items[i]), "GetItems");
+                FSLogger.Exception(new global::System.Exception("sectionData cannot be null. item:" + items[i]), "GetItems");
               }
               else if (sectionData.Contains("additional_section_id"))
               {
@@ -177,12 +176,12 @@ namespace Tizen.TV.Service.CoBA.Core
         SetID(instanceId);
         // The registrations and the AppListManager creation are queued, not done inline, so alm is
         // null until this event runs.
-        FSEventManager.Send(o =>
+        FSEventManager.Send<FSEventManager.Object>(o =>
         {
           Singleton<WebAppCommon>.GetInstance().RegisterListenerByStoreId(instanceId, this);
           Singleton<AppSyncManager>.GetInstance().RegisterAppSyncListener(instanceId, this);
           alm = new AppListManager(this);
-        }, null, FSEventManager.Priority.DEFAULT);
+        }, null, FSEventManager.Priority.Low);
       }
     }
 
@@ -306,7 +305,7 @@ namespace Tizen.TV.Service.CoBA.Core
             Singleton<ExternalViewHelper>.GetInstance().Load(InstanceID);
           }
         }
-        FSEventManager.Send(LoadExternalData, new FSEventManager.Object(this), FSEventManager.Priority.DEFAULT);
+        FSEventManager.Send(LoadExternalData, new FSEventManager.Object(this), FSEventManager.Priority.Low);
       }
 
       // CheckMenu may set fixed_position in the preview manager before the element below reads the
@@ -408,11 +407,11 @@ namespace Tizen.TV.Service.CoBA.Core
         if (powerManager.PowerState() == PowerManager.State.Standby)
         {
           int appBooting;
-          FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.APP_BOOTING, out appBooting);
+          FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppBooting, out appBooting);
           string lastService;
-          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE, out lastService);
+          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastService, out lastService);
           string lastServiceAppBooting;
-          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE_APP_BOOTING, out lastServiceAppBooting);
+          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastServiceAppBooting, out lastServiceAppBooting);
           FSLogger.Debug(string.Format("appBooting:{0}, lastService:{1}, lastServiceAppBooting:{2}", appBooting, lastService, lastServiceAppBooting), "WantToFocus");
           if (appBooting == 1 && lastService == "app-source" && lastServiceAppBooting == foregroundApp)
           {
@@ -448,11 +447,11 @@ namespace Tizen.TV.Service.CoBA.Core
         if (powerManager.PowerState() == PowerManager.State.Standby)
         {
           int appBooting;
-          FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.APP_BOOTING, out appBooting);
+          FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppBooting, out appBooting);
           string lastService;
-          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE, out lastService);
+          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastService, out lastService);
           string lastServiceAppBooting;
-          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE_APP_BOOTING, out lastServiceAppBooting);
+          FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastServiceAppBooting, out lastServiceAppBooting);
           FSLogger.Debug(string.Format("appBooting:{0}, lastService:{1}, lastServiceAppBooting:{2}", appBooting, lastService, lastServiceAppBooting), "WantToFocus");
           if (appBooting == 1 && lastService == "app-source"
             && lastServiceAppBooting == "org.tizen.netflix-app")
@@ -507,7 +506,7 @@ namespace Tizen.TV.Service.CoBA.Core
         FSLogger.Debug("Update FSWebApp InstanceID:" + InstanceID, "OnFocused");
 
         OnUpdate(InstanceID);
-        FSEventManager.Send(CbUpdateAll, new FSEventManager.Object(this), FSEventManager.Priority.DEFAULT);
+        FSEventManager.Send(CbUpdateAll, new FSEventManager.Object(this), FSEventManager.Priority.Low);
       }
     }
 
@@ -596,7 +595,7 @@ namespace Tizen.TV.Service.CoBA.Core
     {
       base.Run(syncCount);
 
-      FSEventManager.Send(OnUpdatePreview, new FSEventManager.Object(), FSEventManager.Priority.DEFAULT);
+      FSEventManager.Send(OnUpdatePreview, new FSEventManager.Object(), FSEventManager.Priority.Low);
     }
 
     public void OnUpdatePreview(FSEventManager.Object obj)
@@ -671,7 +670,7 @@ namespace Tizen.TV.Service.CoBA.Core
       {
         if (parent == null)
         {
-          FSLogger.Error(new System.Exception("parent is not null"), "OnTimer");
+          FSLogger.Error(new global::System.Exception("parent is not null"), "OnTimer");
           return false;
         }
 
@@ -772,7 +771,7 @@ namespace Tizen.TV.Service.CoBA.Core
         int valsalinSupport = 0;
         FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, out valsalinSupport);
 
-        DownloadApp.AppsType appType = DownloadApp.AppsType.Unknown;
+        DownloadApp.AppsType appType = (DownloadApp.AppsType)ushort.MaxValue;
         // If the download DB lookup throws, appType stays Unknown and the result is Preloading.No.
         try
         {
@@ -794,19 +793,19 @@ namespace Tizen.TV.Service.CoBA.Core
           case "3201512006785":
           case "11101200001":
           case "111299001912":
-            appType = DownloadApp.AppsType.Picks;
+            appType = DownloadApp.AppsType.BGA;
             break;
         }
 
         string prelaunch_support = "";
         switch (appType)
         {
-          case DownloadApp.AppsType.Unknown:
+          case (DownloadApp.AppsType)ushort.MaxValue:
             {
               cachePreloading = Preloading.No;
               return cachePreloading;
             }
-          case DownloadApp.AppsType.BoardApp:
+          case DownloadApp.AppsType.LINK:
             {
               // 3201710015067 is external view webapplication
               if (InstanceID == "3201710015067")
@@ -835,7 +834,7 @@ namespace Tizen.TV.Service.CoBA.Core
               }
               return cachePreloading;
             }
-          case DownloadApp.AppsType.Picks:
+          case DownloadApp.AppsType.BGA:
             {
               switch (InstanceID)
               {
@@ -867,7 +866,7 @@ namespace Tizen.TV.Service.CoBA.Core
               }
             }
             break;
-          case DownloadApp.AppsType.FreeApp:
+          case DownloadApp.AppsType.HOSTED:
             {
               if (GetPrelaunchSupport(ref prelaunch_support))
               {
@@ -984,8 +983,8 @@ namespace Tizen.TV.Service.CoBA.Core
       if (Singleton<WebAppCommon>.GetInstance().GetPackageName2(storeId, ref this.cache.packageName))
       {
         FSLogger.Debug(".", "OnInstallcomplete");
-        FSEventManager.Send(LoadExternalData, new FSEventManager.Object(this), FSEventManager.Priority.DEFAULT);
-        FSEventManager.Send(OnUpdatePreview, new FSEventManager.Object(), FSEventManager.Priority.DEFAULT);
+        FSEventManager.Send(LoadExternalData, new FSEventManager.Object(this), FSEventManager.Priority.Low);
+        FSEventManager.Send(OnUpdatePreview, new FSEventManager.Object(), FSEventManager.Priority.Low);
       }
 
       FSLogger.Debug(".", "OnInstallcomplete");

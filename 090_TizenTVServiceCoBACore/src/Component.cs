@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.REST;
 using Tizen.TV.Service.CoBA.Common;
 using Newtonsoft.Json;
 
@@ -625,7 +624,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             using (var ct = new CheckTime($"OnFocused:{ID}"))
             {
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.PERF_FOCUS, JsonPerf(element));
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.EdenOnFocus, JsonPerf(element));
                 
 
                 Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.FocusMove, 1);
@@ -670,7 +669,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             using (var ct = new CheckTime($"OnSelected ID:{ID}"))
             {
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.PERF_SELECT, JsonPerf(element));
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.EdenOnSelect, JsonPerf(element));
 
                 FSLogger.Debug($"UIJson:{element.UIJson}");
                 ct.Check();

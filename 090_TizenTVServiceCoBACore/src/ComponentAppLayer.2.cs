@@ -9,8 +9,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications;
 using Tizen.Uix.VoiceControl;
-using Utils = Tizen.TV.Service.CoBA.Common.Utils;
-using Tizen.TV.Service.CoBA.Core.TTS;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -68,7 +66,7 @@ namespace Tizen.TV.Service.CoBA.Core
             base.OnExit();
 
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_CONTAINER_INFO, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_SHARE_LIST, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.FirstScreenShareList, this);
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_DIFFERENCE_RECOMMENDED, this);
 
             FSLogger.Debug(string.Format("OnExit escape:{0}", escape));
@@ -89,7 +87,7 @@ namespace Tizen.TV.Service.CoBA.Core
             base.Run(syncCount);
 
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_CONTAINER_INFO, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_SHARE_LIST, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.FirstScreenShareList, this);
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.TV_EDEN_DIFFERENCE_RECOMMENDED, this);
         }
 
@@ -133,7 +131,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 MessageBox popup = new MessageBox(
                     ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.MessageType.TooManyItems),
                     ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.MessageType.TooManyItems), buttons, 0,
-                    DimType.DimBackground);
+                    DimType.Dim);
 
                 popup.Show();
                 return true;
@@ -384,7 +382,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 case FSConfigAdapter.StrKey.TV_EDEN_CONTAINER_INFO:
                     OnMakeYourSmartHub(key, changedValue);
                     break;
-                case FSConfigAdapter.StrKey.TV_EDEN_SHARE_LIST:
+                case FSConfigAdapter.StrKey.FirstScreenShareList:
                     OnUpdateShareList(changedValue);
                     break;
                 case FSConfigAdapter.StrKey.TV_EDEN_DIFFERENCE_RECOMMENDED:
@@ -440,7 +438,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     };
                     string json = JsonConvert.SerializeObject(jsonObject);
                     FSLogger.Debug("db/eden/share/list - [" + json + "]");
-                    FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.TV_EDEN_SHARE_LIST, json);
+                    FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.FirstScreenShareList, json);
                 }
             }
             else
@@ -597,7 +595,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     if (!alm.CheckComponent(COMP_DEMO))
                     {
-                        InsertComponent(null, COMP_DEMO);
+                        InsertComponent(null, COMP_DEMO, false, null);
                     }
                 }
                 else
@@ -668,7 +666,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.Debug("escape DemoThread");
                     break;
                 }
-                if (pm.PowerState() != PowerManager.State.Active)
+                if (pm.PowerState() != PowerManager.State.On)
                 {
                     continue;
                 }

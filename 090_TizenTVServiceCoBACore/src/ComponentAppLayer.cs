@@ -122,7 +122,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     JObject jObject = JObject.Parse(uiJson);
                     removeTitle = jObject["title"].ToString();
                 }
-                catch (System.Exception ex)
+                catch (global::System.Exception ex)
                 {
                     FSLogger.Exception(ex);
                     removeTitle = null;
@@ -137,7 +137,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     JObject jObject = JObject.Parse(uiJson);
                     removeTitle = jObject["title"].ToString();
                 }
-                catch (System.Exception ex)
+                catch (global::System.Exception ex)
                 {
                     FSLogger.Exception(ex);
                     removeTitle = null;
@@ -214,7 +214,7 @@ namespace Tizen.TV.Service.CoBA.Core
             MessageBox newPopup = new MessageBox(
                 ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.MessageType.RemoveTile),
                 ResourceBaseComponent.MessageBoxContent(appType, ResourceBaseComponent.MessageType.RemoveTile, removeTitle)
-                , buttonList, buttonCount, DimType.ApplistApp );
+                , buttonList, buttonCount, DimType.Dim );
 
             // set image
             string image = ResourceBaseComponent.ImagePath(appType);
@@ -247,7 +247,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public override bool GetItems(out string[] items)
         {
-            items = layerApp.Components().ToArray();
+            items = layerApp.AppList();
             return true;
         }
     }

@@ -371,7 +371,7 @@ namespace Tizen.TV.Service.CoBA.Core
             while (Common.FSLogger.CurrentTime() - timeReserve < 1000000)
             {
                 Common.FSLogger.Debug("Deprecated API...");
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
             }
 
             List<Component> listChild = ChildAll();

@@ -1,6 +1,6 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-	using System;
+	using global::System;
 	using Tizen.Applications;
 	using Tizen.TV.Service.CoBA.Common;
 
@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				FSLogger.Debug("Initialize DATA: " + PATH_DATA);
 				try
 				{
-					var info1 = new System.IO.DirectoryInfo(PATH_DATA);
+					var info1 = new global::System.IO.DirectoryInfo(PATH_DATA);
 					if (!info1.Exists)
 					{
 						info1.Create();

@@ -17,5 +17,10 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             return null;
         }
+
+        public static string FormatEx(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
     }
 }

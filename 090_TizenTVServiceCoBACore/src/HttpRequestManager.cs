@@ -246,13 +246,13 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 // Query
                 // Modelid
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_MODEL_CODE, out string modelid);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ModelId, out string modelid);
 
                 // countrycode
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_COUNTRY_CODE, out string countrycode);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CountryCode, out string countrycode);
 
                 // vdlangcode
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_LANGUAGE, out string vdlangcode);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out string vdlangcode);
                 // Only the part before the first '.' is sent, so "en_US.UTF-8" becomes "en_US".
                 vdlangcode = vdlangcode.Split('.')[0];
 

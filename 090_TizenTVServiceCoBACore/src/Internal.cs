@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // again on every access.
                 if (String.IsNullOrEmpty(fsPkgType))
                 {
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DB_FSTYPE, out fsPkgType);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.FirstScreenType, out fsPkgType);
                     FSLogger.Debug("db/first_screen/type - [" + fsPkgType + "]");
                 }
 

@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public string AcceleratorSectionInfo = null;
         public string ContentType = null;
         public string ContentInfo = null;
-        public RemoteType CurrentRemoteType = RemoteType.RC;
+        public RemoteType CurrentRemoteType = RemoteType.IR;
 
         public int Count = 0;
         public int PopupCount = 0;
@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public void DefaultDescription(out string desc)
         {
             int ssoAct = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SETTING_SSO_VALUE, out ssoAct);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SsoActivate, out ssoAct);
             // Any value other than 1, including a failed read, is reported as 0.
             ssoAct = ssoAct == 1 ? 1 : 0;
 

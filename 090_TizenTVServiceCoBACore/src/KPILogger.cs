@@ -120,8 +120,8 @@ namespace Tizen.TV.Service.CoBA.Core
         void OnBPIListener.OnBPIEvent(BPIEvent e)
         {
             // Run as additional thread to make Smart hub flow performance
-            FSEventManager.Send(o => { OnBPIEventOnMainThread(e); },
-                priority: FSEventManager.Priority.NORMAL);
+            FSEventManager.Send<FSEventManager.Object>(o => { OnBPIEventOnMainThread(e); },
+                priority: FSEventManager.Priority.Low);
         }
         #endregion
 
@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             switch (e)
             {
-                case BPIEvent.SHOW:
+                case BPIEvent.Show:
                     hideReason = null;
                     selectedComp = null;
 
@@ -148,7 +148,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     break;
 
-                case BPIEvent.HIDING:
+                case BPIEvent.Hide:
                     // HIDING is the only event that sets isHiding, and SendHideKPIEvent sends
                     // nothing until it is set. A reason that arrives earlier (TIMEOUT, GOTO_*) is
                     // stored and sent when HIDING comes.
@@ -156,23 +156,23 @@ namespace Tizen.TV.Service.CoBA.Core
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.TIMEOUT:
+                case BPIEvent.HideTimeOut:
                     // Do Not put it to Hiding. So it is possible F/S is still there after timeout
                     SetHideReason("timeout", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.GOTO_HOME:
+                case BPIEvent.KeyHome:
                     SetHideReason("smarthub", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.GOTO_BACK:
+                case BPIEvent.KeyBack:
                     SetHideReason("return", null);
                     SendHideKPIEvent();
                     break;
 
-                case BPIEvent.GOTO_EXIT:
+                case BPIEvent.KeyExit:
                     SetHideReason("exit", null);
                     SendHideKPIEvent();
                     break;

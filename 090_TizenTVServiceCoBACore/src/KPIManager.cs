@@ -362,8 +362,8 @@ namespace Tizen.TV.Service.CoBA.Core
                 data.TileCount = apps.VisibleChildCount(AppListManager.Type.All);
                 // The config values are written straight into the data fields through out
                 // parameters.
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AUTOSTART, out data.AutoStart);	
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.APPBOOTING, out data.AppBooting);
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.SmartHubAutoStart, out data.AutoStart);	
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AppBooting, out data.AppBooting);
                 data.HideReason = hideReason;
                 data.ContentTypeList = cTypeList;
                 data.ContentInfoList = cInfoList;
@@ -391,8 +391,8 @@ namespace Tizen.TV.Service.CoBA.Core
                 data.Duration = duration;
                 focusedLauncherComp.AcceleratorTileCount(out data.AcceleratorTileCount);
                 data.SectionCount = focusedLauncherComp.VisibleChildCount();
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AUTOSTART, out data.AutoStart);	
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.APPBOOTING, out data.AppBooting);
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.SmartHubAutoStart, out data.AutoStart);	
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AppBooting, out data.AppBooting);
                 data.ContentType = focusedLauncherComp.ContentType();
                 data.ContentInfo = focusedLauncherComp.ContentInfo();
                 data.PreviewTypeList = aTypeList;
@@ -427,8 +427,8 @@ namespace Tizen.TV.Service.CoBA.Core
                 data.Duration = duration;
                 focusedLauncherComp.AcceleratorTileCount(out data.AcceleratorTileCount);
                 data.SectionCount = focusedLauncherComp.VisibleChildCount();
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AUTOSTART, out data.AutoStart);	
-                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.APPBOOTING, out data.AppBooting);
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.SmartHubAutoStart, out data.AutoStart);	
+                Common.FSConfigAdapter.GetInstance().GetConfigInt(Common.FSConfigAdapter.IntKey.AppBooting, out data.AppBooting);
                 data.ContentType = focusedLauncherComp.ContentType();
                 data.ContentInfo = focusedLauncherComp.ContentInfo();
                 data.PreviewTypeList = aTypeList;

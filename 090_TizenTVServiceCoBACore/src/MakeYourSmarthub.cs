@@ -322,7 +322,7 @@ namespace Tizen.TV.Service.CoBA.Core
             string country;
 
             // If the country code is CN the browser entry is left out of the list.
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.COUNTRY_CODE, out country);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CountryCode, out country);
             // if country is CN then ignore browser
             if (country.Equals("CN"))
             {

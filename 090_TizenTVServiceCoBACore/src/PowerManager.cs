@@ -41,12 +41,12 @@ namespace Tizen.TV.Service.CoBA.Core
                     DevicedPowerState state = Deviced.DevicePowerGetState();
                     switch(state)
                     {
-                        case DevicedPowerState.PM_FULL:
-                        case DevicedPowerState.PM_WAKEUP:
+                        case DevicedPowerState.NORMAL:
+                        case DevicedPowerState.START:
                             curState = State.On;
                             prevState = State.On;
                         break;
-                        case DevicedPowerState.PM_STANDBY:
+                        case DevicedPowerState.SUSPEND:
                             curState = State.Standby;
                             prevState = State.Standby;
                         break;
@@ -58,12 +58,12 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
                 // Registers only after the initial state is set, so a change notification cannot
                 // run against a default state.
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PMSTATE, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PmState, this);
             }
 
             ~PowerManagerST()
             {
-                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PMSTATE, this);	
+                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PmState, this);	
                 listListener.Clear();
             }	
 
@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {			
                 switch(key)
                 {
-                    case FSConfigAdapter.IntKey.PMSTATE :
+                    case FSConfigAdapter.IntKey.PmState :
                         Common.FSLogger.Error(string.Format("PmState {0}", changedValue));	
                         // Dispatches through the event manager instead of notifying inline, so
                         // listeners run on that event path and not inside the config callback.
@@ -92,11 +92,11 @@ namespace Tizen.TV.Service.CoBA.Core
                 DevicedPowerState state = Deviced.DevicePowerGetState();
                 switch(state)
                 {
-                    case DevicedPowerState.PM_FULL:
-                    case DevicedPowerState.PM_WAKEUP:
+                    case DevicedPowerState.NORMAL:
+                    case DevicedPowerState.START:
                         newState = State.On;
                     break;
-                    case DevicedPowerState.PM_STANDBY:
+                    case DevicedPowerState.SUSPEND:
                         newState = State.Standby;
                     break;
                     default :

@@ -4,8 +4,8 @@ using System.IO;
 using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Datas;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -428,7 +428,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
             }
             // Always posted, even after a failed load, so the download timer still starts.
-            FSEventManager.Send(OnLoadDone, new FSEventManager.Object(this), FSEventManager.Priority.HIGH);
+            FSEventManager.Send(OnLoadDone, new FSEventManager.Object(this), FSEventManager.Priority.High);
 
         }
 
@@ -728,7 +728,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     if (dirty == null)
                     {
                         dirty = new PreviewManager();
-                        FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.HIGH);
+                        FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.High);
                     }
                 }
                 else

@@ -9,6 +9,7 @@ using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Network.Curl;
 using Tizen.TV.Service.ContentService;
 
@@ -885,7 +886,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                         long usedMemory = 0;
                         int firstScreenState;
-                        FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FIRST_SCREEN_STATE, out firstScreenState);
+                        FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FirstScreenState, out firstScreenState);
 
                         // A full blocking collection runs only when the first-screen state is not
                         // 1. In state 1 the memory figure is read without forcing a GC.
@@ -1292,11 +1293,11 @@ namespace Tizen.TV.Service.CoBA.Core
                                 PreviewManager pm = new PreviewManager();
                                 switch (e.Operation)
                                 {
-                                        case ContentDBOperationType.APP_UNINSTALLED:
+                                        case ContentDBOperationType.DeleteAll:
                                                 pm.Remove(e.PackageName, true); //REMOVE CACHE and SEND EVENT
                                                 break;
-                                        case ContentDBOperationType.APP_INSTALLED:
-                                        case ContentDBOperationType.APP_UPDATED: //INSERT and UPDATE operation both process is updating DB
+                                        case ContentDBOperationType.InsertAll:
+                                        case ContentDBOperationType.Modify: //INSERT and UPDATE operation both process is updating DB
                                                 singleton.LoadPreviewDB(e.PackageName, true);
                                                 break;
                                         default:

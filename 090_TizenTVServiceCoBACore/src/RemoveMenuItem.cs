@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MenuItem;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -46,7 +45,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 var buttonList = new List<Button> { new Button(ok, OnConfirmButtonSelected), new Button(cancel) };
                 var title = ResourceCommon.Text(ResourceCommon.TextType.PopupRemove);
 
-                var messageBox = new MessageBox(title, ContentsText(), buttonList, MessageBox.CancelButtonPosition.Left, DimType.FullScreen);
+                var messageBox = new MessageBox(title, ContentsText(), buttonList, 1, DimType.Dim);
                 messageBox.Show();
             }
             catch (Exception e)

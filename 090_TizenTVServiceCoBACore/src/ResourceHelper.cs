@@ -22,7 +22,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// before loading so the same assembly is not loaded twice.
         /// </summary>
         private List<String> dllCultures = new List<string>();
-        private ResourceManager resourceManager = null;
+        private global::System.Resources.ResourceManager resourceManager = null;
         private static readonly string TEXT_RESOURCE_NAMESPACE = "Tizen.TV.Service.CoBA.Core.Text.Resources";
         private static readonly string BASE_PATH = "/usr/share/dotnet.tizen/framework";
         private static readonly string TEXT_RESOURCE_PRIMARY_DLL = "Tizen.TV.Service.CoBA.Core.Text.dll";
@@ -44,7 +44,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                     else
                     {
-                        if (!FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_APIPATH_KEY, out basePath))
+                        if (!FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TizenApiPath, out basePath))
                         {
                             FSLogger.Exception(new Exception("Cannot get [db/dotnet-tv/tizen_api_path]"), "BasePath");
                         }
@@ -112,7 +112,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
                 // The base name must match the embedded resources' namespace, or every lookup
                 // returns null.
-                resourceManager = new ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
+                resourceManager = new global::System.Resources.ResourceManager(TEXT_RESOURCE_NAMESPACE, primaryDll);
             }
         }
 

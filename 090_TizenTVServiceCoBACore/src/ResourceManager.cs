@@ -32,7 +32,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         FSLogger.Error("[Resource] " + packageName + " is NOT installed.");
                     }
                 }
-                catch (System.Exception ex)
+                catch (global::System.Exception ex)
                 {
                     FSLogger.Error("[Resource] " + packageName + " isn NOT installed. : " + ex.Message);
                 }
@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 if (string.IsNullOrEmpty(BASE_PATH))
                 {
-                    throw new System.Exception("Resource path is not set");
+                    throw new global::System.Exception("Resource path is not set");
                 }
                 return BASE_PATH;
             }

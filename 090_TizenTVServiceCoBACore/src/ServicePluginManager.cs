@@ -11,6 +11,7 @@ using System.IO;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -28,7 +29,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             // Registration happens before the init thread starts, so a change that arrives early
             // reaches OnChange. It is ignored there while appsInLauncher is still null.
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.launcherList, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LauncherList, this);
 
             timer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_SERVICE_LOAD_CHECK);
             timer.SetHandler(this);
@@ -45,7 +46,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         ~ServicePluginManager()
         {
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.launcherList, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LauncherList, this);
 
             PackageManager.UpdateProgressChanged -= packageEventHandler;
             PackageManager.InstallProgressChanged -= packageEventHandler;
@@ -61,7 +62,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 CheckServiceLoadCount();
 
                 String launcherList;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.launcherList, out launcherList);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LauncherList, out launcherList);
 
                 FSLogger.Debug("launcherList : " + launcherList);
                 appsInLauncher = AppListFromLauncherList(launcherList);
@@ -204,7 +205,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.Debug("UpdateServicePlugins");
 
                 String launcherList;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.launcherList, out launcherList);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LauncherList, out launcherList);
 
                 List<string> appList = AppListFromLauncherList(launcherList);
                 // Only newly added apps are loaded. Plugins of apps removed from the launcher stay

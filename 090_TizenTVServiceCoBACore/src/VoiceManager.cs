@@ -7,6 +7,7 @@ using Tizen.Uix.VoiceControl;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
+using ITimer = Tizen.TV.Service.CoBA.BPI.Library.ITimer;
 using System.Collections.Concurrent;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -76,7 +77,7 @@ namespace Tizen.TV.Service.CoBA.Core
             // registration. This lets callers batch several updates into one.
             if (flagVCServiceReady && applyNow)
             {
-                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
             }
         }
 
@@ -135,7 +136,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             if (flagVCServiceReady && applyNow)
             {
-                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
             }
         }
 
@@ -166,7 +167,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             if (flagVCServiceReady && applyNow)
             {
-                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
             }
         }
 
@@ -210,7 +211,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             if (flagVCServiceReady && applyNow)
             {
-                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+                FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
             }
         }
 
@@ -321,14 +322,14 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     case State.Ready:
                         flagVCServiceReady = true;
-                        FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+                        FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
                         break;
 
                     case State.Recording:
                         flagVCServiceReady = false;
                         break;
 
-                    case State.NotInitialized:
+                    case State.None:
                     default:
                         flagVCServiceReady = false;
                         break;
@@ -343,7 +344,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private void CbVCCurrentLanguageChanged(object sender, CurrentLanguageChangedEventArgs e)
         {
             FSLogger.Debug("VC CurrentLanguage Changed [" + e.CurrentLanguage + "]");
-            FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Default);
+            FSEventManager.Send(OnRegisterVCRecord, new FSEventManager.Object(), FSEventManager.Priority.Low);
         }
 
         /// <summary>
@@ -356,11 +357,11 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Debug($"BPIEvent {e}");
             switch (e)
             {
-                case BPIEvent.GlobalMenuLoaded:
+                case BPIEvent.Show:
                     FSLogger.Error($"Register VCRecords because of {e}");
                     OnRegisterVCRecord(null);
                     break;
-                case BPIEvent.GlobalMenuUnLoaded:
+                case BPIEvent.Hide:
                     FSLogger.Error($"Clear VCRecords because of {e}");
                     registerTimer?.Stop();
                     ClearVoiceCommands();

@@ -1,11 +1,11 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
     using Tizen.TV.Service.CoBA.Common;
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading;
-    using System.Threading.Tasks;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading;
+    using global::System.Threading.Tasks;
 	using Newtonsoft.Json.Linq;
 
     /// <summary>
@@ -323,7 +323,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 dirty = true;
                 // The write is deferred to the event loop instead of being done in the caller's
                 // thread.
-                FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.Middle);
+                FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.Low);
             }
 
 
@@ -607,7 +607,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                 FSEventManager.Send((FSEventManager.Object o) =>
                                 {
                                     listener.OnChangedLockApp(storeId, flag);
-                                }, null, FSEventManager.Priority.Middle);
+                                }, null, FSEventManager.Priority.Low);
                             }
                         }
                     }
@@ -735,7 +735,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                             }
                                         }
                                     }
-                                }, null, FSEventManager.Priority.Middle);
+                                }, null, FSEventManager.Priority.Low);
                             }
                         }
                     });
@@ -1257,7 +1257,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					{
 						Tizen.TV.DownloadableApplications.AppDB manager = new Tizen.TV.DownloadableApplications.AppDB();
 
-						return manager.GetAppList(Tizen.TV.DownloadableApplications.APPFeature.All, Tizen.TV.DownloadableApplications.APPViewMode.Home);
+						return manager.GetAppList(Tizen.TV.DownloadableApplications.APPFeature.ALL, Tizen.TV.DownloadableApplications.APPViewMode.HOME);
 					}
 				}
 				catch (Tizen.TV.DownloadableApplications.DownLoadableAppException e)

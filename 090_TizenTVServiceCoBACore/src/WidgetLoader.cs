@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 // The constructor returns immediately; widgets load in the background and listObj
                 // fills in later.
-                System.Threading.Thread thread = new System.Threading.Thread((unused) => LoadWidgets());
+                global::System.Threading.Thread thread = new global::System.Threading.Thread((unused) => LoadWidgets());
                 thread.Start();
             }
         }

@@ -21,6 +21,8 @@ namespace Tizen.TV.Security.CA
             Type_guide,
             Type_home,
             Type_tvkey,
+            Type_setting,
+            Type_channel_list,
         }
 
         public class Info

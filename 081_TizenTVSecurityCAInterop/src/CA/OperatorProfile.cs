@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.Security.CA
 {
@@ -22,8 +24,49 @@ namespace Tizen.TV.Security.CA
             Type_guide,
         }
 
+        public enum OPProfileType
+        {
+            OP_PROFILE_TYPE_1 = 1,
+        }
+
+        /// <summary>
+        /// One installed operator profile: its type, the CA slot it sits in and the TV mode it serves.
+        /// </summary>
+        public class OperatorProfileData
+        {
+            public OPProfileType profileType;
+            public byte slotId;
+            public TvMode tvMode;
+        }
+
         internal OperatorProfile()
         {
+        }
+
+        /// <summary>
+        /// The operator profiles the CA module has installed; false when it cannot list them.
+        /// </summary>
+        public unsafe bool GetInstalledOperatorProfiles(out List<OperatorProfileData> profiles)
+        {
+            profiles = null;
+            Interop.operator_profile_data* data;
+            int count;
+            if (!Interop.Internal.ca_op_profile_get_installed_operator_profiles_v2(out data, out count))
+            {
+                return false;
+            }
+            profiles = new List<OperatorProfileData>();
+            for (int i = 0; i < count; i++)
+            {
+                profiles.Add(new OperatorProfileData
+                {
+                    profileType = (OPProfileType)data[i].profileType,
+                    slotId = data[i].slotId,
+                    tvMode = new TvMode { antennaMode = (AntennaMode)data[i].tvMode.antennaMode, serviceMode = (ServiceMode)data[i].tvMode.serviceMode },
+                });
+            }
+            Interop.Internal.ca_op_profile_release_installed_operator_profiles_mem_v2(data, count);
+            return true;
         }
 
         /// <summary>

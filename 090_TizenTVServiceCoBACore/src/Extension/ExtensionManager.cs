@@ -191,8 +191,8 @@ namespace Tizen.TV.Service.CoBA.Core.Extension
         internal void LoadDllExtension(string packageId, string path)
         {
             //Assembies are not unloaded
-            FSLogger.Debug("DIRECTORY:" + System.IO.Directory.GetCurrentDirectory() + "        " + path);
-            string[] files = System.IO.Directory.GetFiles(path, "Extension*.dll");
+            FSLogger.Debug("DIRECTORY:" + global::System.IO.Directory.GetCurrentDirectory() + "        " + path);
+            string[] files = global::System.IO.Directory.GetFiles(path, "Extension*.dll");
 
             foreach (string file in files)
             {

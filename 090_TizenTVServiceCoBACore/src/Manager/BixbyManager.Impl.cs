@@ -111,7 +111,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             PropertyInfo Item = ExecutionRequestHandlerMap.GetType().GetProperty("Item");
             // The delegate type is taken from the map's indexer, so BixbyActionHandler's signature
             // must match it or this throws.
-            System.Delegate del = System.Delegate.CreateDelegate(Item.PropertyType, invokeMethod);
+            global::System.Delegate del = global::System.Delegate.CreateDelegate(Item.PropertyType, invokeMethod);
             // This calls the indexer setter with actionId as the index, so setting the same id
             // again replaces the earlier delegate.
             Item.SetValue(ExecutionRequestHandlerMap, del, new[] { actionId });

@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 								entry.ActivityName = infoUnit.activityName;
 								// The activity mode decides which device's key map applies: First
 								// takes the first device's map, any other mode takes the second's.
-								if (infoUnit.activityMode == MbrActivityMode.First)
+								if (infoUnit.activityMode == MbrActivityMode.ActivityModeSTB)
 								{
 									FSLogger.Info("Use supportedKeyMapForFirst");
 									entry.SupportedKeyMap = infoUnit.supportedKeyMapForFirst;

@@ -39,7 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // Initial value of ReceiveType is AllReceive, But we don't care for MBR Deleted event. So Change to 
                         // ActivityUpdate.
                         cbMbrStateChanged = OnMbrStateChanged;
-                        Mbr.RegisterEventCallback(cbMbrStateChanged, IntPtr.Zero, ReceiveType.ActivityUpdate);
+                        Mbr.RegisterEventCallback(cbMbrStateChanged, IntPtr.Zero, ReceiveType.AppRegisterMBREvent);
                     }
                 }
                 catch (Exception)
@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
                 // Register send key event by manual job
-                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SourceID, this);
+                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentSource, this);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
                 // Unregister Config Str Event, to enable send launch key action
-                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.SourceID, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentSource, this);
             }
             catch (Exception e)
             {
@@ -114,25 +114,25 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 switch ((ActivityModifyType)((object[])obj.param)[0])
                 {
-                    case ActivityModifyType.Added:
+                    case ActivityModifyType.ModifyTypeAdd:
                         args.EventType = MbrStateEvent.ADD;
                         args.Source = (SourceType)int.Parse(source);
                         break;
-                    case ActivityModifyType.Deleted:
+                    case ActivityModifyType.ModifyTypeDelete:
                         args.EventType = MbrStateEvent.DELETE;
                         args.Source = (SourceType)int.Parse(source);
                         break;
-                    case ActivityModifyType.Modified:
+                    case ActivityModifyType.ModifyTypeSourceChange:
                         args.EventType = MbrStateEvent.MODIFY;
                         args.Source = (SourceType)int.Parse(source);
                         // Only Modified events carry OldSource. The optical events set no source
                         // at all.
                         args.OldSource = (SourceType)int.Parse(oldSource);
                         break;
-                    case ActivityModifyType.OpticalActivityAdded:
+                    case ActivityModifyType.ModifyTypeOpticalAdd:
                         args.EventType = MbrStateEvent.OPTICAL_ADD;
                         break;
-                    case ActivityModifyType.OpticalActivityDeleted:
+                    case ActivityModifyType.ModifyTypeOpticalDelete:
                         args.EventType = MbrStateEvent.OPTICAL_DELETE;
                         break;
                 }
@@ -217,11 +217,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     switch (eventType)
                     {
-                        case MbrEventMessage.MBRReceiveActivityModifyEvent:
-                        case MbrEventMessage.MBRReceiveActivitySinkEvent:
-                        case MbrEventMessage.MBRReceiveActivitySourceEvent:
-                        case MbrEventMessage.MBRReceiveDeviceDeleteEvent:
-                        case MbrEventMessage.MBRReceiveDeviceModifyEvent:
+                        case MbrEventMessage.MessageActivityModified:
+                        case MbrEventMessage.MessageServiceReady:
+                        case MbrEventMessage.MessageInfoChangeDone:
+                        case MbrEventMessage.MessageOnTVActivityDeleted:
+                        case MbrEventMessage.MessageActivityCreateStatus:
                             // The cache is rebuilt before listeners are told, so queries made from
                             // a listener see the new state.
                             cache.Build();
@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             break;
                     }
 
-                    if (eventType == MbrEventMessage.MBRReceiveActivityModifyEvent)
+                    if (eventType == MbrEventMessage.MessageActivityModified)
                     {
                         FSEventManager.Object message = new FSEventManager.Object(null,
                             new object[] { modifyType, dataModifySource, dataOldModifySource });
@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // Listeners are notified later through the event manager at back priority,
                         // not on this callback thread.
                         FSEventManager.Send<FSEventManager.Object>(
-                            NotifyMbrStateChanged, message, FSEventManager.Priority.BACK);
+                            NotifyMbrStateChanged, message, FSEventManager.Priority.Low);
                     }
 
                 }
@@ -254,7 +254,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         void IConfigStrListener.OnChange(FSConfigAdapter.StrKey key, string changedValue)
         {
             FSLogger.Debug($"[Key changed] {key}");
-            if (key == FSConfigAdapter.StrKey.SourceID)
+            if (key == FSConfigAdapter.StrKey.CurrentSource)
             {
                 // The check-then-use of deferredJob is not synchronized with the send methods.
                 if (deferredJob != null)

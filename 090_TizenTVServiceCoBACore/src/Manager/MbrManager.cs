@@ -375,7 +375,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // Both outputs are assigned inside the try, so each path leaves them in a
                 // consistent pair. A failure gives Undefined with Invalid.
                 sourceType = (SourceType)info.videoSource;
-                activityIndex = info.activityIndex;
+                activityIndex = (SourceMbrActivityIndex)info.activityIndex;
             }
             catch (Exception)
             {
@@ -470,7 +470,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 MbrDeviceType device;
                 // In single-click mode the key goes to the first device of the activity. Otherwise
                 // it goes to the second device.
-                if (info.activityMode == MbrActivityMode.SingleClick)
+                if (info.activityMode == MbrActivityMode.ActivityModeSTB)
                 {
                     device = info.firstDeviceType;
                 }
@@ -528,7 +528,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             using (new CheckTime("Mbr.SendKeyIndex"))
             {
                 MbrDeviceType device;
-                if (info.activityMode == MbrActivityMode.SingleClick)
+                if (info.activityMode == MbrActivityMode.ActivityModeSTB)
                 {
                     device = info.firstDeviceType;
                 }
@@ -670,7 +670,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // Exceptions, including a null info, are logged and give Invalid.
                 Mbr.GetActivityInfoBySource((int)source, out info);
 
-                return info.activityIndex;
+                return (SourceMbrActivityIndex)info.activityIndex;
             }
             catch (Exception e)
             {

@@ -6,11 +6,6 @@ using System.Timers;
 using Newtonsoft.Json;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.External;
-using Tizen.TV.Service.CoBA.BPI.External.Hdmi;
-using Tizen.TV.Service.CoBA.BPI.Impl;
-using Tizen.TV.Service.CoBA.BPI.Internal;
-using Tizen.TV.Service.CoBA.BPI.Internal.CEC;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager

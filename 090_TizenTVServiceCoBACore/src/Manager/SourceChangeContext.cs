@@ -108,17 +108,17 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             bool IsEitherBlastingOrOneRCExist;
             var isIrBlasting = false;
             var isIrOneRemote = false;
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.IR_Exist_Info_KFG, out isIrBlasting);
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.IR_EXIST_ONE_REMOTE_INFO_KFG, out isIrOneRemote);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.CxCoreIrBlasting, out isIrBlasting);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.CxCoreIrOneRemote, out isIrOneRemote);
             IsEitherBlastingOrOneRCExist = isIrBlasting || isIrOneRemote;
             FSLogger.Info($"  Support Cx Core : [{IsEitherBlastingOrOneRCExist}] <= [IrBlasting:{isIrBlasting}|IrOneRemote:{isIrOneRemote}]");
 
             bool IsHotplugAutoDetectSupported = false;
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.Hotplug_Auto_Detect, out IsHotplugAutoDetectSupported);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.HotPlugAutoDetectSupport, out IsHotplugAutoDetectSupported);
             FSLogger.Info("  Support Hotplug Auto Detect : " + IsHotplugAutoDetectSupported.ToString());
 
             int AutoDetectionWizardSupport;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.csc_auto_detection_wizard_supported, out AutoDetectionWizardSupport);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.WizardAutoDetectStart, out AutoDetectionWizardSupport);
             FSLogger.Info("  Auto Detection Wizard Support : " + AutoDetectionWizardSupport);
 
             bool productionMode = false;

@@ -58,12 +58,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 try
                 {
-                    using (TVService.Types.ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(TVService.Types.Profile.CurrentServiceData))
+                    using (TVService.Types.ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(TVService.Types.Profile.Main))
                     {
                         TVService.Types.ChannelType channelType = serviceData.GetChannelType();
                         FSLogger.Info($"Channel Type : {channelType}");
 
-                        if (channelType == TVService.Types.ChannelType.TvPlus)
+                        if (channelType == TVService.Types.ChannelType.Virtual)
                         {
                             FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.tvs_change_channel_mode_req_from_kds, "source");
                         }
@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // before launch, so both agree.
                 appControlData.Add("mbrIndex", Convert.ToInt32(sourceInfo.MbrActivityIndex).ToString());
 
-                Tizen.TV.System.Mbr.Mbr.SetActivityIndex(sourceInfo.MbrActivityIndex);
+                Tizen.TV.System.Mbr.Mbr.SetActivityIndex((Tizen.TV.System.Mbr.MbrActivityIndex)sourceInfo.MbrActivityIndex);
                 Util.AppLauncher.LaunchApp("org.tizen.tv-viewer", appControlData, false);
             }
             catch (Exception e)
@@ -149,8 +149,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 using (new CheckDeadlock("TVS: SetSource"))
                 {
-                    TVService.API.Interface.ISourceControl pSourceControl = TVService.TVServiceAPI.Instance().CreateSourceControl(TVService.Types.Profile.CurrentServiceData, 0);
-                    int result = pSourceControl.SetSource(sourceInfo.SourceType, "NoAppId");
+                    TVService.API.Interface.ISourceControl pSourceControl = TVService.TVServiceAPI.Instance().CreateSourceControl(TVService.Types.Profile.Main, 0);
+                    int result = pSourceControl.SetSource((TVService.Types.Source)sourceInfo.SourceType, "NoAppId");
                     // Any result other than 1 is treated as failure, but it is only logged.
                     if (result != 1)
                     {

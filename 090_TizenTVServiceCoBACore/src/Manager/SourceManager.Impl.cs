@@ -8,15 +8,12 @@ using Newtonsoft.Json.Linq;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    using Tizen.TV.Service.CoBA.API;
     using Tizen.TV.Service.CoBA.Common;
-    using Tizen.TV.Service.CoBA.Broadcast;
     using Tizen.TV.Service.CoBA.Core.Util;
     using Tizen.TV.System.Config;
     using Tizen.TV.System.Mbr;
     using Tizen.TV.System.Hdmicec;
     using Tizen.TV.Service.SourceList;
-    using Tizen.TV.Service.MyContents;
     using Tizen.TV.Broadcast.TVService;
     using Tizen.TV.System.Framework.Lwipc;
 
@@ -424,7 +421,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         private bool _IsMbrSupported()
         {
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.MBR_SUPPORT_STATUS, out var support);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.MbrSupport, out var support);
             FSLogger.Debug("MBR Support : " + support.ToString());
             return support;
         }
@@ -506,15 +503,15 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 brandName = new List<string>() { null, null };
 
-                if ((brandNameRsult != null && brandNameRsult.firstDeviceType == MbrDeviceType.HTS)
-                    || (brandNameRsult != null && brandNameRsult.firstDeviceType == MbrDeviceType.STB))
+                if ((brandNameRsult != null && brandNameRsult.firstDeviceType == MbrDeviceType.DeviceHTS)
+                    || (brandNameRsult != null && brandNameRsult.firstDeviceType == MbrDeviceType.DeviceSTBCable))
                 {
                     brandName[0] = brandNameRsult.firstBrand.ToString();
                     FSLogger.Info("1st Brand: " + brandName[0]);
                 }
 
-                if ((brandNameRsult != null && brandNameRsult.secondDeviceType == MbrDeviceType.HTS)
-                    || (brandNameRsult != null && brandNameRsult.secondDeviceType == MbrDeviceType.STB))
+                if ((brandNameRsult != null && brandNameRsult.secondDeviceType == MbrDeviceType.DeviceHTS)
+                    || (brandNameRsult != null && brandNameRsult.secondDeviceType == MbrDeviceType.DeviceSTBCable))
                 {
                     brandName[1] = brandNameRsult.secondBrand.ToString();
                     FSLogger.Info("2nd Brand: " + brandName[1]);
@@ -529,16 +526,16 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             switch (sourceType)
             {
                 case Manager.SourceType.HDMI1:
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI1_CONNECTED, out isConnected);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Hdmi1, out isConnected);
                     break;
                 case Manager.SourceType.HDMI2:
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI2_CONNECTED, out isConnected);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Hdmi2, out isConnected);
                     break;
                 case Manager.SourceType.HDMI3:
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI3_CONNECTED, out isConnected);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Hdmi3, out isConnected);
                     break;
                 case Manager.SourceType.HDMI4:
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HDMI4_CONNECTED, out isConnected);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Hdmi4, out isConnected);
                     break;
                 default:
                     return false;
@@ -1273,7 +1270,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             FSLogger.Debug("SourceChangedEventType : " + eventType.ToString());
 
-            if (eventType == SourceChangedEventType.Unknown)
+            if (eventType == SourceChangedEventType.invalid)
                 return;
 
             if (!GetInstance().IsPowerOn())
@@ -1922,7 +1919,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             FSLogger.Debug("OnPreloadMyContents Thread");
 
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SYSTEM_DDR_MEMORY_SIZE, out var SystemInfodDdrEIntVal);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DdrMemorySize, out var SystemInfodDdrEIntVal);
 
             var SystemInfodDdrEVal = (SystemInfoDdrE)SystemInfodDdrEIntVal;
 

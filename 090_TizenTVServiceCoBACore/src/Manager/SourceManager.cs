@@ -9,9 +9,7 @@ using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    using Tizen.TV.Service.CoBA.API;
     using Tizen.TV.Service.CoBA.Common;
-    using Tizen.TV.Service.MyContents;
     using Tizen.TV.System.Mbr;
     using Tizen.TV.System.Framework.Lwipc;
     using Tizen.TV.System.Config;
@@ -680,9 +678,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     try
                     {
-                        using (var svcData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Tizen.TV.Broadcast.TVService.Types.Profile.LIVE_TV))
+                        using (var svcData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Tizen.TV.Broadcast.TVService.Types.Profile.Main))
                         {
-                            if (svcData.GetChannelType() == Tizen.TV.Broadcast.TVService.Types.ChannelType.TV_PLUS)
+                            if (svcData.GetChannelType() == Tizen.TV.Broadcast.TVService.Types.ChannelType.Virtual)
                             {
                                 sourceID = "TVPLUS";
                             }
@@ -774,7 +772,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                             using (new CheckDeadlock("TVS: GetCurrentSourceInfo"))
                             {
-                                ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.LIVE_TV, (ushort)0);
+                                ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, (ushort)0);
                                 result = sourceControl.GetCurrentSourceInfo(ref realSrc);
                             }
 
@@ -818,7 +816,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                                         // Several entries can share one HDMI port, one per MBR
                                         // activity, so the active activity index picks between
                                         // them.
-                                        var currentActivityIndex = Mbr.GetActivityIndex();
+                                        var currentActivityIndex = (SourceMbrActivityIndex)Mbr.GetActivityIndex();
                                         var first = previousSourceInfoList.Where(kvp => kvp.Value.SourceType == realSourceType)
                                                                           .Where(kvp => kvp.Value.MbrActivityIndex == currentActivityIndex)
                                                                           .FirstOrDefault();

@@ -72,10 +72,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 					// enabled starts true and is ANDed with each logo lookup, so it stays true
 					// only if both the SOURCE and GUIDE logos are found; any failed lookup
 					// disables the operator.
-					data.opInfo.enabled &= operatorProfile.GetOperatorLogo(OperatorProfile.OPLogoType.SOURCE, out data.opInfo.sourceLogoPath, out data.opInfo.name);
+					data.opInfo.enabled &= operatorProfile.GetOperatorLogo(OperatorProfile.OPLogoType.Type_source, out data.opInfo.sourceLogoPath, out data.opInfo.name);
 					// Both calls write the operator name into the same field, so the GUIDE
 					// lookup's name overwrites the one from the SOURCE lookup.
-					data.opInfo.enabled &= operatorProfile.GetOperatorLogo(OperatorProfile.OPLogoType.GUIDE, out data.opInfo.guideLogoPath, out data.opInfo.name);
+					data.opInfo.enabled &= operatorProfile.GetOperatorLogo(OperatorProfile.OPLogoType.Type_guide, out data.opInfo.guideLogoPath, out data.opInfo.name);
 
 
 					data.opInfo.installedOperatorExist = false;
@@ -127,10 +127,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 					// TVKEY_APP_TYPE
 					OperatorApplications.OperatorAppType[] TVKEY_APP_TYPE = {
-						OperatorApplications.OperatorAppType.OP_APP_TYPE_EPG,
-						OperatorApplications.OperatorAppType.OP_APP_TYPE_HOMEMENU,
-						OperatorApplications.OperatorAppType.OP_APP_TYPE_SETTING,
-						OperatorApplications.OperatorAppType.OP_APP_TYPE_CHANNEL_LIST
+						OperatorApplications.OperatorAppType.Type_guide,
+						OperatorApplications.OperatorAppType.Type_home,
+						OperatorApplications.OperatorAppType.Type_setting,
+						OperatorApplications.OperatorAppType.Type_channel_list
 					};
 
 					foreach (OperatorApplications.OperatorAppType app in TVKEY_APP_TYPE)
@@ -213,8 +213,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 						FSLogger.Error("GetSignalSubscriber FAILED.");
 						return;
 					}
-					tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OPERATORCA_POD_STATUS, IntPtr.Zero, Broadcast.TVService.Types.Profile.MAIN, 0);
-					tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OPERATOR_GENERAL_EVENT, IntPtr.Zero, Broadcast.TVService.Types.Profile.MAIN, 0);
+					tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationChanged, IntPtr.Zero, Broadcast.TVService.Types.Profile.Main, 0);
+					tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OperatorAppInstallationReChanged, IntPtr.Zero, Broadcast.TVService.Types.Profile.Main, 0);
 				}
 
 				catch (DllNotFoundException e)
@@ -273,14 +273,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 			switch (app)
 			{
 				case TVKeyApp.Home:
-					return OperatorApplications.OperatorAppType.OP_APP_TYPE_HOMEMENU;
+					return OperatorApplications.OperatorAppType.Type_home;
 				case TVKeyApp.Guide:
-					return OperatorApplications.OperatorAppType.OP_APP_TYPE_EPG;
+					return OperatorApplications.OperatorAppType.Type_guide;
 				case TVKeyApp.ChannelList:
-					return OperatorApplications.OperatorAppType.OP_APP_TYPE_CHANNEL_LIST;
+					return OperatorApplications.OperatorAppType.Type_channel_list;
 			}
 			// Reached only for TVKeyApp values not listed above.
-			return OperatorApplications.OperatorAppType.OP_APP_TYPE_SETTING;
+			return OperatorApplications.OperatorAppType.Type_setting;
 		}
 
 		public bool CheckTVKeyAppSupport(TVKeyApp app)

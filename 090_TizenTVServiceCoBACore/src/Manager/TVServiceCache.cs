@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 foreach (var item in cache)
                 {
                     // Counts every service whose type is not Rf.
-                    if (item.Value.GetChannelType() != ChannelType.Rf)
+                    if (item.Value.GetChannelType() != ChannelType.Virtual)
                     {
                         count++;
                     }
@@ -160,12 +160,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 foreach (ServiceData serviceData in cache.Values)
                 {
                     ChannelType channelType = serviceData.GetChannelType();
-                    if (isSourceRF && (channelType != ChannelType.Rf))
+                    if (isSourceRF && (channelType != ChannelType.Virtual))
                     {
                         serviceID = serviceData.GetServiceId();
                         break;
                     }
-                    else if (!isSourceRF && (channelType == ChannelType.Rf))
+                    else if (!isSourceRF && (channelType == ChannelType.Virtual))
                     {
                         serviceID = serviceData.GetServiceId();
                         break;
@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         }
 
         // Thread-safe
-        public void SyncCache(bool loadFileFirst)
+        public void SyncCache(bool loadFileFirst = false)
         {
             lock (autolock)
             {
@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     return;
                 }
 
-                ServiceListCacheThread = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(SyncCacheFunc));
+                ServiceListCacheThread = new global::System.Threading.Thread(new global::System.Threading.ParameterizedThreadStart(SyncCacheFunc));
                 ServiceListCacheThread.IsBackground = true;
                 ServiceListCacheThread.Start(loadFileFirst);
             }
@@ -362,10 +362,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // Get RF channel first for Quick Launch
             ChannelType[] channelTypeArray = new ChannelType[] 
                 {
-                    ChannelType.Dvbc, ChannelType.Dvbs, ChannelType.Dvbt, ChannelType.Atsc, ChannelType.Atv, ChannelType.Rf
+                    ChannelType.CDTV, ChannelType.SDTV, ChannelType.DTV, ChannelType.DTV, ChannelType.ATV, ChannelType.Virtual
                 };
 
-            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Profile_One, 0);
+            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
             TvMode mode = new TvMode();
             serviceNavigation.GetTvMode(mode);
 
@@ -375,7 +375,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 CriteriaHelper criteria = CreateTVSCriteria(type);
                 List<ServiceData> serviceDataList = new List<ServiceData>();
-                serviceNavigation.GetServiceList(criteria, serviceDataList, mode, ServiceListType.ListAll, false);
+                serviceNavigation.GetServiceList(criteria, serviceDataList, mode, ServiceListType.All, false);
 
                 // If tuner is 0, getServiceList returns all channels?!
                 if (FSSystemProperty.NumberOfTuner == 0 && serviceDataList.Count != 0)
@@ -390,7 +390,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         {
                             // If GetServiceName fails, the name that came with the service data
                             // from GetServiceList is kept.
-                            IServiceDataUtility util = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Profile_One, 0);
+                            IServiceDataUtility util = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0);
                             string serviceName = "";
                             if (util.GetServiceName(serviceData.GetServiceId(), ref serviceName, true) == true)
                             {
@@ -464,30 +464,30 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// With no channel type filter, all types are fetched; serviceID must parse as UInt64 or
         /// this throws. Results are ordered by major number.
         /// </summary>
-        public static CriteriaHelper CreateTVSCriteria(ChannelType channelType = ChannelType.ServiceTypeAll, string serviceID = null)
+        public static CriteriaHelper CreateTVSCriteria(ChannelType channelType = ChannelType.Unknown, string serviceID = null)
         {
             CriteriaHelper helper = new CriteriaHelper();
 
             // fetch
-            helper.Fetch(ServiceDataAttribute.ServiceId);
-            helper.Fetch(ServiceDataAttribute.Minor);
-            helper.Fetch(ServiceDataAttribute.Major);
-            helper.Fetch(ServiceDataAttribute.ChannelNumber);
-            helper.Fetch(ServiceDataAttribute.ChannelType);
+            helper.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_ID_LONGINT);
+            helper.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MINOR_CHANNEL_NUM_INTEGER);
+            helper.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MAJOR_CHANNEL_NUM_INTEGER);
+            helper.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_NUM_INTEGER);
+            helper.Fetch(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM);
 
             // where
-            if (channelType != ChannelType.ServiceTypeAll)
+            if (channelType != ChannelType.Unknown)
             {
-                helper.Where(ServiceDataAttribute.ChannelType, (int)channelType);
+                helper.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_CHANNEL_MODE_ENUM, (int)channelType);
             }
 
             if (serviceID != null)
             {
-                helper.Where(ServiceDataAttribute.ServiceId, UInt64.Parse(serviceID));
+                helper.Where(EServiceProperty.EINCOMING_SERVICE_PROPERTY_SERVICE_ID_LONGINT, UInt64.Parse(serviceID));
             }
 
             // order_by
-            helper.OrderBy(ServiceDataAttribute.Major);
+            helper.OrderBy(EServiceProperty.EINCOMING_SERVICE_PROPERTY_MAJOR_CHANNEL_NUM_INTEGER);
 
             return helper;
         }

@@ -19,7 +19,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         private ISignalSubscriber tvsSignalSubscriber = null;
         private PowerManager pm = null;
         private List<WeakReference<ITvsSignalListener>> listTvsSignalNotify = new List<WeakReference<ITvsSignalListener>>();
-        private AntennaMode currentAntennaMode = AntennaMode.Unknown;
+        private AntennaMode currentAntennaMode = AntennaMode.Undefined;
 
         /// <summary>
         /// TVServiceManager
@@ -45,9 +45,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             FSLogger.Debug("Destructor");
 
-            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.RECEIVED__MODIFY_CHANNEL_INFO, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.CHANNEL_SEARCH_RUNNING, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICES, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.ModifyChannelInfo, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.ChannelSearchActivate, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NumOfVirtualService, this);
 
             Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler(this);
 
@@ -69,9 +69,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 checkTime.Check();
 
-                FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.RECEIVED__MODIFY_CHANNEL_INFO, this);
-                FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.CHANNEL_SEARCH_RUNNING, this);
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICES, this);
+                FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.ModifyChannelInfo, this);
+                FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.ChannelSearchActivate, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NumOfVirtualService, this);
 
                 BPIFactory.GetInstance().RegisterEvent(this);
 
@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // Any signal, of any type, drops the cached antenna mode so that GetAntennaMode reads
             // it fresh. This runs before listeners are notified, so a listener that calls
             // GetAntennaMode sees the new mode.
-            currentAntennaMode = AntennaMode.Unknown;
+            currentAntennaMode = AntennaMode.Undefined;
 
             switch (type)
             {
@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             if (current == PowerManager.State.Standby)
             {
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICES, out var virtualService);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumOfVirtualService, out var virtualService);
                 int rfChannel = TVSCache.GetRFChannelCount();
                 int mbrSTB = Singleton<MbrManager>.GetInstance().MbrSTBCount();
 
@@ -198,7 +198,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             FSLogger.Info(string.Format("OnVConfChangedBool {0} => {1}", key, changedValue));
 
-            if (key == FSConfigAdapter.BoolKey.CHANNEL_SEARCH_RUNNING)
+            if (key == FSConfigAdapter.BoolKey.ChannelSearchActivate)
             {
                 // Resyncs only on the edge from running to not running, that is when a scan
                 // finishes. Repeated false values, or a first false before any true, do not
@@ -214,7 +214,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 FSLogger.Error(string.Format("IsChannelSearchRunning: {0}", IsChannelSearchRunning));
             }
 
-            if ((key == FSConfigAdapter.BoolKey.RECEIVED__MODIFY_CHANNEL_INFO) && (changedValue))
+            if ((key == FSConfigAdapter.BoolKey.ModifyChannelInfo) && (changedValue))
             {
                 FSLogger.Error("Sync TVService cache because of ModifyChannelInfo");
                 TVSCache.SyncCache();
@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             FSLogger.Info(string.Format("OnVConfChangedInt {0} => {1}", key, changedValue));
 
-            if (key == FSConfigAdapter.IntKey.NUM_OF_VIRTUAL_SERVICES)
+            if (key == FSConfigAdapter.IntKey.NumOfVirtualService)
             {
                 FSLogger.Error("Sync TVService cache because of NumOfVirtualService");
                 TVSCache.SyncCache();
@@ -383,7 +383,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // The TV mode is queried only while the cached value is Unknown. Any tuner signal
             // resets the cache to Unknown, so the next call after a signal queries again. A failed
             // query leaves the value Unknown, so the next call retries.
-            if (currentAntennaMode == AntennaMode.Unknown)
+            if (currentAntennaMode == AntennaMode.Undefined)
             {
                 try
                 {
@@ -404,7 +404,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
                 catch (Exception e)
                 {
-                    currentAntennaMode = AntennaMode.Unknown;
+                    currentAntennaMode = AntennaMode.Undefined;
                     FSLogger.Exception(e);
                 }
             }

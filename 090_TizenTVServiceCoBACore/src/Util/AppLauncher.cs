@@ -127,7 +127,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         public static void LaunchDownloadApps(string storedId)
         {
             int useMode = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.REGION_USE_MODE, out useMode);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.UseMode, out useMode);
             FSLogger.Debug(string.Format("useMode :{0}", useMode));
             // The disclaimer and DRM checks apply only when REGION_USE_MODE reads 0, and useMode
             // keeps its initial 0 if no value is written to it. With any other mode, the launch

@@ -5,7 +5,6 @@ using Tizen.TV.Broadcast;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Config;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Broadcast.TVService.Info;
 using Tizen.TV.System;
 
 
@@ -40,7 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 showMinor = false;
 
                 // Case for Digit : 4, Channel Range: 1100-1999
-                if (serviceMode == ServiceMode.SERVICE_MODE_DTV && major >= 1100 && major <= 1999)
+                if (serviceMode == ServiceMode.DVB && major >= 1100 && major <= 1999)
                 {
                     majorDigitSize = 4;
                     major -= 1000;
@@ -104,7 +103,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             }
             else
             {
-                if (serviceMode == ServiceMode.SERVICE_MODE_DTV && major >= 1100 && major <= 1999)
+                if (serviceMode == ServiceMode.DVB && major >= 1100 && major <= 1999)
                 {
                     major -= 1000;
                 }
@@ -123,13 +122,13 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         private ChannelInfo()
         {
             int regionKind = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.BOARD_REGIONAL_AREA_INT, out regionKind);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.RegionKind, out regionKind);
 
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)regionKind;
             FSLogger.Debug(String.Format("reginKind: {0}, systemInfoRegion: {1}", regionKind, systemInfoRegion));
 
             int country = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.BOARD_NATIONAL_CODE_INT, out country);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Country, out country);
 
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)country;
             FSLogger.Debug(String.Format("country: {0}, systemInfoCountry: {1}", country, systemInfoCountry));
@@ -215,7 +214,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         public override bool CheckValidMinor(int minor)
         {
             FSLogger.Debug(string.Format("currentChannelType: {0}, minor: {1}", currentChannelType, minor));
-            if (currentChannelType == ChannelType.CHANNEL_TYPE_ISDB_CS || currentChannelType == ChannelType.CHANNEL_TYPE_ISDB_BS)
+            if (currentChannelType == ChannelType.SDTV || currentChannelType == ChannelType.SDTV)
             {
                 if (minor < 1000)
                 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Broadcasting.Playback;
 
 namespace Tizen.TV.Service.CoBA.Core.Util
 {
@@ -65,7 +64,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             // The notification is posted to the event manager rather than sent from the timer
             // callback. Clearing the field lets the next change start a new timer, and returning
             // false stops the timer from repeating.
-            FSEventManager.Send(NotifyDisclaimerAgreeChanged, new FSEventManager.Object(), FSEventManager.Priority.HIGH);
+            FSEventManager.Send(NotifyDisclaimerAgreeChanged, new FSEventManager.Object(), FSEventManager.Priority.High);
             ChangedEventTimer.Stop(true);
             ChangedEventTimer.Delete();
             ChangedEventTimer = null;

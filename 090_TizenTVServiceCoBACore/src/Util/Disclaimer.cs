@@ -4,7 +4,6 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Broadcasting.Playback;
 
 namespace Tizen.TV.Service.CoBA.Core.Util
 {
@@ -123,7 +122,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
                 List<MessageBox.Button> buttons = new List<MessageBox.Button>();
                 buttons.Add(new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.Ok), OnRevisedBtnOk));
-                new MessageBox(titleStr, contentStr, buttons, 0, DimType.BACKGROUND).Show();
+                new MessageBox(titleStr, contentStr, buttons, 0, DimType.Dim).Show();
 
                 // The flag is cleared as soon as the box is shown, not when OK is pressed, so
                 // dismissing the box another way still counts as shown.
@@ -208,7 +207,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         public bool ShowCISBlock()
         {
             int cisBlock = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.BOARD_CIS_BLOCKING_INT, out cisBlock);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CisBlock, out cisBlock);
             FSLogger.Debug("cisBlock: " + cisBlock);
 
             // Only the value 2 blocks. Any other value, including an unset config that reads 0,

@@ -111,7 +111,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
             // The fifth argument is 1 here but 0 in the other popups; with buttons Yes and No, 1
             // points at No.
-            MessageBox msgBox = new MessageBox(title2, body, buttons, 1, BPI.DimType.DIM_LIGHT);
+            MessageBox msgBox = new MessageBox(title2, body, buttons, 1, BPI.DimType.Gray);
 
             msgBox.Show();
             return true;
@@ -128,7 +128,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             int drmInstaller;
             // The return value of GetConfigInt is ignored, so drmInstaller is whatever the out
             // call leaves when the key is missing.
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_DRM_INSTALLER, out drmInstaller);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppDrmInstaller, out drmInstaller);
 
             FSLogger.Debug("drmInstaller: " + drmInstaller.ToString());
             // Only the value 2 leads to the warning; every other installer value returns false
@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             string title = ResourceCommon.Text(ResourceCommon.TextType.Information);
             string message = ResourceCommon.Text(ResourceCommon.TextType.DrmWarning);
 
-            MessageBox msgBox = new MessageBox(title, message, buttons, 0, BPI.DimType.DIM_LIGHT);
+            MessageBox msgBox = new MessageBox(title, message, buttons, 0, BPI.DimType.Gray);
             msgBox.Show();
             return true;
         }
@@ -211,7 +211,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             string title2 = ResourceCommon.Text(ResourceCommon.TextType.Error);
             string body = ResourceCommon.Text(ResourceCommon.TextType.NetworkWarning);
 
-            MessageBox msgBox = new MessageBox(title2, body, buttons, 0, BPI.DimType.DIM_LIGHT);
+            MessageBox msgBox = new MessageBox(title2, body, buttons, 0, BPI.DimType.Gray);
             msgBox.Show();
             return true;
         }
@@ -283,7 +283,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             string title = ResourceCommon.Text(ResourceCommon.TextType.TermAndPolish);
             string message = ResourceCommon.Text(ResourceCommon.TextType.AgreeTerms);
 
-            MessageBox msgBox = new MessageBox(title, message, buttons, 0, BPI.DimType.DIM_LIGHT);
+            MessageBox msgBox = new MessageBox(title, message, buttons, 0, BPI.DimType.Gray);
             msgBox.Show();
 
             return true;

@@ -2,6 +2,7 @@ using System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.Service.CoBA.Core.Util
 {
@@ -26,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             {
                 // Set before the try so the out value is defined when the native call throws;
                 // callers get UNKNOWN on failure.
-                pictureModeType = LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_UNKNOWN;
+                pictureModeType = LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_NONE;
 
                 try
                 {
@@ -102,7 +103,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_GAME:
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_SDR10_GAME:
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_HLG_FILMMAKER_GAME:
-                case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_HDR_GAME:
+                case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_GAME_HDR:
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_FILMMAKER_GAME:
                 case LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_HDR10_PLUS_GAME:
                     pictureModeText = ResourceCommon.Text(ResourceCommon.TextType.Game);

@@ -27,12 +27,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 }
 
                 int value;
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_COUNTRYID, out value);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Country, out value);
                 SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)value;
                 FSLogger.Debug("KEY_COUNTRY: " + value + " /systemInfoCountry: " + systemInfoCountry);
 
                 // A country other than NLD is only logged; the release request is still sent.
-                if (systemInfoCountry != SystemInfoCountryE.SYSTEM_INFO_COUNTRYID_NLD)
+                if (systemInfoCountry != SystemInfoCountryE.SYSTEM_INFO_COUNTRY_NL)
                 {
                     FSLogger.Error(string.Format("Country {0} is NOT Support Valsalin", systemInfoCountry));
                 }

@@ -6,5 +6,10 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoCountryE
     {
         SYSTEM_INFO_COUNTRY_NL,
+        ISDB_TB_AR,
+        ISDB_TB_BR,
+        ISDB_TB_PY,
+        ISDB_TB_PE,
+        ISDB_TT_TW,
     }
 }

@@ -74,6 +74,12 @@ namespace Tizen.Applications
         public ApplicationRunningContext ApplicationRunningContext { get; }
     }
 
+    /// <summary>Metadata keys and values an app must carry to be listed.</summary>
+    public class ApplicationInfoMetadataFilter
+    {
+        public IDictionary<string, string> Filter { get; } = new Dictionary<string, string>();
+    }
+
     public static class ApplicationManager
     {
         static readonly List<string> running = new List<string>();
@@ -91,6 +97,11 @@ namespace Tizen.Applications
 
         public static Task<IEnumerable<ApplicationInfo>> GetInstalledApplicationsAsync() =>
             Task.FromResult<IEnumerable<ApplicationInfo>>(Device.List("apps").Select(a => GetInstalledApplication(Device.GetString(a, "id"))).ToList());
+
+        /// <summary>The installed apps whose metadata holds every key and value of the filter.</summary>
+        public static Task<IEnumerable<ApplicationInfo>> GetInstalledApplicationsAsync(ApplicationInfoMetadataFilter filter) =>
+            Task.FromResult<IEnumerable<ApplicationInfo>>(Device.List("apps").Select(a => GetInstalledApplication(Device.GetString(a, "id")))
+                .Where(app => filter.Filter.All(f => app.Metadata.TryGetValue(f.Key, out var v) && v == f.Value)).ToList());
 
         /// <summary>The recently used applications: device.json "recentApps", ids, most recent first.</summary>
         public static IEnumerable<RecentApplicationInfo> GetRecentApplications() =>
@@ -132,6 +143,13 @@ namespace Tizen.Applications.Exceptions
     public class AppNotFoundException : InvalidOperationException
     {
         public AppNotFoundException(string message) : base(message)
+        {
+        }
+    }
+
+    public class PermissionDeniedException : InvalidOperationException
+    {
+        public PermissionDeniedException(string message) : base(message)
         {
         }
     }

@@ -11,6 +11,8 @@ namespace Tizen.Uix.VoiceControl
         None = 0,
         Initialized = 1,
         Ready = 2,
+        /// <summary>The client records the user's speech (never, with no voice engine).</summary>
+        Recording = 3,
     }
 
     public static partial class VoiceControlClient

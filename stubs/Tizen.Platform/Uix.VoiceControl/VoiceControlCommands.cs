@@ -7,6 +7,7 @@ namespace Tizen.Uix.VoiceControl
     public enum CommandType
     {
         TV_SEARCH,
+        NormalCommand,
     }
 
     public enum ServiceState

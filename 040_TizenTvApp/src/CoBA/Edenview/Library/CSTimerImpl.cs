@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
             Debug("CSTimer:Start");
             // Start always goes through the event queue at HIGH priority, so the timer does not
             // start until the queue runs CbStart.
-            FSEventManager.Send(CbStart, new FSEventManager.Object(timer), FSEventManager.Priority.HIGH, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
+            FSEventManager.Send(CbStart, new FSEventManager.Object(timer), FSEventManager.Priority.High, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
         }
 
         static void CbStop(FSEventManager.Object o)
@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
             {
                 Debug("CSTimer:Stop");
                 // An async stop is queued like Start. A Start already queued before it runs first.
-                FSEventManager.Send(CbStop, new FSEventManager.Object(timer), FSEventManager.Priority.HIGH);
+                FSEventManager.Send(CbStop, new FSEventManager.Object(timer), FSEventManager.Priority.High);
             }
         }
 

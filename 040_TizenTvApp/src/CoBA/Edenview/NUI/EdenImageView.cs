@@ -104,7 +104,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // The tile's error handler is queued through the event manager at normal priority,
                 // not invoked inline, and the placeholder is returned right away.
-                FSEventManager.Send<Tile>(new FSEventManager.FunctionCallback<Tile>(tile.InvokeImageError), null, FSEventManager.Priority.Normal);
+                FSEventManager.Send<Tile>(new FSEventManager.FunctionCallback<Tile>(tile.InvokeImageError), null, FSEventManager.Priority.Low);
 
                 return GUIDef.IMG_BAD;
             }

@@ -267,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             FSLogger.CheckTime("NUIApp.OnResume - END 3", "_OnResume");
                         },
                         new FSEventManager.Object(null),
-                        FSEventManager.Priority.HIGH
+                        FSEventManager.Priority.High
                     );
                 }
                 else // TZ, Mobile
@@ -299,7 +299,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             FSLogger.CheckTime("NUIApp.OnResume - END 3", "_OnResume");
                         },
                         new FSEventManager.Object(null),
-                        FSEventManager.Priority.HIGH
+                        FSEventManager.Priority.High
                     );
                 }
             }
