@@ -22,5 +22,10 @@ namespace Tizen.TV.System.Config
         Ae,
         Tr,
         Za,
+        ISDB_TB_AR,
+        ISDB_TB_BR,
+        ISDB_TB_PY,
+        ISDB_TB_PE,
+        ISDB_TT_TW,
     }
 }
