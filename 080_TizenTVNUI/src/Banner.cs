@@ -726,7 +726,11 @@ namespace Tizen.TV.NUI
             /// The event type of item selected
             /// </summary>
             /// <since_tizen> 10 </since_tizen>
-            ItemSelected
+            ItemSelected,
+            /// <summary>
+            /// The event type of the pointer over an item
+            /// </summary>
+            Hover
         }
 
         /// <summary>

@@ -12,6 +12,14 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// to enlarge the size of letters only
         /// </summary>
-        TextOnly
+        TextOnly,
+        /// <summary>
+        /// to enlarge by growing vertically (a popup's height)
+        /// </summary>
+        Vertically,
+        /// <summary>
+        /// not to enlarge
+        /// </summary>
+        NoEnlarge
     }
 }

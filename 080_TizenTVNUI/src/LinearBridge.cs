@@ -291,6 +291,23 @@ namespace Tizen.TV.NUI
             }
         }
 
+        /// <summary>
+        /// Puts new data in place of all the data (one group); the list loads its items anew.
+        /// </summary>
+        public void Reset(List<object> datas, bool notify = true)
+        {
+            Reset(new List<List<object>> { datas }, notify);
+        }
+
+        public void Reset(List<List<object>> datas, bool notify = true)
+        {
+            objects = datas ?? new List<List<object>>();
+            if (notify)
+            {
+                Notify(DataChangeEventType.Reset, -1, -1, 0, 0);
+            }
+        }
+
         public void Clear(bool notify = true)
         {
             objects.Clear();

@@ -1,14 +1,11 @@
 using System;
 using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.UIControls;
 using Tizen.NUI;
 using Tizen.Applications;
 using Tizen.TV.System;
-using Tizen.TV.Service.Settings.SettingsViewModel;
 using Tizen.TV.Service.Seal;
 using System.Collections.Generic;
-using Tizen.TV.NUI.GUIComponents;
 
 namespace Tizen.TV.Service.SAF
 {
@@ -204,7 +201,7 @@ namespace Tizen.TV.Service.SAF
         {          
             switch (e.EventType)
             {
-                case Banner.BannerEventType.EVENT_FOCUS_CHANGE:
+                case Banner.BannerEventType.FocusChange:
                     {
                         // param[1] and param[3] are compared below as the previous and new item
                         // index; param[2] and param[3] must both be non-negative before anything
@@ -239,7 +236,7 @@ namespace Tizen.TV.Service.SAF
                         }
                     }
                     break;
-                case Banner.BannerEventType.EVENT_HOVER:
+                case Banner.BannerEventType.Hover:
                     break;
             }
         }

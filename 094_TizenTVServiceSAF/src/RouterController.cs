@@ -1,8 +1,6 @@
 using Tizen.NUI;
 using System;
 using System.Collections.Generic;
-using Tizen.TV.NUI.Component;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.Service.SAF

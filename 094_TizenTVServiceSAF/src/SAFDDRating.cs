@@ -5,7 +5,6 @@ using LitJson;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.Seal;
 
 namespace Tizen.TV.Service.SAF

@@ -2,7 +2,6 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.System;
 
 namespace Tizen.TV.Service.SAF

@@ -12,9 +12,9 @@ namespace Tizen.TV.Service.SAF
 		/// Logs at error level, the same as E.
 		/// </summary>
 		public static void Log(string text,
-	   	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	   	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	   	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	   	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	   	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	   	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 	   {
 	         InternalLog.Error(TAG, text, file, member, line);
 	   }
@@ -23,41 +23,41 @@ namespace Tizen.TV.Service.SAF
 		/// D, I, W, E and F write at the debug, info, warning, error and fatal levels.
 		/// </summary>
 		public static void D(string text,
-	  	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	  	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	  	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	  	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	  	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	  	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 		{
 			 InternalLog.Debug(TAG, text, file, member, line);
 		}
 
 		public static void I(string text,
-	   	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	   	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	   	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	   	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	   	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	   	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 	   {
 			  InternalLog.Info(TAG, text, file, member, line);
 	   }
 
 	   public static void W(string text,
-	   	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	   	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	   	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	   	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	   	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	   	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 	   {
 	         InternalLog.Warn(TAG, text, file, member, line);
 	   }
 
 	   public static void E(string text,
-	   	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	   	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	   	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	   	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	   	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	   	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 	   {
 	         InternalLog.Error(TAG, text, file, member, line);
 	   }
 
 	   public static void F(string text,
-	   	[System.Runtime.CompilerServices.CallerFilePath] string file = "",
-	   	[System.Runtime.CompilerServices.CallerMemberName] string member = "",
-	   	[System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+	   	[global::System.Runtime.CompilerServices.CallerFilePath] string file = "",
+	   	[global::System.Runtime.CompilerServices.CallerMemberName] string member = "",
+	   	[global::System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 	   {
 	         InternalLog.Fatal(TAG, text, file, member, line);
 	   }

@@ -311,11 +311,11 @@ namespace Tizen.TV.Service.SAF
 			SAFLogger.Log("[SAFMessageBox] KeyEventHandler " + e.ToString());
 			switch (e.PopupEventType)
 			{
-				case Popup.EventType.FunctionKeyUp:
+				case Popup.EventType.ButtonKeyUp:
 					{
 						break;
 					}
-				case Popup.EventType.FunctionKeyDown:
+				case Popup.EventType.ButtonKeyDown:
 					{
 						break;
 					}

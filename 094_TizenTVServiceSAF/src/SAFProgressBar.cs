@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.SAF
             bindData.DelBindData((int)_propertyType);
         }
 
-        public void UpdateProperty(int bindType, System.Reflection.PropertyInfo propertyInfo, ViewModelBase _VM)
+        public void UpdateProperty(int bindType, global::System.Reflection.PropertyInfo propertyInfo, ViewModelBase _VM)
         {
             BindPropertyType property = (BindPropertyType)bindType;
 

@@ -309,7 +309,7 @@ namespace Tizen.TV.Service.SAF
             this.style = style;
             TextAttributes textAttrs = new TextAttributes();
             textAttrs = TextLabelStyle.GetAttribute(style, state,
-                enlargeState, EnlargeType.Text, highContrastState);
+                enlargeState, EnlargeType.TextOnly, highContrastState);
 
             if (null == textAttrs)
             {

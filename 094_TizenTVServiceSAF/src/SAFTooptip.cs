@@ -2,7 +2,6 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using NUIAlignment = Tizen.NUI.Alignment;
 using System.Reflection;
 namespace Tizen.TV.Service.SAF
 {

@@ -4,7 +4,6 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 
 using LitJson;
 
@@ -47,12 +46,20 @@ namespace Tizen.TV.Service.SAF
         bool isHdlWindowEvt = true;
 
 
-        public SAFUIApplication(string appName, bool initSeal = true, WindowMode windowMode = WindowMode.Default) : base(windowMode)
+        public SAFUIApplication(string appName, bool initSeal = true, WindowMode windowMode = WindowMode.Opaque) : base(windowMode)
         {
             SAFLogger.Log("SAFUIApplication init, appName = " + appName);
             SAFLogger.Log("SAF Version is:" + SAFDescription.VERSION);
             bInitSeal = initSeal;
-            PKGName = appName;
+            PKGName = appName ?? ApplicationInfo.ApplicationId;
+        }
+
+        /// <summary>
+        /// The app's own id names it; handleWindowEvent is the WINDOW_EVT setting.
+        /// </summary>
+        public SAFUIApplication(bool initSeal, bool handleWindowEvent, WindowMode windowMode) : this(null, initSeal, windowMode)
+        {
+            isHdlWindowEvt = handleWindowEvent;
         }
 
         protected override void OnPreCreate()

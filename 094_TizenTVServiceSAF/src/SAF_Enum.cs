@@ -60,7 +60,11 @@ namespace Tizen.TV.Service.SAF
         LeftClearAll,
         RightClearAll,
         LeftBoth,
-        RightBoth
+        RightBoth,
+        ShowAllButton,
+        ShowMoreButton,
+        ClearAllButton,
+        ClearHistoryButton
     }
     /// <summary>
     /// FocusType to defined focused widget in Room of Button, DividerV2, Content, CtiticalContent.

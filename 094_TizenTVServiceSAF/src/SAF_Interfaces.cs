@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Tizen.NUI.BaseComponents;
 using System.Reflection;
@@ -12,6 +13,17 @@ namespace Tizen.TV.Service.SAF
         /// cast it back and reject values it does not know.
         /// </summary>
         void UpdateProperty(int bindType, PropertyInfo propertyInfo, ViewModelBase _viewModel);
+    }
+
+    /// <summary>
+    /// Gives the UI thread's task scheduler and the UI thread itself, for work that must come back
+    /// to the UI thread.
+    /// </summary>
+    public interface IUITaskSchedulerService
+    {
+        TaskScheduler GetUITaskScheduler();
+
+        Thread GetUIThread();
     }
 
     public delegate void _EventHandler(object para);

@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         /// <param name="userBridge"></param>
         /// <param name="data"></param>
-        public SelfBridge(Tizen.TV.NUI.LinearBridge userBridge, System.Collections.Generic.List<System.Object> data) : base(data)
+        public SelfBridge(Tizen.TV.NUI.LinearBridge userBridge, global::System.Collections.Generic.List<global::System.Object> data) : base(data)
         {
             // The adapter is stored without a null check; a null adapter makes every later call
             // throw NullReferenceException.

@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.SAF
         /// whether an outline is drawn. enlargeState and enlargeType raise the size for styles that
         /// support enlarging. Returns null for a style without a case.
         /// </summary>
-        public static Tizen.TV.NUI.TextAttributes GetAttribute(FontStyleName style, string state = "Normal", bool enlargeState = false, EnlargeType enlargeType = EnlargeType.Large, bool highContrastState = false)
+        public static Tizen.TV.NUI.TextAttributes GetAttribute(FontStyleName style, string state = "Normal", bool enlargeState = false, EnlargeType enlargeType = EnlargeType.All, bool highContrastState = false)
         { 
             // A new object is built on every call, so a caller may change the result without
             // affecting other labels styled from the same style.
@@ -105,12 +105,12 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_BLACKTEXT_TITLE2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_600";
 
-                    // Only EnlargeType.Large enlarges the text. With enlargeState true and any
+                    // Only EnlargeType.All enlarges the text. With enlargeState true and any
                     // other enlarge type, the base size is kept. While enlargeState is false,
                     // enlargeType is ignored. Enlarged sizes are about 1.2 times the base size
                     // rounded to whole points: 30 becomes 36 here, and 24 becomes 29 (28.8) in the
                     // Body2 and Body3 styles.
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 36.0f;
                     else
                         returnAttTuple.PointSize = 30.0f;
@@ -188,7 +188,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_BLACKTEXT_BODY1:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 36.0f;
                     else
                         returnAttTuple.PointSize = 30.0f;
@@ -250,7 +250,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_BLACKTEXT_BODY2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 29.0f;
                     else
                         returnAttTuple.PointSize = 24.0f;
@@ -327,7 +327,7 @@ namespace Tizen.TV.Service.SAF
                     // rules are the same.
                     returnAttTuple.FontFamily = "QuavilorOneUI_600";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 29.0f;
                     else
                         returnAttTuple.PointSize = 24.0f;
@@ -398,7 +398,7 @@ namespace Tizen.TV.Service.SAF
 
                     // 26 points enlarges to 32 (31.2 rounded up). Callout2 goes from 22 to 27
                     // (26.4), and Caption from 20 to 24.
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 32.0f;
                     else
                         returnAttTuple.PointSize = 26.0f;
@@ -460,7 +460,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_BLACKTEXT_CALLOUT2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 27.0f;
                     else
                         returnAttTuple.PointSize = 22.0f;
@@ -530,7 +530,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_BLACKTEXT_CAPTION:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 24.0f;
                     else
                         returnAttTuple.PointSize = 20.0f;
@@ -575,7 +575,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_TITLE2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_600";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 36.0f;
                     else
                         returnAttTuple.PointSize = 30.0f;
@@ -638,7 +638,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_BODY1:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 36.0f;
                     else
                         returnAttTuple.PointSize = 30.0f;
@@ -692,7 +692,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_BODY2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 29.0f;
                     else
                         returnAttTuple.PointSize = 24.0f;
@@ -765,7 +765,7 @@ namespace Tizen.TV.Service.SAF
 
                     returnAttTuple.FontFamily = "QuavilorOneUI_600";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 29.0f;
                     else
                         returnAttTuple.PointSize = 24.0f;
@@ -833,7 +833,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_CALLOUT1:
                     returnAttTuple.FontFamily = "QuavilorOneUI_600";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 32.0f;
                     else
                         returnAttTuple.PointSize = 26.0f;
@@ -889,7 +889,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_CALLOUT2:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 27.0f;
                     else
                         returnAttTuple.PointSize = 22.0f;
@@ -959,7 +959,7 @@ namespace Tizen.TV.Service.SAF
                 case FontStyleName.R_WHITETEXT_CAPTION:
                     returnAttTuple.FontFamily = "QuavilorOneUI_400";
 
-                    if (enlargeState && enlargeType == EnlargeType.Large)
+                    if (enlargeState && enlargeType == EnlargeType.All)
                         returnAttTuple.PointSize = 24.0f;
                     else
                         returnAttTuple.PointSize = 20.0f;

@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.SAF
         /// The continuation runs after the action ends, even if it faults or is cancelled, and gets
         /// the task so it can read the exception. With the UI flag it runs on the UI scheduler.
         /// </summary>
-        public static void StartNewTask(System.Action action, System.Action<Task> continuationAction, bool processInUITaskScheduler = false)
+        public static void StartNewTask(global::System.Action action, global::System.Action<Task> continuationAction, bool processInUITaskScheduler = false)
         {
             Task t = Task.Factory.StartNew(action);
             if(processInUITaskScheduler)
@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.SAF
             }
         }
 
-        public static Task StartNewTask(System.Action action)
+        public static Task StartNewTask(global::System.Action action)
         {
             Task t = Task.Factory.StartNew(action);
 
@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.SAF
         /// <summary>
         /// 暂时不支持连续的task
         /// </summary>
-        public static Task<TResult> StartNewTask<TResult>(System.Func<TResult> function, System.Action<Task<TResult>> continuationAction)
+        public static Task<TResult> StartNewTask<TResult>(global::System.Func<TResult> function, global::System.Action<Task<TResult>> continuationAction)
         {
             Task<TResult> t = Task.Factory.StartNew(function);
 
@@ -65,7 +65,7 @@ namespace Tizen.TV.Service.SAF
             return t;
         }
 
-        public static Task<TResult> StartNewTask<TResult>(System.Func<TResult> function)
+        public static Task<TResult> StartNewTask<TResult>(global::System.Func<TResult> function)
         {
             Task<TResult> t = Task.Factory.StartNew(function);
 

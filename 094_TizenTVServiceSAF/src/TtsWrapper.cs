@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.SAF
             {
                 // Prepare only starts preparation, so the Ready check below fails and the text is
                 // kept in strNeedRead.
-                case Tizen.Uix.Tts.State.Unprepared:
+                case Tizen.Uix.Tts.State.Created:
                     client.Prepare();
                     break;
                 case Tizen.Uix.Tts.State.Playing:

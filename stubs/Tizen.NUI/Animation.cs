@@ -163,6 +163,9 @@ namespace Tizen.NUI
 
         public void Stop(EndActions action) => Stop();
 
+        /// <summary>The animation back at its start, stopped; its steps stay.</summary>
+        public void Reset() => Stop();
+
         public void Clear()
         {
             Stop();

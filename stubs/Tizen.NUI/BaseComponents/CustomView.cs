@@ -44,6 +44,17 @@ namespace Tizen.NUI
 
         public virtual bool OnKey(Key key) => false;
 
+        readonly System.Collections.Generic.Dictionary<int, (VisualBase visual, bool enabled)> visuals = new System.Collections.Generic.Dictionary<int, (VisualBase, bool)>();
+
+        /// <summary>A visual the control draws under the index (kept, drawn by nothing here).</summary>
+        protected void RegisterVisual(int index, VisualBase visual) => visuals[index] = (visual, true);
+
+        protected void EnableVisual(int index, bool enable)
+        {
+            if (visuals.TryGetValue(index, out var v))
+                visuals[index] = (v.visual, enable);
+        }
+
         public virtual void OnRelayout(Vector2 size, RelayoutContainer container)
         {
         }

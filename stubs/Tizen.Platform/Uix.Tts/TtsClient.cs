@@ -20,12 +20,50 @@ namespace Tizen.Uix.Tts
         ScreenReader = 2
     }
 
+    public class StateChangedEventArgs : EventArgs
+    {
+        internal StateChangedEventArgs(State previous, State current)
+        {
+            Previous = previous;
+            Current = current;
+        }
+
+        public State Previous { get; }
+
+        public State Current { get; }
+    }
+
+    public class ErrorOccurredEventArgs : EventArgs
+    {
+        public string ErrorMessage { get; internal set; }
+    }
+
     public class TtsClient : IDisposable
     {
         readonly List<string> texts = new List<string>();
         int nextUtteranceId = 1;
 
-        public State CurrentState { get; private set; } = State.Created;
+        /// <summary>Each change of CurrentState, raised on the thread that made it.</summary>
+        public event EventHandler<StateChangedEventArgs> StateChanged;
+
+        /// <summary>No engine runs here, so no engine error is raised.</summary>
+        public event EventHandler<ErrorOccurredEventArgs> ErrorOccurred { add { } remove { } }
+
+        /// <summary>The longest text (in bytes) the engine takes at once.</summary>
+        public uint MaxTextSize => 2000;
+
+        public State CurrentState
+        {
+            get => state;
+            private set
+            {
+                State previous = state;
+                state = value;
+                if (previous != value)
+                    StateChanged?.Invoke(this, new StateChangedEventArgs(previous, value));
+            }
+        }
+        State state = State.Created;
 
         public Mode CurrentMode
         {
