@@ -3,6 +3,7 @@ using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.System;
 using Tizen.TV.System.Information;
+using Config = Tizen.TV.System.Config;
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -809,7 +810,7 @@ namespace Tizen.TV.UB.Extension
 
             // This uses the system-info country code, which is a three-letter value such as "KOR".
             // It is not the two-letter CountryCode property.
-            string localSet = Config.system_info.GetString(Config.SystemInfoKeye.SYSINFO_KEY_COUNTRY_CODE);
+            string localSet = Config.system_info.GetString(Config.SystemInfoKeye.SystemInfoKeyCountryCode);
             UBFLogger.Log("localSet: " + localSet);
 
             if(localSet!="KOR")
@@ -902,7 +903,7 @@ namespace Tizen.TV.UB.Extension
 
             int countryNum;
             // The country number read here is cast to SystemSettingsCountry.
-            SystemSettings.GetValueInt(SystemSettingsKey.Location_CountryNumber, out countryNum);
+            SystemSettings.GetValueInt(SystemSettingsKey.LocaleCountry, out countryNum);
             var country = (SystemSettingsCountry)countryNum;
 
             UBFLogger.Log("SYSTEM_SETTINGS_KEY_COUNTRY : " + country);
@@ -932,7 +933,7 @@ namespace Tizen.TV.UB.Extension
 
         private bool IsLiteMode()
         {
-            int platformSmartType = Config.system_info.GetInt(Config.SystemInfoKeye.TV_SYSINFO_KEY_PLATFORM_SMART_TYPE);
+            int platformSmartType = Config.system_info.GetInt(Config.SystemInfoKeye.SystemInfoKeyPlatformSmartType);
             UBFLogger.Log("platformSmartType = "+ platformSmartType);
             // A platform smart type of 1 means lite mode.
             return (platformSmartType == 1) ? true : false;
@@ -972,7 +973,7 @@ namespace Tizen.TV.UB.Extension
             }
             else
             {
-                isSupported = Config.system_info.GetBoolean(Config.SystemInfoKeye.TV_SYSINFO_KEY_VOICE_SUPPORT_PRELOAD);
+                isSupported = Config.system_info.GetBoolean(Config.SystemInfoKeye.SystemInfoKeyVoiceSupportPreload);
             }
             return isSupported;
         }
@@ -1133,7 +1134,7 @@ namespace Tizen.TV.UB.Extension
         private bool isCountryUsingEUParentalLock()
         {
             bool res = false;
-            int dtvType = Config.system_info.GetInt(Config.SystemInfoKeye.TV_SYSINFO_KEY_DTV_RATING_PROGRAM_TYPE);
+            int dtvType = Config.system_info.GetInt(Config.SystemInfoKeye.SystemInfoKeyDtvRatingProgramType);
             UBFLogger.Log("dtvType: " + dtvType);
             res = dtvType == 1;
             return res;
@@ -1141,7 +1142,7 @@ namespace Tizen.TV.UB.Extension
         private bool isCountryUsingChannelLock()
         {
             bool res = false;
-            string countryCode = Config.system_info.GetString(Config.SystemInfoKeye.SYSINFO_KEY_COUNTRY_CODE);
+            string countryCode = Config.system_info.GetString(Config.SystemInfoKeye.SystemInfoKeyCountryCode);
             res = (countryCode == "KOR");
 
             return res;

@@ -84,7 +84,6 @@ namespace Tizen.TV.UB.Extension
 
     public delegate void SettingHideHandler();
     public delegate void DeviceChangedEventHandler(String key, Object value);
-    public delegate void UBViewEventHandler(object sender, UBViewEventParameter parameter);
 
     /// <summary>
     /// Lifecycle calls the host makes on a view extension: loading, back key, focus, window focus,

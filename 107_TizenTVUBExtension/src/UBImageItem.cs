@@ -1,7 +1,6 @@
 using System;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.System;

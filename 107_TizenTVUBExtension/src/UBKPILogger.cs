@@ -455,7 +455,7 @@ namespace Tizen.TV.UB.Extension
                 {
                     // Values are URL-encoded in UTF-8 so '=' and ';' inside a value cannot break
                     // the key=value; format.
-                    des += kvp.Value != null ? System.Web.HttpUtility.UrlEncode(kvp.Value, System.Text.Encoding.UTF8) : kvp.Value;
+                    des += kvp.Value != null ? global::System.Web.HttpUtility.UrlEncode(kvp.Value, global::System.Text.Encoding.UTF8) : kvp.Value;
                 }
                 des += ";";
             }

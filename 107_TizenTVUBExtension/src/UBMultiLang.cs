@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 namespace Tizen.TV.UB.Extension
 {
-using Tizen.TV.Log;
 using Tizen.Applications;
 
 /// <summary>
@@ -102,7 +101,7 @@ public static class UBMultiLang
         string locale = TizenToDotnetLocale();
         // This throws CultureNotFoundException if the converted name is not a culture that .NET
         // knows.
-        System.Globalization.CultureInfo cultureInfo = new System.Globalization.CultureInfo(locale);
+        global::System.Globalization.CultureInfo cultureInfo = new global::System.Globalization.CultureInfo(locale);
         UBFLogger.E(" cultureInfo = " + cultureInfo.Name);
         return cultureInfo;
     }

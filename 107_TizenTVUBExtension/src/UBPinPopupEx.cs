@@ -253,7 +253,7 @@ namespace Tizen.TV.UB.Extension
                 UBFLogger.Log("");
                 // Subscribers are told first, and only afterwards removed, so the KeyBack notice
                 // still reaches them.
-                eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.KeyBack, e);
+                eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.Return, e);
                 unRegisterEventCB();
                 UBFLogger.Log("");
                 return true;
@@ -359,7 +359,7 @@ namespace Tizen.TV.UB.Extension
             UBFLogger.Log("");
             hideView();
             // TimerEnd carries lastKeyType, which may be null if no key was pressed.
-            eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.TimerEnd, lastKeyType);
+            eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.TimeOut, lastKeyType);
             unRegisterEventCB();
             UBFLogger.Log("");
             return false;

@@ -231,12 +231,12 @@ namespace Tizen.TV.UB.Extension
                 popupActionCallBack?.Invoke(this, parameter);
                 return;
             }
-            else if (eventType == SAFPinPopup.PinResultEventType.KeyBack)
+            else if (eventType == SAFPinPopup.PinResultEventType.Return)
             {
                 parameter.ActType = UBActionType.RETURN;
                 SAFFocusMgr.GetInstance().SetFocus(lastFocusWdt);
             }
-            else if (eventType == SAFPinPopup.PinResultEventType.TimerEnd)
+            else if (eventType == SAFPinPopup.PinResultEventType.TimeOut)
             {
                 parameter.ActType = UBActionType.TIMEOUT;
                 SAFFocusMgr.GetInstance().SetFocus(lastFocusWdt);

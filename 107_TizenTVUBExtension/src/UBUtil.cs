@@ -131,7 +131,7 @@ namespace Tizen.TV.UB.Extension
 
         public static TVType GetTVType()
         {
-            string tizenVersion = system_info.GetString(SystemInfoKeye.TizenVersion);
+            string tizenVersion = system_info.GetString(SystemInfoKeye.SystemInfoKeyTizenVersion);
             UBFLogger.Log("SystemInfoKeyTizenVersion = " + tizenVersion);
             // Only the exact string "4.0" maps to TV_18; every other value, including a failed
             // read, maps to TV_19.
@@ -270,7 +270,7 @@ namespace Tizen.TV.UB.Extension
 
         public static int GetTVModelType()
         {
-            int tvModelType = system_info.GetInt(SystemInfoKeye.TvModelType);
+            int tvModelType = system_info.GetInt(SystemInfoKeye.SystemInfoKeyTvModelType);
             UBFLogger.Log("SystemInfoKeyTvModelType = " + tvModelType);
 
             return tvModelType;

@@ -370,6 +370,9 @@ namespace Tizen.TV.System.Config
         SystemInfoKeyTunerDetectionSupport = 738,		/**< Tuner Detetion Support */
         SystemInfoKeyEvkSmdDisplay = 739,		/**< EVK Smd Display*/
         SystemInfoKeyTheWallSupport = 740,		/**< The Wall Product Support*/
+        SystemInfoKeyCountryCode = 741,		/**< the country code, e.g. "KOR" */
+        SystemInfoKeyDtvRatingProgramType = 742,		/**< DTV rating program type: 1 EU-style parental rating */
+        SystemInfoKeyVoiceSupportPreload = 743,		/**< voice preload support */
         SystemInfoKeyDuid = 801,		/**< DUID (Device Unique ID) */
         SystemInfoKeyHwduid = 802,		/**< HWDUID  */
         SystemInfoKeyDeviceType = 803,		/**< Product type TV,BD,MO */
