@@ -1,4 +1,4 @@
-// Stands in for the TV platform: the LitJson build there has JsonData.GetValue; this hands on to LitJson 0.19.0.
+// Stands in for the TV platform: the LitJson build there has JsonData.GetValue and Add(key, value); these hand on to LitJson 0.19.0.
 namespace LitJson
 {
     public static class JsonDataExtensions
@@ -14,6 +14,14 @@ namespace LitJson
                 return null;
             }
             return data[key];
+        }
+
+        /// <summary>
+        /// Sets the member named key of a JSON object to value (a JsonData, a string, a number or a bool).
+        /// </summary>
+        public static void Add(this JsonData data, string key, object value)
+        {
+            data[key] = value as JsonData ?? new JsonData(value);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Tizen.Applications
                 this.data = data;
             }
 
-            public int Count => data.Count;
+            public int Count() => data.Count;
 
             public void Add(string key, string value) => Put(key, value);
 

@@ -8,7 +8,7 @@ namespace Tizen.StandIn
 {
     /// <summary>
     /// Runs an application's lifecycle on the main loop and reads commands, one a line:
-    /// appcontrol OPERATION [key=value ...], wait MS, pause, resume, exit, and whatever
+    /// appcontrol OPERATION [key=value ...], wait MS, vconf KEY VALUE, pause, resume, exit, and whatever
     /// the UI layer registers (key NAME, dump).
     /// </summary>
     public static class Host
@@ -119,6 +119,9 @@ namespace Tizen.StandIn
                     Exit(app);
                     done.Set();
                     return true;
+                case "vconf":
+                    SetVconf(words[1], string.Join(" ", words, 2, words.Length - 2));
+                    break;
                 default:
                     if (app.IsUIApp && UICommands.TryGetValue(words[0], out var command))
                         command(words);
@@ -128,6 +131,28 @@ namespace Tizen.StandIn
             }
             finish();
             return false;
+        }
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_set_int")]
+        static extern int VconfSetInt(string key, int value);
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_set_bool")]
+        static extern int VconfSetBool(string key, int value);
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_set_str")]
+        static extern int VconfSetStr(string key, string value);
+
+        /// <summary>Sets a vconf key as the device or another program would: a whole number is set as an int,
+        /// true or false as a bool, anything else as a string; the key's listeners are told.</summary>
+        static void SetVconf(string key, string value)
+        {
+            Log.Info("StandIn", "vconf " + key + " = " + value);
+            if (int.TryParse(value, out int number))
+                VconfSetInt(key, number);
+            else if (bool.TryParse(value, out bool flag))
+                VconfSetBool(key, flag ? 1 : 0);
+            else
+                VconfSetStr(key, value);
         }
 
         static void Exit(CoreApplication app)
