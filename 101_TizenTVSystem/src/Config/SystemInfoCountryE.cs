@@ -15,5 +15,17 @@ namespace Tizen.TV.System.Config
         Kr,
         EU,
         RU,
+        // The live TV tile's country checks; the tree holds no number for them.
+        Us,
+        Uk,
+        Vn,
+        Ae,
+        Tr,
+        Za,
+        ISDB_TB_AR,
+        ISDB_TB_BR,
+        ISDB_TB_PY,
+        ISDB_TB_PE,
+        ISDB_TT_TW,
     }
 }

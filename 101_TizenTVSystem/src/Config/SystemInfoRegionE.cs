@@ -1,7 +1,7 @@
 namespace Tizen.TV.System.Config
 {
     /// <summary>
-    /// Region kinds the device reports as its region (system info), as the home screen's setting tiles tell them apart.
+    /// Region kinds the device reports as its region (system info), as the home screen's setting tiles and CoBA's channel numbers tell them apart.
     /// </summary>
     public enum SystemInfoRegionE
     {
@@ -44,5 +44,23 @@ namespace Tizen.TV.System.Config
         SYSTEM_INFO_REGION_SERBIA,
         SYSTEM_INFO_REGION_USA,
         TR,
+        ATSC_US,
+        ATSC_MX,
+        ATSC_CA,
+        ATSC_OTHER,
+        ATSC_OTHER_CA,
+        ATSC_TH,
+        ATSC_MY,
+        ATSC_PH,
+        ATSC_HK,
+        ISDB_BR,
+        ISDB_AR,
+        ISDB_PY,
+        ISDB_BR_TUNER,
+        ISDB_AR_TUNER,
+        ISDB_PY_TUNER,
+        DTMB_THAILAND,
+        DTMB_VIETNAM,
+        DTMB_UZBEKISTAN,
     }
 }

@@ -181,6 +181,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             SystemSettingKeyStart = 115,
             CountrySetting = 116,
             SystemSettingKeyEnd = 117,
+            VIS_SMARTMENU = 118,  // no store entry: the tree names no key for it, so it reads as unset (0)
+
+            // system info keys
+
+            // system setting key
         };
 
         /// <summary>
@@ -265,6 +270,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             BuildString = 70,
             PluginPath = 71,
             SystemInfoKeyEnd = 72,
+            UIPlusAppId = 73,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            UIPlusAppEntryPoint = 74,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            TUNER_IMAGE_PATH = 75,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            OSP_STR_BUILD_PARTNER = 76,  // no store entry: the tree names no key for it, so it reads as unset ("")
+
+            // system info keys
         };
 
         /// <summary>
