@@ -978,6 +978,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
                         Logger.Debug($"NEWCOMP: {item.ID}");
                     }
                 }
+                else
+                {
+                    // With no focused component the pool is preloaded in its own order, so no queued tile is left unloaded.
+                    Singleton<ComponentThreadPool>.GetInstance().GetComponents(newcomps);
+                }
 
                 Logger.Debug("-----");
                 bgLoading.Set(newcomps);
