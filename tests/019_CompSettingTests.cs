@@ -1,0 +1,62 @@
+using Tizen.TV.System.Avoc;
+using Tizen.TV.System.Avoc.LibavocEnum;
+using Tizen.Tv.App.FirstScreen.Components.Setting;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("FirstScreen components")]
+    public class CompSettingTests
+    {
+        const int Standard = 65537, Natural = 65542, Movie = 65538, Dynamic = 65536, Game = 65547;
+
+        static int PictureMode()
+        {
+            Avocd.AvocGetPictureMode(out AvocPictureModee mode, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            return (int)mode;
+        }
+
+        // The setting tile stands in the system group; focused, it opens its quick-settings row, picture mode first;
+        // Return on it sets the next mode through Avoc (the log of the stand-in) and the tile shows that mode.
+        [Fact]
+        public void SettingTileOpensItsQuickSettingsAndReturnSetsTheNextPictureMode()
+        {
+            string output = CompAmbientTests.RunFirstScreen("", "", $@", ""avoc"": {{ ""pictureMode"": {Standard}, ""pictureModes"": ""{Dynamic},{Standard},{Natural},{Movie}"" }}",
+                "[]", "wait 2000\nkey Left\nkey Left\nkey Left\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 3000\ndump\nexit\n");
+            string[] dumps = output.Split("Layer name=\"RootLayer\"");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/setting.layer.picturemode to parent=s/setting.layer", StandInRun.LastError);
+            Assert.DoesNotContain("Can not alloc id : s/setting", StandInRun.LastError);
+            // The key focus is in the quick-settings row, on the picture mode tile showing Standard.
+            Assert.Matches("FSLinearView name=\"AcceleratorPageView\\[[0-9]\\].List\" .* visible=true \\*", dumps[1]);
+            Assert.Contains("Standard_PICTURE MODE_n.png", dumps[1]);
+            Assert.DoesNotContain("text=\"Natural\"", dumps[1]);
+            Assert.Contains($"I/Avoc: set pictureMode={Natural}", StandInRun.LastError);
+            Assert.Contains("Natural_PICTURE MODE_n.png", dumps[2]);
+            Assert.Contains("text=\"Natural\"", dumps[2]);
+        }
+
+        // The tile cycles through the normal modes the device offers (stubs/device.json: no calibrated one), wrapping to
+        // the first after the last; in Game mode the picture settings are blocked, so Return keeps it.
+        [Theory]
+        [InlineData(Standard, Natural)]
+        [InlineData(Movie, Dynamic)]
+        [InlineData(Game, Game)]
+        public void ReturnSetsTheNextModeOfTheList(int current, int next)
+        {
+            int previous = PictureMode();
+            try
+            {
+                Avocd.AvocSetPictureMode((AvocPictureModee)current, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
+                var tile = new CompSettingPictureMode(null, "");
+                tile.OnSelected(tile.CurrentElement);
+                Assert.Equal(next, PictureMode());
+            }
+            finally
+            {
+                Avocd.AvocSetPictureMode((AvocPictureModee)previous, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
+            }
+        }
+    }
+}
