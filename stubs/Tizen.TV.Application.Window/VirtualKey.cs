@@ -25,7 +25,7 @@ namespace Tizen.TV.Application.Window
 
         public void Send(KeyCode key, ActionType action)
         {
-            Log.Info("VirtualKey", $"send key={key} action={action} device={device}");
+            Tizen.Log.Info("VirtualKey", $"send key={key} action={action} device={device}");
         }
 
         public void Dispose()
