@@ -15,9 +15,9 @@ namespace Tests
         // Where a run writes outside the repository: the hand-off folder, the exception logs, the image downloads.
         static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
 
-        // The start request, then the commands that go to the source and the search tile: the bar's left end, then right.
+        // The start request, then the bar's left end (the setting tile); the notification, source and search tiles follow it.
         public const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 3000\n" +
-            "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n";
+            "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n";
 
         public static string DeviceState(string apps, string sources) => @"{
             ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" },
@@ -93,7 +93,7 @@ namespace Tests
             string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(14, "Old Player", false),
                 Source(56, "Media Server", true, "uuid:media-1"));
             string output = FirstScreenRun.Run(FirstScreenRun.DeviceState("", sources),
-                FirstScreenRun.Start + "key Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
+                FirstScreenRun.Start + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
 
             Assert.Contains("ImplNUI.AddItem entity=s/source to parent=s/system.layer", StandInRun.LastError);
             Assert.DoesNotContain("Can not alloc id : s/source", StandInRun.LastError);
