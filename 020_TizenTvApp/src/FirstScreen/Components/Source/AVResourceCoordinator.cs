@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     var type = SourceManager.GetInstance().SourceCategory(sourceInfo).ToString();
                     if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX)
                     {
-                        // For that case the type is forced to AVATAR_HOME_USB before conversion,
+                        // For that case the type is forced to CABLE_BOX before conversion,
                         // overriding the category.
                         type = EEditMenuItem.CABLE_BOX.ToString();
                     }
@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     {
                         Tuple<string, string, string> dispatchInfo = null;
                         ResourceSource.GetEditMenuResource(deviceType, out dispatchInfo);
-                        // Item1 is null for the Cables-and-Tuners edit case and for an INVALID
+                        // Item1 is null for the Cables-and-Tuners edit case and for an None
                         // device type; Items 2 and 3 are always prefixed with BasePath.
                         info = new Tuple<string, string, string>(
                                 (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX) 

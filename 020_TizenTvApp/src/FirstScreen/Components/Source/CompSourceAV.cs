@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             /// <summary>
             /// Returns true for every layer type; only the item list differs. A non-original tile
-            /// with category STB_CHANGE gets one SetupTV child, and every other tile gets an empty
+            /// with category CABLE_BOX gets one SetupTV child, and every other tile gets an empty
             /// list.
             /// </summary>
             public override bool GetItems(out string[] items)
@@ -501,7 +501,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private void OnCurrentSourceEvent(object sender, CurrentSourceEventArgs e)
         {
             ECurrentSourceState state;
-            // Events for other sources are not ignored. The element is told OTHER_SOURCE so a tile
+            // Events for other sources are not ignored. The element is told Unselected so a tile
             // that was current can drop that state. UpdateItem runs only when the element reports
             // a change.
             if (InstanceID != e.sourceID)

@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// Returns false only when an explicit state equals the cached one; UNCHECKED always asks
+        /// Returns false only when an explicit state equals the cached one; Unknown always asks
         /// SourceManager and always rebuilds the JSON.
         /// </summary>
         public bool Update(ECurrentSourceState currentSourceState)
@@ -151,7 +151,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override void Update()
         {
-            // UNCHECKED forces a lookup of the current source, so this overload never takes the
+            // Unknown forces a lookup of the current source, so this overload never takes the
             // "no change" exit.
             Update(ECurrentSourceState.Unknown);
         }

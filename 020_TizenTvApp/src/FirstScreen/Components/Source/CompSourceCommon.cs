@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // pruning below drops the key instead of failing on a null Length.
             var editDeviceType = string.IsNullOrEmpty(sourceInfo.EditDeviceType) ? "" : sourceInfo.EditDeviceType;
             // A device type is filled in from the category only when the user has set none and the
-            // input reported no detected name. A NONE match sends no device type at all.
+            // input reported no detected name. A None match sends no device type at all.
             if (editDeviceType == "" && string.IsNullOrEmpty(sourceInfo.DetectedName) && orgEditInfo_menuItem != ResourceSource.EEditMenuItem.None)
             {
                 editDeviceType = orgEditInfo_menuItem.ToString();
@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             {
                 // Only HDMI inputs derive their menu item from the category SourceManager reports.
                 // AV and Component inputs use the device type the user stored. Every other type
-                // maps to NONE.
+                // maps to None.
                 switch (sourceInfo.SourceType)
                 {
                     case ESourceType.HDMI1:
@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             try
             {
                 // The parse ignores case, so "bluray" and "BLURAY" map to the same item. Null,
-                // empty or unknown text throws, which yields NONE.
+                // empty or unknown text throws, which yields None.
                 var result = (ResourceSource.EEditMenuItem)Enum.Parse(typeof(ResourceSource.EEditMenuItem), sourceDeviceType, true);
                 Logger.Info($"  [{result}]");
                 return result;

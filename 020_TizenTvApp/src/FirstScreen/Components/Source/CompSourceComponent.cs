@@ -241,7 +241,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         private Globals.ESourceLocation GetLayerType()
         {
-            // Only a non-original copy of a SET_UP_TV source gets the setup layer. The
+            // Only a non-original copy of a CABLE_BOX source gets the setup layer. The
             // short-circuit means SourceInfo is read only for copies.
             if (IsOriginalComponent() == false && SourceInfo.SourceCategory == ESourceCategory.CABLE_BOX)
             {
@@ -434,7 +434,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             ECurrentSourceState sourceState;
 
             // Every component receives every current-source event, so a component that does not
-            // match marks itself NOT_CURRENT; this is what clears the highlight on the previously
+            // match marks itself Unselected; this is what clears the highlight on the previously
             // current source.
             if (InstanceID != e.sourceID)
             {

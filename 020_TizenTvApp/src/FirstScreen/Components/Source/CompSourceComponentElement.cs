@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             bool isCurrentSource = false;
             if (currentSourceState == ECurrentSourceState.Unknown)
             {
-                // Invalid means the caller does not know, so the state is queried from
+                // Unknown means the caller does not know, so the state is queried from
                 // SourceManager and cached for the next comparison.
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
                 this.currentSourceState = isCurrentSource ? ECurrentSourceState.Selected : ECurrentSourceState.Unselected;
@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             else
             {
                 // An explicit state equal to the cached one returns false and leaves UIJson, icons
-                // and titles untouched; only Invalid always forces a rebuild.
+                // and titles untouched; only Unknown always forces a rebuild.
                 if (this.currentSourceState == currentSourceState)
                 {
                     Logger.Debug("No change on currentSourceState : " + currentSourceState.ToString());

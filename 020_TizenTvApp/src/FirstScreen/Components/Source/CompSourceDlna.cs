@@ -275,7 +275,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             ECurrentSourceState currentSourceState;
             // Every current-source event reaches every DLNA tile. Any ID other than this one marks
-            // the tile DeActive, so only the matching tile ends up Active.
+            // the tile Unselected, so only the matching tile ends up Selected.
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");

@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// NONE forces a fresh query of SourceManager and always rebuilds the JSON. Any other value
+        /// Unknown forces a fresh query of SourceManager and always rebuilds the JSON. Any other value
         /// is taken as the new state and returns false without rebuilding when it matches the
         /// stored state. The return value tells whether UIJson changed.
         /// </summary>

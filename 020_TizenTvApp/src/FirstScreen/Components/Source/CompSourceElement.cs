@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 		// This method is for fetching UI information through API.
 		public override void Update()
 		{
-			// The layout JSON depends on the display proportion, so it is re-read on every Update.
+			// The unfocused icon depends on the high contrast setting, so it is re-read on every Update.
 			ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.HighContrast, out var curUIType);
 			UIJson = Source.ResourceSource.SystemLayer( curUIType );
 

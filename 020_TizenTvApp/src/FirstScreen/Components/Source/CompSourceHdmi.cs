@@ -527,8 +527,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             ECurrentSourceState state;
 
-            // Every current-source event updates the element: OtherSource for other IDs,
-            // CurrentSource for this one. The item is redrawn only when Update reports a change.
+            // Every current-source event updates the element: Unselected for other IDs,
+            // Selected for this one. The item is redrawn only when Update reports a change.
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");

@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// Invalid means "ask SourceManager"; any other state is taken as given. Returns false only
+        /// Unknown means "ask SourceManager"; any other state is taken as given. Returns false only
         /// when a given state equals the cached one, so the JSON, rawTitle and title are left
         /// untouched.
         /// </summary>
@@ -61,7 +61,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
             else
             {
-                // The cache starts as Invalid, so the first non-Invalid call always rebuilds.
+                // The cache starts as Unknown, so the first non-Invalid call always rebuilds.
                 if (this.currentSourceState == currentSourceState)
                 {
                     Logger.Debug("No change on currentSourceState : " + currentSourceState.ToString());
@@ -82,8 +82,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             // others get a plain launcher with focused and unfocused icons.
             if (parent.IsOriginalComponent() || isMovable)
             {
-                // A static media player source is always shown as powered off, whatever PowerState
-                // reports.
+                // A static media player source would always show as powered off; the source manager
+                // knows no such category (Invalid is never a source's category), so PowerState decides.
                 bool isOffState = SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.Invalid;
 
                 data.source = sourceInfo.SourceType.ToString() + nonMbrFlag;
@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         private bool CheckNoTitle()
         {
             bool isUnregisteredNoConfiguration = (parent.SourceInfo.Conditions & ESourceCondition.UnregisteredNoConfiguration) == ESourceCondition.UnregisteredNoConfiguration;
-            // This condition counts only when the focused icon lies under the Alt brand-logo base
+            // This condition counts only when the focused icon lies under the launcher brand-logo base
             // path; a null icon path makes it false.
             bool isNotSupportedVersion = (parent.SourceInfo.Conditions & ESourceCondition.NotSupportedVersion) == ESourceCondition.NotSupportedVersion
                                         && launcherFocusedIconPath?.StartsWith(BrandLogo.GetInstance().BasePath(BrandLogo.EBrandLogoType.Launcher)) == true;

@@ -294,7 +294,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 			ECurrentSourceState state;
 
 			// Every tile receives every current-source event. A non-matching ID marks this tile
-			// NOT_CURRENT, which clears the tile that was active before.
+			// Unselected, which clears the tile that was active before.
 			if (InstanceID != e.sourceID)
 			{
 				Logger.Debug($"{e.sourceID} is not mine!!!");

@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// INITIAL asks SourceManager for the current state; YES or NO is taken as given. Returns
+        /// Unknown asks SourceManager for the current state; Selected or Unselected is taken as given. Returns
         /// false only when a given state equals the cached one, so nothing is rebuilt.
         /// </summary>
         public bool Update(ECurrentSourceState currentSourceState)
@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
             else
             {
-                // Dedup applies only to explicit YES/NO; INITIAL always rebuilds, even when the
+                // Dedup applies only to explicit Selected/Unselected; Unknown always rebuilds, even when the
                 // queried result is unchanged.
                 if (this.currentSourceState == currentSourceState)
                 {

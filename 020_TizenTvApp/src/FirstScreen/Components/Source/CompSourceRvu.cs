@@ -351,8 +351,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             ECurrentSourceState state;
 
-            // Any other source becoming current moves this tile to IDLE; only its own ID sets
-            // READY. The item is redrawn only when the element reports a change.
+            // Any other source becoming current moves this tile to Unselected; only its own ID sets
+            // Selected. The item is redrawn only when the element reports a change.
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug($"{e.sourceID} is not mine!!!");

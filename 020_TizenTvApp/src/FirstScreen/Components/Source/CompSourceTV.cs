@@ -353,8 +353,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         private void OnCurrentSourceEvent(object sender, CurrentSourceEventArgs e)
         {
-            // Events for any other source ID reset the element to CLEAR, so only the matching ID
-            // leaves it IN_USE.
+            // Events for any other source ID reset the element to Unselected, so only the matching ID
+            // leaves it Selected.
             ECurrentSourceState newState = ECurrentSourceState.Unselected;
             if (InstanceID != e.sourceID)
             {

@@ -39,7 +39,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// UNKNOWN asks the source manager for the state; any other value is taken as given.
+        /// Unknown asks the source manager for the state; any other value is taken as given.
         /// Returns false only when a given state matches the cached one, so callers can skip a
         /// redraw.
         /// </summary>

@@ -371,7 +371,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             ECurrentSourceState state;
 
             // Every tile receives every current-source event. A tile that is not the target goes
-            // IDLE, so an old highlight is cleared.
+            // Unselected, so an old highlight is cleared.
             if (InstanceID != e.sourceID)
             {
                 Logger.Debug(e.sourceID + " is not mine!!!");

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             var sourceInfo = parent.SourceInfo;
             var isCurrentSource = false;
 
-            // Undefined forces a fresh lookup from SourceManager, so the cached state is always
+            // Unknown forces a fresh lookup from SourceManager, so the cached state is always
             // refreshed; any other value is trusted as given.
             if (currentSourceState == ECurrentSourceState.Unknown)
             {
@@ -140,7 +140,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// </summary>
         public override void Update()
         {
-            // Undefined makes the current-source state be looked up again, so this call always
+            // Unknown makes the current-source state be looked up again, so this call always
             // rebuilds.
             Update(ECurrentSourceState.Unknown);
         }

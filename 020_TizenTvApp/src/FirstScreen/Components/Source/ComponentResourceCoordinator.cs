@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     var type = SourceManager.GetInstance().SourceCategory(sourceInfo).ToString();
                     if (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX)
                     {
-                        // Forces the AVATAR_HOME_USB menu item for edited Cables-and-Tuners
+                        // Forces the CABLE_BOX menu item for edited Cables-and-Tuners
                         // sources.
                         type = EEditMenuItem.CABLE_BOX.ToString();
                     }
@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     {
                         Tuple<string, string, string> dispatchInfo = null;
                         ResourceSource.GetEditMenuResource(deviceType, out dispatchInfo);
-                        // Item1 is null for edited Cables-and-Tuners or an INVALID type; the other
+                        // Item1 is null for edited Cables-and-Tuners or an None type; the other
                         // two are BasePath-prefixed.
                         info = new Tuple<string, string, string>(
                                 (sourceInfo.EditName != null && SourceManager.GetInstance().SourceCategory(sourceInfo) == ESourceCategory.CABLE_BOX) 

@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             var sourceCategory = SourceManager.GetInstance().SourceCategory(sourceInfo);
 
             // Soundbar category, or an edited type of "Receiver" or "STB", takes the edit branch
-            // even without Has_Edit_Icons, but only when an edited type is set at all.
+            // even without Edited, but only when an edited type is set at all.
             bool isMultiviewDevice = editDeviceType != null && (sourceCategory == ESourceCategory.HOME_THEATER || editDeviceType == "Receiver" || editDeviceType == "STB");
 
             bool hasBrandLogo = sourceInfo.Conditions.HasFlag(ESourceCondition.BrandLogo)
