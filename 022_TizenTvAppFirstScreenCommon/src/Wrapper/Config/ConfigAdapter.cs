@@ -48,11 +48,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             AppsDownloadable = 29,
             UsbEnable = 30,
             IrBlasterSupport = 31,
-            SystemInfoKeyEnd = 32,
+            FnSupportOpticalOutEumsLocale = 32,  // no store entry: the tree names no key for it, so it reads as unset (false)
+            SystemInfoKeyEnd = 33,
         };
 
         /// <summary>
-        /// Int keys have three ranges. Values 88 to 90 go to SettingConfig, which is the only store
+        /// Int keys have three ranges. Values 115 to 117 go to SettingConfig, which is the only store
         /// that reads system settings.
         /// </summary>
         public enum EIntKey
@@ -125,35 +126,66 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             SupportAcceleratorMultiPage = 64,  // no store entry: the tree names no key for it, so it reads as unset (0)
             SetupTvSourceType = 65,  // no store entry: the tree names no key for it, so a set is refused and a read is unset (0); the set-up TV menu writes the source type
             Int_Connection_State = 66,  // no store entry: the tree names no key for it, so it reads as unset (0)
-            CommonKeyEnd = 67,
+            CxmCmnInitDone = 67,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SoundMode = 68,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DontShowStartDemo = 69,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            HdmiArcCnSpeakerDetailInformationChanged = 70,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            DisplayStatus = 71,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            KeymenuSpeakerSelected = 72,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPrsbtCaptionIndex = 73,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrDesignatedLanguageMode = 74,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SamPvdrSbt = 75,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SettingSessionJsonObjectSize = 76,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SubtitleCaption = 77,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductInitResetVideoContents = 78,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingProductSelectedSubtitleLanguageIndex = 79,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UserSettingSubtitleEnable = 80,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            LocalsetRetailMode = 81,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MbrStatus = 82,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            MenuPosition = 83,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerDevicelistSaveFlag = 84,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkSpeakerPlayerStatusChanged = 85,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            NetworkOnline = 86,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            PictureMode = 87,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SeniorMode = 88,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            SisMenuSwitchStatus = 89,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            UnitSelection = 90,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            AvocSoundModeMusic = 91,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            EqualizerSet = 92,  // no store entry: the tree names no key for it, so it reads as unset (0)
+            CommonKeyEnd = 93,
 
             // system info keys
-            SystemInfoKeyStart = 68,
-            InfoLinkServerType = 69,
-            RegionKind = 70,
-            NumberOfTuner = 71,
-            NumberOfDtv = 72,
-            NumberOfAtv = 73,
-            EdenQuickSetting = 74,
-            ErrorPopupOnOff = 75,
-            PvrSupported = 76,
-            PanelResolutionHeight = 77,
-            RegionKindEnum = 78,
-            VirtualChannelSupport = 79,
-            DdrMemorySize = 80,
-            NumberOfPreloading = 81,
-            NumberOfDisplay = 82,
-            PlatformSmartType = 83,
-            FlashSize = 84,
-            VoiceRecognitionSupported = 85,
-            TvModelType = 86,
-            GameMode = 87,
-            SystemInfoKeyEnd = 88,
+            SystemInfoKeyStart = 94,
+            InfoLinkServerType = 95,
+            RegionKind = 96,
+            NumberOfTuner = 97,
+            NumberOfDtv = 98,
+            NumberOfAtv = 99,
+            EdenQuickSetting = 100,
+            ErrorPopupOnOff = 101,
+            PvrSupported = 102,
+            PanelResolutionHeight = 103,
+            RegionKindEnum = 104,
+            VirtualChannelSupport = 105,
+            DdrMemorySize = 106,
+            NumberOfPreloading = 107,
+            NumberOfDisplay = 108,
+            PlatformSmartType = 109,
+            FlashSize = 110,
+            VoiceRecognitionSupported = 111,
+            TvModelType = 112,
+            GameMode = 113,
+            SystemInfoKeyEnd = 114,
 
             // system setting key
-            SystemSettingKeyStart = 89,
-            CountrySetting = 90,
-            SystemSettingKeyEnd = 91,
+            SystemSettingKeyStart = 115,
+            CountrySetting = 116,
+            SystemSettingKeyEnd = 117,
+            VIS_SMARTMENU = 118,  // no store entry: the tree names no key for it, so it reads as unset (0)
+
+            // system info keys
+
+            // system setting key
         };
 
         /// <summary>
@@ -225,16 +257,25 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             AdsSettingMenuDescriptionString = 59,  // no store entry: the tree names no key for it, so it reads as unset ("")
             VoiceSession_FirstScreen_Ads = 60,  // no store entry: the tree names no key for it, so it reads as unset ("")
             Str_Network_Gateway = 61,  // no store entry: the tree names no key for it, so it reads as unset ("")
-            CommonKeyEnd = 62,
+            SysBtIssueType = 62,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundMode = 63,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            EarcCurSoundOutMode = 64,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CommonKeyEnd = 65,
 
             // system info keys
-            SystemInfoKeyStart = 63,
-            LocalSet = 64,
-            SwVersion = 65,
-            SwVersionModel = 66,
-            BuildString = 67,
-            PluginPath = 68,
-            SystemInfoKeyEnd = 69,
+            SystemInfoKeyStart = 66,
+            LocalSet = 67,
+            SwVersion = 68,
+            SwVersionModel = 69,
+            BuildString = 70,
+            PluginPath = 71,
+            SystemInfoKeyEnd = 72,
+            UIPlusAppId = 73,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            UIPlusAppEntryPoint = 74,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            TUNER_IMAGE_PATH = 75,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            OSP_STR_BUILD_PARTNER = 76,  // no store entry: the tree names no key for it, so it reads as unset ("")
+
+            // system info keys
         };
 
         /// <summary>
