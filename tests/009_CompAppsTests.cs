@@ -1,0 +1,83 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    // The apps tile (CompApps) and the internet tile (CompInternet) through the program, with the store server
+    // replacement answering the recommendations. Shares the components' collection: the hand-off file is one.
+    [Collection("FirstScreen components")]
+    public class AppsAndInternetStartTests
+    {
+        // The device: agreed terms, the store's domain and access token, the browser's history (the user "" of a TV
+        // nobody signed in to, and another user's), Weather and the browser installed; network as given.
+        static string DeviceState(string network) => @"{
+            ""apps"": [ { ""id"": ""Wx8kT2mQ4r.WeatherNow"", ""package"": ""Wx8kT2mQ4r"" },
+                      { ""id"": ""org.tizen.browser"", ""package"": ""org.tizen.browser"" },
+                      { ""id"": ""com.quavilor.tv.store"", ""package"": ""com.quavilor.tv.store"" } ],
+            ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
+                          { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
+            ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
+                       ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
+                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"",
+                       ""rtc/db/comss/gpmurl/store"": ""{store}"", ""db/comss/atoken"": ""token"",
+                       ""db/first_screen/preview_server_addr"": ""{store}"",
+                       ""db/browser_service/browser_recent"": ""{\""historyOfUsers\"":[{\""userId\"":\""\"",\""items\"":[{\""counter\"":1,\""date\"":\""d\"",\""id\"":\""1\"",\""snapshot_data\"":\""\"",\""title\"":\""Tides\"",\""url\"":\""https://tides.example.org/\""}]},{\""userId\"":\""other\"",\""items\"":[{\""counter\"":1,\""date\"":\""d\"",\""id\"":\""9\"",\""snapshot_data\"":\""\"",\""title\"":\""Mail\"",\""url\"":\""https://mail.example.org/\""}]}]}"" },
+            " + network + @"
+            ""webApps"": { ""Wx8kT2mQ4r.WeatherNow"": { ""tizen_app_id"": ""Wx8kT2mQ4r.WeatherNow"", ""app_title"": ""Weather"", ""package_name"": ""Wx8kT2mQ4r"" },
+                         ""org.tizen.browser"": { ""tizen_app_id"": ""org.tizen.browser"", ""app_title"": ""Internet"", ""package_name"": ""org.tizen.browser"" } } }";
+
+        const string Connected = @"""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },";
+
+        // The bar's one app: the browser.
+        const string HandOff = @"[{""appId"":""org.tizen.browser"",""appType"":""native"",""launcherApp"":""true"",""title"":""Internet"",""focusedIcon"":""/tmp/i.png"",""normalIcon"":""/tmp/i.png""}]";
+
+        static void Added(string entity, string parent) =>
+            Assert.Contains($"ImplNUI.AddItem entity={entity} to parent={parent}", FirstScreenRun.Log);
+
+        // The apps panel holds the store's recommended apps; Return on the first launches it, and it turns recent.
+        [Fact]
+        public void AppsPanelShowsTheStoresRecommendationsAndLaunchesOne()
+        {
+            string output = FirstScreenRun.Run(DeviceState(Connected), HandOff,
+                "key Right\nkey Left\nwait 2000\ndump\nkey Up\nwait 500\nkey Return\nwait 1500\n");
+
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenRun.StoreLog);
+            Added("s/apps", "s/system.layer");
+            Added("s/apps.layer.recommend@Wx8kT2mQ4r.WeatherNow", "s/apps.recommend_layer");
+            Added("s/apps.layer.recommend@Gm5pR7sL2v.GameHub", "s/apps.recommend_layer");
+            Assert.Matches("AcceleratorImageView .*\n.*\n.*url=\"[^\"]*/data/webapp/[^/]+/250X250.png\"", output);
+            Assert.Contains("I/WebAppService: launch app=Wx8kT2mQ4r.WeatherNow", FirstScreenRun.Log);
+            Added("s/apps.layer.recent@Wx8kT2mQ4r.WeatherNow", "s/apps.recent_layer");
+        }
+
+        // The internet tile shows the history of the user signed in (none: "") and the store's sites; Return
+        // launches the browser.
+        [Fact]
+        public void InternetTileShowsRecentSitesAndRecommendationsAndLaunchesTheBrowser()
+        {
+            FirstScreenRun.Run(DeviceState(Connected), HandOff, "key Right\nwait 1500\nkey Return\nwait 500\n");
+
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 200", FirstScreenRun.StoreLog);
+            Added("org.tizen.browser", "s/app.layer");
+            Added("org.tizen.browser.layer.recent@1", "org.tizen.browser.recent_layer");
+            Assert.DoesNotContain("entity=org.tizen.browser.layer.recent@9", FirstScreenRun.Log);
+            Added("org.tizen.browser.layer.recommend@https://recipes.example.org/", "org.tizen.browser.recommend_layer");
+            Added("org.tizen.browser.layer.recommend@https://maps.example.org/", "org.tizen.browser.recommend_layer");
+            Assert.Contains("I/WebAppService: launch app=org.tizen.browser", FirstScreenRun.Log);
+        }
+
+        // With no network the store is not asked, and Return on the internet tile shows the network message instead
+        // of launching the browser.
+        [Fact]
+        public void WithoutNetworkTheStoreIsNotAskedAndTheBrowserNotLaunched()
+        {
+            string output = FirstScreenRun.Run(DeviceState(""), HandOff, "key Right\nwait 1000\nkey Return\nwait 500\ndump\n");
+
+            Assert.DoesNotContain("/store/", FirstScreenRun.StoreLog);
+            Assert.Contains("Network connect fail", FirstScreenRun.Log);
+            Assert.DoesNotContain("launch app=org.tizen.browser", FirstScreenRun.Log);
+            Assert.Matches("Popup [^\n]*visible=true \\*\n.*\n.*\n.*text=\"Error\"", output);
+            Assert.Contains("The network is not connected.", output);
+        }
+    }
+}
