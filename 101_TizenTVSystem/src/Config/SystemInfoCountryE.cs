@@ -6,5 +6,26 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoCountryE
     {
         SYSTEM_INFO_COUNTRY_NL,
+        SYSTEM_INFO_COUNTRY_ARGENTINA,
+        SYSTEM_INFO_COUNTRY_URUGUAY,
+        SYSTEM_INFO_COUNTRY_ECUADOR,
+        SYSTEM_INFO_COUNTRY_PARAGUAY,
+        SYSTEM_INFO_COUNTRY_PERU,
+        Tw,
+        Kr,
+        EU,
+        RU,
+        // The live TV tile's country checks; the tree holds no number for them.
+        Us,
+        Uk,
+        Vn,
+        Ae,
+        Tr,
+        Za,
+        ISDB_TB_AR,
+        ISDB_TB_BR,
+        ISDB_TB_PY,
+        ISDB_TB_PE,
+        ISDB_TT_TW,
     }
 }
