@@ -1,4 +1,9 @@
-using System.Text.RegularExpressions;
+using System.Linq;
+using Tizen.Tv.App.FirstScreen.Common;
+using Tizen.Tv.App.FirstScreen.Common.Util;
+using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
+using Tizen.Tv.App.FirstScreen.Components.Apps;
+using Tizen.Tv.App.FirstScreen.Components.Internet;
 using Xunit;
 
 namespace Tests
@@ -78,6 +83,104 @@ namespace Tests
             Assert.DoesNotContain("launch app=org.tizen.browser", FirstScreenRun.Log);
             Assert.Matches("Popup [^\n]*visible=true \\*\n.*\n.*\n.*text=\"Error\"", output);
             Assert.Contains("The network is not connected.", output);
+        }
+    }
+
+    // The rules the two tiles' rows rest on, on the components' process-wide state.
+    [Collection("FirstScreen components")]
+    public class AppsAndInternetRuleTests
+    {
+        static ConfigAdapter Config => ConfigAdapter.GetInstance();
+
+        // A store request is built only once the terms are agreed; it goes to the store's domain the device holds,
+        // with the device's access token.
+        [Fact]
+        public void StoreRequestNeedsTheAgreementAndTakesTheDevicesDomainAndToken()
+        {
+            Config.GetConfigInt(ConfigAdapter.EIntKey.DefaultDisclaimerAgree, out int agreed);
+            try
+            {
+                Config.SetConfigInt(ConfigAdapter.EIntKey.DefaultDisclaimerAgree, 0);
+                Assert.False(InternetRecommendManager.GetInstance().GetHttpRequestData("/store/firstscreen/v2/accelerator/", "BROWSER", out var none));
+                Assert.Null(none);
+
+                Config.SetConfigInt(ConfigAdapter.EIntKey.DefaultDisclaimerAgree, 1);
+                Assert.True(InternetRecommendManager.GetInstance().GetHttpRequestData("/store/firstscreen/v2/accelerator/", "BROWSER", out var request));
+                string domain = Tizen.TV.System.Vconf.GetString("rtc/db/comss/gpmurl/store");
+                Assert.Equal(domain, request.domain);
+                Assert.Equal(domain.Replace("http://", ""), request.host);
+                Assert.Equal(Tizen.TV.System.Vconf.GetString("db/comss/atoken"), request.atoken);
+            }
+            finally
+            {
+                Config.SetConfigInt(ConfigAdapter.EIntKey.DefaultDisclaimerAgree, agreed);
+            }
+        }
+
+        // The internet tile's recent row comes only with a preview server address.
+        [Fact]
+        public void RecentRowOnlyWithAPreviewServer()
+        {
+            Config.GetConfigStr(ConfigAdapter.EStrKey.PreviewServerAddr, out string address);
+            try
+            {
+                Config.SetConfigStr(ConfigAdapter.EStrKey.PreviewServerAddr, "");
+                Assert.True(new CompInternetList().GetItems(out string[] only));
+                Assert.Equal(new[] { CompInternetRecommendLayer.CLASS_ID }, only);
+
+                Config.SetConfigStr(ConfigAdapter.EStrKey.PreviewServerAddr, "http://preview");
+                Assert.True(new CompInternetList().GetItems(out string[] both));
+                Assert.Equal(new[] { CompInternetRecentLayer.CLASS_ID, CompInternetRecommendLayer.CLASS_ID }, both);
+            }
+            finally
+            {
+                Config.SetConfigStr(ConfigAdapter.EStrKey.PreviewServerAddr, address);
+            }
+        }
+
+        // A site removed from the recent row stays out while the browser's history holds the same visit; a later
+        // visit (another date) brings it back.
+        [Fact]
+        public void RemovedSiteStaysOutUntilVisitedAgain()
+        {
+            static string History(string date) =>
+                "{\"historyOfUsers\":[{\"userId\":\"\",\"items\":[{\"counter\":1,\"date\":\"" + date + "\",\"id\":\"7\",\"snapshot_data\":\"\",\"title\":\"T\",\"url\":\"u\"}," +
+                "{\"counter\":1,\"date\":\"d\",\"id\":\"8\",\"snapshot_data\":\"\",\"title\":\"U\",\"url\":\"v\"}]}]}";
+            Config.GetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, out string history);
+            try
+            {
+                Config.SetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, History("d1"));
+                Assert.Equal(new[] { "org.tizen.browser.layer.recent@7", "org.tizen.browser.layer.recent@8" }, InternetRecentManager.Instance.GetInternetRecentID());
+
+                InternetRecentManager.Instance.RemoveData("7");
+                Assert.Equal(new[] { "org.tizen.browser.layer.recent@8" }, InternetRecentManager.Instance.GetInternetRecentID());
+
+                Config.SetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, History("d2"));
+                Assert.Contains("org.tizen.browser.layer.recent@7", InternetRecentManager.Instance.GetInternetRecentID());
+            }
+            finally
+            {
+                Config.SetConfigStr(ConfigAdapter.EStrKey.BrowserRecent, history);
+            }
+        }
+
+        // The recent row keeps the three latest apps: a fourth hides the oldest, and opening a recent app again
+        // moves it last without hiding another.
+        [Fact]
+        public void RecentKeepsTheThreeLatestAndAReopenedAppHidesNone()
+        {
+            var recent = Singleton<AppsRecentManager>.GetInstance();
+            recent.GetItems().Clear();
+            recent.RecentClearAll();
+            foreach (string id in new[] { "a", "b", "c" })
+                recent.RecentAddItem(new AppsData { storeId = id, visible = true });
+            recent.RecentAddItem(new AppsData { storeId = "a", visible = true });
+            Assert.Equal(new[] { "b", "c", "a" }, recent.GetItems().Where(d => d.visible).Select(d => d.storeId));
+
+            recent.RecentAddItem(new AppsData { storeId = "d", visible = true });
+            Assert.Equal(new[] { "c", "a", "d" }, recent.GetItems().Where(d => d.visible).Select(d => d.storeId));
+            recent.GetItems().Clear();
+            recent.RecentClearAll();
         }
     }
 }

@@ -398,10 +398,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                         data.visible, data.storeId, data.title));
             }
 
-            // recentCount goes up even when the added item replaced a duplicate. If the replaced
-            // entry was visible, the count can run one above the real number of visible entries
-            // until GetAppsRecentID recounts them.
-            this.recentCount++;
+            // A visible duplicate was already counted, so only a new or hidden entry adds one.
+            if (duplicationData == null || !duplicationData.visible)
+            {
+                this.recentCount++;
+            }
             Logger.Debug("recentCount:" + recentCount);
 
             // need adjustment
