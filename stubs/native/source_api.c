@@ -58,6 +58,15 @@ int get_device_type(int source_type, int mbr_index)
     struct edit *e = find_edit(source_type, mbr_index, 0);
     int type = e ? e->device_type : 0;
     pthread_mutex_unlock(&lock);
+    if (!e) {
+        /* Not set by the program: the device type device.json's "sourceDeviceTypes" gives the source. */
+        char key[16], *all = dj_raw("sourceDeviceTypes");
+        snprintf(key, sizeof key, "%d", source_type);
+        char *value = all ? dj_member_raw(all, key) : NULL;
+        type = value ? atoi(value) : 0;
+        free(value);
+        free(all);
+    }
     return type;
 }
 
