@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Tizen.Tv.App.FirstScreen.Components.Ads;
+using Xunit;
+using static Tizen.Tv.App.FirstScreen.Components.Ads.ResourceAds;
+
+namespace Tests
+{
+    [Collection("FirstScreen components")]
+    public class CompAdsTests
+    {
+        // The ads tile asks the ad service only after the store's home configuration has switched ads on: with no
+        // store to answer, each show finds the switch unknown, asks the store again and keeps the tile hidden.
+        [Fact]
+        public void AdsTileStaysHiddenWhileTheStoreHasNotSwitchedAdsOn()
+        {
+            string device = PlugInStart.Device(d => { });
+            try
+            {
+                string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\npause\nwait 500\nresume\nwait 1500\ndump\nexit\n");
+
+                Assert.Contains("ImplNUI.AddItem entity=s/ads to parent=s/system.layer", StandInRun.LastError);
+                Assert.Equal(2, StandInRun.LastError.Split("ReqeustAdsData failed make visible as false").Length - 1);
+                Assert.Contains("GetHttpRequestData", StandInRun.LastError.Substring(StandInRun.LastError.IndexOf("GUI Hide")));
+                Assert.DoesNotContain("I/AdAgent: execute", StandInRun.LastError);
+                Assert.DoesNotContain("name=\"s/ads", output);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
+        // The service's answer: only the first launcher ad counts, and its ad id goes to every preview; previews
+        // that repeat a click id and image are dropped; app previews take their video from "playvideourl".
+        [Fact]
+        public void CacheTakesTheFirstLauncherAdAndDropsRepeatedPreviews()
+        {
+            var cache = new AdsDataCache();
+            cache.Update(JObject.Parse(@"{
+                ""ad_list"": [ { ""adid"": ""A1"", ""imageurl"": ""l.png"" }, { ""adid"": ""A2"" } ],
+                ""fs_accelerator_list"": [ { ""categorytitle"": ""Films"", ""items"": [ { ""clickid"": ""1"", ""imageurl"": ""p.png"" },
+                    { ""clickid"": ""1"", ""imageurl"": ""p.png"" } ] }, { ""categorytitle"": ""None"" },
+                    { ""categorytitle"": ""Shows"", ""items"": [ { ""clickid"": ""2"", ""imageurl"": ""q.png"", ""videourl"": ""v.mp4"" } ] } ],
+                ""apps_accelerator_list"": [ { ""adid"": ""B1"", ""clickid"": ""3"", ""videourl"": ""x.mp4"", ""playvideourl"": ""y.mp4"" } ] }"));
+
+            var launcher = cache.AdsDataListByType(EAdsType.AdsLauncher);
+            Assert.Equal("A1", Assert.Single(launcher).adId);
+            var previews = cache.AdsDataListByType(EAdsType.AdsPreview);
+            Assert.Equal(new[] { ("A1", "1", "Films", 0, (string)null), ("A1", "2", "Shows", 2, "v.mp4") },
+                previews.Select(p => (p.adId, p.clickId, p.adText, p.index, p.playVideoUrl)));
+            Assert.Equal("y.mp4", Assert.Single(cache.AdsDataListByType(EAdsType.AppsAdsPreview)).playVideoUrl);
+            Assert.Same(previews[1], cache.AdsDataById("ADS_PREVIEW2q.png"));
+        }
+
+        // The tile's icon is the play image unless that is missing or the text "null"; the launcher's title is the
+        // fixed label with the ad's text beside it; a layer without a title takes the fixed one.
+        [Fact]
+        public void IconFallsBackToTheImageAndTitlesToTheFixedLabels()
+        {
+            JObject launcher = JObject.Parse(Data(new InputData { type = EType.Launcher, imageUrl = "i.png", playImageUrl = "null" }));
+            JObject preview = JObject.Parse(Data(new InputData { type = EType.Preview, title = "Films", imageUrl = "i.png", playImageUrl = "p.png" }));
+            Assert.Equal(("AdsLauncher", "i.png", ""), ((string)launcher["type"], (string)launcher["focused_icon"], (string)launcher["extension"]["displayText"]));
+            Assert.False(string.IsNullOrEmpty((string)launcher["title"]));
+            Assert.Equal(("AdsPreview", "p.png", "Films"), ((string)preview["type"], (string)preview["focused_icon"], (string)preview["title"]));
+            Assert.Equal("", Data(EType.Preview, "Films"));
+            Assert.Equal((string)JObject.Parse(Data(EType.Layer, null))["title"], (string)JObject.Parse(Data(EType.Layer, ""))["title"]);
+        }
+    }
+}

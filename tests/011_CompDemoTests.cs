@@ -1,0 +1,54 @@
+using System.IO;
+using System.Text.Json.Nodes;
+using Newtonsoft.Json.Linq;
+using Tizen.Tv.App.FirstScreen.Common;
+using Tizen.Tv.App.FirstScreen.Components.Demo;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("FirstScreen components")]
+    public class CompDemoTests
+    {
+        // The demo tile joins the bar once the demo flag file (the mount path name with "-demo") is found on the
+        // first USB drive; the bar polls for it ten seconds after the start, then every three.
+        [Fact]
+        public void DemoTileAppearsWhenTheFlagFileIsOnTheUsbDrive()
+        {
+            string usb = Directory.CreateTempSubdirectory("usb").FullName;
+            string device = PlugInStart.Device(d =>
+            {
+                d["vconf"]["db/first_screen/mount_path_name"] = "DemoCheck";
+                d["usbData"]["usb1"]["devicePath"] = usb;
+            });
+            try
+            {
+                File.WriteAllText(Path.Combine(usb, "DemoCheck-demo"), "");
+                string output = PlugInStart.Run(device, PlugInStart.Start + "wait 14000\ndump\nexit\n");
+
+                Assert.Contains("ImplNUI.InsertItem entity=d/demo to parent=s/app.layer", StandInRun.LastError);
+                Assert.Contains("ImplNUI.AddItem entity=d/demo.layer to parent=d/demo", StandInRun.LastError);
+                Assert.Contains("TextLabel text=\"Demo Test\"", output.Substring(output.IndexOf("DemoView")));
+            }
+            finally
+            {
+                Directory.Delete(usb, true);
+                File.Delete(device);
+            }
+        }
+
+        // A demo entry shows the preview its instance names; the resource packages of this program and "gc" map to
+        // their fixed previews, any other instance to a default preview titled with its own name.
+        [Theory]
+        [InlineData("gc", "Garbage Collect")]
+        [InlineData(".res.tizen30", "Tizen 3.0")]
+        [InlineData(".res.tizen-lite", "Tizen Lite")]
+        [InlineData("guilog", "guilog")]
+        public void EntryShowsThePreviewItsInstanceNames(string instance, string title)
+        {
+            var entry = new CompDemoGUISelectElement(new CompDemoGUISelect(null, instance.StartsWith(".") ? DB.PACKAGE_NAME + instance : instance));
+            entry.Update();
+            Assert.Equal(title, (string)JObject.Parse(entry.UIJson)["title"]);
+        }
+    }
+}
