@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -10,12 +11,43 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class CompAdsTests
     {
+        // With the store's home configuration holding "AD", the next show asks the ad service (the stand-in answers
+        // device.json's ads): the tile shows its launcher ad and the ads layer is built with one layer per preview.
+        [Fact]
+        public void AdsTileFollowsTheStoreSwitchAndShowsTheAdServiceAnswer()
+        {
+            var server = new ProcessStartInfo("python3") { RedirectStandardOutput = true, RedirectStandardError = true };
+            server.ArgumentList.Add(Path.Combine(StandInRun.RepoRoot, "stubs/StoreServer/store_server.py"));
+            using (var store = Process.Start(server))
+            {
+                string device = null;
+                try
+                {
+                    string address = store.StandardOutput.ReadLine().Replace("listening on ", "");
+                    device = PlugInStart.Device(d => d["vconf"]["rtc/db/comss/gpmurl/store"] = address);
+                    string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\npause\nwait 1000\nresume\nwait 1500\ndump\nexit\n");
+
+                    Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 0,\"param_reqs_cat\": \"Featured\"", StandInRun.LastError);
+                    Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 2,\"param_click_id\": -1,\"param_reqs_adid\": \"7001\"}", StandInRun.LastError);
+                    Assert.Contains("ImplNUI.AddItem entity=s/ads.layer@ADS_PREVIEW11", StandInRun.LastError);
+                    Assert.Contains("ImplNUI.AddItem entity=s/ads.layer.preview@ADS_PREVIEW12", StandInRun.LastError);
+                    Assert.Contains("AdsLauncherView name=\"s/ads\"", output);
+                }
+                finally
+                {
+                    store.Kill();
+                    if (device != null)
+                        File.Delete(device);
+                }
+            }
+        }
+
         // The ads tile asks the ad service only after the store's home configuration has switched ads on: with no
-        // store to answer, each show finds the switch unknown, asks the store again and keeps the tile hidden.
+        // store set to answer, each show finds the switch unknown, asks the store again and keeps the tile hidden.
         [Fact]
         public void AdsTileStaysHiddenWhileTheStoreHasNotSwitchedAdsOn()
         {
-            string device = PlugInStart.Device(d => { });
+            string device = PlugInStart.Device(d => d["vconf"].AsObject().Remove("rtc/db/comss/gpmurl/store"));
             try
             {
                 string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\npause\nwait 500\nresume\nwait 1500\ndump\nexit\n");
