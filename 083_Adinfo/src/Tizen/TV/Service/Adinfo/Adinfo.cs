@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal WebAppIssueLogger()
             {
-                global::Tizen.Applications.Application app = global::Tizen.Applications.Application.Current;
+                Application app = Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;
@@ -167,7 +167,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal UuidManager()
             {
-                global::Tizen.Applications.Application app = global::Tizen.Applications.Application.Current;
+                Application app = Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;
