@@ -4,10 +4,10 @@ ws://localhost:9012 (a plain stand-in: it hears nothing and asks no recognition 
 
 Accepts WebSocket connections on the loopback address, port 9012 (--port gives another), echoing the sub-protocol
 the client asks for. Each text message is a request {"id", "module", "func"}; the answer is one text message
-{"rsp": {...}}. "detectMusic" answers the next song of device.json's "musicRecognised" list (the songs the TV
-recognises, in turn), "getLastDetectHistory" the song last answered, or the first of the list before any; each song
-is answered as {"stat": "ok", "songTitle", "imageURL"} with the list entry's fields. An empty or missing list, or
-another func, is answered {"stat": "fail"}. device.json is the file TV_DEVICE_JSON names, else stubs/device.json,
+{"rsp": {...}}. device.json's "musicRecognised" list holds the songs the TV recognises, in turn, the first being
+the one recognised before the start: "getLastDetectHistory" answers the song last recognised, "detectMusic" the
+next one of the list (after the last, the first again); each song is answered as {"stat": "ok", "songTitle",
+"imageURL"} with the list entry's fields. An empty or missing list, or another func, is answered {"stat": "fail"}. device.json is the file TV_DEVICE_JSON names, else stubs/device.json,
 read anew on every request. Prints "listening on ws://127.0.0.1:PORT" when ready; each request is logged to
 standard error.
 """
@@ -25,8 +25,7 @@ GUID = "258EAFA5-E914-47DA-95CA-C5AB0DC85B11"
 
 class Recogniser:
     def __init__(self):
-        self.next = 0
-        self.last = None
+        self.last = 0
 
     def songs(self):
         path = os.environ.get("TV_DEVICE_JSON") or os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "device.json")
@@ -37,11 +36,9 @@ class Recogniser:
         songs = self.songs()
         func = request.get("func")
         if func == "detectMusic" and songs:
-            self.last = songs[self.next % len(songs)]
-            self.next += 1
-            song = self.last
-        elif func == "getLastDetectHistory" and songs:
-            song = self.last or songs[0]
+            self.last += 1
+        if func in ("detectMusic", "getLastDetectHistory") and songs:
+            song = songs[self.last % len(songs)]
         else:
             return {"rsp": {"stat": "fail"}}
         return {"rsp": {"stat": "ok", "songTitle": song.get("songTitle"), "imageURL": song.get("imageURL")}}
