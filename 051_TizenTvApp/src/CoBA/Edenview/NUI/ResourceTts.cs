@@ -38,7 +38,22 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             MoveState,
             MoveCanceled,
             MoveCompleted,
-            DeviceCount
+            DeviceCount,
+            FinishMove,
+            FinishMoveCancel,
+            StartMove,
+            StartMoveInserting,
+            HitEdgeLeft,
+            HitEdgeRight,
+            MovedBetween,
+            Circus,
+            IndexOfCircus,
+            Dim,
+            Tile,
+            MenuOption,
+            MenuOptions,
+            MenuDetails_,
+            Multiview_NofselectedCnt_135
         }
 
         public static string Text(TextType type)
@@ -122,6 +137,51 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case TextType.DeviceCount:
                     txtStr = "TV_SID_MIX_MIX_DEVICES";
                     break;
+                case TextType.FinishMove:
+                    txtStr = "TV_SID_EDEN_MOVE_COMPLETED";
+                    break;
+                case TextType.FinishMoveCancel:
+                    txtStr = "TV_SID_EDEN_MOVE_CANCELED";
+                    break;
+                case TextType.StartMove:
+                    txtStr = "TV_SID_EDEN_START_MOVE";
+                    break;
+                case TextType.StartMoveInserting:
+                    txtStr = "TV_SID_EDEN_START_MOVE_INSERTING";
+                    break;
+                case TextType.HitEdgeLeft:
+                    txtStr = "TV_SID_EDEN_HIT_EDGE_LEFT";
+                    break;
+                case TextType.HitEdgeRight:
+                    txtStr = "TV_SID_EDEN_HIT_EDGE_RIGHT";
+                    break;
+                case TextType.MovedBetween:
+                    txtStr = "TV_SID_EDEN_MOVED_BETWEEN";
+                    break;
+                case TextType.Circus:
+                    txtStr = "TV_SID_EDEN_CIRCUS";
+                    break;
+                case TextType.IndexOfCircus:
+                    txtStr = "TV_SID_EDEN_INDEX_OF_CIRCUS";
+                    break;
+                case TextType.Dim:
+                    txtStr = "TV_SID_EDEN_DIM";
+                    break;
+                case TextType.Tile:
+                    txtStr = "TV_SID_EDEN_TILE";
+                    break;
+                case TextType.MenuOption:
+                    txtStr = "TV_SID_EDEN_MENU_OPTION";
+                    break;
+                case TextType.MenuOptions:
+                    txtStr = "TV_SID_EDEN_MENU_OPTIONS";
+                    break;
+                case TextType.MenuDetails_:
+                    txtStr = "TV_SID_EDEN_MENU_DETAILS";
+                    break;
+                case TextType.Multiview_NofselectedCnt_135:
+                    txtStr = "TV_SID_MULTIVIEW_N_SELECTED";
+                    break;
                 // Reached only for a value outside the enum, such as a cast integer.
                 default:
                     FSLogger.Debug("Wrong type !!! : " + type.ToString());
@@ -149,7 +209,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             try
             {
-                FSConfigAdapter.StrKey scope = FSConfigAdapter.StrKey.FST_CONFIG_SYSTEM_LANGUAGE;
+                FSConfigAdapter.StrKey scope = FSConfigAdapter.StrKey.MenuLanguage;
                 FSConfigAdapter.GetInstance().GetConfigStr(scope, out var strValue);
                 string cultureInfo = LanguageUtil.ConvertTizenLocaleToDotnetLocale(strValue);
 
