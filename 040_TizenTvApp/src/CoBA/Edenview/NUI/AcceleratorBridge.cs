@@ -1,3 +1,4 @@
+using Tizen.TV.NUI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,8 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.Components;
-using Tizen.System;
-using Tizen.TV.NUI.LinearBridge;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Uix.Tts;
-using MiscUtil = Tizen.TV.Service.CoBA.Common.MiscUtil;
-using resources;
 using InternetImageView = Tizen.Tv.App.CoBA.Edenview.InternetImageView;
 using Tizen.TV.Service.CoBA.Core;
 

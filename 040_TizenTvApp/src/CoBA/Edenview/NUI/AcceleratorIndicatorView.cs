@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Tizen.NUI;
+using Tizen.TV.Service.CoBA.Common;
 using static Tizen.Tv.App.CoBA.Edenview.NUI.TileView;
 using Timer = Tizen.NUI.Timer;
 

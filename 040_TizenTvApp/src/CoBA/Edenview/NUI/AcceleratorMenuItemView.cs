@@ -1,6 +1,6 @@
+using Tizen.TV.NUI;
 using System;
 using Tizen.NUI;
-using Tizen.TV.NUI.PhysicsAnimation;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

@@ -3,7 +3,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     using System.Collections.Generic;
     using Newtonsoft.Json;
     using Tizen.TV.Service.CoBA.Common;
-    using Tizen.Tv.App.CoBA.Edenview.NUI.WebAppLauncherView;
 
     /// <summary>
     /// Referenced page for each AcceleratorPage/Tile

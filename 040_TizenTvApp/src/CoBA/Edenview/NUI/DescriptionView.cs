@@ -3,7 +3,6 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using R=ResourceGUI.Resources;
 using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
 

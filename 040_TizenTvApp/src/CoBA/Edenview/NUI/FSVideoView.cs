@@ -6,9 +6,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.Multimedia;
 using Tizen.Multimedia;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.BPI.Model;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.BPI.Base;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

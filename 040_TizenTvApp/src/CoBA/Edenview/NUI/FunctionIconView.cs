@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Tizen.NUI;
 
-using R=ResourceGUI.Resources;
 using Tizen.TV.NUI;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

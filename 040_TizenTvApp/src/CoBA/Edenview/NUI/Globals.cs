@@ -1,13 +1,11 @@
+using Tizen.TV.NUI;
 using Tizen.Applications;
-using const_visual = Tizen.TV.Service.CoBA.Common.Const.Visual;
 
 using Tizen.Multimedia;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.LinearBridge;
 using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Asset;
 using Tizen.Uix.Tts;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;

@@ -1,5 +1,4 @@
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.NUI;

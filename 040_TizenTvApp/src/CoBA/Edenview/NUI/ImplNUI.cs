@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.System.Framework.Lwipc;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;

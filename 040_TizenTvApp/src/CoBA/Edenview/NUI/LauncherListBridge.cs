@@ -1,17 +1,13 @@
+using Tizen.TV.NUI;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Tizen.NUI;
-using Tizen.TV.NUI.LinearBridge;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Uix.Tts;
-using const_tile = Tizen.TV.Service.CoBA.Common.Const.ModelProperty.Tile;
 using Tizen.TV.Service.CoBA;
-using Tizen.TV.Service.CoBA.Common.Asset;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Instance;
-using const_adConst = Tizen.TV.Service.CoBA.Common.Const.Ad;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

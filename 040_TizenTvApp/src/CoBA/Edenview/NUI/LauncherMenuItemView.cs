@@ -1,7 +1,7 @@
+using Tizen.TV.NUI;
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.PhysicsAnimation;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

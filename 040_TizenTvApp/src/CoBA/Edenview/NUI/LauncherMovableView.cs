@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.NUI;

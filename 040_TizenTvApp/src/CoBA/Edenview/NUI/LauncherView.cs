@@ -5,7 +5,6 @@ using Tizen.TV.NUI;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Native = Tizen.TV.Service.CoBA.Core.Native;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 

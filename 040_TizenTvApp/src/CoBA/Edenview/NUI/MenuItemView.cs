@@ -2,8 +2,6 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIComponent;
-using Tizen.TV.NUI.PhysicsAnimation;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Tizen.NUI;
-using Tizen.TV.Service.Configuration;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.Common;
 

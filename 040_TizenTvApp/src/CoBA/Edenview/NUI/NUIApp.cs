@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Threading;
-using ResourceGUI.AppDefaultUX;
 using System.Linq;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

@@ -2,9 +2,7 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIComponents;
 using Tizen.TV.Service.CoBA.Common;
-using GUIDef = EdenView.GUIDef;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

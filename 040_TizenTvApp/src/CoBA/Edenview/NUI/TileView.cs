@@ -2,7 +2,6 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIComponents;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

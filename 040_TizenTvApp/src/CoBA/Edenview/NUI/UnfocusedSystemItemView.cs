@@ -1,6 +1,6 @@
+using Tizen.TV.NUI;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GUIComponents;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

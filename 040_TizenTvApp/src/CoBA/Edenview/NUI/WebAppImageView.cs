@@ -1,5 +1,6 @@
 using System;
 using Tizen.NUI;
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.NUI.Binding;
 using Newtonsoft.Json.Linq;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
