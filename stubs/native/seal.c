@@ -3,7 +3,8 @@
    {"id":…,"module":M,"func":F,"params":{…}}, is answered {"id":same,"rsp":…}, and events go to the callback ids that
    calls named. The modules and functions it answers are all in handle() below, each answered plainly from the device
    state: the vconf keys (libvconf.so.0 beside this library), device.json's "apps", "webApps" and "network", and its
-   "seal" section, whose member "Module.func" is the answer of a function that only reads the device's state.
+   "seal" section, whose member "Module.func" is the answer of a function that only reads the device's state; a module
+   not in modules[] is answered "Not Support Module Name", as the device's service answers one it does not serve.
    Launches and tunes are logged to standard error. The search helper's and REST requests go over HTTP (http:// only)
    to the URL they carry; a search URL that is not absolute is taken from device.json's "searchServer". */
 #include "devicejson.h"
@@ -415,10 +416,21 @@ static void player_event(const char *name, const char *rsp)
 
 /* ---- the modules ---- */
 
+/* The modules the service serves; another module is answered "Not Support Module Name". */
+static const char *modules[] = {"AVInfo", "AdAgent", "Aul", "AvocApi", "Csf", "Device", "Dmr", "LaunchHelper",
+                                "Network", "Notification", "Ontv", "Player", "ProductInfo", "Pvr", "Rest",
+                                "SearchHelper", "Tune", "TuneHelper", "TuneHelperV2", "Tvs", "UBHelper", "Util", "Vconf",
+                                "Was"};
+
 /* The answer (JSON text, malloc'd) of module.func with params; NULL answers null. */
 static char *handle(const char *module, const char *func, const char *params)
 {
     struct buf b = {0};
+    size_t known = 0;
+    while (known < sizeof modules / sizeof *modules && strcmp(modules[known], module))
+        known++;
+    if (known == sizeof modules / sizeof *modules)
+        return strdup("\"Not Support Module Name\"");
 #define IS(m, f) (!strcmp(module, m) && !strcmp(func, f))
 #define ANSWER_BOOL(v) return strdup((v) ? "true" : "false")
     if (!strcmp(module, "Vconf") && vconf_ready()) {
