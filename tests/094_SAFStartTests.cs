@@ -10,7 +10,7 @@ namespace Tests
         [Fact]
         public void SafAppGetsSealReadyThenReadsVconfLaunchesAndSeesAKeyChange()
         {
-            string output = StandInRun.Run(SafApp,
+            string output = RunAs(new[] { "test.saf.app" },
                 "wait 1000\n" +
                 "appcontrol http://tizen.org/appcontrol/operation/default vconf=db/volt/make_your_smarthub launch=com.quavilor.tv.store watch=db/test/saf\n" +
                 "vconf db/test/saf 7\nwait 300\nexit\n");
@@ -25,31 +25,35 @@ namespace Tests
         [Fact]
         public void MessageToAnotherProgramsPortReachesItWhenItRuns()
         {
-            string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports");
-            string sender = DeviceAs("test.saf.sender"), receiver = DeviceAs("test.saf.receiver");
+            string output = RunAs(new[] { "test.saf.sender", "test.saf.receiver" },
+                "appcontrol http://tizen.org/appcontrol/operation/default to=test.saf.receiver text=hello\nexit\n",
+                "wait 500\nexit\n");
+
+            Assert.Contains("message from test.saf.sender/SAF/TEST: text=hello", output);
+        }
+
+        // Runs the app once for each app id (the default device state with that app as self), one after the other,
+        // each with its commands; returns the last one's output. The ports the runs made are removed.
+        static string RunAs(string[] appIds, params string[] commands)
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports"), device = Path.GetTempFileName(), output = null;
+            string state = File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"));
             try
             {
-                StandInRun.Run(SafApp, "appcontrol http://tizen.org/appcontrol/operation/default to=test.saf.receiver text=hello\nexit\n", sender);
-                string output = StandInRun.Run(SafApp, "wait 500\nexit\n", receiver);
-
-                Assert.Contains("message from test.saf.sender/SAF/TEST: text=hello", output);
+                for (int i = 0; i < appIds.Length; i++)
+                {
+                    File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"" + appIds[i] + "\""));
+                    output = StandInRun.Run(SafApp, commands[i], device);
+                }
+                return output;
             }
             finally
             {
-                File.Delete(sender);
-                File.Delete(receiver);
-                foreach (string app in new[] { "test.saf.sender", "test.saf.receiver" })
+                File.Delete(device);
+                foreach (string app in appIds)
                     if (Directory.Exists(Path.Combine(ports, app)))
                         Directory.Delete(Path.Combine(ports, app), true);
             }
-        }
-
-        // The default device state with the running app named self.
-        static string DeviceAs(string self)
-        {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")).Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"" + self + "\""));
-            return path;
         }
     }
 }
