@@ -490,11 +490,14 @@ static char *handle(const char *module, const char *func, const char *params)
         /* A web app of "webApps", or an app of "apps": installed (installState "3"). */
         char *id = member_or(params, "appId", ""), *all = dj_raw("webApps"), *app = all ? dj_member_raw(all, id) : NULL;
         char *apps = dj_raw("apps");
-        if (!app && apps && strstr(apps, id) && *id) {
-            char needle[512];
-            snprintf(needle, sizeof needle, "\"id\": \"%s\"", id);
-            if (strstr(apps, needle))
+        for (const char *p = apps; !app && *id && p && (p = strstr(p, "\"id\"")); p += 4) {
+            const char *v = dj_ws(p + 4);
+            char *s = NULL;
+            if (*v == ':' && *(v = dj_ws(v + 1)) == '"')
+                dj_string(v, &s);
+            if (s && !strcmp(s, id))
                 app = strdup("{}");
+            free(s);
         }
         if (app) {
             const char *rest = dj_ws(dj_ws(app) + 1);
