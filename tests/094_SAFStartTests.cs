@@ -1,0 +1,59 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    public class SAFStartTests
+    {
+        const string SafApp = "tests/SafApp/bin/Debug/net10.0/SafApp.dll";
+
+        [Fact]
+        public void SafAppGetsSealReadyThenReadsVconfLaunchesAndSeesAKeyChange()
+        {
+            string output = RunAs(new[] { "test.saf.app" },
+                "wait 1000\n" +
+                "appcontrol http://tizen.org/appcontrol/operation/default vconf=db/volt/make_your_smarthub launch=com.quavilor.tv.store watch=db/test/saf\n" +
+                "vconf db/test/saf 7\nwait 300\nexit\n");
+
+            Assert.Contains("seal ready True", output);
+            Assert.Contains("vconf db/volt/make_your_smarthub = done", output);
+            Assert.Contains("launch com.quavilor.tv.store True", output);
+            Assert.Contains("I/Seal: launch Aul.launchApp {\"appId\":\"com.quavilor.tv.store\"", StandInRun.LastError);
+            Assert.Contains("changed db/test/saf = 7", output);
+        }
+
+        [Fact]
+        public void MessageToAnotherProgramsPortReachesItWhenItRuns()
+        {
+            string output = RunAs(new[] { "test.saf.sender", "test.saf.receiver" },
+                "appcontrol http://tizen.org/appcontrol/operation/default to=test.saf.receiver text=hello\nexit\n",
+                "wait 500\nexit\n");
+
+            Assert.Contains("message from test.saf.sender/SAF/TEST: text=hello", output);
+        }
+
+        // Runs the app once for each app id (the default device state with that app as self), one after the other,
+        // each with its commands; returns the last one's output. The ports the runs made are removed.
+        static string RunAs(string[] appIds, params string[] commands)
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports"), device = Path.GetTempFileName(), output = null;
+            string state = File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"));
+            try
+            {
+                for (int i = 0; i < appIds.Length; i++)
+                {
+                    File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"" + appIds[i] + "\""));
+                    output = StandInRun.Run(SafApp, commands[i], device);
+                }
+                return output;
+            }
+            finally
+            {
+                File.Delete(device);
+                foreach (string app in appIds)
+                    if (Directory.Exists(Path.Combine(ports, app)))
+                        Directory.Delete(Path.Combine(ports, app), true);
+            }
+        }
+    }
+}
