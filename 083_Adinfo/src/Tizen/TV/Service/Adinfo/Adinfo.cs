@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal WebAppIssueLogger()
             {
-                Tizen.Applications.Application app = Tizen.Applications.Application.Current;
+                Application app = Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;
@@ -167,7 +167,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal UuidManager()
             {
-                Tizen.Applications.Application app = Tizen.Applications.Application.Current;
+                Application app = Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;
