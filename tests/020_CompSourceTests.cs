@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>Runs FirstScreen from its bin/ with a device state and a one-app hand-off; puts back what the run wrote.</summary>
-    static class FirstScreenRun
+    static class SystemTileRun
     {
         const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
@@ -92,8 +92,8 @@ namespace Tests
         {
             string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(14, "Old Player", false),
                 Source(56, "Media Server", true, "uuid:media-1"));
-            string output = FirstScreenRun.Run(FirstScreenRun.DeviceState("", sources),
-                FirstScreenRun.Start + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
+            string output = SystemTileRun.Run(SystemTileRun.DeviceState("", sources),
+                SystemTileRun.Start + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
 
             Assert.Contains("ImplNUI.AddItem entity=s/source to parent=s/system.layer", StandInRun.LastError);
             Assert.DoesNotContain("Can not alloc id : s/source", StandInRun.LastError);
