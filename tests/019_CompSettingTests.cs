@@ -1,6 +1,8 @@
+using System.Reflection;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.Tv.App.FirstScreen.Components.Setting;
+using Tizen.Tv.App.FirstScreen.Presentation;
 using Xunit;
 
 namespace Tests
@@ -46,8 +48,11 @@ namespace Tests
         public void ReturnSetsTheNextModeOfTheList(int current, int next)
         {
             int previous = PictureMode();
+            FieldInfo backEnd = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            object previousBackEnd = backEnd.GetValue(null);
             try
             {
+                BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
                 Avocd.AvocSetPictureMode((AvocPictureModee)current, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                 var tile = new CompSettingPictureMode(null, "");
                 tile.OnSelected(tile.CurrentElement);
@@ -55,6 +60,7 @@ namespace Tests
             }
             finally
             {
+                backEnd.SetValue(null, previousBackEnd);
                 Avocd.AvocSetPictureMode((AvocPictureModee)previous, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
             }
         }
