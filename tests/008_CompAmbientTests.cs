@@ -75,7 +75,7 @@ namespace Tests
         {
             string output = RunFirstScreen(@", { ""id"": ""org.tizen.ambientapp"", ""package"": ""org.tizen.ambientapp"" }",
                 @", { ""id"": ""org.tizen.ambientapp"", ""root"": ""../../../org.tizen.ambientapp"" }",
-                $@", ""systemInfo"": {{ ""706"": {ambient} }}", "[]", "dump\nkey Right\nwait 500\ndump\nkey Return\nwait 500\nexit\n");
+                $@", ""systemInfo"": {{ ""706"": {ambient} }}", "[]", "dump\nkey Right Right Right Right Right Right Right Right Left\nwait 500\ndump\nkey Return\nwait 500\nexit\n");
             string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
             if (ambient == 0)
@@ -86,7 +86,8 @@ namespace Tests
             }
             Assert.Contains("ImplNUI.AddItem entity=s/nativeapp@org.tizen.ambientapp to parent=s/system.layer", StandInRun.LastError);
             Assert.Contains("021_TizenTvAppFirstScreen/org.tizen.ambientapp/shared/res/unfocused_icon.png", dumps[1]);
-            // With no app in the bar it is the last tile: key Right brings the focus there, and it opens (265 wide).
+            // It is the system group's last tile, before the live TV tile that ends the bar (no app in the hand-off):
+            // key Right to the end and key Left bring the focus there, and it opens (265 wide).
             Assert.Matches("AmbientLauncherView pos=[0-9.]+,38 size=265x94 visible=true", dumps[2]);
             Assert.Matches("I/AppManager: .*launch app=org.tizen.ambientapp .*view=center __K_RELOCATE_BELOW=com.quavilor.tv.csfs", StandInRun.LastError);
         }

@@ -15,7 +15,8 @@ namespace Tests
     {
         // A web app whose metadata says it has a setup preview would get the setup layer (s/setup.layer) while its
         // package's shared/res/SetupPreview.dll says so; the package has no such library here: the load fails, is
-        // logged, and the tile stays a plain web-app tile.
+        // logged, and the tile stays a plain web-app tile. It is the bar's last tile: key Right, as often as there are
+        // tiles before it, focuses it.
         [Fact]
         public void SetupPreviewWithoutItsLibraryLeavesTheWebAppTilePlain()
         {
@@ -29,13 +30,13 @@ namespace Tests
                     $@", {{ ""id"": ""t3Setup0003.Setup"", ""root"": ""{root}"" }}",
                     @", ""webApps"": { ""t3Setup0003.Setup"": { ""tizen_app_id"": ""t3Setup0003.Setup"", ""app_title"": ""Setup"", ""package_name"": ""t3Setup0003.Setup"" } }",
                     @"[{""appId"":""t3Setup0003.Setup"",""appType"":""web"",""launcherApp"":""true"",""title"":""Setup"",""focusedIcon"":""/tmp/s.png"",""normalIcon"":""/tmp/s.png""}]",
-                    "key Right\nwait 500\ndump\nexit\n");
+                    "key Right\nkey Right\nkey Right\nwait 500\ndump\nexit\n");
 
                 Assert.Matches("LoadDllComponents.* - ID:.*s/setup.layer, s/setup.layer.preview, ", StandInRun.LastError);
                 Assert.Contains("Exception  t3Setup0003.Setup: System.IO.FileNotFoundException", StandInRun.LastError);
                 Assert.Contains(root + "/shared/res/SetupPreview.dll", StandInRun.LastError);
                 Assert.Contains("t3Setup0003.Setup prevflagSetup:False / currentFlag:False", StandInRun.LastError);
-                Assert.DoesNotContain("AddItem entity=s/setup.layer", StandInRun.LastError);
+                Assert.DoesNotContain("AddItem entity=s/setup.layer@t3Setup0003.Setup", StandInRun.LastError);
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t3Setup0003.Setup\"", output);
             }
             finally
