@@ -36,6 +36,9 @@ namespace Tests
         // The bar's one app: the browser.
         const string HandOff = @"[{""appId"":""org.tizen.browser"",""appType"":""native"",""launcherApp"":""true"",""title"":""Internet"",""focusedIcon"":""/tmp/i.png"",""normalIcon"":""/tmp/i.png""}]";
 
+        // From the system tiles to the bar's last tile, the browser, once the bar is loaded.
+        const string ToTheBar = "wait 3000\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\n";
+
         static void Added(string entity, string parent) =>
             Assert.Contains($"ImplNUI.AddItem entity={entity} to parent={parent}", FirstScreenRun.Log);
 
@@ -44,7 +47,7 @@ namespace Tests
         public void AppsPanelShowsTheStoresRecommendationsAndLaunchesOne()
         {
             string output = FirstScreenRun.Run(DeviceState(Connected), HandOff,
-                "key Right\nkey Left\nwait 2000\ndump\nkey Up\nwait 500\nkey Return\nwait 1500\n");
+                "wait 2000\nkey Right\nkey Left\nwait 2000\ndump\nkey Up\nwait 500\nkey Return\nwait 1500\n");
 
             Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenRun.StoreLog);
             Added("s/apps", "s/system.layer");
@@ -60,7 +63,7 @@ namespace Tests
         [Fact]
         public void InternetTileShowsRecentSitesAndRecommendationsAndLaunchesTheBrowser()
         {
-            FirstScreenRun.Run(DeviceState(Connected), HandOff, "key Right\nwait 1500\nkey Return\nwait 500\n");
+            FirstScreenRun.Run(DeviceState(Connected), HandOff, ToTheBar + "wait 2000\nkey Return\nwait 500\n");
 
             Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 200", FirstScreenRun.StoreLog);
             Added("org.tizen.browser", "s/app.layer");
@@ -76,7 +79,7 @@ namespace Tests
         [Fact]
         public void WithoutNetworkTheStoreIsNotAskedAndTheBrowserNotLaunched()
         {
-            string output = FirstScreenRun.Run(DeviceState(""), HandOff, "key Right\nwait 1000\nkey Return\nwait 500\ndump\n");
+            string output = FirstScreenRun.Run(DeviceState(""), HandOff, ToTheBar + "wait 1000\nkey Return\nwait 500\ndump\n");
 
             Assert.DoesNotContain("/store/", FirstScreenRun.StoreLog);
             Assert.Contains("Network connect fail", FirstScreenRun.Log);
