@@ -1,0 +1,150 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+using Tizen.Tv.App.FirstScreen.Components.LiveTV;
+using Tizen.Tv.App.FirstScreen.Manager.Source;
+using Xunit;
+
+namespace Tests
+{
+    // The live TV tile on the stand-in host; shares the components' collection (the hand-off file, the back end).
+    [Collection("FirstScreen components")]
+    public class LiveTVStartTests
+    {
+        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
+        const string TvsReady = "/run/tvs_ready";
+        const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\n";
+
+        // A first start of the bar with no hand-off and a ready TV service; what the run left behind goes.
+        static string RunBar(string commands, string device = null)
+        {
+            string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
+            string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
+            bool ready = File.Exists(TvsReady);
+            try
+            {
+                File.Delete(HandOff);
+                File.WriteAllText(TvsReady, "");
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+                return StandInRun.Run(Program, commands, device);
+            }
+            finally
+            {
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+                if (!ready)
+                    File.Delete(TvsReady);
+                if (oldHandOff != null)
+                    File.WriteAllText(HandOff, oldHandOff);
+            }
+        }
+
+        // The channel row is device.json's channels (context-aware service, names and numbers from the TV service);
+        // Return on a channel hands it to the TV viewer with its service id.
+        [Fact]
+        public void ChannelRowShowsTheChannelsAndReturnTunesOne()
+        {
+            string output = RunBar(Start + "key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right\nkey Right\nkey Return\nwait 500\nexit\n");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/livetv@RF to parent=s/app.layer", StandInRun.LastError);
+            Assert.Contains("I/TVService: com.quavilor.IServiceNavigation GetServiceList", StandInRun.LastError);
+            string row = output.Substring(output.IndexOf("AcceleratorPageView[0].List"));
+            foreach (string channel in new[] { "7-1", "9-1", "11-2" })
+                Assert.Contains("FSTextLabel text=\"" + channel + "\"", row);
+            Assert.Equal(2, output.Split("FunctionIconView").Length - 1);
+            Assert.Matches("I/AppManager: .*launch app=org.tizen.tv-viewer .*change_source_with_svcid=1001", StandInRun.LastError);
+        }
+
+        // A set-top box on HDMI 1 run over IP (device.settop.json): its function tile sends the key to the box's
+        // remote-key service; with the service not there, the failed request is only logged.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SetTopFunctionSendsItsKey(bool serviceRuns)
+        {
+            const int port = 4000;
+            Process settop = null;
+            var keys = new System.Text.StringBuilder();
+            if (serviceRuns)
+            {
+                var start = new ProcessStartInfo("python3") { RedirectStandardError = true };
+                start.ArgumentList.Add(Path.Combine(StandInRun.RepoRoot, "stubs/settop/remote_key_server.py"));
+                start.ArgumentList.Add(port.ToString());
+                settop = Process.Start(start);
+                settop.ErrorDataReceived += (s, e) => { lock (keys) keys.AppendLine(e.Data); };
+                settop.BeginErrorReadLine();
+                Thread.Sleep(1000);
+            }
+            try
+            {
+                RunBar(Start + "key Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1500\nexit\n",
+                    Path.Combine(StandInRun.RepoRoot, "stubs/device.settop.json"));
+
+                Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.http@HDMI1.Home", StandInRun.LastError);
+                Assert.Contains("[HTTP RequestAsync] http://localhost:4000/api/v1/dish/remotekeycommand/Menu", StandInRun.LastError);
+                if (serviceRuns)
+                {
+                    Assert.Contains("[HTTP RESPONSE] StatusCode: OK", StandInRun.LastError);
+                    lock (keys) Assert.Contains("I/SetTopBox: provider=dish key=Menu", keys.ToString());
+                }
+                else
+                {
+                    Assert.DoesNotContain("[HTTP RESPONSE]", StandInRun.LastError);
+                    Assert.Contains("Connection refused", StandInRun.LastError);
+                }
+            }
+            finally
+            {
+                if (settop != null)
+                {
+                    settop.Kill();
+                    settop.WaitForExit();
+                }
+            }
+        }
+    }
+
+    // The tile's own rules: the source value of a tile id, the source it stands for, and the tiles it draws.
+    public class LiveTVRuleTests
+    {
+        [Theory]
+        [InlineData("HDMI3/1", EParamSource.HDMI, 3, 1, ESourceType.HDMI3)]
+        [InlineData("av1/2", EParamSource.AV, 0, 2, ESourceType.AV1)]
+        [InlineData("rf", EParamSource.RF, 0, -1, ESourceType.TV)]
+        [InlineData("HDMI", EParamSource.Unknown, 0, -1, ESourceType.Undefined)]
+        public void SourceValueGivesSourcePortAndIndex(string value, EParamSource source, int port, int mbrIndex, ESourceType type)
+        {
+            var param = new LiveTVParameter();
+            LiveTVParameter.ResolveSourceValue(value, ref param);
+            Assert.Equal((source, port, mbrIndex, type), (param.Source, param.HdmiPort, param.MbrIndex, param.SourceType));
+        }
+
+        // A one-part channel shows its major alone; a named channel moves the number to the subtitle; no logo
+        // draws the major on the default background.
+        [Theory]
+        [InlineData(7, 65534, null, "7", null)]
+        [InlineData(7, 1, "City News", "City News", "7-1")]
+        public void DefaultChannelTileTitles(int major, int minor, string name, string title, string subtitle)
+        {
+            var tile = JObject.Parse(ResourceDefaultCh.GenerateDefaultCh(new UIDataDefaultCh { ChMajor = major, ChMinor = minor, ChName = name }));
+            Assert.Equal((title, subtitle), ((string)tile["title"], (string)tile["subtitle"]));
+            Assert.Equal(major.ToString(), (string)tile["extension"]["channel_name"]);
+        }
+
+        // An input without its own icon falls back to the icon-and-title tile with the category's icon.
+        [Theory]
+        [InlineData("GAME_CONSOLE", "Resource/source/launcher/small/eden_lt_icon_gameconsole.png")]
+        [InlineData(null, "Resource/livetv/launcher/eden_lt_icon_stbip.png")]
+        public void InputWithoutIconTakesItsCategoryIcon(string category, string icon)
+        {
+            var tile = JObject.Parse(ResourceLiveTV.GenerateLauncherIcon(new UIDataLauncher { source = "HDMI", source_category = category }));
+            Assert.Equal(("IconTitleLauncher", icon), ((string)tile["type"], (string)tile["unfocused_icon"]));
+            Assert.Null((string)tile["focused_icon"]);
+        }
+    }
+}
