@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
                                                     "\"param_reqs_cat\": \"Featured\"," +
                                                     "\"param_reqs_appid\": \"" + DB.PACKAGE_NAME + "\"," +
                                                     "\"param_reqs_pid\": \"" + REQUEST_PID + "\",";
-                            // suspendui is 1 only while the power state is Active, otherwise 0.
+                            // suspendui is 1 only while the power state is On, otherwise 0.
                             if (powerManager.PowerState() == PowerManager.State.On)
                             {
                                 param_add_data += "\"param_reqs_suspendui\": 1}";

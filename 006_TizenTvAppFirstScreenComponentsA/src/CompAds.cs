@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 			{
 				case BPIEvent.Show:
 					Logger.Debug("GUI Show");
-					// This fails until the first GUI_HIDE has registered the handlers, so a show
+					// This fails until the first Hide has registered the handlers, so a show
 					// before any hide keeps the tile hidden.
 					if (!ReqeustAdsData())
 					{
@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 					break;
 				case BPIEvent.Hide:
 					Logger.Debug("GUI Hide");
-					// Closing also registers the handlers, so a later GUI_SHOW can request data.
+					// Closing also registers the handlers, so a later Show can request data.
 					// The handlers are added only once because of the requestAds guard, and
 					// repeated calls only refresh availability.
 					CloseAdsData();

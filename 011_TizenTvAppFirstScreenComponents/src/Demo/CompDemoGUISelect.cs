@@ -243,7 +243,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
                    Logger.Exception(ex);
                    break;
                 case "guilog":
-                   // GUI_DEBUG is flipped between 0 and 1 by subtracting it from 1. This assumes
+                   // GuiLog is flipped between 0 and 1 by subtracting it from 1. This assumes
                    // the stored value is already 0 or 1.
                    Singleton<Vdb>.GetInstance().Set(Vdb.IntegerKey.GuiLog, 1 - Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GuiLog));
                    BPI.GetInstance().ShowToastDebugPopup(new ToastPopup(String.Format("GUI Log : {0}", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.GuiLog))));
