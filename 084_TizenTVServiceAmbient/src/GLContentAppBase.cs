@@ -743,7 +743,7 @@ namespace Tizen.TV.Service.Ambient
             try
             {
                 SerialLog.E(" Register unused Key 3xSpeed");
-                GetTVGLWindow().GrabKey("XF863XSpeed", TVGLWindow.TVKeyGrabModes.ExclusiveGrab);
+                GetTVGLWindow().GrabKey("XF863XSpeed", TVGLWindow.TVKeyGrabModes.Exclusive);
             }
             catch (Exception e)
             {
@@ -755,7 +755,7 @@ namespace Tizen.TV.Service.Ambient
         {
             try
             {
-                GetTVGLWindow().UnGrabKey("XF863XSpeed", TVGLWindow.TVKeyGrabModes.ExclusiveGrab);
+                GetTVGLWindow().UnGrabKey("XF863XSpeed", TVGLWindow.TVKeyGrabModes.Exclusive);
             }
             catch (Exception e)
             {

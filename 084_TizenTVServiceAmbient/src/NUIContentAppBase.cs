@@ -707,7 +707,7 @@ namespace Tizen.TV.Service.Ambient
 					remotePort.RemotePortStateChanged += RemotePortStateChangedHandler;
 				}
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				SerialLog.E(e.ToString());
 			}
@@ -919,7 +919,7 @@ namespace Tizen.TV.Service.Ambient
 			try
 			{
 				// A failed grab is only logged, and the app keeps running without that key.
-				TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.PrivateTopPosition);
+				TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.Topmost);
 			}
 			catch(Exception e)
 			{
@@ -933,7 +933,7 @@ namespace Tizen.TV.Service.Ambient
 		{
 			try
 			{
-				TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.PrivateTopPosition);
+				TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.Topmost);
 			}
 			catch(Exception e)
 			{

@@ -169,3 +169,9 @@ EXPORT void *Csharp_DaliExt_CreateCompressedTextureEffect(const char *path)
 {
     return path == NULL ? NULL : &compressed_texture_map;
 }
+
+/* The image colour picker (079's ImageColorPicker): the renderer decodes no image here, so no colour is picked. */
+EXPORT void *Csharp_DaliExt_GetColorpickValue(const char *image_path)
+{
+    return NULL;
+}

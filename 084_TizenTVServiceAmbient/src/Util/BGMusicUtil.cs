@@ -39,7 +39,7 @@ namespace Tizen.TV.Service.Ambient.Util
         /// The path is stored before the feasibility check, so a later PlayWithVolumeIncrease still
         /// uses it even when this call plays nothing.
         /// </summary>
-        internal void RequestAudioPlay([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)] string bgMusicPath, bool isLooping)
+        internal void RequestAudioPlay([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.LPStr)] string bgMusicPath, bool isLooping)
         {
             audioPath = bgMusicPath;
             if (MusicFeasibility == false)
@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     // player's default volume.
                     player.Volume = startVolume;
                     currentVolume = player.Volume;
-                    startPlayTimer = new System.Timers.Timer(timeInterval);
+                    startPlayTimer = new global::System.Timers.Timer(timeInterval);
                     startPlayTimer.Elapsed += OnPlayBgMusic;
                     startPlayTimer.Start();
                 }
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.Ambient.Util
                 if (error.HasValue)
                 {
                     string msg = string.Format("Failed to prepare the player. Error : {0}.", error);
-                    throw new System.Exception(msg);
+                    throw new global::System.Exception(msg);
                 }
 
                 // Rethrow an original exception
@@ -197,7 +197,7 @@ namespace Tizen.TV.Service.Ambient.Util
         {
             try
             {
-                endPlayTimer = new System.Timers.Timer(timeInterval);
+                endPlayTimer = new global::System.Timers.Timer(timeInterval);
                 endPlayTimer.Elapsed += OnStopBgMusic;
                 endPlayTimer.Start();
             }
@@ -208,15 +208,15 @@ namespace Tizen.TV.Service.Ambient.Util
             }
         }
 
-        private System.Timers.Timer startPlayTimer;
-        private System.Timers.Timer endPlayTimer;
+        private global::System.Timers.Timer startPlayTimer;
+        private global::System.Timers.Timer endPlayTimer;
         private const float startVolume = 0.1f;
         private const int timeInterval = 100;
         private const float volumeInterval = 0.1f;
 
         private float currentVolume;
 
-        private void OnPlayBgMusic(object source, System.Timers.ElapsedEventArgs e)
+        private void OnPlayBgMusic(object source, global::System.Timers.ElapsedEventArgs e)
         {
             if (player == null)
             {
@@ -250,7 +250,7 @@ namespace Tizen.TV.Service.Ambient.Util
             }
         }
 
-        private void OnStopBgMusic(object source, System.Timers.ElapsedEventArgs e)
+        private void OnStopBgMusic(object source, global::System.Timers.ElapsedEventArgs e)
         {
             if (player == null)
             {

@@ -1,5 +1,5 @@
 using System;
-using System.Runtime.CompilerServices;
+using global::System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.Ambient.Util
 {
@@ -56,8 +56,8 @@ namespace Tizen.TV.Service.Ambient.Util
 	{
 		private const int PR_TASK_PERF_USER_TRACE = 666;
 
-		[System.Runtime.InteropServices.DllImport("/usr/lib/libglib-2.0.so.0")]
-		private static extern int prctl(int opt, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)] string input, int size);
+		[global::System.Runtime.InteropServices.DllImport("/usr/lib/libglib-2.0.so.0")]
+		private static extern int prctl(int opt, [global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.LPStr)] string input, int size);
 
 		private const string HW_LOG_TAG = "[template-app]";
 		private long startTime;

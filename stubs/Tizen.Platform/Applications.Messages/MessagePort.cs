@@ -13,7 +13,7 @@ using Tizen.StandIn;
 
 namespace Tizen.Applications.Messages
 {
-    public class MessagePort
+    public class MessagePort : IDisposable
     {
         static readonly object locker = new object();
         static readonly Dictionary<(string, bool), MessagePort> listening = new Dictionary<(string, bool), MessagePort>();
@@ -87,6 +87,13 @@ namespace Tizen.Applications.Messages
                 poll = null;
                 File.Delete(Path.Combine(Folder(Application.SelfId, PortName, Trusted), "listening"));
             }
+        }
+
+        /// <summary>Stops listening, if the port listens.</summary>
+        public void Dispose()
+        {
+            if (listen)
+                StopListening();
         }
 
         /// <summary>Hands on the messages left in the port's folder, oldest first.</summary>

@@ -55,6 +55,9 @@ namespace Tizen.Multimedia
 
         public bool Muted { get; set; }
 
+        /// <summary>The player's own volume, 0 to 1: kept, nothing sounds.</summary>
+        public float Volume { get; set; } = 1;
+
         public PlayerStreamInfo StreamInfo { get; } = new PlayerStreamInfo();
 
         void RequireState(params PlayerState[] states)

@@ -1,0 +1,55 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    public class AmbientTests
+    {
+        const string ContentApp = "tests/AmbientContentApp/bin/Debug/net10.0/AmbientContentApp.dll";
+        const string AmbientHost = "stubs/AmbientHost/bin/Debug/net10.0/AmbientHost.dll";
+        const string Content = "test.ambient.content";
+        const string Launch = "http://tizen.org/appcontrol/operation/default";
+
+        [Fact]
+        public void HostedContentAppTellsTheAmbientAppItLaunchedRenderedAndNeedsADownload()
+        {
+            string log = RunThenHost(Launch, "BackgroundImage=/opt/usr/ambient/bg.jpg", "MusicFeasibility=false");
+
+            Assert.Contains(Content + ": Status=AppLaunched", log);
+            Assert.Contains(Content + ": Event=FirstRenderingFinish", log);
+            Assert.Contains(Content + ": Event=NeedToDownload", log);
+            Assert.True(log.IndexOf("Status=AppLaunched") < log.IndexOf("Event=FirstRenderingFinish"));
+        }
+
+        [Fact]
+        public void StandAloneContentAppSendsNothing()
+        {
+            string log = RunThenHost(Launch, "BackgroundImage=/opt/usr/ambient/bg.jpg", "StandAlone=true");
+
+            Assert.DoesNotContain(Content + ":", log);
+        }
+
+        // Runs the content app with the launch request, then the ambient host stand-in, which logs what reached its
+        // port; returns the host's log. The ports the runs made are removed.
+        static string RunThenHost(params string[] launch)
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports"), device = Path.GetTempFileName();
+            string state = File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"));
+            try
+            {
+                File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"" + Content + "\""));
+                Assert.Contains("font E_WHITE_FONT", StandInRun.Run(ContentApp, "exit\n", device, launch));
+                File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"org.tizen.ambientapp\""));
+                StandInRun.Run(AmbientHost, "wait 500\nexit\n", device);
+                return StandInRun.LastError;
+            }
+            finally
+            {
+                File.Delete(device);
+                foreach (string app in new[] { Content, "org.tizen.ambientapp" })
+                    if (Directory.Exists(Path.Combine(ports, app)))
+                        Directory.Delete(Path.Combine(ports, app), true);
+            }
+        }
+    }
+}
