@@ -218,7 +218,7 @@ namespace PreviewUpdater
                 }
 
 
-                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.STBConfig_RKL_LAUNCHER_STD_AppList, out string launcherList);
+                ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.LauncherList, out string launcherList);
 
                 Logger.Debug("launcherList : " + launcherList);
 
@@ -276,10 +276,10 @@ namespace PreviewUpdater
                 FileInfo fi = new FileInfo(@"/home/owner/share/preview-updater");
                 if (!fi.Exists)
                 {
-                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.STBConfig_SYSTEM_DDR_SIZE, out int val);
+                    ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.DdrMemorySize, out int val);
                     SystemInfoDdrE ddrSize = (SystemInfoDdrE)val;
                     Logger.Debug(string.Format("DDR Memory Size : {0}", ddrSize));
-                    if (ddrSize < SystemInfoDdrE.SYSTEM_INFO_DDR_2_5G)
+                    if (ddrSize < SystemInfoDdrE.Size2_5Gb)
                     {
                         Logger.Debug("preview-updater not running on this model (DDR is less than 2.5G)");
                         Exit();
@@ -296,7 +296,7 @@ namespace PreviewUpdater
             // Must exist before m_InitHandlers, because m_AddHandler schedules into it.
             timer = new Timer();
 
-            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.STBConfig_RKL_LAUNCHER_STD_AppList, this);
+            ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.LauncherList, this);
             m_InitHandlers();
 
             base.OnCreate();
@@ -323,7 +323,7 @@ namespace PreviewUpdater
         {
             Logger.Debug("OnTerminate");
 
-            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.STBConfig_RKL_LAUNCHER_STD_AppList, this);
+            ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.LauncherList, this);
             base.OnTerminate();
         }
 

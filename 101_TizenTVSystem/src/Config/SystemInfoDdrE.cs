@@ -7,5 +7,6 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoDdrE
     {
         Size1Gb = 1024,
+        Size2_5Gb = 2560,
     }
 }
