@@ -158,22 +158,22 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
     /// </summary>
     private void InitializeNetworkUiData()
     {
-      networkUiData.Add(NetworkUtil.EStatus.einvalid, ResourceNetwork.EUIType.emp);
-      networkUiData.Add(NetworkUtil.EStatus.edisableWifiStatus, ResourceNetwork.EUIType.OneWayCableAndWifiAndUnconfigureIp);
-      networkUiData.Add(NetworkUtil.EStatus.edisableWifiEthernet, ResourceNetwork.EUIType.OneWayCableAndEthernetAndUnconfigureIp);
-      networkUiData.Add(NetworkUtil.EStatus.edisableLanStatus, ResourceNetwork.EUIType.CableAndUnconfigureIp);
-      networkUiData.Add(NetworkUtil.EStatus.efailtoConnectCable, ResourceNetwork.EUIType.CableAndConnectionFailed);
-      networkUiData.Add(NetworkUtil.EStatus.eEthernetOnLy, ResourceNetwork.EUIType.CableAndSomeCapacity);
-      networkUiData.Add(NetworkUtil.EStatus.eWiFiOnLy, ResourceNetwork.EUIType.WifiAndSomeCapacity);
-      networkUiData.Add(NetworkUtil.EStatus.eWiFiandEthernet, ResourceNetwork.EUIType.CableAndWifiAndSomeCapacity);
-      networkUiData.Add(NetworkUtil.EStatus.econfigureStatus, ResourceNetwork.EUIType.CableAndIdentifyingWait);
-      networkUiData.Add(NetworkUtil.EStatus.econnectionStatus, ResourceNetwork.EUIType.CableAndWifiAndIdentifyingWait);
-      networkUiData.Add(NetworkUtil.EStatus.edhcpFailureStatus, ResourceNetwork.EUIType.DhcpFailure);
-      networkUiData.Add(NetworkUtil.EStatus.eWiFi5G, ResourceNetwork.EUIType.Wifi5GWithSomeCapacity);
-      networkUiData.Add(NetworkUtil.EStatus.eWiFi24G, ResourceNetwork.EUIType.Wifi24GandSomeCapacity);
-      networkUiData.Add(NetworkUtil.EStatus.eWifi5GOffLine, ResourceNetwork.EUIType.Wifi5GWithSomeCapacityNotConnectedToTheInternet);
-      networkUiData.Add(NetworkUtil.EStatus.eWifi24GOffLine, ResourceNetwork.EUIType.Wifi24GWithSomeCapacityNotConnectedToTheInternet);
-      networkUiData.Add(NetworkUtil.EStatus.eCableOffLine, ResourceNetwork.EUIType.CableWithSomeCapacityNotConnectedToTheInternet);
+      networkUiData.Add(NetworkUtil.EStatus.Checking, ResourceNetwork.EUIType.Checking);
+      networkUiData.Add(NetworkUtil.EStatus.WireConnected, ResourceNetwork.EUIType.ConnectedWire);
+      networkUiData.Add(NetworkUtil.EStatus.WireConnectedNoAccess, ResourceNetwork.EUIType.ConnectedNoAccessWire);
+      networkUiData.Add(NetworkUtil.EStatus.CellularConnected, ResourceNetwork.EUIType.ConnectedCellular);
+      networkUiData.Add(NetworkUtil.EStatus.Disconnected, ResourceNetwork.EUIType.DisconnectedNormal);
+      networkUiData.Add(NetworkUtil.EStatus.WifiVeryWeakConnected, ResourceNetwork.EUIType.ConnectedWifiVeryWeak);
+      networkUiData.Add(NetworkUtil.EStatus.WifiWeakConnected, ResourceNetwork.EUIType.ConnectedWifiWeak);
+      networkUiData.Add(NetworkUtil.EStatus.WifiMediumConnected, ResourceNetwork.EUIType.ConnectedWifiMidium);
+      networkUiData.Add(NetworkUtil.EStatus.WifiStrongConnected, ResourceNetwork.EUIType.ConnectedWifiStrong);
+      networkUiData.Add(NetworkUtil.EStatus.WifiVeryStrongConnected, ResourceNetwork.EUIType.ConnectedWifiVeryStrong);
+      networkUiData.Add(NetworkUtil.EStatus.WifiNoSignal, ResourceNetwork.EUIType.DisconnectedWifiNoSignal);
+      networkUiData.Add(NetworkUtil.EStatus.WifiVeryWeakNoAccess, ResourceNetwork.EUIType.DisconnectedWifiVeryWeak);
+      networkUiData.Add(NetworkUtil.EStatus.WifiWeakNoAccess, ResourceNetwork.EUIType.DisconnectedWifiWeak);
+      networkUiData.Add(NetworkUtil.EStatus.WifiMediumNoAccess, ResourceNetwork.EUIType.DisconnectedWifiMidium);
+      networkUiData.Add(NetworkUtil.EStatus.WifiStrongNoAccess, ResourceNetwork.EUIType.DisconnectedWifiStrong);
+      networkUiData.Add(NetworkUtil.EStatus.WifiVeryStrongNoAccess, ResourceNetwork.EUIType.DisconnectedWifiVeryStrong);
     }
 
     private void UpdateCurrentItemInformation()
@@ -202,7 +202,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         Logger.Debug("Wrong Network Mode: " + type.ToString());
         // A status missing from the map falls back to the empty look, so Elements[0] below always
         // exists.
-        Elements = new Element[] { new NetworkElement(this, ResourceNetwork.EUIType.emp, settingEnable) };
+        Elements = new Element[] { new NetworkElement(this, ResourceNetwork.EUIType.Checking, settingEnable) };
       }
 
       CurrentElement = Elements[0];

@@ -28,22 +28,6 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 			DisconnectedWifiVeryStrong,
 			DisconnectedWifiVeryWeak,
 			DisconnectedWifiWeak,
-			CableAndConnectionFailed,
-			CableAndIdentifyingWait,
-			CableAndSomeCapacity,
-			CableAndUnconfigureIp,
-			CableAndWifiAndIdentifyingWait,
-			CableAndWifiAndSomeCapacity,
-			CableWithSomeCapacityNotConnectedToTheInternet,
-			DhcpFailure,
-			OneWayCableAndEthernetAndUnconfigureIp,
-			OneWayCableAndWifiAndUnconfigureIp,
-			Wifi24GWithSomeCapacityNotConnectedToTheInternet,
-			Wifi24GandSomeCapacity,
-			Wifi5GWithSomeCapacity,
-			Wifi5GWithSomeCapacityNotConnectedToTheInternet,
-			WifiAndSomeCapacity,
-			emp,
 		}
 
 		public enum ETextType

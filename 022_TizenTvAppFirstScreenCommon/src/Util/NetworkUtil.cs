@@ -34,23 +34,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
             WifiWeakNoAccess,
             WifiMediumNoAccess,
             WifiStrongNoAccess,
-            WifiVeryStrongNoAccess,
-            einvalid,
-            edisableWifiStatus,
-            edisableWifiEthernet,
-            edisableLanStatus,
-            efailtoConnectCable,
-            eEthernetOnLy,
-            eWiFiOnLy,
-            eWiFiandEthernet,
-            econfigureStatus,
-            econnectionStatus,
-            edhcpFailureStatus,
-            eWiFi5G,
-            eWiFi24G,
-            eWifi5GOffLine,
-            eWifi24GOffLine,
-            eCableOffLine,
+            WifiVeryStrongNoAccess
         }
 
 
