@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Avoc.LibavocEnum;
@@ -18,13 +19,14 @@ namespace Tests
             return (int)mode;
         }
 
-        // The setting tile stands in the system group; focused, it opens its quick-settings row, picture mode first;
+        // The setting tile stands in the system group, right of the notification tile at the bar's left end; focused,
+        // it opens its quick-settings row, picture mode first;
         // Return on it sets the next mode through Avoc (the log of the stand-in) and the tile shows that mode.
         [Fact]
         public void SettingTileOpensItsQuickSettingsAndReturnSetsTheNextPictureMode()
         {
             string output = CompAmbientTests.RunFirstScreen("", "", $@", ""avoc"": {{ ""pictureMode"": {Standard}, ""pictureModes"": ""{Dynamic},{Standard},{Natural},{Movie}"" }}",
-                "[]", "wait 2000\nkey Left\nkey Left\nkey Left\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 3000\ndump\nexit\n");
+                "[]", "wait 2000\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 3000\ndump\nexit\n");
             string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
             Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", StandInRun.LastError);
