@@ -35,6 +35,8 @@ namespace Tests
             // The key focus is in the quick-settings row, on the picture mode tile showing Standard.
             Assert.Matches("FSLinearView name=\"AcceleratorPageView\\[[0-9]\\].List\" .* visible=true \\*", dumps[1]);
             Assert.Contains("Standard_PICTURE MODE_n.png", dumps[1]);
+            // The network quick setting shows device.json's connected Ethernet.
+            Assert.Contains("Network_lan_connected.png", dumps[1]);
             Assert.DoesNotContain("text=\"Natural\"", dumps[1]);
             Assert.Contains($"I/Avoc: set pictureMode={Natural}", StandInRun.LastError);
             Assert.Contains("Natural_PICTURE MODE_n.png", dumps[2]);
