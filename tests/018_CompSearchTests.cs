@@ -11,9 +11,9 @@ namespace Tests
         [Fact]
         public void ReturnOnTheSearchTileLaunchesTheSearchApp()
         {
-            FirstScreenRun.Run(FirstScreenRun.DeviceState(
+            FirstScreenRun.Run(CompSourceTests.DeviceState(
                 @", { ""id"": ""com.quavilor.tv.searchall"", ""package"": ""com.quavilor.tv.searchall"", ""label"": ""Search"" }", ""),
-                FirstScreenRun.Start + "key Right\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
+                CompSourceTests.HandOff, CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\n");
 
             Assert.Contains("ImplNUI.AddItem entity=s/search to parent=s/system.layer", StandInRun.LastError);
             Assert.Matches("I/AppManager: .*launch app=com.quavilor.tv.searchall .*enter_point=firstscreen", StandInRun.LastError);

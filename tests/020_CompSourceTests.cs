@@ -1,25 +1,18 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Runs FirstScreen from its bin/ with a device state and a one-app hand-off; puts back what the run wrote.</summary>
-    static class FirstScreenRun
+    [Collection("FirstScreen components")]
+    public class CompSourceTests
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
-        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
-        // Where a run writes outside the repository: the hand-off folder, the exception logs, the image downloads.
-        static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
+        // After the start: the bar's left end (the setting tile); the notification, source and search tiles follow it.
+        internal const string LeftEnd = "wait 1500\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n";
 
-        // The start request, then the bar's left end (the setting tile); the notification, source and search tiles follow it.
-        public const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 3000\n" +
-            "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n";
+        internal const string HandOff = @"[{""appId"":""t1Guide0001.Guide"",""appType"":""web"",""launcherApp"":""true"",""title"":""Guide"",""focusedIcon"":""/tmp/g.png"",""normalIcon"":""/tmp/g.png""}]";
 
-        public static string DeviceState(string apps, string sources) => @"{
+        internal static string DeviceState(string apps, string sources) => @"{
             ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" },
                       { ""id"": ""com.quavilor.tv.notification-app"", ""package"": ""com.quavilor.tv.notification-app"" }" + apps + @" ],
             ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
@@ -31,57 +24,6 @@ namespace Tests
             ""sources"": [" + sources + @"],
             ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
 
-        static IEnumerable<string> Entries(string dir) =>
-            Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
-
-        static string Missing(string path)
-        {
-            string missing = null;
-            for (var dir = new DirectoryInfo(path); dir != null && !dir.Exists; dir = dir.Parent)
-                missing = dir.FullName;
-            return missing;
-        }
-
-        /// <summary>Runs the commands; returns standard output (StandInRun.LastError holds the log).</summary>
-        public static string Run(string deviceState, string commands)
-        {
-            string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
-            string device = Path.GetTempFileName();
-            var before = new HashSet<string>(Written.SelectMany(Entries));
-            string[] missing = Written.Select(Missing).ToArray();
-            string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
-            try
-            {
-                File.WriteAllText(device, deviceState);
-                Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
-                File.WriteAllText(HandOff, @"[{""appId"":""t1Guide0001.Guide"",""appType"":""web"",""launcherApp"":""true"",""title"":""Guide"",""focusedIcon"":""/tmp/g.png"",""normalIcon"":""/tmp/g.png""}]");
-                if (Directory.Exists(data))
-                    Directory.Delete(data, true);
-                return StandInRun.Run(Program, commands, device);
-            }
-            finally
-            {
-                File.Delete(device);
-                if (Directory.Exists(data))
-                    Directory.Delete(data, true);
-                foreach (string entry in Written.SelectMany(Entries).Where(e => !before.Contains(e)).OrderByDescending(e => e.Length).ToList())
-                {
-                    if (File.Exists(entry))
-                        File.Delete(entry);
-                    else if (Directory.Exists(entry))
-                        Directory.Delete(entry, true);
-                }
-                foreach (string dir in missing.Where(d => d != null && Directory.Exists(d)))
-                    Directory.Delete(dir, true);
-                if (oldHandOff != null)
-                    File.WriteAllText(HandOff, oldHandOff);
-            }
-        }
-    }
-
-    [Collection("FirstScreen components")]
-    public class CompSourceTests
-    {
         static string Source(int type, string name, bool connected, string key = "") =>
             $@"{{ ""sourceType"": {type}, ""editName"": """", ""detectedName"": ""{name}"", ""iconPath"": """", ""uniqueKey"": ""{key}"", ""connectionState"": {(connected ? "true" : "false")}, ""powerState"": 1, ""mbrActivityIndex"": -2 }}";
 
@@ -92,8 +34,8 @@ namespace Tests
         {
             string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(14, "Old Player", false),
                 Source(56, "Media Server", true, "uuid:media-1"));
-            string output = FirstScreenRun.Run(FirstScreenRun.DeviceState("", sources),
-                FirstScreenRun.Start + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\nexit\n");
+            string output = FirstScreenRun.Run(DeviceState("", sources), HandOff,
+                LeftEnd + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\n");
 
             Assert.Contains("ImplNUI.AddItem entity=s/source to parent=s/system.layer", StandInRun.LastError);
             Assert.DoesNotContain("Can not alloc id : s/source", StandInRun.LastError);
