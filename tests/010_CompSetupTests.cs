@@ -13,10 +13,25 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class CompSetupTests
     {
+        // A TV without channels gets the live TV tile's setup layer (s/setup.layer@SetupTV) with its card "Set Up TV";
+        // key Right to the bar's end (the live TV tile starts the app layer, no app is in the hand-off) and key Up
+        // focus the card, and Return launches the setup wizard's TV setup.
+        [Fact]
+        public void LiveTvWithoutChannelsShowsTheSetUpTvCardThatLaunchesTheTvSetup()
+        {
+            string output = CompAmbientTests.RunFirstScreen(@", { ""id"": ""org.tizen.wizard"", ""package"": ""org.tizen.wizard"" }", "", "", "[]",
+                "wait 1000\nkey Right Right Right Right Right Right Right Right\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 500\nexit\n");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/setup.layer@SetupTV to parent=s/livetv@RF", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/setup.layer.preview@SetupTV to parent=s/setup.layer@SetupTV", StandInRun.LastError);
+            Assert.Contains("FSLinearView name=\"AcceleratorPageView[0].List\" pos=0,0 size=1920x320 visible=true *", output);
+            Assert.Matches("SetupPreviewView .*\n.*\n +FSTextLabel text=\"Set Up TV\"", output);
+            Assert.Matches("I/AppManager: .*launch app=org.tizen.wizard .*type=TV_SETUP", StandInRun.LastError);
+        }
+
         // A web app whose metadata says it has a setup preview would get the setup layer (s/setup.layer) while its
         // package's shared/res/SetupPreview.dll says so; the package has no such library here: the load fails, is
-        // logged, and the tile stays a plain web-app tile. It is the bar's last tile: key Right, as often as there are
-        // tiles before it, focuses it.
+        // logged, and the tile stays a plain web-app tile. It is the bar's last tile: key Right to the end focuses it.
         [Fact]
         public void SetupPreviewWithoutItsLibraryLeavesTheWebAppTilePlain()
         {
@@ -30,7 +45,7 @@ namespace Tests
                     $@", {{ ""id"": ""t3Setup0003.Setup"", ""root"": ""{root}"" }}",
                     @", ""webApps"": { ""t3Setup0003.Setup"": { ""tizen_app_id"": ""t3Setup0003.Setup"", ""app_title"": ""Setup"", ""package_name"": ""t3Setup0003.Setup"" } }",
                     @"[{""appId"":""t3Setup0003.Setup"",""appType"":""web"",""launcherApp"":""true"",""title"":""Setup"",""focusedIcon"":""/tmp/s.png"",""normalIcon"":""/tmp/s.png""}]",
-                    "key Right\nkey Right\nkey Right\nwait 500\ndump\nexit\n");
+                    "key Right Right Right Right Right Right Right Right\nwait 500\ndump\nexit\n");
 
                 Assert.Matches("LoadDllComponents.* - ID:.*s/setup.layer, s/setup.layer.preview, ", StandInRun.LastError);
                 Assert.Contains("Exception  t3Setup0003.Setup: System.IO.FileNotFoundException", StandInRun.LastError);
