@@ -61,7 +61,8 @@ namespace Tests
         }
 
         // A set-top box on HDMI 1 run over IP (device.settop.json): its function tile sends the key to the box's
-        // remote-key service; with the service not there, the failed request is only logged.
+        // remote-key service (the bar: the antenna tile, then the box's); with the service not there, the failed
+        // request is only logged.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -82,7 +83,7 @@ namespace Tests
             }
             try
             {
-                RunBar(Start + "key Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1500\nexit\n",
+                RunBar(Start + "key Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1500\nexit\n",
                     Path.Combine(StandInRun.RepoRoot, "stubs/device.settop.json"));
 
                 Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.http@HDMI1.Home", StandInRun.LastError);
