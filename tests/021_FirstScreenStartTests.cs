@@ -90,7 +90,7 @@ namespace Tests
 
                 string output = StandInRun.Run(Program,
                     "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\ndump\n" +
-                    "key Right\ndump\nkey Return\nwait 500\nkey Right\ndump\nkey Return\nwait 500\nexit\n", device);
+                    "key Right\nkey Right\ndump\nkey Return\nwait 500\nkey Right\ndump\nkey Return\nwait 500\nexit\n", device);
                 string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
                 Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true *", output);
@@ -98,7 +98,8 @@ namespace Tests
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", output);
                 foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen", "s/notification to parent=s/system.layer" })
                     Assert.Contains("ImplNUI.AddItem entity=" + builtIn, StandInRun.LastError);
-                // The focus starts on the notification tile (the plug-in) and moves right along the bar.
+                // The focus starts on the notification tile (the plug-in) and moves right along the bar, past the live
+                // TV tile, the app row's first.
                 Assert.Equal(new[] { "s/notification", "d/webapp@t1Guide0001.Guide", "d/webapp@t2News0002.News" }, dumps.Skip(1).Select(FocusedTile));
                 // An installed web app is launched through the web-app service, one not installed opens its store page.
                 Assert.Contains("I/WebAppService: launch app=t1Guide0001.Guide", StandInRun.LastError);
