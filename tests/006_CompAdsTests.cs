@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Components.Ads;
@@ -16,30 +14,15 @@ namespace Tests
         [Fact]
         public void AdsTileFollowsTheStoreSwitchAndShowsTheAdServiceAnswer()
         {
-            var server = new ProcessStartInfo("python3") { RedirectStandardOutput = true, RedirectStandardError = true };
-            server.ArgumentList.Add(Path.Combine(StandInRun.RepoRoot, "stubs/StoreServer/store_server.py"));
-            using (var store = Process.Start(server))
-            {
-                string device = null;
-                try
-                {
-                    string address = store.StandardOutput.ReadLine().Replace("listening on ", "");
-                    device = PlugInStart.Device(d => d["vconf"]["rtc/db/comss/gpmurl/store"] = address);
-                    string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\npause\nwait 1000\nresume\nwait 1500\ndump\nexit\n");
+            string output = FirstScreenRun.Run(PlugInDevice.State(d => d["vconf"]["rtc/db/comss/gpmurl/store"] = "{store}"), "[]",
+                "pause\nwait 1000\nresume\nwait 1500\ndump\n");
 
-                    Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 0,\"param_reqs_cat\": \"Featured\"", StandInRun.LastError);
-                    Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 2,\"param_click_id\": -1,\"param_reqs_adid\": \"7001\"}", StandInRun.LastError);
-                    Assert.Contains("ImplNUI.AddItem entity=s/ads.layer@ADS_PREVIEW11", StandInRun.LastError);
-                    Assert.Contains("ImplNUI.AddItem entity=s/ads.layer.preview@ADS_PREVIEW12", StandInRun.LastError);
-                    Assert.Contains("AdsLauncherView name=\"s/ads\"", output);
-                }
-                finally
-                {
-                    store.Kill();
-                    if (device != null)
-                        File.Delete(device);
-                }
-            }
+            Assert.Contains("store: GET /store/firstscreen/v2/home -> 200", FirstScreenRun.StoreLog);
+            Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 0,\"param_reqs_cat\": \"Featured\"", StandInRun.LastError);
+            Assert.Contains("I/AdAgent: execute {\"param_exec_type\": 2,\"param_click_id\": -1,\"param_reqs_adid\": \"7001\"}", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/ads.layer@ADS_PREVIEW11", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/ads.layer.preview@ADS_PREVIEW12", StandInRun.LastError);
+            Assert.Contains("AdsLauncherView name=\"s/ads\"", output);
         }
 
         // The ads tile asks the ad service only after the store's home configuration has switched ads on: with no
@@ -47,21 +30,14 @@ namespace Tests
         [Fact]
         public void AdsTileStaysHiddenWhileTheStoreHasNotSwitchedAdsOn()
         {
-            string device = PlugInStart.Device(d => d["vconf"].AsObject().Remove("rtc/db/comss/gpmurl/store"));
-            try
-            {
-                string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\npause\nwait 500\nresume\nwait 1500\ndump\nexit\n");
+            string output = FirstScreenRun.Run(PlugInDevice.State(d => d["vconf"].AsObject().Remove("rtc/db/comss/gpmurl/store")), "[]",
+                "pause\nwait 500\nresume\nwait 1500\ndump\n");
 
-                Assert.Contains("ImplNUI.AddItem entity=s/ads to parent=s/system.layer", StandInRun.LastError);
-                Assert.Equal(2, StandInRun.LastError.Split("ReqeustAdsData failed make visible as false").Length - 1);
-                Assert.Contains("GetHttpRequestData", StandInRun.LastError.Substring(StandInRun.LastError.IndexOf("GUI Hide")));
-                Assert.DoesNotContain("I/AdAgent: execute", StandInRun.LastError);
-                Assert.DoesNotContain("name=\"s/ads", output);
-            }
-            finally
-            {
-                File.Delete(device);
-            }
+            Assert.Contains("ImplNUI.AddItem entity=s/ads to parent=s/system.layer", StandInRun.LastError);
+            Assert.Equal(2, StandInRun.LastError.Split("ReqeustAdsData failed make visible as false").Length - 1);
+            Assert.Contains("GetHttpRequestData", StandInRun.LastError.Substring(StandInRun.LastError.IndexOf("GUI Hide")));
+            Assert.DoesNotContain("I/AdAgent: execute", StandInRun.LastError);
+            Assert.DoesNotContain("name=\"s/ads", output);
         }
 
         // The service's answer: only the first launcher ad counts, and its ad id goes to every preview; previews

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.Json.Nodes;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Components.Demo;
@@ -16,7 +15,7 @@ namespace Tests
         public void DemoTileAppearsWhenTheFlagFileIsOnTheUsbDrive()
         {
             string usb = Directory.CreateTempSubdirectory("usb").FullName;
-            string device = PlugInStart.Device(d =>
+            string device = PlugInDevice.State(d =>
             {
                 d["vconf"]["db/first_screen/mount_path_name"] = "DemoCheck";
                 d["usbData"]["usb1"]["devicePath"] = usb;
@@ -24,7 +23,7 @@ namespace Tests
             try
             {
                 File.WriteAllText(Path.Combine(usb, "DemoCheck-demo"), "");
-                string output = PlugInStart.Run(device, PlugInStart.Start + "wait 14000\ndump\nexit\n");
+                string output = FirstScreenRun.Run(device, "[]", "wait 12500\ndump\n");
 
                 Assert.Contains("ImplNUI.InsertItem entity=d/demo to parent=s/app.layer", StandInRun.LastError);
                 Assert.Contains("ImplNUI.AddItem entity=d/demo.layer to parent=d/demo", StandInRun.LastError);
@@ -33,7 +32,6 @@ namespace Tests
             finally
             {
                 Directory.Delete(usb, true);
-                File.Delete(device);
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -11,59 +10,14 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Runs FirstScreen (021) from its package on a first start, with the default device state changed as a test needs.</summary>
-    static class PlugInStart
+    /// <summary>The default device state (stubs/device.json) changed as a test of the ads, music ID or demo tile needs.</summary>
+    static class PlugInDevice
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
-        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
-        public const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\n";
-        // Where a run writes outside the repository: the hand-off folder, the exception logs, the image downloads.
-        static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
-
-        static IEnumerable<string> Entries(string dir) =>
-            Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
-
-        /// <summary>The device state file: stubs/device.json changed by edit.</summary>
-        public static string Device(Action<JsonObject> edit)
+        public static string State(Action<JsonObject> edit)
         {
             var device = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"))).AsObject();
             edit(device);
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, device.ToJsonString());
-            return file;
-        }
-
-        /// <summary>Runs the program with the commands; the log is then in StandInRun.LastError. What the run wrote is removed.</summary>
-        public static string Run(string device, string commands)
-        {
-            string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
-            var before = new HashSet<string>(Written.SelectMany(Entries));
-            string[] missing = Written.Select(w => { string m = null; for (var d = new DirectoryInfo(w); d != null && !d.Exists; d = d.Parent) m = d.FullName; return m; }).ToArray();
-            string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
-                File.WriteAllText(HandOff, "[]");
-                if (Directory.Exists(data))
-                    Directory.Delete(data, true);
-                return StandInRun.Run(Program, commands, device);
-            }
-            finally
-            {
-                if (Directory.Exists(data))
-                    Directory.Delete(data, true);
-                foreach (string entry in Written.SelectMany(Entries).Where(e => !before.Contains(e)).OrderByDescending(e => e.Length).ToList())
-                {
-                    if (File.Exists(entry))
-                        File.Delete(entry);
-                    else if (Directory.Exists(entry))
-                        Directory.Delete(entry, true);
-                }
-                foreach (string dir in missing.Where(d => d != null && Directory.Exists(d)))
-                    Directory.Delete(dir, true);
-                if (oldHandOff != null)
-                    File.WriteAllText(HandOff, oldHandOff);
-            }
+            return device.ToJsonString();
         }
     }
 
@@ -75,7 +29,8 @@ namespace Tests
         [Fact]
         public void MusicIdLayerShowsTheSongTheRecogniserSends()
         {
-            string device = PlugInStart.Device(d => d["musicRecognised"] = new JsonArray(new JsonObject { ["songTitle"] = "Night Ferry by The Test Quartet" }));
+            string device = Path.GetTempFileName();
+            File.WriteAllText(device, PlugInDevice.State(d => d["musicRecognised"] = new JsonArray(new JsonObject { ["songTitle"] = "Night Ferry by The Test Quartet" })));
             var helper = new ProcessStartInfo("python3") { RedirectStandardOutput = true, RedirectStandardError = true };
             helper.ArgumentList.Add(Path.Combine(StandInRun.RepoRoot, "stubs/MusicHelper/music_helper.py"));
             helper.Environment["TV_DEVICE_JSON"] = device;
@@ -84,7 +39,7 @@ namespace Tests
                 try
                 {
                     Assert.StartsWith("listening on ws://127.0.0.1:9012", recogniser.StandardOutput.ReadLine());
-                    string output = PlugInStart.Run(device, PlugInStart.Start + "wait 1500\nkey Left\nwait 1000\ndump\nexit\n");
+                    string output = FirstScreenRun.Run(File.ReadAllText(device), "[]", "key Left\nwait 1000\ndump\n");
 
                     Assert.Contains("ImplNUI.AddItem entity=s/musicid.layer to parent=s/search", StandInRun.LastError);
                     Assert.Contains("ImplNUI.AddItem entity=s/musicid.layer.musiciditem@MUSICID_ITEM to parent=s/musicid.layer", StandInRun.LastError);
