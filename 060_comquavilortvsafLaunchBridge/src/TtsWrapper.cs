@@ -28,7 +28,7 @@ namespace com.quavilor.tv.safLaunchBridge
         {
             LaunchBridgeLogger.Log("");
 
-            client.CurrentMode = Mode.Screenreader;
+            client.CurrentMode = Mode.ScreenReader;
             // The state is cached here and refreshed only by TtsStateChanged, so Run reads this
             // copy, not the client.
             currentState = client.CurrentState;

@@ -6,13 +6,11 @@ using Tizen.TV.Service;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.UB.Extension;
-using Tizen.TV.UB.Utility;
 using Tizen.Uix.Tts;
 using LitJson;
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using UBExtension;
 
 
 /// <namespace>com.quavilor.tv.safLaunchBridge</namespace>
@@ -603,7 +601,7 @@ namespace com.quavilor.tv.safLaunchBridge
                 dataBundle["func"] = strfunc;
                 dataBundle["params"] = paramData;
 
-                WebsocketConnection.SendAsync(dataBundle.ToString(), null);
+                WebsocketConnection.SendAsync(dataBundle.ToJson(), null);
 
                 AppControl appControl = new AppControl();
                 appControl.ApplicationId = "org.tizen.tv-viewer";

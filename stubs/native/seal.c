@@ -681,10 +681,26 @@ int StartConnect(const char *app_id, seal_cb init, seal_cb message, seal_cb erro
 
 int GetWebsocketConnectStatus(void) { return connected; }
 
+/* The browser side of the launch bridge (060), the peer its messages go to: a popup's result (LaunchHelper without a
+   function) and a tune request (module TUNE). It has them once they are sent, answers nothing, and logs them. */
+static int to_browser(const char *text)
+{
+    char *module = member_or(text, "module", ""), *func = member_or(text, "func", "");
+    int browser = (!strcmp(module, "LaunchHelper") && !*func) || !strcmp(module, "TUNE");
+    if (browser) {
+        fprintf(stderr, "I/Browser: received %s\n", text);
+        fflush(stderr);
+    }
+    free(module), free(func);
+    return browser;
+}
+
 int SendMessage(const char *text)
 {
     if (!connected || !text)
         return 0;
+    if (to_browser(text))
+        return 1;
     struct msg *m = calloc(1, sizeof *m);
     m->text = strdup(text);
     pthread_mutex_lock(&lock);

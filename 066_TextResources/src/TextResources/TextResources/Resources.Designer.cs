@@ -4514,5 +4514,77 @@ namespace TextResources.TextResources {
                 return ResourceManager.GetString("COM_TV_SID_MIX_SECONDS", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error.
+        /// </summary>
+        public static string COM_SID_ERROR_KR_ERROR {
+            get {
+                return ResourceManager.GetString("COM_SID_ERROR_KR_ERROR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PIN.
+        /// </summary>
+        public static string COM_SID_PIN {
+            get {
+                return ResourceManager.GetString("COM_SID_PIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter your PIN. (Default: 0000).
+        /// </summary>
+        public static string COM_SID_ENTER_YOUR_PIN_DEFAULT_0000 {
+            get {
+                return ResourceManager.GetString("COM_SID_ENTER_YOUR_PIN_DEFAULT_0000", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot change channel..
+        /// </summary>
+        public static string COM_TV_SID_CANNOT_CHANGE_CHANNEL {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_CANNOT_CHANGE_CHANNEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No stored channels..
+        /// </summary>
+        public static string COM_TV_SID_NO_STORED_CHANNELS {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_NO_STORED_CHANNELS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PIN you entered is incorrect. Try again..
+        /// </summary>
+        public static string COM_TV_SID_NAGSAM_PIN_ENTERED_INCORRECT_TRY_AGAIN {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_NAGSAM_PIN_ENTERED_INCORRECT_TRY_AGAIN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        public static string UID_CANCEL {
+            get {
+                return ResourceManager.GetString("UID_CANCEL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        public static string UID_OK {
+            get {
+                return ResourceManager.GetString("UID_OK", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,60 @@
+using Xunit;
+
+namespace Tests
+{
+    public class LaunchBridgeTests
+    {
+        const string Bridge = "060_comquavilortvsafLaunchBridge/bin/Debug/net10.0/com.quavilor.tv.safLaunchBridge.dll";
+        const string Default = "http://tizen.org/appcontrol/operation/default";
+        const string Login = "wait 1000\nappcontrol " + Default + " popup_detail=LOGIN title=Sign_in desc=Sign_in_to_watch button1=Later button2=Sign_in\n";
+
+        // A preview's payload: its "values" is the JSON text of the fields the bridge reads.
+        static string PayLoad(string values) => "PayLoad={\"values\":\"" + values.Replace("\"", "\\\"") + "\"}";
+
+        [Fact]
+        public void LoginPopupShowsTwoButtonsAndReturnSendsTheFocusedButtonToTheBrowser()
+        {
+            string output = StandInRun.Run(Bridge, Login + "dump\nkey Right\nkey Return\nwait 300\nexit\n");
+
+            Assert.Contains("TextLabel name=\"button text\" text=\"Later\"", output);
+            Assert.Contains("TextLabel name=\"button text\" text=\"Sign_in\"", output);
+            Assert.Contains("TextLabel text=\"Sign_in_to_watch\"", output);
+            Assert.Contains("\"module\":\"LaunchHelper\",\"popup\":\"LOGIN\",\"button\":2}", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void BackSendsReturnToTheBrowserAndEnds()
+        {
+            StandInRun.Run(Bridge, Login + "key XF86Back\nwait 300\nexit\n");
+
+            Assert.Contains("\"module\": \"LaunchHelper\",\"popup\": \"RETURN\"}", StandInRun.LastError);
+            Assert.Contains("ExitProgram", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void PreviewDeepLinkLaunchesTheBrowseAppWithItsValue()
+        {
+            StandInRun.Run(Bridge, "wait 1500\nexit\n", null, Default,
+                PayLoad("{\"DeepLink_Type\":\"Detail\",\"Value\":\"movie-42\",\"content_rating\":\"\"}"));
+
+            Assert.Contains("launch app=com.quavilor.tv.UniversalBrowse operation= uri= DeepLink_Type=Detail CallerId=com.quavilor.tv.safLaunchBridge Value=movie-42", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void TunePayloadSendsTheChannelToTheBrowserAndLaunchesTheTvViewer_AMissingKeyIsAPayloadError()
+        {
+            const string tune = "\"DeepLink_Type\":\"\",\"content_rating\":\"\",\"action\":\"tune\",\"actionType\":\"TUNER_REQUEST\",\"channelNum\":\"9-1\",\"source\":\"0\",\"callerid\":\"x\"";
+
+            StandInRun.Run(Bridge, "wait 1500\nexit\n", null, Default, PayLoad("{" + tune + ",\"programSourceId\":\"\"}"));
+
+            Assert.Contains("\"module\":\"TUNE\",\"func\":\"setChannel\",\"params\":{\"major\":9,\"minor\":1}}", StandInRun.LastError);
+            Assert.Contains("launch app=org.tizen.tv-viewer", StandInRun.LastError);
+
+            StandInRun.Run(Bridge, "wait 1500\nexit\n", null, Default, PayLoad("{" + tune + "}"));
+
+            Assert.Contains("PAYLOAD has error", StandInRun.LastError);
+            Assert.DoesNotContain("launch app=org.tizen.tv-viewer", StandInRun.LastError);
+            Assert.Contains("ExitProgram", StandInRun.LastError);
+        }
+    }
+}
