@@ -93,6 +93,26 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     return "UID_QUICK_SETTINGS";
                 case EVoiceId.ToastMessage:
                     return "TV_SID_FIRST_SCREEN_SET_MENU_NAME_CHANGE_SETTING_PICTURE_MODE";
+                // The tree names no voice command of the layer's own for these (the tiles select with theirs): each
+                // goes by its own name.
+                case EVoiceId.PictureMode:
+                case EVoiceId.SoundMode:
+                case EVoiceId.SoundOutput:
+                case EVoiceId.Subtitle:
+                case EVoiceId.AudioLanguage:
+                case EVoiceId.Network:
+                case EVoiceId.StoreDemo:
+                case EVoiceId.SleepTimer:
+                case EVoiceId.Pip:
+                case EVoiceId.GameMode:
+                case EVoiceId.Settings:
+                case EVoiceId.AllSettings:
+                case EVoiceId.BlockProgram:
+                case EVoiceId.TimeSetting:
+                case EVoiceId.ChannelAdd:
+                case EVoiceId.DidYouMean:
+                case EVoiceId.Ack:
+                    return voiceId.ToString();
                 // Only reachable for values cast from outside the enum; callers get an empty
                 // string and must handle it.
                 default:
