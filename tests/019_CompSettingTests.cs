@@ -1,6 +1,9 @@
+using System.Linq;
+using System.Reflection;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.Tv.App.FirstScreen.Components.Setting;
+using Tizen.Tv.App.FirstScreen.Presentation;
 using Xunit;
 
 namespace Tests
@@ -16,13 +19,14 @@ namespace Tests
             return (int)mode;
         }
 
-        // The setting tile stands in the system group; focused, it opens its quick-settings row, picture mode first;
+        // The setting tile stands in the system group, right of the notification tile at the bar's left end; focused,
+        // it opens its quick-settings row, picture mode first;
         // Return on it sets the next mode through Avoc (the log of the stand-in) and the tile shows that mode.
         [Fact]
         public void SettingTileOpensItsQuickSettingsAndReturnSetsTheNextPictureMode()
         {
             string output = CompAmbientTests.RunFirstScreen("", "", $@", ""avoc"": {{ ""pictureMode"": {Standard}, ""pictureModes"": ""{Dynamic},{Standard},{Natural},{Movie}"" }}",
-                "[]", "wait 2000\nkey Left\nkey Left\nkey Left\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 3000\ndump\nexit\n");
+                "[]", "wait 2000\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\ndump\nkey Return\nwait 3000\ndump\nexit\n");
             string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
             Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", StandInRun.LastError);
@@ -31,6 +35,8 @@ namespace Tests
             // The key focus is in the quick-settings row, on the picture mode tile showing Standard.
             Assert.Matches("FSLinearView name=\"AcceleratorPageView\\[[0-9]\\].List\" .* visible=true \\*", dumps[1]);
             Assert.Contains("Standard_PICTURE MODE_n.png", dumps[1]);
+            // The network quick setting shows device.json's connected Ethernet.
+            Assert.Contains("Network_lan_connected.png", dumps[1]);
             Assert.DoesNotContain("text=\"Natural\"", dumps[1]);
             Assert.Contains($"I/Avoc: set pictureMode={Natural}", StandInRun.LastError);
             Assert.Contains("Natural_PICTURE MODE_n.png", dumps[2]);
@@ -46,8 +52,11 @@ namespace Tests
         public void ReturnSetsTheNextModeOfTheList(int current, int next)
         {
             int previous = PictureMode();
+            FieldInfo backEnd = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            object previousBackEnd = backEnd.GetValue(null);
             try
             {
+                BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
                 Avocd.AvocSetPictureMode((AvocPictureModee)current, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                 var tile = new CompSettingPictureMode(null, "");
                 tile.OnSelected(tile.CurrentElement);
@@ -55,6 +64,7 @@ namespace Tests
             }
             finally
             {
+                backEnd.SetValue(null, previousBackEnd);
                 Avocd.AvocSetPictureMode((AvocPictureModee)previous, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
             }
         }
