@@ -50,7 +50,10 @@ class StoreHandler(BaseHTTPRequestHandler):
         self.send_header("Content-Type", "application/json; charset=utf-8")
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
-        self.wfile.write(body)
+        try:
+            self.wfile.write(body)
+        except (BrokenPipeError, ConnectionResetError):
+            pass  # the program went away before the answer was read
         print(f"store: GET {path} -> {status}", file=sys.stderr, flush=True)
 
     def log_message(self, format, *args):
