@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal WebAppIssueLogger()
             {
-                Application app = Application.Current;
+                Tizen.Applications.Application app = Tizen.Applications.Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;
@@ -167,7 +167,7 @@ namespace Tizen.TV.Service.Adinfo
 
             internal UuidManager()
             {
-                Application app = Application.Current;
+                Tizen.Applications.Application app = Tizen.Applications.Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo ai = app.ApplicationInfo;

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using Xunit;
+using Vconf = Tizen.TV.System.Vconf;
+
+namespace Tests
+{
+    public class CoBACoreTests
+    {
+        static readonly object started = Start();
+
+        // The core logs through its logger, whose error lines wait for the logger's thread: start it as the program does
+        // (after the platform, which finds the device libraries the logger's threads name themselves through).
+        static object Start()
+        {
+            Assert.NotNull(Tizen.Applications.PackageManager.GetPackage("com.quavilor.tv.coba"));
+            FSLogger.Initialize("com.quavilor.tv.coba", "CoBA");
+            return new object();
+        }
+
+        public CoBACoreTests()
+        {
+            Assert.NotNull(started);
+        }
+
+        // A class registered again replaces the first only with a higher version; an equal or lower one is refused.
+        [Fact]
+        public void ComponentVersionHigherReplacesEqualOrLowerRefused()
+        {
+            var cvm = new ComponentVersionManager();
+            DelegateFork first = (parent, id) => null;
+            DelegateFork second = (parent, id) => null;
+
+            Assert.True(cvm.Add("s/x", new ComponentAgent(first, 1)));
+            Assert.False(cvm.Add("s/x", new ComponentAgent(second, 1)));
+            Assert.Same(first, cvm.Data("s/x"));
+            Assert.True(cvm.Add("s/x", new ComponentAgent(second, 2)));
+            Assert.Same(second, cvm.Data("s/x"));
+            Assert.False(cvm.Add("s/x", new ComponentAgent(first, 1)));
+            Assert.Same(second, cvm.Data("s/x"));
+        }
+
+        // A key the core names in another spelling reaches its declared twin's vconf entry; a key added for CoBA
+        // keeps an entry of its own; system-info keys read the device and cannot be written.
+        [Fact]
+        public void ConfigKeysReachTheirVconfEntries()
+        {
+            var config = FSConfigAdapter.GetInstance();
+            Assert.True(config.SetConfigStr(FSConfigAdapter.StrKey.LastService, "org.tizen.tv-viewer"));
+            Assert.Equal("org.tizen.tv-viewer", Vconf.GetString("memory/volt/last_service"));
+            Assert.True(config.SetConfigInt(FSConfigAdapter.IntKey.MSOCONFIG, 3));
+            Vconf.GetInt("db/coba/msoconfig", out int mso);
+            Assert.Equal(3, mso);
+            Assert.True(config.GetConfigStr(FSConfigAdapter.StrKey.FirstScreenType, out string type));
+            Assert.Equal("com.quavilor.tv.coba", type);
+            Assert.False(config.SetConfigStr(FSConfigAdapter.StrKey.PluginPath, "plugins"));
+            Assert.False(config.SetConfigInt(FSConfigAdapter.IntKey.CountrySetting, 1));
+        }
+
+        class QueueContext : SynchronizationContext
+        {
+            public readonly List<(SendOrPostCallback, object)> Posts = new List<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => Posts.Add((d, state));
+        }
+
+        // The app row's edits: insert after a tile (at the front when that tile is unknown), move by index, rename
+        // only a known tile, remove; the saved cache holds the row in that order.
+        [Fact]
+        public void AppRowEditsKeepOrderAndAreSaved()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            FSEventManager.Initialize();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            DB.Initialize("com.quavilor.tv.coba", null);
+            Directory.CreateDirectory(DB.PATH_DATA);
+            try
+            {
+                var cache = new AppLayerCache(null);
+                cache.AddComponent("d/webapp@a");
+                cache.AddComponent("d/webapp@c");
+                cache.InsertComponent("d/webapp@a", "d/webapp@b");
+                cache.InsertComponent("d/webapp@unknown", "s/livetv@RF");
+                Assert.Equal(new[] { "s/livetv@RF", "d/webapp@a", "d/webapp@b", "d/webapp@c" }, cache.AppList());
+                cache.MoveComponent(0, 3);
+                cache.RenameComponent("d/webapp@b", "d/webapp@B");
+                cache.RenameComponent("d/webapp@missing", "d/webapp@x");
+                cache.RemoveComponent("d/webapp@c");
+                var row = new[] { "d/webapp@a", "d/webapp@B", "s/livetv@RF" };
+                Assert.Equal(row, cache.AppList());
+
+                foreach (var (callback, state) in context.Posts.ToArray())
+                    callback(state);
+                Assert.Equal(row, new AppLayerCache(null).AppList());
+            }
+            finally
+            {
+                Directory.Delete("/home/owner/apps_rw/com.quavilor.tv.coba", true);
+            }
+        }
+    }
+}
