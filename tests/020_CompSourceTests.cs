@@ -1,0 +1,58 @@
+using System;
+using Tizen.Tv.App.FirstScreen.Manager.Source;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("FirstScreen components")]
+    public class CompSourceTests
+    {
+        // After the start: the bar's left end (the setting tile); the notification, source and search tiles follow it.
+        internal const string LeftEnd = "wait 1500\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n";
+
+        internal const string HandOff = @"[{""appId"":""t1Guide0001.Guide"",""appType"":""web"",""launcherApp"":""true"",""title"":""Guide"",""focusedIcon"":""/tmp/g.png"",""normalIcon"":""/tmp/g.png""}]";
+
+        internal static string DeviceState(string apps, string sources) => @"{
+            ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" },
+                      { ""id"": ""com.quavilor.tv.notification-app"", ""package"": ""com.quavilor.tv.notification-app"" }" + apps + @" ],
+            ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
+                          { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
+            ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
+                       ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
+                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"" },
+            ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
+            ""sources"": [" + sources + @"],
+            ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
+
+        static string Source(int type, string name, bool connected, string key = "") =>
+            $@"{{ ""sourceType"": {type}, ""editName"": """", ""detectedName"": ""{name}"", ""iconPath"": """", ""uniqueKey"": ""{key}"", ""connectionState"": {(connected ? "true" : "false")}, ""powerState"": 1, ""mbrActivityIndex"": -2 }}";
+
+        // The source tile's row lists the connected sources of the source service; choosing a network source switches
+        // to it through the service, by its unique key.
+        [Fact]
+        public void SourceRowListsConnectedSourcesAndChoosingOneSwitchesTheTvToIt()
+        {
+            string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(14, "Old Player", false),
+                Source(56, "Media Server", true, "uuid:media-1"));
+            string output = FirstScreenRun.Run(DeviceState("", sources), HandOff,
+                LeftEnd + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\n");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/source to parent=s/system.layer", StandInRun.LastError);
+            Assert.DoesNotContain("Can not alloc id : s/source", StandInRun.LastError);
+            foreach (string title in new[] { "TV", "Game Console", "Media Server" })
+                Assert.Contains($"FSTextLabel text=\"{title}\"", output);
+            Assert.DoesNotContain("Old Player", output);
+            Assert.Contains("I/SourceService: connect source=56 unique_key=uuid:media-1", StandInRun.LastError);
+        }
+
+        // A network source is switched to by its unique key, so one without is refused; a type no strategy takes is too.
+        [Theory]
+        [InlineData(ESourceType.DLNA, "Invalid Request")]
+        [InlineData(ESourceType.PLAYBACK, "Invalid Source Type")]
+        public void SourceChangeRefusesANetworkSourceWithoutKeyAndAnUnknownType(ESourceType type, string message)
+        {
+            var e = Assert.Throws<Exception>(() => SourceChangeContext.ChangeSource(new SourceInfo { SourceType = type }));
+            Assert.Equal(message, e.Message);
+        }
+    }
+}
