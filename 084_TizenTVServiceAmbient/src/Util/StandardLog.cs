@@ -1,5 +1,5 @@
 using System;
-using global::System.Runtime.CompilerServices;
+using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.Ambient.Util
 {
