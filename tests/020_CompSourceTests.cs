@@ -1,4 +1,5 @@
 using System;
+using Tizen.Tv.App.FirstScreen.Components.Source;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Xunit;
 
@@ -43,6 +44,14 @@ namespace Tests
                 Assert.Contains($"FSTextLabel text=\"{title}\"", output);
             Assert.DoesNotContain("Old Player", output);
             Assert.Contains("I/SourceService: connect source=56 unique_key=uuid:media-1", StandInRun.LastError);
+        }
+
+        // The name and icon a source change hands on (to the TV viewer, the edit menu) are the table's full paths, once.
+        [Fact]
+        public void SourceResourceWithFullPathIsTheTablesPathOnce()
+        {
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.EComponentType.SourcePreview, "HDMI1", out var info);
+            Assert.Equal(ResourceSource.BasePath() + "Resource/source/accelerator/default/r_icon_device_l_hdmi1.png", info.Item2);
         }
 
         // A network source is switched to by its unique key, so one without is refused; a type no strategy takes is too.

@@ -1209,22 +1209,21 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         }
 
         /// <summary>
-        /// The table entries already begin with BASE_PATH, so prefixing again yields BASE_PATH
-        /// twice. Item5 also gets the prefix even when it holds a resource name.
+        /// The table entries already begin with BASE_PATH, so the paths are handed on as they stand
+        /// (full paths); Item5 is handed on raw.
         /// </summary>
         public static void GetResourceInfoWithFullPath(EComponentType type, string key, out Tuple<string, string, string, string, string> info)
         {
-            string basePath = Common.ResourceBase.BASE_PATH;
             var itemInfo = new Tuple<EComponentType, string>(type, key);
             Tuple<string, string, string, string, string> resourceInfo;
             resourceTable.TryGetValue(itemInfo, out resourceInfo);
             if (resourceInfo != null) {
                 info = new Tuple<string, string, string, string, string>(
                     ResourceHelper.Text(resourceInfo.Item1),
-                    (resourceInfo.Item2 != null) ? (basePath + resourceInfo.Item2) : null,
-                    (resourceInfo.Item3 != null) ? (basePath + resourceInfo.Item3) : null,
-                    (resourceInfo.Item4 != null) ? (basePath + resourceInfo.Item4) : null,
-                    (resourceInfo.Item5 != null) ? (basePath + resourceInfo.Item5) : null
+                    resourceInfo.Item2,
+                    resourceInfo.Item3,
+                    resourceInfo.Item4,
+                    resourceInfo.Item5
                 );
             } else {
                 info = null;
