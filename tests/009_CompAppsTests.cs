@@ -40,21 +40,21 @@ namespace Tests
         const string ToTheBar = "wait 6000\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\n";
 
         static void Added(string entity, string parent) =>
-            Assert.Contains($"ImplNUI.AddItem entity={entity} to parent={parent}", FirstScreenStoreRun.Log);
+            Assert.Contains($"ImplNUI.AddItem entity={entity} to parent={parent}", FirstScreenRun.Log);
 
         // The apps panel holds the store's recommended apps; Return on the first launches it, and it turns recent.
         [Fact]
         public void AppsPanelShowsTheStoresRecommendationsAndLaunchesOne()
         {
-            string output = FirstScreenStoreRun.Run(DeviceState(Connected), HandOff,
+            string output = FirstScreenRun.Run(DeviceState(Connected), HandOff,
                 "wait 5000\nkey Right\nkey Left\nwait 4000\ndump\nkey Up\nwait 1000\nkey Return\nwait 3000\n");
 
-            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenStoreRun.StoreLog);
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenRun.StoreLog);
             Added("s/apps", "s/system.layer");
             Added("s/apps.layer.recommend@Wx8kT2mQ4r.WeatherNow", "s/apps.recommend_layer");
             Added("s/apps.layer.recommend@Gm5pR7sL2v.GameHub", "s/apps.recommend_layer");
             Assert.Matches("url=\"[^\"]*/data/webapp/(Wx8kT2mQ4r.WeatherNow|Gm5pR7sL2v.GameHub)/250X250.png\"", output);
-            Assert.Contains("I/WebAppService: launch app=Wx8kT2mQ4r.WeatherNow", FirstScreenStoreRun.Log);
+            Assert.Contains("I/WebAppService: launch app=Wx8kT2mQ4r.WeatherNow", FirstScreenRun.Log);
             Added("s/apps.layer.recent@Wx8kT2mQ4r.WeatherNow", "s/apps.recent_layer");
         }
 
@@ -63,17 +63,17 @@ namespace Tests
         [Fact]
         public void InternetTileShowsRecentSitesAndRecommendationsAndLaunchesTheBrowser()
         {
-            string output = FirstScreenStoreRun.Run(DeviceState(Connected), HandOff, ToTheBar + "wait 4000\ndump\nkey Return\nwait 1000\n");
+            string output = FirstScreenRun.Run(DeviceState(Connected), HandOff, ToTheBar + "wait 4000\ndump\nkey Return\nwait 1000\n");
 
-            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 200", FirstScreenStoreRun.StoreLog);
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 200", FirstScreenRun.StoreLog);
             Added("org.tizen.browser", "s/app.layer");
             Added("org.tizen.browser.layer.recent@1", "org.tizen.browser.recent_layer");
-            Assert.DoesNotContain("entity=org.tizen.browser.layer.recent@9", FirstScreenStoreRun.Log);
+            Assert.DoesNotContain("entity=org.tizen.browser.layer.recent@9", FirstScreenRun.Log);
             Added("org.tizen.browser.layer.recommend@https://recipes.example.org/", "org.tizen.browser.recommend_layer");
             Added("org.tizen.browser.layer.recommend@https://maps.example.org/", "org.tizen.browser.recommend_layer");
             foreach (string title in new[] { "Tides", "Daily Recipes", "City Maps" })
                 Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){5}.*FSTextLabel text=\"" + title + "\"", output);
-            Assert.Contains("I/WebAppService: launch app=org.tizen.browser", FirstScreenStoreRun.Log);
+            Assert.Contains("I/WebAppService: launch app=org.tizen.browser", FirstScreenRun.Log);
         }
 
         // With no network the store is not asked, and Return on the internet tile shows the network message instead
@@ -81,11 +81,11 @@ namespace Tests
         [Fact]
         public void WithoutNetworkTheStoreIsNotAskedAndTheBrowserNotLaunched()
         {
-            string output = FirstScreenStoreRun.Run(DeviceState(""), HandOff, ToTheBar + "wait 2000\nkey Return\nwait 1000\ndump\n");
+            string output = FirstScreenRun.Run(DeviceState(""), HandOff, ToTheBar + "wait 2000\nkey Return\nwait 1000\ndump\n");
 
-            Assert.DoesNotContain("/store/", FirstScreenStoreRun.StoreLog);
-            Assert.Contains("Network connect fail", FirstScreenStoreRun.Log);
-            Assert.DoesNotContain("launch app=org.tizen.browser", FirstScreenStoreRun.Log);
+            Assert.DoesNotContain("/store/", FirstScreenRun.StoreLog);
+            Assert.Contains("Network connect fail", FirstScreenRun.Log);
+            Assert.DoesNotContain("launch app=org.tizen.browser", FirstScreenRun.Log);
             Assert.Matches("Popup [^\n]*visible=true \\*\n.*\n.*\n.*text=\"Error\"", output);
             Assert.Contains("The network is not connected.", output);
         }

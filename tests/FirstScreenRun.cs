@@ -11,7 +11,7 @@ namespace Tests
     /// store server replacement (stubs/StoreServer) on a free port, whose address stands for "{store}" in the device
     /// state. What the run writes outside the repository is removed after it, the hand-off put back.
     /// </summary>
-    static class FirstScreenStoreRun
+    static class FirstScreenRun
     {
         const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
