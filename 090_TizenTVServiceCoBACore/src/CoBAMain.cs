@@ -79,6 +79,10 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.Debug("OnCreate Done");
 
                     Singleton<VoiceManager>.GetInstance();
+                    // The loaders of the packages that carry a widget, a view extension or a service plug-in.
+                    Singleton<WidgetLoader>.GetInstance();
+                    Singleton<Extension.ExtensionManager>.GetInstance();
+                    Singleton<ServicePluginManager>.GetInstance();
                 }
                 catch (Exception e)
                 {
