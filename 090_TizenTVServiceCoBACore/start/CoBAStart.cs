@@ -1,0 +1,28 @@
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace Tizen.TV.Service.CoBA.Core
+{
+    /// <summary>
+    /// CoBA's start: the event manager and the logger, the package's folders, the resource package (whose
+    /// shared/res/ holds the back end), then the back end allocated, CoBA's main registered with it and run.
+    /// </summary>
+    internal static class CoBAStart
+    {
+        internal const string PACKAGE_ID = "com.quavilor.tv.coba";
+        internal const string PRESENTATION_PACKAGE_ID = "com.quavilor.tv.coba.edenview";
+
+        static void Main(string[] args)
+        {
+            FSEventManager.Initialize();
+            FSLogger.Initialize(PACKAGE_ID, "CoBA");
+            DB.Initialize(PACKAGE_ID, null);
+            Singleton<ResourceManager>.GetInstance().SetPath(PRESENTATION_PACKAGE_ID);
+
+            BPIFactory.SetPackageName(PRESENTATION_PACKAGE_ID);
+            BPIBase bpi = BPIFactory.AllocInstance();
+            bpi.RegisterApp(new CoBAMain(null));
+            bpi.RunApplication(args);
+        }
+    }
+}
