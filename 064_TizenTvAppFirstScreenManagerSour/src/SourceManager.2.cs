@@ -71,7 +71,17 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
     STORAGE,
     IMAGES,
     AUDIO,
-    VIDEOS
+    VIDEOS,
+    // The source tile's add-to-home report names the kinds of input by these, which the tree gives no number.
+    AV,
+    Component,
+    PC,
+    DVI,
+    HDMI,
+    Composite,
+    DisplayPort,
+    SVideo,
+    Scart
   };
 
   public enum ESourcePowerState

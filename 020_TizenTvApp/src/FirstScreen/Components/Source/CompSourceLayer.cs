@@ -456,21 +456,45 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                 // These are substring checks taken in the order shown, so the first type name
                 // found in the id wins. Reordering the branches can change which source type an id
                 // maps to.
-                if (id.Contains(ESourceType.AV1.ToString()))
+                if (id.Contains(ESourceType.AV.ToString()))
                 {
-                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.AV1, instanceID);
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.AV, instanceID);
                 }
-                else if (id.Contains(ESourceType.COMP1.ToString()))
+                else if (id.Contains(ESourceType.Component.ToString()))
                 {
-                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.COMP1, instanceID);
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.Component, instanceID);
                 }
-                else if (id.Contains(ESourceType.HDMI1.ToString()))
+                else if (id.Contains(ESourceType.PC.ToString()))
                 {
-                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.HDMI1, instanceID);
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.PC, instanceID);
+                }
+                else if (id.Contains(ESourceType.DVI.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.DVI, instanceID);
+                }
+                else if (id.Contains(ESourceType.HDMI.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.HDMI, instanceID);
+                }
+                else if (id.Contains(ESourceType.Composite.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.Composite, instanceID);
+                }
+                else if (id.Contains(ESourceType.DisplayPort.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.DisplayPort, instanceID);
                 }
                 else if (id.Contains(ESourceType.USB.ToString()))
                 {
                     originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.USB, instanceID);
+                }
+                else if (id.Contains(ESourceType.SVideo.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.SVideo, instanceID);
+                }
+                else if (id.Contains(ESourceType.Scart.ToString()))
+                {
+                    originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.Scart, instanceID);
                 }
             }
 
