@@ -454,6 +454,8 @@ namespace Com.Quavilor.TV.NotificationServiceApp
     class ExitManager : IDisposable
     {
         private const int	MAX_WAITING_COUNT = 15;
+        /// <summary>Seconds a data-control request keeps the service alive, as a notification does.</summary>
+        public const int TIMEOUT_OPERATION = 5;
         private static int waitingCountToExit = 0;
 	    private static Timer exitTimer = null;
         private static int exitObjCount = 0;

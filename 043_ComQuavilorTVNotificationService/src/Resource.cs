@@ -12,6 +12,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
             public static string NotiCount { get { return "db/notification/noti_count"; } }
             public static string ResetState { get { return "db/notification-service/reset"; } }
             public static string PushRegId { get { return "db/notification_service/push_reg_id"; } }
+            public static string SignUpInfo { get { return "db/iot/thing/signup_info"; } }
         }
 
         public static class Path

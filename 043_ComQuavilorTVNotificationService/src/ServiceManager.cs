@@ -21,6 +21,18 @@ namespace Com.Quavilor.TV.NotificationServiceApp
     /// </summary>
     class ServiceManager
     {
+        /// <summary>The data id of the provider that serves the list of service ids.</summary>
+        public const string SERVICE_ID = "service_id";
+        // The columns of service_info, as ServiceDB.CreateServiceInfoTable creates them.
+        public const string COLUMN_SERVICE_ID = "service_id";
+        public const string COLUMN_SERVICE_NAME = "service_name";
+        public const string COLUMN_SERVICE_NAME_SID = "service_name_sid";
+        public const string COLUMN_SERVICE_ICON = "service_icon";
+        public const string COLUMN_SERVICE_DEFAULT_OPTION = "service_default_option";
+        public const string COLUMN_SERVICE_ONOFF_OPTION = "service_onoff_option";
+        public const string COLUMN_SERVICE_SHOW_POPUP = "service_show_popup";
+        public const string COLUMN_SERVICE_POPUP_NAME = "service_popup_name";
+
         public static bool AddServiceId(string serviceId)
         {
             if (!ServiceDB.Instance.IsExistServiceId(serviceId))

@@ -54,7 +54,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
             string serviceName = IotServiceName;
             try
             {
-                string systemLanguageData = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.SYSTEM_LANGUAGE_DATA);
+                string systemLanguageData = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyLanguageList);
                 if (!string.IsNullOrEmpty(systemLanguageData) && systemLanguageData.Equals("CHI_DTV"))
                     serviceName = IotServiceNameCN;
             }
@@ -73,7 +73,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
             string iconPath = Resource.Path.AppRes + IotServiceIcon;
             try
             {
-                string systemLanguageData = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.SYSTEM_LANGUAGE_DATA);
+                string systemLanguageData = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyLanguageList);
                 if (!string.IsNullOrEmpty(systemLanguageData) && systemLanguageData.Equals("CHI_DTV"))
                     iconPath = Resource.Path.AppRes + IotServiceIconCN;
             }

@@ -8,7 +8,7 @@ namespace Tizen.StandIn
 {
     /// <summary>
     /// Runs an application's lifecycle on the main loop and reads commands, one a line:
-    /// appcontrol OPERATION [key=value ...], wait MS, vconf KEY VALUE, pause, resume, exit, and whatever
+    /// appcontrol OPERATION [key=value ...], wait MS, vconf KEY VALUE, datacontrol DATAID get|set|add|remove KEY [VALUE], pause, resume, exit, and whatever
     /// the UI layer registers (key NAME, dump).
     /// </summary>
     public static class Host
@@ -121,6 +121,9 @@ namespace Tizen.StandIn
                     return true;
                 case "vconf":
                     SetVconf(words[1], string.Join(" ", words, 2, words.Length - 2));
+                    break;
+                case "datacontrol":
+                    Tizen.Applications.DataControl.Provider.HostRequest(words);
                     break;
                 default:
                     if (app.IsUIApp && UICommands.TryGetValue(words[0], out var command))

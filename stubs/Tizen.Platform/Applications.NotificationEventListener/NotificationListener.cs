@@ -1,0 +1,245 @@
+// Stands in for the TV platform: Tizen.Applications.NotificationEventListener, the listener's side of the notification
+// service. It reads the notifications the programs of this machine posted (see StandIn/NotificationStore.cs); while a
+// handler is registered it looks at them every 100 ms and raises Added, Updated and Deleted on the main loop. An event
+// sent to a notification is logged (I/NotificationListener: …); a button's event launches the button's app control,
+// as the service does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Tizen.Applications.Notifications;
+using Tizen.Applications.StandIn;
+using Tizen.StandIn;
+
+namespace Tizen.Applications.NotificationEventListener
+{
+    public enum UserEventType
+    {
+        Button1 = 0,
+        Button2,
+        Button3,
+        Button4,
+        Button5,
+        Button6,
+        Button7,
+        Button8,
+        Button9,
+        Button10,
+        ReplyButton,
+        ClickOnIcon,
+        ClickOnThumbnail,
+        ClickOnTextInputButton,
+        HiddenByUser = 100,
+        HiddenByTimeout,
+        HiddenByExternal,
+        ClickOnNotification = 200,
+        LongPress,
+        DeleteNotification,
+        ActionComplete = 300,
+        UserClosed,
+        ExternalClosed,
+        TimeOut,
+    }
+
+    public enum ProgressCategory
+    {
+        Percent,
+        Time,
+        PendingBar,
+    }
+
+    public class NotificationDeleteEventArgs : EventArgs
+    {
+        public int UniqueNumber { get; internal set; }
+    }
+
+    public class NotificationEventArgs : EventArgs
+    {
+        readonly Dictionary<string, Bundle> extraData = new Dictionary<string, Bundle>();
+        readonly List<StyleArgs> styles = new List<StyleArgs>();
+
+        internal NotificationEventArgs(StoredNotification stored)
+        {
+            UniqueNumber = stored.UniqueNumber;
+            AppID = stored.AppID;
+            Tag = stored.Tag;
+            Title = stored.Title;
+            Content = stored.Content;
+            Icon = stored.Icon;
+            SubIcon = stored.SubIcon;
+            IsOngoing = stored.IsOngoing;
+            IsVisible = stored.IsVisible;
+            TimeStamp = stored.TimeStamp;
+            foreach (var item in stored.ExtraData)
+                extraData[item.Key] = Bundle.Decode(item.Value);
+            if (stored.HasActiveStyle)
+            {
+                var active = new ActiveStyleArgs
+                {
+                    IsAutoRemove = stored.IsAutoRemove,
+                    DefaultButton = (ButtonIndex)stored.DefaultButton,
+                    HideTimeout = stored.HideTimeout,
+                    DeleteTimeout = stored.DeleteTimeout,
+                    HiddenByUserAction = stored.HiddenByUserAction?.ToAppControl(),
+                    HiddenByExternalAction = stored.HiddenByExternalAction?.ToAppControl(),
+                    HiddenByTimeoutAction = stored.HiddenByTimeoutAction?.ToAppControl(),
+                };
+                foreach (var b in stored.Buttons.OrderBy(b => b.Index))
+                    active.Button.Add(new ButtonActionArgs { Index = (ButtonIndex)b.Index, Text = b.Text, Action = b.Action?.ToAppControl() });
+                styles.Add(active);
+            }
+            if (stored.IndicatorSubText != null)
+                styles.Add(new IndicatorStyleArgs { SubText = stored.IndicatorSubText });
+        }
+
+        public int UniqueNumber { get; }
+        public string AppID { get; }
+        public string Tag { get; }
+        public string Title { get; }
+        public string Content { get; }
+        public string Icon { get; }
+        public string SubIcon { get; }
+        public bool IsOngoing { get; }
+        public bool IsVisible { get; }
+        public DateTime TimeStamp { get; }
+        public ProgressArgs Progress { get; } = new ProgressArgs();
+
+        public T GetStyle<T>() where T : StyleArgs => styles.OfType<T>().FirstOrDefault();
+
+        /// <summary>The extra data set under the key; ArgumentException when there is none.</summary>
+        public Bundle GetExtraData(string key)
+        {
+            if (string.IsNullOrEmpty(key) || !extraData.TryGetValue(key, out var value))
+                throw new ArgumentException("Invalid parameter entered");
+            return value;
+        }
+
+        public abstract class StyleArgs
+        {
+        }
+
+        public sealed class ActiveStyleArgs : StyleArgs
+        {
+            public bool IsAutoRemove { get; internal set; }
+            public ButtonIndex DefaultButton { get; internal set; }
+            public int HideTimeout { get; internal set; }
+            public int DeleteTimeout { get; internal set; }
+            public IList<ButtonActionArgs> Button { get; } = new List<ButtonActionArgs>();
+            public AppControl HiddenByUserAction { get; internal set; }
+            public AppControl HiddenByExternalAction { get; internal set; }
+            public AppControl HiddenByTimeoutAction { get; internal set; }
+        }
+
+        public sealed class IndicatorStyleArgs : StyleArgs
+        {
+            public string SubText { get; internal set; }
+        }
+
+        public sealed class ButtonActionArgs
+        {
+            public ButtonIndex Index { get; internal set; }
+            public string Text { get; internal set; }
+            public AppControl Action { get; internal set; }
+        }
+
+        public sealed class ProgressArgs
+        {
+            public ProgressCategory Category { get; internal set; }
+            public double Current { get; internal set; }
+            public double Max { get; internal set; }
+        }
+    }
+
+    public static class NotificationListenerManager
+    {
+        static readonly object locker = new object();
+        static EventHandler<NotificationEventArgs> added;
+        static EventHandler<NotificationEventArgs> updated;
+        static EventHandler<NotificationDeleteEventArgs> deleted;
+        static Dictionary<int, long> known;
+        static Timer poll;
+
+        public static event EventHandler<NotificationEventArgs> Added
+        {
+            add { lock (locker) { added += value; Watch(); } }
+            remove { lock (locker) added -= value; }
+        }
+
+        public static event EventHandler<NotificationEventArgs> Updated
+        {
+            add { lock (locker) { updated += value; Watch(); } }
+            remove { lock (locker) updated -= value; }
+        }
+
+        public static event EventHandler<NotificationDeleteEventArgs> Deleted
+        {
+            add { lock (locker) { deleted += value; Watch(); } }
+            remove { lock (locker) deleted -= value; }
+        }
+
+        static void Watch()
+        {
+            if (poll != null)
+                return;
+            known = NotificationStore.All().ToDictionary(n => n.UniqueNumber, n => n.Version);
+            poll = new Timer(_ => Look(), null, 100, 100);
+        }
+
+        /// <summary>Compares the service's notifications with those known and raises the events for what changed.</summary>
+        static void Look()
+        {
+            List<StoredNotification> now;
+            List<int> gone;
+            lock (locker)
+            {
+                now = NotificationStore.All();
+                gone = known.Keys.Where(k => now.All(n => n.UniqueNumber != k)).ToList();
+                var changed = now.Where(n => !known.TryGetValue(n.UniqueNumber, out long v) || v != n.Version).ToList();
+                foreach (int k in gone)
+                    known.Remove(k);
+                foreach (var n in changed)
+                {
+                    bool isNew = !known.ContainsKey(n.UniqueNumber);
+                    known[n.UniqueNumber] = n.Version;
+                    var args = new NotificationEventArgs(n);
+                    MainLoop.Post(() => (isNew ? added : updated)?.Invoke(null, args));
+                }
+            }
+            foreach (int k in gone)
+                MainLoop.Post(() => deleted?.Invoke(null, new NotificationDeleteEventArgs { UniqueNumber = k }));
+        }
+
+        public static IList<NotificationEventArgs> GetList()
+            => NotificationStore.All().OrderByDescending(n => n.TimeStamp).Select(n => new NotificationEventArgs(n)).ToList();
+
+        public static void Delete(string appId, int uniqueNumber)
+        {
+            if (string.IsNullOrEmpty(appId) || uniqueNumber <= 0)
+                throw new ArgumentException("Invalid parameter entered");
+            NotificationStore.Delete(uniqueNumber);
+            Log.Info("NotificationListener", $"delete id={uniqueNumber} app={appId}");
+        }
+
+        public static void DeleteAll()
+        {
+            foreach (var n in NotificationStore.All())
+                NotificationStore.Delete(n.UniqueNumber);
+            Log.Info("NotificationListener", "delete all");
+        }
+
+        /// <summary>An event from the user to the notification; a button's event launches that button's app control.</summary>
+        public static void SendEvent(int uniqueNumber, UserEventType eventType)
+        {
+            var stored = NotificationStore.Get(uniqueNumber);
+            if (stored == null)
+                throw new ArgumentException("Invalid parameter entered");
+            Log.Info("NotificationListener", $"event id={uniqueNumber} {eventType}");
+            if (eventType >= UserEventType.Button1 && eventType <= UserEventType.Button10)
+            {
+                var button = stored.Buttons.FirstOrDefault(b => b.Index == (int)eventType);
+                if (button?.Action != null)
+                    AppControl.SendLaunchRequest(button.Action.ToAppControl());
+            }
+        }
+    }
+}
