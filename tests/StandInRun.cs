@@ -35,6 +35,8 @@ namespace Tests
             start.Environment["LD_PRELOAD"] = Path.Combine(Path.GetDirectoryName(dll), "libstandin-smack.so");
             if (deviceJson != null)
                 start.Environment["TV_DEVICE_JSON"] = deviceJson;
+            foreach (var variable in Environment)
+                start.Environment[variable.Key] = variable.Value;
             using (var process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
@@ -47,6 +49,9 @@ namespace Tests
                 return output;
             }
         }
+
+        /// <summary>Environment variables the runs get beside those above (a test sets and clears them).</summary>
+        public static readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
 
         /// <summary>What the last run wrote to standard error (its log).</summary>
         public static string LastError { get; private set; }
