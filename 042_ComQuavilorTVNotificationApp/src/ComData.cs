@@ -1,7 +1,6 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
-using Com.Quavilor.TV.System;
 
 namespace Com.Quavilor.TV.NotificationApp
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Tizen.Applications;
 using Tizen.Applications.NotificationEventListener;
+using Com.Quavilor.TV.NotificationApp.UI;
 
 namespace Com.Quavilor.TV.NotificationApp.Models
 {

@@ -10,16 +10,16 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         /// Progress is checked first, so a progress item with a thumbnail or video still gets
         /// Progress. Any non-empty thumbnail path or video info gives Rich. info must not be null.
         /// </summary>
-        public static BannerViewType GetViewType(ItemInfo info)
+        public static BannerViewType GetViewType(NotificationInfo info)
         {
             NotiLogger.Debug(info.ItemType.ToString());
             NotiLogger.Debug(info.ItemValueType.ToString());
 
-            if (info.ItemType == ItemInfo.ItemTypeEnum.OngoingProgress)
+            if (info.ItemType == NotificationInfo.ItemTypeEnum.OngoingProgress)
             {
                 return BannerViewType.Progress;
             }
-            else if ((info.ItemType == ItemInfo.ItemTypeEnum.Thumbnail
+            else if ((info.ItemType == NotificationInfo.ItemTypeEnum.Thumbnail
                     || !string.IsNullOrEmpty(info.ThumbnailPath) || !string.IsNullOrWhiteSpace(info.ThumbnailPath))
                     || info.VideoInfo != null)
             {

@@ -37,7 +37,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         /// </summary>
         public override View GetItemView(int index)
         {
-            return new NotificationBannerView((ItemInfo)GetData(index), true);
+            return new NotificationBannerView((NotificationInfo)GetData(index), true);
         }
 
         public override void UnloadItem(int index, View view)
@@ -58,7 +58,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         public override void UpdateItem(int index, View view)
         {
             NotiLogger.Info("UpdateItem " + index);
-            ItemInfo itemInfo = GetData(index) as ItemInfo;
+            NotificationInfo itemInfo = GetData(index) as NotificationInfo;
             NotificationBannerView bannerView = view as NotificationBannerView;
 
             bannerView.ReloadView(itemInfo);

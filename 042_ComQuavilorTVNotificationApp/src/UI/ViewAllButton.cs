@@ -77,14 +77,14 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             Add(bgImage);
         }
 
-        protected override void UpdateBG(TV.NUI.Button.States targetState)
+        protected override void UpdateBG(Tizen.TV.NUI.Button.States targetState)
         {
             if (bgImage == null)
                 return;
 
             switch (targetState)
             {
-                case TV.NUI.Button.States.Normal:
+                case Tizen.TV.NUI.Button.States.Normal:
                     if (SystemConfig.IsHighContrast == true)
                     {
                         bgImage.ResourceUrl = Resource.Banner.BgViewAllButtonHighContrast;
@@ -100,7 +100,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     // losing focus.
                     bgImage.Size2D = new Size2D(554, 46);
                     break;
-                case TV.NUI.Button.States.Focused:
+                case Tizen.TV.NUI.Button.States.Focused:
                     bgImage.ResourceUrl = Resource.Banner.BgViewAllButtonFocused;
                     bgImage.Border = new Rectangle(14, 14, 20, 20);
                     // This is 14 px wider and 24 px taller than normal. The pivot is centred, so
@@ -110,7 +110,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
                 // Selected changes only the text colour. The background keeps whatever the
                 // previous state set.
-                case TV.NUI.Button.States.Selected:
+                case Tizen.TV.NUI.Button.States.Selected:
                     break;
 
                 default:
@@ -118,7 +118,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             }
         }
 
-        protected override void UpdateButtonText(TV.NUI.Button.States targetState)
+        protected override void UpdateButtonText(Tizen.TV.NUI.Button.States targetState)
         {
             if (btnText == null)
                 return;
@@ -127,36 +127,36 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             bool isHighContrast = SystemConfig.IsHighContrast;
             switch (targetState)
             {
-                case TV.NUI.Button.States.Normal:
+                case Tizen.TV.NUI.Button.States.Normal:
                     if (isHighContrast == true)
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0xFFFFFF, 1.0f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0xFFFFFF, 1.0f);
                     }
                     else
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0x262626, 0.9f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x262626, 0.9f);
                     }
                     break;
 
-                case TV.NUI.Button.States.Focused:
+                case Tizen.TV.NUI.Button.States.Focused:
                     if (isHighContrast == true)
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0x0, 1.0f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x0, 1.0f);
                     }
                     else
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0x0, 0.9f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x0, 0.9f);
                     }
                     break;
 
-                case TV.NUI.Button.States.Selected:
+                case Tizen.TV.NUI.Button.States.Selected:
                     if (isHighContrast == true)
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0xFFFF00, 1.0f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0xFFFF00, 1.0f);
                     }
                     else
                     {
-                        btnText.TextColor = TV.NUI.Utility.Hex2Color(0x0, 0.9f);
+                        btnText.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x0, 0.9f);
                     }
                     break;
 

@@ -35,17 +35,11 @@ namespace Tizen.Applications.NotificationEventListener
         ClickOnNotification = 200,
         LongPress,
         DeleteNotification,
+        Deleted,
         ActionComplete = 300,
         UserClosed,
         ExternalClosed,
         TimeOut,
-    }
-
-    public enum ProgressCategory
-    {
-        Percent,
-        Time,
-        PendingBar,
     }
 
     public class NotificationDeleteEventArgs : EventArgs
@@ -88,6 +82,8 @@ namespace Tizen.Applications.NotificationEventListener
                     active.Button.Add(new ButtonActionArgs { Index = (ButtonIndex)b.Index, Text = b.Text, Action = b.Action?.ToAppControl() });
                 styles.Add(active);
             }
+            if (stored.HasProgress)
+                Progress = new ProgressArgs { Category = (ProgressCategory)stored.ProgressCategory, Current = stored.ProgressCurrent, Max = stored.ProgressMax };
             if (stored.IndicatorSubText != null)
                 styles.Add(new IndicatorStyleArgs { SubText = stored.IndicatorSubText });
         }
@@ -102,7 +98,7 @@ namespace Tizen.Applications.NotificationEventListener
         public bool IsOngoing { get; }
         public bool IsVisible { get; }
         public DateTime TimeStamp { get; }
-        public ProgressArgs Progress { get; } = new ProgressArgs();
+        public ProgressArgs Progress { get; private set; } = new ProgressArgs();
 
         public T GetStyle<T>() where T : StyleArgs => styles.OfType<T>().FirstOrDefault();
 
@@ -211,6 +207,13 @@ namespace Tizen.Applications.NotificationEventListener
 
         public static IList<NotificationEventArgs> GetList()
             => NotificationStore.All().OrderByDescending(n => n.TimeStamp).Select(n => new NotificationEventArgs(n)).ToList();
+
+        /// <summary>The notification of that number, null when there is none.</summary>
+        public static NotificationEventArgs GetNotificationEventArgs(int uniqueNumber)
+        {
+            var stored = NotificationStore.Get(uniqueNumber);
+            return stored == null ? null : new NotificationEventArgs(stored);
+        }
 
         public static void Delete(string appId, int uniqueNumber)
         {

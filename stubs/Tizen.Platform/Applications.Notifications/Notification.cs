@@ -8,6 +8,13 @@ using Tizen.Applications.StandIn;
 
 namespace Tizen.Applications.Notifications
 {
+    public enum ProgressCategory
+    {
+        Percentage,
+        Time,
+        PendingBar,
+    }
+
     public enum ButtonIndex
     {
         None = -1,
@@ -35,6 +42,9 @@ namespace Tizen.Applications.Notifications
             SubIcon = stored.SubIcon;
             IsOngoing = stored.IsOngoing;
             IsVisible = stored.IsVisible;
+            TimeStamp = stored.TimeStamp;
+            if (stored.HasProgress)
+                Progress = new ProgressType((ProgressCategory)stored.ProgressCategory, stored.ProgressCurrent, stored.ProgressMax);
             foreach (var item in stored.ExtraData)
                 extraData[item.Key] = Bundle.Decode(item.Value);
             if (stored.HasActiveStyle)
@@ -62,6 +72,9 @@ namespace Tizen.Applications.Notifications
         public string SubIcon { get; set; }
         public bool IsOngoing { get; set; }
         public bool IsVisible { get; set; } = true;
+        /// <summary>The time shown with the notification; unset, the time of its post.</summary>
+        public DateTime TimeStamp { get; set; }
+        public ProgressType Progress { get; set; }
 
         public void AddStyle(StyleBase style)
         {
@@ -96,6 +109,11 @@ namespace Tizen.Applications.Notifications
                 SubIcon = SubIcon,
                 IsOngoing = IsOngoing,
                 IsVisible = IsVisible,
+                TimeStamp = TimeStamp,
+                HasProgress = Progress != null,
+                ProgressCategory = (int)(Progress?.Category ?? 0),
+                ProgressCurrent = Progress?.ProgressCurrent ?? 0,
+                ProgressMax = Progress?.ProgressMax ?? 0,
                 ExtraData = extraData.ToDictionary(i => i.Key, i => i.Value.Encode()),
             };
             if (active != null)
@@ -119,6 +137,20 @@ namespace Tizen.Applications.Notifications
 
         public abstract class StyleBase
         {
+        }
+
+        public sealed class ProgressType
+        {
+            public ProgressType(ProgressCategory category, double current, double max)
+            {
+                Category = category;
+                ProgressCurrent = current;
+                ProgressMax = max;
+            }
+
+            public ProgressCategory Category { get; set; }
+            public double ProgressCurrent { get; set; }
+            public double ProgressMax { get; set; }
         }
 
         public sealed class ActiveStyle : StyleBase

@@ -66,6 +66,10 @@ namespace Tizen.Applications.StandIn
         public bool IsOngoing { get; set; }
         public bool IsVisible { get; set; } = true;
         public DateTime TimeStamp { get; set; }
+        public bool HasProgress { get; set; }
+        public int ProgressCategory { get; set; }
+        public double ProgressCurrent { get; set; }
+        public double ProgressMax { get; set; }
         public long Version { get; set; }
         public Dictionary<string, string> ExtraData { get; set; } = new Dictionary<string, string>();
         public bool HasActiveStyle { get; set; }
@@ -159,7 +163,8 @@ namespace Tizen.Applications.StandIn
                     int next = File.Exists(counter) && int.TryParse(File.ReadAllText(counter), out int n) ? n : 1;
                     File.WriteAllText(counter, (next + 1).ToString());
                     stored.UniqueNumber = next;
-                    stored.TimeStamp = DateTime.Now;
+                    if (stored.TimeStamp == default)
+                        stored.TimeStamp = DateTime.Now;
                 }
                 stored.Version = DateTime.UtcNow.Ticks;
                 string temp = FileOf(stored.UniqueNumber) + ".tmp";

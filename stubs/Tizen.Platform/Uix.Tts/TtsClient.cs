@@ -1,4 +1,5 @@
-// Stands in for the TV platform: the text-to-speech client. No speech engine runs here; the text played goes to the log.
+// Stands in for the TV platform: the text-to-speech client. No speech engine runs here; the text played goes to the log,
+// and each text added is told as started and completed when it is played.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +11,9 @@ namespace Tizen.Uix.Tts
         Ready = 1,
         Playing = 2,
         Paused = 3,
-        Unavailable
+        Unavailable,
+        /// <summary>The TV engine's state while it makes the speech of a text: no engine runs here, so never entered.</summary>
+        Generating
     }
 
     public enum Mode
@@ -38,9 +41,23 @@ namespace Tizen.Uix.Tts
         public string ErrorMessage { get; internal set; }
     }
 
+    public class UtteranceEventArgs : EventArgs
+    {
+        internal UtteranceEventArgs(int utteranceId)
+        {
+            UtteranceId = utteranceId;
+        }
+
+        public int UtteranceId { get; }
+    }
+
     public class TtsClient : IDisposable
     {
-        readonly List<string> texts = new List<string>();
+        readonly List<(int Id, string Text)> texts = new List<(int, string)>();
+
+        public event EventHandler<UtteranceEventArgs> UtteranceStarted;
+
+        public event EventHandler<UtteranceEventArgs> UtteranceCompleted;
         int nextUtteranceId = 1;
 
         /// <summary>Each change of CurrentState, raised on the thread that made it.</summary>
@@ -95,7 +112,7 @@ namespace Tizen.Uix.Tts
         {
             if (CurrentState == State.Created || CurrentState == State.Unavailable)
                 throw new InvalidOperationException("InvalidState");
-            texts.Add(text);
+            texts.Add((nextUtteranceId, text));
             return nextUtteranceId++;
         }
 
@@ -103,10 +120,15 @@ namespace Tizen.Uix.Tts
         {
             if (CurrentState != State.Ready && CurrentState != State.Paused)
                 throw new InvalidOperationException("InvalidState");
-            foreach (var text in texts)
-                Log.Info("TTS", text);
+            var played = new List<(int Id, string Text)>(texts);
             texts.Clear();
             CurrentState = State.Playing;
+            foreach (var utterance in played)
+            {
+                Log.Info("TTS", utterance.Text);
+                UtteranceStarted?.Invoke(this, new UtteranceEventArgs(utterance.Id));
+                UtteranceCompleted?.Invoke(this, new UtteranceEventArgs(utterance.Id));
+            }
         }
 
         public void Pause()

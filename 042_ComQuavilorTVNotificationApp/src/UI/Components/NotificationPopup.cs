@@ -3,7 +3,6 @@ using Com.Quavilor.TV.NotificationApp.Voice;
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using TVView = Tizen.TV.NUI.View;
 
 namespace Com.Quavilor.TV.NotificationApp.UI.Components
 {

@@ -4,8 +4,6 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using TizenButton = Tizen.NUI.Components.Button;
-using TVView = Tizen.TV.NUI.View;
 
 namespace Com.Quavilor.TV.NotificationApp.UI.Components
 {

@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using TVView = Tizen.TV.NUI.View;
 
 namespace Com.Quavilor.TV.NotificationApp.UI.Components
 {

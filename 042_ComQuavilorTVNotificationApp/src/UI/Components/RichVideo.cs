@@ -10,7 +10,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.NUI;
 using Timer = Tizen.NUI.Timer;
-using TVView = Tizen.TV.NUI.View;
 
 namespace Com.Quavilor.TV.NotificationApp.UI.Components
 {

@@ -1,0 +1,36 @@
+// Stands in for the TV platform: the voice assistant's app interface (Tizen.Bixby). No assistant runs here, so no
+// request comes: the app's handlers are kept and never called.
+using System;
+using System.Collections.Generic;
+using Tizen.Applications;
+
+namespace Tizen.Bixby
+{
+    public class ActionRequestEventArgs : EventArgs
+    {
+        public Bundle Parameters { get; internal set; }
+        public string Response { get; set; }
+    }
+
+    public class StateRequestEventArgs : EventArgs
+    {
+        public string ApplicationState { get; set; }
+    }
+
+    public sealed class Bixby : IDisposable
+    {
+        static Bixby instance;
+
+        public static Bixby Instance => instance ??= new Bixby();
+
+        /// <summary>The handlers of the actions the app offers, by action name.</summary>
+        public IDictionary<string, EventHandler<ActionRequestEventArgs>> ActionExecutionRequestedEventHandler { get; } = new Dictionary<string, EventHandler<ActionRequestEventArgs>>();
+
+        public EventHandler<StateRequestEventArgs> ApplicationStateRequestedEventHandler { get; set; }
+
+        public void Dispose()
+        {
+            instance = null;
+        }
+    }
+}
