@@ -194,6 +194,29 @@ namespace Com.Quavilor.TV.NotificationApp
         /// Numeric order matters: visible views sit between None and Background, and comparisons
         /// depend on it.
         /// </summary>
+        /// <summary>The statuses under the names the views use: the same values as StatusValue.</summary>
+        public static class Status
+        {
+            public const int None = StatusValue.None;
+            public const int Banner = StatusValue.Banner;
+            public const int Center = StatusValue.Center;
+            public const int NOTI_CENTER = StatusValue.Center;
+            public const int SETTING_POPUP = StatusValue.Setting;
+            /// <summary>A view has closed: nothing shows, and the waiting state follows.</summary>
+            public const int Hide = StatusValue.None;
+        }
+
+        public const int CenterState = StatusValue.Center;
+        public const int BannerState = StatusValue.Banner;
+        /// <summary>A banner was clicked and the center is on its way (the KPI log reads it; no view sets it).</summary>
+        public const int BannerClickedState = 4;
+
+        /// <summary>Seconds SetWaitingState waits before the app goes to the background.</summary>
+        public static class WaitingFlag
+        {
+            public const uint IconicToBanner = 3;
+        }
+
         public static class StatusValue
         {
             public const int Exit = -1;

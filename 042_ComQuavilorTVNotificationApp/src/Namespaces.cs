@@ -16,10 +16,6 @@ namespace XBook.Interfaces
 {
 }
 
-namespace Com.Quavilor.TV.NotificationApp.Common
-{
-}
-
 namespace Com.Quavilor.TV.NotificationApp.Utils
 {
 }
