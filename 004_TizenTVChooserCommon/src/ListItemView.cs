@@ -179,9 +179,9 @@ namespace Tizen.TV.Chooser.Common
             {
                 ChooserLogger.Log("Show ProgressBar");
                 textItem.ComponentType = TextItem.ComponentTypes.ProgressBar;//for recent.
-                textItem.ProgressMinValue = 0;
-                textItem.ProgressMaxValue = 100;
-                textItem.ProgressCurrentValue = uint.Parse(itemData.progress);
+                textItem.ProgressBarMinValue = 0;
+                textItem.ProgressBarMaxValue = 100;
+                textItem.ProgressBarCurrentValue = uint.Parse(itemData.progress);
             }
             else
             {
