@@ -12,7 +12,7 @@ using Tizen.TV.System;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.NUI.BaseComponents;
 using Tizen.TV.NUI.Components;
-using Log = Tizen.TV.Logger.SearchLogger;
+using Log = Tizen.TV.Service.CommonSearch.SearchLogger;
 using Tizen.TV.NUI.Interfaces;
 using Tizen.Uix.Bixby;
 using System.Text;

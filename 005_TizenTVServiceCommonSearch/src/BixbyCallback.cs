@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("Exception " + e);
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
             }
             // The utterance is stored for the states that follow it. ParseBixbySearch uses it both
@@ -186,12 +186,12 @@ namespace Tizen.TV.Service.CommonSearch
                         // The exit event is triggered before success is reported to the assistant.
                         EventMediator.Trigger(CommonDefine.Event.EXIT_COMMON_SEARCH, null);
                         SearchLogger.Log("SendCommand SUCCESS");
-                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Success));
+                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
                         break;
                     case "TVSearchAll_18":
                         SearchLogger.Log("TVSerachAll_18 : Start search");
                         mainView.ShowView(false);
-                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Success));
+                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
                         break;
                     // Chooser navigation is passed on with the whole State. No success response is
                     // sent from here.
@@ -220,7 +220,7 @@ namespace Tizen.TV.Service.CommonSearch
                     default:
                         SearchLogger.Log("default");
                         SearchLogger.Log("SendCommand SUCCESS");
-                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Success));
+                        PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
                         break;
                 }
             }
@@ -332,7 +332,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("error : " + e);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }
         }
 
@@ -485,14 +485,14 @@ namespace Tizen.TV.Service.CommonSearch
                 // The response parameters are sent before the state is reported as a success. This
                 // method is the one that finishes the TVSearchAll_1 and TVSearchAll_19 families,
                 // since OnStateReceived sends no success for them.
-                PathRuleClient.SendCommand(new NlgRequestCommand(nlgst, NlgParamMode.Current));
+                PathRuleClient.SendCommand(new NlgRequestCommand(nlgst, NlgParamMode.NONE));
                 SearchLogger.Log("SendCommand SUCCESS");
-                PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Success));
+                PathRuleClient.SendCommand(new StateResponseCommand(StateResult.SUCCESS));
             }
             catch (Exception e)
             {
                 SearchLogger.Log("Exception = " + e);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }            
             SearchLogger.Log("ProcessNLG end ======================================");
         }

@@ -58,7 +58,7 @@ namespace Tizen.TV.Service.CommonSearch
     /// order, so a field may use only fields declared above it. A field declared further down would
     /// still read 0 at that point.
     /// </summary>
-    internal static class CommonDefine
+    internal static partial class CommonDefine
     {
 		public static readonly int ENTRY_H = 102;
 		public static readonly int	IME_H = 532;

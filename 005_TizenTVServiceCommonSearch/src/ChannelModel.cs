@@ -13,7 +13,7 @@ using Tizen.TV.Service.Seal;
 using Tizen.TV.NUI.BaseComponents;
 using Tizen.TV.NUI.Components;
 using Tizen.TV.Service;
-using Log = Tizen.TV.Logger.SearchLogger;
+using Log = Tizen.TV.Service.CommonSearch.SearchLogger;
 using Tizen.Uix.Bixby;
 using Tizen.TV.Search.Resource.Localization;
 

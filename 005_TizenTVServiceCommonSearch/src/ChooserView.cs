@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.CommonSearch
                             // app exits. No chooser is shown.
                             RunDetail.Instance.LaunchSearchItem(model);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
 
                             EventMediator.Trigger(CommonDefineEvent.EXIT_COMMON_SEARCH);
                         }
@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.CommonSearch
                             BaseModel model = channelList[0];
                             RunDetail.Instance.LaunchSearchItem(model);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
                             EventMediator.Trigger(CommonDefineEvent.EXIT_COMMON_SEARCH);
                             return;
                         }
@@ -340,7 +340,7 @@ namespace Tizen.TV.Service.CommonSearch
                             BaseModel model = umdChannelList[0];
                             RunDetail.Instance.LaunchSearchItem(model);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
                             EventMediator.Trigger(CommonDefineEvent.EXIT_COMMON_SEARCH);
                         }
                         else
@@ -360,7 +360,7 @@ namespace Tizen.TV.Service.CommonSearch
                             BaseModel model = umdChannelList[0];
                             RunDetail.Instance.LaunchSearchItem(model);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
                             EventMediator.Trigger(CommonDefineEvent.EXIT_COMMON_SEARCH);
                             return;
                         }
@@ -1073,26 +1073,26 @@ namespace Tizen.TV.Service.CommonSearch
             focusedIndex = itemIndex;
             SearchLogger.Log(" chooserCallback, type = " + type + ", gourpIndex = " + gourpIndex + ", focusedIndex = " + focusedIndex);
 
-            if (type == CommonDefines.ChooerCallbackType.Cancel)
+            if (type == CommonDefines.ChooerCallbackType.Type_Return)
             {
                 HideChooserView();
                 EventMediator.Trigger(CommonDefine.Event.EXIT_COMMON_SEARCH);
                 return;
             }
-            else if (type == CommonDefines.ChooerCallbackType.Search)
+            else if (type == CommonDefines.ChooerCallbackType.Type_MorePress)
             {
                 HideChooserView();
                 ShowFullSearchView();
 
             }
-            else if (type == CommonDefines.ChooerCallbackType.ErrorMessageRClicked)
+            else if (type == CommonDefines.ChooerCallbackType.Type_Timeout)
             {
                 HideChooserView();
 
                 EventMediator.Trigger(CommonDefine.Event.EXIT_COMMON_SEARCH);
             }
 
-            else if (type == CommonDefines.ChooerCallbackType.ReachLeft || type == CommonDefines.ChooerCallbackType.ReachRight)
+            else if (type == CommonDefines.ChooerCallbackType.Type_Failed_PageLeft || type == CommonDefines.ChooerCallbackType.Type_Failed_PageRight)
             {
 
                 SearchLogger.Log("bixby NLG TVSearchAll_20: No more item");
@@ -1106,13 +1106,13 @@ namespace Tizen.TV.Service.CommonSearch
                 EventMediator.Trigger(CommonDefine.Event.PROCESS_BIXBY_NLG, dict);
 
             }
-            else if (type == CommonDefines.ChooerCallbackType.PageMoveSuccess)
+            else if (type == CommonDefines.ChooerCallbackType.Type_Success_PageMove)
             {
                 SearchLogger.Log("Move page success, SendCommand SUCCESS");
-                Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
             }
 
-            else if (type == CommonDefines.ChooerCallbackType.ItemFocused)
+            else if (type == CommonDefines.ChooerCallbackType.Type_List_FocusChange)
             {
                 // The first focus callback after the chooser opens sends the entry NLG exactly
                 // once, because ShowNLG clears the flag.
@@ -1152,7 +1152,7 @@ namespace Tizen.TV.Service.CommonSearch
                     FocusChangeVoiceGuide();
                 }
             }
-            else if (type == CommonDefines.ChooerCallbackType.ItemClicked)
+            else if (type == CommonDefines.ChooerCallbackType.Type_ItemPress)
             {
                 if (isLowConfidentChooserExited)
                 {
@@ -1359,11 +1359,11 @@ namespace Tizen.TV.Service.CommonSearch
 
                         if (page == "next")
                         {
-                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.MoveHeadGroupNext);
+                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.Move_NextPage);
                         }
                         else if (page == "previous")
                         {
-                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.MoveHeadGourpPrevious);
+                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.Move_PrePage);
                         }
                         else
                         {
@@ -1402,7 +1402,7 @@ namespace Tizen.TV.Service.CommonSearch
                                     // Success is reported even when DeepLink returns early, for
                                     // example on a network failure, and also while the PIN popup
                                     // is waiting.
-                                    Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                                    Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
 
                                 }
                                 else
@@ -1422,7 +1422,7 @@ namespace Tizen.TV.Service.CommonSearch
                             {
                                 SearchLogger.Log("no SlotValue, go to focsed item, focusedIndex = " + focusedIndex);
                                 DeepLink(focusedIndex);
-                                Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                                Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
 
                             }
                         }
@@ -1457,9 +1457,9 @@ namespace Tizen.TV.Service.CommonSearch
 
                         if (ChooserCommon.IsAvailableMoveLeft())
                         {
-                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.MoveItemLeft);
+                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.Move_PreItem);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
 
                         }
                         else
@@ -1484,9 +1484,9 @@ namespace Tizen.TV.Service.CommonSearch
 
                         if (ChooserCommon.IsAvailableMoveRight())
                         {
-                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.MoveItemRight);
+                            ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.Move_NextItem);
                             SearchLogger.Log("SendCommand SUCCESS");
-                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.Success));
+                            Tizen.Uix.Bixby.PathRuleClient.SendCommand(new Tizen.Uix.Bixby.StateResponseCommand(StateResult.SUCCESS));
                         }
                         else
                         {
@@ -1580,8 +1580,8 @@ namespace Tizen.TV.Service.CommonSearch
                 // elapsed gives 100 * 45 / 90 = 50. Convert.ToUInt32 throws OverflowException when
                 // a span is longer than uint.MaxValue. A programme shorter than one minute makes
                 // tmp1 zero, and the division then throws.
-                uint tmp1 = System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
-                uint tmp2 = System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
+                uint tmp1 = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
+                uint tmp2 = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
                 // The value is integer division on uint, so it has no decimal point and
                 // Split(".")[0] returns the whole string. The result ranges from 0 to 100.
                 string proValue = (100 * tmp2 / tmp1).ToString().Split(".")[0];
@@ -1615,8 +1615,8 @@ namespace Tizen.TV.Service.CommonSearch
                 // This uses the same minute-based percentage as ShowChannelInfo, with the same
                 // overflow and zero-length limits. Example: a 60-minute span with 15 minutes
                 // elapsed gives 25.
-                uint tmp1 = System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
-                uint tmp2 = System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
+                uint tmp1 = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
+                uint tmp2 = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
                 string proValue = (100 * tmp2 / tmp1).ToString().Split(".")[0];
                 SearchLogger.Log("proValue = " + proValue);
                 items["progress"] = proValue;

@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("error : " + e);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 return null;
             }
         }
@@ -232,7 +232,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("error : " + e);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }
         }
 

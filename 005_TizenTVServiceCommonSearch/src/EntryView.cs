@@ -242,7 +242,7 @@ namespace Tizen.TV.Service.CommonSearch
                 return;
             }
 
-            if (e.CurrentState == InputField.States.Edit)
+            if (e.CurrentState == InputField.States.Selected)
             {
                 int autokeywordsCount = AutoKeywordCollection.Instance.Length;
                 SearchLogger.Log("inputfield.Text.Length : " + inputfield.Text.Length);
@@ -267,7 +267,7 @@ namespace Tizen.TV.Service.CommonSearch
                 inputfield.SendSpecificDataToInputPanel(specificDataStr);
                 inputField.ShowInputPanel();
             }
-            else if (e.CurrentState == InputField.States.Disable)
+            else if (e.CurrentState == InputField.States.Disabled)
             {
                 inputfield.HideInputPanel();
             }

@@ -1,11 +1,11 @@
 using Tizen.TV.Service.SAF;
-using Tizen.TV.Service.CommonSearch.Logger;
+//using Tizen.TV.Service.CommonSearch.Logger;
 using Tizen.TV.Service.Seal;
 using LitJson;
 using System.Collections.Generic;
 using System;
 using System.Threading.Tasks;
-using CommonDefine = Tizen.TV.Service.CommonSearch.CommonSearch.CommonDefine;
+using CommonDefine = Tizen.TV.Service.CommonSearch.CommonDefine;
 using Logger = Tizen.Tv.App.FirstScreen.Common.Logger;
 
 namespace Tizen.TV.Service.CommonSearch
@@ -353,7 +353,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("error : " + e);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }
         }
 
@@ -974,7 +974,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("error : " + e);
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
             }
         }

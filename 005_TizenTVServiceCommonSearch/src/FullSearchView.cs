@@ -190,7 +190,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                 if (resultsList[i] != null)
                 {
-                    resultsList[i].UnBindProperty(SAFLinearView.BindPropertyType.DataBridge);
+                    resultsList[i].UnBindProperty(SAFLinearView.BindPropertyType.DATA_LIST);
                     resultsBg.Remove(resultsList[i]);
                     resultsList[i].Dispose();
                     resultsList[i] = null;
@@ -254,7 +254,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("-----error[" + e.Message + "]");
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
 
             }
@@ -346,7 +346,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                 resultsBg.Add(noResultText);
 
-                noResultText.BindProperty(SAFTextLabel.BindPropertyType.Text, fullSearchViewModel, "NoResultText");
+                noResultText.BindProperty(SAFTextLabel.BindPropertyType.TEXT, fullSearchViewModel, "NoResultText");
             }
         }
 
@@ -392,7 +392,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             resultsListView.BindCommand(clickedCmd);
 
-            resultsListView.BindProperty(SAFLinearView.BindPropertyType.DataBridge, fullSearchViewModel, GetDataList(listType));
+            resultsListView.BindProperty(SAFLinearView.BindPropertyType.DATA_LIST, fullSearchViewModel, GetDataList(listType));
             resultsListView.KeyEvent += KeyEventHandler;
             resultsListView.LinearViewEvent += OnLinearEvent;
             resultsListView.FocusGained += OnFocusGain;
@@ -443,7 +443,7 @@ namespace Tizen.TV.Service.CommonSearch
             if (TVStatusGetter.Instance.GetHighContrast() == 1)
             {
                 title.TextColor = Color.White;
-                title.SetOutLine(Utility.Hex2Color(0x223036, 0.4f), -1);
+                title.SetOutLine(SAFUtility.Hex2Color(0x223036, 0.4f), -1);
             }
             else
             {
@@ -1159,7 +1159,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception ex)
             {
                 SearchLogger.Log("error: " + ex.Message);
-                Logger.Exception(ex);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(ex);
                 return;
             }                      
         }
@@ -1511,7 +1511,7 @@ namespace Tizen.TV.Service.CommonSearch
                             catch (Exception ex)
                             {
                                 SearchLogger.Log("----- error : " + ex.Message);
-                                Logger.Exception(ex);
+                                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(ex);
                             }
                         }
                     }
@@ -1732,7 +1732,7 @@ namespace Tizen.TV.Service.CommonSearch
                         if (value == 1)
                         {
                             titleList[i].TextColor = Tizen.NUI.Color.White;
-                            titleList[i].SetOutLine(Utility.Hex2Color(0x223036, 0.4f), -1);
+                            titleList[i].SetOutLine(SAFUtility.Hex2Color(0x223036, 0.4f), -1);
                         }
                         else
                         {

@@ -277,7 +277,7 @@ namespace Tizen.TV.Service.CommonSearch
         public string GenerateUUID()
         {
             // A new random GUID is made on every call, in the default hyphenated form.
-            string uuid = System.Guid.NewGuid().ToString();
+            string uuid = global::System.Guid.NewGuid().ToString();
             SearchLogger.Log("uuid = " + uuid);
             return uuid;
         }
@@ -455,7 +455,7 @@ namespace Tizen.TV.Service.CommonSearch
         public string GetAppInstallPath()
         {
             Assembly executingAssembly = Assembly.GetEntryAssembly();
-            string exeDir = System.IO.Path.GetDirectoryName(executingAssembly.Location);
+            string exeDir = global::System.IO.Path.GetDirectoryName(executingAssembly.Location);
 
             SearchLogger.Log("entry dir = " + exeDir);
 
@@ -532,7 +532,7 @@ namespace Tizen.TV.Service.CommonSearch
         {
             // This is true only when the current TV language maps to right-to-left.
             UIDirection direction = GetUIDirection(TVStatusGetter.Instance.GetLanguage());
-            if (direction == UIDirection.RightToLeft)
+            if (direction == UIDirection.RTL)
             {
                 return true;
             }
@@ -550,10 +550,10 @@ namespace Tizen.TV.Service.CommonSearch
                 language.StartsWith("he_") ||
                 language.StartsWith("ckb_"))
             {
-                return UIDirection.RightToLeft;
+                return UIDirection.RTL;
             }
 
-            return UIDirection.LeftToRight;
+            return UIDirection.LTR;
         }
 
         public void PrintFullLog(string str)

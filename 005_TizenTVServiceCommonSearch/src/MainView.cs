@@ -115,7 +115,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("got exception error : " + e.Message);
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }
         }
         private void VoiceGuide()
@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("got exception error : " + e.Message);
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
             }
         }
@@ -396,7 +396,7 @@ namespace Tizen.TV.Service.CommonSearch
                 {
                     // An image at SA_BG takes priority; otherwise the choice is by platform smart
                     // type, where 1 selects the lite background.
-                    if (System.IO.File.Exists(ResourceManager.SA_BG))
+                    if (global::System.IO.File.Exists(ResourceManager.SA_BG))
                     {
                         SearchLogger.Log("use bg.png");
                         bgView.BackgroundImage = ResourceManager.SA_BG;
@@ -419,7 +419,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("error : " + e);
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
             }
         }
@@ -439,7 +439,7 @@ namespace Tizen.TV.Service.CommonSearch
             if (mainViewData.strKeyWords.Length > 0 && entryViewInstance != null  && entryViewInstance.Inputfield != null)
             {
                 entryViewInstance.SetInputText(mainViewData.strKeyWords);
-                entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.ENTER);
+                entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.Enter);
                 entryViewInstance.IsDoneKeyPressed = true;
             }
             Bundle bundle = Bundle.Decode(mainViewData.strJson);
@@ -537,7 +537,7 @@ namespace Tizen.TV.Service.CommonSearch
                 {
                     SearchLogger.Log("ParseVoiceData()");
                     entryViewInstance.SetInputText(mainViewData.strKeyWords);
-                    entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.ENTER);
+                    entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.Enter);
                     entryViewInstance.IsDoneKeyPressed = true;
                     EventMediator.Trigger(CommonDefine.Event.EVENT_CLEAR_RESULT, null);
                     EventMediator.Trigger(CommonDefine.Event.EVENT_SHOW_LOADING, null);
@@ -554,7 +554,7 @@ namespace Tizen.TV.Service.CommonSearch
                 {
                     SearchLogger.Log("no voice data , request full search " + mainViewData.strJson);
                     entryViewInstance.SetInputText(mainViewData.strKeyWords);
-                    entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.ENTER);
+                    entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.Enter);
                     entryViewInstance.IsDoneKeyPressed = true;
 
                     EventMediator.Trigger(CommonDefine.Event.EVENT_CLEAR_RESULT, null);

@@ -6,7 +6,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Effects;
 using Tizen.NUI.Binding;
-using static Tizen.TV.NUI.Component.Focusable_Layout;
+//using static Tizen.TV.NUI.Component.Focusable_Layout;
 using Tizen.Applications;
 using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.Seal;

@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception ex)
                 {
                     SearchLogger.Log("error : " + ex);
-                    Logger.Exception(ex);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(ex);
                 }
             }
         }
@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CommonSearch
             catch (Exception e)
             {
                 SearchLogger.Log("-----error[" + e.Message + "]");
-                Logger.Exception(e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
             }
  
             return isLaunchSuccess;
@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.CommonSearch
                 catch (Exception e)
                 {
                     SearchLogger.Log("-----error[" + e.Message + "]");
-                    Logger.Exception(e);
+                    global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                 }
 
                 return;
@@ -378,7 +378,7 @@ namespace Tizen.TV.Service.CommonSearch
                     catch (Exception e)
                     {
                         SearchLogger.Log("error : " + e);
-                        Logger.Exception(e);
+                        global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception(e);
                     }
                     break;
                 case "umd_movie":

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.CommonSearch
                 // caller gets a separate store.
                 storage.Init ("/home/owner/apps_rw/" + CommonSearch.callerID + "/data/local-storage.dat");
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 SearchLogger.Log ("error : " + e);
                 // A failed open leaves storage null. After that, reads return an empty string and
@@ -52,9 +52,9 @@ namespace Tizen.TV.Service.CommonSearch
                 string result = storage.GetItem (key).ToString();
                 SearchLogger.Log ("storage read out ["+key+"]: "+result);
                 return result;
-            }catch(System.Exception e){
+            }catch(global::System.Exception e){
                 SearchLogger.Log ("error: " + e);
-                Logger.Exception (e);
+                global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception (e);
                 return "";
             }
         }

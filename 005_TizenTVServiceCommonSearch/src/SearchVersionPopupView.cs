@@ -108,7 +108,7 @@ namespace Tizen.TV.Service.CommonSearch
         private void PopupKeyEventHandler(object sender, Tizen.TV.NUI.Popup.PopupEventArgs e)
         {
             SearchLogger.Log("-----e.ButtonIndex[" + e.ButtonIndex + "]");
-            if (Popup.EventType.OnPopupClicked == e.PopupEventType)
+            if (Popup.EventType.ButtonClicked == e.PopupEventType)
             {
                 // Only button 0 closes the popup. Other indices do nothing.
                 if (0 == e.ButtonIndex)

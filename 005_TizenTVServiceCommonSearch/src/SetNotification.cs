@@ -274,7 +274,7 @@ namespace Tizen.TV.Service.CommonSearch
 			catch (Exception e)
 			{
 				SearchLogger.Log ("-*-*-*-*-RemindMe error: " + e.Message );
-				Logger.Exception (e);
+				global::Tizen.Tv.App.FirstScreen.Common.Logger.Exception (e);
 			}
 		}
 

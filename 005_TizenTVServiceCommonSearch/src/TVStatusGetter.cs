@@ -1,5 +1,6 @@
 using Tizen.TV.Service.SAF;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.TV.Service.CommonSearch
 {
@@ -201,7 +202,7 @@ namespace Tizen.TV.Service.CommonSearch
         public int GetDTVType()
         {
             // Read from system info on every call with no caching.
-            int value = Config.system_info.GetInt(Config.SystemInfoKeye.TV_BROADCAST_STANDARD);
+            int value = Config.system_info.GetInt(Config.SystemInfoKeye.SystemInfoKeyDtvType);
             SearchLogger.Log("---value: " + value);
             return value;
         }
@@ -214,7 +215,7 @@ namespace Tizen.TV.Service.CommonSearch
         public string GetLocalSet()
         {
             // Read from system info on every call with no caching.
-            string value = Config.system_info.GetString(Config.SystemInfoKeye.TV_COUNTRY_CODE);
+            string value = Config.system_info.GetString(Config.SystemInfoKeye.SystemInfoKeyCountryCode);
             SearchLogger.Log("value: " + value);
             return value;
         }
@@ -420,8 +421,7 @@ namespace Tizen.TV.Service.CommonSearch
             var changed_value = Vconf.KeynodeGetBool(ref keyNode);
             SearchLogger.Log("changed name : " + changed_name);
             SearchLogger.Log("changed value : " + changed_value);
-            // The key node value is compared with 0, so any non-zero value counts as TTS on.
-            ttsSupport = (0 != changed_value);
+            ttsSupport = changed_value;
             SearchLogger.Log("ttsSupport : " + ttsSupport);
         }
 
@@ -587,7 +587,7 @@ namespace Tizen.TV.Service.CommonSearch
         public int GetPlatformSmartType()
         {
             // Read on every call with no caching.
-            int value = Config.system_info.GetInt(Config.SystemInfoKeye.TV_PLATFORM_TYPE);
+            int value = Config.system_info.GetInt(Config.SystemInfoKeye.SystemInfoKeyPlatformType);
             SearchLogger.Log("value: " + value);
             return value;
         }

@@ -119,7 +119,7 @@ namespace Tizen.TV.Service.CommonSearch
 			SearchLogger.I($"loading status type ===== {type}, item's title ===== {imageItem.MainText}");
 			// On a failed thumbnail load the default show icon replaces it, so the tile never
 			// stays blank.
-			if (type == Tizen.NUI.BaseComponents.ImageView.LoadingStatusType.Fail)
+			if (type == Tizen.NUI.BaseComponents.ImageView.LoadingStatusType.Failed)
 			{
 				imageItem.MainImageURL = ResourceManager.ICON_DEFAULT_TVSHOW;
 			}

@@ -249,7 +249,7 @@ namespace Tizen.TV.Service.CommonSearch
 		{
 			var type = e.LoadingStatusType;
 			SearchLogger.I($"loading status type ===== {type}, item's title ===== {imageItem.MainText}");
-			if (type == Tizen.NUI.BaseComponents.ImageView.LoadingStatusType.Fail)
+			if (type == Tizen.NUI.BaseComponents.ImageView.LoadingStatusType.Failed)
 			{
 				imageItem.MainImageURL = ResourceManager.ICON_DEFAULT_TVSHOW;
 			}

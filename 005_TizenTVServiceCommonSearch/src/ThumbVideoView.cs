@@ -254,7 +254,7 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.I("loading status type ===== " + loadingStatus + ", item's title ===== " + imageItem.MainText);
 
             // On load failure, fall back to the default video icon.
-            if (loadingStatus == ImageView.LoadingStatusType.Failure)
+            if (loadingStatus == ImageView.LoadingStatusType.Failed)
             {
                 imageItem.MainImageURL = ResourceManager.ICON_DEFAULT_VIDEO;
             }

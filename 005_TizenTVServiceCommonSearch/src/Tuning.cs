@@ -578,7 +578,7 @@ namespace Tizen.TV.Service.CommonSearch
                     SearchLogger.Log("start get serviceList");
                     //10-3-2. Generate service list
                     IService tcService = TVServiceAPI.Instance().CreateService();
-                    IServiceNavigation tcServiceNav = TVServiceAPI.Instance().CreateServiceNavigation(Profile.DVBT, 0);
+                    IServiceNavigation tcServiceNav = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                     TvMode tvMode = new TvMode();
 
                     tcServiceNav.GetTvMode(tvMode);
@@ -588,7 +588,7 @@ namespace Tizen.TV.Service.CommonSearch
                     CriteriaHelper criteria = new CriteriaHelper();
                     // The navigation criteria fill the antenna-mode and service-mode filter. The
                     // extra Fetch and Where calls are added on top of that.
-                    NavigationModeHelper.GetNavigationCriteria(NavigationMode.DtvAll, ref criteria, NavigationSortMode.Default);	// Where : antennamode, servicemode
+                    NavigationModeHelper.GetNavigationCriteria(NavigationMode.Digital, ref criteria, NavigationSortMode.Default);	// Where : antennamode, servicemode
                     criteria.Fetch(12);
                     criteria.Fetch(2);
                     criteria.Fetch(13);

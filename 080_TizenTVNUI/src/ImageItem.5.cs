@@ -180,6 +180,22 @@ namespace Tizen.TV.NUI
             }
         }
 
+        /// <summary>
+        /// The sub icon's width; without it the icon is as wide as it is high.
+        /// </summary>
+        public float SubIconWidth
+        {
+            get
+            {
+                return subIconWidth ?? 0;
+            }
+            set
+            {
+                subIconWidth = value;
+                UpdateSubText1ForStyle();
+            }
+        }
+
         public float SubIconOpacity
         {
             get

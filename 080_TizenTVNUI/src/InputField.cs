@@ -1845,6 +1845,16 @@ namespace Tizen.TV.NUI
             /// enter command
             /// </summary>
             Enter,
+
+            /// <summary>
+            /// alt key
+            /// </summary>
+            Alt,
+
+            /// <summary>
+            /// alt-gr key
+            /// </summary>
+            AltGr,
         }
 
         /// <summary>

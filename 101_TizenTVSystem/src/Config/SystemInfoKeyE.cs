@@ -539,5 +539,7 @@ namespace Tizen.TV.System.Config
         /// covers only the 40001 block, not all keys.
         /// </summary>
         SystemInfoKeyPrivateLast,		/* LAST is reserved system name */
+        PLATFORM_FASTBOOT = 50001,		/**< the platform's performance (fast boot) mode, read by the search (005) */
+        TV_CHANNEL_LINEUP_ID = 50002,		/**< the virtual channel line-up id, sent with the search's requests (005) */
     }
 }

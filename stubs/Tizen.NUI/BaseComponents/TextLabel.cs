@@ -1,6 +1,15 @@
 // Stands in for the TV platform: the UI toolkit's text label, keeping its text and text properties.
 using System;
 
+namespace Tizen.NUI
+{
+    public enum TextDirection
+    {
+        LeftToRight,
+        RightToLeft,
+    }
+}
+
 namespace Tizen.NUI.BaseComponents
 {
     public class TextLabel : View
@@ -20,6 +29,22 @@ namespace Tizen.NUI.BaseComponents
         {
             get => text;
             set => text = value ?? "";
+        }
+
+        /// <summary>The direction of the text: right to left when its first letter is of a right-to-left script.</summary>
+        public TextDirection TextDirection
+        {
+            get
+            {
+                foreach (char c in text)
+                {
+                    if (char.IsLetter(c))
+                    {
+                        return c >= '\u0590' && c <= '\u08FF' || c >= '\uFB1D' && c <= '\uFEFC' ? TextDirection.RightToLeft : TextDirection.LeftToRight;
+                    }
+                }
+                return TextDirection.LeftToRight;
+            }
         }
 
         public string TranslatableText { get; set; }
