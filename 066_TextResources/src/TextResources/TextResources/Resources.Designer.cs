@@ -4514,5 +4514,17 @@ namespace TextResources.TextResources {
                 return ResourceManager.GetString("COM_TV_SID_MIX_SECONDS", resourceCulture);
             }
         }
+        
+        public static string COM_SID_CHANNEL {
+            get {
+                return ResourceManager.GetString("COM_SID_CHANNEL", resourceCulture);
+            }
+        }
+        
+        public static string COM_TV_SID_DO_YOU_WANT_TO_EXIT {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_DO_YOU_WANT_TO_EXIT", resourceCulture);
+            }
+        }
     }
 }
