@@ -4584,6 +4584,15 @@ namespace TextResources.TextResources {
         public static string UID_OK {
             get {
                 return ResourceManager.GetString("UID_OK", resourceCulture);
+        public static string COM_SID_CHANNEL {
+            get {
+                return ResourceManager.GetString("COM_SID_CHANNEL", resourceCulture);
+            }
+        }
+        
+        public static string COM_TV_SID_DO_YOU_WANT_TO_EXIT {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_DO_YOU_WANT_TO_EXIT", resourceCulture);
             }
         }
     }
