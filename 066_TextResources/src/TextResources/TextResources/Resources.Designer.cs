@@ -4515,7 +4515,18 @@ namespace TextResources.TextResources {
             }
         }
         
-        /// <summary>
+        public static string COM_SID_CHANNEL {
+            get {
+                return ResourceManager.GetString("COM_SID_CHANNEL", resourceCulture);
+            }
+        }
+        
+        public static string COM_TV_SID_DO_YOU_WANT_TO_EXIT {
+            get {
+                return ResourceManager.GetString("COM_TV_SID_DO_YOU_WANT_TO_EXIT", resourceCulture);
+            }
+        }
+            /// <summary>
         ///   Looks up a localized string similar to Error.
         /// </summary>
         public static string COM_SID_ERROR_KR_ERROR {
@@ -4584,15 +4595,6 @@ namespace TextResources.TextResources {
         public static string UID_OK {
             get {
                 return ResourceManager.GetString("UID_OK", resourceCulture);
-        public static string COM_SID_CHANNEL {
-            get {
-                return ResourceManager.GetString("COM_SID_CHANNEL", resourceCulture);
-            }
-        }
-        
-        public static string COM_TV_SID_DO_YOU_WANT_TO_EXIT {
-            get {
-                return ResourceManager.GetString("COM_TV_SID_DO_YOU_WANT_TO_EXIT", resourceCulture);
             }
         }
     }
