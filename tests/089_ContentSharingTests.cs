@@ -1,0 +1,44 @@
+using System.IO;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Tests
+{
+    public class ContentSharingTests
+    {
+        const string Framework = "stubs/ContentSharingFramework/bin/Debug/net10.0/ContentSharingFramework.dll";
+        const string Client = "tests/ContentSharingApp/bin/Debug/net10.0/ContentSharingApp.dll";
+        const string Default = "http://tizen.org/appcontrol/operation/default";
+
+        [Fact]
+        public void RegisteredProviderAnswersAClientsQueryThroughTheFramework()
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports"), fwDevice = Path.GetTempFileName(), clientDevice = Path.GetTempFileName();
+            string state = File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"));
+            File.WriteAllText(fwDevice, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"com.quavilor.tv.csfw\""));
+            File.WriteAllText(clientDevice, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"test.content.client\""));
+            try
+            {
+                var framework = Task.Run(() => StandInRun.Run(Framework,
+                    "appcontrol " + Default + " provider=" + Path.Combine(StandInRun.RepoRoot, Client) + "\nwait 8000\nexit\n", fwDevice));
+                Task.Delay(1500).Wait();
+
+                string output = StandInRun.Run(Client, "wait 4000\nexit\n", clientDevice, Default, "provider=sample.photos", "query=SELECT title, date FROM photos");
+                framework.Wait();
+
+                Assert.Contains("providers sample.photos=Photos", output);
+                Assert.Contains("done Query True title=Harbour at dawn|Lighthouse date=2026-11-02|2026-11-09", output);
+                Assert.Contains("registered sample.photos (Photos)", StandInRun.LastError);
+                Assert.Contains(": Query ", StandInRun.LastError);
+            }
+            finally
+            {
+                File.Delete(fwDevice);
+                File.Delete(clientDevice);
+                foreach (string app in new[] { "com.quavilor.tv.csfw", "test.content.client" })
+                    if (Directory.Exists(Path.Combine(ports, app)))
+                        Directory.Delete(Path.Combine(ports, app), true);
+            }
+        }
+    }
+}
