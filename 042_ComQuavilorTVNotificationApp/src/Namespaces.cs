@@ -20,10 +20,6 @@ namespace Com.Quavilor.TV.NotificationApp.Utils
 {
 }
 
-namespace Com.Quavilor.TV.NotificationApp.Resources
-{
-}
-
 namespace Com.Quavilor.TV.NotificationApp.Renderer
 {
 }

@@ -139,6 +139,36 @@ namespace Com.Quavilor.TV.NotificationApp
 
         }
 
+        /// <summary>The view this one shows over, if it was opened from another.</summary>
+        public NotificationView Parent { get; set; }
+
+        /// <summary>The view opened over this one, if any.</summary>
+        public NotificationView Child { get; set; }
+
+        /// <summary>Closes the view opened over this one.</summary>
+        public void RemoveChild()
+        {
+            var child = Child;
+            Child = null;
+            if (child != null)
+            {
+                child.Parent = null;
+                child.Destroy();
+            }
+        }
+
+        /// <summary>A voice state for this view; a view that takes none leaves it.</summary>
+        public virtual void OnBixbyStateReceived(Tizen.Uix.Bixby.State state)
+        {
+            NotiLogger.Info($"{Name}: state {state?.StateId} not handled");
+        }
+
+        /// <summary>A voice parameter for this view: filled when the view takes it.</summary>
+        public virtual bool OnParamFillingReceived(Tizen.Uix.Bixby.ParameterFilling pf)
+        {
+            return false;
+        }
+
         public virtual void OnRotationChanged(RotationType rotation)
         {
 

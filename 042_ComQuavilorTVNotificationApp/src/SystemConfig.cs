@@ -252,7 +252,7 @@ namespace Com.Quavilor.TV.NotificationApp
         /// the two caller-based checks, as ViewManager.Add does. The emergency check applies only
         /// on B2B.
         /// </summary>
-        public static bool IsApplicationDisplayable(string callerid)
+        public static bool IsApplicationDisplayable(string callerid = null)
         {
             if (WizardMode)
             {

@@ -6,6 +6,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
     public enum BannerViewType
     {
         /// <summary>
+        /// not chosen yet (NotificationInfo's cache)
+        /// </summary>
+        Undefined = -1,
+        /// <summary>
         /// basic text noti
         /// </summary>
         Basic = 0,

@@ -1,6 +1,5 @@
 using System;
 using Com.Quavilor.TV.NotificationApp.Models;
-using Com.Quavilor.TV.NotificationApp.Resources;
 using Com.Quavilor.TV.NotificationApp.UI.Components;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

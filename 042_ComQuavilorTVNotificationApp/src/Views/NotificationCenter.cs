@@ -326,7 +326,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             }
 
             // The mask size and offset are fixed numbers, not taken from the view's size.
-            View maskView = Style.GetMaskView(new Size2D(586, 864));
+            View maskView = UI.Style.GetMaskView(new Size2D(586, 864));
             maskView.Position2D = new Position2D(20, 20);
             view.Add(maskView);
         }
@@ -341,7 +341,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             if (target == null)
                 return;
 
-            Style.RemoveMaskView(target);
+            UI.Style.RemoveMaskView(target);
         }
 
     }

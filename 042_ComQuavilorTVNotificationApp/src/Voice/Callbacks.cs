@@ -137,7 +137,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
                 switch (state.StateId)
                 {
                     case Constants.NotiCenterHome:
-                        NotificationApp.Instance.LaunchNotificationCenter();
+                        NotificationApp.Instance.ShowNotificationCenter();
                         break;
                     case Constants.NotiCenterSetting:
                         // Only these four path rules are refused when no service exists; any other
@@ -159,7 +159,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
                         var view = ViewManager.Instance.GetView(Constants.NotiCenterHome);
                         // The home view is destroyed first, if it exists, so it closes with the
                         // Exit close type before the app tries to exit.
-                        view?.Destroy(null, KPILogger.CloseType.Exit);
+                        view?.Destroy(KPILogger.CloseType.Exit);
                         AppMain.TryExit();
                         break;
                     case Constants.ReleaseAll:
