@@ -7,20 +7,20 @@ namespace Tizen.TV.Service.SearchAll
     /// </summary>
     internal class CommonSearch
     {
-        private System.Type commonSearchType;
+        private global::System.Type commonSearchType;
         private ISearchExtension commonSearchInstance;
-        private System.Reflection.Assembly searchAss;
+        private global::System.Reflection.Assembly searchAss;
 
         public CommonSearch()
         {
             SearchLogger.Log("start load common search dll");
             try
             {
-                searchAss = System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(CommonSearch.GetCommonSearchPath()+ "shared/lib/netcoreapp2.0/CommonSearch.dll");
+                searchAss = global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(CommonSearch.GetCommonSearchPath()+ "shared/lib/netcoreapp2.0/CommonSearch.dll");
                 SearchLogger.Log("searchAss FullName: " + searchAss.FullName);
                 SearchLogger.Log("searchAss Location: " + searchAss.Location);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 SearchLogger.Log("LoadFromAssemblyPath error: " + e);
                 return;
@@ -32,7 +32,7 @@ namespace Tizen.TV.Service.SearchAll
             commonSearchType = searchAss.GetType("Tizen.TV.Service.CommonSearch.CommonSearch");
             // The loaded type must implement ISearchExtension, or the cast throws out of the
             // constructor, which has no handler beyond the load step.
-            commonSearchInstance = (ISearchExtension)System.Activator.CreateInstance(commonSearchType);
+            commonSearchInstance = (ISearchExtension)global::System.Activator.CreateInstance(commonSearchType);
             SearchLogger.Log("end load common search dll");
         }
         public static string GetCommonSearchPath()
@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.SearchAll
                 // Each wrapper method catches every exception, so a failed or unloaded extension
                 // (null instance) only produces a log line and never reaches the application.
                 commonSearchInstance.CreateSearch(parent, callerID, isSealInited, hideHl);
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -85,7 +85,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("ShowSearch method called");
             try {
                 commonSearchInstance.ShowSearch();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -97,7 +97,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("HideSearch method called");
             try {
                 commonSearchInstance.HideSearch();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -109,7 +109,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("DestorySearch method called");
             try {
                 commonSearchInstance.DestorySearch();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("CookData method called");
              try {
                 commonSearchInstance.CookData(o);
-             } catch (System.Exception e) {
+             } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -133,7 +133,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("ResumeView method called");
             try {
                 commonSearchInstance.ResumeView();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }
@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.SearchAll
             SearchLogger.Log("PauseView method called");
             try {
                 commonSearchInstance.PauseView();
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("error : " + e);
             }
         }

@@ -43,7 +43,7 @@ namespace Tizen.TV.Service.SearchAll
             // We have to use "AudioFeedback" feature in your application. 
             try {
                 TV.NUI.AudioFeedback.Instance.StateAudioFeedbackEnable = true;
-            } catch (System.Exception e) {
+            } catch (global::System.Exception e) {
                 SearchLogger.Log("AudioFeedback.Instance.StateAudioFeedbackEnable error : " + e);
             }
 
@@ -107,7 +107,7 @@ namespace Tizen.TV.Service.SearchAll
             {
                 // The launch extra data must be handed over before the view is shown, so the
                 // search can use it.
-                commonSearch.CookData(datacollection);
+                commonSearch.CookData(e);
                 commonSearch.ShowSearch();
             }
         }
@@ -212,7 +212,7 @@ namespace Tizen.TV.Service.SearchAll
                 SearchLogger.Log("main function");
                 // The socket library is loaded on a worker thread so Run is not delayed; failures
                 // there are not caught by this try block.
-                System.Threading.Tasks.Task.Factory.StartNew(() =>
+                global::System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                                         SearchLogger.Log("Performance Test : LoadWebsocketSO IN");
                     TV.Service.Seal.WebsocketConnection.LoadWebsocketSO(callerID);
@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.SearchAll
                     myProgram.Run(args);
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 SearchLogger.Log("error : " + e);
             }

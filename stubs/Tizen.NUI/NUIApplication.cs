@@ -72,7 +72,8 @@ namespace Tizen.NUI
         protected override void OnHostResume()
         {
             OnResume();
-            Window.Instance.SetWindowFocus(true);
+            // The window manager focuses the window once it shows, after the launch's own work (its app control).
+            Tizen.StandIn.MainLoop.Post(() => Window.Instance.SetWindowFocus(true));
         }
 
         protected override void OnTerminate()

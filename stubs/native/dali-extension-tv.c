@@ -169,3 +169,10 @@ EXPORT void *Csharp_DaliExt_CreateCompressedTextureEffect(const char *path)
 {
     return path == NULL ? NULL : &compressed_texture_map;
 }
+
+/* Profiling annotations (a program marks its start on a channel of the device's profiler): no profiler runs here,
+   the mark is taken and dropped. */
+
+EXPORT int Csharp_DaliExt_AnnotateChannelColor(unsigned int channel, unsigned int color, const char *tag) { return 1; }
+
+EXPORT void Csharp_DaliExt_AnnotateChannelEnd(unsigned int channel) { }

@@ -42,3 +42,16 @@ int CSharpGetItemPathEnable(const char *menu_id, int *enable)
     *enable = menu_on(menu_id);
     return 1;
 }
+
+/* Menus an app disables while it is in front (the search greys out picture and setup menus): the service only
+   records them here; the disable and its removal are logged. */
+void CSharpDisableItemsByList(const char **menu_ids, int count, const char *app_name)
+{
+    for (int i = 0; i < count; i++)
+        fprintf(stderr, "I/Settings: disable %s by %s\n", menu_ids[i], app_name);
+}
+
+void CSharpRemoveDisabledItemsByAppname(const char *app_name)
+{
+    fprintf(stderr, "I/Settings: enable the items %s disabled\n", app_name);
+}

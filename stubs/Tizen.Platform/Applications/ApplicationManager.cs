@@ -1,6 +1,7 @@
 // Stands in for the TV platform: the app manager and installed-app info, read from device.json "apps".
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -30,7 +31,16 @@ namespace Tizen.Applications
         public string ApplicationId { get; }
         public string PackageId { get; }
         public string Label => Device.GetString(node, "label", ApplicationId);
-        public string ExecutablePath => Device.GetString(node, "exec", "");
+        /// <summary>The program's file in its package's bin/ folder, absolute, when device.json gives the package a root; else the file name.</summary>
+        public string ExecutablePath
+        {
+            get
+            {
+                string exec = Device.GetString(node, "exec", "");
+                string root = PackageManager.GetPackage(PackageId)?.RootPath;
+                return root == null ? exec : Path.Combine(root, "bin", exec);
+            }
+        }
         public string IconPath => Device.GetString(node, "icon", "");
         public string ApplicationType => Device.GetString(node, "type", "dotnet");
         public string SharedResourcePath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/res/";
