@@ -176,3 +176,9 @@ EXPORT void *Csharp_DaliExt_CreateCompressedTextureEffect(const char *path)
 EXPORT int Csharp_DaliExt_AnnotateChannelColor(unsigned int channel, unsigned int color, const char *tag) { return 1; }
 
 EXPORT void Csharp_DaliExt_AnnotateChannelEnd(unsigned int channel) { }
+
+/* The image colour picker (079's ImageColorPicker): the renderer decodes no image here, so no colour is picked. */
+EXPORT void *Csharp_DaliExt_GetColorpickValue(const char *image_path)
+{
+    return NULL;
+}
