@@ -1,6 +1,5 @@
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.Service.Common;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.SourceList;
 using Tizen.NUI;
@@ -8,7 +7,7 @@ using Tizen.NUI.Constants;
 using System;
 using MyContents.Browser;
 using MyContents.Common;
-using MyContents.Common.Interop.Streamline;
+using static MyContents.Common.Interop.Streamline;
 
 namespace MyContents.Browser
 {

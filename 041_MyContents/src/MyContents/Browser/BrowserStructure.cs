@@ -214,6 +214,10 @@ namespace MyContents.Browser
 			get { return getthumbPath; }
 			set { getthumbPath = value; }
 		}
+		// The music player's marks: the track now playing, its modified time, DRM protection.
+		public bool Isplaying { get; set; }
+		public long Lastsaved { get; set; }
+		public bool Drm { get; set; }
 		public bool IsRecording
 		{
 			get { return recordInfo.isRecording; }

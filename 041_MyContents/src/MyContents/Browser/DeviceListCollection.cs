@@ -1,11 +1,11 @@
 using System;
-using Tizen.TV.Service.Seal.WebsocketConnection;
+using static Tizen.TV.Service.Seal.WebsocketConnection;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.System;
 using Tizen.Multimedia;
-using Tizen.TV.Service.Seal.SealCsf;
+using static Tizen.TV.Service.Seal.SealCsf;
 using Tizen.TV.Service.SAF;
 using LitJson;
 using MyContents.Common;

@@ -5,10 +5,8 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Constants;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.ListView;
 using TextResources;
 using MyContents.Common;
-using MyContents.Browser.Search;
 
 namespace MyContents.Browser
 {

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GUIComponents;
 using MyContents.Common;
 using Tizen.TV.Service.SAF;
-using static TextResources.TextResources;
+using TextResources.TextResources;
 using System.Globalization;
 
 namespace MyContents.Browser

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic ;
 using Tizen.NUI;
-using SAFListView = Tizen.TV.Service.SAF.ListView;
-using SAFItemData = Tizen.TV.Service.SAF.ItemData;
 using Math = System.Math;
 using MyContents.Common;
 using Tizen.TV.Service.SAF;

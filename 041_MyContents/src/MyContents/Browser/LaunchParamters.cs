@@ -8,6 +8,16 @@ namespace MyContents.Browser
     /// </summary>
     public class LaunchParamters
     {
+        // What the launch asks for (the launch types) and the browsed device's kind (the device types).
+        public const int ENTER_MYCONTENTS = MyContents.Common.LaunchType.LAUNCH_TYPE_MYCONTENT;
+        public const int ENTER_USB_MUSICPLAYER = MyContents.Common.LaunchType.LAUNCH_TYPE_MUSICPLAYER;
+        public const int ENTER_DMR_MUSICPLAYER = MyContents.Common.LaunchType.LAUNCH_TYPE_DMR;
+        public const int DEVICE_USB = MyContents.Common.Device.DEVICE_TYPE_USB;
+        public const int DEVICE_DLNA = MyContents.Common.Device.DEVICE_TYPE_DLNA;
+        public const int DEVICE_DLNA_MOBILE = MyContents.Common.Device.DEVICE_TYPE_MOBILE_SMARTVIEW;
+        public const int DEVICE_DLNA_SMART_VIEW = MyContents.Common.Device.DEVICE_TYPE_PC_SMARTVIEW;
+        public const int DEVICE_PTP = MyContents.Common.Device.DEVICE_TYPE_PTP;
+
         public string LaunchType
         {
             get;

@@ -3,7 +3,6 @@ using Tizen.NUI;
 using TextResources;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Components;
 using static Tizen.NUI.BaseComponents.View;
 
 using Tizen.TV.Service.SAF;
@@ -72,7 +71,7 @@ namespace MyContents.Browser
 			viewSave = viewInfo;
 			// Delete is offered only for images that are not recordings. createList sizes and
 			// fills the list from this flag, so the flag must be set before createList runs.
-			if (item.MediaItemType == (int)eItemType.ITEMTYPE_IMAGE && !item.IsRecording)
+			if (item.MediaItemType == (int)ContentItemType.eItemPhoto && !item.IsRecording)
 			{
 				deleteFlag = true;
 			}

@@ -1,7 +1,6 @@
 using System;
 using Tizen.TV.NUI;
 using Tizen.NUI;
-using Tizen.TV.NUI.Components;
 using Tizen.NUI.BaseComponents;
 using static Tizen.NUI.BaseComponents.View;
 using Tizen.TV.Service.SAF;
@@ -233,17 +232,17 @@ namespace MyContents.Browser
 			int type = item.MediaItemType;
 			switch (type)
 			{
-				case (int)eItemType.ITEMTYPE_FOLDER:
+				case (int)ContentItemType.eItemFolder:
 					{
 						createFolder(itemBase);
 						break;
 					}
-				case (int)eItemType.ITEMTYPE_NAVI_UPFOLDER:
+				case (int)ContentItemType.eItemUpFolder:
 					{
 						createUpFolder(itemBase);
 						break;
 					}
-				case (int)eItemType.ITEMTYPE_MUSIC:
+				case (int)ContentItemType.eItemMusic:
 					{
 						createMusic(itemBase);
 						break;
@@ -292,7 +291,7 @@ namespace MyContents.Browser
 			{
 				switch (type)
 				{
-					case (int)eItemType.ITEMTYPE_FOLDER:
+					case (int)ContentItemType.eItemFolder:
 						// Removed up front; only the image and not-found branches add it back.
 						Remove(FolderThumbnailImage);
 
@@ -382,7 +381,7 @@ namespace MyContents.Browser
 						InformationIconURLArray = null;
 
 						break;
-					case (int)eItemType.ITEMTYPE_NAVI_UPFOLDER:
+					case (int)ContentItemType.eItemUpFolder:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						MainImageURL = "";
@@ -398,7 +397,7 @@ namespace MyContents.Browser
 						inforIconURLArray[0] = "";
 						InformationIconURLArray = inforIconURLArray;
 						break;
-					case (int)eItemType.ITEMTYPE_MUSIC:
+					case (int)ContentItemType.eItemMusic:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						StateEnabled = true;

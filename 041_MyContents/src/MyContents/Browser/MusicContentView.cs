@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GUIComponents;
 using Tizen.TV.Service.SAF;
 
 namespace MyContents.Browser

@@ -4,7 +4,6 @@ using Tizen.TV.NUI;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using Tizen.NUI.Binding;
-using Tizen.TV.NUI.Component;
 using MyContents.Common;
 using Tizen.Multimedia;
 using MyContents.Common;

@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using LitJson;

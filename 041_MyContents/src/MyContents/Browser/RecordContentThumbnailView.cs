@@ -5,14 +5,12 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
 using Tizen.TV.NUI.Constants;
-using Tizen.TV.NUI.GUIComponents;
 
 using Tizen.Multimedia;
 using Tizen.TV.Service.SAF;
 using Tizen.Applications;
 
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.NUI.Component;
 
 namespace MyContents.Browser
 {
@@ -277,13 +275,13 @@ namespace MyContents.Browser
             // An unknown MediaItemType leaves the view unchanged.
             switch (eItemType)
             {
-                case (int)ThumbnailItemType.eItemFolder:
+                case (int)ContentItemType.eItemFolder:
                     createFolder(itemBase);
                     break;
-                case (int)ThumbnailItemType.eItemUpFolder:
+                case (int)ContentItemType.eItemUpFolder:
                     createUpFolder(itemBase);
                     break;
-                case (int)ThumbnailItemType.eItemRec:
+                case (int)ContentItemType.eItemPvr:
                     createRecord(itemBase);
                     break;
                 default:
@@ -326,7 +324,7 @@ namespace MyContents.Browser
             try{
                 switch (eItemType)
                 {
-                    case (int)ThumbnailItemType.eItemFolder:
+                    case (int)ContentItemType.eItemFolder:
                     Remove(FolderThumbnailImage);
                     Common.Logger.E("RecorderContentThumbnail UpdateItem  eItemFolder ");
                     MainImageURL = "";
@@ -409,7 +407,7 @@ namespace MyContents.Browser
                     InformationIconURLArray = null;
                     break;
 
-                case (int)ThumbnailItemType.eItemUpFolder:
+                case (int)ContentItemType.eItemUpFolder:
                     Remove(TopLayerImage);
                     Remove(FolderThumbnailImage);
 
@@ -426,7 +424,7 @@ namespace MyContents.Browser
                     InformationIconURLArray = inforIconURLArray;
                        break;
 
-                case (int)ThumbnailItemType.eItemRec:
+                case (int)ContentItemType.eItemPvr:
                     Remove(TopLayerImage);
                     Remove(FolderThumbnailImage);
 

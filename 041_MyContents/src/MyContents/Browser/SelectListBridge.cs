@@ -3,9 +3,7 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using Tizen.TV.NUI.Components;
 using Tizen.TV.NUI.Constants;
-using Tizen.TV.NUI.GUIBuilder;
 using DALI = Tizen.TV.NUI;
 
 using MyContents.Common;

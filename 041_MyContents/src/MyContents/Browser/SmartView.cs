@@ -1,4 +1,3 @@
-using MyContents.Multimedia;
 using System;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.NUI;

@@ -1,13 +1,10 @@
+using MyContents.Common;
 using System;
 
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GUIComponents;
-using Tizen.TV.Tracer;
-using Tizen.TV.TextLabel;
-using Tizen.TV.TextResource;
 using Tizen.TV.Service.SAF;
 
 namespace MyContents.Browser
@@ -190,7 +187,7 @@ namespace MyContents.Browser
             // Cleared first because the array is reused across bindings, and a badge from an
             // earlier item would otherwise stay.
             inforIconURLArray[0] = "";
-            if (itemData.MediaItemType == (int)ContentMediaType.eItem360Video)
+            if (itemData.MediaItemType == (int)ContentItemType.eItem360Video)
             {
                 MyContents.Common.Logger.E("VideoContentThumbnailView createVideo---> eItem360Video");
                 inforIconURLArray[0] = MyContents.Common.ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360video.png";
@@ -201,7 +198,7 @@ namespace MyContents.Browser
             if (itemData.ThumbDone)
             {
                 // UHD videos keep the default picture even when their thumbnail is done.
-                if (itemData.MediaItemType == (int)ContentMediaType.eItemUHDVideo)
+                if (itemData.MediaItemType == (int)ContentItemType.eItemUHDVideo)
                 {
                     MyContents.Common.Logger.E("[VideoContentThumbnalView] set MainImageURL for UHDVideo with default picture");
                     defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";
@@ -245,15 +242,15 @@ namespace MyContents.Browser
                 return;
             }
             int iType = item.MediaItemType;
-            if (iType == (int)ContentMediaType.eItemFolder)
+            if (iType == (int)ContentItemType.eItemFolder)
             {
                 createFolder(itemData);
             }
-            else if (iType == (int)ContentMediaType.eItemUpFolder)
+            else if (iType == (int)ContentItemType.eItemUpFolder)
             {
                 createUpFolder(itemData);
             }
-            else if (iType == (int)ContentMediaType.eItem360Video || iType == (int)ContentMediaType.eItemUHDVideo || iType == (int)ContentMediaType.eItemVideo)
+            else if (iType == (int)ContentItemType.eItem360Video || iType == (int)ContentItemType.eItemUHDVideo || iType == (int)ContentItemType.eItemVideo)
             {
                 createVideo(itemData);
             }            
@@ -292,7 +289,7 @@ namespace MyContents.Browser
             {
                 switch (iType)
                 {
-                    case (int)ContentMediaType.eItemFolder:
+                    case (int)ContentItemType.eItemFolder:
                         {
                             // Removes the preview thumbnail left by a previous binding. It is
                             // re-added only for FolderType 0 and -1.
@@ -373,7 +370,7 @@ namespace MyContents.Browser
                             InformationIconURLArray = null;
                         }
                         break;
-                    case (int)ContentMediaType.eItemUpFolder:
+                    case (int)ContentItemType.eItemUpFolder:
                         {
                             // Drops the overlays from a previous folder binding before the
                             // parent-folder icon is set.
@@ -391,9 +388,9 @@ namespace MyContents.Browser
                             StateEnabled = !editMode;
                         }
                         break;
-                    case (int)ContentMediaType.eItem360Video:
-                    case (int)ContentMediaType.eItemUHDVideo:
-                    case (int)ContentMediaType.eItemVideo:
+                    case (int)ContentItemType.eItem360Video:
+                    case (int)ContentItemType.eItemUHDVideo:
+                    case (int)ContentItemType.eItemVideo:
                         {
                             string defaultIcon = "";
                             // Video cells show only MainImageURL, so folder overlays from a
@@ -403,7 +400,7 @@ namespace MyContents.Browser
                             StateEnabled = true;
                             inforIconURLArray[0] = "";
                             defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";
-                            if (iType == (int)ContentMediaType.eItem360Video)
+                            if (iType == (int)ContentItemType.eItem360Video)
                             {
                                 inforIconURLArray[0] = MyContents.Common.ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360video.png";
                                 defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_default_i_video_360_n.png";
@@ -411,7 +408,7 @@ namespace MyContents.Browser
                             if (item.ThumbDone)
                             {
 
-                                if (iType == (int)ContentMediaType.eItemUHDVideo)
+                                if (iType == (int)ContentItemType.eItemUHDVideo)
                                 {
                                     MyContents.Common.Logger.E("[VideoContentThumbnailView] Update eItemUHDVideo thumbnail picture with default picture");
                                     defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";

@@ -1,4 +1,3 @@
-using Tizen.TV.Log;
 using Tizen.TV.NUI;
 
 namespace MyContents.Common

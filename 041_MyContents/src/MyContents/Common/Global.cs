@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Tizen;
 using Tizen.System;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.BaseComponents;
 using Tizen.TV.Service.SAF;
 using Tizen.Applications.Messages;
 using MyContents.Mainview;

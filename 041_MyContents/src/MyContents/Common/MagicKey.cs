@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GraphicsSystem;
 using Tizen.TV.Service.SAF;
 using TextResources;
 

@@ -14,5 +14,14 @@ namespace MyContents.Common
 		public const int MEDIA_MUSIC = 2;
 		public const int MEDIA_PVR = 3;
 		public const int MEDIA_SCSA = 5;
+
+		/// <summary>
+		/// The item kinds the photo tiles tell apart, in ContentItemType's values.
+		/// </summary>
+		public const int Video = ContentItemType.eItemVideo;
+		public const int Photo = ContentItemType.eItemPhoto;
+		public const int Content360Photo = ContentItemType.eItem360Photo;
+		public const int Folder = ContentItemType.eItemFolder;
+		public const int Back = ContentItemType.eItemUpFolder;
 	}
 }

@@ -1,5 +1,4 @@
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.BaseComponents;
 using Tizen.TV.Service.SAF;
 using MyContents.Mainview;
 

@@ -2,10 +2,9 @@ using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GraphicalObject;
 using Tizen.TV.Service.SAF;
 using MyContents.Common;
-using MyContents.Common.Interop.Streamline;
+using static MyContents.Common.Interop.Streamline;
 using MyContents.Browser;
 
 namespace MyContents.Mainview

@@ -1,3 +1,4 @@
+using MyContents.Common;
 using Tizen.TV.System;
 using Tizen.TV.Service.SAF;
 using LitJson;

@@ -1,3 +1,4 @@
+using MyContents.Browser;
 namespace MyContents.Musicplayer
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using MyContents.Browser;
+using MyContents.Common;
 using System;
 using Tizen.Multimedia.Remoting;
 using LitJson;

@@ -1,3 +1,4 @@
+using MyContents.Common;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.System;

@@ -1,3 +1,4 @@
+using MyContents.Common;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.System;
 

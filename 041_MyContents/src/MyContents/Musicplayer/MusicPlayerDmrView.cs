@@ -7,9 +7,6 @@ namespace MyContents.Musicplayer
     using Tizen.TV.Service.SAF;
     using Tizen.TV.Service.Seal;
     using Tizen.TV.NUI;
-    using Tizen.TV.NUI.GUIBuilder;
-    using Tizen.TV.NUI.GUIBuilder.Components;
-    using Tizen.TV.NUI.GUIBuilder.DataBinding;
     using Button = Tizen.TV.NUI.Button;
     using Image = Tizen.NUI.Image;
     using System.Collections.Generic;

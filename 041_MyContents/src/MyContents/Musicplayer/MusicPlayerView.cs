@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using LitJson;
-using TextResources;
+using TextResources.TextResources;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.NUI;

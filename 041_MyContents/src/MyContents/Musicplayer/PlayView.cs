@@ -1,6 +1,7 @@
+using Size = Tizen.NUI.Size;
+using MyContents.Browser;
 using Tizen.TV.NUI;
 using Tizen.TV.NUI.Constants;
-using Tizen.TV.NUI.GraphicsProcessor;
 using MyContents;
 using MyContents.Common;
 using TextResources;
@@ -10,20 +11,13 @@ using System.Linq;
 using System.Threading;
 using Tizen.Applications;
 using Tizen.Multimedia;
-using Tizen.TV.Log;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.System;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.Service.SourceList;
-using Tizen.TV.Service.SourceList.TVSourceList;
 using Tizen.Multimedia.Remoting;
 
-using Tizen.TV.Service.SAF.Container;
-using Tizen.TV.NUI.Component;
-using Tizen.TV.Service.SAF.Constants;
-using Tizen.TV.Service.SAF.Util;
-using Tizen.TV.Service.SAF.Platform;
 
 using LitJson;
 

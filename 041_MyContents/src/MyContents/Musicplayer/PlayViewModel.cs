@@ -1,3 +1,4 @@
+using MyContents.Browser;
 using System;
 using System.Collections.Generic;
 using LitJson;

@@ -1,3 +1,4 @@
+using Logger = MyContents.Common.Logger;
 using LitJson;
 using Tizen.TV.Logger;
 using Tizen.TV.Service.Seal;

@@ -1,5 +1,5 @@
+using MyContents.Common;
 using Tizen.TV.Service.SAF;
-using Tizen.TV.NUI.GUIComponents;
 
 namespace MyContents.Musicplayer
 {

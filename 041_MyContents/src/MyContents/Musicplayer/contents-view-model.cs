@@ -1,7 +1,8 @@
+using MyContents.Browser;
+using MyContents.Common;
 using System;
 using System.Collections.Generic;
 using Tizen.Applications;
-using Tizen.TV.NUI.GUIComponents;
 using Tizen.TV.Service.Seal;
 using Tizen.TV.Service.SAF;
 using Tizen.Multimedia.Remoting;
