@@ -10,6 +10,8 @@ namespace Tizen.Bixby
     {
         public Bundle Parameters { get; internal set; }
         public string Response { get; set; }
+        /// <summary>The key of the request, handed back with its result.</summary>
+        public string ActionHandlerKey { get; internal set; }
     }
 
     public class StateRequestEventArgs : EventArgs
@@ -27,6 +29,11 @@ namespace Tizen.Bixby
         public IDictionary<string, EventHandler<ActionRequestEventArgs>> ActionExecutionRequestedEventHandler { get; } = new Dictionary<string, EventHandler<ActionRequestEventArgs>>();
 
         public EventHandler<StateRequestEventArgs> ApplicationStateRequestedEventHandler { get; set; }
+
+        /// <summary>Hands the assistant the result of a request (none waits here: the result is dropped).</summary>
+        public void CompleteExecutionRequestHandler(string actionHandlerKey, string result)
+        {
+        }
 
         public void Dispose()
         {

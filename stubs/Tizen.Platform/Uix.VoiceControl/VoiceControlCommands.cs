@@ -8,6 +8,7 @@ namespace Tizen.Uix.VoiceControl
     {
         TV_SEARCH,
         NormalCommand,
+        Foreground,
     }
 
     public enum ServiceState
@@ -65,11 +66,13 @@ namespace Tizen.Uix.VoiceControl
 
     public class ServiceStateChangedEventArgs : EventArgs
     {
+        public ServiceState Previous { get; internal set; }
         public ServiceState Current { get; internal set; }
     }
 
     public class CurrentLanguageChangedEventArgs : EventArgs
     {
+        public string PreviousLanguage { get; internal set; }
         public string CurrentLanguage { get; internal set; }
     }
 
@@ -96,6 +99,28 @@ namespace Tizen.Uix.VoiceControl
             State previous = State;
             State = State.Ready;
             StateChanged?.Invoke(null, new StateChangedEventArgs(previous, State));
+        }
+
+        /// <summary>
+        /// Leaves the (absent) voice service: the client goes back to Initialized and StateChanged says so.
+        /// </summary>
+        public static void Unprepare()
+        {
+            State previous = State;
+            State = State.Initialized;
+            StateChanged?.Invoke(null, new StateChangedEventArgs(previous, State));
+        }
+
+        /// <summary>
+        /// Releases the client: its command lists are dropped and its state is None.
+        /// </summary>
+        public static void Deinitialize()
+        {
+            lock (commandLists)
+            {
+                commandLists.Clear();
+            }
+            State = State.None;
         }
 
         public static void SetInvocationName(string name)
