@@ -206,6 +206,26 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
+        /// The title view of the group; null for a group without one.
+        /// </summary>
+        public View GetGroupTitle(int groupIndex)
+        {
+            return groupIndex >= 0 && groupIndex < titleViews.Count ? titleViews[groupIndex] : null;
+        }
+
+        /// <summary>
+        /// The bridge rebinds the loaded view of the item to its data.
+        /// </summary>
+        public void UpdateItem(int itemIndex, int groupIndex)
+        {
+            View view = GetLoadedItemView(groupIndex, itemIndex);
+            if (view != null)
+            {
+                bridge.UpdateItem(groupIndex, itemIndex, view);
+            }
+        }
+
+        /// <summary>
         /// Where the item stands on the screen now; null for an index out of range.
         /// </summary>
         public Position2D GetItemScreenPosition(int groupIndex, int itemIndex)
@@ -421,11 +441,12 @@ namespace Tizen.TV.NUI
                     SendGridEvent(GridEventType.ItemUnLoaded, g, i, 0, 0);
                 }
             }
-            foreach (View title in titleViews)
+            for (int g = 0; g < titleViews.Count; g++)
             {
-                if (title != null)
+                if (titleViews[g] != null)
                 {
-                    itemGroup.Remove(title);
+                    itemGroup.Remove(titleViews[g]);
+                    bridge?.RemoveGroupTitleView(g, titleViews[g]);
                 }
             }
             itemViews.Clear();

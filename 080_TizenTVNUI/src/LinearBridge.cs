@@ -182,6 +182,13 @@ namespace Tizen.TV.NUI
             return null;
         }
 
+        /// <summary>
+        /// The list releases the title view GetGroupTitleView made for the group.
+        /// </summary>
+        public virtual void RemoveGroupTitleView(int groupIndex, View groupTitle)
+        {
+        }
+
         public virtual GroupDividerPosition GetGroupDividerPosition(int groupIndex)
         {
             return GroupDividerPosition.Left;

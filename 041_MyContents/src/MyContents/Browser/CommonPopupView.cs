@@ -448,7 +448,7 @@ namespace MyContents.Browser
                 viewInfo.navigateViewInfo.IsReplaceHistory = false;
                 viewInfo.currentViewInfo.focusWidgetID = "Options";
                 viewInfo.navigateViewInfo.Parameter = TextResources.TextResources.Resources.COM_SID_DELETE;
-                viewInfo.navigateViewInfo.ViewType = ViewType.ViewTypePopup;
+                viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                 Router.GetInstance().Navigate("EditModeView", viewInfo);
             }
             else if (btnIndex == 1)

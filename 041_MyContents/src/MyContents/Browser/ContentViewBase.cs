@@ -1338,7 +1338,7 @@ namespace MyContents.Browser
                 viewInfor.currentViewInfo.focusWidgetID = SAFFocusMgr.GetInstance().GetFocus().Name;
             }
             viewInfor.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-            viewInfor.navigateViewInfo.ViewType = ViewType.Popup;
+            viewInfor.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
             viewInfor.navigateViewInfo.IsDestroyView = true;
 
             SubListInfo info = new SubListInfo();
@@ -2052,7 +2052,7 @@ namespace MyContents.Browser
             {
                 _courseViewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
                 _courseViewInfo.navigateViewInfo.IsReplaceHistory = false;
-                _courseViewInfo.navigateViewInfo.ViewType = ViewType.Popup;
+                _courseViewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                 _courseViewInfo.navigateViewInfo.IsDestroyView = true;
                 _courseViewInfo.currentViewInfo.focusWidgetID = focurId;
                 _courseViewInfo.navigateViewInfo.Parameter = contentViewModel;
@@ -2465,7 +2465,7 @@ namespace MyContents.Browser
             ViewInfo infor = new ViewInfo();
             infor.currentViewInfo.focusWidgetID = "FilterBy";
             infor.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-            infor.navigateViewInfo.ViewType = ViewType.Popup;
+            infor.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
             infor.navigateViewInfo.IsDestroyView = true;
 
             SubListInfo info = new SubListInfo();

@@ -862,7 +862,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.currentViewInfo.focusWidgetID = "Options";
             viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-            viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+            viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
             viewInfo.navigateViewInfo.IsDestroyView = true;
             SubListInfo subListInfo = new SubListInfo();
             subListInfo.msgStyle = "twoButton";
@@ -937,7 +937,7 @@ namespace MyContents.Browser
                     ViewInfo viewInfo = new ViewInfo();
                     viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
                     viewInfo.navigateViewInfo.IsReplaceHistory = false;
-                    viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+                    viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                     viewInfo.navigateViewInfo.IsDestroyView = true;
                     viewInfo.currentViewInfo.focusWidgetID = "EditModeView_Operation";
                     JsonData data = new JsonData();

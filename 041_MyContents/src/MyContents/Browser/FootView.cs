@@ -1753,7 +1753,7 @@ namespace MyContents.Browser
 				ViewInfo viewInfo = new ViewInfo();
                 viewInfo.currentViewInfo.focusWidgetID = "Options";
                 viewInfo.navigateViewInfo.ParentView = mainView.GetPopupBgView();
-                viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+                viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                 viewInfo.navigateViewInfo.IsDestroyView = true;
                 // The options popup receives the USB count, both indexes, the content count and
                 // the content type as JSON.
@@ -1779,7 +1779,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.currentViewInfo.focusWidgetID = "FilterBy";
             viewInfo.navigateViewInfo.ParentView = mainView.GetPopupBgView();
-            viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+            viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
             viewInfo.navigateViewInfo.IsDestroyView = true;
             SubListInfo info = new SubListInfo();
             // The popup opens focused on the current filter entry.
@@ -1795,7 +1795,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.currentViewInfo.focusWidgetID = "SortBy";
             viewInfo.navigateViewInfo.ParentView = mainView.GetPopupBgView();
-            viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+            viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
             viewInfo.navigateViewInfo.IsDestroyView = true;
             SubListInfo info = new SubListInfo();
             info.focusIndex = SortByLastIndex;
@@ -1829,7 +1829,7 @@ namespace MyContents.Browser
                 ViewInfo viewInfo = new ViewInfo();
                 viewInfo.currentViewInfo.focusWidgetID = "Options";
                 viewInfo.navigateViewInfo.ParentView = mainView.GetPopupBgView();
-                viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+                viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                 viewInfo.navigateViewInfo.IsDestroyView = true;
                 int Count = footViewmodel.UsbDeviceCount;
                 JsonData json = new JsonData();
@@ -2084,7 +2084,7 @@ namespace MyContents.Browser
                         ViewInfo viewInfoPop = new ViewInfo();
                         viewInfoPop.currentViewInfo.focusWidgetID = "SortBy";
                         viewInfoPop.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-                        viewInfoPop.navigateViewInfo.ViewType = ViewType.PopupView;
+                        viewInfoPop.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                         viewInfoPop.navigateViewInfo.IsDestroyView = true;
 
                         SubListInfo subListInfoPop = new SubListInfo();

@@ -379,7 +379,7 @@ namespace MyContents.Browser
 				var viewInfo = new ViewInfo();
 				viewInfo.currentViewInfo.focusWidgetID = "Options";
 				viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-				viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+				viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
 				// Two-button Delete/Cancel confirmation, shown as a popup over MainView.
 				viewInfo.navigateViewInfo.IsDestroyView = true;
 				SubListInfo subListInfo = default(SubListInfo);

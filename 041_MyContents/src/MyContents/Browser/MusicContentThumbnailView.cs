@@ -106,17 +106,17 @@ namespace MyContents.Browser
 				// Remaining folders are classified by display name and device type, and special
 				// ones get fixed icons.
 				int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(item.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-				if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_NORMAL)
+				if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-				else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_PRIVATE)
+				else if (folderWithType == (int)BRAVATRAFolderType.Password)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-                else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_SHOW_CASE)
+                else if (folderWithType == (int)BRAVATRAFolderType.Default)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                     TopLayerImage.SetImage(defaultIcon);
@@ -349,17 +349,17 @@ namespace MyContents.Browser
 						else
 						{
 							int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(itemData.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-							if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_NORMAL)
+							if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-							else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_PRIVATE)
+							else if (folderWithType == (int)BRAVATRAFolderType.Password)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-                            else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_SHOW_CASE)
+                            else if (folderWithType == (int)BRAVATRAFolderType.Default)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                                 TopLayerImage.SetImage(defaultIcon);

@@ -472,7 +472,7 @@ namespace MyContents.Browser
                     // This popup is added to history rather than replacing it, so backing out of
                     // edit mode returns to the content view that was just opened.
                     viewInfo2.navigateViewInfo.IsReplaceHistory = false;
-                    viewInfo2.navigateViewInfo.ViewType = ViewType.Popup;
+                    viewInfo2.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
                     viewInfo2.navigateViewInfo.IsDestroyView = true;
                     viewInfo2.currentViewInfo.focusWidgetID = "ContentGridList";
                     viewInfo2.navigateViewInfo.Parameter = operationType;

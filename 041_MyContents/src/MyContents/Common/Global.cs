@@ -151,24 +151,24 @@ namespace MyContents.Common
 		/// </summary>
 		private UIDirection GetUIDirection(string language)
 		{
-			UIDirection retValue = UIDirection.Neutral;
+			UIDirection retValue = UIDirection.Inherit;
 			Logger.E("[Global]GetUIDirection language:"+language);
 			if(language.StartsWith("ur_")) {
-				retValue = UIDirection.Right;
+				retValue = UIDirection.RTL;
 			}
 			else if (language.StartsWith("fa_")) {
-				retValue = UIDirection.Right;
+				retValue = UIDirection.RTL;
 			}
 			else if (language.StartsWith("ar_")) {
-				retValue = UIDirection.Right;
+				retValue = UIDirection.RTL;
 			}
 			else if (language.StartsWith("he_")) {
-				retValue = UIDirection.Right;
+				retValue = UIDirection.RTL;
 			}
 			else if (language.StartsWith("ckb_")) {
-				retValue = UIDirection.Right;
+				retValue = UIDirection.RTL;
 			} else {
-				retValue = UIDirection.Left;
+				retValue = UIDirection.LTR;
 			}
 			return retValue;
 		}
@@ -180,7 +180,7 @@ namespace MyContents.Common
 			Logger.E("IsOSDReversed");
 			OSDDirection = GetUIDirection(language);
 			Logger.E("IsOSDReversed language = " + language + ", OSDDirection: " + OSDDirection);
-			if(OSDDirection == UIDirection.Right) {
+			if(OSDDirection == UIDirection.RTL) {
 				return true;
 			} else {
 				return false;

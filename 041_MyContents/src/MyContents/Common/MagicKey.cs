@@ -113,7 +113,7 @@ namespace MyContents.Common
 				naviagteParam.currentViewInfo.focusWidgetID = focusWidgetID;
 				naviagteParam.navigateViewInfo.ParentView =
 					Global.GetInstance().MainViewInstance;
-				naviagteParam.navigateViewInfo.ViewType = ViewType.POPUP;
+				naviagteParam.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
 				naviagteParam.navigateViewInfo.IsDestroyView = true;
                 SubListInfo versionInfo = new SubListInfo {
 					msgStyle = "oneButton",

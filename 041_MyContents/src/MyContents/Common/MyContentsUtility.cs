@@ -298,7 +298,7 @@ namespace MyContents.Common
         public bool GetTizenLiteFlag()
         {
         	int platformSmartType = 0;
-        	platformSmartType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SMART_TYPE);
+        	platformSmartType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyPlatformSmartType);
         	Logger.E("[Utility]GetTizenLiteFlag platformSmartType:"+platformSmartType);
         	if(platformSmartType == 1)//TIZEN_LITE
         	{
@@ -336,7 +336,7 @@ namespace MyContents.Common
         	int status=0;
 
         	Logger.E("GetRecordSupportFlag ");
-        	status=Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SUPPORT_RECORDING);
+        	status=Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyPvrSupported);
         	Logger.E("GetRecordSupportFlag: ret = "+status);
         	return status != 0;
         }
@@ -371,7 +371,7 @@ namespace MyContents.Common
         {
         	string ret;
 
-        	ret = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.LOCAL_SET);
+        	ret = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyLocalSet);
         	Logger.E( "GetLocalSet: ret = " + ret);
 
         	return ret;
@@ -382,7 +382,7 @@ namespace MyContents.Common
         {
         	bool ret = false;
 
-        	ret = Tizen.TV.System.Config.system_info.GetBoolean(Tizen.TV.System.Config.SystemInfoKeye.SUPPORT_MYCONTENT_360);
+        	ret = Tizen.TV.System.Config.system_info.GetBoolean(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKey360vrSupport);
         	Logger.E("Get360Support ret=" + ret );
         	return ret;
         }
@@ -420,7 +420,7 @@ namespace MyContents.Common
         	// null device name would throw out of this catch block.
         	try
             {
-                int productType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.PRODUCT_TYPE);
+                int productType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyProductType);
                 Logger.E("IsBdDevice ret:" + productType);
 
                 if (productType == 2) //BD
@@ -460,7 +460,7 @@ namespace MyContents.Common
         	bool ret=false;
         	try
             {
-                int productType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.PRODUCT_TYPE);
+                int productType = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyProductType);
 
                 Logger.E("IsHtvDevice ret:" + productType);
 
@@ -772,7 +772,7 @@ namespace MyContents.Common
         	bool supportBt=false;
         	bool supportFlag=false;
 
-        	supportFlag =  Tizen.TV.System.Config.system_info.GetBoolean(Tizen.TV.System.Config.SystemInfoKeye.SUPPORT_BT);
+        	supportFlag =  Tizen.TV.System.Config.system_info.GetBoolean(Tizen.TV.System.Config.SystemInfoKeye.SystemInfoKeyBluetoothSupported);
         	if(supportFlag)
         	{
         		Logger.E("Bluetooth supported");

@@ -828,7 +828,7 @@ namespace MyContents.Musicplayer
             }
             button.IconURL = iconUrl;
             button.Focusable = true;
-            button.TooltipsPosition = Button.TooltipPosition.Top;
+            button.TooltipsPosition = Button.TooltipPosition.TopCenter;
             button.TooltipsText = toolTipText;
             ControlVoiceText.SetVoiceText(button, button.TooltipsText);
             button.TooltipDuration = 3000;

@@ -663,7 +663,7 @@ namespace MyContents.Musicplayer
             }
             this.preiconBtn.IconURL = ResourceController.GetMusicPlayerImagePath() + "button/player_icon_w_previous.png";
             this.preiconBtn.Focusable = true;
-            this.preiconBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.preiconBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.preiconBtn.TooltipsText = TextResources.TextResources.Resources.COM_SID_PREVIOUS;
             ControlVoiceText.SetVoiceText(this.preiconBtn, this.preiconBtn.TooltipsText);
             this.preiconBtn.TooltipDuration = 3000;
@@ -688,7 +688,7 @@ namespace MyContents.Musicplayer
             }
             this.pauseiconBtn.IconURL = ResourceController.GetMusicPlayerImagePath() + "button/player_icon_w_pause.png";
             this.pauseiconBtn.Focusable = true;
-            this.pauseiconBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.pauseiconBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.pauseiconBtn.TooltipsText = TextResources.TextResources.Resources.COM_SID_PAUSE;
             ControlVoiceText.SetVoiceText(this.pauseiconBtn, this.pauseiconBtn.TooltipsText);
             this.pauseiconBtn.TooltipDuration = 3000;
@@ -713,7 +713,7 @@ namespace MyContents.Musicplayer
             }
             this.nexticonBtn.IconURL = ResourceController.GetMusicPlayerImagePath() + "button/player_icon_w_next.png";
             this.nexticonBtn.Focusable = true;
-            this.nexticonBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.nexticonBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.nexticonBtn.TooltipsText = TextResources.TextResources.Resources.COM_SID_NEXT;
             ControlVoiceText.SetVoiceText(this.nexticonBtn, this.nexticonBtn.TooltipsText);
             this.nexticonBtn.TooltipDuration = 3000;
@@ -738,7 +738,7 @@ namespace MyContents.Musicplayer
             }
             this.screeniconBtn.IconURL = ResourceController.GetMusicPlayerImagePath() + "button/player_icon_w_power.png";
             this.screeniconBtn.Focusable = true;
-            this.screeniconBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.screeniconBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.screeniconBtn.TooltipsText = TextResources.TextResources.Resources.COM_SID_PICTURE_OFF;
             ControlVoiceText.SetVoiceText(this.screeniconBtn, this.screeniconBtn.TooltipsText);
             this.screeniconBtn.TooltipDuration = 3000;
@@ -772,7 +772,7 @@ namespace MyContents.Musicplayer
             }
 
             this.shuffleiconBtn.Focusable = true;
-            this.shuffleiconBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.shuffleiconBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.shuffleiconBtn.TooltipsText = TextResources.TextResources.Resources.SID_SHUFFLE;
             ControlVoiceText.SetVoiceText(this.shuffleiconBtn, this.shuffleiconBtn.TooltipsText);
             this.shuffleiconBtn.TooltipDuration = 3000;
@@ -808,7 +808,7 @@ namespace MyContents.Musicplayer
                 this.repeaticonBtn.IconURL = ResourceController.GetMusicPlayerImagePath() + "button/player_icon_w_repeatoff.png";
             }
             this.repeaticonBtn.Focusable = true;
-            this.repeaticonBtn.TooltipsPosition = Button.TooltipPosition.Top;
+            this.repeaticonBtn.TooltipsPosition = Button.TooltipPosition.TopCenter;
             this.repeaticonBtn.TooltipsText = TextResources.TextResources.Resources.COM_SID_REPEAT;
             ControlVoiceText.SetVoiceText(this.repeaticonBtn, this.repeaticonBtn.TooltipsText);
             this.repeaticonBtn.TooltipDuration = 3000;

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.NUI;
+using Tizen.TV.Service.SAF;
+using MyContents.Common;
+
+namespace MyContents.Browser
+{
+    /// <summary>
+    /// The content grid of a browser view: a toolkit GridView over a GridListDataBridge, in the view's
+    /// content area. The items come as one flat list cut into the groups' sizes. Return on an item, the
+    /// back key and the play key go to the content view through EventMediator (GridListViewItemPress,
+    /// GridListViewReturnKey, GridListViewPlaykey, each with the grid); a focus move goes to the
+    /// focus-change handler.
+    /// </summary>
+    public class GridListView
+    {
+        private View parent;
+        private GridView gridView;
+        private GridListDataBridge bridge;
+        private int viewType;
+        private int editType;
+        private bool isInEdit;
+        private string sortType;
+        private GridViewFocusChage focusChange;
+        private int[] groupBorder = new int[0];
+
+        public GridListView(View parent, int viewType, int editType, bool isInEdit, string sortType)
+        {
+            this.parent = parent;
+            this.viewType = viewType;
+            this.editType = editType;
+            this.isInEdit = isInEdit;
+            this.sortType = sortType;
+        }
+
+        public void SetFocusChangeEvent(GridViewFocusChage focusChange)
+        {
+            this.focusChange = focusChange;
+        }
+
+        public void CreateList(List<object> dataList, List<object> groupList)
+        {
+            List<List<object>> groups = new List<List<object>>();
+            List<int> border = new List<int>();
+            int start = 0;
+            int count = dataList == null ? 0 : dataList.Count;
+            if (groupList != null)
+            {
+                foreach (object o in groupList)
+                {
+                    ContentGroupModel group = o as ContentGroupModel;
+                    int size = group == null ? 0 : Math.Min(group.Size, count - start);
+                    groups.Add(dataList.GetRange(start, size));
+                    start += size;
+                    border.Add(start);
+                }
+            }
+            if (start < count)
+            {
+                groups.Add(dataList.GetRange(start, count - start));
+                border.Add(count);
+            }
+            groupBorder = border.ToArray();
+
+            bridge = new GridListDataBridge(groups, groupList, viewType, sortType, isInEdit, editType);
+            bridge.SetFocusChangeEvent(focusChange);
+            gridView = new GridView();
+            gridView.Name = "GridListView";
+            gridView.Size2D = new Size2D(parent.Size2D.Width, parent.Size2D.Height);
+            gridView.GridEvent += onGridEvent;
+            gridView.KeyEvent += onKeyEvent;
+            parent.Add(gridView);
+            gridView.SetBridge(bridge);
+        }
+
+        public GridView GetList()
+        {
+            return gridView;
+        }
+
+        /// <summary>
+        /// The number of items up to the end of each group.
+        /// </summary>
+        public int[] GetgridGroupBorder()
+        {
+            return groupBorder;
+        }
+
+        public void SetEditStatus(bool isInEdit, int editType)
+        {
+            this.isInEdit = isInEdit;
+            this.editType = editType;
+            if (bridge == null)
+            {
+                return;
+            }
+            bridge.EditMode = isInEdit;
+            bridge.EditModeType = editType;
+            for (int g = 0; g < gridView.GetGroupCount(); g++)
+            {
+                for (int i = 0; i < gridView.GetItemCount(g); i++)
+                {
+                    gridView.UpdateItem(i, g);
+                }
+            }
+        }
+
+        public void ShowList()
+        {
+            gridView?.Show();
+        }
+
+        public void Hide()
+        {
+            gridView?.Hide();
+        }
+
+        public void Destroy()
+        {
+            if (gridView == null)
+            {
+                return;
+            }
+            gridView.GridEvent -= onGridEvent;
+            gridView.KeyEvent -= onKeyEvent;
+            gridView.SetBridge(null);
+            gridView.Unparent();
+            gridView.Dispose();
+            gridView = null;
+            bridge = null;
+        }
+
+        private void onGridEvent(object sender, GridView.GridEventArgs e)
+        {
+            if (e.EventType == GridView.GridEventType.FocusChanged)
+            {
+                focusChange?.Invoke(e.param[2], e.param[3]);
+            }
+            else if (e.EventType == GridView.GridEventType.ItemSelected)
+            {
+                EventMediator.Trigger(EventType.GRID_LIST_VIEW_ITEM_PRESS, gridView);
+            }
+        }
+
+        private bool onKeyEvent(object source, View.KeyEventArgs e)
+        {
+            if (e.Key.State != Key.StateType.Down)
+            {
+                return false;
+            }
+            if (e.Key.KeyPressedName == "XF86Back")
+            {
+                EventMediator.Trigger(EventType.GRID_LIST_VIEW_RETURN_KEY, gridView);
+                return true;
+            }
+            if (e.Key.KeyPressedName == "XF86AudioPlay" || e.Key.KeyPressedName == "XF86AudioPlayPause")
+            {
+                EventMediator.Trigger(EventType.GRID_LIST_VIEW_PLAYKEY, gridView);
+                return true;
+            }
+            return false;
+        }
+    }
+}
