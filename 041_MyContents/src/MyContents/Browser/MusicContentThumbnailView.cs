@@ -1,7 +1,6 @@
 using System;
 using Tizen.TV.NUI;
 using Tizen.NUI;
-using Tizen.TV.NUI.Components;
 using Tizen.NUI.BaseComponents;
 using static Tizen.NUI.BaseComponents.View;
 using Tizen.TV.Service.SAF;
@@ -107,17 +106,17 @@ namespace MyContents.Browser
 				// Remaining folders are classified by display name and device type, and special
 				// ones get fixed icons.
 				int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(item.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-				if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_NORMAL)
+				if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-				else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_PRIVATE)
+				else if (folderWithType == (int)BRAVATRAFolderType.Password)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-                else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_SHOW_CASE)
+                else if (folderWithType == (int)BRAVATRAFolderType.Default)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                     TopLayerImage.SetImage(defaultIcon);
@@ -233,17 +232,17 @@ namespace MyContents.Browser
 			int type = item.MediaItemType;
 			switch (type)
 			{
-				case (int)eItemType.ITEMTYPE_FOLDER:
+				case (int)ContentItemType.eItemFolder:
 					{
 						createFolder(itemBase);
 						break;
 					}
-				case (int)eItemType.ITEMTYPE_NAVI_UPFOLDER:
+				case (int)ContentItemType.eItemUpFolder:
 					{
 						createUpFolder(itemBase);
 						break;
 					}
-				case (int)eItemType.ITEMTYPE_MUSIC:
+				case (int)ContentItemType.eItemMusic:
 					{
 						createMusic(itemBase);
 						break;
@@ -292,7 +291,7 @@ namespace MyContents.Browser
 			{
 				switch (type)
 				{
-					case (int)eItemType.ITEMTYPE_FOLDER:
+					case (int)ContentItemType.eItemFolder:
 						// Removed up front; only the image and not-found branches add it back.
 						Remove(FolderThumbnailImage);
 
@@ -350,17 +349,17 @@ namespace MyContents.Browser
 						else
 						{
 							int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(itemData.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-							if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_NORMAL)
+							if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-							else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_PRIVATE)
+							else if (folderWithType == (int)BRAVATRAFolderType.Password)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-                            else if (folderWithType == (int)BRAVATRAFolderType.BRAVATRA_FOLDER_TYPE_SHOW_CASE)
+                            else if (folderWithType == (int)BRAVATRAFolderType.Default)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                                 TopLayerImage.SetImage(defaultIcon);
@@ -382,7 +381,7 @@ namespace MyContents.Browser
 						InformationIconURLArray = null;
 
 						break;
-					case (int)eItemType.ITEMTYPE_NAVI_UPFOLDER:
+					case (int)ContentItemType.eItemUpFolder:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						MainImageURL = "";
@@ -398,7 +397,7 @@ namespace MyContents.Browser
 						inforIconURLArray[0] = "";
 						InformationIconURLArray = inforIconURLArray;
 						break;
-					case (int)eItemType.ITEMTYPE_MUSIC:
+					case (int)ContentItemType.eItemMusic:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						StateEnabled = true;
