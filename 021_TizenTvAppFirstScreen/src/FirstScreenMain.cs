@@ -4,6 +4,7 @@ using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
+using Tizen.Tv.App.FirstScreen.ServiceProvider;
 
 namespace Tizen.Tv.App.FirstScreen
 {
@@ -39,6 +40,8 @@ namespace Tizen.Tv.App.FirstScreen
             imageManager.Create();
 
             alm.LoadApp();
+            // Answers other apps' questions on the message port FS/SERVER (add to home, launcher full).
+            InfoProvider.GetInstance(InfoProvider.Type.Provider);
             bpi.Start();
         }
 
