@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
 
-namespace Tizen.TV.Service.CoBA.Core
+namespace Tizen.TV.Service.CoBA.Common
 {
     /// <summary>
     /// Where a package is installed and whether it is read-only, asked of the package manager once per package

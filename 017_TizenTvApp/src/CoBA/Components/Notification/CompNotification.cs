@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Util;
+using Util = Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Notification {
     public class CompNotification : Component, IConfigIntListener {
@@ -25,12 +25,12 @@ namespace Tizen.Tv.App.CoBA.Components.Notification {
         /// </summary>
         public override void Run(int syncCount = 0) {
             base.Run(syncCount);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SETTING_NEW_NOTIFICATION_COUNT, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NotiCount, this);
         }
 
         public override void OnExit() {
             base.OnExit();
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SETTING_NEW_NOTIFICATION_COUNT, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NotiCount, this);
         }
 
         public static Component Alloc(Component parent, string instanceId) {
@@ -81,7 +81,7 @@ namespace Tizen.Tv.App.CoBA.Components.Notification {
         public void OnChange(FSConfigAdapter.IntKey key, int changedValue) {
             FSLogger.Debug(string.Format("Config Changed : key[{0}] value[{1}]", key.ToString(), changedValue));
             switch (key) {
-                case FSConfigAdapter.IntKey.SETTING_NEW_NOTIFICATION_COUNT:
+                case FSConfigAdapter.IntKey.NotiCount:
                     // The element rebuilds its layout before UpdateItem, so the item is refreshed
                     // from the new JSON.
                     CurrentElement?.Update();
@@ -104,8 +104,8 @@ namespace Tizen.Tv.App.CoBA.Components.Notification {
         public override void Update() {
             int activateValue;
             int configValue;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SYSTEM_LANGUAGE, out activateValue);
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SETTING_NEW_NOTIFICATION_COUNT, out configValue);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out activateValue);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NotiCount, out configValue);
             UIJson = ResourceNotification.SystemLayer(activateValue, configValue, Globals.SHARED_LIB_PATH);
             FSLogger.Debug("UIJson : "+UIJson);
 

@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Components.Notification
             {
                 try
                 {
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TV_LANGUAGE_TIZEN, out string locale);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out string locale);
 
                     string cInfo = LanguageUtil.ConvertTizenLocaleToDotnetLocale(locale);
                     // The culture is only recorded after a successful load, so a failed load is
