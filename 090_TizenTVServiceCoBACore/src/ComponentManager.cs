@@ -40,6 +40,14 @@ namespace Tizen.TV.Service.CoBA.Core
     }
 
     /// <summary>
+    /// The version a plug-in's factory gives its components (the core's own are 1): a higher one replaces a lower.
+    /// </summary>
+    public static class ComponentVersion
+    {
+        public const int Version_2 = 2;
+    }
+
+    /// <summary>
     /// component version manager
     /// </summary>
     public class ComponentVersionManager

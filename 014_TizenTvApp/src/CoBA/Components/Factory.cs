@@ -23,27 +23,27 @@ namespace Tizen.Tv.App.CoBA.Components
             // this method always returns true.
             FSLogger.Debug("Ver2");
             if (!cvm.Add(CompInternet.CLASS_ID, new ComponentAgent(new DelegateFork(CompInternet.Alloc),
-                         (int)ComponentType.Version.v2)))
+                         ComponentVersion.Version_2)))
             {
                 FSLogger.Error("Add Internet.CompInternet failed");
             }
             if (!cvm.Add(CompInternetRecent.CLASS_ID, new ComponentAgent(new DelegateFork(CompInternetRecent.Alloc),
-                         (int)ComponentType.Version.v2)))
+                         ComponentVersion.Version_2)))
             {
                 FSLogger.Error("Add Internet.CompInternetRecent failed");
             }
             if (!cvm.Add(CompInternetRecentLayer.CLASS_ID, new ComponentAgent(new DelegateFork(CompInternetRecentLayer.Alloc),
-                         (int)ComponentType.Version.v2)))
+                         ComponentVersion.Version_2)))
             {
                 FSLogger.Error("Add Internet.CompInternetRecentLayer failed");
             }
             if (!cvm.Add(CompInternetRecommend.CLASS_ID, new ComponentAgent(new DelegateFork(CompInternetRecommend.Alloc),
-                         (int)ComponentType.Version.v2)))
+                         ComponentVersion.Version_2)))
             {
                 FSLogger.Error("Add Internet.CompInternetRecommend failed");
             }
             if (!cvm.Add(CompInternetRecommendLayer.CLASS_ID, new ComponentAgent(new DelegateFork(CompInternetRecommendLayer.Alloc),
-                         (int)ComponentType.Version.v2)))
+                         ComponentVersion.Version_2)))
             {
                 FSLogger.Error("Add Internet.CompInternetRecommendLayer failed");
             }

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         /// </summary>
         public ClearAllMenuItem(Component parentComponent, string userId)
         {
-            VoiceType = VoiceMenuType.CLEAR_ALL;
+            VoiceType = VoiceMenuType.ClearAll;
             this.parentComponent = parentComponent;
             this.userId = userId;
             FSLogger.Debug("parentComponent : " + parentComponent.InstanceID);
@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
         public override void Update()
         {
-            Title = ResourceInternet.Text(ResourceInternet.TextType.CLEAR_ALL);
+            Title = ResourceInternet.Text(ResourceInternet.TextType.ClearAllMenu);
         }
 
         public override void OnSelected()
@@ -41,16 +41,16 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
         void ShowConfirmMessageBox()
         {
-            string cancel_text = ResourceInternet.Text(ResourceInternet.TextType.CANCEL);
-            string confirm = ResourceInternet.Text(ResourceInternet.TextType.CLEAR);
+            string cancel_text = ResourceInternet.Text(ResourceInternet.TextType.Cancel);
+            string confirm = ResourceInternet.Text(ResourceInternet.TextType.PopupClearAll);
             List<Button> buttons = new List<Button>
             {
                 new Button(cancel_text, OnConfirmButtonSelected),
                 new Button(confirm, null)
             };
 
-            string title = ResourceInternet.Text(ResourceInternet.TextType.CANCEL);
-            string change_context = ResourceInternet.Text(ResourceInternet.TextType.CLEAR_ALL_ALERT);
+            string title = ResourceInternet.Text(ResourceInternet.TextType.Cancel);
+            string change_context = ResourceInternet.Text(ResourceInternet.TextType.ClearAllMessage);
             MessageBox msgBox = new MessageBox(title, change_context, buttons);
             msgBox.Show();
         }

@@ -5,7 +5,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.Sso.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {
@@ -28,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                 m_control = new ComponentControl(this, new CompInternetList());
                 // Registered here and removed in OnExit, so the listener lives exactly as long as
                 // the component.
-                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.APP_CONTROL_DATA, this);
+                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.AppControlData, this);
             }
         }
 
@@ -43,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             InternetRecommendManager.GetInstance().Reset();
             FSLogger.Debug("OnExit");
             base.OnExit();
-            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.APP_CONTROL_DATA, this);
+            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.AppControlData, this);
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -64,7 +63,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             }
 
             // A true result means the network check did not pass, so the browser is not launched.
-            if (Message.Show(Message.Type.CHECK_NETWORK, "org.tizen.browser"))
+            if (Message.Show(Message.Type.NetworkDisable, "org.tizen.browser"))
             {
                 FSLogger.Debug("NetworkDisable return");
                 return;
@@ -79,14 +78,14 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         /// </summary>
         public override bool WantToFocus(ref int priority)
         {
-            if (powerManager.PowerState() == PowerManager.State.ON_NORMAL)
+            if (powerManager.PowerState() == PowerManager.State.On)
             {
                 int appBooting;
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.APP_BOOTING, out appBooting);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppBooting, out appBooting);
                 string lastService;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE, out lastService);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastService, out lastService);
                 string lastServiceAppBooting;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE_APP_BOOTING, out lastServiceAppBooting);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastServiceAppBooting, out lastServiceAppBooting);
                 FSLogger.Debug($"appBooting:{appBooting}, lastService:{lastService}, lastServiceAppBooting:{lastServiceAppBooting}");
                 // All three boot settings must match, for example appBooting 1, "app-source" and
                 // the browser ID. Any mismatch falls through to the base.
@@ -142,7 +141,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         {
             switch (key)
             {
-                case Vdb.StringKey.APP_CONTROL_DATA:
+                case Vdb.StringKey.AppControlData:
                     {
                         OnAppControlDataChanged(value);
                         break;

@@ -5,7 +5,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tizen.Applications;
-using ResourceInternet;
+using static Tizen.Tv.App.CoBA.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {

@@ -2,6 +2,7 @@ using System;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
+using Util = Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {
@@ -96,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             // null.
             inputData.title = internetRecentData.title;
             inputData.focused_icon = internetRecentData.snapshot_data;
-            return ResourceInternet.Data(ResourceInternet.UIType.UI_BUTTON_TEXT_THUMBNAIL, inputData);
+            return ResourceInternet.Data(ResourceInternet.UIType.PREVIEW, inputData);
         }
     }
 

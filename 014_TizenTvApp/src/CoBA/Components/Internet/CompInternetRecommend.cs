@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                         // test, keeping the count balanced.
                         download.IncReferenceCount(internetRecommendData.icon);
                     }
-                }), null, FSEventManager.Priority.MEDIUM, ".ctor", @"/home/abuild/rpmbuild/BUILD/com.quavilor.tv.coba.internet-0.0.1/CompInternet/CompInternet/Recommend/CompInternetRecommend.cs", 22);
+                }), null, FSEventManager.Priority.Low, ".ctor", @"/home/abuild/rpmbuild/BUILD/com.quavilor.tv.coba.internet-0.0.1/CompInternet/CompInternet/Recommend/CompInternetRecommend.cs", 22);
             }
         }
 

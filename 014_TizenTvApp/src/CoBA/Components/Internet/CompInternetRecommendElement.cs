@@ -5,7 +5,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.Tv.App.CoBA.Components.Internet;
-using static ResourceInternet;
+using static Tizen.Tv.App.CoBA.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {
@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             inputData.focused_icon = data.srcUrl;
             FSLogger.Debug("Recommend:" + inputData.title);
             FSLogger.Debug("Recommend:" + inputData.focused_icon);
-            return ResourceInternet.Data(ResourceInternet.UIType.UI_BUTTON_TEXT_THUMBNAIL, inputData);
+            return ResourceInternet.Data(ResourceInternet.UIType.PREVIEW, inputData);
         }
     }
 }

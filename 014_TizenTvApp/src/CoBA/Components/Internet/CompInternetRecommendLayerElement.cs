@@ -1,7 +1,7 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
-using ResourceInternet;
+using static Tizen.Tv.App.CoBA.Components.Internet.ResourceInternet;
 
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         public override void Update()
         {
             // Needs ResourceInternet loaded by Factory before Update is called.
-            UIJson =  ResourceInternet.Data(UIType.InternetRecommendLayer);
+            UIJson =  ResourceInternet.Data(UIType.RECOMMEND_LAYER);
         }
     }
 }

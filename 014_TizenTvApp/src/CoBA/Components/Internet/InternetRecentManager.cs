@@ -48,10 +48,10 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             // listener had fired could drop entries added by UpdateCacheByDeletedInfo.
             LoadRemoveData();
 
-            FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.CNTS_EXECUTED, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.USER_INTERNET_RECENT, this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SSO_LOGIN_STATE, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.CONTS_INTERNET_DELETED, this);
+            FSConfigAdapter.GetInstance().RegisterConfigBoolChanged(FSConfigAdapter.BoolKey.BrowserRecentUpdate, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.BrowserRecent, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SsoLoginStatus, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.BrowserDeletedRecentInfo, this);
         }
 
         /// <summary>
@@ -60,10 +60,10 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         ~InternetRecentManager()
         {
             FSLogger.Debug("~InternetRecentManager");
-            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.CNTS_EXECUTED, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.USER_INTERNET_RECENT, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SSO_LOGIN_STATE, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.CONTS_INTERNET_DELETED, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigBoolChanged(FSConfigAdapter.BoolKey.BrowserRecentUpdate, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.BrowserRecent, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SsoLoginStatus, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.BrowserDeletedRecentInfo, this);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                  * and user id and recomm date data inside item should be sent to Internet Module*/
             list.Add(data);
             string serialized_data = JsonConvert.SerializeObject(list);
-            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CONTS_INTERNET_DELETED, serialized_data);
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.BrowserDeletedRecentInfo, serialized_data);
         }
 
         /// <summary>
@@ -106,10 +106,10 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
             switch (key)
             {
-                case FSConfigAdapter.StrKey.USER_INTERNET_RECENT:
+                case FSConfigAdapter.StrKey.BrowserRecent:
                     NotifiyUpdate();
                     break;
-                case FSConfigAdapter.StrKey.CONTS_INTERNET_DELETED:
+                case FSConfigAdapter.StrKey.BrowserDeletedRecentInfo:
                     UpdateCacheByDeletedInfo(changedValue);
                     break;
             }
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                 return;
 
             string atoken = "";
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.USER_ATOKEN, out atoken);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.Atoken, out atoken);
             FSLogger.Debug("atoken : " + (string.IsNullOrEmpty(atoken) ? "empty" : "set"));
             if (string.IsNullOrEmpty(atoken))
             {
@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             }
             // Set even when sending failed. The resulting true change returns at the first check,
             // so this does not loop.
-            FSConfigAdapter.GetInstance().SetConfigBool(FSConfigAdapter.BoolKey.CNTS_EXECUTED, true);
+            FSConfigAdapter.GetInstance().SetConfigBool(FSConfigAdapter.BoolKey.BrowserRecentUpdate, true);
         }
 
         public void RegisterEventHandler(ChangeDataHandler eventHandler)
@@ -239,7 +239,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                 FSLogger.Debug();
 
                 string browserRecent;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.USER_INTERNET_RECENT, out browserRecent);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.BrowserRecent, out browserRecent);
                 // A value of "0" counts as no history.
                 if (string.IsNullOrEmpty(browserRecent) || browserRecent == "0")
                 {
@@ -304,7 +304,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                 // Publishes every entry of recentDataList, across all users, as deleted through
                 // the same key RemoveRecentData uses.
                 var serialized = JsonConvert.SerializeObject(recentDataList);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CONTS_INTERNET_DELETED, serialized);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.BrowserDeletedRecentInfo, serialized);
             }
             catch (Exception e)
             {
@@ -404,7 +404,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         {
             string loginUid = "";
             int psp = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.PSP, out psp);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SdkEmulator, out psp);
             // PSP 1 marks an emulator; no SSO lookup is made and the uid is empty.
             if (psp == 1)
             {

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MenuItem;
+using static Tizen.TV.Service.CoBA.BPI.MenuItem;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
-using static ResourceInternet;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.Tv.App.CoBA.Components.Internet.ResourceInternet;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {
@@ -17,13 +17,13 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
         public RemoveMenuItem(string instanceId)
         {
-            VoiceType = VoiceMenuType.REMOVE;
+            VoiceType = VoiceMenuType.Remove;
             this.instanceId = instanceId;
         }
 
         public override void Update()
         {
-            Title = Text(TextType.DETAILPAGE_REMOVE_MENU_TITLE);
+            Title = Text(TextType.RemoveMenu);
         }
 
         public override void OnSelected()
@@ -34,15 +34,15 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
         void ShowConfirmMessageBox()
         {
-            string confirm = Text(TextType.MESSAGEBOX_TITLE_TEXT_CONFIRM);
-            string cancel = Text(TextType.MESSAGEBOX_BUTTON_TEXT_CANCEL);
+            string confirm = Text(TextType.PopupRemove);
+            string cancel = Text(TextType.Cancel);
             List<MessageBox.Button> button = new List<MessageBox.Button>
             {
                 new MessageBox.Button(confirm, OnConfirmButtonSelected),
                 new MessageBox.Button(cancel),
             };
 
-            string title = Text(TextType.MESSAGEBOX_TITLE_TEXT_CONFIRM);
+            string title = Text(TextType.PopupRemove);
             var messageBox = new MessageBox(title, ContentsText(), button);
             messageBox.Show();
         }
@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         string ContentsText()
         {
             // The localized text carries a {0} placeholder that receives the page title.
-            string contents = Text(TextType.MESSAGEBOX_CONTENTS_TEXT_REMOVE_CONFIRM);
+            string contents = Text(TextType.RemoveMessage);
 
             InternetRecentData recentdata = InternetRecentManager.Instance.InternetDataById(instanceId);
             // If the page has already gone from the recent list, the prompt still shows, with an

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Runtime.Loader;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Internet
 {
@@ -72,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                 try
                 {
                     string language;
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LANGUAGE_LOCALE, out language);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out language);
 
                     string dbLang = LanguageUtil.
                         ConvertTizenLocaleToDotnetLocale(language);
