@@ -43,7 +43,7 @@ namespace Tizen.TV.Service.CommonSearch
     /// Placeholder map for localized templates. Key "0" exists from the start; callers overwrite it
     /// and add "1" only when a template needs two values.
     /// </summary>
-    protected JsonData jReplaceWord = new JsonData() { ["0"] = "" };
+    protected JsonData jReplaceWord = new JsonData() { ["0"] = "", ["1"] = null };
     protected StringBuilder sDu = new StringBuilder();
 
     #region Function

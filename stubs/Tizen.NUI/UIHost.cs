@@ -1,6 +1,7 @@
 // Stands in for the TV platform: the UI commands of the stand-in host, registered by the UI toolkit's application:
 //   key NAME  - a key press and release, delivered by the window (focused view and parents, window, focus manager);
-//   dump      - the window's view tree on standard output, one view a line, indented by depth.
+//   dump      - the window's view tree on standard output, one view a line, indented by depth;
+//   type TEXT - the platform's on-screen keyboard committing TEXT into the focused text field or editor.
 using System;
 using System.Globalization;
 using System.IO;
@@ -23,6 +24,15 @@ namespace Tizen.NUI
             {
                 for (int i = 1; i < words.Length; i++)
                     PressKey(words[i]);
+            };
+            Host.UICommands["type"] = words =>
+            {
+                string text = string.Join(" ", words, 1, words.Length - 1);
+                View focused = FocusManager.Instance.GetCurrentFocusView();
+                if (focused is TextField field)
+                    field.Text += text;
+                else if (focused is TextEditor editor)
+                    editor.Text += text;
             };
             Host.UICommands["dump"] = words =>
             {
