@@ -7,5 +7,16 @@ namespace Tizen
         {
             Log.Debug("Tracer", name + " = " + value);
         }
+
+        /// <summary>The kind of a traced mark.</summary>
+        public enum TraceValueType
+        {
+            API,
+        }
+
+        public static void TraceValue(TraceValueType type, string name)
+        {
+            Log.Debug("Tracer", type + " " + name);
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace MyContents.Browser
             popupCtr.Position =new Position(OSDDefines.CommonPopupPosX, OSDDefines.CommonPopupPosY, 0.0f);
 
             popupCtr.TitleText = popupTitle;
-            popupCtr.EnlargeType = EnlargeType.XODXY;
+            popupCtr.EnlargeType = EnlargeType.All;
             msgDescription = osd.msgDescription;
             popupCtr.KeyEvent += onKeyPressedEvent;
 

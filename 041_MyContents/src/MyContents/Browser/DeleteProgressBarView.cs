@@ -181,7 +181,7 @@ namespace MyContents.Browser
             // On completion, the file bar is forced to 100% while the count bar shows the rounded
             // done/total share. The Cancel button becomes OK, so OnButtonClicked only routes back
             // instead of stopping the job.
-            if (eventType == (int)Event.CSF_EVENT_SHARE_FINISHED)
+            if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
             {
                 Logger.E("[updateDelTwoProgressBarInfo] all file are deleted");
                 // Once this is set, stopSendAndReturn no longer calls StopSend for a delete that
@@ -234,7 +234,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FILE_PROGRESS)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
             {
                 Logger.E("[updateDelTwoProgressBarInfo] one is deleted");
                 if (labelDeleteFileName != null)
@@ -252,7 +252,7 @@ namespace MyContents.Browser
                 Logger.E("[updateDelTwoProgressBarInfo] doneCount: " + doneCount + " totalCount: " + totalCount + " curValueCheck: " + curValueCheck);
                 secondProgressBar.CurrentValue = curValueCheck;
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FILE_UPDATE)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
             {
                 Logger.E("CSF_EVENT_SHARE_FILE_UPDATE, param: " + param);
                 totalCount = (int)param["param_share_total_file_count"];
@@ -261,7 +261,7 @@ namespace MyContents.Browser
                 delAgent = (int)param["param_share_handle"];
                 Logger.E("[DeleteProgressBarView!] with which to update labelDeletePercent: " + labelDeletePercent);
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FAILED)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
             {
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType + "delete pvr data failed");
                 try
@@ -370,7 +370,7 @@ namespace MyContents.Browser
             Logger.E("[updateDelOneProgressBarInfo] curValueCheck = " + curValueCheck);
             // Single-file completion shows the rounded count percentage (100 once the file is
             // counted as done) and switches Cancel to OK.
-            if (eventType == (int)Event.CSF_EVENT_SHARE_FINISHED)
+            if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
             {
                 Logger.E("[updateDelOneProgressBarInfo] all file delete eventType = " + eventType);
                 deleteFinished = true;
@@ -433,7 +433,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FILE_PROGRESS)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
             {
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType);
                 if (labelDeleteFileName != null)
@@ -443,7 +443,7 @@ namespace MyContents.Browser
                 progressBar.CurrentValue = curValueCheck;
                 labelDeletePercent.Text = curValueCheck.ToString() + "%";
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FILE_UPDATE)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
             {
                 Logger.E("[updateDelOneProgressBarInfo]update param = " + param);
 
@@ -474,7 +474,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)Event.CSF_EVENT_SHARE_FAILED)
+            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
             {
 
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType + "delete pvr data failed");
@@ -724,7 +724,7 @@ namespace MyContents.Browser
                 {
                     // After a finish, the announcement is spoken once more and then the timer is
                     // stopped.
-                    if (eventType == (int)Event.CSF_EVENT_SHARE_FINISHED)
+                    if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
                     {
                         if (itemCount > 1)
                         {
@@ -748,7 +748,7 @@ namespace MyContents.Browser
                         Logger.E("if delete finished, kill five seconds timer");
                     }
 
-                    else if (eventType == (int)Event.CSF_EVENT_SHARE_FILE_UPDATE)
+                    else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
                     {
                         if (itemCount > 1)
                         {
@@ -767,7 +767,7 @@ namespace MyContents.Browser
                         Logger.I("[fiveSecondsTimer_Tick] delete update voiceText: " + voiceText);
                     }
 
-                    else if (eventType == (int)Event.CSF_EVENT_SHARE_FAILED)
+                    else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
                     { 
                         if (itemCount > 1)
                         {

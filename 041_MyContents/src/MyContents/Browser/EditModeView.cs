@@ -697,7 +697,7 @@ namespace MyContents.Browser
             selectButton.BindCommand(selectCmd);
 
             selectButton.FocusGained += button_FocusGained;
-            selectButton.EnlargeType = Tizen.TV.NUI.EnlargeType.MapMode;
+            selectButton.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(selectButton);
 
             string text = TextResources.TextResources.Resources.COM_SID_PLAY;
@@ -734,7 +734,7 @@ namespace MyContents.Browser
             oprationBtn.BindCommand(operationCmd);
 
             oprationBtn.FocusGained += button_FocusGained;
-            oprationBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.MapMode;
+            oprationBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(oprationBtn);
 
             // The operation button starts disabled until the first selection update reports a
@@ -762,7 +762,7 @@ namespace MyContents.Browser
             cancelBtn.BindCommand(cancelCmd);
 
             cancelBtn.FocusGained += button_FocusGained;
-            cancelBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.MapMode;
+            cancelBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(cancelBtn);
 
             Logger.E("Edit mode view to Set focus");

@@ -198,7 +198,7 @@ namespace MyContents.Browser
             // onKeyPressedEvent.
             optList.BindCommand(optionListClickedCmd);
             optList.KeyPressedEvent += onKeyPressedEvent;
-            optList.EnlargeType = EnlargeType.Horizontal;
+            optList.EnlargeType = EnlargeType.All;
             optList.RaiseToTop();
             // The list takes focus right after it is built so remote keys reach it at once.
             SAFFocusMgr.GetInstance().SetFocus(optList);

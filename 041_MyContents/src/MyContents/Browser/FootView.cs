@@ -1083,7 +1083,7 @@ namespace MyContents.Browser
             setBtnParameter(filterBtn, 350, 80, "FilterBy");
             filterBtn.ParentOrigin = ParentOrigin.TopLeft;
             filterBtn.PivotPoint = PivotPoint.TopLeft;
-            filterBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.Left;
+            filterBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(filterBtn);
 
             // create sortByBtn
@@ -1102,7 +1102,7 @@ namespace MyContents.Browser
             sortBtn.ParentOrigin = ParentOrigin.TopLeft;
             sortBtn.PivotPoint = PivotPoint.TopLeft;
             setBtnParameter(sortBtn, 350, 80, "SortBy");
-            sortBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.Left;
+            sortBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(sortBtn);
 
             // crate optionBtn
@@ -1415,7 +1415,7 @@ namespace MyContents.Browser
                 optionBtn.Position = new Position((float)(730), 20);
             }
             setBtnParameter(optionBtn, 350, 80, "Options");
-            optionBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.Left;
+            optionBtn.EnlargeType = Tizen.TV.NUI.EnlargeType.All;
             buttonView.Add(optionBtn);
         }
 

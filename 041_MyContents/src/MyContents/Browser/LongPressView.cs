@@ -281,7 +281,7 @@ namespace MyContents.Browser
 			longPressOptList.Show();
 			longPressOptList.Focusable = true;
 			longPressOptList.OptionListEvent += onOptionListEvent;
-			longPressOptList.EnlargeType = EnlargeType.EnlargeBothSide;
+			longPressOptList.EnlargeType = EnlargeType.All;
 
 			optionListClickedCmd = new DelegateCommand();
 			optionListClickedCmd.ExecuteAction = onOptionListItemClick;

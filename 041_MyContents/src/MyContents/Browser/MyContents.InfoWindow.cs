@@ -502,7 +502,7 @@ namespace MyContents.Browser
             popupCtr.ButtonCount = 1;
             popupCtr.SetButtonText(0, TextResources.TextResources.Resources.COM_SID_OK);
             popupCtr.FocusedButtonIndex = 0;
-            popupCtr.EnlargeType = EnlargeType.QuicknessEnlargeCenter;
+            popupCtr.EnlargeType = EnlargeType.All;
             popupCtr.Focusable = true;
             Widget = new SAFTextLabel();
             Widget.ParentOrigin = ParentOrigin.TopLeft;

@@ -400,7 +400,7 @@ namespace MyContents.Browser
 
             optList.KeyPressedEvent += onKeyPressedEvent;
             optList.OptionListEvent += onOptionListEvent;
-            optList.EnlargeType = EnlargeType.WHOLEITEM;
+            optList.EnlargeType = EnlargeType.All;
             // The list receives focus last, after the command and the event handlers are bound.
             SAFFocusMgr.GetInstance().SetFocus(optList);
         }

@@ -47,7 +47,7 @@ namespace MyContents.Browser
             GridListView oldGridListView = gridListView;
 
             string sortType = contentViewModel.GetSortType();
-            gridListView = new GridListView(parentView, (int)ThumbnailViewType.eRecord, editType, isInEdit, sortType);
+            gridListView = new GridListView(parentView, ContentViewType.RECORD, editType, isInEdit, sortType);
             gridListView.SetFocusChangeEvent(gridViewFocusChange);
             gridListView.CreateList(contentViewModel.GetDataList(), contentViewModel.GetGropList());
 

@@ -338,7 +338,7 @@ namespace MyContents.Browser
             typeListView.SetBridge(new SelectListBridge(dataList, 0));
 
             typeListView.Focusable = true;
-            typeListView.EnlargeType = EnlargeType.Focus;
+            typeListView.EnlargeType = EnlargeType.All;
             typeListView.KeyEvent += onListKeyPressed;
 
             scrollVS = new ScrollBar("C_ScrollBar_BlackV"); 

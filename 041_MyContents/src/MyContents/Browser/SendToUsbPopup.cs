@@ -208,7 +208,7 @@ namespace MyContents.Browser
                 Logger.E("toastPopup.PositionY: " + toastPopup.PositionY);
 
                 toastPopup.RaiseToTop();
-                toastPopup.EnlargeType = EnlargeType.Horizontal;
+                toastPopup.EnlargeType = EnlargeType.All;
                 Logger.E("[SendToUsbPopup]showToast tempObj toastPopup.EnlargeType: " + toastPopup.EnlargeType);
                 // The toast shows for 5000 ms.
                 toastPopup.Show(5000u, false);
@@ -852,7 +852,7 @@ namespace MyContents.Browser
             deviceListView.PivotPoint = PivotPoint.TopLeft;
             deviceListView.ParentOrigin = ParentOrigin.TopLeft;
             deviceListView.Position = new Position(0f, 0f, 0);
-            deviceListView.EnlargeType = EnlargeType.Vertical;
+            deviceListView.EnlargeType = EnlargeType.Vertically;
             deviceListBGView.Add(deviceListView);
 
             deviceListView.ListEvent += onListEvent;

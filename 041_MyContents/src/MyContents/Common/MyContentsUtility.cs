@@ -17,6 +17,12 @@ namespace MyContents.Common
 {
     public class MyContentsUtility
     {
+        // The launch's device types of the network sources (LaunchParamters.DeviceType).
+        public const int SOURCE_DLNA = Device.DEVICE_TYPE_DLNA;
+        public const int SOURCE_DMS_SECMOBILE = Device.DEVICE_TYPE_MOBILE_SMARTVIEW;
+        public const int SOURCE_DMS_SMARTVIEW = Device.DEVICE_TYPE_PC_SMARTVIEW;
+        public const int SOURCE_PTP = Device.DEVICE_TYPE_PTP;
+
         /// <summary>
         /// The instance is created eagerly when the type is first used, so the constructor's Vconf
         /// reads run once for the process lifetime. Later changes to the country code are not

@@ -14,6 +14,22 @@ namespace MyContents.Musicplayer
     /// </summary>
     public class ContentPanelController
     {
+        // The player's states and repeat modes as the play view hands them on (ContentPlayState, ContentPanelRepeatType).
+        public enum PLAYBACK_STATE_TYPE
+        {
+            PLAYING = ContentPlayState.Playing,
+            PAUSE = ContentPlayState.Paused,
+            NEXTTOPLAY = ContentPlayState.MovingToNext,
+            PREVTOSTART = ContentPlayState.MovingToPrevious,
+        }
+
+        public enum GRID_REPEAT_TYPE
+        {
+            OFF = ContentPanelRepeatType.Off,
+            ALL = ContentPanelRepeatType.On,
+            ONE = ContentPanelRepeatType.OneMedia,
+        }
+
         private static ContentPanelController instance = new ContentPanelController();
         /// <summary>
         /// Every public method returns at once when this is false, which turns off all panel

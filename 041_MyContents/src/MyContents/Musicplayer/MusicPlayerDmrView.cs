@@ -1247,7 +1247,7 @@ namespace MyContents.Musicplayer
 
             toastPopup.RaiseToTop();
             //Small type has less padding compare to large type, so use small type for top toast
-            toastPopup.EnlargeType = EnlargeType.Small;
+            toastPopup.EnlargeType = EnlargeType.All;
             toastPopup.Show(3000);
             Tts.Play(temp.Text);
             // The measuring label is never added to the view tree, so it is disposed here once its

@@ -241,7 +241,7 @@ namespace MyContents.Musicplayer
 
             popupCtr.PopupEvent += KeyEventHandler;
             popupCtr.KeyEvent += onKeyPressedEvent;
-            popupCtr.EnlargeType = EnlargeType.Horizontal;
+            popupCtr.EnlargeType = EnlargeType.All;
             bgView.Add(popupCtr);
 
 

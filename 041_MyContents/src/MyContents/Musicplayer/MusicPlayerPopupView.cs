@@ -113,7 +113,7 @@ namespace MyContents.Musicplayer
 			popupCtr.FocusChangedEvent += focusChangedHandler;
 			popupCtr.PopupEvent += keyEventHandler;
 			popupCtr.KeyEvent += OnKeyPressedEvent;
-			popupCtr.EnlargeType = EnlargeType.None;
+			popupCtr.EnlargeType = EnlargeType.NoEnlarge;
 			bgView.Add(popupCtr);
 
 			try

@@ -1129,7 +1129,7 @@ namespace MyContents.Musicplayer
             this.toastPopup.Position = new Position((float)((1920 - toastWidth) / 2d), 480, 0);
             Tizen.NUI.Window.Instance.GetDefaultLayer().Add(this.toastPopup);
             this.toastPopup.RaiseToTop();
-            this.toastPopup.EnlargeType = EnlargeType.NONE;
+            this.toastPopup.EnlargeType = EnlargeType.NoEnlarge;
             Logger.E("[PlayView]showToast tempObj toastPopup.EnlargeType: " + this.toastPopup.EnlargeType);
             this.toastPopup.Show(3000, false);
             Tts.Play(this.tempText.Text);
