@@ -49,6 +49,8 @@ namespace Tizen.NUI
         /// <summary>A visual the control draws under the index (kept, drawn by nothing here).</summary>
         protected void RegisterVisual(int index, VisualBase visual) => visuals[index] = (visual, true);
 
+        protected void UnregisterVisual(int index) => visuals.Remove(index);
+
         protected void EnableVisual(int index, bool enable)
         {
             if (visuals.TryGetValue(index, out var v))

@@ -39,6 +39,11 @@ namespace Tizen.Uix.VoiceControl
         {
             commands.Add(command);
         }
+
+        public void Remove(VoiceCommand command)
+        {
+            commands.Remove(command);
+        }
     }
 
     public class RecognitionResult

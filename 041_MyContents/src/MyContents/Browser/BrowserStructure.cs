@@ -85,6 +85,14 @@ namespace MyContents.Browser
 			this.thumbDone = false;
 			this.folderType = folderType;
 		}
+
+		/// <summary>
+		/// A track of the music player's list: a music item named by its content id and file.
+		/// </summary>
+		public ContentModel(int index, string displayName, string contentTitle, string contentId, string filePath)
+			: this(index, displayName, contentTitle, ContentItemType.eItemMusic, contentId, filePath)
+		{
+		}
 		public string DisplayName
 		{
 			get { return displayName; }

@@ -5,6 +5,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Constants;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.NUI;
+using static Tizen.TV.NUI.ListView;
 using TextResources;
 using MyContents.Common;
 
@@ -209,7 +210,7 @@ namespace MyContents.Browser
             Logger.E("[FilterByView]OnOptionListEvent e.EventType = " + e.EventType);
             switch (e.EventType)
             {
-                case ListEventType.ItemFocusChanged:
+                case ListEventType.ItemFocused:
                     Logger.E("[FilterByView]OnOptionListEvent focus changed from item " + e.param[0] + " to item " + e.param[1]);
                     // param[1] is the newly focused index, and param[0] is the previous one.
                     voiceText = filterByText[e.param[1]];

@@ -199,7 +199,7 @@ namespace MyContents.Browser
                 if (g_nextWidgetPos + width + IMAG_WIDTH >= 1920)
                 {
                     g_offset = 0;
-                    if (!g_ellipsizeWidget)
+                    if (g_ellipsizeWidget == null)
                     {
                         Common.Logger.E("[FolderPathView]addPath careate g_ellipsizeWidget ");
                         int ellipsizeTxtW = Utility.GetInstance().GetTextWidth("...", 30);

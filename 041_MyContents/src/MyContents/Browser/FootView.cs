@@ -1838,8 +1838,8 @@ namespace MyContents.Browser
                 // path.
                 json["x"] = (int)optionBtn.ScreenPosition.X;
                 json["y"] = (int)optionBtn.ScreenPosition.Y;
-                json["w"] = (int)optionBtn.ScreenPosition.Width;
-                json["h"] = (int)optionBtn.ScreenPosition.Height;
+                json["w"] = (int)optionBtn.SizeWidth;
+                json["h"] = (int)optionBtn.SizeHeight;
                 json["filterByLastIndex"] = FilterByLastIndex;
                 json["sortByLastIndex"] = SortByLastIndex;
                 json["contentcount"] = footViewmodel.ContentCount;

@@ -312,7 +312,7 @@ namespace MyContents.Browser
 			switch (e.EventType)
 			{	
 
-				case ListView.ListEventType.ItemFocusChanged:
+				case ListView.ListEventType.ItemFocused:
 					{
 						Logger.E("[LongPressView]OnOptionListEvent focus changed from item "+e.param[0]+" to item "+e.param[1]);
 						// param[1] is the newly focused index, and indexes past the added options

@@ -420,7 +420,7 @@ namespace MyContents.Browser
             bool bDim = false;
             switch (e.EventType)
             {
-                case Tizen.TV.NUI.ListView.ListEventType.OnItemSelectChanged:
+                case Tizen.TV.NUI.ListView.ListEventType.ItemSelected:
                     Logger.E("[OptionView]OnOptionListEvent focus changed from item " + e.param[0] + " to item " + e.param[1]);
 
                     // e.param[1] is the newly focused index and is used to read both parallel

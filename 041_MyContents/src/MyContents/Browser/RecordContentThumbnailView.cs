@@ -4,7 +4,6 @@ using MyContents.Common;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Constants;
 
 using Tizen.Multimedia;
 using Tizen.TV.Service.SAF;

@@ -360,7 +360,7 @@ namespace MyContents.Browser
         {
             MyContents.Common.Logger.E("[SelectContentTypePopup] OnListEvent");
             ListView.ListEventType type = e.EventType;
-            if (type == ListView.ListEventType.FocusChanged)
+            if (type == ListView.ListEventType.ItemFocused)
             {
                 MyContents.Common.Logger.E($"focus changed from item {e.param[0]} to item {e.param[1]}");
                 // e.param[1] indexes contentTypeISID directly. This works because createList

@@ -3,7 +3,6 @@ using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using Tizen.TV.NUI.Constants;
 using DALI = Tizen.TV.NUI;
 
 using MyContents.Common;

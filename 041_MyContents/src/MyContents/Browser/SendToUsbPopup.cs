@@ -8,6 +8,7 @@ using TextResources;
 using MyContents.Common;
 using LitJson;
 using MyContents.Mainview;
+using KeyEventArgs = Tizen.NUI.BaseComponents.View.KeyEventArgs;
 
 namespace MyContents.Browser
 {
@@ -884,7 +885,7 @@ namespace MyContents.Browser
             ListView.ListEventType type = e.EventType;
             switch (type)
             {
-                case ListView.ListEventType.FOCUS_CHANGED:
+                case ListView.ListEventType.ItemFocused:
                     {
                         Logger.I("OnListEvent focus changed from item: " + e.param[0] + " to item: " + e.param[1]);
                         currentIndex = e.param[1];

@@ -200,7 +200,7 @@ namespace MyContents.Musicplayer
         {
             switch (e.EventType)
             {
-                case ListView.ListEventType.FocusChangeCommitted:
+                case ListView.ListEventType.ItemFocused:
                     {
                         Logger.E("[MusicListView]focus changed from item " + e.param[0] + " to item " + e.param[1]);
                         // While firstEnter is still set, FocusGained does the speaking. Skipping
@@ -678,7 +678,7 @@ namespace MyContents.Musicplayer
                 {
                     itemView.Remove(loadingWithAttr);
                 }
-                itemView.InformaitionURLArray = inforURL;
+                itemView.InformationIconURLArray = inforURL;
             }
             return itemView;
         }
@@ -753,7 +753,7 @@ namespace MyContents.Musicplayer
                     itemView.StateEnabled = true;
                     inforURL[0] = "";
                 }
-                itemView.InformaitionURLArray = inforURL;
+                itemView.InformationIconURLArray = inforURL;
                 itemView.MainTextOccupyRatio = 0.6165644f;
 
                 Logger.E("Gridlist UpdateItem ... itemData.Isplaying： " + itemData.Isplaying);

@@ -1,7 +1,6 @@
 using Size = Tizen.NUI.Size;
 using MyContents.Browser;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Constants;
 using MyContents;
 using MyContents.Common;
 using TextResources;
