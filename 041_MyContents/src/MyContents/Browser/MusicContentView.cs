@@ -76,7 +76,7 @@ namespace MyContents.Browser
             GridListView oldGrid = gridListView;
 
             //create grid
-            gridListView = new GridListView(parentView, ContentViewType.MUSIC, editType, isInEdit, "CATEGORY-FOLDER-DATE");
+            gridListView = new GridListView(parentView, Common.ContentViewType.MUSIC, editType, isInEdit, "CATEGORY-FOLDER-DATE");
 
             gridListView.SetFocusChangeEvent(new GridViewFocusChage(gridViewFocusChange));
 

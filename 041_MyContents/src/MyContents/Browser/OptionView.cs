@@ -467,7 +467,7 @@ namespace MyContents.Browser
             viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
             viewInfo.navigateViewInfo.IsReplaceHistory = false;
             viewInfo.navigateViewInfo.IsDestroyView = true;
-            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.FOREGROUND;
+            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.DEFAULT;
             viewInfo.currentViewInfo.focusWidgetID = focusid;
             viewInfo.navigateViewInfo.Parameter = opertype;
             Router.GetInstance().Navigate(viewname, viewInfo);
@@ -491,7 +491,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.currentViewInfo.focusWidgetID = focusid;
             viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.FOREGROUND;
+            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.DEFAULT;
             viewInfo.navigateViewInfo.IsDestroyView = true;
 
             Common.SubListInfo info = new Common.SubListInfo();
@@ -644,7 +644,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.currentViewInfo.focusWidgetID = "Options";
             viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.FOREGROUND;
+            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.DEFAULT;
             viewInfo.navigateViewInfo.IsDestroyView = true;
 
             Common.SubListInfo info = new Common.SubListInfo();
@@ -668,7 +668,7 @@ namespace MyContents.Browser
             ViewInfo viewInfo = new ViewInfo();
             viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
             viewInfo.navigateViewInfo.IsReplaceHistory = false;
-            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.FOREGROUND;
+            viewInfo.navigateViewInfo.ViewType = Tizen.TV.Service.SAF.ViewType.DEFAULT;
             viewInfo.navigateViewInfo.IsDestroyView = true;
             viewInfo.currentViewInfo.focusWidgetID = "Options";
 

@@ -61,8 +61,35 @@ namespace MyContents.Common
 	/// The state is static and global. An action not handled in the current state leaves it
 	/// unchanged, and nothing checks or reports that.
 	/// </summary>
+	/// <summary>
+	/// The statuses the voice commands tell apart, and the actions that end the music player.
+	/// </summary>
+	public static class MyContentsStatus
+	{
+		public const int GridView = StatusMachine_Status.BROWSER_ACITVE;
+		public const int MusicListView = StatusMachine_Status.CONTENT_MUSICPLAYER_ACITVE;
+		public const int Exit = StatusMachine_Action.STOP_KEY;
+		public const int EXIT_DTCP_NETWORK_ERROR = StatusMachine_Action.STOP_KEY;
+	}
+
 	public class MyContentsStatusMachine
 	{
+		/// <summary>
+		/// The statuses the browser asks for by the player's kind (local, DLNA, DMR, with or without
+		/// the browser), and the action that starts the in-app player from the browser.
+		/// </summary>
+		public static class StatusType
+		{
+			public const int Browser = StatusMachine_Status.BROWSER_ACITVE;
+			public const int MusicPlayerTVLocal = StatusMachine_Status.CONTENT_MUSICPLAYER_ACITVE;
+			public const int MusicPlayerTVDlna = StatusMachine_Status.MUSICPLAYER_WITH_ACTIVE_BROWSER_ACTIVE;
+			public const int MusicPlayerDlna = StatusMachine_Status.MUSICPLAYER_WITHOUT_BROWSER_ACTIVE;
+			public const int MusicPlayerDmr = StatusMachine_Status.DMR_MUSIC_ACTIVE_WITHOUT_BROWSER;
+			public const int MusicPlayerTVDmr = StatusMachine_Status.DMR_MUSIC_ACTIVE_WITH_ACTIVE_BROWSER;
+			public const int DmrMusicPlayer = StatusMachine_Status.DMR_MUSIC_ACTIVE_WITH_DEACTIVE_BROWSER;
+			public const int MusicPlayerLocal = StatusMachine_Action.BROWSER_SELECT_MUSIC;
+		}
+
 		private static int currentStatus = StatusMachine_Status.INITIAL;
 
 		public static int GetCurrentStatus()
