@@ -3,7 +3,6 @@ using Tizen.NUI;
 using TextResources;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.Components;
 using static Tizen.NUI.BaseComponents.View;
 
 using Tizen.TV.Service.SAF;
@@ -72,7 +71,7 @@ namespace MyContents.Browser
 			viewSave = viewInfo;
 			// Delete is offered only for images that are not recordings. createList sizes and
 			// fills the list from this flag, so the flag must be set before createList runs.
-			if (item.MediaItemType == (int)eItemType.ITEMTYPE_IMAGE && !item.IsRecording)
+			if (item.MediaItemType == (int)ContentItemType.eItemPhoto && !item.IsRecording)
 			{
 				deleteFlag = true;
 			}
@@ -380,7 +379,7 @@ namespace MyContents.Browser
 				var viewInfo = new ViewInfo();
 				viewInfo.currentViewInfo.focusWidgetID = "Options";
 				viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
-				viewInfo.navigateViewInfo.ViewType = ViewType.PopupView;
+				viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
 				// Two-button Delete/Cancel confirmation, shown as a popup over MainView.
 				viewInfo.navigateViewInfo.IsDestroyView = true;
 				SubListInfo subListInfo = default(SubListInfo);
