@@ -968,6 +968,8 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.IR_Blaster, "db/coba/ir_blaster");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.KEY_CA_SSM_SUPPORT, "db/coba/key_ca_ssm_support");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.hdmi_smart_control, "db/coba/hdmi_smart_control");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.TV_SUPPORT_NSFW, "db/coba/tv_support_nsfw");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.TV_SUPPORT_R18, "db/coba/tv_support_r18");
 
                     // Seeds one null entry per catalogue key. Registration relies on this to tell
                     // a known but unsubscribed key apart from an unknown one.
@@ -1071,6 +1073,8 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.TV_to_Mobile, "db/coba/tv_to_mobile");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
                     // catalogue but not yet subscribed.

@@ -340,6 +340,8 @@ namespace Tizen.TV.Service.CoBA.Common
             IR_Blaster,
             KEY_CA_SSM_SUPPORT,
             hdmi_smart_control,
+            TV_SUPPORT_NSFW,
+            TV_SUPPORT_R18,
 
             /// <summary>
             /// The range markers above and below are never valid keys, because the range checks
@@ -489,6 +491,8 @@ namespace Tizen.TV.Service.CoBA.Common
             TV_to_Mobile,
             USB_DEVICE,
             VALSALIN_SUPPORT,
+            PARENTAL_CONTROL_VERSION,
+            RATING_AGE,
 
             CommonKeyEnd = 2000,
 

@@ -160,7 +160,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// <summary>
         /// Passes a null magic key, unlike the WebFile default of "".
         /// </summary>
-        public string GetPath(string file, bool requestNotify)
+        public string GetPath(string file, bool requestNotify = false)
         {
             // Instance members assume a live shared instance; they are only reached through a
             // constructed wrapper, which keeps referenceCount above zero.

@@ -12,13 +12,13 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 
         public ClearAllMenuItem(Component parentComponent)
         {
-            VoiceType = VoiceMenuType.STANDARD;
+            VoiceType = VoiceMenuType.ClearAll;
             this.parentComponent = parentComponent;
         }
 
         public override void Update()
         {
-            Title = ResourceSearch.Text(ResourceSearch.TextType.TITLE);
+            Title = ResourceSearch.Text(ResourceSearch.TextType.ClearAll);
         }
 
         public override void OnSelected()
@@ -30,8 +30,8 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         // method for ClearAllMenuItem
         private void ShowConfirmMessageBox()
         {
-            string title = ResourceSearch.Text(ResourceSearch.TextType.TITLE);
-            string btnCancel = ResourceSearch.Text(ResourceSearch.TextType.CANCEL);
+            string title = ResourceSearch.Text(ResourceSearch.TextType.ClearAll);
+            string btnCancel = ResourceSearch.Text(ResourceSearch.TextType.Cancel);
 
 
             var btn = new List<BPI.MessageBox.Button>()
@@ -40,8 +40,8 @@ namespace Tizen.Tv.App.CoBA.Components.Search
                 new BPI.MessageBox.Button(btnCancel, null),
             };
 
-            string name = ResourceSearch.Text(ResourceSearch.TextType.TITLE);
-            string content = ResourceSearch.Text(ResourceSearch.TextType.WARNING);
+            string name = ResourceSearch.Text(ResourceSearch.TextType.ClearAll);
+            string content = ResourceSearch.Text(ResourceSearch.TextType.ClearAllMessage);
             var msgbox = new BPI.MessageBox(name, content, btn, 1);
             msgbox.Show();
         }

@@ -11,7 +11,6 @@ namespace Tizen.Tv.App.CoBA.Components.Search
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.CoBA.Core.Util;
-    using ResourceSearch = Resource.Resource;
     using FSCoBA = Tizen.TV.Service.CoBA;
     using BPI = Tizen.TV.Service.CoBA.BPI;
 
@@ -33,12 +32,12 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             FSEventManager.Send<FSEventManager.Object>(_ =>
             {
                 Singleton<Disclaimer>.GetInstance().RegisterEventHandler(this);
-                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.INTERNAL_PNP_MODE, this);
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SYSTEM_BOOT_COMPLETED, this);
-                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.SEARCH_APP_CONTROL_DATA, this);
+                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.WizardMode, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.FirstScreenReset, this);
+                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.StringKey.AppControlData, this);
 
                 // Trigger to remove all setting data by smart hub reset to factory reset.
-                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.VCONFKEY_SMARTHUB_RESET_REQ, this);
+                Singleton<Vdb>.GetInstance().RegisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
             });
         }
 
@@ -52,11 +51,11 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             FSLogger.Debug("CompSearch OnExit");
             base.OnExit();
             Singleton<Disclaimer>.GetInstance().UnregisterEventHandler(this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.INTERNAL_PNP_MODE, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SYSTEM_BOOT_COMPLETED, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.WizardMode, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.FirstScreenReset, this);
 
-            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.SEARCH_APP_CONTROL_DATA, this);
-            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.VCONFKEY_SMARTHUB_RESET_REQ, this);
+            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.AppControlData, this);
+            Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
         }
 
         public override void Run(int syncCount = 0)
@@ -69,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         {
             switch (key)
             {
-                case FSConfigAdapter.IntKey.SYSTEM_BOOT_COMPLETED:
+                case FSConfigAdapter.IntKey.FirstScreenReset:
                     OnFirstScreenReset(key, changedValue);
                     break;
                 // Only registered keys are expected here; any other key throws.
@@ -82,7 +81,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         {
             switch (key)
             {
-                case FSConfigAdapter.StrKey.INTERNAL_PNP_MODE:
+                case FSConfigAdapter.StrKey.WizardMode:
                     OnPnpModeChanged(key, changedValue);
                     break;
                 default:
@@ -118,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             KPIManager.SendSelect((FSCoBA.Core.Component)this);
             var autoReturn = new Dictionary<string, string>
             {
-                { "Title", ResourceSearch.Text(ResourceSearch.TextType.TITLE)},
+                { "Title", ResourceSearch.Text(ResourceSearch.TextType.Title)},
                 { "enter_point", "firstscreen"},
                 { "launcherType", "Volt"},
                 { "__K_SPLASH_SCREEN", "LA_UI_DEFAULT"},
@@ -212,7 +211,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         {
             switch (key)
             {
-                case Vdb.IntegerKey.VCONFKEY_SMARTHUB_RESET_REQ:
+                case Vdb.IntegerKey.TriggerSmartHubReset:
                     OnTriggerSmartHubReset(key, value);
                     break;
             }
@@ -222,7 +221,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         {
             switch (key)
             {
-                case Vdb.StringKey.SEARCH_APP_CONTROL_DATA:
+                case Vdb.StringKey.AppControlData:
                     OnAppControlDataChanged(value);
                     break;
             }
@@ -293,8 +292,8 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 
         public override void Update()
         {
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.BURGER_BAR_THUMBNAIL, out int layoutType);
-            UIJson = ResourceSearch.Data(ResourceSearch.UIType.SEARCH, layoutType);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out int layoutType);
+            UIJson = ResourceSearch.Data(ResourceSearch.UIType.Launcher, layoutType);
 
             // The composition flag is added as an "extension" object on top of the generated UI
             // JSON; Parse throws if that JSON is not an object.

@@ -2,7 +2,6 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 {
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
-    using ResourceSearch = Resource.Resource;
     using FSCoBA = Tizen.TV.Service.CoBA;
     using BPI = Tizen.TV.Service.CoBA.BPI;
 
@@ -185,7 +184,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             {
                 data.poster = downLoadManager.GetPath(item.poster);
             }
-            return ResourceSearch.Data(ResourceSearch.UIType.PREVIEW_RECENT, data);
+            return ResourceSearch.Data(ResourceSearch.UIType.RecentPreview, data);
         }
 
         private bool GetAdultFlag(string adultFlag)
@@ -201,7 +200,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             // Korea is judged by the NSFW setting alone, and every other country by the parental
             // control version. The flag stays false unless the chosen setting allows adult
             // content.
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.COUNTRY_ISO_3166, out string countryCode);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CountryCode, out string countryCode);
             if (countryCode == "KOR")
             {
                 FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.TV_SUPPORT_NSFW, out bool supportNSFW);

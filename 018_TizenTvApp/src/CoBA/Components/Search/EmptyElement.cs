@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
         {
             if (FSNetworkUtil.FlagNetworkConnected() == true)
             {
-                FSConfigAdapter.GetInstance().GetConfigStr((int)FSConfigAdapter.StrKey.SOC_COUNTRY_CODE, out string countryCode);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CountryCode, out string countryCode);
                 FSLogger.Debug($"FlagNetworkConnected countryCode : {countryCode}");
                 switch (countryCode)
                 {
@@ -28,12 +28,12 @@ namespace Tizen.Tv.App.CoBA.Components.Search
                     case "IT":
                     case "DE":
                         {
-                            this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.NO_HISTORY);
+                            this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.EmptyCountrySupportChannelSearch);
                             break;
                         }
                     default:
                         {
-                            this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.ALL);
+                            this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.EmptyCountryOther);
                             break;
                         }
                 }
@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
             else
             {
                 FSLogger.Debug($"FlagNetworkConnected false");
-                this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.OFFLINE);
+                this.UIJson = ResourceSearch.Data(ResourceSearch.EmptyType.NetworkDisable);
             }
         }
     }

@@ -3,7 +3,6 @@ namespace Tizen.Tv.App.CoBA.Components.Search
     using System.Collections.Generic;
 
     using Tizen.TV.Service.CoBA.Common;
-    using ResourceSearch = Resource.Resource;
     using FSCoBA = Tizen.TV.Service.CoBA;
     using BPI = Tizen.TV.Service.CoBA.BPI;
 
@@ -18,14 +17,14 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 
         public RemoveMenuItem(string instanceId, FSCoBA.Core.Component parentComponent) : base()
         {
-            VoiceType = BPI.MenuItem.VoiceMenuType.SESSION;
+            VoiceType = BPI.MenuItem.VoiceMenuType.Remove;
             id = instanceId;
             this.parentComponent = parentComponent;
         }
 
         public override void Update()
         {
-                Title = ResourceSearch.Text(ResourceSearch.TextType.BTN_REMOVE);
+                Title = ResourceSearch.Text(ResourceSearch.TextType.Remove);
         }
 
         public override void OnSelected()
@@ -36,19 +35,19 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 
         private void ShowConfirmMessageBox()
         {
-            var positiveBtnText = ResourceSearch.Text(ResourceSearch.TextType.BTN_OK);
-            var negativeBtnText = ResourceSearch.Text(ResourceSearch.TextType.BTN_CANCEL);
+            var positiveBtnText = ResourceSearch.Text(ResourceSearch.TextType.PopupRemove);
+            var negativeBtnText = ResourceSearch.Text(ResourceSearch.TextType.Cancel);
             // Only the OK button carries a handler, so Cancel just closes the box and leaves the
             // entry in place.
             var btnList = new List<BPI.MessageBox.Button> { new BPI.MessageBox.Button(positiveBtnText, OnConfirmButtonSelected), new BPI.MessageBox.Button(negativeBtnText) };
-            var contentText = ResourceSearch.Text(ResourceSearch.TextType.BTN_OK);
+            var contentText = ResourceSearch.Text(ResourceSearch.TextType.PopupRemove);
             var messageBox = new BPI.MessageBox(contentText, ContentsText(), btnList);
             messageBox.Show();
         }
 
         private string ContentsText()
         {
-            var cancelConfirmText = ResourceSearch.Text(ResourceSearch.TextType.DELETE_RECENT_MSG);
+            var cancelConfirmText = ResourceSearch.Text(ResourceSearch.TextType.RemoveMessage);
             var data = SearchManager.GetInstance().SearchDataById(id);
             FSLogger.Debug("Name: " + data?.name + " /Title: " + data?.title);
             var titleText = data?.name;

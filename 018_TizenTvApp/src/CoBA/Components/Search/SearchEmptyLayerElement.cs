@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 		/// </summary>
 		public override void Update()
 		{
-			UIJson = ResourceSearch.Data(ResourceSearch.UIType.EMPTY_SCREEN);
+			UIJson = ResourceSearch.Data(ResourceSearch.UIType.EmptyLayer);
 		}
 	}
 }

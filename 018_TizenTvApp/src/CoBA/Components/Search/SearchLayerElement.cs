@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 		/// </summary>
 		public override void Update()
 		{
-			UIJson = ResourceSearch.Data(ResourceSearch.UIType.DATA_SCREEN);
+			UIJson = ResourceSearch.Data(ResourceSearch.UIType.RecentPreviewLayer);
 		}
 	}
 }

@@ -86,7 +86,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
                 try
                 {
                     string locale;
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_FILE_KEY_SYSTEM_LOCALE, out locale);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out locale);
 
                     string dotnetLocale = LanguageUtil.ConvertTizenLocaleToDotnetLocale(locale);
 
