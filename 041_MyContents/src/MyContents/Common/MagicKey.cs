@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GraphicsSystem;
 using Tizen.TV.Service.SAF;
 using TextResources;
 
@@ -114,7 +113,7 @@ namespace MyContents.Common
 				naviagteParam.currentViewInfo.focusWidgetID = focusWidgetID;
 				naviagteParam.navigateViewInfo.ParentView =
 					Global.GetInstance().MainViewInstance;
-				naviagteParam.navigateViewInfo.ViewType = ViewType.POPUP;
+				naviagteParam.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
 				naviagteParam.navigateViewInfo.IsDestroyView = true;
                 SubListInfo versionInfo = new SubListInfo {
 					msgStyle = "oneButton",
