@@ -965,6 +965,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.HotelFactoryMode, "memory/ephotel/hotelmenu/hotelfactorymode");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.APP_MEMORY_PROFILING, "db/coba/app_memory_profiling");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.CONFIG_IS_BOOT_FOR_CP, "db/coba/config_is_boot_for_cp");
+                    this.commonBoolKey.Add(FSConfigAdapter.BoolKey.CONFIG_APPS_FOREGROUND_FLAG, "memory/first_screen/comp_apps_running");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.IR_Blaster, "db/coba/ir_blaster");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.KEY_CA_SSM_SUPPORT, "db/coba/key_ca_ssm_support");
                     this.commonBoolKey.Add(FSConfigAdapter.BoolKey.hdmi_smart_control, "db/coba/hdmi_smart_control");
@@ -1070,6 +1071,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.TVSERVICE_IS_CHANNEL_SEARCH_RUNNING, "db/coba/tvservice_is_channel_search_running");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.TV_to_Mobile, "db/coba/tv_to_mobile");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.UninstallVisible, "db/coba/uninstall_visible");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
@@ -1140,6 +1142,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.BtMessage, "memory/org.tizen.btapp/btapp_message");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.AppInstall, "memory/was/app_install");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.AppUnInstall, "memory/was/app_uninstall");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.StartApk, "memory/eden/apps/apps_recent_changed");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.FirstScreenType, "db/first_screen/type");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.AppRecentChanged, "memory/eden/apps/apps_recent_changed");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.KindOfTVPlus, "db/mw/kind-of-tvplus");
@@ -1183,6 +1186,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.PRO_SETTING, "db/coba/pro_setting");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.REMOTE_CONTROL, "db/coba/remote_control");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.RUNMODE, "db/coba/runmode");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.SYS_REGION_FORMAT, "db/menu_widget/regionformat");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.TV_EDEN_CONTAINER_INFO, "db/coba/tv_eden_container_info");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.TV_EDEN_DIFFERENCE_RECOMMENDED, "db/coba/tv_eden_difference_recommended");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.YOUTUBE_PREVIEW_META_PREFIX, "db/coba/youtube_preview_meta_prefix");

@@ -99,7 +99,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			}
 		}
 
-		public void Set(string id, string key, string value, bool save)
+		public void Set(string id, string key, string value, bool save = false)
 		{
 			FSLogger.Debug("id:"+id+", key:"+key+", value:"+value);
 			lock (singleton.singletonLock) {

@@ -5,7 +5,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.Tv.App.CoBA.Components.Apps;
 using Tizen.TV.DownloadableApplications;
 using System.Runtime.Loader;
-using static Tizen.TV.DownloadableApplications.DownloadableLibrary;
 
 namespace Tizen.Tv.App.CoBA.Components
 {

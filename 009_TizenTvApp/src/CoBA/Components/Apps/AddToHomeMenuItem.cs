@@ -1,6 +1,5 @@
 using System;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Constants;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -14,13 +13,13 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         /// </summary>
         public AddToHomeMenuItem(String id)
         {
-            VoiceType = MenuItem.VoiceMenuType.AddToHomeApp;
+            VoiceType = MenuItem.VoiceMenuType.AddToHome;
             this.childId = id;
         }
 
         public override void Update()
         {
-            Title = ResourceApps.Text(ResourceApps.TextType.ADD_TO_HOME);
+            Title = ResourceApps.Text(ResourceApps.TextType.AddToHome);
         }
 
         public override void OnSelected()

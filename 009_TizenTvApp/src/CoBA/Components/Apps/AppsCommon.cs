@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
 		public void RegisterConfigChange()
 		{
-			FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LAST_SERVICE, out string lastService);
+			FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastService, out string lastService);
 			FSLogger.Debug("lastService:" + lastService);
 
 			// Startup sync: if the last service was already an app, mark the current source as
@@ -39,28 +39,28 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			{
 				JObject jo = new JObject();
 				jo.Add("source_type", "app-source");
-				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CURRENT_SOURCE, jo.ToString());
+				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CurrentSource, jo.ToString());
 			}
 
-			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LAST_SERVICE, this);
-			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.MOSTRECENT_FG, this);
-			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LAST_SERVICE_APP_RUNNING, this);
-			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.STORE_MODE, this);
+			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LastService, this);
+			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.MostRecentFg, this);
+			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LastServiceAppResume, this);
+			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.UseMode, this);
 		}
 
 		public void UnRegisterConfigChange()
 		{
-			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LAST_SERVICE, this);
-			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.MOSTRECENT_FG, this);
-			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LAST_SERVICE_APP_RUNNING, this);
-			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.STORE_MODE, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LastService, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.MostRecentFg, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LastServiceAppResume, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.UseMode, this);
 		}
 
 		public void OnChange(FSConfigAdapter.IntKey key, int changedValue)
 		{
 			switch (key)
 			{
-				case FSConfigAdapter.IntKey.STORE_MODE:
+				case FSConfigAdapter.IntKey.UseMode:
 					{
 						OnChangeUseMode(key, changedValue);
 					}
@@ -72,17 +72,17 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 		{
 			switch (key)
 			{
-				case FSConfigAdapter.StrKey.LAST_SERVICE:
+				case FSConfigAdapter.StrKey.LastService:
 					{
 						OnLastServiceChanged(key, changedValue);
 					}
 					break;
-				case FSConfigAdapter.StrKey.MOSTRECENT_FG:
+				case FSConfigAdapter.StrKey.MostRecentFg:
 					{
 						OnMostRecentFgChanged(key, changedValue);
 					}
 					break;
-				case FSConfigAdapter.StrKey.LAST_SERVICE_APP_RUNNING:
+				case FSConfigAdapter.StrKey.LastServiceAppResume:
 					{
 						OnLastServiceAppResumeChanged(key, changedValue);
 					}
@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 		{
 			FSLogger.Debug(string.Format("key:{0} -> changedValue:{1}", key, changedValue));
 
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.STORE_GUIDE_PERMISSION, out int disclaimerAgree);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, out int disclaimerAgree);
 			// Store mode 1 without the store guide consent (0) matches IsStoreMode, and in that
 			// case recent-app caches are cleared. Listeners are notified on every change either
 			// way.
@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 				return;
 			}
 
-			FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CURRENT_SOURCE, out string currentSource);
+			FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CurrentSource, out string currentSource);
 			FSLogger.Debug("currentSource:" + currentSource + " / changedValue:" + changedValue);
 
 			// With no current source recorded there is nothing to replace, so it is left unset.
@@ -149,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			{
 				JObject jo = new JObject();
 				jo.Add("source_type", "app-source");
-				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CURRENT_SOURCE, jo.ToString());
+				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CurrentSource, jo.ToString());
 			}
 
 		}
@@ -177,7 +177,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 				{
 					JObject jo = new JObject();
 					jo.Add("source_type", "app-source");
-					FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CURRENT_SOURCE, jo.ToString());
+					FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CurrentSource, jo.ToString());
 				}
 			}
 			else
@@ -195,7 +195,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			{
 				JObject jo = new JObject();
 				jo.Add("source_type", "app-source");
-				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CURRENT_SOURCE, jo.ToString());
+				FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CurrentSource, jo.ToString());
 			}
 			else
 			{
@@ -364,8 +364,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 		internal bool IsStoreMode()
 		{
 			FSLogger.Debug("GetIsStoreMode");
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.STORE_GUIDE_PERMISSION, out int disclaimerAgree);
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.STORE_MODE, out int StoreMode);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, out int disclaimerAgree);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.UseMode, out int StoreMode);
 			FSLogger.Debug(string.Format("disclaimerAgree:{0} StoreMode :{1}", disclaimerAgree, StoreMode));
 
 			// Store mode is true only for STORE_MODE 1 with STORE_GUIDE_PERMISSION 0.

@@ -149,16 +149,16 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                     // cased value falls through to the wide icon set.
                     if (addApps.squareIcon == "true")
                     {
-                        addApps.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.SquareMainIcon);
-                        addApps.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.SquareSelectedIcon);
+                        addApps.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.SquareIconNormalSize);
+                        addApps.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.SquareIconFocusedSize);
                     }
                     else
                     {
-                        addApps.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.DefaultMainIcon);
-                        addApps.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.DefaultSelectedIcon);
+                        addApps.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherNormalSize);
+                        addApps.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherFocusedSize);
                     }
                     
-                    addApps.acceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.AceeleratorPreview);
+                    addApps.acceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasAcceleratorNormalSize);
 
                     // Installed app info wins. The server icon is fetched only when no main icon
                     // could be resolved locally.
@@ -395,9 +395,9 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
             // afterwards because the entry may have been removed or the list replaced in between.
             if (dirty)
             {
-                var WasDefaultIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.DefaultMainIcon);
-                var WasSelectedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.DefaultSelectedIcon);
-                var WasAcceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.AceeleratorPreview);
+                var WasDefaultIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherNormalSize);
+                var WasSelectedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherFocusedSize);
+                var WasAcceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasAcceleratorNormalSize);
 
 
                 dirty = false;

@@ -54,8 +54,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
             int model;
             // The model code chooses the per-model variant of the component UI data.
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_COMMON_MODEL_CODE, out model);
-            return ResourceApps.Data(ResourceApps.UIType.Component, model);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.HighContrast, out model);
+            return ResourceApps.Data(ResourceApps.UIType.LAUNCHER, model);
         }
 
     }

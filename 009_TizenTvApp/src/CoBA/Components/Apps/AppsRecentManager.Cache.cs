@@ -79,8 +79,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
 					// The same write is queued twice, at NORMAL and LOW priority; the second run
 					// rewrites the file from the same list.
-					FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, appsCache), FSEventManager.Priority.NORMAL);
-					FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, appsCache), FSEventManager.Priority.LOW);
+					FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, appsCache), FSEventManager.Priority.Low);
+					FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, appsCache), FSEventManager.Priority.Low);
 					if (update)
 					{
 						NotifiyUpdate(AppsType.RecentDataUpdate);

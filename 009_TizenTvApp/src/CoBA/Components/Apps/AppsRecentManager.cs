@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
 			FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.StartApk, this);
 
-			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.AppDisclaimerAgree, this);
+			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, this);
 			
 		}
 
@@ -115,7 +115,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 		{
 			switch (key)
 			{
-				case FSConfigAdapter.IntKey.AppDisclaimerAgree:
+				case FSConfigAdapter.IntKey.DefaultDisclaimerAgree:
 					OnDisclaimerAgree(key, changedValue);
 					break;
 				default:
@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
 			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.StartApk, this);
 
-			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.AppDisclaimerAgree, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, this);
 		}
 		#endregion
 
@@ -274,7 +274,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			}
 
 			int useMode;
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppDisclaimerAgree, out useMode);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, out useMode);
 			// A zero consent value means setup is still in progress, so uninstalls are ignored.
 			if (useMode == 0)
 			{
@@ -283,9 +283,9 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 			}
 			bool appsSyncState = AppSyncManager.CheckAppsSyncState();
 			int isEmul;
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Emulator, out isEmul);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SdkEmulator, out isEmul);
 			bool enableCP;
-			FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.EnableCp, out enableCP);
+			FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.PartnerRelease, out enableCP);
 			FSLogger.Debug(string.Format("appsSyncState:{0} / isEmul:{1} / isForCP:{2}", appsSyncState, isEmul, enableCP));
 			// While apps sync is running on an emulator without CP enabled, uninstalls are skipped
 			// and the entry stays in recents.
@@ -529,10 +529,10 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
 
 			int useMode;
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppUseMode, out useMode);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.UseMode, out useMode);
 			FSLogger.Debug(string.Format("useMode :{0}", useMode));
 			int defaultDisclaimerAgree;
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.AppDisclaimerAgree, out defaultDisclaimerAgree);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, out defaultDisclaimerAgree);
 			FSLogger.Debug(string.Format("DefaultDisclaimerAgree:{0}", defaultDisclaimerAgree));
 			try
 			{
@@ -589,9 +589,9 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 					appsData.packageName2 = packageName;
 					appsData.storeId = storeId;
 					appsData.title = wasAppInfo.Title;
-					appsData.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.NORMAL);
-					appsData.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.FOCUS);
-					appsData.acceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.ACCESS);
+					appsData.normalIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherNormalSize);
+					appsData.focusedIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasLauncherFocusedSize);
+					appsData.acceleratorIcon = FSWebApp.GetWasIcon(wasAppInfo, FSWebApp.WasIconType.WasAcceleratorNormalSize);
 					appsData.installedSourceType = wasAppInfo.InstalledSourceType;
 					// Every newly built entry starts visible.
 					appsData.visible = true;

@@ -7,8 +7,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.DownloadableApplications;
-using Tizen.TV.Service.CoBA.Core.Widget;
-using Tizen.TV.Service.CoBA.BPI.Constants;
 
 namespace Tizen.Tv.App.CoBA.Components.Apps
 {
@@ -129,7 +127,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                     // The save is sent twice, once with default priority and once with AHEAD
                     // priority; the second run rewrites the file with the same dictionary.
                     FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, new object[] { appsCache }));
-                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, new object[] { appsCache }), FSEventManager.Priority.AHEAD);
+                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this, new object[] { appsCache }), FSEventManager.Priority.High);
                 }
             }
             catch (Exception e)

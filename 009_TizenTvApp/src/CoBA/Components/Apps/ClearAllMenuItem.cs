@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Constants;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -11,12 +10,12 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
     {
         public ClearAllMenuItem()
         {
-            VoiceType = MenuItem.VoiceMenuType.ClearAllApp;
+            VoiceType = MenuItem.VoiceMenuType.ClearAll;
         }
 
         public override void Update()
         {
-            Title = ResourceApps.Text(ResourceApps.TextType.CLEAR_ALL);
+            Title = ResourceApps.Text(ResourceApps.TextType.RemoveAllTitle);
         }
 
         public override void OnSelected()
@@ -29,8 +28,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
         private void ShowConfirmMessageBox()
         {
-            String btn1 = ResourceApps.Text(ResourceApps.TextType.CLEAR_ALL);
-            String btn2 = ResourceApps.Text(ResourceApps.TextType.CANCEL);
+            String btn1 = ResourceApps.Text(ResourceApps.TextType.RemoveAllTitle);
+            String btn2 = ResourceApps.Text(ResourceApps.TextType.Cancel);
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>
             {
@@ -38,12 +37,12 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                 new MessageBox.Button(btn2, null),
             };
 
-            String title = ResourceApps.Text(ResourceApps.TextType.CLEAR_ALL);
-            String content = ResourceApps.Text(ResourceApps.TextType.CACHE_DELETED_QUESTION);
+            String title = ResourceApps.Text(ResourceApps.TextType.RemoveAllTitle);
+            String content = ResourceApps.Text(ResourceApps.TextType.RemoveAllMessage);
 
             // The argument 1 is passed alongside the two buttons; what it selects is decided by
             // MessageBox.
-            MessageBox messageBox = new MessageBox(title, content, buttonList, 1, DimType.DIM_SMALL);
+            MessageBox messageBox = new MessageBox(title, content, buttonList, 1, DimType.Dim);
             messageBox.Show();
         }
 

@@ -3,7 +3,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Launcher;
 using Tizen.TV.Service.CoBA.Core.Util;
 using System;
 using Newtonsoft.Json;
@@ -59,7 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         public override bool WantToFocus(ref int priority)
         {
             var service = SourceManager.GetInstance().CurrentSourceServiceType();
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_SYSTEM_APP_BROADCAST_BOOTING, out var currentBroadcast);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastServiceAppBooting, out var currentBroadcast);
 
             FSLogger.Debug($"CompWebApp LastServiceAppBooting: {currentBroadcast}, serviceType:{service}");
             // When the app store is already in the foreground, this entry takes focus at priority
@@ -71,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                 FSLogger.Debug($"CompApps :{currentBroadcast} priority:{priority}");
                 return true;
             }
-            else if (service == SourceServiceType.SSM) //SSM 
+            else if (service == SourceServiceType.AppSource) //SSM 
             {
                 priority = 4;
                 FSLogger.Debug($"CompApps :{currentBroadcast} priority:{priority}");
@@ -146,8 +145,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
             //when disclaimer not agree, change apps
             FSLogger.Debug("RegisterUpdateHandler");
             FSConfigAdapter.GetInstance().SetConfigBool(FSConfigAdapter.BoolKey.CONFIG_APPS_FOREGROUND_FLAG, true);
-            Vdb.GetInstance().RegisterListener(Vdb.StringKey.CONFIG_SYSTEM_APP_CONTROL_DATA, this);
-            Vdb.GetInstance().RegisterListener(Vdb.IntegerKey.CONFIG_SYSTEM_SMART_HUB_RESET, this);
+            Vdb.GetInstance().RegisterListener(Vdb.StringKey.AppControlData, this);
+            Vdb.GetInstance().RegisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
             Disclaimer.GetInstance().RegisterEventHandler(this);
             // Called only for its side effect of creating the shared instance before any child
             // list asks it for store mode.
@@ -157,8 +156,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
         private void UnregisterUpdateHandler()
         {
-            Vdb.GetInstance().UnregisterListener(Vdb.StringKey.CONFIG_SYSTEM_APP_CONTROL_DATA, this);
-            Vdb.GetInstance().UnregisterListener(Vdb.IntegerKey.CONFIG_SYSTEM_SMART_HUB_RESET, this);
+            Vdb.GetInstance().UnregisterListener(Vdb.StringKey.AppControlData, this);
+            Vdb.GetInstance().UnregisterListener(Vdb.IntegerKey.TriggerSmartHubReset, this);
             AppsRecentManager.GetInstance().UnRegisterEventHandler(AppsType.AppsLayerUpdate, OnDataChanged);
             Disclaimer.GetInstance().UnregisterEventHandler(this);
         }
@@ -214,7 +213,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
             switch (key)
             {
-                case Vdb.StringKey.CONFIG_SYSTEM_APP_CONTROL_DATA:
+                case Vdb.StringKey.AppControlData:
                     OnAppControlDataChanged(value);
                     break;
                 default:
@@ -259,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
             switch(key)
             {
-                case Vdb.IntegerKey.CONFIG_SYSTEM_SMART_HUB_RESET:
+                case Vdb.IntegerKey.TriggerSmartHubReset:
                     OnTriggerSmartHubReset(key, value);
                     break;
                 default:

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.GenWidget.Custom;
 using Tizen.TV.Service.CoBA.Common;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 using Task = System.Threading.Tasks.Task;
@@ -223,7 +223,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
             resourcePreview.focused_icon = appsRecentData.acceleratorIcon;
             resourcePreview.type = "ImagePreview";
 
-            return ResourceApps.Data(ResourceApps.UIType.ResourceMini, resourcePreview);
+            return ResourceApps.Data(ResourceApps.UIType.PREVIEW, resourcePreview);
         }
 
         public string CompAppsRecentTitle()
@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         private string instanceId;
         public RemoveMenuItem(string id)
         {
-            VoiceType = BPI.MenuItem.VoiceMenuType.Confirm;
+            VoiceType = BPI.MenuItem.VoiceMenuType.Remove;
             instanceId = id;
 
         }
@@ -297,8 +297,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
             try
             {
-                string yesButton = ResourceApps.Text(ResourceApps.TextType.Yes);
-                string noButton = ResourceApps.Text(ResourceApps.TextType.No);
+                string yesButton = ResourceApps.Text(ResourceApps.TextType.PopupRemove);
+                string noButton = ResourceApps.Text(ResourceApps.TextType.Cancel);
 
                 // Only Yes has a callback; No just closes the box.
                 List<BPI.MessageBox.Button> buttonsList = new List<BPI.MessageBox.Button>()
@@ -307,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                     new BPI.MessageBox.Button(noButton, null)
                 };
 
-                string messageBoxTitle = ResourceApps.Text(ResourceApps.TextType.Yes);
+                string messageBoxTitle = ResourceApps.Text(ResourceApps.TextType.PopupRemove);
                 // The trailing 1 is passed through unchanged; its meaning is defined by
                 // BPI.MessageBox.
                 BPI.MessageBox msgBox = new BPI.MessageBox(messageBoxTitle, ContentsText(), buttonsList, 1);
@@ -321,7 +321,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
         private string ContentsText()
         {
-            string contentsText = ResourceApps.Text(ResourceApps.TextType.ConfirmRemove);
+            string contentsText = ResourceApps.Text(ResourceApps.TextType.RemoveMessage);
 
             AppsData appData = Singleton<AppsRecentManager>.GetInstance().AppsDataById(instanceId);
             string title = "";
@@ -361,7 +361,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         private string instanceId;
         public UninstallMenuItem(string id)
         {
-            VoiceType = BPI.MenuItem.VoiceMenuType.Confirm;
+            VoiceType = BPI.MenuItem.VoiceMenuType.Remove;
             instanceId = id;
         }
 
@@ -381,8 +381,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         {
             try
             {
-                string yesButton = ResourceApps.Text(ResourceApps.TextType.Yes);
-                string noButton = ResourceApps.Text(ResourceApps.TextType.No);
+                string yesButton = ResourceApps.Text(ResourceApps.TextType.PopupRemove);
+                string noButton = ResourceApps.Text(ResourceApps.TextType.Cancel);
 
                 List<BPI.MessageBox.Button> buttonsList = new List<BPI.MessageBox.Button>()
                 {
@@ -390,7 +390,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                     new BPI.MessageBox.Button(noButton, null)
                 };
 
-                string messageBoxTitle = ResourceApps.Text(ResourceApps.TextType.Yes);
+                string messageBoxTitle = ResourceApps.Text(ResourceApps.TextType.PopupRemove);
                 BPI.MessageBox msgBox = new BPI.MessageBox(messageBoxTitle, ContentsText(), buttonsList, 1);
                 msgBox.Show();
             }
@@ -402,7 +402,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
         private string ContentsText()
         {
-            string contentsText = ResourceApps.Text(ResourceApps.TextType.ConfirmRemove);
+            string contentsText = ResourceApps.Text(ResourceApps.TextType.RemoveMessage);
 
             AppsData appData = Singleton<AppsRecentManager>.GetInstance().AppsDataById(instanceId);
             string title = "";

@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.Tv.App.CoBA.Components.Apps.Popup;
 
 namespace Tizen.Tv.App.CoBA.Components.Apps
 {

@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.GenWidget;
 using Tizen.TV.Service.CoBA.Core.Util;
 using System;
 
@@ -195,7 +194,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
             resourcePreview.focused_icon = appsRecommendData.acceleratorIcon;
             resourcePreview.type = "ImagePreview";
 
-            return ResourceApps.Data(ResourceApps.UIType.ResourceMini, resourcePreview);
+            return ResourceApps.Data(ResourceApps.UIType.PREVIEW, resourcePreview);
         }
 
         public string CompAppsRecommendTitle()

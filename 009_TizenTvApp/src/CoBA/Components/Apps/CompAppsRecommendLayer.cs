@@ -164,7 +164,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
 		string UIData()
 		{
-			return ResourceApps.Data(ResourceApps.UIType.AppsRecommendLayer);
+			return ResourceApps.Data(ResourceApps.UIType.RECOMMEND_LAYER);
 		}
 	}
 }

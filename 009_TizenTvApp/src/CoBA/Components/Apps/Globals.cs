@@ -1,6 +1,7 @@
 using System.IO;
 using System.Runtime.Loader;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Apps
 {

@@ -1,8 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Visual;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Launcher;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Apps
@@ -23,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 
         private string UIData()
         {
-            return ResourceApps.Data(ResourceApps.UIType.Recent_Layer);
+            return ResourceApps.Data(ResourceApps.UIType.RECENT_LAYER);
         }
     }
 

@@ -5,6 +5,7 @@ using System.Runtime.Loader;
 using Tizen.Tv.App.CoBA.Text.Apps;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
 using static Tizen.TV.Service.CoBA.Common.FSConfigAdapter;
 
 namespace Tizen.Tv.App.CoBA.Components.Apps
