@@ -1,0 +1,96 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>SearchAll (061) with the search it loads (005), started through the stand-in host.</summary>
+    public class SearchAllTests
+    {
+        const string SearchAll = "061_TizenTVServiceSearchAll/out/com.quavilor.tv.searchall/bin/Tizen.Tv.Service.SearchAll.dll";
+        const string Launch = "http://tizen.org/appcontrol/operation/default";
+
+        static string Run(string commands, string deviceJson = null, params string[] extra)
+        {
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.searchall";
+            try
+            {
+                string[] args = new string[extra.Length + 1];
+                args[0] = Launch;
+                extra.CopyTo(args, 1);
+                return StandInRun.Run(SearchAll, commands, deviceJson, args);
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_APP_ID");
+            }
+        }
+
+        // Runs the search server on a free port over the catalogue given; the device points the search at it.
+        static void WithServer(string catalogue, Action<string> run)
+        {
+            string data = Path.GetTempFileName(), device = Path.GetTempFileName();
+            File.WriteAllText(data, catalogue);
+            var start = new ProcessStartInfo("python3") { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(StandInRun.RepoRoot, "stubs/SearchServer/search_server.py"));
+            start.ArgumentList.Add("--data");
+            start.ArgumentList.Add(data);
+            using (var server = Process.Start(start))
+            {
+                try
+                {
+                    string line = server.StandardOutput.ReadLine();
+                    Assert.StartsWith("listening on ", line);
+                    var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+                    state["searchServer"] = line.Substring("listening on ".Length);
+                    File.WriteAllText(device, state.ToJsonString());
+                    run(device);
+                }
+                finally
+                {
+                    server.Kill();
+                    File.Delete(data);
+                    File.Delete(device);
+                }
+            }
+        }
+
+        [Fact]
+        public void FirstScreenLaunchShowsTheSearchFieldWithTheFocus()
+        {
+            string output = Run("wait 1500\ndump\nexit\n", null, "enter_point=firstscreen");
+
+            Assert.Contains("InputField name=\"searchInputfield\"", output);
+            Assert.Contains("TextField name=\"InputField.SinglelineText\" pos=0,0 size=0x0 visible=true *", output);
+        }
+
+        // A keyword typed into the field asks the server for suggestions (handed to the keyboard) and, on the
+        // keyboard's Done, shows the catalogue's matches by category; a keyword nothing matches shows the no-result text.
+        [Fact]
+        public void TypedKeywordShowsTheCataloguesMatchesByCategoryAndNoMatchShowsNoResult()
+        {
+            string catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
+                "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
+                "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +
+                "\"web\":[{\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}";
+            WithServer(catalogue, device =>
+            {
+                string output = Run("wait 1500\ntype quiz\nwait 1500\nkey Select\nwait 1500\ndump\nexit\n", device, "enter_point=firstscreen");
+
+                Assert.Contains("autoword=Quiz Master", StandInRun.LastError);
+                Assert.Contains("SAFTextLabel text=\"Apps\"", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz Master\"", output);
+                Assert.Contains("TextLabel name=\"SubText1\" text=\"Games\"", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"http://quiz.example.org\"", output);
+                Assert.DoesNotContain("Cooking Time", output);
+
+                output = Run("wait 1500\ntype zebra\nwait 1500\nkey Select\nwait 1500\ndump\nexit\n", device, "enter_point=firstscreen");
+
+                Assert.Contains("No search results found.", output);
+                Assert.DoesNotContain("Quiz Master", output);
+            });
+        }
+    }
+}
