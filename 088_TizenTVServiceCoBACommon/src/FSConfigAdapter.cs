@@ -337,9 +337,12 @@ namespace Tizen.TV.Service.CoBA.Common
             HotelFactoryMode,
             APP_MEMORY_PROFILING,
             CONFIG_IS_BOOT_FOR_CP,
+            CONFIG_APPS_FOREGROUND_FLAG,
             IR_Blaster,
             KEY_CA_SSM_SUPPORT,
             hdmi_smart_control,
+            TV_SUPPORT_NSFW,
+            TV_SUPPORT_R18,
 
             /// <summary>
             /// The range markers above and below are never valid keys, because the range checks
@@ -488,7 +491,10 @@ namespace Tizen.TV.Service.CoBA.Common
             TVSERVICE_IS_CHANNEL_SEARCH_RUNNING,
             TV_to_Mobile,
             USB_DEVICE,
+            UninstallVisible,
             VALSALIN_SUPPORT,
+            PARENTAL_CONTROL_VERSION,
+            RATING_AGE,
 
             CommonKeyEnd = 2000,
 
@@ -699,6 +705,7 @@ namespace Tizen.TV.Service.CoBA.Common
             BtMessage,
             AppInstall,
             AppUnInstall,
+            StartApk,
             FirstScreenType,
             AppRecentChanged,
             KindOfTVPlus,
@@ -764,6 +771,7 @@ namespace Tizen.TV.Service.CoBA.Common
             PRO_SETTING,
             REMOTE_CONTROL,
             RUNMODE,
+            SYS_REGION_FORMAT,
             TV_EDEN_CONTAINER_INFO,
             TV_EDEN_DIFFERENCE_RECOMMENDED,
             YOUTUBE_PREVIEW_META_PREFIX,

@@ -8,6 +8,7 @@ using TextResources;
 using MyContents.Common;
 using LitJson;
 using MyContents.Mainview;
+using KeyEventArgs = Tizen.NUI.BaseComponents.View.KeyEventArgs;
 
 namespace MyContents.Browser
 {
@@ -208,7 +209,7 @@ namespace MyContents.Browser
                 Logger.E("toastPopup.PositionY: " + toastPopup.PositionY);
 
                 toastPopup.RaiseToTop();
-                toastPopup.EnlargeType = EnlargeType.Horizontal;
+                toastPopup.EnlargeType = EnlargeType.All;
                 Logger.E("[SendToUsbPopup]showToast tempObj toastPopup.EnlargeType: " + toastPopup.EnlargeType);
                 // The toast shows for 5000 ms.
                 toastPopup.Show(5000u, false);
@@ -852,7 +853,7 @@ namespace MyContents.Browser
             deviceListView.PivotPoint = PivotPoint.TopLeft;
             deviceListView.ParentOrigin = ParentOrigin.TopLeft;
             deviceListView.Position = new Position(0f, 0f, 0);
-            deviceListView.EnlargeType = EnlargeType.Vertical;
+            deviceListView.EnlargeType = EnlargeType.Vertically;
             deviceListBGView.Add(deviceListView);
 
             deviceListView.ListEvent += onListEvent;
@@ -884,7 +885,7 @@ namespace MyContents.Browser
             ListView.ListEventType type = e.EventType;
             switch (type)
             {
-                case ListView.ListEventType.FOCUS_CHANGED:
+                case ListView.ListEventType.ItemFocused:
                     {
                         Logger.I("OnListEvent focus changed from item: " + e.param[0] + " to item: " + e.param[1]);
                         currentIndex = e.param[1];
