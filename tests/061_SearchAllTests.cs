@@ -71,11 +71,7 @@ namespace Tests
         [Fact]
         public void TypedKeywordShowsTheCataloguesMatchesByCategoryAndNoMatchShowsNoResult()
         {
-            string catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
-                "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
-                "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +
-                "\"web\":[{\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}";
-            WithServer(catalogue, device =>
+            WithServer(Catalogue, device =>
             {
                 string output = Run("wait 1500\ntype quiz\nwait 1500\nkey Select\nwait 1500\ndump\nexit\n", device, "enter_point=firstscreen");
 
@@ -92,5 +88,50 @@ namespace Tests
                 Assert.DoesNotContain("Quiz Master", output);
             });
         }
+
+        // A searched keyword is kept (the app's local storage) and offered to the keyboard on the next start; the Smart
+        // Hub reset key set to 0 clears the history.
+        [Fact]
+        public void SearchedKeywordIsKeptAsRecentAndTheResetKeyClearsIt()
+        {
+            string home = "/home/owner/apps_rw/com.quavilor.tv.searchall";
+            if (Directory.Exists(home))
+                Directory.Delete(home, true);
+            Directory.CreateDirectory(home + "/data");
+            try
+            {
+                Run("wait 1500\ntype quiz\nwait 500\nkey Select\nwait 500\nexit\n", null, "enter_point=firstscreen");
+                Run("wait 1500\nvconf db/smarthub/reset/search-all 0\nwait 500\nexit\n", null, "enter_point=firstscreen");
+
+                string log = StandInRun.LastError;
+                int kept = log.IndexOf("ignorecaller=1&autoword=quiz\n");
+                Assert.True(kept >= 0);
+                Assert.True(log.IndexOf("ignorecaller=1&autoword=\n", kept) > kept);
+            }
+            finally
+            {
+                Directory.Delete(home, true);
+            }
+        }
+
+        // FirstScreen's search tile opens a recent search with its keyword and the result's data: the search shows
+        // that keyword's results at once.
+        [Fact]
+        public void FirstScreenRecentRestoresTheKeywordsResults()
+        {
+            WithServer(Catalogue, device =>
+            {
+                string data = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"keyword\":\"quiz\"}"));
+                string output = Run("wait 2500\ndump\nexit\n", device, "enter_point=firstscreen_recent", "keywords=quiz", "data=" + data);
+
+                Assert.Contains("TextField name=\"InputField.SinglelineText\" text=\"quiz\"", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz Master\"", output);
+            });
+        }
+
+        const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
+                "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
+                "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +
+                "\"web\":[{\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}";
     }
 }

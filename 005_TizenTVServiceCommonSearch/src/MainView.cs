@@ -511,7 +511,7 @@ namespace Tizen.TV.Service.CommonSearch
             EventMediator.Trigger(CommonDefine.Event.EVENT_SHOW_LOADING, null);
             // With parameters a compound search is sent; otherwise a best-match search on the
             // keyword alone.
-            if (paramters != null && paramters["Paramters"] != null)
+            if (paramters != null && paramters.ContainsKey("Paramters"))
             {
                 FullSearchCollection.Instance.RequestCompoundSearch(mainViewData.strKeyWords, paramters);
             }
