@@ -824,15 +824,41 @@ namespace Tizen.TV.NUI
         /// The top shadow shows while items are scrolled out above, the bottom one while items
         /// remain below.
         /// </summary>
+        /// <summary>
+        /// Whether the top (bottom) shadow shows while the list can scroll that way; on by default.
+        /// </summary>
+        public bool TopShadowEnable
+        {
+            get => topShadowEnable;
+            set
+            {
+                topShadowEnable = value;
+                UpdateShadows();
+            }
+        }
+
+        public bool BottomShadowEnable
+        {
+            get => bottomShadowEnable;
+            set
+            {
+                bottomShadowEnable = value;
+                UpdateShadows();
+            }
+        }
+
+        private bool topShadowEnable = true;
+        private bool bottomShadowEnable = true;
+
         private void UpdateShadows()
         {
             if (topShadow != null)
             {
-                topShadow.Opacity = scrollPosition > 0 ? 1.0f : 0.0f;
+                topShadow.Opacity = topShadowEnable && scrollPosition > 0 ? 1.0f : 0.0f;
             }
             if (bottomShadow != null)
             {
-                bottomShadow.Opacity = scrollPosition < MaxScroll() ? 1.0f : 0.0f;
+                bottomShadow.Opacity = bottomShadowEnable && scrollPosition < MaxScroll() ? 1.0f : 0.0f;
             }
         }
 

@@ -105,6 +105,7 @@ namespace Tizen.TV.NUI
                     item.MainIconSize = new Size(data.IconSize.Width, data.IconSize.Height);
                 }
                 item.StateSelected = (index == owner.selectItemIndex);
+                item.StateEnabled = !owner.disabledItems.Contains(index);
             }
 
             public override void FocusChange(int index, View view, bool flagFocused)
@@ -130,6 +131,7 @@ namespace Tizen.TV.NUI
         private TextItem.Attributes itemAttrs = null;
         private int itemHeight = 80;
         private int selectItemIndex = -1;
+        private readonly HashSet<int> disabledItems = new HashSet<int>();
         private bool enableItemTextMarkup = false;
         private EventHandler<ListView.ListEventArgs> optionListEventHandler;
 
@@ -247,6 +249,37 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Adds an option at the end.
         /// </summary>
+        /// <summary>
+        /// The list's shadows (see ListView).
+        /// </summary>
+        public bool TopShadowEnable
+        {
+            get => listView.TopShadowEnable;
+            set => listView.TopShadowEnable = value;
+        }
+
+        public bool BottomShadowEnable
+        {
+            get => listView.BottomShadowEnable;
+            set => listView.BottomShadowEnable = value;
+        }
+
+        /// <summary>
+        /// Shows the option at index as disabled (or enabled again).
+        /// </summary>
+        public void DisableItem(int index, bool disable)
+        {
+            if (disable)
+            {
+                disabledItems.Add(index);
+            }
+            else
+            {
+                disabledItems.Remove(index);
+            }
+            listView.UpdateItem(index);
+        }
+
         public void AddData(string text, string iconUrl = null, Size2D iconSize = null)
         {
             bridge.Add(new OptionData { Text = text, IconURL = iconUrl, IconSize = iconSize });

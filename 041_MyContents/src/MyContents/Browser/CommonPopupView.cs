@@ -200,7 +200,7 @@ namespace MyContents.Browser
         {
             Logger.E("[CommonPopupView.cs]KeyEventHandler e.ButtonIndex["+e.ButtonIndex + "]");
             Logger.E("[CommonPopupView.cs]KeyEventHandler msgDescription = "+msgDescription);
-            if (e.PopupEventType == Popup.EventType.ButtonSelected)
+            if (e.PopupEventType == Popup.EventType.ButtonClicked)
             {
                 voiceText = popupCtr.GetButtonText(e.ButtonIndex) + TextResources.TextResources.Resources.TV_SID_BUTTON;
                 Logger.E("voiceText: " + voiceText);

@@ -226,10 +226,10 @@ namespace MyContents.Browser
                         Logger.E("[FilterByView@OnOptionListEvent]voiceText" + voiceText);
                         Tts.Play(voiceText);
                     break;
-                case ListEventType.ItemScrolledIn:
+                case ListEventType.ItemLoaded:
                     Logger.E("[FilterByView] OnOptionListEvent ItemScrolledIn item " + e.param[0] + " is loaded+++++++++");
                     break;
-                case ListEventType.ItemScrolledOut:
+                case ListEventType.ItemUnloaded:
                     Logger.E("[FilterByView]ItemScrolledOut e.param[0]: " + e.param[0] + " is unloaded----------");
                     break;
             }

@@ -597,7 +597,7 @@ namespace MyContents.Browser
             int itemType = footModel.ItemType;
             titleText.Text = footModel.Title;
             // A transcoding item shows only the first info text, at full widget width.
-            if (itemType == (int)ViewType.TranscordingView)
+            if (itemType == RecordViewType.TranscordingView)
             {
                 informationTextWdg[0].Text = footModel.inforText1;
                 informationTextWdg[0].SizeWidth = OSDDefines.InforTextWidgetWidth;
@@ -611,14 +611,14 @@ namespace MyContents.Browser
                     informationTextWdg[0].Position = new Position(OSDDefines.InforLeftGap, 65, 0);
                 }
             }
-            if (itemType == (int)ViewType.VideoView || itemType == (int)ViewType.PhotoView || 
-                itemType == (int)ViewType.MusicView || itemType == (int)ViewType.RecordContentView ||
-                itemType == (int)ViewType.RecordChannelView || itemType == (int)ViewType.RecordScheduledView ||
-                itemType == (int)ViewType.RecordTasksView || itemType == (int)ViewType.RecordTasksIncompleteView)
+            if (itemType == ContentItemType.eItemVideo || itemType == ContentItemType.eItemPhoto || 
+                itemType == ContentItemType.eItemMusic || itemType == ContentItemType.eItemPvr ||
+                itemType == RecordViewType.RecordChannelView || itemType == RecordViewType.RecordScheduledView ||
+                itemType == RecordViewType.RecordTasksView || itemType == RecordViewType.RecordTasksIncompleteView)
             {
                 // Incomplete recordings with one of these three reasons show a single reason
                 // message instead of the info row.
-                if (itemType == (int)ViewType.RecordTasksIncompleteView && 
+                if (itemType == RecordViewType.RecordTasksIncompleteView && 
                     (footModel.IncompleteReason.Equals(IncompleteReasonEnum.InsufficientMemory) || 
                     footModel.IncompleteReason.Equals(IncompleteReasonEnum.WeakNoSignal) ||
                     footModel.IncompleteReason.Equals(IncompleteReasonEnum.LackOfAvailableScrambleResource)) )

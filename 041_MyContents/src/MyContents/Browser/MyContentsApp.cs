@@ -505,9 +505,9 @@ namespace MyContents.Browser
             Logger.E("MycontentsOnPowerStateChanged : " + e.CurState);
             // On suspend or shutdown, PowerOff is set before exiting so that onExitApp skips
             // SetPictureNormal.
-            if (e.CurState == Tizen.TV.System.Manager.PowerState.SuspendToRam ||
-                e.CurState == Tizen.TV.System.Manager.PowerState.SuspendToDisk ||
-                e.CurState == Tizen.TV.System.Manager.PowerState.Shutdown)
+            if (e.CurState == Tizen.TV.System.Manager.PowerState.SUSPEND ||
+                e.CurState == Tizen.TV.System.Manager.PowerState.SUSPEND ||
+                e.CurState == Tizen.TV.System.Manager.PowerState.POWEROFF)
             {
                 Global.GetInstance().PowerOff = true;
                 EventMediator.Trigger("OnPowerChange", null);
@@ -519,7 +519,7 @@ namespace MyContents.Browser
                 AmbientType curAmbientType = (AmbientType)Tizen.TV.System.Manager.Deviced.GetAmbientType();
                 Logger.E("onPowerStateChanged AmbientMode mode :" + mode + "  curAmbientType: " + curAmbientType);
 
-                if (mode == Tizen.TV.System.Manager.AmbientMode.AmbientModeOn)
+                if (mode == Tizen.TV.System.Manager.AmbientMode.On)
                 {
                     // Entering ambient mode exits the app only when the frame-TV bit is set. Other
                     // ambient types leave it running.

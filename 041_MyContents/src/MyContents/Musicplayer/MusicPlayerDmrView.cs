@@ -909,7 +909,7 @@ namespace MyContents.Musicplayer
             slider.FocusGained += Slider_FocusGained;
             // The slider's value is bound to the view model, so progress updates go through
             // SliderCurValue rather than setting the slider directly.
-            slider.BindProperty(SAFSlider.BindPropertyType.CurValue, sliderViewModel, "SliderCurValue");
+            slider.BindProperty(SAFSlider.BindPropertyType.CUR_VALUE, sliderViewModel, "SliderCurValue");
             slider.IndicatorSize = new Size(155, 60, 0);
             progressArea.Add(slider);
 

@@ -498,7 +498,7 @@ namespace MyContents.Musicplayer
         {
             Logger.E("[MusicPlayInfoView] KeyEventHandler e.ButtonIndex[" + e.ButtonIndex + "]");
 
-            if (e.PopupEventType == Popup.EventType.ButtonClick)
+            if (e.PopupEventType == Popup.EventType.ButtonClicked)
             {
                 if (e.ButtonIndex == 0)
                 {

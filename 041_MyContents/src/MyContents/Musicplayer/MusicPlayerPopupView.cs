@@ -159,7 +159,7 @@ namespace MyContents.Musicplayer
             Logger.E("[MusicPlayerPopupView] keyEventHandler e.ButtonIndex["+e.ButtonIndex+"]");
 			// Buttons act only once the popup reports OnDispose, by which point the chosen button
 			// index is final.
-			if (e.PopupEventType == Popup.EventType.OnDispose)
+			if (e.PopupEventType == Popup.EventType.ButtonClicked)
 			{
 				if(skipflag)
 				{

@@ -632,7 +632,7 @@ namespace MyContents.Musicplayer
             this.slider.StateTooltipEnable = false;
             this.slider.KeyEvent += this.SliderOnKeyPressed;
             this.slider.FocusGained += sliderFocusGained;
-            this.slider.BindProperty(SAFSlider.BindPropertyType.Value, sliderViewModel, "SliderCurValue");
+            this.slider.BindProperty(SAFSlider.BindPropertyType.CUR_VALUE, sliderViewModel, "SliderCurValue");
             this.slider.IndicatorSize = new Size(155, 60, 0);
             this.progress_area.Add(this.slider);
 
