@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common
 
                 isSuccess = true;
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 Logger.Exception(e);
                 TryToDelete(filePath);

@@ -1,4 +1,3 @@
-using FS.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Common;

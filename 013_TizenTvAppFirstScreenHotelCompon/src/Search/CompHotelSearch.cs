@@ -3,7 +3,6 @@ using Tizen.Tv.App.FirstScreen.Components.Search;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
 
-using MessagePortService = Tizen.Tv.App.FirstScreen.Common.Util.MessagePortService;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 

@@ -6,7 +6,6 @@ using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Hotel.Common;
-using Tizen.Tv.App.FirstScreen.Hotel.ResourceHotel.EmbeddedJson;
 using Tizen.Applications.Messages;
 
 namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Setting

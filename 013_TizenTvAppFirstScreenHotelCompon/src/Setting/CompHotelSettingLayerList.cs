@@ -1,6 +1,5 @@
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Hotel.Common;
-using Tizen.Tv.App.FirstScreen.Hotel.ResourceHotel.EmbeddedJson;
 
 namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Setting
 {
