@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Tizen.Tv.App.FirstScreen.Common;
-using Tizen.Tv.App.FirstScreen.Common.Config;
-using Tizen.Tv.App.FirstScreen.Common.Data;
 using Tizen.Tv.App.FirstScreen.Common.Manager;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;

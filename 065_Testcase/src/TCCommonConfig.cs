@@ -34,7 +34,7 @@ namespace Testcase
             // Only the return flag is asserted; the value read is only logged, so any setting
             // passes as long as the read succeeds.
             bool value = false;
-            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_SENIOR_MODE_SUPPORT, out value);
+            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.SeniorModeSupport, out value);
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("KEY_SENIOR_MODE_SUPPORT: " + value.ToString());
             DTF.ASSERT("TCCommonConfig::SystemConfigBool", ret);
         }
@@ -42,7 +42,7 @@ namespace Testcase
         private void TC_SystemConfigInt()
         {
             int intValue = 0;
-            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_REGION_KIND, out intValue);
+            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.RegionKind, out intValue);
             // The raw int is cast to the platform region enum only for the log; a value outside
             // the enum still prints as its number.
             Tizen.TV.System.Config.SystemInfoRegionE systemInfoRegion = (Tizen.TV.System.Config.SystemInfoRegionE)intValue;
@@ -53,7 +53,7 @@ namespace Testcase
         private void TC_SystemConfigStr()
         {
             string value;
-            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_SW_VERSION, out value);
+            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.SwVersion, out value);
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("KEY_SW_VERSION: " + value);
             DTF.ASSERT("TCCommonConfig::SystemConfigStr", ret);
         }
@@ -61,7 +61,7 @@ namespace Testcase
         private void TC_SystemSettingInt()
         {
             int intValue = 0;
-            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_COUNTRY_SETTING, out intValue);
+            bool ret = Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.CountrySetting, out intValue);
             Tizen.TV.System.Config.SystemInfoCountryE systemInfoCountry = (Tizen.TV.System.Config.SystemInfoCountryE)intValue;
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("KEY_COUNTRY_SETTING: " + intValue.ToString() + " /systemInfoCountry: " + systemInfoCountry.ToString());
             // Reuses the SystemConfigInt assert label, so a failure here reads as if the region
@@ -78,7 +78,7 @@ namespace Testcase
 
         private bool VconfBoolTest(bool value)
         {
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS, value))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts, value))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("SetConfigBool failed");
                 return false;
@@ -87,7 +87,7 @@ namespace Testcase
             // Seeded with the opposite of the input so that a read which leaves the value unset
             // cannot pass by chance.
             bool returnValue = !value;
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS, out returnValue))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts, out returnValue))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("GetConfigBool failed");
                 return false;
@@ -107,7 +107,7 @@ namespace Testcase
 
         private bool VconfIntTest(int value)
         {
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE, value))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource, value))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("SetConfigInt failed");
                 return false;
@@ -115,7 +115,7 @@ namespace Testcase
 
             // Seeded with -1, which neither test input uses, so a stale value cannot match.
             int returnValue = -1;
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE, out returnValue))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource, out returnValue))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("GetConfigInt failed");
                 return false;
@@ -129,21 +129,21 @@ namespace Testcase
             string lastState;
             // Saves the current ad moniker so the second run can write it back; the read result is
             // not checked, so on failure the restore writes whatever the out value holds.
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_ADMONIKER, out lastState);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.AdMoniker, out lastState);
             DTF.ASSERT("TCCommonConfig::VconfStr TC1", VconfStrTest("test adMoniker"));
             DTF.ASSERT("TCCommonConfig::VconfStr TC2", VconfStrTest(lastState));
         }
 
         private bool VconfStrTest(string value)
         {
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_ADMONIKER, value))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.AdMoniker, value))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("SetConfigStr failed");
                 return false;
             }
 
             string returnValue;
-            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_ADMONIKER, out returnValue))
+            if (false == Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.AdMoniker, out returnValue))
             {
                 Tizen.Tv.App.FirstScreen.Common.Logger.Debug("GetConfigStr failed");
                 return false;
@@ -158,8 +158,8 @@ namespace Testcase
             // it.
             answerBool = false;
             // Registers before writing; a change made earlier would not be reported.
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigBoolChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS, instance);
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS, true);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigBoolChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts, instance);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigBool(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts, true);
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Testcase
         public void OnChange(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey key, bool changedValue)
         {
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("key: " + key.ToString() + " /changedValue: " + changedValue.ToString());
-            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS == key && true == changedValue)
+            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts == key && true == changedValue)
             {
                 answerBool = true;
             }
@@ -180,14 +180,14 @@ namespace Testcase
             // Same pattern as the bool case. Nothing is asserted here; TC_VconfResult checks the
             // flag later so the notification has time to arrive.
             answerInt = false;
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE, instance);
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE, 1);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigIntChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource, instance);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigInt(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource, 1);
         }
 
         public void OnChange(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey key, int changedValue)
         {
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("key: " + key.ToString() + " /changedValue: " + changedValue.ToString());
-            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE == key && 1 == changedValue)
+            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource == key && 1 == changedValue)
             {
                 answerInt = true;
             }
@@ -197,8 +197,8 @@ namespace Testcase
         {
             answerStr = false;
             // Passes this rather than the static instance, unlike the bool and int registrations.
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigStrChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_SOURCE, this);
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_SOURCE, "0");
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().RegisterConfigStrChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CurrentSource, this);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigStr(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CurrentSource, "0");
         }
 
         public void OnChange(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey key, string changedValue)
@@ -206,7 +206,7 @@ namespace Testcase
             // changedValue.ToString() throws if the notification carries null.
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("key: " + key.ToString() + " /changedValue: " + changedValue.ToString());
             // == on two strings compares content in C#, so a "0" built at run time still matches.
-            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_SOURCE == key && "0" == changedValue)
+            if (Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CurrentSource == key && "0" == changedValue)
             {
                 answerStr = true;
             }
@@ -226,9 +226,9 @@ namespace Testcase
             DTF.ASSERT("TCCommonConfig::VconfIntCallback", answerInt);
             DTF.ASSERT("TCCommonConfig::VconfStrCallback", answerStr);
 
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.KEY_TTS, this);
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.KEY_PIP_SOURCE, this);
-            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigStrChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.KEY_SOURCE, this);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigBoolChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.Tts, this);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigIntChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EIntKey.PipSource, this);
+            Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().UnregisterConfigStrChanged(Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CurrentSource, this);
         }
     }
 }
