@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
             );
 
             ResourceAdvertise.InputData inputData = new ResourceAdvertise.InputData();
-            inputData.type = ResourceAdvertise.Type.LAUNCHER;
+            inputData.type = ResourceAdvertise.Type.Launcher;
 
             inputData.title = title;
             inputData.imageUrl = adsData?.imageUrl;

@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
         public override void Update()
         {
             // Uses the title passed in by the owner instead of the configured one.
-            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.ADVERTISE_LAYER, title);
+            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.Layer, title);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.AdAgent;
-using Tizen.Tv.App.CoBA.Resource;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Util;
@@ -63,7 +62,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                     {
                         FSLogger.Exception(e);
                     }
-                }, null, FSEventManager.Priority.MEDIUM);
+                }, null, FSEventManager.Priority.Low);
             }
         }
 
@@ -182,7 +181,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
 
                 // Tells the agent whether the TV is in suspend so the request can be treated
                 // accordingly.
-                if(powerManager.PowerState() == PowerManager.State.SUSPEND){
+                if(powerManager.PowerState() == PowerManager.State.Standby){
                     data += "\"param_reqs_suspendui\": 1}";
                 }else{
                     data += "\"param_reqs_suspendui\": 0}";
@@ -426,7 +425,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
             JObject json = JObject.Parse(strResponse);
 
             FSEventManager.Object obj = new FSEventManager.Object(json);
-            FSEventManager.Send(OnUpdateAds, obj, FSEventManager.Priority.MEDIUM);
+            FSEventManager.Send(OnUpdateAds, obj, FSEventManager.Priority.Low);
 
             return true;
         }
@@ -437,7 +436,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
         public void HideAds()
         {
             FSEventManager.Object obj = new FSEventManager.Object(null);
-            FSEventManager.Send(OnHideAds, obj, FSEventManager.Priority.MEDIUM);
+            FSEventManager.Send(OnHideAds, obj, FSEventManager.Priority.Low);
         }
 
         void OnHideAds(FSEventManager.Object obj)

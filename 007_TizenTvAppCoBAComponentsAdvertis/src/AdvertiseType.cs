@@ -11,5 +11,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
         UgAdsPreview,
         AdsHide,
         UgAdsHide,
+        Websdp,
+        AdsApp,
     };
 }

@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                 FSConfigAdapter.StrKey.ADS_DEFAULT_TITLE_CATEGORY_LAUNCHER,
                 out title
             );
-            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.ADVERTISE_LAYER, title);
+            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.Layer, title);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core;
+using Util = Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -27,12 +28,12 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
             FSLogger.Error(string.Format("OnBPIEvent: {0}", e));
             switch (e)
             {
-                case BPIEvent.EVENT_APP_WINDOW_HIDE:
+                case BPIEvent.Hide:
                 {
                     OnBPIEventHide();
                     break;
                 }
-                case BPIEvent.EVENT_ADAGENT_READY:
+                case BPIEvent.AdAgentReady:
                 {
                     // Handlers are registered only after the ad agent reports ready.
                     AdvertiseManager.GetInstance().IsAdsAvailable();

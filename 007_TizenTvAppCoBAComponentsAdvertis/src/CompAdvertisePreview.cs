@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.Core;
+using Util = Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 

@@ -1,4 +1,4 @@
-using ResourceAdvertise;
+using static Tizen.Tv.App.CoBA.Components.Advertise.ResourceAdvertise;
 using System.Runtime.Loader;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

@@ -35,11 +35,11 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                 case AdvertiseType.Websdp:
                 case AdvertiseType.AdsPreview:
                 case AdvertiseType.AdsApp:
-                    inputData.type = ResourceAdvertise.Type.PROGRESSIVE_PREVIEW;
+                    inputData.type = ResourceAdvertise.Type.Preview;
                     break;
                 default:
                     FSLogger.Debug("Wrong Type!!! : " + adsData.type.ToString());
-                    inputData.type = ResourceAdvertise.Type.PROGRESSIVE_PREVIEW;
+                    inputData.type = ResourceAdvertise.Type.Preview;
                     break;
             }
 

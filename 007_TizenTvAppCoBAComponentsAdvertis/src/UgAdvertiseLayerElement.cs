@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                 FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.AD3_TITLE, out title);
             }
 
-            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.Recommend, title);
+            UIJson = ResourceAdvertise.Data(ResourceAdvertise.Type.Layer, title);
         }
     }
 }

@@ -164,7 +164,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                 try
                 {
                     string configCultureInfo;
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LANG_SET, out configCultureInfo);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out configCultureInfo);
                     string convertedCulter = LanguageUtil.ConvertTizenLocaleToDotnetLocale(configCultureInfo);
 
                     if ( dllCultures.Contains(convertedCulter) )

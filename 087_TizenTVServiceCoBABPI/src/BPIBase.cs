@@ -22,7 +22,8 @@ namespace Tizen.TV.Service.CoBA.BPI
         ShowPopup = 9,
         HidePopup = 10,
 
-        ModifyChannelInfo = 11
+        ModifyChannelInfo = 11,
+        AdAgentReady = 12
     };
 
     public enum RemoteType {

@@ -1192,6 +1192,9 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.YOUTUBE_PREVIEW_META_PREFIX, "db/coba/youtube_preview_meta_prefix");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.csc_system_hdmi_autodetection, "db/coba/csc_system_hdmi_autodetection");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.tvs_change_channel_mode_req_from_kds, "db/coba/tvs_change_channel_mode_req_from_kds");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.AD3_TITLE, "db/coba/ad3_title");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ADS_DEFAULT_TITLE_CATEGORY_LAUNCHER, "db/coba/ads_default_title_category_launcher");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.RESOURCE_START_POPUP_ADS_BUTTON_NAME, "db/coba/resource_start_popup_ads_button_name");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

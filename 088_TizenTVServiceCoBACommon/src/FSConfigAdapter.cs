@@ -773,6 +773,9 @@ namespace Tizen.TV.Service.CoBA.Common
             YOUTUBE_PREVIEW_META_PREFIX,
             csc_system_hdmi_autodetection,
             tvs_change_channel_mode_req_from_kds,
+            AD3_TITLE,
+            ADS_DEFAULT_TITLE_CATEGORY_LAUNCHER,
+            RESOURCE_START_POPUP_ADS_BUTTON_NAME,
             CommonKeyEnd = 2000,
             
             //Only SystemInfo

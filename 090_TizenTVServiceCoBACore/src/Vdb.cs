@@ -20,7 +20,8 @@ namespace Tizen.TV.Service.CoBA.Core
             ChangeAppLayer = 4,
             Idle = 5,
             CONTENTS_VIEW_STATUS = 6,
-            TriggerUserMoving = 7
+            TriggerUserMoving = 7,
+            ADVERTISE_DISPLAY_TIME = 8
         }
 
         public enum StringKey
