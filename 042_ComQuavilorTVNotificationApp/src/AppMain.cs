@@ -417,13 +417,13 @@ namespace Com.Quavilor.TV.NotificationApp
                 AppStatus.FlagKeyGrab = true;
                 NUI.Window window = NUI.Window.Instance;
 
-                TVWindow.GrabKey(window, "Up", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "Left", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "Right", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "Down", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "Return", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "XF86Back", TVKeyGrabModes.TopmostPosition);
-                TVWindow.GrabKey(window, "XF86Exit", TVKeyGrabModes.OverridePosition);
+                TVWindow.GrabKey(window, "Up", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "Left", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "Right", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "Down", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "Return", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "XF86Back", TVKeyGrabModes.Topmost);
+                TVWindow.GrabKey(window, "XF86Exit", TVKeyGrabModes.OverrideExclusive);
             }
         }
         /// <summary>
@@ -437,13 +437,13 @@ namespace Com.Quavilor.TV.NotificationApp
                 AppStatus.FlagKeyGrab = false;
                 NUI.Window window = NUI.Window.Instance;
 
-                TVWindow.UnGrabKey(window, "Up", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "Left", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "Right", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "Down", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "Return", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "XF86Back", TVKeyGrabModes.TopmostPosition);
-                TVWindow.UnGrabKey(window, "XF86Exit", TVKeyGrabModes.OverridePosition);
+                TVWindow.UnGrabKey(window, "Up", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "Left", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "Right", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "Down", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "Return", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "XF86Back", TVKeyGrabModes.Topmost);
+                TVWindow.UnGrabKey(window, "XF86Exit", TVKeyGrabModes.OverrideExclusive);
             }
         }
 

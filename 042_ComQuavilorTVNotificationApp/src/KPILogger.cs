@@ -88,9 +88,7 @@ namespace Com.Quavilor.TV.NotificationApp
             NotiLogger.Info("Category : " + category + " EventName : " + eventName + " Desc : " + desc);
             try
             {
-                // The returned task is not awaited, so this catch only sees exceptions thrown
-                // synchronously by the call itself.
-                Logger.AddEventLogAsync(SERVICE_NAME, eventName, category, desc);
+                Logger.AddEventLogSync(SERVICE_NAME, eventName, category, desc);
             }
             catch (Exception e)
             {

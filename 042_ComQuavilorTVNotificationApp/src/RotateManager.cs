@@ -3,6 +3,7 @@ using System.Threading;
 using Tizen.System;
 using Tizen.TV.NUI;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Com.Quavilor.TV.NotificationApp
 {
@@ -74,7 +75,7 @@ namespace Com.Quavilor.TV.NotificationApp
         //Support the rotateManager even UI_ROTATE is disabled
         private class MockRotateManager : RotateManager
         {
-            public override RotationType CurrentRotationType => RotationType.DEGREE_0;
+            public override RotationType CurrentRotationType => RotationType.Rotate0;
         }
 
         //Rotating panel that reports its state through the motor status
@@ -194,7 +195,7 @@ namespace Com.Quavilor.TV.NotificationApp
                     NotiLogger.Info("ret : " + tvstate + " rot : " + rotation);
                     if (tvstate != RETVAL_OK || tvCmdGetStatus.ToInt32() != RETVAL_OK)
                     {
-                        rotationType = RotationType.DEGREE_0;
+                        rotationType = RotationType.Rotate0;
                         return false;
                     }
                     switch (rotation)
@@ -202,13 +203,13 @@ namespace Com.Quavilor.TV.NotificationApp
                         // Portrait (position 1) maps to 270 degrees and landscape (2) to 0; any
                         // other position is treated as a failed read.
                         case 1: //PORTRAIT
-                            rotationType = RotationType.DEGREE_270;
+                            rotationType = RotationType.Rotate270;
                             break;
                         case 2://LANDSCAPE
-                            rotationType = RotationType.DEGREE_0;
+                            rotationType = RotationType.Rotate0;
                             break;
                         default:
-                            rotationType = RotationType.DEGREE_0;
+                            rotationType = RotationType.Rotate0;
                             return false;
                     }
 
@@ -223,7 +224,7 @@ namespace Com.Quavilor.TV.NotificationApp
                         throw e;
                     }
                     NotiLogger.Error("Failed " + e);
-                    rotationType = RotationType.DEGREE_0;
+                    rotationType = RotationType.Rotate0;
                     return false;
                 }
             }
@@ -264,7 +265,7 @@ namespace Com.Quavilor.TV.NotificationApp
                     // without range checking.
                     if (ret == -1)
                     {
-                        return RotationType.DEGREE_0;
+                        return RotationType.Rotate0;
                     }
                     return (RotationType)(value);
                 }

@@ -63,13 +63,13 @@ namespace Com.Quavilor.TV.NotificationApp
             Vconf.NotifyKeyChanged(keyMenuLanguage, languageCallback, IntPtr.Zero);
 
             IsReleaseImage = File.Exists("/etc/release");
-            IsRTL = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            IsRTL = SystemProperty.Instance.UIDirection == UIDirection.RTL;
             IsHighContrast = SystemProperty.Instance.HighContrast;
             IsEnlarge = SystemProperty.Instance.Enlarge;
             IsLiteMode = (Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.CONFIG_KEY_PRODUCT_PRIME_FEATURE) == 1);
             // Data is joined to the file name with no separator added.
             IsDebugInfoHiddenMode = File.Exists(Application.Current.DirectoryInfo.Data + "debug_message_off");
-            IsB2BProduct = Config.system_info.GetBoolean(Config.SystemInfoKeye.CONFIG_KEY_PRODUCT_B2B);
+            IsB2BProduct = Config.system_info.GetBoolean(Config.SystemInfoKeye.SystemInfoKeyB2bOptionSupport);
 
             // On other products the emergency state is never tracked and stays false.
             if (IsB2BProduct)
@@ -88,7 +88,7 @@ namespace Com.Quavilor.TV.NotificationApp
 
             // Platform codes map as 0 to TV, 4 to LFD and 2 to BD. Any other code leaves
             // CurrentProductType at its default, TV. The flip support flag is read only for LFD.
-            switch (Config.system_info.GetInt(Config.SystemInfoKeye.CONFIG_KEY_PRODUCT_PLATFORM_TYPE))
+            switch (Config.system_info.GetInt(Config.SystemInfoKeye.SystemInfoKeyProductType))
             {
                 case 0:
                     CurrentProductType = ProductType.TV;
@@ -320,7 +320,7 @@ namespace Com.Quavilor.TV.NotificationApp
         {
             get
             {
-                return Config.system_info.GetBoolean(Config.SystemInfoKeye.CONFIG_KEY_PRODUCT_EXHIBITION);
+                return Config.system_info.GetBoolean(Config.SystemInfoKeye.SystemInfoKeyExhibitionMode);
             }
         }
         #endregion
@@ -371,7 +371,7 @@ namespace Com.Quavilor.TV.NotificationApp
         {
             get
             {
-                if (Deviced.GetAmbientMode() == AmbientMode.Normal)
+                if (Deviced.GetAmbientMode() == AmbientMode.On)
                 {
                     var type = (AmbientType)Deviced.GetAmbientType();
                     if (type.HasFlag(AmbientType.AMBIENT_TYPE_FRAME_TV))
@@ -420,7 +420,7 @@ namespace Com.Quavilor.TV.NotificationApp
 
         static void OnLanguageChanged(IntPtr node, IntPtr userData)
         {
-            IsRTL = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            IsRTL = SystemProperty.Instance.UIDirection == UIDirection.RTL;
             ViewManager.Instance.UpdateAll();
         }
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Tizen.TV.Service.SAF;
 
 namespace Com.Quavilor.TV.NotificationApp
 {

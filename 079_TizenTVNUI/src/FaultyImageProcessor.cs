@@ -25,6 +25,16 @@ namespace Tizen.TV.NUI
         /// Rotate 270 degrees clockwise
         /// </summary>
         Rotate270,
+
+        /// <summary>
+        /// The screen turned to portrait one way (the notification app turns its views 270 degrees)
+        /// </summary>
+        L8,
+
+        /// <summary>
+        /// The screen turned to portrait the other way (the notification app turns its views 90 degrees)
+        /// </summary>
+        L12,
     };
 
     /// <summary>

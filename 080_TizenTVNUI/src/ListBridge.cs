@@ -21,6 +21,11 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
+        /// The data objects of the items, in item order.
+        /// </summary>
+        public List<object> listData => GetObjects()[0];
+
+        /// <summary>
         /// The number of items.
         /// </summary>
         public int GetCount()

@@ -297,6 +297,15 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
+        /// The item's view changed its height: the items are placed again with the heights the
+        /// bridge now gives.
+        /// </summary>
+        public void UpdateItemHeight(int index, float height)
+        {
+            RelayoutItems();
+        }
+
+        /// <summary>
         /// Where the item stands on the screen now; null for an index out of range.
         /// </summary>
         public Position2D GetItemScreenPosition(int index)

@@ -88,5 +88,9 @@ namespace Tizen.Uix.Bixby
         /// </summary>
         /// <since_tizen> 4 </since_tizen>
         RULE_COMPLETE,
+        /// <summary>
+        /// The state was received and left the screen as it was.
+        /// </summary>
+        NoChange,
     };
 }

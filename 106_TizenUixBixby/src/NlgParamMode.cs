@@ -26,5 +26,9 @@ namespace Tizen.Uix.Bixby
         /// </summary>
         /// <since_tizen> 4 </since_tizen>
         CONFIRM,
+        /// <summary>
+        /// The NLG of the current screen.
+        /// </summary>
+        Current,
     };
 }

@@ -116,6 +116,13 @@ namespace Tizen.NUI
         Extents,
     }
 
+    public static class PositionAxis
+    {
+        public static Position X => new Position(1.0f, 0.0f, 0.0f);
+        public static Position Y => new Position(0.0f, 1.0f, 0.0f);
+        public static Position Z => new Position(0.0f, 0.0f, 1.0f);
+    }
+
     public static class ParentOrigin
     {
         public static float Top => 0.0f;

@@ -442,7 +442,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             if (NotificationSetting.AllowSound)
             {
                 NotiLogger.Info("Play Sound");
-                Feedback.FeedbackPlay(FeedbackPattern.MessagePopup);
+                Feedback.FeedbackPlay(Feedback.PatternType.MessagePopup);
             }
         }
 

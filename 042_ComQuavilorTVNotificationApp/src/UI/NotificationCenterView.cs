@@ -1536,7 +1536,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             NotiLogger.Info("e.param" + string.Join("", e.param));
             switch (e.EventType)
             {
-                case ListView.ListEventType.FocusChanged:
+                case ListView.ListEventType.ItemFocused:
                     NotiLogger.Info($"focus changed to {e.param[1]} from {e.param[0]}");
                     // Focus changes are left alone while an icon holds focus or a popup is
                     // showing.

@@ -184,10 +184,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 // uses local time, so the ticks are read as local too.
                 if (dateTime.Date == DateTime.Now.Date)
                 {
-                    return TimeUtil.ConvertToDateTimeString(dateTime, TimeUtil.TimeStringFormatType.AmPmHHmm, false);
+                    return TimeUtil.ConvertToDateTimeString(dateTime, TimeUtil.TimeStringFormatType.HourMinAMPM, false);
                 }
 
-                return TimeUtil.ConvertToDateTimeString(dateTime, TimeUtil.TimeStringFormatType.DDmmmYYYY, false);
+                return TimeUtil.ConvertToDateTimeString(dateTime, TimeUtil.TimeStringFormatType.YearMonthDay, false);
             }
             catch (Exception)
             {

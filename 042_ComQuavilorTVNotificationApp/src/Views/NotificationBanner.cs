@@ -495,7 +495,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                     View viewAllButton = bannerView.viewAllButton;
                     // At 90 or 270 degrees the view-all button is removed; at other rotations it
                     // is added back if absent.
-                    bool isLandscape = rotation == RotationType.Rotation_90 || rotation == RotationType.Rotation_270;
+                    bool isLandscape = rotation == RotationType.Rotate90 || rotation == RotationType.Rotate270;
                     bool needRemoveButton = isLandscape && viewAllButton != null;
                     bool needShowButton = !isLandscape && viewAllButton == null;
                     if (needRemoveButton)

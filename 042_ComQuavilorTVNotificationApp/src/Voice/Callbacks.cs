@@ -234,7 +234,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
             catch (Exception e)
             {
                 NotiLogger.Error(e.Message);
-                stateResult = StateResult.Error;
+                stateResult = StateResult.FAILURE;
             }
             finally
             {

@@ -541,5 +541,9 @@ namespace Tizen.TV.System.Config
         SystemInfoKeyPrivateLast,		/* LAST is reserved system name */
         PLATFORM_FASTBOOT = 50001,		/**< the platform's performance (fast boot) mode, read by the search (005) */
         TV_CHANNEL_LINEUP_ID = 50002,		/**< the virtual channel line-up id, sent with the search's requests (005) */
+        CONFIG_KEY_PRODUCT_PRIME_FEATURE = 50003,		/**< 1 on a lite product, read by the notification app (042) */
+        CONFIG_KEY_PRODUCT_FLIP_SUPPORT = 50004,		/**< the panel can be flipped (LFD), read by 042 */
+        CONFIG_KEY_CES_SDR_HDR_AUTO_TONE_MAPPING = 50005,		/**< the show display's auto tone mapping is set, read by 042 */
+        TV_PORTRAIT_PANEL = 50006,		/**< the TV's panel turns to portrait, read by 042 */
     }
 }

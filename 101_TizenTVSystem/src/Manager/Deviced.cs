@@ -58,5 +58,15 @@ namespace Tizen.TV.System.Manager
             }
             return value == 0 ? AmbientMode.Off : AmbientMode.On;
         }
+
+        private const string AmbientTypeKey = "db/ambientapp/type";
+
+        /// <summary>
+        /// The kind of ambient screen, bit flags kept by the ambient app (0 when unknown or unread).
+        /// </summary>
+        public static int GetAmbientType()
+        {
+            return Vconf.GetInt(AmbientTypeKey, out int value) == 0 ? value : 0;
+        }
     }
 }

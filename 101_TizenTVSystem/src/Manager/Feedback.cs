@@ -16,7 +16,8 @@ namespace Tizen.TV.System.Manager
             MoveNavigation = 65,
             Select = 69,
             HomeClose = 89,
-            HomeOpen = 90
+            HomeOpen = 90,
+            MessagePopup = 91
         }
 
         public static int FeedbackInitialize()

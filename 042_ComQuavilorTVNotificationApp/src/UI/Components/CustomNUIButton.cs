@@ -178,7 +178,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
         /// </summary>
         public override void OnFocusGained()
         {
-            AudioFeedback.Instance.Play(AudioFeedback.Pattern.Focus);
+            AudioFeedback.Instance.Play(AudioFeedback.Pattern.MoveNavigation);
             UpdateState(Button.States.Focused);
         }
 
@@ -204,7 +204,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
                 if (key.KeyPressedName == "Return")
                 {
                     NotiLogger.Info("Clicked");
-                    AudioFeedback.Instance.Play(AudioFeedback.Pattern.SelectionOpen);
+                    AudioFeedback.Instance.Play(AudioFeedback.Pattern.Select);
                     // The click is only raised from the Focused state, so a second OK press during
                     // the Selected motion, or a press while disabled, does not fire OnClicked
                     // again; the sound is played in every case.
@@ -334,7 +334,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
             focusInAni.Clear();
             // Enlarged normal buttons grow to 1.296, that is 1.2 times the normal 1.08 focus
             // scale.
-            if (SystemConfig.IsEnlarge && EnlargeType == EnlargeType.Normal)
+            if (SystemConfig.IsEnlarge && EnlargeType == Tizen.TV.NUI.EnlargeType.All)
             {
                 focusInAni.AnimateTo(this, "Scale", new Vector3(1.2960001f, 1.2960001f, 1.0f),
                     0, 1100);
@@ -382,7 +382,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
             }
             StopFocusOutMotion();
             focusOutAni.Clear();
-            if (SystemConfig.IsEnlarge && EnlargeType == EnlargeType.Normal)
+            if (SystemConfig.IsEnlarge && EnlargeType == Tizen.TV.NUI.EnlargeType.All)
             {
                 // With enlarge on, the resting scale is 1.2, not 1.0, matching the enlarged base
                 // size.

@@ -121,7 +121,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
         {
             try
             {
-                if (e.PopupEventType == Tizen.TV.NUI.Popup.EventType.Touched)
+                if (e.PopupEventType == Tizen.TV.NUI.Popup.EventType.ButtonClicked)
                 {
                     NotiLogger.Info("PopupButtonClicked");
                     // The action runs before the dialog is destroyed; any exception from either is

@@ -83,7 +83,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
 
                 customToolTip.Text = text;
                 customToolTip.IsNaturalWidth = true;
-                customToolTip.ArrowPosition = Tooltip.ArrowImagePosition.TOP;
+                customToolTip.ArrowPosition = Tooltip.ArrowImagePosition.TopCenter;
                 customToolTip.PositionUsesPivotPoint = true;
             }
             else
@@ -114,7 +114,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
 
             if (EnlargeEnable)
             {
-                if (EnlargeType == EnlargeType.Normal)
+                if (EnlargeType == Tizen.TV.NUI.EnlargeType.All)
                 {
                     if (SystemConfig.IsEnlarge)
                     {
