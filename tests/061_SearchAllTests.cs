@@ -129,6 +129,28 @@ namespace Tests
             });
         }
 
+        const string VoiceResult = "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"app\",\"domain\":[\"app\"]," +
+            "\"app_info\":{\"id\":\"Wx8kT2mQ4r.WeatherNow\",\"title\":\"Weather Now\",\"category\":\"Lifestyle\",\"poster\":null}}]}}";
+
+        // The voice app hands over its keyword and result: the search shows them without asking the server.
+        [Fact]
+        public void VoiceLaunchShowsTheVoiceResult()
+        {
+            string output = Run("wait 2500\ndump\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=weather", "data=" + VoiceResult);
+
+            Assert.Contains("TextField name=\"InputField.SinglelineText\" text=\"weather\"", output);
+            Assert.Contains("TextLabel name=\"MainText\" text=\"Weather Now\"", output);
+        }
+
+        // Return on an installed app's result launches the app (through the Seal service's launch helper).
+        [Fact]
+        public void OpeningAnAppResultLaunchesTheApp()
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=weather", "data=" + VoiceResult);
+
+            Assert.Contains("I/Seal: launch LaunchHelper.launchApp {\"type\":\"normal\",\"appId\":\"Wx8kT2mQ4r.WeatherNow\"", StandInRun.LastError);
+        }
+
         const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
                 "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
                 "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +

@@ -293,7 +293,7 @@ namespace Tizen.TV.Service.CommonSearch
                 if (homedata != null)
                 {
                     // A missing "viewing" entry leaves the result false.
-                    if (homedata["viewing"] != null)
+                    if (homedata.ContainsKey("viewing") && homedata["viewing"] != null)
                     {
                         // Only the exact text "true" counts as consent. Any other value, including
                         // "True", gives false.
