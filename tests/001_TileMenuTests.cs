@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests
+{
+    // The tile menus on the bar's app tiles (001's LauncherMenuMove through the back end's LauncherMenu), and the bar
+    // kept in the package's data folder across a restart. Shares the components' collection: the hand-off file is one.
+    [Collection("FirstScreen components")]
+    public class TileMenuTests
+    {
+        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
+        const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n";
+        static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
+
+        // The device: agreed terms, Guide installed; a first start takes the smart hub's hand-off ("done"), a restart
+        // finds the app row set up (app_layer_init, which the first start set on the device).
+        static string DeviceState(bool restart) => @"{
+            ""apps"": [ { ""id"": ""t1Guide0001.Guide"", ""package"": ""t1Guide0001"", ""label"": ""Guide"" } ],
+            ""packages"": [ { ""id"": ""com.quavilor.tv.csfs"", ""root"": "".."" },
+                          { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
+            ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
+                       ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
+                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, "
+            + (restart ? @"""db/first_screen/app_layer_init"": 1" : @"""db/volt/make_your_smarthub"": ""done""") + @" },
+            ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
+            ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
+
+        static string Entry(string appId, string title) =>
+            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""/tmp/{appId}.png"",""normalIcon"":""/tmp/{appId}.png""}}";
+
+        static IEnumerable<string> Entries(string dir) =>
+            Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
+
+        static string Run(bool restart, string commands)
+        {
+            string device = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(device, DeviceState(restart));
+                StandInRun.Run(Program, Start + commands + "exit\n", device);
+                return StandInRun.LastError;
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
+        // Down on Guide opens its menu, Return on Move starts moving, Right and Return put it after News; the restart
+        // shows News before Guide.
+        [Fact]
+        public void MovedTileKeepsItsPlaceAfterARestart()
+        {
+            string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
+            var before = new HashSet<string>(Written.SelectMany(Entries));
+            string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
+                File.WriteAllText(HandOff, "[" + Entry("t1Guide0001.Guide", "Guide") + "," + Entry("t2News0002.News", "News") + "]");
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+
+                string moved = Run(false, "key Right\nkey Right\nkey Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
+                string restarted = Run(true, "");
+
+                Assert.Contains("MoveComponent from:1, to:2, id:d/webapp@t1Guide0001.Guide", moved);
+                int news = restarted.IndexOf("AddItem entity=d/webapp@t2News0002.News");
+                int guide = restarted.IndexOf("AddItem entity=d/webapp@t1Guide0001.Guide");
+                Assert.True(news >= 0 && guide > news, "News before Guide after the restart");
+            }
+            finally
+            {
+                if (Directory.Exists(data))
+                    Directory.Delete(data, true);
+                foreach (string entry in Written.SelectMany(Entries).Where(e => !before.Contains(e)).OrderByDescending(e => e.Length).ToList())
+                {
+                    if (File.Exists(entry))
+                        File.Delete(entry);
+                    else if (Directory.Exists(entry))
+                        Directory.Delete(entry, true);
+                }
+                if (oldHandOff != null)
+                    File.WriteAllText(HandOff, oldHandOff);
+            }
+        }
+    }
+}
