@@ -2,7 +2,7 @@ using System;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
 using Newtonsoft.Json.Linq;
-using static ResourceSource;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 using BPI = Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Source

@@ -5,12 +5,12 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
-using static ResourceSource;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 namespace Tizen.Tv.App.CoBA.Components.Source
 {
     public static class CompSourceCommon
     {
-        private const EditMenuItem INVALID_EDIT_MENU_ITEM = (EditMenuItem)(-1);
+        private const ResourceSource.EditMenuItem INVALID_EDIT_MENU_ITEM = (ResourceSource.EditMenuItem)(-1);
 
         /// <summary>
         /// Builds the key/value payload for the rename/edit menu. Throws with
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     out var resInfo);
 
             var sourceCategory = SourceManager.GetInstance().SourceCategory(sourceInfo);
-            EditMenuItem editMenuType =
+            ResourceSource.EditMenuItem editMenuType =
                 ConvertSourceDeviceTypeToMenuItem(sourceCategory.ToString());
             var flag = IsUserEditedSource(sourceInfo, editMenuType);
 
@@ -126,7 +126,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             return null;
         }
 
-        public static EditMenuItem ConvertSourceDeviceTypeToMenuItem(SourceInfo sourceInfo)
+        public static ResourceSource.EditMenuItem ConvertSourceDeviceTypeToMenuItem(SourceInfo sourceInfo)
         {
             try
             {
@@ -163,12 +163,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// Case-insensitive parse; null, empty or unknown names give INVALID_EDIT_MENU_ITEM (-1)
         /// instead of throwing.
         /// </summary>
-        public static EditMenuItem ConvertSourceDeviceTypeToMenuItem(string sourceDeviceType)
+        public static ResourceSource.EditMenuItem ConvertSourceDeviceTypeToMenuItem(string sourceDeviceType)
         {
             try
             {
-                EditMenuItem editMenuItem =
-                    (EditMenuItem)Enum.Parse(typeof(EditMenuItem), sourceDeviceType, true);
+                ResourceSource.EditMenuItem editMenuItem =
+                    (ResourceSource.EditMenuItem)Enum.Parse(typeof(ResourceSource.EditMenuItem), sourceDeviceType, true);
                 FSLogger.Info($"  [{editMenuItem}]");
                 return editMenuItem;
             }
@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             }
         }
 
-        public static bool IsUserEditedSource(SourceInfo sourceInfo, EditMenuItem menuItem)
+        public static bool IsUserEditedSource(SourceInfo sourceInfo, ResourceSource.EditMenuItem menuItem)
         {
             try
             {

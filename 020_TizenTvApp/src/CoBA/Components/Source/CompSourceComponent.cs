@@ -230,29 +230,29 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             return Globals.SourceLocation.Unknown;
         }
         #region // IMenuEnabler
-        public bool CheckMenuEnabler(IMenuEnabler.MenuEnablerType type)
+        public bool CheckMenuEnabler(MenuEnablerType type)
         {
             switch (type)
             {
-                case IMenuEnabler.MenuEnablerType.MbrAbility:
+                case MenuEnablerType.MbrAbility:
                    return HasMbrAbility();
 
-                case IMenuEnabler.MenuEnablerType.NotDuplicated:
+                case MenuEnablerType.NotDuplicated:
                     return !IsDuplicated();
 
-                case IMenuEnabler.MenuEnablerType.Editable:
+                case MenuEnablerType.Editable:
                     return IsEditable();
 
-                case IMenuEnabler.MenuEnablerType.OriginalComponent:
+                case MenuEnablerType.OriginalComponent:
                     return IsOriginalComponent();
 
-                case IMenuEnabler.MenuEnablerType.Receiver:
+                case MenuEnablerType.Receiver:
                     return IsReceiver();
 
-                case IMenuEnabler.MenuEnablerType.Usb:
+                case MenuEnablerType.Usb:
                     return IsUsb();
 
-                case IMenuEnabler.MenuEnablerType.SetUpTVAvailable:
+                case MenuEnablerType.SetUpTVAvailable:
                     return IsSetUpTVAvailable();
             }
             // Menu types not listed above are disabled.

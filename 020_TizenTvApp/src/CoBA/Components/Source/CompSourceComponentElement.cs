@@ -1,11 +1,10 @@
-using ResourceSource;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 using System;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Core.Context;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Source

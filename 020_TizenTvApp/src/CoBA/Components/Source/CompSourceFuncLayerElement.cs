@@ -1,6 +1,6 @@
 using System;
 using Newtonsoft.Json.Linq;
-using static ResourceSource;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Specification;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

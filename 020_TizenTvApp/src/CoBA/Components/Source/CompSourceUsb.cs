@@ -1,5 +1,6 @@
+using System;
+using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Menu.Constants;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
@@ -336,6 +337,16 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // The picture mode is the TV's current one and is not read from the device.
             info.PictureMode = pictureMode;
             viewInfo = info;
+        }
+
+        public void DelegateGetPayloadForEditMenu(out Dictionary<string, string> payload)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
+        {
+            throw new NotSupportedException();
         }
 
         /// <summary>

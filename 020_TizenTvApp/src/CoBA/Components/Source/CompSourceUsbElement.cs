@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using System;
-using ResourceSource = Tizen.TV.App.CoBA.Resources.Source;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;

@@ -1,5 +1,6 @@
+using System;
+using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Menu.Constants;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
@@ -281,6 +282,22 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 CompSourceLayer sourceLayer = Parent as CompSourceLayer;
                 sourceLayer.AddToHome(this.ID);
             }
+        }
+
+        public void DelegateGetDetailInformation(out ResourceSource.UsbDetailInfo viewInfo)
+        {
+            // Mirroring has no storage details, so this delegate always throws.
+            throw new NotSupportedException();
+        }
+
+        public void DelegateGetPayloadForEditMenu(out Dictionary<string, string> payload)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
+        {
+            throw new NotSupportedException();
         }
 
         /// <summary>

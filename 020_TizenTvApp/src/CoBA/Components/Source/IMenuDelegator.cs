@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static ResourceSource;
+using static Tizen.Tv.App.CoBA.Components.Source.ResourceSource;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
 {

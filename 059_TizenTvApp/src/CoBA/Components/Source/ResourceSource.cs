@@ -552,7 +552,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 				// title built from Item1 and Item5. For example, "CONNECTION_GUIDE" reads the
 				// "CONNECTION_GUIDE_EN" row. The && short-circuit keeps StartsWith from running
 				// after a failed config read.
-				if(FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LOC_MENU_LANGUAGE, out language) && language.StartsWith("en_"))
+				if(FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out language) && language.StartsWith("en_"))
 				{
 					Tuple<ComponentType, string> keyEN = new Tuple<ComponentType, string>(ComponentType.SourcePreview, key + "_EN");
 					uiInfo.title =  

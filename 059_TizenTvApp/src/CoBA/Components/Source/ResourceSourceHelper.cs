@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 try
                 {
                     string myLanguage;
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LOC_MENU_LANGUAGE, out myLanguage);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out myLanguage);
                     string currCultureStr =LanguageUtil.ConvertTizenLocaleToDotnetLocale(myLanguage);
                     // Each culture's assembly is loaded at most once; later calls return here.
                     if (dllCultures.Contains(currCultureStr))
