@@ -11,6 +11,7 @@ namespace Tests
     public class NotificationAppTests : IDisposable
     {
         const string App = "042_ComQuavilorTVNotificationApp/bin/Debug/net10.0/Com.Quavilor.TV.NotificationApp.dll";
+        const string Service = "043_ComQuavilorTVNotificationService/bin/Debug/net10.0/Com.Quavilor.TV.NotificationServiceApp.dll";
         const string Request = "appcontrol http://tizen.org/appcontrol/operation/default ";
         readonly string root = Path.Combine(Path.GetTempPath(), "h15b-app-" + Guid.NewGuid().ToString("N"));
 
@@ -36,6 +37,22 @@ namespace Tests
             Assert.Contains("NotificationCenterView name=\"NotiCenterHome\"", dump);
             Assert.Contains("text=\"There are no notifications.\"", dump);
             Assert.True(File.Exists(Path.Combine(root, "share", ".notification", ".notification-serviceapp.db")));
+        }
+
+        [Fact]
+        public void ShowsTheBannerOfANotificationTheServicePosted()
+        {
+            // The service registers the test service, then posts its notification (id 1), as a push would.
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
+            StandInRun.Run(Service, "wait 300\n" + Request + "test=17\n" + Request + "test=5\nexit\n");
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
+
+            string dump = StandInRun.Run(App, Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nexit\n");
+
+            Assert.Contains("NotificationBannerView name=\"NotiBanner\"", dump);
+            Assert.Contains("text=\"Test Notification\"", dump);
+            Assert.Contains("text=\"Do you want run test popup?\"", dump);
+            Assert.DoesNotContain("NotificationCenterView", dump);
         }
     }
 }
