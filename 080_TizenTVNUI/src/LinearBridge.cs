@@ -38,7 +38,8 @@ namespace Tizen.TV.NUI
         {
             Left,
             Right,
-            Bottom
+            Bottom,
+            Middle
         }
 
         /// <summary>

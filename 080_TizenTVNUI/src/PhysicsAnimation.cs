@@ -34,7 +34,9 @@ namespace Tizen.TV.NUI
             CriticallyDampedEaseIn,
             CriticallyDampedEaseOut,
             OvershootIn,
-            EaseInCubic
+            EaseInCubic,
+            Overshoot,
+            Bounce
         }
 
         public PhysicsAnimation(int durationMilliSeconds = 0) : base(durationMilliSeconds)
@@ -75,8 +77,10 @@ namespace Tizen.TV.NUI
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.EaseInOutSine);
                 case BuiltinFunctions.BounceInOut:
                 case BuiltinFunctions.BounceInOut3:
+                case BuiltinFunctions.Bounce:
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.Bounce);
                 case BuiltinFunctions.OvershootIn:
+                case BuiltinFunctions.Overshoot:
                 case BuiltinFunctions.ProgressiveBacktrackCubic:
                     return new AlphaFunction(AlphaFunction.BuiltinFunctions.EaseOutBack);
                 case BuiltinFunctions.BasicToneOut:

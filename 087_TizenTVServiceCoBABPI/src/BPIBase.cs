@@ -23,7 +23,9 @@ namespace Tizen.TV.Service.CoBA.BPI
         HidePopup = 10,
 
         ModifyChannelInfo = 11,
-        AdAgentReady = 12
+        AdAgentReady = 12,
+
+        Menu = 13
     };
 
     public enum RemoteType {

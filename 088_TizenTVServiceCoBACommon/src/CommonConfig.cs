@@ -1077,6 +1077,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.COLOR_THEME, "db/coba/color_theme");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
                     // catalogue but not yet subscribed.
@@ -1199,6 +1200,10 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.AD3_TITLE, "db/coba/ad3_title");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ADS_DEFAULT_TITLE_CATEGORY_LAUNCHER, "db/coba/ads_default_title_category_launcher");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.RESOURCE_START_POPUP_ADS_BUTTON_NAME, "db/coba/resource_start_popup_ads_button_name");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.HOMESCREEN_ACCELERATOR, "db/coba/homescreen_accelerator");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE, "memory/coba/wall_state");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE_REQUEST, "memory/coba/wall_state_request");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ORDERED_CHANNELS, "db/coba/ordered_channels");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

@@ -495,6 +495,7 @@ namespace Tizen.TV.Service.CoBA.Common
             VALSALIN_SUPPORT,
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
+            COLOR_THEME,
 
             CommonKeyEnd = 2000,
 
@@ -780,6 +781,10 @@ namespace Tizen.TV.Service.CoBA.Common
             AD3_TITLE,
             ADS_DEFAULT_TITLE_CATEGORY_LAUNCHER,
             RESOURCE_START_POPUP_ADS_BUTTON_NAME,
+            HOMESCREEN_ACCELERATOR,
+            WALL_STATE,
+            WALL_STATE_REQUEST,
+            ORDERED_CHANNELS,
             CommonKeyEnd = 2000,
             
             //Only SystemInfo

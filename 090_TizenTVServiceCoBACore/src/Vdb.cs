@@ -37,6 +37,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private Dictionary<string, object> hashCustom = new Dictionary<string, object>();
         private Dictionary<StringKey, List<WeakReference<IChangeValue>>> listStrHandler = new Dictionary<StringKey, List<WeakReference<IChangeValue>>>();
         private Dictionary<IntegerKey, List<WeakReference<IChangeValue>>> listIntHandler = new Dictionary<IntegerKey, List<WeakReference<IChangeValue>>>();
+        private Dictionary<string, List<WeakReference<IChangeValue>>> listCustomHandler = new Dictionary<string, List<WeakReference<IChangeValue>>>();
 
         /// <summary>
         /// Listeners that have been collected are skipped but stay in the list until
@@ -157,12 +158,39 @@ namespace Tizen.TV.Service.CoBA.Core
             return 0; // can't find
         }
         /// <summary>
-        /// Custom keys never notify listeners, and a null value is stored like any other.
+        /// A null value is stored like any other.
         /// </summary>
         public void SetCustomKey(string key, object value)
         {
             FSLogger.Debug($"SET CUSTOM KEY:{key}, value:{value}");
             hashCustom[key] = value;
+            if (listCustomHandler.ContainsKey(key))
+            {
+                foreach (WeakReference<IChangeValue> weakHandler in listCustomHandler[key].ToArray())
+                {
+                    if (weakHandler.TryGetTarget(out IChangeValue handler))
+                    {
+                        handler.OnChangeValue(key, value);
+                    }
+                }
+            }
+        }
+
+        public void RegisterListener(string key, IChangeValue listener)
+        {
+            if (!listCustomHandler.ContainsKey(key))
+            {
+                listCustomHandler.Add(key, new List<WeakReference<IChangeValue>>());
+            }
+            listCustomHandler[key].Add(new WeakReference<IChangeValue>(listener));
+        }
+
+        public void UnregisterListener(string key, IChangeValue listener)
+        {
+            if (listCustomHandler.ContainsKey(key))
+            {
+                listCustomHandler[key].RemoveAll(item => !item.TryGetTarget(out IChangeValue target) || target == listener);
+            }
         }
 
         public object DataCustomKey(string key)

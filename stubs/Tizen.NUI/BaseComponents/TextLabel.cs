@@ -309,6 +309,7 @@ namespace Tizen.NUI
 {
     public enum AutoScrollStopMode
     {
+        FinishLoop = 0,
         Immediate = 1,
     }
 }

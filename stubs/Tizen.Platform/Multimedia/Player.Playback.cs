@@ -41,9 +41,26 @@ namespace Tizen.Multimedia
         public int GetDuration() => 0;
     }
 
+    /// <summary>How long a stream buffers before playback starts and when it rebuffers, in milliseconds.</summary>
+    public struct PlayerBufferingTime
+    {
+        public PlayerBufferingTime(int preBufferMillisecond, int reBufferMillisecond)
+        {
+            PreBufferMillisecond = preBufferMillisecond;
+            ReBufferMillisecond = reBufferMillisecond;
+        }
+
+        public int PreBufferMillisecond { get; set; }
+
+        public int ReBufferMillisecond { get; set; }
+    }
+
     public partial class Player : IDisposable
     {
         bool disposed;
+
+        /// <summary>Kept as given; no stream is buffered here.</summary>
+        public PlayerBufferingTime BufferingTime { get; set; }
 
         public event EventHandler<PlayerErrorOccurredEventArgs> ErrorOccurred;
         public event EventHandler<EventArgs> PlaybackCompleted;

@@ -845,7 +845,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Select state keeps the tile highlighted while the menu is open.
                     // CheckLinearViewState clears it again afterwards.
                     linearView.StateSelectEnable = true;
-                    CreateMenu(tileViewModel, pos, bridge.GetMenuWidth(tileViewModel));
+                    CreateMenu(tileViewModel, pos, bridge.GetMenuWidth(tileViewModel), null);
                     pos.Dispose();
                     return true;
                 }

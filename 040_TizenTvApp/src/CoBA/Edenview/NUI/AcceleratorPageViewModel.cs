@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // A locked launcher extension on the root element yields an empty page, checked before
             // maxItems so it applies in both preloading and full mode.
-            bool isLoaded = root?.CurrentElement?.UiExtension?.ToObject<WebAppLauncherExtension>()?.is_lock == true;
+            bool isLoaded = root?.CurrentElement?.UiExtension?.ToObject<WebAppLauncherView.WebAppLauncherExtension>()?.is_lock == true;
             if (isLoaded)
             {
                 return (new List<TileViewModel>(), new List<List<TileViewModel>>());

@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             switch (args.Type)
             {
-                case FSEventArgs.FSEventType.ModelDiffFinished:
+                case FSEventArgs.FSEventType.ModelDataChanged:
                     Notify(new FSViewModelEventArgs(FSEventArgs.FSEventType.ViewModelDiffFinished));
                     return;
             }

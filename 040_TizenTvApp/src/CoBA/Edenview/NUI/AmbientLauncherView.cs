@@ -351,19 +351,19 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// <summary>
         /// The unfocused tile height is always 94; only the width comes from the tile data.
         /// </summary>
-        public static Size2D GetUnfocusedSize(TileViewModel tile, bool v2)
+        public static Size2D GetUnfocusedSize(TileViewModel tile, bool v2 = false)
         {
             return new Size2D(tile.UnfocusedIconSize.Width, 94);
         }
 
-        public static Size2D GetFocusedSize(TileViewModel tile, bool v2)
+        public static Size2D GetFocusedSize(TileViewModel tile, bool v2 = false)
         {
             // The v2 focused size is fixed; the classic size takes its width from the tile data
             // with a fixed height of 138.
             return v2 ? new Size2D(265, 180) : new Size2D(tile.FocusedIconSize.Width, 138);
         }
 
-        public static Size2D GetSelectedSize(TileViewModel tile, bool v2)
+        public static Size2D GetSelectedSize(TileViewModel tile, bool v2 = false)
         {
             if (v2)
             {

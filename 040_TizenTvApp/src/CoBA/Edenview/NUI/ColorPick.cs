@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             colorPickEffect = new
                 Tizen.TV.NUI.ColorBlendEffect();
             colorPickEffect.SetImage(GUIDef.IMG_ACCELERATOR_COLORPICK,
-                Tizen.TV.NUI.ColorBlendEffect.ImageTypes.AdditiveBlend);
+                Tizen.TV.NUI.ColorBlendEffect.ImageTypes.Image);
             //gen view
             cpView = new View();
             cpView.PositionUsesPivotPoint = true;

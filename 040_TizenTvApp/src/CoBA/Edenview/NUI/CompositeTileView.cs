@@ -534,7 +534,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 
                 // In right-to-left layouts the row is mirrored against the total width, so the
                 // first item ends up at the right edge.
-                if (SystemProperty.Instance.UIDirection == UIDirection.RightToLeft)
+                if (SystemProperty.Instance.UIDirection == Tizen.TV.NUI.UIDirection.RTL)
                 {
                     Size2D unfocusedSize = GetUnfocusedSize(data);
                     int totalWidth = unfocusedSize.Width;
@@ -570,7 +570,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     posX = (subItem - 1) * unfocusedSystemItemSize.Width + focusedSystemItemSize.Width + subItem * GUIDef.SYSTEM_ITEM_SPACING + unfocusedSystemItemSize.Width / 2;
                 }
 
-                if (SystemProperty.Instance.UIDirection == UIDirection.RightToLeft)
+                if (SystemProperty.Instance.UIDirection == Tizen.TV.NUI.UIDirection.RTL)
                 {
                     // GetFocusedSize always builds a new Size2D, so it can always be disposed
                     // after its width has been read.

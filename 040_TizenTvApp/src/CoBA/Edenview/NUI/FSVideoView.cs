@@ -29,8 +29,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             powerManager.SetListener(this);
             videoView = new VideoImageView()
             {
-                WidthResizePolicy = ResizePolicyType.ResizeParentRelative,
-                HeightResizePolicy = ResizePolicyType.ResizeParentRelative,
+                WidthResizePolicy = ResizePolicyType.FillToParent,
+                HeightResizePolicy = ResizePolicyType.FillToParent,
                 PositionUsesPivotPoint = true,
                 PivotPoint = PivotPoint.TopLeft,
                 Position2D = new Position2D(0, 0),
@@ -473,7 +473,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // On entering DORMANT the video is stopped and the view and player are released. After
             // this, Stop returns early because videoView is null.
-            if(curState == PowerManager.State.DORMANT) {
+            if(curState == PowerManager.State.Standby) {
                 await Stop();
                 videoView.Dispose();
                 videoView = null;

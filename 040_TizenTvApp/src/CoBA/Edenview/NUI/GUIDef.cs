@@ -373,6 +373,27 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public static float LAUNCHER_ITEM_Y_UNFOCUSED { get => (THE_WALL_FLAG && !STYLE_ONLY_PREVIEW) ? 22f : 34f; } //the_wall
         public static float LAUNCHER_ITEM_Y_FOCUSED { get => 38f; }
         public static float LAUNCHER_ITEM_Y_SELECTED { get => 26f; }
+        public static float LAUNCHER_ITEM_Y_FOCUS_OFFSET { get => LAUNCHER_ITEM_Y_FOCUSED - LAUNCHER_ITEM_Y_SELECTED; }
+        public static float LAUNCHER_ITEM_DIVIDER_Y_SPACING { get => -2f; }
+        public static float LINEARVIEW_GROUP_DIVIDER_POSY_NORMAL { get => 0f; }
+        // The wall's middle guide line, placed at 637 by the ViewController; it follows the unfocused launcher down.
+        public static float WALL_GUIDELINE_POSY_NORMAL { get => 637f; }
+        public static float WALL_GUIDELINE_POSY_UNFOCUSED { get => WALL_GUIDELINE_POSY_NORMAL + LAUNCHER_ITEM_Y_UNFOCUSED; }
+
+        public const int PERIOD_0 = 0;
+        public const int PERIOD_500 = 500;
+        public const int PERIOD_667 = 667;
+
+        public const string FONT_FAMILY_QUAVILOR_ONE_UI_400 = "QuavilorOneUI_400";
+        public const string FONT_FAMILY_QUAVILOR_ONE_UI_600 = "QuavilorOneUI_600";
+
+        // The voice app's vconf keys and the actions it writes there.
+        public const string VOICE_CONTROL_ACTION = "memory/voice-app/voice_control_action";
+        public const string VOICE_CONTROL_NUMBER = "memory/voice-app/voice_control_number";
+        public const string VOICE_CONTROL_MOVE_LEFT_BY_N = "move_left_by_n";
+        public const string VOICE_CONTROL_MOVE_RIGHT_BY_N = "move_right_by_n";
+        public const string VOICE_CONTROL_PREVIOUS = "previous";
+        public const string VOICE_CONTROL_NEXT = "next";
 
         public static int FUNCTION_ICON_WIDTH { get => 238; }
         public static int SETTING_ICON_6_WIDTH { get => 290; }

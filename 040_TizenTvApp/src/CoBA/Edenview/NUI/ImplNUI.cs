@@ -11,6 +11,7 @@ using Tizen.TV.System.Framework.Lwipc;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
+using ToastPopup = Tizen.TV.Service.CoBA.BPI.ToastPopup;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -181,8 +182,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // ShowFinished and popup visibility are routed through nuiApp rather than straight to
             // InvokeBPIEvent. Listeners therefore receive them by whatever path nuiApp uses to
             // raise BpiEvent.
-            gui.ShowFinished += () => nuiApp.TriggerBpiEvent(BPIEvent.Ready);
-            gui.PopupVisibilityChanged += (bool visible) => nuiApp.TriggerBpiEvent(visible ? BPIEvent.PopupOpen : BPIEvent.PopupClose);
+            gui.ShowFinished += () => nuiApp.TriggerBpiEvent(BPIEvent.ShowFinished);
+            gui.PopupVisibilityChanged += (bool visible) => nuiApp.TriggerBpiEvent(visible ? BPIEvent.ShowPopup : BPIEvent.HidePopup);
 
             FSLogger.CheckTime("GUI Start - 1");
             // The handler is attached before gui.Start, so a Ready raised during startup already
@@ -214,17 +215,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.Debug($"KeyEvent : {e.Key.KeyPressedName}");
                 using (CheckTime check = new CheckTime($"CT:KeyEvent " + e.Key.KeyPressedName))
                 {
-                    BPIEvent notify = BPIEvent.Undefined;
+                    BPIEvent notify = BPIEvent.Unknown;
                     switch (e.Key.KeyPressedName)
                     {
                         case "XF86Back":
-                            notify = BPIEvent.Back;
+                            notify = BPIEvent.KeyBack;
                             break;
                         case "XF86Exit":
-                            notify = BPIEvent.Exit;
+                            notify = BPIEvent.KeyExit;
                             break;
                         case "XF86Home":
-                            notify = BPIEvent.Home;
+                            notify = BPIEvent.KeyHome;
                             break;
                         case "XF86Display":
                             notify = BPIEvent.Menu;
@@ -504,7 +505,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             return library;
         }
 
-        public DirectoryInfo DirInfo() => nuiApp.DirectoryInfo;
+        public Tizen.Applications.DirectoryInfo DirInfo() => nuiApp.DirectoryInfo;
 
         public ApplicationInfo AppInfo() => nuiApp.ApplicationInfo;
 
@@ -610,7 +611,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     nuiApp.StartShow();
                     nuiApp.keepHideState = false;
                     break;
-                case VisibleType.ViewAndWindow:
+                case VisibleType.All:
                     Window.Instance.Raise();
                     gui?.ShowRootView();
                     nuiApp.keepHideState = false;
@@ -638,7 +639,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     MessageBoxView.Instance.Hide();
                     ToastImagePopupView.Instance.Hide();
                     break;
-                case VisibleType.ViewAndWindow:
+                case VisibleType.All:
                     Window.Instance.Lower();
                     gui?.HideRootView();
                     nuiApp.keepHideState = true;

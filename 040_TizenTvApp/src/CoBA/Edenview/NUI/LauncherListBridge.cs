@@ -155,7 +155,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
                 else
                 {
-                    view.OnFocused(data, FirstFocus ? TtsPlayer.Mode.ReadTotalCount : TtsPlayer.Mode.Read, GetTotalCount());
+                    view.OnFocused(data, FirstFocus ? TtsPlayer.Mode.FirstPlay : TtsPlayer.Mode.Short, GetTotalCount());
                 }
                 FocusedView = view;
                 // This is cleared even when the focus was muted, so a blocked first focus uses up
@@ -336,7 +336,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 // Opacity is reset to fully opaque only when an item becomes fully visible. Other
                 // visibility changes leave it untouched.
-                case ItemVisibleChangeType.VisibleEnd:
+                case ItemVisibleChangeType.AfterShow:
                     view.Opacity = 1;
                     break;
             }

@@ -1,3 +1,4 @@
+using static Tizen.TV.NUI.PhysicsAnimation;
 using Tizen.TV.NUI;
 using System;
 using Tizen.NUI;

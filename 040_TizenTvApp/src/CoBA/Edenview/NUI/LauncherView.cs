@@ -1175,7 +1175,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // Focus requests are ignored while the list is in Move state. This is why
             // StartMoveMode sets focus before enabling StateMoveEnable, and why OnMoveModeFinished
             // clears move state before setting focus.
-            if (listView.CurrentState == LinearView.States.Move)
+            if (listView.CurrentState == LinearView.States.Moving)
             {
                 return;
             }
@@ -1662,7 +1662,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             OnItemClick();
                             break;
                         case "XF86Back":
-                            if (listView.CurrentState == LinearView.States.Move)
+                            if (listView.CurrentState == LinearView.States.Moving)
                             {
                                 CancelMoveMode();
                                 // Back is consumed only when it cancels a move. In every other
@@ -1872,7 +1872,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         launcherVM.OnItemClick(groupIndex, itemIndex, item?.FocusedSubItem ?? -1);
                     }
                 }
-                else if (listView.CurrentState == LinearView.States.Move)
+                else if (listView.CurrentState == LinearView.States.Moving)
                 {
                     FinishMoveMode();
                 }

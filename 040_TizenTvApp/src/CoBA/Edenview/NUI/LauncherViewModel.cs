@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
         }
 
-        protected override (List<TileViewModel> groupList, List<List<TileViewModel>> items) GenerateGroupsAndItems()
+        protected override (List<TileViewModel>, List<List<TileViewModel>>) GenerateGroupsAndItems()
         {
             var (groupList, items) = base.GenerateGroupsAndItems();
 
@@ -417,7 +417,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             int itemIdx = itemIndex;
             // Left and right are swapped for right-to-left layouts, so "Left" steps -1 only when
             // the UI runs left to right.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Left)
+            if (SystemProperty.Instance.UIDirection == Tizen.TV.NUI.UIDirection.LTR)
             {
                 itemIdx += direction == "Left" ? -1 : 1;
             }

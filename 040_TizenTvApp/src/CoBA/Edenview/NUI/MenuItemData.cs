@@ -5,6 +5,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     internal class MenuItemData
     {
         public delegate void DelegateMenuNoParam();
+
+        public MenuItemData(Tizen.TV.Service.CoBA.BPI.MenuItem item)
+        {
+            Title = item.Title;
+            Enable = item.Enable;
+            Visible = item.Visible;
+            Selected = item.OnSelected;
+            Show = item.OnShow;
+            Hide = item.OnHide;
+        }
+
         /// <summary>
         /// Optional callbacks. Any of them can be left null.
         /// </summary>

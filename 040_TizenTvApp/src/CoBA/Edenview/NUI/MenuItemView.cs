@@ -1,3 +1,4 @@
+using static Tizen.TV.NUI.PhysicsAnimation;
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;

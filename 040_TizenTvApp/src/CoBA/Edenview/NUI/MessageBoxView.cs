@@ -191,7 +191,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private void PopupEventHandler(object sender, Popup.PopupEventArgs e)
         {
             var type = e.PopupEventType;
-            if (type == Popup.EventType.FocusedButtonClick)
+            if (type == Popup.EventType.ButtonClicked)
             {
                 // Hide runs before the handler, so a handler that opens another dialog or toast is
                 // not hidden again by this one.
@@ -253,7 +253,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private void SetContents(string text, ref int extentHeight)
         {
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == Tizen.TV.NUI.UIDirection.RTL)
             {
                 contents.Text = text.FixRTLText();
             }

@@ -46,7 +46,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             title.PointSize = GUIDef.FONT_SIZE_26;
             title.PivotPoint = Position.PivotPointCenterLeft;
             title.PositionUsesPivotPoint = true;
-            title.AutoScrollStopMode = AutoScrollStopMode.Loop;
+            title.AutoScrollStopMode = AutoScrollStopMode.FinishLoop;
             Add(title);
 
             sourceIcon = new EdenImageView();

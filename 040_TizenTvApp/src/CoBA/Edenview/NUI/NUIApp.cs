@@ -46,14 +46,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private readonly List<KeyValuePair<string, TVKeyGrabModes>> commonKeys = new List<KeyValuePair<string, TVKeyGrabModes>>
         {
-            new KeyValuePair<string, TVKeyGrabModes>("Up", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("Left", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("Right", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("Down", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("Return", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("XF86VoiceControl", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("XF86ListHome", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED),
-            new KeyValuePair<string, TVKeyGrabModes>("XF86ListEnd", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED)
+            new KeyValuePair<string, TVKeyGrabModes>("Up", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("Left", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("Right", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("Down", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("Return", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("XF86VoiceControl", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("XF86ListHome", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared),
+            new KeyValuePair<string, TVKeyGrabModes>("XF86ListEnd", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared)
         };
 
         private List<KeyValuePair<string, TVKeyGrabModes>> supportKeys = new List<KeyValuePair<string, TVKeyGrabModes>>();
@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private readonly List<KeyValuePair<string, TVKeyGrabModes>> blockDuringShowKeys = new List<KeyValuePair<string, TVKeyGrabModes>>
         {
-            new KeyValuePair<string, TVKeyGrabModes>("XF86ChannelList", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED)
+            new KeyValuePair<string, TVKeyGrabModes>("XF86ChannelList", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared)
         };
 
         private Tizen.NUI.Timer CmTimer = null;
@@ -348,7 +348,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 FSLogger.Debug("NUIApp.OnPostResume", "OnPostResume");
                 Show(); 
-                FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.COBA_WINDOW_ID, TVWindow.GetResourceID(Window.Instance));
+                FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.FsWindowId, TVWindow.GetResourceID(Window.Instance));
                 FSLogger.Debug($"Window.Instance.GetResourceID() : {TVWindow.GetResourceID(Window.Instance)}", "OnPostResume");
             }
         }
@@ -504,7 +504,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             Singleton.Resolve<ViewController>()?.OnShow();
             using (new CheckTime("BPIEvent.Show", "ShowLater"))
             {
-                BpiEvent?.Invoke(BPIEvent.SHOW);
+                BpiEvent?.Invoke(BPIEvent.Show);
             }
 
             windowHider.StartAutoHideIfEnabled();
@@ -551,7 +551,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 SetConfigStrForWall("off", "none");
                 windowHider.StopAutoHide();
                 using (new CheckDeadlock("NUIApp.HideAfterDisappearFinished, invoke BPIEvent.Hide", "HideAfterDisappearFinished"))
-                    BpiEvent?.Invoke(BPIEvent.HIDE);
+                    BpiEvent?.Invoke(BPIEvent.Hide);
                 hideReason = HideReason.None;
             }
         }
@@ -639,7 +639,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     SetConfigStrForWall("off", "none");
                     windowHider.StopAutoHide();
                     using (new CheckDeadlock("NUIApp.HideLater, invoke BPIEvent.Hide", "HideLater"))
-                        BpiEvent?.Invoke(BPIEvent.HIDE);
+                        BpiEvent?.Invoke(BPIEvent.Hide);
                     hideReason = HideReason.None;
                 }
             }
@@ -662,7 +662,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
                 windowHider.StopAutoHide();
                 using (new CheckDeadlock("NUIApp.Hide, invoke BPIEvent.Hide", "HideLater"))
-                    BpiEvent?.Invoke(BPIEvent.HIDE);
+                    BpiEvent?.Invoke(BPIEvent.Hide);
                 hideReason = HideReason.None;
             }
         }
@@ -730,7 +730,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     return true;
                                 }
                                 FSLogger.Error("/tmp/context-mgr_ready is ready -> ungrep exit key!", "GeneratorKeyList");
-                                TVWindow.UnGrabKey(Window.Instance, "XF86Exit", TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED);
+                                TVWindow.UnGrabKey(Window.Instance, "XF86Exit", TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared);
                                 return false;
                             };
                             CmTimer.Start();
@@ -740,7 +740,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             continue;
                         }
                     }
-                    supportKeys.Add(new KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.TOP_POSITION | TVKeyGrabModes.SHARED));
+                    supportKeys.Add(new KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.Topmost | TVKeyGrabModes.Shared));
                 }
             }
         }
@@ -881,7 +881,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 windowHider.SetAutoHideEnabled(!keepVisible);
                 // boot-manager 화면이 resume 되므로, 잠시 resume 상태를 유지시킨다.
                 PowerManager pm = new PowerManager();
-                if(keepVisible && pm.PowerState() == PowerManager.State.NORMAL)   // CB처럼(pm.PowerState=NORMAL) 화면 전환이 일어나면 안됌
+                if(keepVisible && pm.PowerState() == PowerManager.State.On)   // CB처럼(pm.PowerState=NORMAL) 화면 전환이 일어나면 안됌
                 {
                     _OnResume();
                     needResume = false;

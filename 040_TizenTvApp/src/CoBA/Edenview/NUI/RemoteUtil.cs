@@ -6,7 +6,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     internal class RemoteUtil
     {
-        public static RemoteType LastInputRemoteType { get; set; } = RemoteType.NORMAL;
+        public static RemoteType LastInputRemoteType { get; set; } = RemoteType.IR;
 
         /// <summary>
         /// Any name starting with "Smart" counts as a smart remote; every other name, including the
@@ -16,11 +16,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (remoteName.StartsWith("Smart"))
             {
-                LastInputRemoteType = RemoteType.SMART;
+                LastInputRemoteType = RemoteType.Bluetooth;
             }
             else
             {
-                LastInputRemoteType = RemoteType.NORMAL;
+                LastInputRemoteType = RemoteType.IR;
             }
             FSLogger.Debug($"Remote type for {remoteName} is {LastInputRemoteType}");
         }

@@ -302,7 +302,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (supportFocusAnimation)
                     {
                         vectorAnimationview.Finished -= VectorAnimationViewFinished;
-                        vectorAnimationview.Stop(VectorAnimationView.EndActions.Stop);
+                        vectorAnimationview.Stop(VectorAnimationView.EndActions.StopFinal);
                         vectorAnimationview.Unparent();
                     }
                 }
@@ -829,7 +829,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (supportFocusAnimation)
                     {
                         vectorAnimationview.Finished -= VectorAnimationViewFinished;
-                        vectorAnimationview.Stop(VectorAnimationView.EndActions.Stop);
+                        vectorAnimationview.Stop(VectorAnimationView.EndActions.StopFinal);
                     }
                     FSLogger.Debug("Play UnFoucsedVectorAnimation");
                     UnFocusedVectorAnimationPlay();

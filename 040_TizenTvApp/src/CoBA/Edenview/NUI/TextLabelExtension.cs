@@ -225,14 +225,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
         }
 
-        internal static string FixRTLText(string text)
+        internal static string FixRTLText(this string text)
         {
             // Prefixes the text with a right-to-left mark, so the bidi algorithm treats it as
             // right-to-left.
             return "\u200F" + text;
         }
 
-        internal static string FixLTRText(string text)
+        internal static string FixLTRText(this string text)
         {
             // Prefixes the text with a left-to-right mark, so the bidi algorithm treats it as
             // left-to-right.

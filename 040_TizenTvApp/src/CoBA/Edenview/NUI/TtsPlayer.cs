@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private static bool IsPowerStateOn
         {
-            get { return pm.PowerState() == PowerManager.State.D0; }
+            get { return pm.PowerState() == PowerManager.State.On; }
         }
 
         internal enum Mode

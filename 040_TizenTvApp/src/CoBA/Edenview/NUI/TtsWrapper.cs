@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public bool FlagEnable()
         {
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.TTS_ON, out bool ret);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.Tts, out bool ret);
             return ret;
         }
 

@@ -1180,7 +1180,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         internal bool CheckWizardAgree()
         {
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DISCLAIMER_AGREE, out int value);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DefaultDisclaimerAgree, out int value);
             FSLogger.Debug($"Disclaimer agree : {value}");
             // Only exactly 1 counts as agreed. A missing or other value means not agreed.
             return value == 1 ? true : false;

@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // The reason is recorded before any branch runs, so the delayed hide and the finish
             // callbacks also see it.
-            parent.hideReason = byDownKey ? NUIApp.HideReason.DOWN_KEY : NUIApp.HideReason.NORMAL;
+            parent.hideReason = byDownKey ? NUIApp.HideReason.ByDown : NUIApp.HideReason.BySelf;
 
             // While video plays, hiding waits 500 ms. The timer is created once and reused. It is
             // not restarted while running, so repeated presses do not push the deadline back.
@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     {
                         // The BPI HIDE event is raised before hiding, and only for a timeout, not
                         // for key hides.
-                        parent.TriggerBpiEvent(BPIEvent.HIDE);
+                        parent.TriggerBpiEvent(BPIEvent.Hide);
                         Hide();
                         return false;
                     };
