@@ -39,13 +39,18 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(root, "share", ".notification", ".notification-serviceapp.db")));
         }
 
-        [Fact]
-        public void ShowsTheBannerOfANotificationTheServicePosted()
+        void PostTestNotification()
         {
             // The service registers the test service, then posts its notification (id 1), as a push would.
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
             StandInRun.Run(Service, "wait 300\n" + Request + "test=17\n" + Request + "test=5\nexit\n");
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
+        }
+
+        [Fact]
+        public void ShowsTheBannerOfANotificationTheServicePosted()
+        {
+            PostTestNotification();
 
             string dump = StandInRun.Run(App, Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nexit\n");
 
@@ -53,6 +58,19 @@ namespace Tests
             Assert.Contains("text=\"Test Notification\"", dump);
             Assert.Contains("text=\"Do you want run test popup?\"", dump);
             Assert.DoesNotContain("NotificationCenterView", dump);
+        }
+    
+        [Fact]
+        public void CenterDeletesAllNotificationsAfterTheConfirmation()
+        {
+            PostTestNotification();
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+
+            // Up reaches the Delete All icon; Return opens the confirmation, whose Delete button has the focus.
+            string dump = StandInRun.Run(App, Request + "view=center\nwait 800\nkey Up\nwait 300\nkey Return\nwait 800\nkey Return\nwait 800\ndump\nexit\n");
+
+            Assert.Contains("text=\"There are no notifications.\"", dump);
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
         }
     }
 }
