@@ -72,5 +72,20 @@ namespace Tests
             Assert.Contains("text=\"There are no notifications.\"", dump);
             Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
         }
+    
+        [Fact]
+        public void ServiceTurnedOffInTheSettingsShowsNoBanner()
+        {
+            PostTestNotification();
+
+            string setting = StandInRun.Run(App, Request + "view=setting\nwait 800\nkey Return\nwait 500\ndump\nexit\n");
+            Assert.Contains("text=\"> search  Off\"", setting);
+            Assert.Contains("turned off", StandInRun.LastError);
+
+            // The notification of the service turned off is deleted, not shown.
+            string dump = StandInRun.Run(App, Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nexit\n");
+            Assert.DoesNotContain("NotiBanner", dump);
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+        }
     }
 }
