@@ -18,6 +18,8 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Initialize(PACKAGE_ID, "CoBA");
             DB.Initialize(PACKAGE_ID, null);
             Singleton<ResourceManager>.GetInstance().SetPath(PRESENTATION_PACKAGE_ID);
+            // As FirstScreen's main does: the component manager starts loading the plug-ins while the back end loads.
+            Singleton<ComponentManager>.GetInstance();
 
             BPIFactory.SetPackageName(PRESENTATION_PACKAGE_ID);
             BPIBase bpi = BPIFactory.AllocInstance();
