@@ -17,7 +17,11 @@ namespace Tests
         const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
         const string TvsReady = "/run/tvs_ready";
-        const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\n";
+        // The start focus depends on the loading passes: the runs go to the bar's left end (the notification tile), then
+        // past the setting, source, search and apps tiles to the antenna tile.
+        const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\n" +
+            "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n" +
+            "key Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\n";
 
         // A first start of the bar with no hand-off and a ready TV service; what the run left behind goes.
         static string RunBar(string commands, string device = null)
