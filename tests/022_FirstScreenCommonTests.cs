@@ -44,6 +44,12 @@ namespace Tests
         [Fact]
         public void EventsPostHighAloneAndLowInOneOrderedBatch()
         {
+            // Low sends of earlier tests in this process may wait in the batch (their drain went to a context
+            // that never ran): that batch is cleared, so this one starts empty.
+            var queue = (Queue<Action>)typeof(EventManager).GetField("delayedQueue",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            lock (queue)
+                queue.Clear();
             var previous = SynchronizationContext.Current;
             var context = new QueueContext();
             SynchronizationContext.SetSynchronizationContext(context);
