@@ -1,6 +1,7 @@
 /* Stands in for the TV platform: the vconf key store (libvconf.so.0). Keys start with the values of device.json "vconf";
-   a key the device does not list reads as 0, false or "". Writes stay in memory and reach the callbacks registered for
-   the key at once, on the writer's thread. */
+   a key the device does not list reads as 0, false or "". A value that starts with ./ or ../ is a path of the device,
+   taken from the program's folder (where this library is) as device.json's package roots are. Writes stay in memory
+   and reach the callbacks registered for the key at once, on the writer's thread. */
 #include "devicejson.h"
 #include <pthread.h>
 
@@ -49,12 +50,24 @@ static keynode_t *find(const char *key, int create)
     return n;
 }
 
+static char *device_path(const char *str)
+{
+    Dl_info info;
+    char joined[4096], *full;
+    if ((strncmp(str, "./", 2) && strncmp(str, "../", 3)) || !dladdr((void *)device_path, &info) || !info.dli_fname)
+        return strdup(str);
+    const char *slash = strrchr(info.dli_fname, '/');
+    snprintf(joined, sizeof joined, "%.*s%s", slash ? (int)(slash - info.dli_fname + 1) : 0, info.dli_fname, str);
+    full = realpath(joined, NULL);
+    return full ? full : strdup(joined);
+}
+
 static void seed(const char *name, int kind, const char *str, double num)
 {
     keynode_t *n = find(name, 1);
     if (kind == DJ_STRING) {
         n->type = VCONF_TYPE_STRING;
-        n->value.s = strdup(str);
+        n->value.s = device_path(str);
     } else if (kind == DJ_BOOL) {
         n->type = VCONF_TYPE_BOOL;
         n->value.i = (int)num;
