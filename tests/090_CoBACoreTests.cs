@@ -78,6 +78,8 @@ namespace Tests
             SynchronizationContext.SetSynchronizationContext(previous);
             DB.Initialize("com.quavilor.tv.coba", null);
             Directory.CreateDirectory(DB.PATH_DATA);
+            // The smart hub's hand-off already taken: the row is only what the edits make.
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.MakeYourSmartHub, "");
             try
             {
                 var cache = new AppLayerCache(null);

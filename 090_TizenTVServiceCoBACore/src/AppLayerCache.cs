@@ -339,9 +339,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
 		protected void LoadSmartHub(bool force = false)
 		{
-			// The import only runs for this one package name; every other profile keeps its
-			// current list.
-			if (DB.PACKAGE_NAME != "com.quavilor.tv.csfs")
+			// The import only runs for the Eden profile (the package db/first_screen/type names);
+			// every other profile keeps its current list.
+			if (!Internal.IsEdenProfile)
 			{
 				Common.FSLogger.Debug("It is not Eden profile, ignore it");
 			}

@@ -395,7 +395,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void OnMakeYourSmartHub(FSConfigAdapter.StrKey key, string changedValue)
         {
-            if (DB.PACKAGE_NAME != "com.quavilor.tv.csfs")
+            if (!Internal.IsEdenProfile)
             {
                 FSLogger.Debug("It is not Eden profile, ignore it");
                 return;

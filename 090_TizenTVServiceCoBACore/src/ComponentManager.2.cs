@@ -53,6 +53,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 // Add OSF System Component
                 GetInstance().cvm.Add(ComponentFirstScreen.CLASS_ID, new ComponentAgent(ComponentFirstScreen.Alloc, 1));
+                GetInstance().cvm.Add(ComponentSystemLayer.CLASS_ID, new ComponentAgent(ComponentSystemLayer.Alloc, 1));
                 GetInstance().cvm.Add(ComponentAppLayer.CLASS_ID, new ComponentAgent(ComponentAppLayer.Alloc, 1));
                 GetInstance().cvm.Add(CompWebApp.CLASS_ID, new ComponentAgent(CompWebApp.Alloc, 1));
                 GetInstance().cvm.Add(CompWebAppLayer.CLASS_ID, new ComponentAgent(CompWebAppLayer.Alloc, 1));

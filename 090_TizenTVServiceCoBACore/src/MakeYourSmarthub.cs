@@ -54,9 +54,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public void RequestMakeYourSmartHub(ISmartHubListener listener)
         {
-            // Only the package named here makes the request; every other package returns at once
+            // Only the Eden profile's package makes the request; every other package returns at once
             // without calling the listener.
-            if(DB.PACKAGE_NAME != "com.quavilor.tv.csfs"){
+            if(!Internal.IsEdenProfile){
                 FSLogger.Debug("It is not Eden profile, ignore it");
                 return;
             }

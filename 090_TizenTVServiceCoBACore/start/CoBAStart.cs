@@ -16,6 +16,8 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             FSEventManager.Initialize();
             FSLogger.Initialize(PACKAGE_ID, "CoBA");
+            // The worker threads the core's background jobs (FSParallelThread.Task) run on.
+            FSParallelThread.Initialize(2);
             DB.Initialize(PACKAGE_ID, null);
             Singleton<ResourceManager>.GetInstance().SetPath(PRESENTATION_PACKAGE_ID);
             // As FirstScreen's main does: the component manager starts loading the plug-ins while the back end loads.
@@ -25,6 +27,7 @@ namespace Tizen.TV.Service.CoBA.Core
             BPIBase bpi = BPIFactory.AllocInstance();
             bpi.RegisterApp(new CoBAMain(null));
             bpi.RunApplication(args);
+            FSParallelThread.Finish();
         }
     }
 }

@@ -107,7 +107,8 @@ namespace Tizen.Applications
 
             public IEnumerable<string> GetKeys() => data.Keys.ToList();
 
-            public bool IsCollection(string key) => Get(key) is string[];
+            // An absent key is no collection (its callers then read the key as a string, or fall back).
+            public bool IsCollection(string key) => data.TryGetValue(key, out var value) && value is string[];
 
             public bool Remove(string key) => data.Remove(key);
 
