@@ -87,5 +87,46 @@ namespace Tests
             Assert.DoesNotContain("NotiBanner", dump);
             Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
         }
+
+        [Fact]
+        public void ReturnOnABannerButtonInTheCenterLaunchesItsAppControlAndDeletesTheNotification()
+        {
+            PostTestNotification();
+
+            // The focus starts on the list's first item, its OK button: Return clicks that button.
+            string dump = StandInRun.Run(App, Request + "view=center\nwait 800\nkey Return\nwait 800\ndump\nexit\n");
+
+            Assert.Contains("launch app=org.tizen.alert-syspopup", StandInRun.LastError);
+            Assert.Contains("text=\"There are no notifications.\"", dump);
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+        }
+
+        [Fact]
+        public void AnExpiredAlarmDeletesOnlyAWellFormedNotificationOfThatApp()
+        {
+            PostTestNotification();
+
+            // Without the package after the comma the alarm is only logged; with it the notification goes.
+            StandInRun.Run(App, Request + "expired_notification=1\nwait 300\nexit\n");
+            Assert.Contains("Failed to parse expiredInfo", StandInRun.LastError);
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+
+            StandInRun.Run(App, Request + "expired_notification=1,com.quavilor.tv.notification-serviceapp\nwait 300\nexit\n");
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+        }
+
+        [Fact]
+        public void FirstbootResetsTheNotificationsOnlyWhileTheResetIsPending()
+        {
+            PostTestNotification();
+
+            // The reset key is 1 (done) on the device: firstboot leaves the notification.
+            StandInRun.Run(App, Request + "firstboot=1\nwait 300\nexit\n");
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+
+            StandInRun.Run(App, "vconf db/notification-service/reset 0\n" + Request + "firstboot=1\nwait 300\nexit\n");
+            Assert.Contains("reset notification", StandInRun.LastError);
+            Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+        }
     }
 }

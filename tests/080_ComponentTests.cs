@@ -163,7 +163,7 @@ namespace Tests
             Assert.False(list.OnKey(Press("Down")));
             Assert.True(list.OnKey(Press("Return")));
 
-            Assert.Equal(new[] { ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemFocused, ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemSelected },
+            Assert.Equal(new[] { ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemFocused, ListView.ListEventType.FocusMoveOut, ListView.ListEventType.ItemSelected, ListView.ListEventType.ItemClicked },
                 events.Select(e => e.EventType));
             Assert.Equal((int)Direction.Up, events[0].param[0]);
             Assert.Equal((0, 1), (events[1].param[0], events[1].param[1]));

@@ -29,7 +29,7 @@ namespace Tizen.TV.NUI
             /// </summary>
             ItemSelected,
             /// <summary>
-            /// A touch on an item: param[0] is the item.
+            /// A touch on an item, or Return on the focused one after ItemSelected: param[0] is the item.
             /// </summary>
             ItemClicked,
             /// <summary>
@@ -431,6 +431,7 @@ namespace Tizen.TV.NUI
                     if (focusItemIndex >= 0)
                     {
                         SendListEvent(ListEventType.ItemSelected, focusItemIndex, 0);
+                        SendListEvent(ListEventType.ItemClicked, focusItemIndex, 0);
                         return true;
                     }
                     return false;
