@@ -76,10 +76,11 @@ namespace Tests
         }
 
         [Fact]
-        public void OcfNotificationOfAnAllowedCodeIsPostedUnderTheIoTService()
+        public void OcfNotificationOfAnAllowedCodeIsPostedUnderTheIoTServiceAndNoOtherNorAMalformedOne()
         {
             Run(Request + "ocf_noti={\"x.com.quavilor.code\":\"DA_WM_E_5E\",\"x.com.quavilor.data\":{\"dname\":\"Washer\",\"dt\":\"oic.d.washer\"},\"x.org.iotivity.ns.contenttext\":\"Cycle_finished\"}\n" +
-                Request + "ocf_noti={\"x.com.quavilor.code\":\"DA_XX_E_1\",\"x.com.quavilor.data\":{\"dname\":\"Oven\"}}\nexit\n");
+                Request + "ocf_noti={\"x.com.quavilor.code\":\"DA_XX_E_1\",\"x.com.quavilor.data\":{\"dname\":\"Oven\"}}\n" +
+                Request + "ocf_noti={\"x.com.quavilor.code\":\n" + "exit\n");
 
             var posted = Assert.Single(NotificationListenerManager.GetList());
             Assert.Equal("Washer", posted.Title);
