@@ -89,6 +89,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheRunningAppShowsTheBannerOfANotificationTheServicePostsMeanwhile()
+        {
+            // The service registers its test service first; the app then runs while the service posts.
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
+            StandInRun.Run(Service, "wait 300\n" + Request + "test=17\nexit\n");
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
+            var app = System.Threading.Tasks.Task.Run(() => StandInRun.Run(App, Request + "\nwait 6000\ndump\nexit\n"));
+            System.Threading.Thread.Sleep(2500);
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
+            StandInRun.Run(Service, Request + "test=5\nexit\n");
+
+            string dump = app.Result;
+            Assert.Contains("NotificationBannerView name=\"NotiBanner\"", dump);
+            Assert.Contains("text=\"Test Notification\"", dump);
+        }
+
+        [Fact]
         public void ReturnOnABannerButtonInTheCenterLaunchesItsAppControlAndDeletesTheNotification()
         {
             PostTestNotification();
