@@ -1176,7 +1176,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.BACKUP_WIZARD_MODE, "db/coba/backup_wizard_mode");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.CFG_STR_HTTPREQUEST_RES_STATE, "db/coba/cfg_str_httprequest_res_state");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.COBA_SETUP_SKIPPED_STATUS, "db/coba/coba_setup_skipped_status");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CONFIG_LOCALE_STR_KEY, "db/coba/config_locale_str_key");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CONFIG_LOCALE_STR_KEY, "db/menu_widget/language");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.FLAG_SELECTED_MULTI_LIVETV, "db/coba/flag_selected_multi_livetv");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.HgeServiceResults, "db/coba/hgeserviceresults");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.INIT_READONLY_RUNMODE, "db/coba/init_readonly_runmode");
