@@ -340,16 +340,10 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
 
             switch (e.PopupEventType)
             {
-                case EventType.TitleUp:
-                    return;
-
-                case EventType.TitleDown:
-                    return;
-
-                case EventType.Button1Up:
+                case EventType.ButtonKeyUp:
                     break;
 
-                case EventType.Button1Down:
+                case EventType.ButtonClicked:
                     BPIFactory.GetInstance().VisibleChange(false, true);
                     // The caller is only called back when the name was confirmed or a device type
                     // was picked. Pressing OK with no edits just hides the popup.
@@ -358,12 +352,6 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                         okButtonHandler?.Invoke(jsonObject.ToString());
                     }
                     break;
-
-                case EventType.Button2Up:
-                    return;
-
-                case EventType.Button2Down:
-                    return;
 
                 default:
                     return;
@@ -498,7 +486,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             {
                 if (e.Key.KeyPressedName == "Up")
                 {
-                    deviceList.Value.MoveFocus(Direction.Direction_UP);
+                    deviceList.Value.MoveFocus(Direction.Up);
                     return false;
                 }
 
@@ -511,7 +499,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                         FocusManager.Instance.SetCurrentFocusView(popup);
                         return false;
                     }
-                    deviceList.Value.MoveFocus(Direction.Direction_DOWN);
+                    deviceList.Value.MoveFocus(Direction.Down);
                     return false;
                 }
             }

@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         public bool FlagEnable()
         {
             bool isTtsOn;
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.TTS, out isTtsOn);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.Tts, out isTtsOn);
             return isTtsOn;
         }
 

@@ -620,7 +620,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         {
             switch (e.PopupEventType)
             {
-                case Popup.EventType.FirstButtonClicked:
+                case Popup.EventType.ButtonClicked:
                     // OK only requests the fade-out; disposal follows when the host calls OnHide.
                     BPIFactory.GetInstance().VisibleChange(false, true, DimType.FADEOUT, false);
                     break;

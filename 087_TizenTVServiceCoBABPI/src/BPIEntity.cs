@@ -12,7 +12,10 @@ namespace Tizen.TV.Service.CoBA.BPI
         CanBeDimed,
         Bg,
         FullDim,
-        Unknown
+        Unknown,
+        // Named by CoBA's source widget (036): the edit popup's dim and the hide of the USB detail popup.
+        Black,
+        FADEOUT
     }
 
     public interface ExternalWidget
