@@ -102,5 +102,52 @@ namespace Tests
                 Directory.Delete("/home/owner/apps_rw/com.quavilor.tv.coba", true);
             }
         }
+    
+
+        class Service : IHandleService, IServiceReady
+        {
+            public readonly List<string> Ready = new List<string>();
+            public (string, Dictionary<string, string>, ServiceManager.ReplyCallback) Command;
+            public void OnServiceReady(string command) => Ready.Add(command);
+            public void OnCommand(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback callback) =>
+                Command = (command, values, callback);
+        }
+
+        // A service the caller waits for is told to it, on the main loop, once a handler registers (no waiting once it
+        // is ready); a command reaches its handler with its values and reply; nobody's or a removed handler's command
+        // is not invoked, and a handle removed twice is refused.
+        [Fact]
+        public void ServicesAreToldReadyAndCommandsReachTheirHandler()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            FSEventManager.Initialize();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            var services = new ServiceManager();
+            var caller = new Service();
+            var widget = new Service();
+
+            Assert.NotNull(services.RegisterServiceReady("launch_usb_detail_info", caller));
+            Assert.False(services.InvokeService("launch_usb_detail_info", null));
+            object handle = services.RegisterCommand("launch_usb_detail_info", "key: uiJson", widget);
+            Assert.True(services.IsServiceReady("launch_usb_detail_info"));
+            Assert.Null(services.RegisterServiceReady("launch_usb_detail_info", new Service()));
+            Assert.Empty(caller.Ready);
+            foreach (var (callback, state) in context.Posts.ToArray())
+                callback(state);
+            Assert.Equal(new[] { "launch_usb_detail_info" }, caller.Ready);
+
+            var values = new Dictionary<string, string> { { "uiJson", "{}" } };
+            ServiceManager.ReplyCallback reply = result => { };
+            Assert.True(services.InvokeService("launch_usb_detail_info", values, reply));
+            Assert.Equal(("launch_usb_detail_info", values, reply), widget.Command);
+            Assert.False(services.InvokeService("launch_edit_source_popup", values));
+
+            Assert.True(services.UnregisterCommand(handle));
+            Assert.False(services.InvokeService("launch_usb_detail_info", values));
+            Assert.ThrowsAny<global::System.Exception>(() => services.UnregisterCommand(handle));
+            global::System.GC.KeepAlive(widget);
+        }
     }
 }
