@@ -23,9 +23,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         HidePopup = 10,
 
         ModifyChannelInfo = 11,
-        AdAgentReady = 12,
-
-        Menu = 13
+        AdAgentReady = 12
     };
 
     public enum RemoteType {

@@ -1078,6 +1078,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.COLOR_THEME, "db/coba/color_theme");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SetupTvSourceType, "db/coba/setup_tv_source_type");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
                     // catalogue but not yet subscribed.
@@ -1204,6 +1205,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE, "memory/coba/wall_state");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE_REQUEST, "memory/coba/wall_state_request");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ORDERED_CHANNELS, "db/coba/ordered_channels");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.SetupTvBrandName, "db/coba/setup_tv_brand_name");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

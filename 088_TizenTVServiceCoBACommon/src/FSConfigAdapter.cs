@@ -496,6 +496,7 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
 
             CommonKeyEnd = 2000,
 
@@ -785,6 +786,7 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             CommonKeyEnd = 2000,
             
             //Only SystemInfo

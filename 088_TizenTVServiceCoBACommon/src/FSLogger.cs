@@ -898,7 +898,7 @@ namespace Tizen.TV.Service.CoBA.Common
             Puts(LogLevel.INF, TAG, message, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void Error(String message, [CallerMemberName] string memberName = "",
+        public static void Error(String message = "", [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {
@@ -919,7 +919,7 @@ namespace Tizen.TV.Service.CoBA.Common
             Puts(LogLevel.WRN, TAG, message, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void Info(String message, [CallerMemberName] string memberName = "",
+        public static void Info(String message = "", [CallerMemberName] string memberName = "",
             [CallerFilePath] string sourceFilePath = "",
             [CallerLineNumber] int sourceLineNumber = 0)
         {

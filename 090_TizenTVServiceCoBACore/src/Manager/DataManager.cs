@@ -40,6 +40,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// MbrChanged is its own bit, so it can be set next to Mbr without changing it.
         /// </summary>
         MbrChanged = 0x10,           /// @brief 0001 0000
+        UnregisteredNoConfiguration = 0x20,  // a device not registered and not configured (as FirstScreen's twin)
+        NotSupportedVersion = 0x40,          // a device whose version the TV does not support
+        DeviceTypeNotDecided = 0x80,         // a device whose type is not decided yet
     }
 
     /// <summary>

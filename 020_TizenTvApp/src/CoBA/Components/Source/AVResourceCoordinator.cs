@@ -17,12 +17,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             string editName = sourceInfo.EditName;
             SourceCategory category = SourceManager.GetInstance().SourceCategory(sourceInfo);
             // Not-selectable counts only for a renamed source.
-            bool isNotSelectable = (editName != null && category == SourceCategory.NOT_SELECTABLE);
-            bool isBrandSource = sourceInfo.Conditions.HasFlag(SourceCondition.IS_BRAND_SOURCE);
+            bool isNotSelectable = (editName != null && category == SourceCategory.CABLE_BOX);
+            bool isBrandSource = sourceInfo.Conditions.HasFlag(SourceCondition.BrandLogo);
             bool isHostHighlight = (!string.IsNullOrEmpty(sourceInfo.LauncherFocusedIconPath) && !string.IsNullOrEmpty(sourceInfo.LauncherUnfocusedIconPath));
 
             // A not-selectable source takes this path even without the IS_EDITED flag.
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IS_EDITED) || isNotSelectable)
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Edited) || isNotSelectable)
             {
                 FSLogger.Debug("try to get Edit resources");
 
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 {
                     string cat = category.ToString();
                     if (isNotSelectable)
-                        cat = EditMenuItem.NOT_SELECTABLE.ToString();
+                        cat = ResourceSource.EditMenuItem.CABLE_BOX.ToString();
                     var editDevieType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(cat);
 
                     // An empty EditDeviceType or a brand source leaves the Edit stage without
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 }
             }
 
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IS_MBR))
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Mbr))
             {
                 FSLogger.Debug("try to get MBR resources");
 

@@ -220,7 +220,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             CompSourceAVElement avElement = CurrentElement as CompSourceAVElement;
             Tuple<string, string, string, string, string> resInfo;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.V00SOURCE, SourceInfo.SourceType.ToString(), out resInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out resInfo);
 
             string instanceID = InstanceID;
             string title = ((SourceInfo.DetectedName == null) ? resInfo.Item1 : SourceInfo.SourceType.ToString());
@@ -239,7 +239,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             // The SetupTV layer applies only to copies of HDMI sources, and only when MBR is
             // supported.
-            if (SourceManager.GetInstance().IsMbrSupported() && !IsOriginalComponent() && SourceInfo.SourceCategory == SourceCategory.HDMI)
+            if (SourceManager.GetInstance().IsMbrSupported() && !IsOriginalComponent() && SourceInfo.SourceCategory == SourceCategory.CABLE_BOX)
             {
                 return Globals.SourceLocation.AppLayerForSetupTV;
             }
@@ -353,7 +353,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
         {
             // The source type is stored as its integer value before the brand lookup.
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.HDMI_SOURCE_TYPE, Convert.ToInt32(SourceInfo.SourceType));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SetupTvSourceType, Convert.ToInt32(SourceInfo.SourceType));
 
             List<string> currentBrandNameList;
             SourceManager.GetInstance().GetBrandNameForSTB(SourceInfo.SourceType, out currentBrandNameList);
@@ -363,12 +363,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if(currentBrandNameList?[0] != null)
             {
                 FSLogger.Info(String.Format("Set 1st BrandName : {0}", currentBrandNameList[0]));
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.HDMI1_CEC_BRAND_NAME, currentBrandNameList[0]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, currentBrandNameList[0]);
             }
             else if (currentBrandNameList?[1] != null)
             {
                 FSLogger.Info(String.Format("Set 2nd BrandName : {0}", currentBrandNameList[1]));
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.HDMI1_CEC_BRAND_NAME, currentBrandNameList[1]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, currentBrandNameList[1]);
             }
 
             // Only the type key is returned. The brand and source type reach provider setup
@@ -399,12 +399,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(String.Format("{0} is not mine!!!", e.sourceID));
-                focusState = CurrentSourceState.LOST_FOCUS;
+                focusState = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug(String.Format("OnCurrentSourceEvent : {0}", e.sourceID));
-                focusState = CurrentSourceState.GAIN_FOCUS;
+                focusState = CurrentSourceState.Selected;
             }
 
             CompSourceAVElement avElement = CurrentElement as CompSourceAVElement;
@@ -442,14 +442,14 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 // get that child, so they are skipped.
                 if (m_control != null
                     && IsOriginalComponent() == false
-                    && ((Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == SourceCategory.HDMI)
-                        || (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != SourceCategory.HDMI))
+                    && ((Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == SourceCategory.CABLE_BOX)
+                        || (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != SourceCategory.CABLE_BOX))
                    )
                 {
                     FSLogger.Info(">>>>> Reload");
                     // Load runs later from the event queue at medium priority, not inside the
                     // source-list callback.
-                    FSEventManager.Send(OnReload, new FSEventManager.Object(null), FSEventManager.Priority.MEDIUM);
+                    FSEventManager.Send(OnReload, new FSEventManager.Object(null), FSEventManager.Priority.High);
                 }
             }
         }

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     {
         private CompSourceAV parent;
 
-        private CurrentSourceState currentSourceState = CurrentSourceState.CurrentSourceUnknown;
+        private CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         public string sourceIconPath;
         public string launcherFocusedIconPath;
@@ -53,11 +53,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             // Unknown means the caller does not know, so the state is asked of SourceManager; a
             // known state is compared with the cached one instead.
-            if (currentSourceState == CurrentSourceState.CurrentSourceUnknown)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 bCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
                 this.currentSourceState = (bCurrentSource) ?
-                    CurrentSourceState.IsCurrentSource : CurrentSourceState.IsNotCurrentSource;
+                    CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     FSLogger.Debug("No change on currentSourceState : " + currentSourceState);
                     return false;
                 }
-                bCurrentSource = (currentSourceState == CurrentSourceState.IsCurrentSource);
+                bCurrentSource = (currentSourceState == CurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -98,12 +98,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 commonData.focused_icon = launcherFocusedIconPath;
                 commonData.unfocused_icon = launcherUnfocusedIconPath;
 
-                UIJson = SourceLauncher(commonData, ComponentType.AVSourceType);
+                UIJson = SourceLauncher(commonData, ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
 
-            this.rawTitle = SourceRawTitle(commonData, ComponentType.AVSourceType);
+            this.rawTitle = SourceRawTitle(commonData, ComponentType.SourceLauncher);
 
             FSLogger.Debug($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
@@ -131,9 +131,9 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             try
             {
-                ResourceSource.ResourceCoordinatorFactory resourceCoordinatorFactory =
+                IResourceCoordinatorFactory resourceCoordinatorFactory =
                     new AVResourceCoordinatorFactory();
-                ResourceSource.ResourceCoordinator coordinator =
+                IResourceCoordinator coordinator =
                     resourceCoordinatorFactory.CreateResourceCoordinator();
 
                 Tuple<string, string, string> result;
@@ -184,7 +184,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// Parameterless update always forces a fresh current-source lookup.
         /// </summary>
         public override void Update() {
-            Update(CurrentSourceState.CurrentSourceUnknown);
+            Update(CurrentSourceState.Unknown);
         }
 
     }

@@ -33,7 +33,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 !SourceManager.GetInstance().IsMbrSupported()) ? NON_MBR_FLAG : "";
 
             ResourceSource.GetResourceInfoWithFullPath(
-                    ComponentType.SourceType,
+                    ComponentType.SourcePreview,
                     sourceInfo.SourceType.ToString() + nonMbrFlag,
                     out var resInfo);
 
@@ -132,18 +132,18 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 switch (sourceInfo.SourceType)
                 {
-                    case SourceType.HDMIDevice:
-                    case SourceType.HDMI2Device:
-                    case SourceType.HDMI3Device:
-                    case SourceType.HDMI4Device:
+                    case SourceType.HDMI1:
+                    case SourceType.HDMI2:
+                    case SourceType.HDMI3:
+                    case SourceType.HDMI4:
                         var sourceCategory = SourceManager.GetInstance().SourceCategory(sourceInfo);
                         return ConvertSourceDeviceTypeToMenuItem(sourceCategory.ToString());
-                    case SourceType.CVBSDevice:
-                    case SourceType.Av2Device:
-                    case SourceType.Av3Device:
-                    case SourceType.ComponentDevice:
-                    case SourceType.ComponentYPbPr2Device:
-                    case SourceType.ComponentYPbPr3Device:
+                    case SourceType.AV1:
+                    case SourceType.AV2:
+                    case SourceType.AV3:
+                    case SourceType.COMP1:
+                    case SourceType.COMP2:
+                    case SourceType.COMP3:
                         // AV and component inputs map by the user-chosen device type, while HDMI
                         // inputs map by the detected category.
                         return ConvertSourceDeviceTypeToMenuItem(sourceInfo.EditDeviceType);
@@ -202,7 +202,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public static bool IsMovableState(bool originalComponent, Component comp)
         {
             // Only a non-original copy waiting for user response is movable.
-            if ((!originalComponent) && (comp.GetStatus() == Component.Status.WaitUserResponse)) {
+            if ((!originalComponent) && (comp.GetStatus() == Component.Status.WaitingForUserResponse)) {
                 FSLogger.Info("MovableState : " + comp.ID + " is waiting for user response on " + comp.Parent.ID + ".");
                 return true;
             }
@@ -286,10 +286,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 new MessageBox.Button(
                                     CommonText(
-                                             CommonTextType.GotoError))
+                                             CommonTextType.Ok))
             };
-            var title = CommonText(CommonTextType.UpdatingTitle);
-            var text = CommonText(CommonTextType.UpdatingText);
+            var title = CommonText(CommonTextType.Information);
+            var text = CommonText(CommonTextType.UpdateingTryAgain);
 
             var messageBox = new MessageBox(title, text, buttons);
             messageBox.Show();

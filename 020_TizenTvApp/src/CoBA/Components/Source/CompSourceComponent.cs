@@ -210,7 +210,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             Tuple<string, string, string, string, string> info;
             CompSourceComponentElement element = CurrentElement as CompSourceComponentElement;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE, SourceInfo.SourceType.ToString(), out info);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out info);
             // The name is resource Item1 when DetectedName is null and the source type string
             // otherwise. The icon prefers the element's path over resource Item2.
             CompSourceCommon.ChangeSource(base.InstanceID, new Tuple<string, string>((SourceInfo.DetectedName == null) ? info.Item1 : SourceInfo.SourceType.ToString(),
@@ -223,7 +223,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // category is internal.
             if (SourceManager.GetInstance().IsMbrSupported() == true && 
                 IsOriginalComponent() == false && 
-                (SourceInfo.SourceCategory == SourceCategory.SOURCE_CATEGORY_INTERNAL))
+                (SourceInfo.SourceCategory == SourceCategory.CABLE_BOX))
             {
                 return Globals.SourceLocation.AppLayerForSetupTV;
             }
@@ -335,19 +335,19 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
         {
             // The source type is stored as an int config value before the payload is built.
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.IDS_EXTERNALCONNECTION_BODY_GO_TO_SETUP_TO_CONFIGURE_PROVIDER_INTERACTIONS_FOR_FURTHER_INFORMATION, Convert.ToInt32(SourceInfo.SourceType));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SetupTvSourceType, Convert.ToInt32(SourceInfo.SourceType));
             SourceManager.GetInstance().GetBrandNameForSTB(SourceInfo.SourceType, out List<string> brandNameList);
             // The first brand name is stored, or the second when the first is null. Nothing is
             // stored when both are null.
             if(brandNameList?[0] != null)
             {
                 FSLogger.Info("Set 1st BrandName : " + brandNameList?[0]);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.IDS_EXTERNALCONNECTION_BODY_GO_TO_SETUP_TO_CONFIGURE_PROVIDER_INTERACTIONS_FOR_FURTHER_INFORMATION_ABB, brandNameList?[0]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, brandNameList?[0]);
             }
             else if (brandNameList?[1] != null) 
             {
                 FSLogger.Info("Set 2nd BrandName : " + brandNameList?[1]);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.IDS_EXTERNALCONNECTION_BODY_GO_TO_SETUP_TO_CONFIGURE_PROVIDER_INTERACTIONS_FOR_FURTHER_INFORMATION_ABB, brandNameList?[1]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, brandNameList?[1]);
             }
 
             payload = new Dictionary<string, string> { {"type", "PROVIDER_SETUP"} };
@@ -375,7 +375,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // Every tile handles every current-source event. A tile is set to PLAY only when the
             // event names its own instance and to STOP otherwise, so the tile that stops being
             // current is reset too. UpdateItem runs only when Update returns true.
-            CurrentSourceState stateStopped = CurrentSourceState.CURRENT_SOURCE_STOP;
+            CurrentSourceState stateStopped = CurrentSourceState.Unselected;
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
@@ -383,7 +383,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                stateStopped = CurrentSourceState.CURRENT_SOURCE_PLAY;
+                stateStopped = CurrentSourceState.Selected;
             }
 
             CompSourceComponentElement element = CurrentElement as CompSourceComponentElement;
@@ -416,12 +416,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 // list through GetItems.
                 if(m_control != null && !IsOriginalComponent() &&
                 ((Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null &&
-                    (SourceInfo.SourceCategory != SourceCategory.SOURCE_CATEGORY_INTERNAL)) ||
+                    (SourceInfo.SourceCategory != SourceCategory.CABLE_BOX)) ||
                 (Child(Component.ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null &&
-                    (SourceInfo.SourceCategory == SourceCategory.SOURCE_CATEGORY_INTERNAL))))
+                    (SourceInfo.SourceCategory == SourceCategory.CABLE_BOX))))
                 {
                     FSLogger.Info(">>>>> Reload");
-                    FSEventManager.Send(OnReload, new FSEventManager.Object(), FSEventManager.Priority.LOW);
+                    FSEventManager.Send(OnReload, new FSEventManager.Object(), FSEventManager.Priority.Low);
                 }
             }
         }

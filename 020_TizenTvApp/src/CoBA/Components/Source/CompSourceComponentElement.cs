@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     class CompSourceComponentElement : Element
     {
         private CompSourceComponent parent;
-        private CurrentSourceState currentSourceState = CurrentSourceState.NONE;
+        private CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         public string sourceIconPath;
         public string launcherFocusedIconPath;
@@ -46,12 +46,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             bool isCurrent = false;
 
-            if (currentSourceState == CurrentSourceState.NONE)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrent = SourceManager.GetInstance().IsCurrentSource(info);
                 // Caches the result so a later pushed state equal to this one is skipped as no
                 // change.
-                this.currentSourceState = isCurrent ? CurrentSourceState.CURRENT_SOURCE : CurrentSourceState.NONT_CURRENT;
+                this.currentSourceState = isCurrent ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     return false;
                 }
 
-                isCurrent = currentSourceState == CurrentSourceState.CURRENT_SOURCE;
+                isCurrent = currentSourceState == CurrentSourceState.Selected;
                 // Changes state on the other Component.
                 this.currentSourceState = currentSourceState;
             }
@@ -91,12 +91,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 data.focused_icon        = launcherFocusedIconPath;
                 data.unfocused_icon      = launcherUnfocusedIconPath;
 
-                UIJson = ResourceSource.SourceLauncher(data, ComponentType.Online);
+                UIJson = ResourceSource.SourceLauncher(data, ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
             // Built from the same data whichever layout was chosen above.
-            rawTitle = ResourceSource.SourceRawTitle(data, ComponentType.Online);
+            rawTitle = ResourceSource.SourceRawTitle(data, ComponentType.SourceLauncher);
             FSLogger.Debug ("ID: [" + parent.ID + "]"  + "   rawTitle: [" + rawTitle + "]");
             // Must run after UIJson is set, since the title is read back out of it.
             ExtractTitle();
@@ -159,7 +159,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Update(CurrentSourceState.NONE);
+            Update(CurrentSourceState.Unknown);
         }
     }
 }

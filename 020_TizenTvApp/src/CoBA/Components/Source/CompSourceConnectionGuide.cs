@@ -34,11 +34,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            FSLogger.Debug ("WantToMaintainLastFocus: " + Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.FOCUSED_COMPONENT_APP_ID));
-            if(Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.FOCUSED_COMPONENT_APP_ID) != "org.tizen.connection-guide-app")
+            FSLogger.Debug ("WantToMaintainLastFocus: " + Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId));
+            if(Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId) != "org.tizen.connection-guide-app")
                 return false;
 
-            string appcontrolData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CONNECTION_GUIDE_APP_OPTION);
+            string appcontrolData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug ("AppControlData: " + appcontrolData);
             if (appcontrolData != null && appcontrolData != "" && appcontrolData != "{}")
                 return false;

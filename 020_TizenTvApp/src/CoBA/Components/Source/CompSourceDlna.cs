@@ -324,12 +324,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                curSourceState = CurrentSourceState.IDLE;
+                curSourceState = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                curSourceState = CurrentSourceState.RUNNING;
+                curSourceState = CurrentSourceState.Selected;
             }
 
             // UpdateItem runs only when the element reports that its state actually changed.

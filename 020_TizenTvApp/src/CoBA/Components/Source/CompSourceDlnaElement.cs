@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = (isCurrentSource == true) ? CurrentSourceState.CurrentSource : CurrentSourceState.NotCurrentSource;
+                this.currentSourceState = (isCurrentSource == true) ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == CurrentSourceState.CurrentSource);
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -76,14 +76,14 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 commonData.source = sourceInfo.SourceType.ToString();
                 commonData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
-                UIJson = SourceLauncher(commonData, ComponentType.DLNA);
+                UIJson = SourceLauncher(commonData, ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
 
             // rawTitle is built from commonData, so on the launcher path it lacks icon and power
             // fields.
-            rawTitle = SourceRawTitle(commonData, ComponentType.DLNA);
+            rawTitle = SourceRawTitle(commonData, ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" + parent.ID + "]   rawTitle: [" + rawTitle + "]");
 
             ExtractTitle();

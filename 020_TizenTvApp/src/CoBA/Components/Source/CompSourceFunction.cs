@@ -64,13 +64,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             KPIManager.SendSelect(this); // KPI Log
 
-            MbrDeviceType receiver = MbrDeviceType.kMbr_DEVICE_NONE;
+            MbrDeviceType receiver = MbrDeviceType.DeviceNone;
 
             if (Parent.Parent is CompSourceHdmi hdmi)
             {
                 bool doSourceChange = true;
                 if ((hdmi.CurrentElement is CompSourceHdmiElement hdmiElement) &&
-                    (hdmiElement.currentSourceState == CurrentSourceState.CurrentSource))
+                    (hdmiElement.currentSourceState == CurrentSourceState.Selected))
                 {
                     doSourceChange = false;
                 }
@@ -98,16 +98,19 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
                 switch (mode)
                 {
-                    case SourceMbrActivityMode.NormalTwoDevices:
-                    case SourceMbrActivityMode.OnlyFirstDevice:
-                    case SourceMbrActivityMode.CEC:
+                    case SourceMbrActivityMode.STB:
+                    case SourceMbrActivityMode.BD:
+                    case SourceMbrActivityMode.OTT:
+                    case SourceMbrActivityMode.STBHTS:
+                    case SourceMbrActivityMode.BDHTS:
+                    case SourceMbrActivityMode.OTTHTS:
                         receiver = activityInfo.firstDeviceType;
                         break;
-                    case SourceMbrActivityMode.ExceptOneDevice:
-                    case SourceMbrActivityMode.ExceptOneDeviceCEC:
+                    case SourceMbrActivityMode.HTSOut:
+                    case SourceMbrActivityMode.HTSIn:
                         // In the Except modes an audio device in first place is skipped in favour
                         // of the second device.
-                        receiver = (activityInfo.firstDeviceType != MbrDeviceType.kMbr_DEVICE_AUDIO_DEVICE ? activityInfo.firstDeviceType : activityInfo.secondDeviceType);
+                        receiver = (activityInfo.firstDeviceType != MbrDeviceType.DeviceHTS ? activityInfo.firstDeviceType : activityInfo.secondDeviceType);
                         break;
                     default:
                         FSLogger.Error("Invalid MBR Device Type");

@@ -328,7 +328,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // Without MBR support the resource key gets the non-MBR suffix, e.g. the source type
             // name followed by NON_MBR_FLAG.
             string typeExt = SourceManager.GetInstance().IsMbrSupported() ? "" : ResourceSource.NON_MBR_FLAG;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Hdmi, SourceInfo.SourceType.ToString() + typeExt, out Tuple<string, string, string, string, string> imagePath);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString() + typeExt, out Tuple<string, string, string, string, string> imagePath);
 
             // The label is the resource name when no device name was detected, else the source
             // type name; the icon is the element's own path, else the resource image.
@@ -345,7 +345,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         private Globals.SourceLocation GetLayerType()
         {
-            if (SourceManager.GetInstance().IsMbrSupported() && !IsOriginalComponent() && SourceInfo.SourceCategory == SourceCategory.TV)
+            if (SourceManager.GetInstance().IsMbrSupported() && !IsOriginalComponent() && SourceInfo.SourceCategory == SourceCategory.CABLE_BOX)
             {
                 return Globals.SourceLocation.AppLayerForSetupTV;
             }
@@ -359,12 +359,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             switch (SourceInfo.MbrActivityMode)
             {
                 case SourceMbrActivityMode.BD:
-                case SourceMbrActivityMode.HDMIBD:
+                case SourceMbrActivityMode.BDHTS:
                     return Globals.SourceLocation.AppLayerForBD;
-                case SourceMbrActivityMode.HTS:
+                case SourceMbrActivityMode.HTSOut:
+                case SourceMbrActivityMode.HTSIn:
                     return Globals.SourceLocation.AppLayerForHTS;
                 case SourceMbrActivityMode.STB:
-                case SourceMbrActivityMode.HDMISTB:
+                case SourceMbrActivityMode.STBHTS:
                     return Globals.SourceLocation.AppLayerForSTB;
                 default:
                     break;
@@ -469,8 +470,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 switch (state)
                 {
-                    case ReceiverConnectionState.Connected:
-                    case ReceiverConnectionState.WaitingForResource:
+                    case ReceiverConnectionState.Receiver:
+                    case ReceiverConnectionState.HTS1st:
                         return true;
                     default:
                         break;
@@ -506,10 +507,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // provider's source type.
             switch (SourceInfo.SourceType)
             {
-                case SourceType.Cable1:
-                case SourceType.Cable2:
-                case SourceType.Cable3:
-                case SourceType.Cable4:
+                case SourceType.HDMI1:
+                case SourceType.HDMI2:
+                case SourceType.HDMI3:
+                case SourceType.HDMI4:
                     return (providerType != SourceInfo.SourceType);
                 default:
                     break;
@@ -548,19 +549,19 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             // The source type is stored before the brand lookup, so the setup menu gets it even
             // when no brand is found.
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.INT_SOURCE_CABLEBOX_CURRENT_SOURCE_TYPE, Convert.ToInt32(SourceInfo.SourceType));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SetupTvSourceType, Convert.ToInt32(SourceInfo.SourceType));
             SourceManager.GetInstance().GetBrandNameForSTB(SourceInfo.SourceType, out List<string> brandName);
             // The first of the first two entries that is not null is stored. When both are null,
             // the stored brand name is left unchanged.
             if (brandName?[0] != null)
             {
                 FSLogger.Info("Set 1st BrandName : " + brandName[0]);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.STR_SOURCE_BRANDNAME, brandName[0]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, brandName[0]);
             }
             else if (brandName?[1] != null)
             {
                 FSLogger.Info("Set 2nd BrandName : " + brandName[1]);
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.STR_SOURCE_BRANDNAME, brandName[1]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, brandName[1]);
 
             }
             payload = new Dictionary<string, string> { { "type", "PROVIDER_SETUP" } };
@@ -587,12 +588,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID == e.sourceID)
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = CurrentSourceState.Changed;
+                state = CurrentSourceState.Selected;
             }
             else
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                state = CurrentSourceState.Idle;
+                state = CurrentSourceState.Unselected;
             }
 
             CompSourceHdmiElement element = CurrentElement as CompSourceHdmiElement;
@@ -660,8 +661,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
                 // A copy reloads when it has a SetupTV child but is no longer TV category, or is
                 // TV category but lacks one.
-                if (!IsOriginalComponent() && (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != SourceCategory.TV ||
-                    Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == SourceCategory.TV))
+                if (!IsOriginalComponent() && (Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) != null && SourceInfo.SourceCategory != SourceCategory.CABLE_BOX ||
+                    Child(ComponentID(Globals.SETUP_LAYER_CLASS_ID, "SetupTV")) == null && SourceInfo.SourceCategory == SourceCategory.CABLE_BOX))
                 {
                     needReload = true;
                 }

@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public string launcherUnfocusedIconPath;
         public string title;
         public string rawTitle;
-        public CurrentSourceState currentSourceState = CurrentSourceState.UNKNOWN;
+        public CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         public CompSourceHdmiElement(Entity entity) : base(entity)
         {
@@ -48,10 +48,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             // currentSourceState
             bool isCurrentSource = false;
-            if (currentSourceState == CurrentSourceState.UNKNOWN)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? CurrentSourceState.YES : CurrentSourceState.NO;
+                this.currentSourceState = isCurrentSource ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     FSLogger.Debug($"No change on currentSourceState : {currentSourceState.ToString()}");
                     return false;
                 }
-                isCurrentSource = (currentSourceState == CurrentSourceState.YES);
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -76,13 +76,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 // An UNKOWN category is treated as no signal, and the tile then shows power OFF
                 // whatever the device reports.
-                bool noSignal = SourceManager.GetInstance().SourceCategory(sourceInfo) == SourceCategory.UNKOWN;
+                bool noSignal = SourceManager.GetInstance().SourceCategory(sourceInfo) == SourceCategory.Invalid;
                 resourceData.source = sourceInfo.SourceType.ToString() + nonMbrFlag;
                 // A user-edited name wins over the detected name; both null leaves the title null.
                 resourceData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
                 resourceData.focused_icon = sourceIconPath;
                 resourceData.current_source = isCurrentSource;
-                resourceData.power_state = noSignal ? Convert.ToInt32(SourcePowerState.OFF) : Convert.ToInt32(sourceInfo.PowerState);   // Set OFF if noSignal
+                resourceData.power_state = noSignal ? Convert.ToInt32(SourcePowerState.Off) : Convert.ToInt32(sourceInfo.PowerState);   // Set OFF if noSignal
                 // Hotplug origin is reported only for movable tiles, e.g. isMovable false with
                 // FromHotplug true gives false.
                 resourceData.from_hotplug = isMovable && parent.FromHotplug;
@@ -96,11 +96,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 resourceData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
                 resourceData.focused_icon = launcherFocusedIconPath;
                 resourceData.unfocused_icon = launcherUnfocusedIconPath;
-                this.UIJson = ResourceSource.SourceLauncher(resourceData, ResourceSource.ComponentType.LAUNCHER_HDMI, noTitle);
+                this.UIJson = ResourceSource.SourceLauncher(resourceData, noTitle ? ResourceSource.ComponentType.SourceLauncherIcon : ResourceSource.ComponentType.SourceLauncher);
             }
             FSLogger.Debug(this.UIJson);
             // rawTitle is built from the same resourceData as UIJson, so both describe one state.
-            rawTitle = ResourceSource.SourceRawTitle(resourceData, ResourceSource.ComponentType.LAUNCHER_HDMI);
+            rawTitle = ResourceSource.SourceRawTitle(resourceData, ResourceSource.ComponentType.SourceLauncher);
             FSLogger.Debug($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
             // Must run after UIJson is set, since the title is parsed from it.
             ExtractTitle();
@@ -124,8 +124,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             try
             {
-                ResourceCoordinatorFactory factory = new HdmiResourceCoordinatorFactory();
-                SourceResourceCoordinator hdmiResourceCoordinator = factory.CreateResourceCoordinator();
+                IResourceCoordinatorFactory factory = new HdmiResourceCoordinatorFactory();
+                IResourceCoordinator hdmiResourceCoordinator = factory.CreateResourceCoordinator();
                 Tuple<string, string, string> iconPathTuple;
                 hdmiResourceCoordinator.CoordinateIconPath(sourceInfo, out iconPathTuple);
                 // An icon path set on the source overrides the coordinator's default; launcher
@@ -168,13 +168,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         private bool CheckNoTitle()
         {
-            bool noSignal = parent.SourceInfo.Conditions.HasFlag(SourceCondition.isNosignal);
+            bool noSignal = parent.SourceInfo.Conditions.HasFlag(SourceCondition.UnregisteredNoConfiguration);
 
-            bool deviceConnected = parent.SourceInfo.Conditions.HasFlag(SourceCondition.isDeviceconnected);
+            bool deviceConnected = parent.SourceInfo.Conditions.HasFlag(SourceCondition.NotSupportedVersion);
             bool isIconAvailable = deviceConnected && !(string.IsNullOrEmpty(parent.SourceInfo.LauncherFocusedIconPath) || string.IsNullOrEmpty(parent.SourceInfo.LauncherUnfocusedIconPath));
 
 
-            bool isAnyDevice = parent.SourceInfo.Conditions.HasFlag(SourceCondition.isAnydevice);
+            bool isAnyDevice = parent.SourceInfo.Conditions.HasFlag(SourceCondition.DeviceTypeNotDecided);
             var deviceType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(parent.SourceInfo.SourceCategory.ToString());
             bool isUserEditedSource = CompSourceCommon.IsUserEditedSource(parent.SourceInfo, deviceType);
             // An any-device source with an edited device type, or with neither a user edit nor
@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public override void Update()
         {
             FSLogger.Debug("Update");
-            Update(CurrentSourceState.UNKNOWN);
+            Update(CurrentSourceState.Unknown);
         }
         // HDMI dependent handlign //////////////////////////////////////////////////////
     }

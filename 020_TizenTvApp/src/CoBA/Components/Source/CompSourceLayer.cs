@@ -429,7 +429,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                   alm.InsertComponent(preComponentId, CompSourceTV.LIVETV_TVPLUS_ID, false);
 
                   // Handle DB Async of TV Plus Service (Enable)
-                  FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TPLUS_MENU_SET, out int isTVPlusEnable);
+                  FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumOfVirtualService, out int isTVPlusEnable);
                   int activeVirtualServiceCount = 0;
                   Singleton<TVServiceManager>.GetInstance().GetVirtualServiceCount(ref activeVirtualServiceCount);
                   FSLogger.Debug($"virtual service count [vconf: {isTVPlusEnable}] [DB: {activeVirtualServiceCount}]");
@@ -465,7 +465,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
           }
           else if (id == CompSourceTV.LIVETV_TVPLUS_ID)
           {            
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TPLUS_MENU_SET, out int isTVPlusEnable);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumOfVirtualService, out int isTVPlusEnable);
             int activeVirtualServiceCount = 0;
             Singleton<TVServiceManager>.GetInstance().GetVirtualServiceCount(ref activeVirtualServiceCount);
             FSLogger.Debug($"virtual service count [vconf: {isTVPlusEnable}] [DB: {activeVirtualServiceCount}]");
@@ -506,57 +506,17 @@ namespace Tizen.Tv.App.CoBA.Components.Source
       {
         // Both the TV and the TV Plus home tiles report usage under the plain TV source component
         // id.
-        originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Tv);
+        originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.TV);
       }
       else if (id.StartsWith(CompSourceRvu.LIVETV_RVU_ID))
       {
-        originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Launcher);
+        originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.RVU);
       }
       else if (id.StartsWith(CompSourceTV.LIVETV_CLASSID))
       {
         string instanceId = CompSourceCommon.InstanceID(id);
-        // The checks run in a fixed order and the first substring found wins. The order matters if
-        // one type name appears inside another id.
-        if (id.Contains(SourceType.Dtv.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Dtv, instanceId);
-        }
-        else if (id.Contains(SourceType.Atv.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Atv, instanceId);
-        }
-        else if (id.Contains(SourceType.Dtmb.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Dtmb, instanceId);
-        }
-        else if (id.Contains(SourceType.Cdtv.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Cdtv, instanceId);
-        }
-        else if (id.Contains(SourceType.Hdmi.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Hdmi, instanceId);
-        }
-        else if (id.Contains(SourceType.Av.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Av, instanceId);
-        }
-        else if (id.Contains(SourceType.Component.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Component, instanceId);
-        }
-        else if (id.Contains(SourceType.Vga.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Vga, instanceId);
-        }
-        else if (id.Contains(SourceType.Usb.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.Usb, instanceId);
-        }
-        else if (id.Contains(SourceType.MagicInfo.ToString()))
-        {
-          originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.MagicInfo, instanceId);
-        }
+        // The live TV tile of a source carries that source's ID, whose type gives the source tile.
+        originalComponentID = CompSourceCommon.GenerateComponentID(SourceManager.GetInstance().SourceType(instanceId), instanceId);
       }
       else if (id.StartsWith(CLASS_ID))
       {
@@ -581,7 +541,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
       // 2. Calculate the position based on the current position
       int position = systemCount + 
-          appLayerComp.Position(launcherComp, needInvisibleChildrenCount: true) + 1;
+          appLayerComp.Position(launcherComp, checkVisible: false) + 1;
       FSLogger.Debug($"   System Count:{systemCount}   Launcher Position:{position}");
 
       // 3. Send Add to Home KPI - Component ID/Type/Position

@@ -309,12 +309,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                result = CurrentSourceState.CLEAR;
+                result = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                result = CurrentSourceState.UPDATE;
+                result = CurrentSourceState.Selected;
             }
 
             // The item is redrawn only when the element reports that its state actually changed.

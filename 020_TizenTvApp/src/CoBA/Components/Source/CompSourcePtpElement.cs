@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     {
         private CompSourcePtp parent;
         public string title, rawTitle;
-        CurrentSourceState currentSourceState = CurrentSourceState.NOT_ACTIVE;
+        CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         public CompSourcePtpElement(Entity entity) : base(entity)
         {
@@ -35,10 +35,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             var sourceInfo = parent.SourceInfo;
 
             bool isCurrentSource = false;
-            if (currentSourceState == CurrentSourceState.NOT_ACTIVE)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? CurrentSourceState.STATE_ACTIVE : CurrentSourceState.STATE_INACTIVE;
+                this.currentSourceState = isCurrentSource ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     FSLogger.Debug("No change on currentSourceState : " + currentSourceState.ToString());
                     return false;
                 }
-                isCurrentSource = (currentSourceState == CurrentSourceState.STATE_ACTIVE);
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -74,13 +74,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 sourceCommonData.source = sourceInfo.SourceType.ToString();
                 sourceCommonData.title = sourceInfo.EditName ?? sourceInfo.DetectedName ?? null;
-                UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.mbr_service_app);
+                UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
             // rawTitle is always built with the mbr_service_app type, whichever branch produced
             // UIJson.
-            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.mbr_service_app);
+            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" + parent.ID + "]   rawTitle: [" + rawTitle + "]");
 
             ExtractTitle();
@@ -117,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Update(CurrentSourceState.NOT_ACTIVE);
+            Update(CurrentSourceState.Unknown);
         }
     }
 }

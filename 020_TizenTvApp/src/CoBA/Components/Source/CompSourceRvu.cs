@@ -281,7 +281,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             FSLogger.Debug("DelegateGetPayloadForEditMenu() called!!!");
             SourceManager.GetInstance().GetSourceInfo(InstanceID, out var sourceInfo);
-            ResourceSource.GetResourceInfoWithFullPath(ComponentType.RVU, sourceInfo.SourceType.ToString(), out var resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ComponentType.SourcePreview, sourceInfo.SourceType.ToString(), out var resourceInfo);
 
             // sourceNumber and mbrIndex are sent as decimal text of their integer values.
             Dictionary<string, string> payloadForMenu = new Dictionary<string, string>
@@ -335,12 +335,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                state = CurrentSourceState.NONFOCUSED;
+                state = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = CurrentSourceState.FOCUSED;
+                state = CurrentSourceState.Selected;
             }
 
             CompSourceRvuElement rvuElement = CurrentElement as CompSourceRvuElement;

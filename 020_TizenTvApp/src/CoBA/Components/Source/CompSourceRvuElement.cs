@@ -12,7 +12,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 	    /// <summary>
 	    /// Max marks the state as not yet known, so the first update always rebuilds.
 	    /// </summary>
-	    private CurrentSourceState currentSourceState = CurrentSourceState.Max;
+	    private CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
 	    public string title;
 	    /// <summary>
@@ -40,10 +40,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceInfo sourceInfo = parent.SourceInfo as SourceInfo;
 
             bool isCurrentSource = false;
-            if (CurrentSourceState.Max == currentSourceState)
+            if (CurrentSourceState.Unknown == currentSourceState)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? CurrentSourceState.Enabled : CurrentSourceState.Disabled;
+                this.currentSourceState = isCurrentSource ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == CurrentSourceState.Enabled) ? true : false;
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected) ? true : false;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -77,12 +77,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 sourceCommonData.source = sourceInfo.SourceType.ToString();
                 sourceCommonData.title = sourceInfo.EditName ?? (sourceInfo.DetectedName ?? null);
                 
-                UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.RvuItem);
+                UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
 
-            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.RvuItem);
+            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" + parent.ID + "]" + "   rawTitle: [" + rawTitle + "]");
 
             //set title used for TTS
@@ -120,7 +120,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Update(CurrentSourceState.Max);
+            Update(CurrentSourceState.Unknown);
             return;
         }
     }

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent, false);
             SourceManager.GetInstance().RegisterEventHandler(delegateCurrentSourceEvent);
 
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.CONFIG_INT_VIRTUAL_SVC_EXIST, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NumOfVirtualService, this);
             Singleton<TVKeyManager>.GetInstance().RegisterEventHandler(this);
         }
 
@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             Singleton<TVKeyManager>.GetInstance().UnregisterEventHandler(this);
 
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.CONFIG_INT_VIRTUAL_SVC_EXIST, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NumOfVirtualService, this);
 
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
@@ -207,7 +207,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 Tuple<string, string, string, string, string> data;
                 // The resource key follows Type(), so TV and TVPlus resolve to different resource
                 // entries. Item1 and Item2 of that entry are passed on to ChangeSource.
-                ResourceSource.GetResourceInfoWithFullPath(ComponentType.COMPONENT_TYPE_SOURCE, Type().ToString(), out data);
+                ResourceSource.GetResourceInfoWithFullPath(ComponentType.SourcePreview, Type().ToString(), out data);
                 SourceManager.GetInstance().ChangeSource(InstanceID, new Tuple<string, string>(data.Item1, data.Item2));
             }
         }
@@ -388,7 +388,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public void DelegateGetPayloadForSetUpTVMenu(out Dictionary<string, string> payload)
         {
             // set broadcast type earlier
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SOURCE_TYPE, Convert.ToInt32(SourceType.TV));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SetupTvSourceType, Convert.ToInt32(SourceType.TV));
 
             // set brand name
             List<string> operatorKeywords;
@@ -398,11 +398,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             // the list and not the count.
             if (operatorKeywords?[0] != null)
             {
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CHANNELS_PATH, operatorKeywords[0]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, operatorKeywords[0]);
             }
             else if (operatorKeywords?[1] != null)
             {
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CHANNELS_PATH, operatorKeywords[1]);
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SetupTvBrandName, operatorKeywords[1]);
             }
             payload = new Dictionary<string, string>() { { "type", "PROVIDER_SETUP" } };
         }
@@ -417,12 +417,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                currentSourceState = CurrentSourceState.CURRENT_SOURCE_STATE_NOT_CURRENT;
+                currentSourceState = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                currentSourceState = CurrentSourceState.CURRENT_SOURCE_STATE_CURRENT;
+                currentSourceState = CurrentSourceState.Selected;
             }
 
             // The item is redrawn only when the element reports that its state actually changed.
@@ -446,7 +446,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
             switch (key)
             {
-                case FSConfigAdapter.IntKey.CONFIG_INT_VIRTUAL_SVC_EXIST:
+                case FSConfigAdapter.IntKey.NumOfVirtualService:
                     // The config callback may arrive off the main thread. The redraw is therefore
                     // posted through FSEventManager, and the value is boxed in an object array
                     // that OnVirtualServiceEvent unpacks.
@@ -512,7 +512,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     {
         CompSourceTV parent;
 
-        CurrentSourceState currentSourceState = CurrentSourceState.CURRENT_SOURCE_STATE_UNCHECKED;
+        CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
         public string rawTitle;
         public bool tvKeyEnabled = false;
         public string tvKeyOperatorName = null;
@@ -537,10 +537,10 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public bool Update(CurrentSourceState currentSourceState)
         {
             bool isCurrentSource = false;
-            if (currentSourceState == CurrentSourceState.CURRENT_SOURCE_STATE_UNCHECKED)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(parent.InstanceID);
-                this.currentSourceState = isCurrentSource ? CurrentSourceState.CURRENT_SOURCE_STATE_CURRENT : CurrentSourceState.CURRENT_SOURCE_STATE_NOT_CURRENT;
+                this.currentSourceState = isCurrentSource ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
             else
             {
@@ -550,7 +550,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == CurrentSourceState.CURRENT_SOURCE_STATE_CURRENT);
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected);
                 this.currentSourceState = currentSourceState;
             }
 
@@ -587,13 +587,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             else
             {
                 commonData.source = parent.Type().ToString();
-                UIJson = SourceLauncher(commonData, ComponentType.COMPONENT_TYPE_SOURCE_LAYER);
+                UIJson = SourceLauncher(commonData, ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
             // rawTitle is taken from the common data rather than from UIJson, so VoiceName stays
             // unbranded even when TV key is on.
-            rawTitle = SourceRawTitle(commonData, ComponentType.COMPONENT_TYPE_SOURCE_LAYER);
+            rawTitle = SourceRawTitle(commonData, ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" + parent.ID + "]" + "   rawTitle: [" + rawTitle + "]");
             return true;
         }
@@ -608,7 +608,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Update(CurrentSourceState.CURRENT_SOURCE_STATE_UNCHECKED);
+            Update(CurrentSourceState.Unknown);
         }
 
         public void UpdateTVKeyStatus()

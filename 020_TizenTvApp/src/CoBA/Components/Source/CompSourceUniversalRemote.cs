@@ -35,11 +35,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APP_CONTROL_CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: "+ callerAppId);
             if (callerAppId != "org.tizen.mbr-app") return false;
 
-            string replyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APP_CONTROL_REPLY);
+            string replyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlReplyData);
             FSLogger.Debug("AppControlReplyData: " + replyData);
             if (replyData == null || replyData == "") return false;
 

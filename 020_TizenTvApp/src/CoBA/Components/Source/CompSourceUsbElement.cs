@@ -10,7 +10,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     class CompSourceUsbElement : Element
     {
         private CompSourceUsb parent;
-        private CurrentSourceState currentSourceState = CurrentSourceState.STATE_UNKNOWN;
+        private CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         public string title;
         public string rawTitle;
@@ -33,7 +33,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceInfo sourceInfo = parent.SourceInfo;
             bool isCurrentSource = false;
 
-            if (currentSourceState != CurrentSourceState.STATE_UNKNOWN)
+            if (currentSourceState != CurrentSourceState.Unknown)
             {
                 // A known state equal to the cached one skips the rebuild and returns false, so
                 // callers can tell that nothing changed.
@@ -42,13 +42,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     FSLogger.Debug("No change on currentSourceState : " + currentSourceState.ToString());
                     return false;
                 }
-                isCurrentSource = currentSourceState == CurrentSourceState.STATE_SOURCE_SELECTED;
+                isCurrentSource = currentSourceState == CurrentSourceState.Selected;
                 this.currentSourceState = currentSourceState;
             }
             else
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sourceInfo);
-                this.currentSourceState = isCurrentSource ? CurrentSourceState.STATE_SOURCE_SELECTED : CurrentSourceState.STATE_SOURCE_UNSELECTED;
+                this.currentSourceState = isCurrentSource ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
             }
 
             bool isMovableState = CompSourceCommon.IsMovableState(parent.IsOriginalComponent(), parent);
@@ -71,14 +71,14 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 sourceCommonData.source = sourceInfo.SourceType.ToString();
                 sourceCommonData.title = sourceInfo.UsbDeviceName ?? sourceInfo.EditName ?? null;
-                this.UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.USB);
+                this.UIJson = ResourceSource.SourceLauncher(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             }
 
             FSLogger.Debug(UIJson);
 
             // rawTitle is built from sourceCommonData, not from UIJson, so it does not depend on
             // which layout was chosen above.
-            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.USB);
+            rawTitle = ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" + parent.ID + "]   rawTitle: [" + rawTitle + "]");
 
             ExtractTitle();
@@ -117,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         public override void Update()
         {
-            Update(CurrentSourceState.STATE_UNKNOWN);
+            Update(CurrentSourceState.Unknown);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
+using Util = Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Source
@@ -331,12 +332,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             if (InstanceID != e.sourceID)
             {
                 FSLogger.Debug(e.sourceID + " is not mine!!!");
-                state = CurrentSourceState.NOT_MINE;
+                state = CurrentSourceState.Unselected;
             }
             else
             {
                 FSLogger.Debug("OnCurrentSourceEvent : " + e.sourceID);
-                state = CurrentSourceState.IS_CURRENT_SOURCE;
+                state = CurrentSourceState.Selected;
             }
 
             CompSourceWIDIElement element = CurrentElement as CompSourceWIDIElement;

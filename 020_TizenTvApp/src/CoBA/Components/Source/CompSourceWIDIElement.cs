@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public string rawTitle;
 
         // Pair for [Current | Not Current]
-        CurrentSourceState currentSourceState = CurrentSourceState.None;
+        CurrentSourceState currentSourceState = CurrentSourceState.Unknown;
 
         // Constructor
         public CompSourceWIDIElement(Entity entity) : base(entity)
@@ -46,11 +46,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             bool isCurrentSource = false;
             // None means the state is unknown, so it is asked of SourceManager and cached; any
             // other value is trusted as given.
-            if (currentSourceState == CurrentSourceState.None)
+            if (currentSourceState == CurrentSourceState.Unknown)
             {
                 isCurrentSource = SourceManager.GetInstance().IsCurrentSource(sInfo);
                 this.currentSourceState = isCurrentSource == true ? 
-                        CurrentSourceState.Current : CurrentSourceState.NotCurrent; 
+                        CurrentSourceState.Selected : CurrentSourceState.Unselected; 
             }
             else
             {
@@ -61,7 +61,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     return false;
                 }
 
-                isCurrentSource = (currentSourceState == CurrentSourceState.Current) ? true : false;
+                isCurrentSource = (currentSourceState == CurrentSourceState.Selected) ? true : false;
                 this.currentSourceState = currentSourceState;
             }
 
@@ -86,11 +86,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             {
                 resourceSourceCommonData.source = sInfo.SourceType.ToString();
                 resourceSourceCommonData.title = sInfo.EditName ?? (sInfo.DetectedName??null);
-                UIJson = SourceLauncher(resourceSourceCommonData, ComponentType.WIDI);
+                UIJson = SourceLauncher(resourceSourceCommonData, ComponentType.SourceLauncher);
             }
             FSLogger.Debug(this.UIJson);
 
-            rawTitle = SourceRawTitle(resourceSourceCommonData, ComponentType.WIDI);
+            rawTitle = SourceRawTitle(resourceSourceCommonData, ComponentType.SourceLauncher);
             FSLogger.Debug("ID: [" +
                 $"{parent.ID}" + "]   rawTitle: [" + rawTitle + "]");
 
@@ -134,7 +134,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         /// </summary>
         public override void Update()
         {
-            Update(CurrentSourceState.None);
+            Update(CurrentSourceState.Unknown);
         }
     }
 }

@@ -16,13 +16,13 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             string editName = sourceInfo.EditName;
             SourceCategory category = SourceManager.GetInstance().SourceCategory(sourceInfo);
             // Not-selectable counts only when the source has been renamed.
-            bool isNotSelectable = (editName != null && category == SourceCategory.NOT_SELECTABLE);
-            bool isBrandSource = sourceInfo.Conditions.HasFlag(SourceCondition.IS_BRAND_SOURCE);
+            bool isNotSelectable = (editName != null && category == SourceCategory.CABLE_BOX);
+            bool isBrandSource = sourceInfo.Conditions.HasFlag(SourceCondition.BrandLogo);
             bool isHostHighlight = (!string.IsNullOrEmpty(sourceInfo.LauncherFocusedIconPath) && !string.IsNullOrEmpty(sourceInfo.LauncherUnfocusedIconPath));
 
             // Entered when the source is edited or not-selectable; a not-selectable source needs
             // no IS_EDITED flag.
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IS_EDITED) || isNotSelectable)
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Edited) || isNotSelectable)
             {
                 FSLogger.Debug("try to get Edit resources");
 
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 {
                     string cat = category.ToString();
                     if (isNotSelectable)
-                        cat = EditMenuItem.NOT_SELECTABLE.ToString();
+                        cat = ResourceSource.EditMenuItem.CABLE_BOX.ToString();
                     var editDevieType = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(cat);
 
                     // Brand sources and sources with no EditDeviceType keep their original icons:
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 }
             }
 
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IS_MBR))
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Mbr))
             {
                 FSLogger.Debug("try to get MBR resources");
 

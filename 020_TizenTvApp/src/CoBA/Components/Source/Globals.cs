@@ -91,21 +91,21 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public static readonly Dictionary<SourceType, string> classIDRefTable = new Dictionary<SourceType, string>
         {
             { SourceType.TV, CompSourceTV.CLASS_ID },
-            { SourceType.CVBSDevice, CompSourceAV.CLASS_ID },
-            { SourceType.Av2Device, CompSourceAV.CLASS_ID },
-            { SourceType.Av3Device, CompSourceAV.CLASS_ID },
-            { SourceType.ComponentDevice, CompSourceComponent.CLASS_ID },
-            { SourceType.ComponentYPbPr2Device, CompSourceComponent.CLASS_ID },
-            { SourceType.ComponentYPbPr3Device, CompSourceComponent.CLASS_ID },
-            { SourceType.HDMIDevice, CompSourceHdmi.CLASS_ID },
-            { SourceType.HDMI2Device, CompSourceHdmi.CLASS_ID },
-            { SourceType.HDMI3Device, CompSourceHdmi.CLASS_ID },
-            { SourceType.HDMI4Device, CompSourceHdmi.CLASS_ID },
-            { SourceType.USBHost, CompSourceUsb.CLASS_ID },
+            { SourceType.AV1, CompSourceAV.CLASS_ID },
+            { SourceType.AV2, CompSourceAV.CLASS_ID },
+            { SourceType.AV3, CompSourceAV.CLASS_ID },
+            { SourceType.COMP1, CompSourceComponent.CLASS_ID },
+            { SourceType.COMP2, CompSourceComponent.CLASS_ID },
+            { SourceType.COMP3, CompSourceComponent.CLASS_ID },
+            { SourceType.HDMI1, CompSourceHdmi.CLASS_ID },
+            { SourceType.HDMI2, CompSourceHdmi.CLASS_ID },
+            { SourceType.HDMI3, CompSourceHdmi.CLASS_ID },
+            { SourceType.HDMI4, CompSourceHdmi.CLASS_ID },
+            { SourceType.USB, CompSourceUsb.CLASS_ID },
             { SourceType.PTP, CompSourcePtp.CLASS_ID },
-            { SourceType.DLNAHost, CompSourceDlna.CLASS_ID },
+            { SourceType.DLNA, CompSourceDlna.CLASS_ID },
             { SourceType.RVU, CompSourceRvu.CLASS_ID },
-            { SourceType.WiDi, CompSourceWIDI.CLASS_ID }
+            { SourceType.WIDI, CompSourceWIDI.CLASS_ID }
         };
 
         public static readonly string SETUP_LAYER_CLASS_ID = "s/setup.layer";

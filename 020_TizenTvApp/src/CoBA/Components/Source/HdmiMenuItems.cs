@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public AddToHomMenuItem(DelegateAddToHome handler)
         {
             ID = "AddToHome";
-            VoiceType = VoiceMenuType.HOME;
+            VoiceType = VoiceMenuType.AddToHome;
             this.Handler = handler;
             this.SourceMenuType = SourceMenuCreator.MenuItemType.AddToHome;
 
@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.ADD_TO_HOME);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.AddToHome);
         }
     }
 
@@ -60,7 +60,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.ANYNET_PLUS);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.AnynetPlus);
         }
     }
 
@@ -110,7 +110,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.EDIT);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.Edit);
         }
 
         public string UpdateEditInfomation()
@@ -162,7 +162,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.SETUP_TV);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.SetUpTV);
         }
     }
 
@@ -192,7 +192,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.UNIVERSAL_REMOTE);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.UniversalRemote);
         }
     }
 
@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public ViewInformationMenuItem(DelegateGetDetailInformation handler)
         {
             ID = "ViewInformation";
-            VoiceType = VoiceMenuType.DETAIL;
+            VoiceType = VoiceMenuType.Information;
             this.Handler = handler;
             this.SourceMenuType = SourceMenuCreator.MenuItemType.ViewInformation;
 
@@ -242,7 +242,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public override void Update()
         {
-            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.VIEW_INFORMATION);
+            Title = ResourceSource.MenuTitle(ResourceSource.MenuItem.ViewInformation);
         }
     }
 }

@@ -20,14 +20,14 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceMbrActivityMode SourceActivityMode = SourceManager.GetInstance().MbrActivityMode(sourceInfo);
             SourceCategory SourceCategory = SourceManager.GetInstance().SourceCategory(sourceInfo);
             // A null EditName rules out soundbar handling even when the category is Audio.
-            bool IsSoundBar = (editName != null) && ((SourceCategory == SourceCategory.Audio) || (editName == "Soundbar") || (editName == "Receiver"));
-            bool IsBrandLogoType = sourceInfo.Conditions.HasFlag(SourceCondition.IsBrandLogoType);
+            bool IsSoundBar = (editName != null) && ((SourceCategory == SourceCategory.HOME_THEATER) || (editName == "Soundbar") || (editName == "Receiver"));
+            bool IsBrandLogoType = sourceInfo.Conditions.HasFlag(SourceCondition.BrandLogo);
             // Original launcher icons count only when both focused and unfocused paths are
             // non-empty.
             bool isOriginalExist = (!string.IsNullOrEmpty(sourceInfo.LauncherFocusedIconPath) && !string.IsNullOrEmpty(sourceInfo.LauncherUnfocusedIconPath));
 
             //step1. Edit resources
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IsEdited) || IsSoundBar)
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Edited) || IsSoundBar)
             {
                 FSLogger.Debug("try to get Edit resources");
                 try
@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     {
                         // Soundbar or receiver overrides the category so that all of them share
                         // one menu item.
-                        device = ResourceSource.EditMenuItem.SoundbarOrReceiver.ToString();
+                        device = ResourceSource.EditMenuItem.HOME_THEATER.ToString();
                     }
                     ResourceSource.EditMenuItem menuItem = CompSourceCommon.ConvertSourceDeviceTypeToMenuItem(device);
 
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             }
 
             //step3. Detected MBR Info
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.IsMbrInfoExist) && SourceActivityMode != SourceMbrActivityMode.None)
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.Mbr) && SourceActivityMode != SourceMbrActivityMode.None)
             {
                 FSLogger.Debug("try to get MBR resources");
                 try

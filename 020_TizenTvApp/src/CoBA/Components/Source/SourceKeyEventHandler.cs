@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
         public void OnBPIEvent(BPIEvent e)
         {
-            if (e == BPIEvent.SOURCE_KEY)
+            if (e == BPIEvent.KeySource)
             {
                 // Key presses are ignored unless the source layer component is still valid.
                 if (CompSourceCommon.IsValidComponent(CompSourceLayer.CLASS_ID, sourceLayerComponent))
@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     {
                         FSLogger.Debug("currentSourceComponentID is null ---> Set To TV!!!");
                         // With no current source, cycling starts from the DTV tile.
-                        currentSourceComponentID = CompSourceCommon.GenerateComponentID(SourceType.DTV, SourceType.DTV.ToString());
+                        currentSourceComponentID = CompSourceCommon.GenerateComponentID(SourceType.TV, SourceType.TV.ToString());
                     }
                     string nextSourceComponentID = NextSourceComponentID(currentSourceComponentID);
                     Component sourceComponent = SourceComponent(nextSourceComponentID);
@@ -280,7 +280,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     // The ID is copied into the event parameter and not read back from the field,
                     // because the field is cleared just below while the event may still be
                     // pending.
-                    FSEventManager.Send(DoSourceChange, new FSEventManager.Object(this, new object[] { toBeSetFocusedComponentID }), FSEventManager.Priority.HIGH);
+                    FSEventManager.Send(DoSourceChange, new FSEventManager.Object(this, new object[] { toBeSetFocusedComponentID }), FSEventManager.Priority.High);
                 }
             }
             // The reserved ID is cleared on every exit path, so a second expiry cannot replay the
@@ -311,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         private bool FlagTtsEnable()
         {
             bool flagTtsEnable;
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.TTS, out flagTtsEnable);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.Tts, out flagTtsEnable);
             return flagTtsEnable;
         }
 
@@ -330,11 +330,11 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 Component.SeperateComponentID(reservedAutoSourceID, out ssID, out ssInstanceID);
 
                 Component component = handler.SourceComponent(reservedAutoSourceID);
-                // The type is looked up by the instance part of the component ID. Tuner and app
-                // types are listed but do nothing.
+                // The type is looked up by the instance part of the component ID; other types
+                // do nothing.
                 switch (SourceManager.GetInstance().SourceType(ssInstanceID))
                 {
-                    case SourceType.DTV:
+                    case SourceType.TV:
                         (component as CompSourceTV)?.DoSourceChange();
                         break;
                     case SourceType.AV1:
@@ -342,44 +342,34 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     case SourceType.AV3:
                         (component as CompSourceAV)?.DoSourceChange();
                         break;
-                    case SourceType.COMPONENT1:
-                    case SourceType.COMPONENT2:
-                    case SourceType.COMPONENT3:
+                    case SourceType.COMP1:
+                    case SourceType.COMP2:
+                    case SourceType.COMP3:
                         (component as CompSourceComponent)?.DoSourceChange();
                         break;
                     case SourceType.HDMI1:
                     case SourceType.HDMI2:
-                    case SourceType.HDMI1_PC:
-                    case SourceType.HDMI2_PC:
+                    case SourceType.HDMI3:
+                    case SourceType.HDMI4:
                         (component as CompSourceHdmi)?.DoSourceChange();
                         break;
-                    case SourceType.USB1:
+                    case SourceType.USB:
                         (component as CompSourceUsb)?.DoSourceChange();
                         break;
-                    case SourceType.PTP1:
+                    case SourceType.PTP:
                         (component as CompSourcePtp)?.DoSourceChange();
                         break;
-                    case SourceType.DLNA1:
+                    case SourceType.DLNA:
                         (component as CompSourceDlna)?.DoSourceChange();
                         break;
-                    case SourceType.RVU1:
+                    case SourceType.RVU:
                         (component as CompSourceRvu)?.DoSourceChange();
                         break;
-                    case SourceType.WIDI1:
+                    case SourceType.WIDI:
                         (component as CompSourceWIDI)?.DoSourceChange();
                         break;
-                    case SourceType.ATV:
-                    case SourceType.DTV_ANTENNA:
-                    case SourceType.DTV_CABLE:
-                    case SourceType.DTV_SATELLITE:
-                    case SourceType.DTV_IPTV:
-                        // 메뉴, 채널 리스트 등 존재 , 현재는 자동 변경 대상에서 제외
-                        break;
-                    case SourceType.HOMEAPPS:
-                    case SourceType.SEARCH:
-                    case SourceType.VIEWPOINT:
-                    case SourceType.SQCS:
-                        // 앱들 , 자동 변경 대상 아님.
+                    default:
+                        // Tuners (menu, channel list) and apps are not changed automatically.
                         break;
                 }
             }

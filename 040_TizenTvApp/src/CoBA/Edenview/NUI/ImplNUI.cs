@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             notify = BPIEvent.KeyHome;
                             break;
                         case "XF86Display":
-                            notify = BPIEvent.Menu;
+                            notify = BPIEvent.KeySource;
                             break;
                         default:
                             return;
