@@ -1181,8 +1181,6 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.FLAG_SELECTED_MULTI_LIVETV, "db/coba/flag_selected_multi_livetv");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.HgeServiceResults, "db/coba/hgeserviceresults");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.INIT_READONLY_RUNMODE, "db/coba/init_readonly_runmode");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, "db/coba/input_changed_by_user");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, "db/coba/input_changed_by_var");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.IPTV_BROWSER_APP_ID, "db/coba/iptv_browser_app_id");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI1, "db/coba/minictrl_hdmi1");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI2, "db/coba/minictrl_hdmi2");

@@ -762,8 +762,6 @@ namespace Tizen.TV.Service.CoBA.Common
             FLAG_SELECTED_MULTI_LIVETV,
             HgeServiceResults,
             INIT_READONLY_RUNMODE,
-            INPUT_CHANGED_BY_USER,
-            INPUT_CHANGED_BY_VAR,
             IPTV_BROWSER_APP_ID,
             MINICTRL_HDMI1,
             MINICTRL_HDMI2,

@@ -211,8 +211,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         private void InitVconf()
         {
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentSource, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.LastService, this);
         }
 
         private void DeinitSourceList()
@@ -223,8 +223,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         private void DeinitVconf()
         {
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentSource, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.LastService, this);
         }
 
         private void _GetSourceInfo(string sourceID, out SourceInfo sourceInfo)

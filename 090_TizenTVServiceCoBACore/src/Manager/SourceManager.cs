@@ -465,12 +465,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             switch (key)
             {
-                case FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR:
+                case FSConfigAdapter.StrKey.CurrentSource:
                     FSLogger.Debug($"[{key}] changed value : {changedValue}");
                     FSEventManager.Send(OnCurrentSourceEventForMainThreadSwitching,
                         new FSEventManager.Object(GetInstance(), CurrentSourceEventType.Vconf, changedValue));
                     break;
-                case FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER:
+                case FSConfigAdapter.StrKey.LastService:
                     FSLogger.Debug($"[{key}] changed value : {changedValue}");
                     FSEventManager.Send(OnCurrentSourceEventForMainThreadSwitching,
                         new FSEventManager.Object(GetInstance(), CurrentSourceEventType.Vconf, (string)null));
@@ -990,7 +990,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 if (json == null)
                 {
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, out json);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CurrentSource, out json);
                 }
 
                 string currentSource = null;
@@ -1005,7 +1005,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     obj = null;
                 }
 
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, out var lastService);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LastService, out var lastService);
 
                 FSLogger.Info("CurrentSource : [" + currentSource + "]    LastService: [" + lastService + "]");
 
