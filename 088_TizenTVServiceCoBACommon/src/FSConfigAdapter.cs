@@ -496,6 +496,7 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
 
             CommonKeyEnd = 2000,
 
@@ -761,8 +762,6 @@ namespace Tizen.TV.Service.CoBA.Common
             FLAG_SELECTED_MULTI_LIVETV,
             HgeServiceResults,
             INIT_READONLY_RUNMODE,
-            INPUT_CHANGED_BY_USER,
-            INPUT_CHANGED_BY_VAR,
             IPTV_BROWSER_APP_ID,
             MINICTRL_HDMI1,
             MINICTRL_HDMI2,
@@ -785,6 +784,7 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             CommonKeyEnd = 2000,
             
             //Only SystemInfo
