@@ -21,7 +21,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         BixbyChooserRequest,
         BixbyChooserHide,
         BixbyChooserDestroy,
-        COLD_BOOT
+        COLD_BOOT,
+        SYSTEM_INFO_READY
     };
 
     public interface OnBPIListener

@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.FirstScreen
             if (!SystemProperty.IsDevelopMode)
                 return;
             string debugMessage = string.Format("NS{0, 10}, T{1, 10} {2} {3} {4}",
-                                                time, threadId, level.ToString(), message, System.Environment.StackTrace);
+                                                time, threadId, level.ToString(), message, global::System.Environment.StackTrace);
 
             // The popup is shown through EventManager instead of from the thread that logged the
             // error.

@@ -2,6 +2,7 @@ using System;
 using Newtonsoft.Json;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
+using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.ServiceProvider;
@@ -97,6 +98,13 @@ namespace Tizen.Tv.App.FirstScreen
 
             BPIBase bpi = BPI.AllocInstance(BPI.Type.IMPL_NUI);
             bpi.RegisterApp(new FirstScreenMain(bpi));
+            // Hotel mode: the TV names the folder of the hotel plug-in (system info 10030), whose components the
+            // component manager loads over the base ones; hotel mode's own main runs beside this one.
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.PluginPath, out string pluginPath);
+            if (!string.IsNullOrEmpty(pluginPath))
+            {
+                bpi.RegisterApp(new Hotel.HotelBPIMain(bpi));
+            }
             bpi.RunApplication(args);
         }
     }

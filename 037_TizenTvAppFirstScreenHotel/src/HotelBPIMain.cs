@@ -266,7 +266,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
                     {
                         // Thrown only to reach the shared catch, which logs it; the method then
                         // returns false.
-                        throw new System.InvalidOperationException("Cannot register view for " + packageID);
+                        throw new global::System.InvalidOperationException("Cannot register view for " + packageID);
                     }
                 }
             }

@@ -71,7 +71,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
             // This marker is set only after both restores succeed; CheckCloneRestoring reads it
             // back.
             FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigStr(
-                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.DISPLAY_METHOD,
+                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CloneResult,
                 "OTVRestore");
             FirstScreen.Common.Logger.Error("Restore Done");           
             return true;
@@ -85,24 +85,33 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         {
             bool autoInitializeDone = false;
             FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(
-                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.AUTO_INITIALIZE_DONE, out autoInitializeDone);
+                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.AutoInitializeDone, out autoInitializeDone);
             if (autoInitializeDone)
             {
                 FirstScreen.Common.Logger.Info("Already AutoInitializeDone");
                 return;
             }
 
-            bool copy = Common.Util.CopyFile(Common.DEF.CLONE_DIRECTORY + Common.DEF.APP_LAYER_CACHE + ".1", FirstScreen.Common.DB.PATH_DATA + Common.DEF.APP_LAYER_CACHE + ".1");
-            // The &= keeps any earlier failure while still attempting the second copy.
-            copy &= Common.Util.CopyFile(Common.DEF.CLONE_DIRECTORY + Common.DEF.APP_LAYER_CACHE + ".2", FirstScreen.Common.DB.PATH_DATA + Common.DEF.APP_LAYER_CACHE + ".2");
-            if(copy == false)
+            if(RestoreCopyAppLayerCache(Common.DEF.CLONE_DIRECTORY) == false)
             {
                 FirstScreen.Common.Logger.Error("AutoInitialize failed");
                 return;
             }
 
             FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().SetConfigBool(
-                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.AUTO_INITIALIZE_DONE, true);
+                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.AutoInitializeDone, true);
+        }
+
+        /// <summary>
+        /// Copies the app layer cache (its ".1" and ".2" files) from path into the launcher's data folder; false when
+        /// either copy fails.
+        /// </summary>
+        public static bool RestoreCopyAppLayerCache(string path)
+        {
+            bool copy = Common.Util.CopyFile(path + Common.DEF.APP_LAYER_CACHE + ".1", FirstScreen.Common.DB.PATH_DATA + Common.DEF.APP_LAYER_CACHE + ".1");
+            // The &= keeps any earlier failure while still attempting the second copy.
+            copy &= Common.Util.CopyFile(path + Common.DEF.APP_LAYER_CACHE + ".2", FirstScreen.Common.DB.PATH_DATA + Common.DEF.APP_LAYER_CACHE + ".2");
+            return copy;
         }
 
         /// <summary>
@@ -402,7 +411,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
             string method = null;
 
             FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigStr(
-                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.DISPLAY_METHOD, out method);
+                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EStrKey.CloneResult, out method);
             // Reports true only for the exact marker string written by Restore.
             if (!string.IsNullOrWhiteSpace(method) && method.Equals("OTVRestore"))
             {
@@ -421,7 +430,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         {
             bool enabled = false;
             FirstScreen.Common.Wrapper.Config.ConfigAdapter.GetInstance().GetConfigBool(
-                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.CSFS_AUTO_INITIALIZE_ENABLED, out enabled);
+                FirstScreen.Common.Wrapper.Config.ConfigAdapter.EBoolKey.HotelDataReset, out enabled);
             if (!enabled)
             {
                 FirstScreen.Common.Logger.Info("AutoInitialize Disabled");

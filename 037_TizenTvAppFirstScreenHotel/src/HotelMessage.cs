@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
         private static bool HotelDiscardMsgBoxHandler(Message.EType msgBoxType)
         {
             FirstScreen.Common.Logger.Info("msgBoxType:" + msgBoxType);
-            if (msgBoxType == Message.EType.MSG_TYPE_NETWORK_DISABLE)
+            if (msgBoxType == Message.EType.NetworkDisable)
             {
                 return ShowNetworkDisableMessage();
             }
@@ -43,11 +43,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
             List<Presentation.MessageBox.Button> Buttons = new List<Presentation.MessageBox.Button>
                 {
                     new Presentation.MessageBox.Button(
-                        ResourceCommon.Text(ResourceCommon.ETextType.MSG_BTN_OK), null)
+                        ResourceCommon.Text(ResourceCommon.ETextType.Ok), null)
                 };
-            String title = ResourceCommon.Text(ResourceCommon.ETextType.WIFI_DIALOG_NETWORK_UNPLUGGED_TITLE);
-            String message = ResourceCommon.Text(ResourceCommon.ETextType.WIFI_DIALOG_NETWORK_UNPLUGGED_MSG);
-            Presentation.MessageBox hotel_messgae_box = new Presentation.MessageBox(title, message, Buttons,0, Presentation.MessageBox.DimType.BOLD);
+            String title = ResourceCommon.Text(ResourceCommon.ETextType.Error);
+            String message = ResourceCommon.Text(ResourceCommon.ETextType.NetworkWarning);
+            Presentation.MessageBox hotel_messgae_box = new Presentation.MessageBox(title, message, Buttons,0, Presentation.MessageBox.DimType.Dim);
             hotel_messgae_box.Show();
             return true;
         }

@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
             // Kept in a field so OnExit removes the same delegate instance it added.
             PowerResuming = new EventHandler<WakeUpEventArgs>(OnPowerResuming);
             Deviced.PowerResuming += PowerResuming;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CFG_S_REBOOTING_MESSAGE, out string rebootMessage);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CloneResult, out string rebootMessage);
             // The saved cache loaded here is applied by the timer after SYSTEM_INFO_READY. A
             // missing cache leaves the list empty, which ends restore mode on the first tick.
             if(!string.IsNullOrWhiteSpace(rebootMessage) && rebootMessage.Equals("OTVRestore"))
@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
         /// </summary>
         private static void RestoreAppLayerCacheFile()
         {
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.CFG_B_AUTO_INITIALIZE_ENABLE, out bool isAutoInitializeEnabled);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.HotelDataReset, out bool isAutoInitializeEnabled);
             if (!isAutoInitializeEnabled)
             {
                 Logger.Info("AutoInitialize Disabled");
@@ -118,14 +118,14 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
                 Logger.Info("No Clone Backup file");
                 return;
             }
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.CFG_B_AUTO_INITIALIZE, out bool isAutoInitialized);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.AutoInitializeDone, out bool isAutoInitialized);
             if (isAutoInitialized)
             {
                 Logger.Info("Already AutoInitializeDone");
                 return;
             }
 
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CFG_S_REBOOTING_MESSAGE, out string rebootMessage);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CloneResult, out string rebootMessage);
             if (!string.IsNullOrWhiteSpace(rebootMessage) && rebootMessage.Equals("OTVRestore"))
             {
                 Logger.Info("Clone Restoring");
@@ -137,7 +137,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
                 Logger.Error("AutoInitialize failed");
                 return;
             }
-            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.CFG_B_AUTO_INITIALIZE, true);
+            ConfigAdapter.GetInstance().SetConfigBool(ConfigAdapter.EBoolKey.AutoInitializeDone, true);
         }
 
         public void OnBPIEvent(BPIEvent e)
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
         /// </summary>
         static private void DeleteUserHistory()
         {
-            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CFG_INT_CHECKIN_FACTORY, out int iCheckInStatus);
+            ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.CheckInStatus, out int iCheckInStatus);
             Logger.Info($"iCheckInStatus  {iCheckInStatus}");
             if (iCheckInStatus != 0)
                 return;
@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
             if (restorelist.Count == 0)
             {
                 // Clearing the reboot message also keeps the next boot out of restore mode.
-                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CFG_S_REBOOTING_MESSAGE, string.Empty);
+                ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CloneResult, string.Empty);
                 isFirstBootAfterRestore = false;
                 return false;
             }
@@ -219,7 +219,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
                     return true;
                 }
             }
-            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CFG_S_REBOOTING_MESSAGE, string.Empty);
+            ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CloneResult, string.Empty);
             isFirstBootAfterRestore = false;
             return false;
         }
@@ -293,11 +293,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
             }
             bool bSuccess = alm.AddComponent(componentId, false);
 
-            EAppsLayerType eLayerType = EAppsLayerType.RECOMMEND;
+            EAppsLayerType eLayerType = EAppsLayerType.Recommend;
             AppsData data = Singleton<AppsRecentManager>.GetInstance().AppsDataById(realComponentId);
             if (data != null)
             {
-                eLayerType = EAppsLayerType.RECENT;
+                eLayerType = EAppsLayerType.Recent;
             }
             else
             {
@@ -310,14 +310,14 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.AppLayer
 
             // A restored app is removed from the recent list. If it came from the recommend list,
             // that list is told to refresh web apps instead.
-            if (eLayerType == EAppsLayerType.RECENT)
+            if (eLayerType == EAppsLayerType.Recent)
             {
                 Singleton<AppsRecentManager>.GetInstance().RecentRemoveItemByStoreId(realComponentId);
 
             }
-            else if (eLayerType == EAppsLayerType.RECOMMEND)
+            else if (eLayerType == EAppsLayerType.Recommend)
             {
-                Singleton<AppsRecommendManager>.GetInstance().NotifiyUpdate(EAppsType.WEBAPPS);
+                Singleton<AppsRecommendManager>.GetInstance().NotifiyUpdate(EAppsType.RecommendDataUpdate);
             }
 
             } 

@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Apps
         /// </summary>
         public override void OnSelected(Element element)
         {
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.CFG_B_SHOW_APP_STORE_ENABLE_DOWNLOADABLE, out bool isUseDownloadable);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.AppsDownloadable, out bool isUseDownloadable);
             if (!isUseDownloadable)
             {
                 Logger.Info("Downloadable is off. App Store is not being launched.", "OnSelected");

@@ -8,7 +8,7 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Hotel.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
-using System.IO;
+using DirectoryInfo = System.IO.DirectoryInfo;
 
 namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
 {
@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
             // under the same condition.
             if (isHotelHomeApp == true)
             {
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         {
             if (isHotelHomeApp == true)
             {
-                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED, this);
+                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
             }
         }
 
@@ -142,11 +142,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED:
+                case ConfigAdapter.EStrKey.AppUnInstall:
                     OnAppUnInstallChange(key, changedValue);
                     break;
                 default:
-                    throw new System.Exception(string.Format("Unknown key:{0}", key));
+                    throw new global::System.Exception(string.Format("Unknown key:{0}", key));
             }
         }
 

@@ -10,11 +10,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.LiveTV
         {
             // Assigns the function-to-app map on construction, so EPG, channel list and schedule
             // manager open these packages from then on.
-            AppPackageName.FunctionList = new System.Collections.Generic.Dictionary<EParamFunction, string>()
+            AppPackageName.FunctionList = new global::System.Collections.Generic.Dictionary<EParamFunction, string>()
             {
                 { EParamFunction.EPG, "org.tizen.epg" },
-                { EParamFunction.CHANNEL_LIST, "org.tizen.ep-hotel-channellist" },
-                { EParamFunction.SCHEDULE_MANAGER, "org.tizen.schedule-manager" }
+                { EParamFunction.ChannelList, "org.tizen.ep-hotel-channellist" },
+                { EParamFunction.SchedManager, "org.tizen.schedule-manager" }
             };
         }
 

@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Setting
         public CompHotelSetting(Component parent, string instanceId) : base(parent, instanceId)
         {
             bool isShowMenuEnabled;
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.CONFIG_KEY_SERVICE_MANUAL, out isShowMenuEnabled);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.HotelMenuDisplay, out isShowMenuEnabled);
 
             // With the service-manual flag off, selecting this entry only marks it selected and
             // reports it. The menu does not open.

@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Setting
         public override void Update()
         {
             string locale;
-            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.CONFIG_KEY_PREF_LOCALE_LANGUAGE, out locale);
+            ConfigAdapter.GetInstance().GetConfigStr(ConfigAdapter.EStrKey.MenuLanguage, out locale);
 
             string localeName;
             LanguageUtil.GetLanguageNameFromLocale(locale, out localeName);

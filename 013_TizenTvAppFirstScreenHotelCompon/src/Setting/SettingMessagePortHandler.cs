@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Setting
         {
             if (this.messagePort == null)
             {
-                throw new System.Exception("Check StopSettingMessagePort");
+                throw new global::System.Exception("Check StopSettingMessagePort");
             }
             
             messagePort.UnregisterOnMessageReceived(OnMessageReceived);

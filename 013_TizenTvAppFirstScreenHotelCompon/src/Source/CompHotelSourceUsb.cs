@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Source
         public static new Component Alloc(Component parent, string instanceId)
         {
             bool isSourceUsbEnabled;
-            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.CONFIG_HOTEL_SOURCE_USB, out isSourceUsbEnabled);
+            ConfigAdapter.GetInstance().GetConfigBool(ConfigAdapter.EBoolKey.UsbEnable, out isSourceUsbEnabled);
 
             if (!isSourceUsbEnabled)
             {

@@ -274,6 +274,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
             UIPlusAppEntryPoint = 74,  // no store entry: the tree names no key for it, so it reads as unset ("")
             TUNER_IMAGE_PATH = 75,  // no store entry: the tree names no key for it, so it reads as unset ("")
             OSP_STR_BUILD_PARTNER = 76,  // no store entry: the tree names no key for it, so it reads as unset ("")
+            CFG_S_APPS_RECENT_HISTORY = 77,  // no store entry: the tree names no key for it, so the hotel's clear of it is refused
 
             // system info keys
         };
