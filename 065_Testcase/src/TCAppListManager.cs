@@ -11,7 +11,7 @@ namespace Testcase
     /// <summary>
     /// TCAppListManager Testcase Class
     /// </summary>
-    public class TCAppListManager
+    public class TCAppListManager : TC
     {
         /// <summary>
         /// Test Component Classes, simple implementation for Test
@@ -237,7 +237,7 @@ namespace Testcase
 
             List<Component> comps = new List<Component>();
             // Only components whose ID matches "22222" are returned, so exactly one is expected.
-            Boolean ret = appListManager.GetComponents("22222", ref comps, false);
+            Boolean ret = appListManager.GetComponents("22222", ref comps);
             DTF.ASSERT("GetComponents", ret);
             DTF.ASSERT("GetComponents", comps.Count == 1);
 

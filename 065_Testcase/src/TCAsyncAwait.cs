@@ -8,7 +8,7 @@ namespace Testcase
     /// <summary>
     /// Uses the shared output list to check the order in which async continuations run.
     /// </summary>
-    class TCAsyncAwait
+    class TCAsyncAwait : TC
     {
         private void Print(string s)
         {

@@ -4,7 +4,7 @@ namespace Testcase
     /// One-shot timer test. TC_Testcase1 starts a 1000 ms timer, TC_Testcase_Sleep waits 1500 ms,
     /// and TC_Testcase2 checks that the handler ran.
     /// </summary>
-    public class TCCSTimer
+    public class TCCSTimer : TC
     {
         /// <summary>
         /// Static so the nested handler can set it; 1 means OnTimer ran at least once.

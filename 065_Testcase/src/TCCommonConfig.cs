@@ -4,7 +4,7 @@ namespace Testcase
     /// Test cases for the config adapter: reading system values, set-then-get round trips, and
     /// change notifications. The class is its own listener for bool, int and string keys.
     /// </summary>
-    public class TCCommonConfig : Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigIntListener, Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigStrListener, Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigBoolListener
+    public class TCCommonConfig : TC, Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigIntListener, Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigStrListener, Tizen.Tv.App.FirstScreen.Common.Wrapper.Config.IConfigBoolListener
     {
         bool answerBool;
         bool answerInt;

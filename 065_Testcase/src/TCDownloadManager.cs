@@ -4,7 +4,7 @@ namespace Testcase
     /// Download cache test. Each step relies on the state the previous one leaves, so the steps
     /// must run in the order they are declared.
     /// </summary>
-    public class TCDownloadManager
+    public class TCDownloadManager : TC
     {
         private readonly string url = "http://images.example/sample/test-image.jpg";
         /// <summary>
@@ -47,7 +47,7 @@ namespace Testcase
         private void TC_CheckImage()
         {
             Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager downloadManager = new Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager();
-            string path = downloadManager.GetPath(url);
+            string path = downloadManager.GetPath(url, false);
 
             Tizen.Tv.App.FirstScreen.Common.Logger.Debug("LOCALPATH:" + path);
 
@@ -62,22 +62,22 @@ namespace Testcase
             Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager downloadManager = new Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager();
             string path = null;
             string prePath = null;
-            path = downloadManager.GetPath(url);
+            path = downloadManager.GetPath(url, false);
             DTF.ASSERT("DownloadManager::RequestImage", !(path.Length == 0));
             DTF.ASSERT("DownloadManager::RequestImage", new System.IO.FileInfo(path).Exists);
 
             downloadManager.IncReferenceCount(url);
-            prePath = path = downloadManager.GetPath(url);
+            prePath = path = downloadManager.GetPath(url, false);
             DTF.ASSERT("DownloadManager::IncreferenceCount", !(path.Length == 0));
             DTF.ASSERT("DownloadManager::IncreferenceCount", new System.IO.FileInfo(path).Exists);
 
             Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager powerManager = new Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager();
             // Deep sleep is set before the decrement, and the file must still exist afterwards, so
             // the image is kept in this state even when the count drops.
-            powerManager.SetPowerState(Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager.State.DeepSleep);
+            powerManager.SetPowerState(Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager.State.Standby);
 
             downloadManager.DecReferenceCount(url, false);
-            path = downloadManager.GetPath(url);
+            path = downloadManager.GetPath(url, false);
             DTF.ASSERT("DownloadManager::DecReferenceCount", !(path.Length == 0));
             // Checks prePath, the path saved before the decrement.
             DTF.ASSERT("DownloadManager::DecReferenceCount", new System.IO.FileInfo(prePath).Exists);
@@ -88,7 +88,7 @@ namespace Testcase
         {
             Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager downloadManager = new Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager();
             // The path read here is not used later.
-            string path = downloadManager.GetPath(url);
+            string path = downloadManager.GetPath(url, false);
             dd = new DownloadDone(); 
             int delay = 3;
 
@@ -105,17 +105,17 @@ namespace Testcase
         {
             Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager powerManager = new Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager();
             // Back to active power, so this test can check that the image is deleted.
-            powerManager.SetPowerState(Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager.State.Active);
+            powerManager.SetPowerState(Tizen.Tv.App.FirstScreen.Common.Manager.PowerManager.State.On);
 
             Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager downloadManager = new Tizen.Tv.App.FirstScreen.Common.Manager.DownloadManager();
-            string path = downloadManager.GetPath(url);
+            string path = downloadManager.GetPath(url, false);
             downloadManager.IncReferenceCount(url);
-            string prePath = path = downloadManager.GetPath(url);
+            string prePath = path = downloadManager.GetPath(url, false);
             DTF.ASSERT("DownloadManager::IncreferenceCount", !(path.Length == 0));
             DTF.ASSERT("DownloadManager::IncreferenceCount", new System.IO.FileInfo(path).Exists);
 
             downloadManager.DecReferenceCount(url, false);
-            path = downloadManager.GetPath(url);
+            path = downloadManager.GetPath(url, false);
             // After the increment and the matching decrement the image is removed: the lookup
             // returns an empty path and the file is gone.
             DTF.ASSERT("DownloadManager::DecReferenceCount", path.Length == 0);

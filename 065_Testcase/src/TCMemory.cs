@@ -9,7 +9,7 @@ using Tizen.Tv.App.FirstScreen.Presentation;
 
 namespace Testcase
 {
-	public class TCMemory
+	public class TCMemory : TC
 	{
 		public static View myView = null;
 		private void Precondition()

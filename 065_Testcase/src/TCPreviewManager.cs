@@ -9,7 +9,7 @@ using Tizen.Tv.App.FirstScreen.Components;
 
 namespace Testcase
 {
-	public class TCPreviewManager
+	public class TCPreviewManager : TC
 	{
 		public int answer = 0;
 		static string url = "http://images.example/20160124_167/sample_JPEG/02-2016-01-23_12.47.08.jpg";
@@ -121,7 +121,7 @@ namespace Testcase
 			Thread.Sleep(3000);
 
 			DownloadManager dm = new DownloadManager();
-			string path = dm.GetPath(url);
+			string path = dm.GetPath(url, false);
 
 			Logger.Debug("LOCAL FILEPATH:" + path);
 			DTF.ASSERT("PreviewManager::DownloadManager", path.Length != 0, "TC_DownloadImage", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/Testcase/Testcase/TCPreviewManager.cs", 126);
@@ -134,7 +134,7 @@ namespace Testcase
 			Thread.Sleep(1000);
 
 			DownloadManager dm = new DownloadManager();
-			local = dm.GetPath(url);
+			local = dm.GetPath(url, false);
 
 			// Depends on TC_DownloadImage having fetched url; the stored path is reused by
 			// TC_CheckReference.

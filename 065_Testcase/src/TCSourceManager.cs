@@ -12,7 +12,7 @@ using System.Threading;
 
 namespace Testcase
 {
-	public class TCSourceManager
+	public class TCSourceManager : TC
     {
 		private SourceManager sm = null;
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Testcase
             sm?.RegisterEventHandler(delegateCurrentSourceEvent);
             // Blocks until the source list can be read; the extra sleep gives events time to
             // settle.
-            sm?.WaitForReady(SourceManager.EReadyForUse.eReady_ForGetCurrentList);
+            sm?.WaitForReady(SourceManager.EReadyForUse.Phase1);
 
             Thread.Sleep(DELAY_FOR_INIT);
 		}
@@ -103,7 +103,7 @@ namespace Testcase
 			foreach (string csfsKey in csfsList)
 			{
 				// Passes only when no listed source is classified EXTERNAL.
-				if (sm.SourceType(csfsKey) == (SourceInfo.CsfsSourceConstants)SourceInfo.CsfsSource.EXTERNAL)
+				if (sm.SourceType(csfsKey) == ESourceType.Undefined)
 				{
 					bSuc = false;
 					break;
@@ -117,7 +117,7 @@ namespace Testcase
 		void TC_GetSourceType_N()
 		{
 			// An unknown key is expected to fall back to EXTERNAL.
-			DTF.ASSERT("[N] SourceManager::GetSourceType", sm.SourceType(NO_VALUE) == (SourceInfo.CsfsSourceConstants)SourceInfo.CsfsSource.EXTERNAL, "TC_GetSourceType_N", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/Testcase/Testcase/TCSourceManager.cs", 115);
+			DTF.ASSERT("[N] SourceManager::GetSourceType", sm.SourceType(NO_VALUE) == ESourceType.Undefined, "TC_GetSourceType_N", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/Testcase/Testcase/TCSourceManager.cs", 115);
 		}
 
 		void TC_IsCurrentSource_N()
@@ -130,11 +130,11 @@ namespace Testcase
 			List<string> list;
 			sm.GetCurrentList(out list);
 
-			SourceInfo.CsfsCategory type = SourceInfo.CsfsCategory.UNKNOWN;
+			ESourceCategory type = ESourceCategory.None;
 			SourceInfo info;
 			// First() throws on an empty list, so at least one source must be present.
 			sm.GetSourceInfo(list.First(), out info);
-			DTF.ASSERT("[P] SourceManager::SourceCategory", (type=sm.SourceCategory(info)) != SourceInfo.CsfsCategory.UNKNOWN, "TC_SourceCategory_P", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/Testcase/Testcase/TCSourceManager.cs", 253);
+			DTF.ASSERT("[P] SourceManager::SourceCategory", (type=sm.SourceCategory(info)) != ESourceCategory.None, "TC_SourceCategory_P", "/home/abuild/rpmbuild/BUILD/com.quavilor.tv.csfs-0.0.1/Testcase/Testcase/TCSourceManager.cs", 253);
 		}
 
 		void TC_SourceCategory_N()

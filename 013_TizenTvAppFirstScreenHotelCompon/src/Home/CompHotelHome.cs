@@ -98,7 +98,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         }
 
         /// <summary>
-        /// Returns false when the lookup throws InvalidOperationException, when the metadata lacks
+        /// Returns false when the lookup throws InvalidOperationException or finds no installed app (the lookup
+        /// answers null for a store id it cannot resolve), when the metadata lacks
         /// the service type key, or when its value is anything other than enterprise.home.
         /// </summary>
         private bool IsEnterpriseHomeService()
@@ -117,7 +118,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
                 }
 
                 checkTime.Check();
-                if (appInfo.Metadata.ContainsKey(SERVICE_TYPE) == true)
+                if (appInfo?.Metadata.ContainsKey(SERVICE_TYPE) == true)
                 {
                     string serviceType = appInfo.Metadata[SERVICE_TYPE];
                     Logger.Debug(string.Format("value:{0}", serviceType));
