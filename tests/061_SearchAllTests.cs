@@ -151,6 +151,30 @@ namespace Tests
             Assert.Contains("I/Seal: launch LaunchHelper.launchApp {\"type\":\"normal\",\"appId\":\"Wx8kT2mQ4r.WeatherNow\"", StandInRun.LastError);
         }
 
+        // A channel result of a programme on air (the voice app's result) in the device's tunable list: Return tunes
+        // it, the program source id's service set through the Seal service and the TV viewer launched.
+        [Fact]
+        public void OpeningAChannelResultOnAirTunesItsService()
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+
+            string log = StandInRun.LastError;
+            int tune = log.IndexOf("I/Seal: tune Tvs.setService {\"serviceId\":\"1002\"}");
+            Assert.True(tune >= 0);
+            Assert.True(log.IndexOf("I/Seal: launch Aul.launchApp {\"appId\":\"org.tizen.tv-viewer\"", tune) > tune);
+        }
+
+        // The voice app's result of one channel (9-1 of device.json, program source 1002), its programme starting
+        // the hours given from now and lasting two hours.
+        static string ChannelResult(int startHours)
+        {
+            DateTime start = DateTime.UtcNow.AddHours(startHours);
+            return "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"channel\",\"domain\":[\"channel\"],\"channel_number\":\"9-1\"," +
+                "\"channel\":{\"channel_name\":\"Nature One\",\"schedule\":{\"start_time\":\"" + start.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) +
+                "\",\"end_time\":\"" + start.AddHours(2).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) + "\"},\"dtv\":true,\"source_id\":\"1002\"}," +
+                "\"program\":{\"title\":\"Wild Rivers\",\"cert_flag\":\"Yes\",\"poster\":null},\"umd_program\":null,\"umd_channel\":null}]}}";
+        }
+
         const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
                 "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
                 "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +

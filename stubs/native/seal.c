@@ -474,6 +474,48 @@ static char *handle(const char *module, const char *func, const char *params)
             ANSWER_BOOL(1);
         return NULL;
     }
+    if (IS("Ontv", "getTCServiceIdByProgramSourceID")) {
+        /* The program source id's channel in the tunable list ("seal" Ontv.getTunableChannelList), and the service id
+           of the device.json channel with its number: {"TCServiceId":…}; none answers null. */
+        char *input = member_or(params, "input", "{}"), *source = member_or(input, "program source id", "");
+        char *seal = dj_raw("seal"), *list = seal ? member(seal, "Ontv.getTunableChannelList") : NULL;
+        char *array = list ? dj_member_raw(list, "channel_array") : NULL, *channels = dj_raw("channels");
+        char *major = NULL, *minor = NULL;
+        for (const char *p = array ? dj_ws(array) + 1 : ""; *(p = dj_ws(p)) == '{' && !major;) {
+            int kind;
+            char *str = NULL, *item;
+            double num;
+            const char *end = dj_value(p, &kind, &str, &num);
+            item = strndup(p, end - p);
+            char *id = member(item, "str_program_source_id");
+            if (id && !strcmp(id, source))
+                major = member(item, "str_major"), minor = member(item, "str_minor");
+            free(id), free(item), free(str);
+            p = dj_ws(end);
+            p += *p == ',';
+        }
+        for (const char *p = channels && major ? dj_ws(channels) + 1 : ""; *(p = dj_ws(p)) == '{' && !b.s;) {
+            int kind;
+            char *str = NULL, *item;
+            double num;
+            const char *end = dj_value(p, &kind, &str, &num);
+            item = strndup(p, end - p);
+            char *ch_major = member(item, "ChMajor"), *ch_minor = member(item, "ChMinor"), *service = member(item, "ServiceID");
+            if (ch_major && ch_minor && service && atoi(ch_major) == atoi(major) && atoi(ch_minor) == atoi(minor ? minor : "0")) {
+                struct buf answer = {0};
+                put(&answer, "{\"TCServiceId\":");
+                put_str(&answer, service);
+                put(&answer, "}");
+                put_str(&b, answer.s);
+                free(answer.s);
+            }
+            free(ch_major), free(ch_minor), free(service), free(item), free(str);
+            p = dj_ws(end);
+            p += *p == ',';
+        }
+        free(input), free(source), free(seal), free(list), free(array), free(channels), free(major), free(minor);
+        return b.s;
+    }
     if (IS("Notification", "remindMe")) {
         log_line("reminder", module, func, params);
         ANSWER_BOOL(1);
