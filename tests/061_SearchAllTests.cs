@@ -151,6 +151,35 @@ namespace Tests
             Assert.Contains("I/Seal: launch LaunchHelper.launchApp {\"type\":\"normal\",\"appId\":\"Wx8kT2mQ4r.WeatherNow\"", StandInRun.LastError);
         }
 
+        // A web result opens the browser at its address.
+        [Fact]
+        public void OpeningAWebResultLaunchesTheBrowserAtItsAddress()
+        {
+            string web = "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"web\",\"domain\":[\"web\"],\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}}";
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=quiz", "data=" + web);
+
+            Assert.Contains("I/Seal: launch Aul.launchAppEx {\"appId\":\"org.tizen.browser\",\"data\":{\"__APP_SVC_URI__\":\"http://quiz.example.org\"", StandInRun.LastError);
+        }
+
+        // The detail pages are other apps' assemblies, not on this device: an app that is not installed goes to the
+        // store's detail (CommonStore.dll) and a movie to the UB detail (CommonDetail.dll); each load finds no file and
+        // nothing is launched.
+        [Theory]
+        [InlineData("{\"type\":\"app\",\"domain\":[\"app\"],\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}",
+            "CommonStore.dll, is not exists", "storeDetailAssembly == null")]
+        [InlineData("{\"type\":\"umd_movie\",\"domain\":[\"umd_movie\"],\"umd_program\":{\"id\":\"mv1\",\"title\":\"Quiz Night\",\"season_number\":0,\"genres\":[{\"name\":\"Drama\"}],\"rating\":\"PG\",\"poster\":null}}",
+            "CommonDetail.dll, is not exists", "launch ub detail result:False")]
+        public void OpeningAResultWithADetailPageRunsToTheDetailsAbsence(string item, string notFound, string handled)
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=quiz",
+                "data={\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[" + item + "]}}");
+
+            string log = StandInRun.LastError;
+            Assert.Contains(notFound, log);
+            Assert.True(log.IndexOf(handled) > log.IndexOf(notFound));
+            Assert.DoesNotContain("I/Seal: launch", log);
+        }
+
         // A channel result of a programme on air (the voice app's result) in the device's tunable list: Return tunes
         // it, the program source id's service set through the Seal service and the TV viewer launched.
         [Fact]
