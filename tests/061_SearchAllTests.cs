@@ -193,6 +193,43 @@ namespace Tests
             Assert.True(log.IndexOf("I/Seal: launch Aul.launchApp {\"appId\":\"org.tizen.tv-viewer\"", tune) > tune);
         }
 
+        // An opened result is reported to the home screen's port: FirstScreen's search tile, running, shows it under
+        // "Recent Searches", and opening it there hands its keyword back to the search.
+        [Fact]
+        public void OpenedResultShowsInTheRunningFirstScreensRecentSearches()
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N")), device = Path.GetTempFileName();
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["vconf"]["db/first_screen/type"] = "com.quavilor.tv.csfs";
+            File.WriteAllText(device, state.ToJsonString());
+            StandInRun.Environment["TV_MESSAGE_PORTS"] = ports;
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
+            try
+            {
+                string output = FirstScreenRun.Run(CompSourceTests.DeviceState(
+                    @", { ""id"": ""com.quavilor.tv.searchall"", ""package"": ""com.quavilor.tv.searchall"", ""label"": ""Search"" }", ""),
+                    CompSourceTests.HandOff, "", () =>
+                    {
+                        for (int i = 0; i < 600 && !File.Exists(Path.Combine(ports, "com.quavilor.tv.csfs/firstscreenPort.untrusted/listening")); i++)
+                            System.Threading.Thread.Sleep(100);
+                        Run("wait 2500\nkey Return\nwait 1500\nexit\n", device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+                        return CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 300\nkey Up\nwait 500\ndump\nkey Return\nwait 500\n";
+                    });
+
+                Assert.Contains("TextLabel text=\"Recent Searches\"", output);
+                Assert.Contains("FSTextLabel text=\"Wild Rivers\"", output);
+                Assert.Matches("launch app=com.quavilor.tv.searchall .*keywords=rivers .*enter_point=firstscreen_recent", StandInRun.LastError);
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_MESSAGE_PORTS");
+                StandInRun.Environment.Remove("TV_APP_ID");
+                File.Delete(device);
+                if (Directory.Exists(ports))
+                    Directory.Delete(ports, true);
+            }
+        }
+
         // The voice app's result of one channel (9-1 of device.json, program source 1002), its programme starting
         // the hours given from now and lasting two hours.
         static string ChannelResult(int startHours)

@@ -37,7 +37,10 @@ namespace Tests
         }
 
         /// <summary>Runs the smart-hub key's request, then the commands and exit; returns the dumps.</summary>
-        public static string Run(string deviceState, string handOff, string commands)
+        public static string Run(string deviceState, string handOff, string commands) => Run(deviceState, handOff, commands, () => "");
+
+        /// <summary>As above; then (asked for once the commands are written) gives the commands that follow them.</summary>
+        public static string Run(string deviceState, string handOff, string commands, Func<string> then)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string device = Path.GetTempFileName();
@@ -59,7 +62,7 @@ namespace Tests
                 File.WriteAllText(HandOff, handOff);
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
-                return StandInRun.Run(Program, Start + commands + "exit\n", device);
+                return StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then, () => "exit\n" }, device, new string[0]);
             }
             finally
             {

@@ -19,7 +19,12 @@ namespace Tests
         }
 
         /// <summary>Runs program (a path below the repository) with the commands on standard input; returns standard output.</summary>
-        public static string Run(string program, string commands, string deviceJson = null, params string[] args)
+        public static string Run(string program, string commands, string deviceJson = null, params string[] args) =>
+            Run(program, new Func<string>[] { () => commands }, deviceJson, args);
+
+        /// <summary>As above, the commands written in parts: each part is asked for once the one before is written (it may
+        /// first wait for the program, or run another beside it).</summary>
+        public static string Run(string program, Func<string>[] parts, string deviceJson, string[] args)
         {
             string dll = Path.Combine(RepoRoot, program);
             var start = new ProcessStartInfo("dotnet")
@@ -40,9 +45,14 @@ namespace Tests
             using (var process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();
-                process.StandardInput.Write(commands);
+                var dumps = process.StandardOutput.ReadToEndAsync();
+                foreach (var part in parts)
+                {
+                    process.StandardInput.Write(part());
+                    process.StandardInput.Flush();
+                }
                 process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
+                string output = dumps.Result;
                 if (!process.WaitForExit(120000))
                     process.Kill();
                 LastError = error.Result;
