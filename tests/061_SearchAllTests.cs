@@ -230,15 +230,60 @@ namespace Tests
             }
         }
 
+        // A programme that has not started is not tuned: its reminder goes to the Seal service's notification module,
+        // with the channel's service to tune when it starts.
+        [Fact]
+        public void OpeningAProgrammeNotStartedSetsItsReminder()
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(1));
+
+            string log = StandInRun.LastError;
+            string reminder = log.Substring(log.IndexOf("I/Seal: reminder Notification.remindMe ")).Split('\n')[0];
+            Assert.Contains("\\\"title\\\":\\\"Wild Rivers\\\"", reminder);
+            Assert.Contains("\\\"tuneActionData\\\":{\\\"tuneType\\\":\\\"RF\\\",\\\"id\\\":\\\"1002\\\"", reminder);
+            Assert.DoesNotContain("I/Seal: tune", log);
+        }
+
+        // With the programme rating lock on, an adult result asks for the PIN first: a wrong PIN is refused (the popup
+        // stays, nothing is tuned), the PIN of db/menu/system/change_pin unlocks it and Return then tunes it.
+        [Fact]
+        public void RatingLockAsksForThePinBeforeAnAdultResultOpens()
+        {
+            string device = Path.GetTempFileName();
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["vconf"]["db/menu/broadcasting/program-rating-lock"] = true;
+            state["vconf"]["db/menu/system/change_pin"] = "1234";
+            File.WriteAllText(device, state.ToJsonString());
+            try
+            {
+                string output = Run("wait 2500\nkey Return\nwait 1000\nkey 1\nkey 2\nkey 3\nkey 5\nwait 1000\ndump\n" +
+                    "key 1\nkey 2\nkey 3\nkey 4\nwait 1500\ndump\nkey Return\nwait 1500\nexit\n",
+                    device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1, "No"));
+
+                string[] dumps = output.Split("Layer name=\"RootLayer\"");
+                Assert.Contains("PinPopup name=\"PinPopup\"", dumps[1]);
+                Assert.Contains("text=\"Incorrect PIN. Try again.\"", dumps[1]);
+                Assert.DoesNotContain("PinPopup", dumps[2]);
+                string log = StandInRun.LastError;
+                int unlocked = log.IndexOf("AreInputtedPinsCorrect: True");
+                Assert.True(unlocked > 0);
+                Assert.True(log.IndexOf("I/Seal: tune Tvs.setService {\"serviceId\":\"1002\"}") > unlocked);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
         // The voice app's result of one channel (9-1 of device.json, program source 1002), its programme starting
-        // the hours given from now and lasting two hours.
-        static string ChannelResult(int startHours)
+        // the hours given from now and lasting two hours; a certificate other than "Yes" makes it adult.
+        static string ChannelResult(int startHours, string cert = "Yes")
         {
             DateTime start = DateTime.UtcNow.AddHours(startHours);
             return "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"channel\",\"domain\":[\"channel\"],\"channel_number\":\"9-1\"," +
                 "\"channel\":{\"channel_name\":\"Nature One\",\"schedule\":{\"start_time\":\"" + start.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) +
                 "\",\"end_time\":\"" + start.AddHours(2).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) + "\"},\"dtv\":true,\"source_id\":\"1002\"}," +
-                "\"program\":{\"title\":\"Wild Rivers\",\"cert_flag\":\"Yes\",\"poster\":null},\"umd_program\":null,\"umd_channel\":null}]}}";
+                "\"program\":{\"id\":\"prog-2\",\"title\":\"Wild Rivers\",\"cert_flag\":\"" + cert + "\",\"poster\":null},\"umd_program\":null,\"umd_channel\":null}]}}";
         }
 
         const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +

@@ -1253,7 +1253,8 @@ namespace Tizen.TV.Service.CommonSearch
                     ["msgType"] = "pippopup",
                     ["msgTitle"] = TextResources.Resources.COM_SID_UNLOCK_M_UNLOCK,
                     ["msgContent"] = TextResources.Resources.COM_TV_SID_ENTER_PIN_DISPLAY_CONTENT_THUMBNAINLS,
-                    ["msgBtn1"] = TextResources.Resources.COM_TV_SID_CANCEL
+                    ["msgBtn1"] = TextResources.Resources.COM_TV_SID_CANCEL,
+                    ["msgBtn2"] = ""
                 };
                 PopupManager.Instance.CreatePopup(data);
             }

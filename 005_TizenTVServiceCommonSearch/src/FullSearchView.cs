@@ -522,7 +522,7 @@ namespace Tizen.TV.Service.CommonSearch
                 case LinearView.ListEventType.ItemRangeCountReached:
                     break;
 
-                case LinearView.ListEventType.ItemFocusIn:
+                case LinearView.ListEventType.ItemFocusInStart:
                     SearchLogger.Log("-----ItemFocusInStart GroupIndex[" + e.param[0] + "], ItemIndex[" + e.param[1] + "]");
 
                     itemToIndex = e.param[1];
@@ -1177,7 +1177,8 @@ namespace Tizen.TV.Service.CommonSearch
                     ["msgType"] = "pippopup",
                     ["msgTitle"] = TextResources.Resources.COM_SID_UNLOCK_M_UNLOCK,
                     ["msgContent"] = TextResources.Resources.COM_TV_SID_ENTER_PIN_DISPLAY_CONTENT_THUMBNAINLS,
-                    ["msgBtn1"] = TextResources.Resources.COM_TV_SID_CANCEL
+                    ["msgBtn1"] = TextResources.Resources.COM_TV_SID_CANCEL,
+                    ["msgBtn2"] = ""
                 };
                 PopupManager.Instance.CreatePopup(popupContent);
                 
