@@ -1074,6 +1074,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.TV_to_Mobile, "db/coba/tv_to_mobile");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.UninstallVisible, "db/coba/uninstall_visible");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.WinesType, "db/coba/wines_type");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
@@ -1204,6 +1205,9 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE, "memory/coba/wall_state");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE_REQUEST, "memory/coba/wall_state_request");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ORDERED_CHANNELS, "db/coba/ordered_channels");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.AppLaunchTagKey, "db/coba/app_launch_tag");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ConfigImageFolderCh, "db/coba/config_image_folder_ch");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.TP_COUNTRY_CODE_CURRENT, "db/coba/tp_country_code_current");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

@@ -496,6 +496,8 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
+            WinesType,
+            VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
 
             CommonKeyEnd = 2000,
 
@@ -785,6 +787,9 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
+            AppLaunchTagKey,
+            ConfigImageFolderCh,
+            TP_COUNTRY_CODE_CURRENT,
             CommonKeyEnd = 2000,
             
             //Only SystemInfo

@@ -113,6 +113,14 @@ namespace Tizen.TV.Service.CoBA.Common
                 func(state);
             }, obj);
         }
+        /// <summary>
+        /// A callback sent with no object (it receives null), as the live TV tiles send their reloads.
+        /// </summary>
+        static public void Send(FunctionCallback<Object> callback)
+        {
+            Send<Object>(callback);
+        }
+
         static public void Send<T>(FunctionCallback<T> callback, T obj = default, Priority priority = Priority.Low,
                                [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {

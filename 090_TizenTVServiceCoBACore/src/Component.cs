@@ -44,7 +44,8 @@ namespace Tizen.TV.Service.CoBA.Core
         public enum Status
         {
             Normal,
-            WaitingForUserResponse
+            WaitingForUserResponse,
+            MOVABLE
         }
         public Status status = Status.Normal;
 

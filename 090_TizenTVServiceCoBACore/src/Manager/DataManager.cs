@@ -40,6 +40,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// MbrChanged is its own bit, so it can be set next to Mbr without changing it.
         /// </summary>
         MbrChanged = 0x10,           /// @brief 0001 0000
+        NEED_SHOW_ORIGINAL_ICON = 0x20,     /// @brief 0010 0000: the live TV tile keeps the source's original icon
     }
 
     /// <summary>

@@ -27,5 +27,9 @@ namespace Tizen.TV.System.Config
         ISDB_TB_PY,
         ISDB_TB_PE,
         ISDB_TT_TW,
+        // CoBA's live TV tile's data-service countries; the tree holds no number for them.
+        DVB_Australia,
+        DVB_NewZealand,
+        DVB_Norway,
     }
 }

@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 foreach (var iter in chList)
                 {
                     /// Filters invalid channel
-                    if (comp.Param.SourceType == SourceType.LIVE)
+                    if (comp.Param.SourceType == SourceType.TV)
                     {
                         var service = Singleton<TVServiceManager>.GetInstance().GetServiceData(iter.ServiceID);
                         if (service == null)
@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                         if (channelList.Count >= TV_MAX_CHANNEL_BAR_COUNT)
                             break;
                         // Data services are left out of the default fill.
-                        if (service.GetChannelType() != TVSerivce.Types.ChannelType.DATA)
+                        if (service.GetChannelType() != TVSerivce.Types.ChannelType.Virtual)
                             AddToChannelList(ref channelList, ParamDefChType.Default, service.GetMajor(), service.GetMinor(), service.GetServiceId().ToString());
                     }
                 }

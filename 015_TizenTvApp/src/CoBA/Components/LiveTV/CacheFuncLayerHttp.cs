@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.System.Neo.Platform;
 using Tizen.TV.System.Mbr;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.System.Neo.Platform;
 using Tizen.TV.System.Mbr;
 using Tizen.TV.System.Config;
 
@@ -86,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             }
             else if (component.Param.Source == ParamSource.COMP)
             {
-                mbrMap = Singleton<MbrManager>.GetInstance().GetSTBSupportedKeyMap(SourceType.COMPONENT1);
+                mbrMap = Singleton<MbrManager>.GetInstance().GetSTBSupportedKeyMap(SourceType.COMP1);
             }
             else if (component.Param.Source == ParamSource.HDMI)
             {
@@ -102,16 +101,16 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             int digitalCountry;
             // The return value of the config read is ignored, so a failed read leaves whatever
             // value the out parameter received.
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SYSINFO_COUNTRY, out digitalCountry);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Country, out digitalCountry);
             SystemInfoCountryE eSystemInfoCountry = (SystemInfoCountryE)digitalCountry;
 
             int dtvType;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TUNER_DTVMODE, out dtvType);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DtvType, out dtvType);
             SystemInfoDtvTypeE eDtvType = (SystemInfoDtvTypeE)dtvType;
 
             // Country is tested before DTV type, so the US and Korea win even when the DTV mode is
             // EU.
-            if (eSystemInfoCountry == SystemInfoCountryE.US)
+            if (eSystemInfoCountry == SystemInfoCountryE.Us)
             {
                 foreach (MbrKeyIndex kIndex in supportedKeyListForUS)
                 {
@@ -122,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     }
                 }
             }
-            else if (eSystemInfoCountry == SystemInfoCountryE.KOR)
+            else if (eSystemInfoCountry == SystemInfoCountryE.Kr)
             {
                 foreach (MbrKeyIndex kIndex in supportedKeyListForKOR)
                 {

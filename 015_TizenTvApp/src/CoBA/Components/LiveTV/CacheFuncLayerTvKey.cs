@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 				listItems.Add(Component.ComponentID("s/livetv.func.tv_key", string.Format("{0}.{1}", m_component.InstanceID, ParamFunction.Home)));
 			}
 
-			if (Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.TVKeyApp.EPG)) {
+			if (Singleton<TVKeyManager>.GetInstance().CheckTVKeyAppSupport(TVKeyManager.TVKeyApp.Guide)) {
 				listItems.Add(Component.ComponentID("s/livetv.func.tv_key", string.Format("{0}.{1}", m_component.InstanceID, ParamFunction.EPG)));
 			} else {
 				LiveTVUtil.AddEPGFunction(c.Param, ref listItems);

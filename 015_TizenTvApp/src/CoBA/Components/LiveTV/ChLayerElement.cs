@@ -1,8 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
     using Tizen.TV.Service.CoBA.BPI;
-    using Tizen.TV.Service.CoBA.BPI.LayerPopup;
-    using Tizen.TV.Service.CoBA.BPI.Timer;
     using Tizen.TV.Service.CoBA.Core;
 
     /// <summary>

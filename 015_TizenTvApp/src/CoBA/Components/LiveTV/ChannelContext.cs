@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Service.CoBA.Core.PossiblePlay;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {

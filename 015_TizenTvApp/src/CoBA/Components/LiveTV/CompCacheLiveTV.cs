@@ -161,7 +161,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             if (FSSystemProperty.IsTizenLite)
             {
                 bool isSupportMBR = false;
-                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.LG_STYLE_MBR, out isSupportMBR);
+                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.MbrSupport, out isSupportMBR);
                 if (!isSupportMBR)
                 {
                     return false;

@@ -5,10 +5,8 @@ using TVSerivce = Tizen.TV.Broadcast.TVService;
 using ContextAware = Tizen.TV.ContextAware;
 
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Unit;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.TV.Service.CoBA.Core.Builder;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
@@ -172,7 +170,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
            UpdateItem();
 
             ///reload children about changed service
-            FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Normal);
+            FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Low);
         }
 
         public void OnContextAwareEvent(ContextAware.ContextAwareEventType eventType)
@@ -184,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 CurrentElement.Update();
                 UpdateItem();
 
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Normal);
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Low);
             }
         }
 
@@ -195,7 +193,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             SourceType source;
             SourceManager.GetInstance().GetProviderSourceType(out source);
             /// Provider updates Default channel list when ServiceList is changed or fist launch CA app.
-            if ((int)eventArgs.EventName == (int)SLiveManager.EventName.FirstMSO)
+            if ((int)eventArgs.EventName == (int)Tizen.TV.Broadcast.Hybridcast.HybridcastEvent.LiveUpdateComplete)
             {
                 // UpdateAll is used here because the provider's default list itself may have
                 // changed.
@@ -207,7 +205,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 CurrentElement.Update();
                 UpdateItem();
 
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Normal);
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Low);
             }
         }
 
@@ -220,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 CurrentElement.Update();
                 UpdateItem();
 
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Normal);
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null), FSEventManager.Priority.Low);
             }
         }
 
@@ -267,9 +265,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 // The title follows the current disclaimer state, matching the way GetItems chose
                 // most-watched or recent.
                 if (Disclaimer.GetInstance().IsDisclaimerAgreeViewing())
-                    chElement.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.TextType.MOSTWATCHED_TITLE);
+                    chElement.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.TextType.MostWatched);
                 else
-                    chElement.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.TextType.RECENTCH_TITLE);
+                    chElement.TitleText = ResourcePreviewLayer.Text(ResourcePreviewLayer.TextType.Recent);
             }
 
             FSLogger.Debug("Current Title Text: [" + ID + "] -> '" + chElement.TitleText + "'");

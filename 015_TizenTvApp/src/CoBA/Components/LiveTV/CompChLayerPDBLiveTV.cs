@@ -1,10 +1,8 @@
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.CI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.ResourceLib;
 
 using FSEvent = Tizen.TV.Service.CoBA.Common.FSEventManager;
 namespace Tizen.Tv.App.CoBA.Components.LiveTV

@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
@@ -132,9 +133,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
                 switch (serviceData.GetChannelType())
                 {
-                    case ChannelType.IsdbTSg:
-                    case ChannelType.J83BTSg:
-                    case ChannelType.Dmb:
+                    case ChannelType.DTV:
+                    case ChannelType.CDTV:
+                    case ChannelType.SDTV:
                         // The flag is only ever set to true, never cleared, even if a later lookup
                         // returns another channel type.
                         isDigitalRFChannel = true;
@@ -148,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             SLiveManager slive = Singleton<SLiveManager>.GetInstance();
             // MSO channels look up their logo by service ID, all others by "major-minor", e.g.
             // "7-2". The returned download ID matches the later logo event.
-            if (Param.SourceType == SourceType.SVC_MSO)
+            if (Param.SourceType == SourceType.TV)
             {
                 slive.RequestMsoChannelLogo(Param.SourceType, Param.ServiceID, out logoPath, out logoDownloadID);
             }
@@ -174,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             switch (eventArgs.EventName)
             {
-                case SLiveEvents.SvcTkt_Event_MsoChannelLogo:
+                case Tizen.TV.Broadcast.Hybridcast.HybridcastEvent.ThumbnailDownloadComplete:
                     // Logo events for other tiles' downloads are ignored by comparing download
                     // IDs.
                     if (logoDownloadID == eventArgs.param1)
@@ -186,7 +187,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                         UpdateItem();
                     }
                     break;
-                case SLiveEvents.LiveTV_Event_PrimaryLineupUpdated: // reload channel logo
+                case Tizen.TV.Broadcast.Hybridcast.HybridcastEvent.LiveUpdateComplete: // reload channel logo
                     // This only re-requests the logo; the tile is redrawn when the matching logo
                     // event arrives.
                     TryToGetLogoPath();

@@ -37,8 +37,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 			// Runs for every source; for TVPlus the delegate is still null here.
 			SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
 			delegateSourceListChangedEvent = null;
-			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.HDP_EPG_ACTIVE_APP_ID, this);
-			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.HDP_EPG_INSTALLED_APP_IDS, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
 		}
 
         public override void SetID(string instanceID) {
@@ -56,8 +56,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 					SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent);
 					break;
 				case ParamSource.TVPlus:
-					FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.HDP_EPG_ACTIVE_APP_ID, this);
-					FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.HDP_EPG_INSTALLED_APP_IDS, this);
+					FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+					FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
 					break;
 			}
 
@@ -105,8 +105,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 		public void OnChange(FSConfigAdapter.StrKey key, string changedValue)
 		{
 			switch (key) {
-				case FSConfigAdapter.StrKey.HDP_EPG_ACTIVE_APP_ID:
-				case FSConfigAdapter.StrKey.HDP_EPG_INSTALLED_APP_IDS:
+				case FSConfigAdapter.StrKey.AppInstall:
+				case FSConfigAdapter.StrKey.AppUnInstall:
 					// Only a change whose value equals this app id triggers a reload; other ids
 					// are ignored.
 					if ("3201608010239" == changedValue) {

@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             string mvpd;
             // The MVPD config picks the provider path. Any unlisted value, including none at all,
             // ends the action with no request.
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MVPD, out mvpd);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.IpControl, out mvpd);
 
             switch (mvpd)
             {

@@ -5,7 +5,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 
-using RES_LiveTV = Tizen.TV.Service.CoBA.Resource.LiveTV;
 
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV {

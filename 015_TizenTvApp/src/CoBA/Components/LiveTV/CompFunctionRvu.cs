@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System.Mbr;
 
-using RES_LiveTV = Tizen.TV.Service.CoBA.Resource.LiveTV;
 
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV {

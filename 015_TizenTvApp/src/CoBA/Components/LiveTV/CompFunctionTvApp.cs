@@ -84,13 +84,13 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV {
             if (Param.Source == ParamSource.TVPlus) {
                 switch (Param.Function) {
                     case ParamFunction.EPG:
-                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.KEY_ACN3, "eden-epg");
+                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.AppLaunchTagKey, "eden-epg");
                         break;
                     case ParamFunction.ChannelList:
-                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.KEY_ACN3, "eden-chlist");
+                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.AppLaunchTagKey, "eden-chlist");
                         break;
                     case ParamFunction.MyTVPlus:
-                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.KEY_ACN3, "eden-mytvplus");
+                        FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.AppLaunchTagKey, "eden-mytvplus");
                         break;
                 }
             }
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV {
                 }
             } else {
                 String tvviewerStatus;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.KEY_ACN10, out tvviewerStatus);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TvviewerStatus, out tvviewerStatus);
                 FSLogger.Info("Current tvviewerStatus " + tvviewerStatus);
 
                 // On the same source, a paused viewer is relaunched for Home and the channel list
@@ -196,7 +196,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV {
             try {
                 // When the virtual key was never created, nothing is sent, and the log line
                 // reports that with false.
-                virtualKey?.Send(KeyCode.KeyApps, ActionType.Click);
+                virtualKey?.Send(KeyCode.KeyApps, Tizen.TV.Application.Window.ActionType.ActionTypeQuickTap);
                 FSLogger.Error(String.Format("SendDataServiceListKey Done, virtualKey {0}", virtualKey != null));
             } catch (Exception e) {
                 FSLogger.Error("Can't send virtual key " + e.Message);

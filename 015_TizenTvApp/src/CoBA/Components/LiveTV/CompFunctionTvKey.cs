@@ -1,6 +1,5 @@
 using System;
 
-using Tizen.System;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
@@ -73,7 +72,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV {
                     break;
 
                 case ParamFunction.EPG:
-                    TVKeyManager.GetInstance().LaunchTVKeyApplication(TVKeyManager.TVKeyApp.EPG);
+                    TVKeyManager.GetInstance().LaunchTVKeyApplication(TVKeyManager.TVKeyApp.Guide);
                     break;
 
                 case ParamFunction.ChannelList:

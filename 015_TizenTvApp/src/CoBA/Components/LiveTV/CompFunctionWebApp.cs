@@ -23,8 +23,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             SetID(InstanceID);
             // Both keys are watched: one reports an install, the other a removal, and OnChange
             // compares each value with storeID.
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.TVPlusStoreID, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.TVPlusRemoveStoreID, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
         }
 
         ~CompFunctionWebApp()
@@ -37,8 +37,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             base.OnExit();
             // Must be unregistered here, or the config adapter keeps calling a component that has
             // already exited.
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.TVPlusStoreID, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.TVPlusRemoveStoreID, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
         }
 
         public override void SetID(string instanceID)
@@ -108,7 +108,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             if (Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(storeID) == null)
             {
                 FSLogger.Error("Webapp " + storeID + " is NOT Installed.");
-                BPIFactory.GetInstance().ShowToastPopup(new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.TextType.FunctionNotSupportedMessage)));
+                BPIFactory.GetInstance().ShowToastPopup(new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.TextType.COM_SID_NOT_AVAILABLE)));
                 return;
             }
 
@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             switch (key)
             {
-                case FSConfigAdapter.StrKey.TVPlusStoreID:
+                case FSConfigAdapter.StrKey.AppInstall:
                     if (storeID == changedValue)
                     {
                         FSLogger.Error(storeID + " app is installed");
@@ -137,7 +137,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     }
                     break;
 
-                case FSConfigAdapter.StrKey.TVPlusRemoveStoreID:
+                case FSConfigAdapter.StrKey.AppUnInstall:
                     if (storeID == changedValue)
                     {
                         FSLogger.Error(storeID + " app is uninstalled");

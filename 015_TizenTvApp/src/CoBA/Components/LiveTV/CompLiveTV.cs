@@ -7,16 +7,13 @@ using Tizen;
 using Tizen.TV;
 
 using Tizen.Applications;
-using Tizen.System;
 
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.Util;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.Mbr;
 
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast;
@@ -127,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             Singleton<TVServiceManager>.GetInstance().RegisterTvsSignalHandler(this);
             Singleton<MbrManager>.GetInstance().RegisterEventHandler(this);
 
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.STR_SETTING_DEVICE_DISCLAIMER_DEFAULT, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.SelectedMvpd, this);
             Singleton<Disclaimer>.GetInstance().RegisterEventHandler(this);
             // The TV key status matters only to antenna tiles. UnsetEventHandlers repeats this
             // condition, so Param.Source must not change between the two calls.
@@ -140,8 +137,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             // into play.
             if (Param.Source == ParamSource.TVPlus)
             {
-                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.STR_COBA_APP_ID, this);
-                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.STR_COBA_VOICE_APP, this);
+                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
             }
         }
 
@@ -162,7 +159,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             Singleton<TVServiceManager>.GetInstance().UnregisterTvsSignalHandler(this);
             Singleton<MbrManager>.GetInstance().UnregisterEventHandler(this);
 
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.STR_SETTING_DEVICE_DISCLAIMER_DEFAULT, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.SelectedMvpd, this);
             Singleton<Disclaimer>.GetInstance().UnregisterEventHandler(this);
             if (Param.Source == ParamSource.RF)
             {
@@ -171,8 +168,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             if (Param.Source == ParamSource.TVPlus)
             {
-                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.STR_COBA_APP_ID, this);
-                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.STR_COBA_VOICE_APP, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppInstall, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.AppUnInstall, this);
             }
         }
 
@@ -196,8 +193,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             string PreviousPreviewDBAppID = PreviewDBAppID;
 
             SourceManager.GetInstance().GetProviderSourceType(out var sourceType);
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.STR_SYS_SERVICECONNECTIONTYPE, out var ipControlSetting);
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.STR_SETTING_DEVICE_DISCLAIMER_DEFAULT, out var mvpdSetting);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.IpControl, out var ipControlSetting);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.SelectedMvpd, out var mvpdSetting);
             bool defaultDisclaimer = Singleton<Disclaimer>.GetInstance().IsDisclaimerAgreeDefault();
 
             FSLogger.Info(String.Format("<<<< Detecting Binded Service to {0}.{1} >>>> [MSO Source] {2}, [selected_mvpd] {3} [ipControl] {4} [defaultDisclaimer] {5}", Param.Source, Param.HdmiPort, sourceType, mvpdSetting, ipControlSetting, defaultDisclaimer));
@@ -251,7 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     // Outside the US the TVPlus key stays null and the tile relies on the "tvplus"
                     // listener registered in SetID. In the US the installed web app with this
                     // store id, if present, supplies the key as its package id.
-                    if (LiveTVUtil.GetDigitalCountryCode() == CountryCode._1_US) 
+                    if (LiveTVUtil.GetDigitalCountryCode() == (int)Tizen.TV.System.Config.SystemInfoCountryE.Us) 
                     {
                         PreviewDBAppID = "";
                         ApplicationInfo instApp = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId("3201608010239");
@@ -406,7 +403,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             if (Param.Source == ParamSource.TVPlus)
             {
                 // This marks the TVPlus launch as coming from the launcher.
-                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.STR_COBA_TEMP_APPID, "eden-launcher");
+                FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.AppLaunchTagKey, "eden-launcher");
             }
             KPIManager.SendSelect(this);
         }
@@ -477,7 +474,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             FSLogger.Debug(string.Format("[{0}] {1} {2} {3}", InstanceID, eventArgs.EventType, eventArgs.Source, eventArgs.OldSource));
 
             // Only activation and clearing of MBR cause a reload; other MBR events are ignored.
-            if (eventArgs.EventType == MbrStateEvent.MbrStateEvent_Active || eventArgs.EventType == MbrStateEvent.MbrStateEvent_Clear)
+            if (eventArgs.EventType == MbrStateEvent.ADD || eventArgs.EventType == MbrStateEvent.DELETE)
             {
                 FSEventManager.Send(OnReloadLayers);
             }
@@ -516,11 +513,11 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             FSLogger.Debug("OnChange : " + changedValue);
             switch (key)
             {
-                case FSConfigAdapter.StrKey.STR_SETTING_DEVICE_DISCLAIMER_DEFAULT:
+                case FSConfigAdapter.StrKey.SelectedMvpd:
                     FSEventManager.Send(OnReloadLayers);
                     break;
-                case FSConfigAdapter.StrKey.STR_COBA_APP_ID:
-                case FSConfigAdapter.StrKey.STR_COBA_VOICE_APP:
+                case FSConfigAdapter.StrKey.AppInstall:
+                case FSConfigAdapter.StrKey.AppUnInstall:
                     // Only a change to this store id triggers a reload; all other values are
                     // ignored.
                     if(changedValue == "3201608010239")

@@ -8,7 +8,9 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Mbr;
 using static Tizen.Tv.App.CoBA.Components.LiveTV.LiveTVUtil;
-using static ResourceLiveTV.ResourceLiveTV;
+using static Tizen.Tv.App.CoBA.Components.LiveTV.ResourceLiveTV;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
+using TextType = Tizen.Tv.App.CoBA.Components.LiveTV.ResourceLiveTV.TextType;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
@@ -203,7 +205,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     FSLogger.Info($"[antennaMode] {antennaMode}, [serviceMode] {serviceMode}");
                     switch (antennaMode)
                     {
-                        case AntennaMode.AIR:
+                        case AntennaMode.Air:
                             // These country codes label terrestrial reception as antenna; every
                             // other code labels it digital.
                             switch (digitalCountryCode)
@@ -225,17 +227,17 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                                 case 74:
                                 case 80:
                                 case 87:
-                                    launcherData.subtitle = Text(TextType.ANTENNA);
+                                    launcherData.subtitle = Text(TextType.Terrestrial);
                                     break;
                                 default:
-                                    launcherData.subtitle = Text(TextType.DIGITAL);
+                                    launcherData.subtitle = Text(TextType.Air);
                                     break;
                             }
                             break;
-                        case AntennaMode.CABLE:
-                            launcherData.subtitle = Text(TextType.CABLE);
+                        case AntennaMode.Cable:
+                            launcherData.subtitle = Text(TextType.Cable);
                             break;
-                        case AntennaMode.SATELLITE:
+                        case AntennaMode.Satellite:
                             launcherData.subtitle = SatelliteServiceName(serviceMode, digitalCountryCode);
                             break;
                     }
@@ -256,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ServiceMode.SATELLITE_EU_DVBS:
                 case ServiceMode.SATELLITE_LAC_DVBS:
                 case ServiceMode.SATELLITE_AFRICA_DVBS:
-                    return Text(TextType.SATELLITE);
+                    return Text(TextType.Satellite);
                 case ServiceMode.SATELLITE_INDIA_ARABIA_DVBS:
                     return Text(TextType.SATELLITEINDIAARABIA);
                 case ServiceMode.SATELLITE_AUS_ISDBS:
@@ -311,7 +313,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ServiceMode.SATELLITE_EU_ISDBS:
                 case ServiceMode.SATELLITE_INDIA_ARABIA_ISDBS:
                 case ServiceMode.SATELLITE_KOR_DVBS:
-                    return Text(TextType.SATELLITE);
+                    return Text(TextType.Satellite);
                 case ServiceMode.TV_TURKEY_IPTV:
                     return Text(TextType.SATELLITETURKEYIPTV);
                 case ServiceMode.TV_ITALY_IPTV:
@@ -332,7 +334,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ServiceMode.IPTV_AU:
                 case ServiceMode.IPTV_AUSTRIA:
                 case ServiceMode.IPTV_SWITZERLAND:
-                    return Text(TextType.SATELLITE);
+                    return Text(TextType.Satellite);
                 case ServiceMode.TV_BELGIUM_IPTV:
                     return Text(TextType.SATELLITEBELGIUMIPTV);
                 case ServiceMode.TV_PORTUGAL_IPTV:
@@ -344,7 +346,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ServiceMode.TV_HUNGARY_IPTV:
                     return Text(TextType.SATELLITEHUNGARYIPTV);
                 default:
-                    return Text(TextType.SATELLITE);
+                    return Text(TextType.Satellite);
             }
         }
     }

@@ -4,9 +4,7 @@ using System.Runtime.Serialization.Json;
 using Tizen.Applications;
 using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.LayerPopup;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
-using Tizen.TV.Service.CoBA.BPI.Timer;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -334,7 +332,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             // "no minor".
             if (!comp.isDigitalRFChannel || uiData.ChMinor == 65535)
             {
-                uiData.ChMinor = (int)Resource.MinorNumberType.MINOR_DONT_SHOW;
+                uiData.ChMinor = Property.ONE_PART_CHANNEL_MINOR;
             }
 
             uiData.ChLogoPath = comp.logoPath;

@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
     {
         private const string CACHE_FILE_PREFIX = ".contextAwareCache.";
 
-        private SourceType Source = SourceType.NONE;
+        private SourceType Source = SourceType.Undefined;
         private string CacheFileName = null;
 
         private List<ContextAwareChannel> Cache = null;
@@ -95,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             GetContextAwareSourceType(Source, out srcType, out extSrcType);
 
             var result = GetContextAwareChannels(srcType, extSrcType,
-                                                 ContextAwareModelType.CONTEXT_AWARE_MODEL_TYPE_MD);
+                                                 ContextAwareModelType.ModelProvider);
             // Null means the query threw; an empty list is a valid answer and does clear the
             // cache.
             if( result == null ){
@@ -273,23 +273,23 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             switch (source)
             {
-                case SourceType.AIR:
-                    caSrcType = ContextAwareSrcType.CONTEXT_AWARE_SRC_TYPE_TV;
+                case SourceType.TV:
+                    caSrcType = ContextAwareSrcType.SrcTypeRF;
 
                     // Any antenna mode other than the three listed falls back to cable.
                     switch ((int)TVServiceManager.GetInstance().GetAntennaMode())
                     {
-                        case (int)AntennaMode.ANTENNA:
-                            caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_AIR;
+                        case (int)AntennaMode.Air:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeAir;
                             break;
-                        case (int)AntennaMode.CABLE:
-                            caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_CABLE;
+                        case (int)AntennaMode.Cable:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                             break;
-                        case (int)AntennaMode.SATELLITE:
-                            caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_SAT;
+                        case (int)AntennaMode.Satellite:
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeSatellite;
                             break;
                         default:
-                            caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_CABLE;
+                            caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                             break;
                     }
                     return;
@@ -298,16 +298,16 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case SourceType.HDMI2:
                 case SourceType.HDMI3:
                 case SourceType.HDMI4:
-                    caSrcType = ContextAwareSrcType.CONTEXT_AWARE_SRC_TYPE_EXT;
+                    caSrcType = ContextAwareSrcType.SrcTypeSTB;
                     // Relies on HDMI1..HDMI4 being consecutive in both enums; e.g. HDMI3 gives
                     // HDMI1 + 2.
-                    caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_HDMI1 + ((int)source - (int)SourceType.HDMI1);
+                    caExtSrcType = ContextAwareSrcExtType.SrcExtTypeHdmi1 + ((int)source - (int)SourceType.HDMI1);
                     return;
 
                 default:
                     // for other channels such as DVD, STB, ...
-                    caSrcType = ContextAwareSrcType.CONTEXT_AWARE_SRC_TYPE_MD;
-                    caExtSrcType = ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_CABLE;
+                    caSrcType = ContextAwareSrcType.SrcTypeMedia;
+                    caExtSrcType = ContextAwareSrcExtType.SrcExtTypeCable;
                     return;
             }
         }
@@ -318,25 +318,25 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             // aborts the whole sync and returns null.
             switch( sourceExt.ToUpperInvariant() ){
                 case "AIR":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_AIR;
+                    return ContextAwareSrcExtType.SrcExtTypeAir;
                 case "CABLE":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_CABLE;
+                    return ContextAwareSrcExtType.SrcExtTypeCable;
                 case "SATELLITE":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_SAT;
+                    return ContextAwareSrcExtType.SrcExtTypeSatellite;
 
                 case "HDMI1":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_HDMI1;
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi1;
                 case "HDMI2":
                     // Same consecutive-enum assumption as GetContextAwareSourceType; HDMI2 is
                     // HDMI1 + 1.
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_HDMI1 + (2-1);
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi1 + (2-1);
                 case "HDMI3":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_HDMI1 + (3-1);
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi1 + (3-1);
                 case "HDMI4":
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_HDMI1 + (4-1);
+                    return ContextAwareSrcExtType.SrcExtTypeHdmi1 + (4-1);
 
                 default:
-                    return ContextAwareSrcExtType.CONTEXT_AWARE_SRC_EXT_TYPE_AIR;
+                    return ContextAwareSrcExtType.SrcExtTypeAir;
             }
         }
     }

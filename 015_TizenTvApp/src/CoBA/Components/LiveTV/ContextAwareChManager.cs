@@ -173,8 +173,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             {
                 // Only list changes and replacements trigger a resync; other event types are
                 // logged and ignored.
-                case ContextAwareEventType.CONTEXT_AWARE_EVENT_TYPE_LIST_CHANGE:
-                case ContextAwareEventType.CONTEXT_AWARE_EVENT_TYPE_REPLACE:
+                case ContextAwareEventType.ChannelListChanged:
+                case ContextAwareEventType.ChannelRemoved:
                     UpdateContextAwareCaches(eventArg.EventType);
                     break;
                 default:
@@ -190,7 +190,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             // A tuner channel-type update is handled like a service list change.
             if(type == SignalType.TBD_SIGNAL_LIVETV_CHANNEL_TYPE_UPDATE)
-                UpdateContextAwareCaches(ContextAwareEventType.CONTEXT_AWARE_EVENT_TYPE_LIST_CHANGE);
+                UpdateContextAwareCaches(ContextAwareEventType.ChannelListChanged);
         }
     }
 }

@@ -77,6 +77,13 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         RVU,
         AV,
         COMP,
+        // Sources the tiles name that no instance ID gives (ResolveSourceValue never sets them).
+        HDMI1,
+        HDMI2,
+        DTV,
+        DTV_AIR,
+        JTVNextScene,
+        JTVReturn,
         Unknown = 99
     }
 

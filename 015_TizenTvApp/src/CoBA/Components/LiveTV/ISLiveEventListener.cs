@@ -1,5 +1,3 @@
-using Tizen.Content.MediaContent;
-using Tizen.TV.Messenger;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV

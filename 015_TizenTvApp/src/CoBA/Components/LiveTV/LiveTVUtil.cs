@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using System.Threading.Tasks;
 using Tizen.Applications;
@@ -12,11 +13,8 @@ using Tizen.TV.System.Manager;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Linq;
-using Service.CoComFramework;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.System.Mbr;
-using static Tizen.TV.Service.CoBA.Core.MsgBox;
-using static Tizen.TV.Broadcast.TVService.Types.Channel;
 
 namespace Tizen.Tv.App.CoBA.Components.LiveTV
 {
@@ -40,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ParamSource.AV:
                     return (mbrIndex == -1) ? SourceType.AV1.ToString() : SourceType.AV1.ToString() + "/" + mbrIndex;
                 case ParamSource.COMP:
-                    return (mbrIndex == -1) ? SourceType.Comp1.ToString() : SourceType.Comp1.ToString() + "/" + mbrIndex;
+                    return (mbrIndex == -1) ? SourceType.COMP1.ToString() : SourceType.COMP1.ToString() + "/" + mbrIndex;
                 case ParamSource.HDMI:
                     return (mbrIndex == -1) ? (source.ToString() + hdmiPort.ToString()) : source.ToString() + hdmiPort.ToString() + "/" + mbrIndex;
                 default:
@@ -73,28 +71,28 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         static public string GetCountryCode()
         {
             string countryCode;
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DENTRY_SYS_COUNTRY, out countryCode);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CountryCode, out countryCode);
             return countryCode;
         }
 
         static public int GetDigitalCountryCode()
         {
             int countryCode;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SYS_COUNTRY, out countryCode);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Country, out countryCode);
             return countryCode;
         }
 
         static public string GetSelectedMVPD()
         {
             string selectedMVPD;
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TP_TP_SELECTED_MVPD, out selectedMVPD);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.SelectedMvpd, out selectedMVPD);
             return selectedMVPD;
         }
 
         static public int GetTVPlusChannelCount()
         {
             int TVPlusChannelCnt;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TV_TP_TVPLUS_CHANNEL_COUNT, out TVPlusChannelCnt);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumOfVirtualService, out TVPlusChannelCnt);
             return TVPlusChannelCnt;
         }
 
@@ -107,7 +105,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             int mbrStbCnt = 0;
             // Relies on STB1 through STB4 being consecutive SourceType values.
-            for (var i = SourceType.STB1; i <= SourceType.STB4; i++)
+            for (var i = SourceType.HDMI1; i <= SourceType.HDMI4; i++)
             {
                 if (MbrManager.GetInstance().IsAvailable(i))
                     mbrStbCnt++;
@@ -130,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 // caller gets the cached count at once instead of waiting.
                 Thread thread = new Thread(AntennaCountThreadFunc);
                 thread.Start();
-            }, new FSEventManager.Object(null), FSEventManager.Priority.HIGH);
+            }, new FSEventManager.Object(null), FSEventManager.Priority.High);
             return lastAntennaCnt;
         }
 
@@ -140,14 +138,14 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             int cnt = 0;
             int serviceCnt = 0;
 
-            serviceCnt = TVServiceManager.GetInstance().GetServiceCount(AntennaMode.ANT_AIR, ServiceMode.TV);
+            serviceCnt = TVServiceManager.GetInstance().GetServiceCount(AntennaMode.Air, ServiceMode.Normal);
             FSLogger.Debug("serviceCnt = " + serviceCnt);
             // Counts antenna types, not services: each of air and cable adds 1 if it has at least
             // one TV service. Example: 12 air services and 0 cable services give 1; services on
             // both give 2.
             cnt += (serviceCnt == 0) ? 0 : 1;
 
-            serviceCnt = TVServiceManager.GetInstance().GetServiceCount(AntennaMode.ANT_CATV, ServiceMode.TV);
+            serviceCnt = TVServiceManager.GetInstance().GetServiceCount(AntennaMode.Cable, ServiceMode.Normal);
             FSLogger.Debug("serviceCnt = " + serviceCnt);
             cnt += (serviceCnt == 0) ? 0 : 1;
 
@@ -165,7 +163,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     var antennaCount = (int)((object[])obj.param)[0];
                     AntennaCountChangedCallback?.Invoke(antennaCount);
 
-                }, new FSEventManager.Object(null, lastAntennaCnt), FSEventManager.Priority.HIGH);
+                }, new FSEventManager.Object(null, lastAntennaCnt), FSEventManager.Priority.High);
             }
             // Logged after lastAntennaCnt is updated, so both numbers always match here.
             FSLogger.Debug(cnt + " vs " + lastAntennaCnt);
@@ -258,12 +256,12 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             {
                 case ParamSource.RF:
                     sourceInfo = ResourceLiveTV.GetLiveTVSourceResource();
-                    payload.Add("change_source", ((int)TVChSource.ANT_SOURCE).ToString());
+                    payload.Add("change_source", ((int)SourceType.TV).ToString());
                     payload.Add("sourceName", sourceInfo.Item1);
                     payload.Add("sourceIcon", sourceInfo.Item2);
                     // RF and TVPlus always send the MBR-disabled index, because these sources have
                     // no set-top-box activity.
-                    payload.Add("mbrIndex", Convert.ToInt32(SourceMbrActivityIndex.MBR_DISABLED).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    payload.Add("mbrIndex", Convert.ToInt32(SourceMbrActivityIndex.Invalid).ToString(System.Globalization.CultureInfo.InvariantCulture));
                     if (noChannelBannerOption)
                     {
                         payload.Add("noChannelBanner", "1");
@@ -271,10 +269,10 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     break;
                 case ParamSource.TVPlus:
                     sourceInfo = ResourceLiveTV.GetTVPlusSourceResource();
-                    payload.Add("change_source", ((int)TVChSource.ANT_SOURCE).ToString());
+                    payload.Add("change_source", ((int)SourceType.TV).ToString());
                     payload.Add("sourceName", sourceInfo.Item1);
                     payload.Add("sourceIcon", sourceInfo.Item2);
-                    payload.Add("mbrIndex", Convert.ToInt32(SourceMbrActivityIndex.MBR_DISABLED).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    payload.Add("mbrIndex", Convert.ToInt32(SourceMbrActivityIndex.Invalid).ToString(System.Globalization.CultureInfo.InvariantCulture));
                     if (noChannelBannerOption)
                     {
                         payload.Add("noChannelBanner", "1");
@@ -282,17 +280,17 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     break;
                 case ParamSource.AV:
                     useMbrFlag = true;
-                    payload.Add("change_source", ((int)TVChSource.AV1_SOURCE).ToString());
+                    payload.Add("change_source", ((int)SourceType.AV1).ToString());
                     break;
                 case ParamSource.COMP:
                     useMbrFlag = true;
-                    payload.Add("change_source", ((int)TVChSource.COMP1_SOURCE).ToString());
+                    payload.Add("change_source", ((int)SourceType.COMP1).ToString());
                     break;
                 case ParamSource.HDMI:
                     useMbrFlag = true;
                     // The HDMI source codes are taken to be consecutive from HDMI1_SOURCE, so port
                     // is 1-based. Example: port 3 gives HDMI1_SOURCE + 2.
-                    payload.Add("change_source", ((int)TVChSource.HDMI1_SOURCE + hdmiPort - 1).ToString());
+                    payload.Add("change_source", ((int)SourceType.HDMI1 + hdmiPort - 1).ToString());
                     break;
                 case ParamSource.RVU:
                     FSLogger.Error("Changing RVU source isn't currently supported. (Not Implemented yet)");
@@ -399,22 +397,22 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             using (new CheckDeadlock("TVS: CreateReferenceCount"))
             {
-                var refCount = Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateReferenceCount(Profile.LIVE);
+                var refCount = Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateReferenceCount(Profile.Main, 0);
                 var result = refCount.GetReferenceCount(ref referenceCount);
-                if(result != (int)TVServiceAPIResult.E_API_SUCCESS)
+                if(result != (int)ApiResultCode.Success)
                     FSLogger.Error(String.Format("Cannot get current source type from CreateReferenceCount!!! result : {0}", result));
             }
 
             using (new CheckDeadlock("TVS: GetCurrentSourceInfo"))
             {
-                var sourceControl = Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateSourceControl(Profile.LIVE);
+                var sourceControl = Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0);
                 var result = sourceControl.GetCurrentSourceInfo(ref source);
-                if (result != (int)TVServiceAPIResult.E_API_SUCCESS)
+                if (result != (int)ApiResultCode.Success)
                     FSLogger.Error(String.Format("Cannot get current source type from GetCurrentSourceInfo!!! result : {0}", result));
             }
             FSLogger.Debug(String.Format("Current Source : {0}, Refernce Count : {1}", source, referenceCount));
 
-            if (source == Source.Tv && referenceCount > 0)
+            if (source == Source.TV && referenceCount > 0)
                 return true;
 
             return false;
@@ -446,7 +444,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                         {
                             // A null service counts as not RF. Only a UN_RF_ANALOG channel type is
                             // treated as an RF channel.
-                            bool isRFSource = !(serviceData == null || serviceData.GetChannelType() != ChannelType.UN_RF_ANALOG);
+                            bool isRFSource = !(serviceData == null || serviceData.GetChannelType() != ChannelType.Virtual);
 
                             FSLogger.Info(String.Format("targetSource {0} / isRFSource {1}", targetSource, isRFSource));
 
@@ -492,7 +490,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         static public bool IsPVRSupported()
         {
             int iPVRAvailable;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MSG_RETENTION_PVR_MODE, out iPVRAvailable);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.PvrSupported, out iPVRAvailable);
             return iPVRAvailable != 0;
         }
 
@@ -523,7 +521,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             FSLogger.Error("Launching App >>>>> " + appPkgName);
             var devicedPowerState = Deviced.DevicePowerGetState();
             // Launching is refused in every power state except Normal and Standby.
-            if (devicedPowerState != PowerState.PowerStateNormal && devicedPowerState != PowerState.PowerStateStandby)
+            if (devicedPowerState != PowerState.NORMAL && devicedPowerState != PowerState.SUSPEND)
             {
                 FSLogger.Error(String.Format("devicedPowerState is not Normal. current devicedPowerState:{0}", devicedPowerState));
                 return;
@@ -598,9 +596,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             switch (source)
             {
                 case ParamSource.RF:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.LIVE_TV);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_CATEGORY_LIVE_TV);
                 case ParamSource.TVPlus:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.QUAVILOR_TV_PLUS);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_QUAVILOR_TV_PLUS);
                 case ParamSource.HDMI:
                 case ParamSource.AV:
                 case ParamSource.COMP:
@@ -654,7 +652,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             if (serviceData != null)
             {
                 // Channel names come back null-padded, so trailing '\0' characters are removed.
-                return ((string)serviceData.Get(ServiceDataTag.MAJOR_CHANNEL_NAME_BY_CHARACTER)).Trim('\0');
+                return ((string)serviceData.GetServiceName()).Trim('\0');
             }
             return null;
         }
@@ -673,10 +671,10 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             // A standard remote needs IR blasting or One Remote support to drive a set-top box.
             // Without either, the user gets a message and no key is sent.
-            if (BPIFactory.GetInstance().RemoteType() == RemoteType.STANDARD)
+            if (BPIFactory.GetInstance().RemoteType() == RemoteType.IR)
             {
-                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.NATIONAL_PROVIDER, out bool isEnableIRBlasting);
-                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.TV_IR_7_DPGA_ONE_REMOTE_SUPPORT, out bool isEnableIROneRemote);
+                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.IR_Blaster, out bool isEnableIRBlasting);
+                FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.CxCoreIrOneRemote, out bool isEnableIROneRemote);
                 FSLogger.Debug(string.Format("IR Blasting Support: {0}, IR One Remote Support: {1}", isEnableIRBlasting, isEnableIROneRemote));
                 if (!(isEnableIRBlasting || isEnableIROneRemote))
                 {
@@ -793,11 +791,11 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         static public void AddEPGFunction(LiveTVParameter param, ref List<string> idList)
         {
             var countryCode = GetDigitalCountryCode();
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MEDIA_SUPPORT_TVTIMERPRO, out int numOfDtv);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumberOfDtv, out int numOfDtv);
             FSLogger.Debug(string.Format("[Country Code] {0} ({1}), [NumOfDTV] {2}", countryCode, (Tizen.TV.System.Config.SystemInfoCountryE)countryCode, numOfDtv));
             // EPG is added only when the device reports DTV timer support and the country is not
             // DVB_UK.
-            if (numOfDtv != 0 && countryCode != (int)Tizen.TV.System.Config.SystemInfoCountryE.DVB_UK)
+            if (numOfDtv != 0 && countryCode != (int)Tizen.TV.System.Config.SystemInfoCountryE.Uk)
             {
                 idList.Add(Component.ComponentID("s/livetv.func.tv_app", string.Format("{0}.{1}", param.Source, ParamFunction.EPG)));
             }
@@ -887,16 +885,16 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ParamSource.AV:
                     return SourceType.AV1;
                 case ParamSource.COMP:
-                    return SourceType.Comp1;
+                    return SourceType.COMP1;
                 case ParamSource.HDMI:
                     // Uses the same 1-based port as ChangeSourceAndServiceID. Example: port 2
                     // gives Hdmi + 1.
-                    return SourceType.Hdmi + (hdmiPort - 1);
+                    return SourceType.HDMI1 + (hdmiPort - 1);
                 case ParamSource.RVU:
                     return SourceType.RVU;
             }
             // MediaMaxID is the result for sources that have no mapping, such as TVPlus.
-            return SourceType.MediaMaxID;
+            return SourceType.Undefined;
         }
         #endregion
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 
@@ -17,7 +17,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
         public MenuItemRemoveChannelTileMenu(CompDefaultCh comp)
         {
-            VoiceType = VoiceMenuType.CommandList;
+            VoiceType = VoiceMenuType.Remove;
             Parent = comp;
         }
 
@@ -53,24 +53,24 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             base.OnSelected();
             List<Button> btns = new List<Button>()
             {
-                new Button( ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Title), OnBtnOk ),
-                new Button( ResourceDefaultCh.Text(ResourceDefaultCh.TextType.BtnCancel), OnBtnCancel ),
+                new Button( ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Remove), OnBtnOk ),
+                new Button( ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Cancel), OnBtnCancel ),
             };
 
             // Focus starts on button index 1, the Cancel button. The minor number is left out of
             // the text when it is 0 or marked not-to-show, so for example 7-0 reads as "7" and 7-2
             // as "7-2".
-            new MessageBox(ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Title),
+            new MessageBox(ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Remove),
                 string.Format(
-                    ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Message),
-                    Parent.ChMajor + ((Parent.ChMinor == 0 || Parent.ChMinor == (int)Resource.MinorNumberType.MINOR_DONT_SHOW) ? "" : string.Format("-{0}", Parent.ChMinor))),
-                btns, 1, DimType.TypeGray
+                    ResourceDefaultCh.Text(ResourceDefaultCh.TextType.WantToRemoveChannel),
+                    Parent.ChMajor + ((Parent.ChMinor == 0 || Parent.ChMinor == Property.ONE_PART_CHANNEL_MINOR) ? "" : string.Format("-{0}", Parent.ChMinor))),
+                btns, 1, DimType.Gray
                 ).Show();
         }
 
         public override void Update()
         {
-            Title = ResourceDefaultCh.Text(ResourceDefaultCh.TextType.RemoveMyChTile);
+            Title = ResourceDefaultCh.Text(ResourceDefaultCh.TextType.Remove);
         }
     }
 }

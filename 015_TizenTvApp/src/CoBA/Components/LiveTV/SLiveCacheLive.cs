@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Newtonsoft.Json;
-using SLPFramework;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.Hybridcast.Live;
 using Tizen.TV.Broadcast.Hybridcast.Types;
@@ -160,11 +159,11 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
                         if (iter == 0)
                         {
-                            liveSrvApi.GetFeaturedChannels(LiveContentActivity.ACTIVITY_LIVE_SHOW, out lstChAttr);
+                            liveSrvApi.GetFeaturedChannels(LiveContentActivity.Slot0, out lstChAttr);
                         }
                         else if (iter == 1)
                         {
-                            liveSrvApi.GetTunableChannelList(LiveContentActivity.ACTIVITY_LIVE_SHOW, out lstChAttr);
+                            liveSrvApi.GetTunableChannelList(LiveContentActivity.Slot0, out lstChAttr);
                         }
 
                         FSLogger.Info(string.Format("Live Channel Count: Iteration #{0}, {1}", iter, lstChAttr?.Count));
@@ -180,14 +179,14 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                                 // service finder, and major and minor come from the TV service
                                 // data rather than from the channel attribute; if the lookup fails
                                 // or throws, the key stays null and the channel is skipped.
-                                if (newCache.MSOSource == SourceType.SRC_DTV)
+                                if (newCache.MSOSource == SourceType.TV)
                                 {
                                     if (serviceFinderApi != null)
                                     {
                                         try
                                         {
                                             ulong svcId = 0;
-                                            serviceFinderApi.GetServiceIDByLiveChannel(LiveContentActivity.ACTIVITY_LIVE_SHOW, chAttr, out svcId);
+                                            serviceFinderApi.GetServiceIDByLiveChannel(LiveContentActivity.Slot0, chAttr, out svcId);
 
                                             FSLogger.Info(string.Format("GetServiceIDByLiveChannel IN [{0}], out [{1}]", chAttr.ChannelName, svcId));
 
@@ -277,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
                     // Listeners are notified before the file is written, so a failed save still
                     // leaves them with the new in-memory list.
-                    CacheUpdateCallback?.Invoke(HybridcastEvent.EVENT_SERVICE_FINDER_UPDATED);
+                    CacheUpdateCallback?.Invoke(HybridcastEvent.LiveUpdateComplete);
                     Save();
                 }
                 catch (Exception e)
@@ -311,7 +310,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
                     Cache = newCache;
 
-                    CacheUpdateCallback?.Invoke(HybridcastEvent.EVENT_SERVICE_FINDER_UPDATED);
+                    CacheUpdateCallback?.Invoke(HybridcastEvent.LiveUpdateComplete);
 
                     FSLogger.Debug(string.Format("Live Channel Cache [Current MSO Source]: {0}", Cache?.MSOSource));
                     FSLogger.Debug(string.Format("Live Channel Cache [Entry Count]: {0}", Cache?.Entry.Count));

@@ -39,8 +39,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             }
 
             evnetSubscriber.SetEventHandler(OnHybridcastEvent);
-            evnetSubscriber.SubscribeEvent(HybridcastEvent.ParentalGuidanceChanged);
-            evnetSubscriber.SubscribeEvent(HybridcastEvent.FrameTransmittedToExternal);
+            evnetSubscriber.SubscribeEvent(HybridcastEvent.LiveUpdateComplete);
+            evnetSubscriber.SubscribeEvent(HybridcastEvent.TvPlusUpdateComplete);
             FSLogger.Debug("SLiveManager CREATED");
         }
 
@@ -57,8 +57,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 return;
             }
 
-            evnetSubscriber.UnsubscribeEvent(HybridcastEvent.ParentalGuidanceChanged);
-            evnetSubscriber.UnsubscribeEvent(HybridcastEvent.FrameTransmittedToExternal);
+            evnetSubscriber.UnsubscribeEvent(HybridcastEvent.LiveUpdateComplete);
+            evnetSubscriber.UnsubscribeEvent(HybridcastEvent.TvPlusUpdateComplete);
             FSLogger.Debug("SLiveManager DESTORYED");
         }
 
@@ -72,20 +72,20 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             switch (eventName)
             {
-                case HybridcastEvent.ParentalGuidanceBlockRelease:
+                case HybridcastEvent.LiveEvent:
                     {
                         break;
                     }
-                case HybridcastEvent.ParentalGuidanceChanged:
+                case HybridcastEvent.LiveUpdateComplete:
                     {
                         LiveChannelCache.SyncCache();
                         break;
                     }
-                case HybridcastEvent.FrameTransmittedToExternal:
+                case HybridcastEvent.TvPlusUpdateComplete:
                     {
                         // param1 is forwarded so that listeners receive it as
                         // SLiveEventArgs.param1.
-                        FSEventManager.Send<FSEventManager.Object>(NotifySLiveUpdate, new FSEventManager.Object(eventName, param1), FSEventManager.Priority.HIGH);
+                        FSEventManager.Send<FSEventManager.Object>(NotifySLiveUpdate, new FSEventManager.Object(eventName, param1), FSEventManager.Priority.High);
                         break;
                     }
             }
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         private void OnSLiveCacheUpdated(HybridcastEvent ev)
         {
             // No parameter is passed here, so listeners see param1 at its default value.
-            FSEventManager.Send<FSEventManager.Object>(NotifySLiveUpdate, new FSEventManager.Object(ev), FSEventManager.Priority.HIGH);
+            FSEventManager.Send<FSEventManager.Object>(NotifySLiveUpdate, new FSEventManager.Object(ev), FSEventManager.Priority.High);
         }
 
         public void RegisterEventHandler(ISLiveEventListener handler)
@@ -236,7 +236,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                     IThumbnail thumb_api = HybridcastAPIFactory.GetThumbnailAPI();
                     if (thumb_api != null && chInfo.IconUrl != null)
                     {
-                        DownloadStatus ret = thumb_api.RequestDownloadItem(chInfo.IconUrl, DownloadLocation.Cache, out logoDownloadID, out logoPath);
+                        DownloadStatus ret = thumb_api.RequestDownloadItem(chInfo.IconUrl, DownloadLocation.LocationTemp, out logoDownloadID, out logoPath);
                         FSLogger.Info($"RequestDownloadItem [{chKey}] {ret}, {logoDownloadID}, {logoPath}");
 
                         // An empty path is turned into null, so callers only need a null check. A
@@ -310,7 +310,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             if (msoAttr != null)
             {
                 FSLogger.Debug($"MSO IS SET to {msoAttr.SourceType}.");
-                return msoAttr.SourceType;
+                return (SourceType)msoAttr.SourceType;
             }
 
             FSLogger.Debug("MSO is NOT SET in this target.");
@@ -330,7 +330,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 {
                     // msoAttr is passed to DumpMSOInfo unchecked, so a null config raises an
                     // exception inside this try block and the method returns null.
-                    api.GetLiveContentConfig(LiveContentActivity.LiveTV, out msoAttr);
+                    api.GetLiveContentConfig(LiveContentActivity.SlotUnknown, out msoAttr);
                     DumpMSOInfo(msoAttr);
                 }
             }

@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         /// <summary>
         /// Starts at NONE until a source is set.
         /// </summary>
-        public Tizen.TV.Service.CoBA.Core.Manager.SourceType MSOSource = Tizen.TV.Service.CoBA.Core.Manager.SourceType.NONE;
+        public Tizen.TV.Service.CoBA.Core.Manager.SourceType MSOSource = Tizen.TV.Service.CoBA.Core.Manager.SourceType.Undefined;
         public Dictionary<string, SLiveChannelInfo> Entry = new Dictionary<string, SLiveChannelInfo>();
     }
 }

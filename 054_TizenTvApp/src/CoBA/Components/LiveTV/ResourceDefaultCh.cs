@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         public int ChMinor = 0;
         public string ChName = null;
         public string ChLogoPath = null;
-        public ServiceMode ServiceMode = ServiceMode.ServiceModeUnknown;
+        public ServiceMode ServiceMode = ServiceMode.Unknown;
         public ChannelType ChannelType = ChannelType.Unknown;
     }
 

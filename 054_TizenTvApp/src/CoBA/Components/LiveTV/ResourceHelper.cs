@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
             try
             {
                 string currentSystemLocale;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_SYS_LANGUAGE, out currentSystemLocale);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out currentSystemLocale);
                 string convertedSystemLocale = LanguageUtil.ConvertTizenLocaleToDotnetLocale(currentSystemLocale);
 
                 if (dllCultures.Contains(convertedSystemLocale))

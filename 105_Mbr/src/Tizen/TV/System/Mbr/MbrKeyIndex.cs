@@ -76,6 +76,22 @@ namespace Tizen.TV.System.Mbr
         MBRRew = 22,
         MBRFF = 23,
         MBRRewSkip = 36,
-        MBRFFSkip = 37
+        MBRFFSkip = 37,
+        /// <summary>
+        /// The set-top box functions CoBA's live TV rows offer: Home, Guide and Record are the box's
+        /// Menu, Guide and DVR keys (as the core's MbrManager names them), Info the MBR Info key,
+        /// Aspect Ratio the box's Format key; the other keys no name here held take free indexes of
+        /// the key map.
+        /// </summary>
+        HOME = STBMenu,
+        GUIDE = STBGuide,
+        RECORD = STBDVR,
+        INFO = MBRInfo,
+        ASPECT_RATIO = STBFormat,
+        MENU = 68,
+        SOURCE = 69,
+        MTS = 70,
+        CAPTION = 71,
+        ZOOM = 72
     }
 }
