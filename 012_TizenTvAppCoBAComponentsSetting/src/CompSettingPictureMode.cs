@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using ResourceEdenSetting;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Avoc;
-using static ResourceEdenSetting.ResourcePictureMode;
-using Type = ResourceEdenSetting.ResourcePictureMode.UIType;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureMode;
+using Type = Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureMode.UIType;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Utils.UI.Common;
 using Tizen.TV.Service.CoBA.Common;
 using Newtonsoft.Json;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Core = Tizen.TV.Service.CoBA.Core;
+using Common = Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.Network.Bluetooth;
-using static ResourceSoundOutput;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceSoundOutput;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -4,6 +4,7 @@ using Tizen.TV.System.Avoc;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;

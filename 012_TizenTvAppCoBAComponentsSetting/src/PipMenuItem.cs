@@ -1,4 +1,3 @@
-using Tizen.TV.Service.CoBA.DeviceExtention;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 

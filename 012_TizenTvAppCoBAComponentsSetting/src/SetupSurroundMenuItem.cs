@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core.Util;
-using static ResourceSoundOutput;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceSoundOutput;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

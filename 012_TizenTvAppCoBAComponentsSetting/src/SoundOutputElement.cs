@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using static ResourceSoundOutput;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceSoundOutput;
 using Tizen.TV.Network.Speaker;
 using Tizen.Network.Bluetooth;
 using Tizen.Network.Connection;

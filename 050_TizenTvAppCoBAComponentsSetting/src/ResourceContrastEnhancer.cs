@@ -56,7 +56,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The Off label depends on the general-style locale; only the exact value
                     // sk_SK.utf8 takes the first string ID, and any other value, including a
                     // failed read, takes the second.
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LOCALE_GENERAL_STYLE, out Stylelocale);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.SYS_REGION_FORMAT, out Stylelocale);
                     if (Stylelocale == "sk_SK.utf8")
                     {
                         result.subtitle = ResourceSettingHelper.Text("TV_SID_EDEN_STATUS_OFF");

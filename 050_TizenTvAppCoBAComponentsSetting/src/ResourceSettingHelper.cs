@@ -107,7 +107,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.LangLocaleStr, out string cultureString);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.MenuLanguage, out string cultureString);
                 // The platform locale form is converted to a .NET culture name so the folder name
                 // matches the culture the ResourceManager probes for.
                 string convCultureString = LanguageUtil.ConvertTizenLocaleToDotnetLocale(cultureString);

@@ -1,7 +1,7 @@
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
     using Newtonsoft.Json;
-    using Tizen.TV.App.Utility;
+    using Tizen.TV.Application.Utility;
     using Tizen.TV.Service.CoBA.Common;
 
     /// <summary>

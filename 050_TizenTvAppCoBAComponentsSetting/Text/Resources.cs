@@ -1,0 +1,26 @@
+namespace Tizen.Tv.App.CoBA.Text.Setting
+{
+    /// <summary>
+    /// The texts of CoBA's setting tiles (quick settings, their values, menus and messages), looked up by name.
+    /// </summary>
+    public class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal Resources()
+        {
+        }
+
+        public static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("Tizen.Tv.App.CoBA.Text.Setting.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+    }
+}
