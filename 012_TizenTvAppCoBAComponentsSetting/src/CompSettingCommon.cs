@@ -147,223 +147,223 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             switch (code)
             {
                 case LanguageCode.Kor:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_00);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Korean);
                 // Alternate codes for one language share a single resource entry, as with Deu and
                 // Ger here.
                 case LanguageCode.Deu:
                 case LanguageCode.Ger:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_01);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.German);
                 case LanguageCode.Eng:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_02);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.English);
                 case LanguageCode.Spa:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_03);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Spanish);
                 case LanguageCode.Fra:
                 case LanguageCode.Fre:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_04);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.French);
                 case LanguageCode.Jpn:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_05);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Japanese);
                 // Chi shows a Korea-specific name when the country is kr and the same text as Zho
                 // everywhere else.
                 case LanguageCode.Chi:
-                    return systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.kr ? ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_06) : ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_07);
+                    return systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.kr ? ResourceLanguage.Text(ResourceLanguage.TextType.TChinese) : ResourceLanguage.Text(ResourceLanguage.TextType.Chinese);
                 // Chs has separate texts for kr and hu and falls back to the Zho text for every
                 // other country.
                 case LanguageCode.Chs:
                     if (systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.kr)
                     {
-                        return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_08);
+                        return ResourceLanguage.Text(ResourceLanguage.TextType.SChinese);
                     }
                     else if (systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.hu)
                     {
-                        return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_09);
+                        return ResourceLanguage.Text(ResourceLanguage.TextType.Undefined);
                     }
                     else
                     {
-                        return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_07);
+                        return ResourceLanguage.Text(ResourceLanguage.TextType.Chinese);
                     }
                 case LanguageCode.Ita:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_10);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Italian);
                 case LanguageCode.Rus:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_11);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Russian);
                 case LanguageCode.Dut:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_12);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Dutch);
                 case LanguageCode.Por:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_13);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Portuguese);
                 case LanguageCode.Swe:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_14);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Swedish);
                 case LanguageCode.Bul:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_15);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Bulgarian);
                 case LanguageCode.Hrv:
                 case LanguageCode.Scr:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_16);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Croatian);
                 case LanguageCode.Cze:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_17);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Czech);
                 case LanguageCode.Gre:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_18);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Greek);
                 case LanguageCode.Hun:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_19);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Hungarian);
                 case LanguageCode.Pol:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_20);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Polish);
                 case LanguageCode.Rum:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_21);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Romanian);
                 case LanguageCode.Tur:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_22);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Turkish);
                 case LanguageCode.Dan:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_23);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Danish);
                 case LanguageCode.Fin:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_24);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Finnish);
                 case LanguageCode.Nor:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_25);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Norwegian);
                 case LanguageCode.Srp:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_26);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Serbian);
                 case LanguageCode.Cym:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_27);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Welsh);
                 case LanguageCode.Gdh:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_28);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Gaelic);
                 case LanguageCode.Iri:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_29);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Irish);
                 case LanguageCode.Slk:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_30);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Slovakia);
                 case LanguageCode.Mao:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_31);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Maori);
                 case LanguageCode.Cmn:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_32);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Mandarin);
                 case LanguageCode.Yue:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_33);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Cantonese);
                 case LanguageCode.Hin:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_34);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Hindi);
                 case LanguageCode.Qaa:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_35);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Qaa);
                 case LanguageCode.Qab:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_36);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Qab);
                 case LanguageCode.Qac:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_37);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Qac);
                 case LanguageCode.Ad:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_38);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Ad);
                 case LanguageCode.Cat:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_39);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Catalan);
                 case LanguageCode.Val:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_40);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Valenciano);
                 case LanguageCode.Glg:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_41);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Galician);
                 case LanguageCode.Eus:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_42);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Basque);
                 case LanguageCode.Tam:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_43);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Tamil);
                 case LanguageCode.Yyy:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_44);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Auto);
                 case LanguageCode.Est:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_45);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Estonian);
                 case LanguageCode.Ara:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_46);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Arabic);
                 case LanguageCode.Tha:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_47);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Thai);
                 case LanguageCode.Heb:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_48);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Hebrew);
                 case LanguageCode.Ind:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_49);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Indonesian);
                 case LanguageCode.Vie:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_50);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Vietnamese);
                 case LanguageCode.Afr:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_51);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Afrikaans);
                 case LanguageCode.Zul:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_52);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Zulu);
                 case LanguageCode.Xho:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_53);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Xhosa);
                 case LanguageCode.Yor:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_54);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Yoruba);
                 case LanguageCode.Igb:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_55);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Igbo);
                 case LanguageCode.Hau:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_56);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Hausa);
                 case LanguageCode.Sca:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_57);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Swahili);
                 case LanguageCode.Amh:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_58);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Amharic);
                 case LanguageCode.Lit:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_59);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Lithuanian);
                 case LanguageCode.Lav:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_60);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Latvian);
                 // Resource indexes are not contiguous with case order; 61 is used by May and Msa
                 // further down, and 86 is not used in this switch.
                 case LanguageCode.Nbl:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_62);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Ndebele);
                 case LanguageCode.Nso:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_63);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.SohoNorthern);
                 case LanguageCode.Sot:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_64);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.SohoSouthern);
                 case LanguageCode.Ssw:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_65);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Swati);
                 case LanguageCode.Tso:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_66);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Tsonga);
                 case LanguageCode.Tsn:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_67);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Tswana);
                 case LanguageCode.Ven:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_68);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Venda);
                 case LanguageCode.Mul:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_69);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Multiple);
                 case LanguageCode.Ukr:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_70);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Ukraine);
                 case LanguageCode.Per:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_71);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Persian);
                 case LanguageCode.Gaa:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_72);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Gaa);
                 case LanguageCode.Nzi:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_73);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Nzema);
                 case LanguageCode.Dag:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_74);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Dagbani);
                 case LanguageCode.Ben:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_75);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Bengali);
                 case LanguageCode.Tel:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_76);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Telugu);
                 case LanguageCode.Mar:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_77);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Marathi);
                 case LanguageCode.Kok:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_78);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Konkani);
                 case LanguageCode.Guj:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_79);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Gujarati);
                 case LanguageCode.Kan:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_80);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Kannada);
                 case LanguageCode.Mal:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_81);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Malaylam);
                 case LanguageCode.Ori:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_82);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Oriya);
                 case LanguageCode.Pan:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_83);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Punjabi);
                 case LanguageCode.Asm:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_84);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Assmese);
                 case LanguageCode.Slv:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_85);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Slovenian);
                 case LanguageCode.Aka:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_87);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Akan);
                 case LanguageCode.Twi:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_88);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Twi);
                 case LanguageCode.Ewe:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_89);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Ewe);
                 case LanguageCode.Xsm:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_90);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Kasem);
                 // Zho always uses the same text as the non-Korean Chi case, whatever the country.
                 case LanguageCode.Zho:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_07);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Chinese);
                 case LanguageCode.May:
                 case LanguageCode.Msa:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_61);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Malay);
                 case LanguageCode.Code888:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_91);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Valsalin888);
                 case LanguageCode.Gos:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_92);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Gos);
                 case LanguageCode.Alb:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_93);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Albanian);
                 case LanguageCode.Mkd:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_94);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Macedonian);
                 case LanguageCode.Bos:
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_95);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Bosnian);
 
                 // Unmapped codes fall back to LANGUAGE_09, the same text Chs shows for hu, so
                 // every input yields a string.
                 default:
                     FSLogger.Debug($"Undefiend Code or Wrong type !!!: {code.ToString()}");
-                    return ResourceLanguage.Text(ResourceLanguage.TextType.LANGUAGE_09);
+                    return ResourceLanguage.Text(ResourceLanguage.TextType.Undefined);
             }
         }
     }
