@@ -461,7 +461,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 53, which matches the implicit run before it: NotiCount comes out as 52.
             /// Adding or removing a key above shifts that run and breaks the match.
             /// </summary>
-            SmartHubResetEvent = 53,
+            SmartHubResetEvent = 1,
             Sso,
             SsoLoginStatus,
             AngelConsole,
@@ -474,7 +474,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SupportAtmos,
             IotThingStatus,
 
-            DeletePrivateInfo = 1001,
+            DeletePrivateInfo = 2,
             CheckInStatus,
             AlarmMode,
             OntimerManual,
@@ -497,8 +497,10 @@ namespace Tizen.TV.Service.CoBA.Common
             RATING_AGE,
             COLOR_THEME,
             SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
+            WinesType,
+            VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
 
-            CommonKeyEnd = 2000,
+            CommonKeyEnd = 3,
 
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -523,11 +525,11 @@ namespace Tizen.TV.Service.CoBA.Common
             TvModelType,
             GameMode,
 
-            DtvType = 2021,
+            DtvType = 4,
             TizenYear,
             MrtHpLine,
 
-            SystemInfoKeyEnd = 4000,
+            SystemInfoKeyEnd = 5,
             /// <summary>
             /// The value is 4001 and SystemSettingKeyEnd is 4003, so CountrySetting, at 4002, is
             /// currently the only key that can route to SystemSetting.
@@ -537,7 +539,7 @@ namespace Tizen.TV.Service.CoBA.Common
             //SystemSetting
             CountrySetting,
             
-            SystemSettingKeyEnd = 4003,
+            SystemSettingKeyEnd = 6,
         }
         
         // StrKey open to RC
@@ -749,7 +751,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1001,
+            CloneResult = 1,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -785,7 +787,10 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
             SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
-            CommonKeyEnd = 2000,
+            AppLaunchTagKey,
+            ConfigImageFolderCh,
+            TP_COUNTRY_CODE_CURRENT,
+            CommonKeyEnd = 2,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -804,7 +809,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 4000,
+            SystemInfoKeyEnd = 3,
         }
     }
 }
