@@ -545,5 +545,8 @@ namespace Tizen.TV.System.Config
         CONFIG_KEY_PRODUCT_FLIP_SUPPORT = 50004,		/**< the panel can be flipped (LFD), read by 042 */
         CONFIG_KEY_CES_SDR_HDR_AUTO_TONE_MAPPING = 50005,		/**< the show display's auto tone mapping is set, read by 042 */
         TV_PORTRAIT_PANEL = 50006,		/**< the TV's panel turns to portrait, read by 042 */
+        SUPPORT_COPY = 50007,		/**< contents can be copied to a USB device, read by MyContents (041) */
+        SUPPORT_MYCONTENT_HD = 50008,		/**< MyContents (041) shows its HD layout */
+        P_BOARD = 50009,		/**< the board type string, its last '-' suffix dropped by MyContents (041) */
     }
 }
