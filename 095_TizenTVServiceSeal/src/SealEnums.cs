@@ -16,23 +16,24 @@ namespace Tizen.TV.Service.Seal
     }
 
     /// <summary>
-    /// The kinds of item in a content list; the media items that have a thumbnail come first.
+    /// The kinds of item in a content list, numbered as MyContents' ContentItemType (the index of
+    /// an item kind in its tables): the media kinds first, then the folder kinds.
     /// </summary>
     public enum ItemTypeEnum
     {
-        eItemNone = 0,
-        eItemFolder,
-        eItemPhoto,
-        eItemVideo,
-        eItemMusic,
-        eItemPvr,
-        eItem360Photo,
-        eItem360Video,
-        eItemUHDVideo,
-        eItemVideoStitch,
-        eItemScsa,
-        eItemUpFolder,
-        eItemEmpty,
+        eItemNone = -1,
+        eItemVideo = 0,
+        eItemPhoto = 1,
+        eItemMusic = 2,
+        eItemPvr = 3,
+        eItemUHDVideo = 4,
+        eItemScsa = 5,
+        eItem360Video = 6,
+        eItem360Photo = 7,
+        eItemFolder = 8,
+        eItemUpFolder = 10,
+        eItemEmpty = 12,
+        eItemVideoStitch = 13,
     }
 
     public enum PageStyleEnum

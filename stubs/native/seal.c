@@ -11,7 +11,12 @@
 #include <netdb.h>
 #include <pthread.h>
 #include <stdarg.h>
+#include <dirent.h>
+#include <strings.h>
 #include <sys/socket.h>
+#include <sys/stat.h>
+#include <sys/statvfs.h>
+#include <time.h>
 #include <unistd.h>
 
 typedef void (*seal_cb)(const char *text);
@@ -414,6 +419,655 @@ static void player_event(const char *name, const char *rsp)
     event(id, NULL, rsp);
 }
 
+/* ---- the content service (Csf): the USB storages of device.json's "usbData" and their contents ----
+   A storage of "usbData" (deviceType "storage") is the device at its "devicePath"; its files are those of the folder
+   its "folder" names (relative to this library's folder, or absolute), as if they were mounted there: the paths the
+   service hands out are the device's, the files read and written are the folder's. A list request scans one folder
+   of a device into an agent: its subfolders and the files whose extension is in the request's lists (image, video,
+   music, recording), sorted as asked; the page style then says what the agent's count and list are. The USB
+   host's state, vconf "memory/sysman/usbhost_status", is the plug: set to 0 every storage is removed, to 1 added,
+   each told to the callback of setUsbCallback. */
+
+enum { CSF_FOLDER = 1, CSF_IMAGE = 2, CSF_VIDEO = 3, CSF_MUSIC = 5, CSF_PVR = 6, CSF_UPFOLDER = 13 };
+
+struct csf_item {
+    char *name, *path; /* the device's path */
+    int type, selected;
+    long mtime;
+    long long size;
+};
+
+struct csf_agent {
+    int id, style, nitems, ngroups, in_folder;
+    char *sort;
+    struct csf_item *items;
+    char **group_names;
+    int *group_counts;
+    struct csf_agent *next;
+};
+
+static struct csf_agent *csf_agents;
+static int csf_next_agent = 1;
+static char *csf_usb_cb;
+static struct csf_event {
+    char *text;
+    struct csf_event *next;
+} *csf_after, **csf_after_tail = &csf_after; /* events sent after the answer of the call that raised them */
+
+/* Each storage of "usbData": cb(key, member object) until cb returns nonzero. */
+static int csf_each_storage(int (*cb)(const char *key, const char *dev, void *arg), void *arg)
+{
+    char *all = dj_raw("usbData");
+    const char *p = all ? dj_ws(all) : NULL;
+    int done = 0;
+    if (!p || *p != '{') {
+        free(all);
+        return 0;
+    }
+    p++;
+    while (!done && *(p = dj_ws(p)) == '"') {
+        char *key, *str = NULL;
+        int kind;
+        double num;
+        p = dj_ws(dj_string(p, &key));
+        if (*p == ':')
+            p = dj_ws(p + 1);
+        const char *end = dj_value(p, &kind, &str, &num);
+        char *dev = strndup(p, end - p), *type = member(dev, "deviceType");
+        if (type && !strcmp(type, "storage"))
+            done = cb(key, dev, arg);
+        free(type), free(dev), free(key), free(str);
+        p = dj_ws(end);
+        if (*p == ',')
+            p++;
+    }
+    free(all);
+    return done;
+}
+
+/* The folder of a storage: absolute, or relative to this library's folder. */
+static char *csf_folder(const char *dev)
+{
+    char *folder = member(dev, "folder");
+    if (!folder || folder[0] == '/')
+        return folder;
+    Dl_info info;
+    char path[4096];
+    if (!dladdr((void *)csf_folder, &info) || !info.dli_fname) {
+        free(folder);
+        return NULL;
+    }
+    snprintf(path, sizeof path, "%s", info.dli_fname);
+    char *slash = strrchr(path, '/');
+    snprintf(slash ? slash + 1 : path, sizeof path - (slash ? slash + 1 - path : 0), "%s", folder);
+    free(folder);
+    return strdup(path);
+}
+
+struct csf_map {
+    const char *path;
+    char *local, *key, *mount;
+};
+
+static int csf_map_one(const char *key, const char *dev, void *arg)
+{
+    struct csf_map *m = arg;
+    char *mount = member(dev, "devicePath");
+    size_t n = mount ? strlen(mount) : 0;
+    if (n && !strncmp(m->path, mount, n) && (m->path[n] == 0 || m->path[n] == '/')) {
+        char *folder = csf_folder(dev);
+        if (folder) {
+            struct buf b = {0};
+            put(&b, "%s%s", folder, m->path + n);
+            m->local = b.s;
+            m->key = strdup(key);
+            m->mount = mount;
+            free(folder);
+            return 1;
+        }
+    }
+    free(mount);
+    return 0;
+}
+
+/* The local file of a device path (NULL when no storage holds it); the storage's key and mount path if asked. */
+static char *csf_local(const char *path, char **key, char **mount)
+{
+    struct csf_map m = {path ? path : "", NULL, NULL, NULL};
+    csf_each_storage(csf_map_one, &m);
+    if (key)
+        *key = m.key;
+    else
+        free(m.key);
+    if (mount)
+        *mount = m.mount;
+    else
+        free(m.mount);
+    return m.local;
+}
+
+/* Whether ext is in the JSON array of strings at list. */
+static int csf_in_list(const char *list, const char *ext)
+{
+    const char *p = list ? dj_ws(list) : NULL;
+    if (!p || *p != '[' || !*ext)
+        return 0;
+    for (p = dj_ws(p + 1); *p && *p != ']'; p = dj_ws(p)) {
+        int kind, hit = 0;
+        char *s = NULL;
+        double num;
+        p = dj_ws(dj_value(p, &kind, &s, &num));
+        if (s)
+            hit = !strcasecmp(s[0] == '.' ? s + 1 : s, ext);
+        free(s);
+        if (hit)
+            return 1;
+        if (*p == ',')
+            p++;
+    }
+    return 0;
+}
+
+static const char *csf_ext(const char *name)
+{
+    const char *dot = strrchr(name, '.');
+    return dot ? dot + 1 : "";
+}
+
+static const char *csf_sort_by; /* the sort of the agent being sorted */
+
+static int csf_compare(const void *a, const void *b)
+{
+    const struct csf_item *x = a, *y = b;
+    if ((x->type == CSF_UPFOLDER) != (y->type == CSF_UPFOLDER))
+        return x->type == CSF_UPFOLDER ? -1 : 1;
+    int date = strstr(csf_sort_by, "DATE") != NULL;
+    /* By title the folders come first; by date they come after the dated files. */
+    if ((x->type == CSF_FOLDER) != (y->type == CSF_FOLDER))
+        return (x->type == CSF_FOLDER) == !date ? -1 : 1;
+    if (date && x->type != CSF_FOLDER && x->mtime != y->mtime)
+        return x->mtime > y->mtime ? -1 : 1;
+    return strcasecmp(x->name, y->name);
+}
+
+static void csf_free_agent(struct csf_agent *a)
+{
+    for (int i = 0; i < a->nitems; i++)
+        free(a->items[i].name), free(a->items[i].path);
+    for (int i = 0; i < a->ngroups; i++)
+        free(a->group_names[i]);
+    free(a->items), free(a->group_names), free(a->group_counts), free(a->sort), free(a);
+}
+
+static struct csf_agent *csf_agent(int id)
+{
+    for (struct csf_agent *a = csf_agents; a; a = a->next)
+        if (a->id == id)
+            return a;
+    return NULL;
+}
+
+static void csf_add(struct csf_agent *a, const char *name, const char *path, int type, long mtime, long long size)
+{
+    a->items = realloc(a->items, (a->nitems + 1) * sizeof *a->items);
+    struct csf_item *it = &a->items[a->nitems++];
+    memset(it, 0, sizeof *it);
+    it->name = strdup(name);
+    it->path = strdup(path);
+    it->type = type;
+    it->mtime = mtime;
+    it->size = size;
+}
+
+/* Scans the request's folder into a new agent (NULL when the folder is no storage's). */
+static struct csf_agent *csf_scan(const char *param)
+{
+    char *scan = member_or(param, "param_scan_path", ""), *mount = NULL;
+    char *local = csf_local(scan, NULL, &mount);
+    DIR *dir = local ? opendir(local) : NULL;
+    if (!dir) {
+        free(scan), free(local), free(mount);
+        return NULL;
+    }
+    char *content = member_or(param, "param_content_type", "CONTENT-FOLDER");
+    char *ext_text = member(param, "param_media_extension");
+    const char *kinds[][2] = {{"param_media_extension_image", "CONTENT-IMAGE"}, {"param_media_extension_video", "CONTENT-VIDEO"},
+                              {"param_media_extension_pvr", "CONTENT-PVR"}, {"param_media_extension_music", "CONTENT-MUSIC"}};
+    const int types[] = {CSF_IMAGE, CSF_VIDEO, CSF_PVR, CSF_MUSIC};
+    char *lists[4];
+    for (int k = 0; k < 4; k++)
+        lists[k] = ext_text ? dj_member_raw(ext_text, kinds[k][0]) : NULL;
+    struct csf_agent *a = calloc(1, sizeof *a);
+    a->sort = member_or(param, "param_sort_category", "CATEGORY-FOLDER-TITLE");
+    a->in_folder = strcmp(scan, mount) != 0;
+    if (a->in_folder)
+        csf_add(a, "..", scan, CSF_UPFOLDER, 0, 0);
+    struct dirent *e;
+    while ((e = readdir(dir))) {
+        if (e->d_name[0] == '.')
+            continue;
+        struct buf file = {0}, path = {0};
+        struct stat st;
+        put(&file, "%s/%s", local, e->d_name);
+        put(&path, "%s/%s", scan, e->d_name);
+        if (stat(file.s, &st) == 0) {
+            if (S_ISDIR(st.st_mode))
+                csf_add(a, e->d_name, path.s, CSF_FOLDER, st.st_mtime, 0);
+            else
+                for (int k = 0; k < 4; k++)
+                    if (csf_in_list(lists[k], csf_ext(e->d_name))) {
+                        if (!strcmp(content, "CONTENT-FOLDER") || !strcmp(content, kinds[k][1]))
+                            csf_add(a, e->d_name, path.s, types[k], st.st_mtime, st.st_size);
+                        break;
+                    }
+        }
+        free(file.s), free(path.s);
+    }
+    closedir(dir);
+    csf_sort_by = a->sort;
+    qsort(a->items, a->nitems, sizeof *a->items, csf_compare);
+    /* By date, the files are grouped by the month they were modified in. */
+    if (strstr(a->sort, "DATE"))
+        for (int i = a->in_folder; i < a->nitems && a->items[i].type != CSF_FOLDER; i++) {
+            char month[16];
+            time_t t = a->items[i].mtime;
+            strftime(month, sizeof month, "%Y.%m", localtime(&t));
+            if (!a->ngroups || strcmp(a->group_names[a->ngroups - 1], month)) {
+                a->group_names = realloc(a->group_names, (a->ngroups + 1) * sizeof *a->group_names);
+                a->group_counts = realloc(a->group_counts, (a->ngroups + 1) * sizeof *a->group_counts);
+                a->group_names[a->ngroups] = strdup(month);
+                a->group_counts[a->ngroups++] = 0;
+            }
+            a->group_counts[a->ngroups - 1]++;
+        }
+    a->id = csf_next_agent++;
+    a->next = csf_agents;
+    csf_agents = a;
+    for (int k = 0; k < 4; k++)
+        free(lists[k]);
+    free(scan), free(local), free(mount), free(content), free(ext_text);
+    return a;
+}
+
+/* The id of a content: its device path hashed, the same on every scan. */
+static void csf_put_id(struct buf *b, const char *path)
+{
+    unsigned long long h = 1469598103934665603ULL;
+    for (const char *p = path; *p; p++)
+        h = (h ^ (unsigned char)*p) * 1099511628211ULL;
+    put(b, "\"%016llx\"", h);
+}
+
+/* One item as the JSON object the service gives. */
+static void csf_put_item(struct buf *b, const struct csf_item *it)
+{
+    char *title = strdup(it->name), *dot = it->type == CSF_FOLDER ? NULL : strrchr(title, '.');
+    if (dot && dot != title)
+        *dot = 0;
+    put(b, "{\"MEDIA_TYPE\":%d,\"ID_CSF\":", it->type);
+    csf_put_id(b, it->path);
+    put(b, ",\"DISPLAY_NAME\":");
+    put_str(b, it->name);
+    put(b, ",\"TITLE\":");
+    put_str(b, title);
+    put(b, ",\"FILE_PATH\":");
+    put_str(b, it->path);
+    put(b, ",\"THUMBNAIL_PATH\":");
+    put_str(b, it->path);
+    put(b, ",\"FORMAT\":");
+    put_str(b, it->type == CSF_FOLDER ? "" : csf_ext(it->name));
+    put(b, ",\"MODIFIED_TIME\":%ld,\"SIZE\":%lld,\"PLAYED_COUNT\":0,\"WIDTH\":0,\"HEIGHT\":0,\"DURATION\":0,"
+           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0}",
+        it->mtime, it->size);
+    free(title);
+}
+
+/* {"return_ecode":code,"return_data":data} as the JSON string the call answers. */
+static char *csf_answer(int code, const char *data)
+{
+    struct buf r = {0}, b = {0};
+    put(&r, "{\"return_ecode\":%d,\"return_data\":%s}", code, data ? data : "null");
+    put_str(&b, r.s);
+    free(r.s);
+    return b.s;
+}
+
+static char *csf_answer_text(int code, const char *text)
+{
+    struct buf s = {0};
+    put_str(&s, text);
+    char *ret = csf_answer(code, s.s);
+    free(s.s);
+    return ret;
+}
+
+/* An event of a callback id, its members at the top of the message, sent after the answer. */
+static void csf_event(const char *id, const char *members)
+{
+    if (!id || !*id)
+        return;
+    struct buf b = {0};
+    struct csf_event *e = calloc(1, sizeof *e);
+    put(&b, "{\"id\":");
+    put_str(&b, id);
+    put(&b, ",%s}", members);
+    e->text = b.s;
+    *csf_after_tail = e;
+    csf_after_tail = &e->next;
+}
+
+/* The events the last call raised, after its answer. */
+static void csf_send_after(void)
+{
+    while (csf_after) {
+        struct csf_event *e = csf_after;
+        csf_after = e->next;
+        deliver(e->text);
+        free(e);
+    }
+    csf_after_tail = &csf_after;
+}
+
+struct csf_list {
+    struct buf *b;
+    int count, event;
+    const char *only;
+};
+
+static int csf_put_storage(const char *key, const char *dev, void *arg)
+{
+    struct csf_list *l = arg;
+    char *name = member_or(dev, "deviceName", ""), *vendor = member_or(dev, "vendorName", ""),
+         *mount = member_or(dev, "devicePath", "n/a"), *folder = csf_folder(dev);
+    if (l->only && strcmp(l->only, mount)) {
+        free(name), free(vendor), free(mount), free(folder);
+        return 0;
+    }
+    struct statvfs fs;
+    unsigned long long avail = 0, total = 0;
+    if (folder && statvfs(folder, &fs) == 0)
+        avail = (unsigned long long)fs.f_bavail * fs.f_frsize / 1024, total = (unsigned long long)fs.f_blocks * fs.f_frsize / 1024;
+    put(l->b, "%s{\"storage_class\":8,\"storage_name\":", l->count++ ? "," : "");
+    put_str(l->b, name);
+    put(l->b, ",\"storage_vendor\":");
+    put_str(l->b, vendor);
+    put(l->b, ",\"storage_mountpath\":");
+    put_str(l->b, mount);
+    put(l->b, ",\"storage_id\":");
+    put_str(l->b, key);
+    put(l->b, ",\"storage_serialnumber\":");
+    put_str(l->b, key);
+    put(l->b, ",\"storage_availablesize\":\"%llu\",\"storage_totalsize\":\"%llu\",\"storage_bus\":0,\"storage_address\":0",
+        avail, total);
+    if (l->event)
+        put(l->b, ",\"storage_event\":%d", l->event);
+    put(l->b, "}");
+    free(name), free(vendor), free(mount), free(folder);
+    return 0;
+}
+
+/* {"count":n,"storage_devices":[…]} of the storages (event given: each marked with it). */
+static char *csf_storages(int event)
+{
+    struct buf b = {0};
+    struct csf_list l = {&b, 0, event, NULL};
+    put(&b, "\"storage_devices\":[");
+    csf_each_storage(csf_put_storage, &l);
+    put(&b, "]");
+    struct buf r = {0};
+    put(&r, "{\"count\":%d,%s}", l.count, b.s);
+    free(b.s);
+    return r.s;
+}
+
+static void usb_host_changed(void *node, void *user_data)
+{
+    (void)user_data;
+    char *list = csf_storages(vc.node_int(node) ? 1 : 2);
+    struct buf m = {0};
+    put(&m, "{\"id\":");
+    put_str(&m, csf_usb_cb ? csf_usb_cb : "");
+    put(&m, ",%s", dj_ws(list) + 1);
+    fprintf(stderr, "I/Seal: Csf usb %s\n", vc.node_int(node) ? "added" : "removed");
+    fflush(stderr);
+    free(list);
+    if (csf_usb_cb)
+        deliver(m.s);
+    else
+        free(m.s);
+}
+
+static int csf_copy(const char *from, const char *to)
+{
+    FILE *in = fopen(from, "rb"), *out = in ? fopen(to, "wb") : NULL;
+    char chunk[8192];
+    size_t n;
+    while (out && (n = fread(chunk, 1, sizeof chunk, in)) > 0)
+        fwrite(chunk, 1, n, out);
+    if (in)
+        fclose(in);
+    return out ? fclose(out) : -1;
+}
+
+/* The answer of Csf.func (params: {"param": JSON text, "callbackId": …}). */
+static char *csf_handle(const char *func, const char *params)
+{
+#define F(f) (!strcmp(func, f))
+    char *param = member_or(params, "param", "{}"), *cb = member(params, "callbackId"), *ret = NULL;
+    struct buf b = {0};
+    struct csf_agent *a = csf_agent(member_int(param, "param_agent"));
+    if (F("getUsbList")) {
+        char *list = csf_storages(0);
+        put_str(&b, list);
+        free(list);
+        ret = b.s;
+    } else if (F("getPtpList") || F("getDlnaList")) {
+        ret = strdup("\"{\\\"count\\\":0,\\\"storage_devices\\\":[]}\"");
+    } else if (F("setUsbCallback")) {
+        free(csf_usb_cb);
+        csf_usb_cb = cb ? strdup(cb) : NULL;
+        if (vconf_ready()) {
+            vc.ignore("memory/sysman/usbhost_status", usb_host_changed);
+            vc.notify("memory/sysman/usbhost_status", usb_host_changed, NULL);
+        }
+        ret = strdup("true");
+    } else if (F("getStorageId")) {
+        char *mount = member_or(param, "param_mount_path", ""), *key = NULL, *local = csf_local(mount, &key, NULL);
+        ret = key ? csf_answer_text(0, key) : csf_answer(-1, NULL);
+        free(mount), free(key), free(local);
+    } else if (F("requestList") || F("requestListForMusic")) {
+        a = csf_scan(param);
+        if (a) {
+            struct buf e = {0};
+            put(&b, "%d", a->id);
+            ret = csf_answer(0, b.s);
+            put(&e, "\"req\":\"csfRequestList\",\"param_agent\":%d,\"param_event\":%d,\"param_ispartial\":false", a->id,
+                a->nitems ? 0 : 8);
+            csf_event(cb, e.s);
+            free(e.s), free(b.s);
+        } else {
+            ret = csf_answer(-1, NULL);
+        }
+    } else if (F("disconnect")) {
+        for (struct csf_agent **p = &csf_agents; *p; p = &(*p)->next)
+            if (*p == a) {
+                *p = a->next;
+                csf_free_agent(a);
+                break;
+            }
+        ret = csf_answer(0, "0");
+    } else if (!a && (F("setPageStyle") || F("getItemCount") || F("getItemList") || F("getItemListV2") || F("getItem") ||
+                      F("setNavigation") || F("getSelectState") || F("getSelectCount") || F("toggleSelect") ||
+                      F("selectAll") || F("deselectAll") || F("batchProcess") || F("getPageIndex"))) {
+        ret = csf_answer(-1, NULL);
+    } else if (F("setPageStyle")) {
+        a->style = member_int(param, "param_page_style");
+        ret = csf_answer(0, "0");
+    } else if (F("getItemCount")) {
+        /* With the item style (0) a dated list counts its groups. */
+        int groups = a->style == 0 && a->ngroups, n = groups ? a->ngroups : a->nitems;
+        if (member_int(param, "get_item_count_for_each_type")) {
+            int c[16] = {0};
+            for (int i = 0; i < a->nitems; i++)
+                c[a->items[i].type < 16 ? a->items[i].type : 0]++;
+            put(&b, "{\"item_count_all\":%d,\"item_count_folder\":%d,\"item_count_upfolder\":%d,\"item_count_image\":%d,"
+                    "\"item_count_music\":%d,\"item_count_record\":%d,\"item_count_scsa\":0,\"item_count_uhd\":0,"
+                    "\"item_count_video\":%d,\"item_count_empty\":0,\"item_count_360image\":0,\"item_count_360video\":0}",
+                a->nitems, c[CSF_FOLDER], c[CSF_UPFOLDER], c[CSF_IMAGE], c[CSF_MUSIC], c[CSF_PVR], c[CSF_VIDEO]);
+            ret = csf_answer_text(0, b.s);
+        } else {
+            put(&b, "%d", n);
+            ret = csf_answer(0, b.s);
+        }
+        free(b.s);
+    } else if (F("getItemList") || F("getItemListV2")) {
+        int index = member_int(param, "param_index"), count = member_int(param, "param_count"), groups = a->style == 0 && a->ngroups;
+        int total = groups ? a->ngroups : a->nitems, n = 0;
+        put(&b, "{\"param_item_list\":[");
+        for (int i = index; i >= 0 && i < total && n < count; i++, n++) {
+            struct buf it = {0};
+            if (groups) {
+                put(&it, "{\"DISPLAY_NAME\":");
+                put_str(&it, a->group_names[i]);
+                put(&it, ",\"GROUP_ITEM_COUNT\":%d}", a->group_counts[i]);
+            } else {
+                csf_put_item(&it, &a->items[i]);
+            }
+            put(&b, n ? "," : "");
+            put_str(&b, it.s);
+            free(it.s);
+        }
+        put(&b, "],\"param_count\":%d}", n);
+        ret = csf_answer_text(0, b.s);
+        free(b.s);
+    } else if (F("getItem")) {
+        int i = member_int(param, "param_index");
+        if (i >= 0 && i < a->nitems) {
+            csf_put_item(&b, &a->items[i]);
+            ret = csf_answer_text(0, b.s);
+            free(b.s);
+        } else {
+            ret = csf_answer(-1, NULL);
+        }
+    } else if (F("getPageIndex")) {
+        char *media = member_or(param, "param_media", "");
+        int found = -1;
+        for (int i = 0; i < a->nitems && found < 0; i++) {
+            struct buf id = {0};
+            csf_put_id(&id, a->items[i].path);
+            if (!strncmp(id.s + 1, media, strlen(id.s) - 2) && strlen(media) == strlen(id.s) - 2)
+                found = i;
+            free(id.s);
+        }
+        put(&b, "%d", found);
+        ret = csf_answer(found < 0 ? -1 : 0, b.s);
+        free(media), free(b.s);
+    } else if (F("getSelectState")) {
+        int i = member_int(param, "param_index");
+        ret = csf_answer(0, i >= 0 && i < a->nitems && a->items[i].selected ? "true" : "false");
+    } else if (F("getSelectCount")) {
+        int n = 0;
+        for (int i = 0; i < a->nitems; i++)
+            n += a->items[i].selected;
+        put(&b, "%d", n);
+        ret = csf_answer(0, b.s);
+        free(b.s);
+    } else if (F("toggleSelect")) {
+        char *list = dj_member_raw(param, "param_item_list");
+        const char *p = list ? dj_ws(list) : "";
+        if (*p == '[')
+            for (p = dj_ws(p + 1); *p && *p != ']'; p = dj_ws(p)) {
+                int kind;
+                char *s = NULL;
+                double num = -1;
+                p = dj_ws(dj_value(p, &kind, &s, &num));
+                free(s);
+                if (num >= 0 && num < a->nitems && a->items[(int)num].type != CSF_UPFOLDER)
+                    a->items[(int)num].selected = !a->items[(int)num].selected;
+                if (*p == ',')
+                    p++;
+            }
+        free(list);
+        ret = csf_answer(0, "0");
+    } else if (F("selectAll") || F("deselectAll")) {
+        char *types = dj_member_raw(param, "param_selected_item_type_arr");
+        for (int i = 0; i < a->nitems; i++) {
+            char t[8];
+            snprintf(t, sizeof t, "%d", a->items[i].type);
+            if (F("deselectAll"))
+                a->items[i].selected = 0;
+            else if (a->items[i].type != CSF_UPFOLDER && (!types || strstr(types, t)))
+                a->items[i].selected = 1;
+        }
+        free(types);
+        ret = csf_answer(0, "0");
+    } else if (F("setNavigation")) {
+        ret = csf_answer(0, "0");
+    } else if (F("batchProcess")) {
+        /* A delete (share type 1) or a copy to the destination device's folder (2) of the selected items, one
+           progress event a file, then the end of all. */
+        int copy = member_int(param, "param_share_type") == 2, total = 0, done = 0;
+        char *dest = member_or(param, "param_dest_device_path", ""), *dest_local = copy ? csf_local(dest, NULL, NULL) : NULL;
+        for (int i = 0; i < a->nitems; i++)
+            total += a->items[i].selected && a->items[i].type != CSF_FOLDER;
+        for (int i = 0; i < a->nitems; i++) {
+            struct csf_item *it = &a->items[i];
+            if (!it->selected || it->type == CSF_FOLDER)
+                continue;
+            char *local = csf_local(it->path, NULL, NULL);
+            int failed = !local;
+            if (local && copy) {
+                struct buf to = {0};
+                put(&to, "%s/%s", dest_local ? dest_local : "", it->name);
+                failed = !dest_local || csf_copy(local, to.s) != 0;
+                free(to.s);
+            } else if (local) {
+                failed = unlink(local) != 0;
+            }
+            fprintf(stderr, "I/Seal: Csf %s %s%s\n", copy ? "copy" : "delete", it->path, failed ? " failed" : "");
+            done++;
+            struct buf e = {0};
+            put(&e, "\"param_event\":17,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,"
+                    "\"param_progress\":%d",
+                a->id, done, total, total ? done * 100 / total : 100);
+            csf_event(cb, e.s);
+            free(e.s), free(local);
+        }
+        put(&b, "\"param_event\":18,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,\"param_progress\":100",
+            a->id, done, total);
+        csf_event(cb, b.s);
+        free(b.s), free(dest), free(dest_local);
+        ret = csf_answer(0, "0");
+    } else if (F("thumbnailRequest")) {
+        /* A photo is small enough to be its own thumbnail: it is copied to the save path; a video or a music
+           file has no picture here, so its thumbnail fails. */
+        char *origin = member_or(param, "param_origin_path", ""), *saves = dj_member_raw(param, "param_save_path");
+        char *local = csf_local(origin, NULL, NULL), *save = NULL;
+        const char *p = saves ? dj_ws(saves) : "";
+        if (*p == '[') {
+            int kind;
+            double num;
+            dj_value(p + 1, &kind, &save, &num);
+        }
+        int ok = local && save && csf_in_list("[\"jpg\",\"jpeg\",\"png\",\"bmp\"]", csf_ext(local)) && csf_copy(local, save) == 0;
+        fprintf(stderr, "I/Seal: Csf thumbnail %s -> %s%s\n", origin, save ? save : "", ok ? "" : " failed");
+        put(&b, "\"thumb_error_code\":%d,\"user_data\":%d,\"save_path\":[", ok ? 100 : 101, member_int(param, "param_thumb_user_data"));
+        put_str(&b, save ? save : "");
+        put(&b, "]");
+        csf_event(cb, b.s);
+        free(b.s), free(origin), free(saves), free(local), free(save);
+        ret = csf_answer(0, "0");
+    } else if (F("requestFolderThumb")) {
+        ret = csf_answer(-1, NULL);
+    } else {
+        /* init, destroy, the DLNA and disc callbacks, cancels: nothing to do. */
+        ret = strdup("true");
+    }
+    free(param), free(cb);
+    return ret;
+#undef F
+}
+
 /* ---- the modules ---- */
 
 /* The modules the service serves; another module is answered "Not Support Module Name". */
@@ -605,6 +1259,8 @@ static char *handle(const char *module, const char *func, const char *params)
         if (IS("Player", "getDuration") || IS("Player", "getPlayingTime"))
             return strdup("0");
     }
+    if (!strcmp(module, "Csf"))
+        return csf_handle(func, params);
     if (IS("Dmr", "attach") || IS("Dmr", "notify"))
         ANSWER_BOOL(1);
     /* A function that reads the device's state: device.json's "seal" section. */
@@ -632,6 +1288,7 @@ static void answer(const char *text)
     put_str(&b, id ? id : "");
     put(&b, ",\"rsp\":%s}", rsp ? rsp : "null");
     deliver(b.s);
+    csf_send_after();
     free(id), free(module), free(func), free(params), free(rsp);
 }
 

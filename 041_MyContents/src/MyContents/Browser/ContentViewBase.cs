@@ -2154,7 +2154,7 @@ namespace MyContents.Browser
                 mediaIdJsonArray.Add(mediaIdArray[i]);
             }
             folderInfo["folder_id_count"] = mediaIdDepth.ToString();
-            folderInfo["folder_id_list"] = mediaIdJsonArray.ToString();
+            folderInfo["folder_id_list"] = mediaIdJsonArray.ToJson();
 
             string[] folderNameArray = Global.GetInstance().GetFolderPathArray();
             int folderNameDepth = Global.GetInstance().GetPathStackDepth();
@@ -2167,13 +2167,13 @@ namespace MyContents.Browser
             }
 
             folderInfo["folder_name_count"] = folderNameDepth.ToString();
-            folderInfo["folder_name_list"] = folderNameJsonArray.ToString();
+            folderInfo["folder_name_list"] = folderNameJsonArray.ToJson();
             folderInfo["is_smartview"] = LaunchParamters.GetInstance().DeviceType == MyContentsUtility.SOURCE_DMS_SMARTVIEW ||
                                         LaunchParamters.GetInstance().DeviceType == MyContentsUtility.SOURCE_DMS_SECMOBILE;
 
             // Saves the folder id and name stacks so the launched player and the browser can
             // restore the folder.
-            Tizen.TV.System.Vconf.SetString("memory/mycontents/last_info", folderInfo.ToString());
+            Tizen.TV.System.Vconf.SetString("memory/mycontents/last_info", folderInfo.ToJson());
 
             data["device_type"] = LaunchParamters.GetInstance().DeviceTypeValue;
             Logger.E("LaunchParamters.GetInstance().DeviceTypeValue = " + LaunchParamters.GetInstance().DeviceTypeValue);
@@ -2271,7 +2271,7 @@ namespace MyContents.Browser
                 {
                     pictureFilter.Add(str);
                 }
-                data["media_extension_image"] = pictureFilter.ToString();
+                data["media_extension_image"] = pictureFilter.ToJson();
                 Logger.E("[ContentViewBase] Launch photo player param:" + data);
                 StreamLineLog.Start(64, MyContents.Common.Interop.Streamline.AnnotateColor.Red, "Mycontents.LauncherPhotoPlayer");
                 Tizen.TV.Service.Seal.SealAul.LaunchApp("org.tizen.mycontent-photo-player-tv", data);
@@ -2310,7 +2310,7 @@ namespace MyContents.Browser
                 {
                     videoFilter.Add(str);
                 }
-                data["media_extension_video"] = videoFilter.ToString();
+                data["media_extension_video"] = videoFilter.ToJson();
                 Logger.E("[ContentViewBase] media_extension_video :" + data["media_extension_video"]);
                 // Type 4 is not launched; a popup is shown instead.
                 if (item.MediaItemType == 4)

@@ -385,6 +385,7 @@ namespace MyContents.Browser
                     data.Size = Int64.Parse(item["SIZE"].ToString());
                     data.Width = Int32.Parse(item["WIDTH"].ToString());
                     data.Height = Int32.Parse(item["HEIGHT"].ToString());
+                    data.GetThumbPath = (string)item["THUMBNAIL_PATH"];
                     if ((type == (int)ItemTypeEnum.eItem360Photo)
                             || (type == (int)ItemTypeEnum.eItem360Video)) {
                         data.StitchType = Int32.Parse(item["STITCH_TYPE"].ToString());
@@ -881,7 +882,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 int count = sealWrap.GetItemCount(this.csfAgen);
                 Logger.I("[getPtpRootContents] totalCount: " + count);
 
@@ -908,7 +909,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 int itemCount = sealWrap.GetItemCount(this.csfAgen);
                 JsonData itemList = sealWrap.GetContentItemList(this.csfAgen, 0, itemCount);
                 Logger.E("getDCIMFolder JsonItems:" + itemList);
@@ -1068,7 +1069,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int count = sealWrap.GetItemCount(agent);
             itemCount = count;
@@ -1219,7 +1220,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int count = sealWrap.GetItemCount(agent);
 
@@ -1585,7 +1586,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int itemCount = sealWrap.GetItemCount(this.csfAgen);
 
@@ -1656,7 +1657,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 totalCount = sealWrap.GetItemCount(this.csfAgen);
                 Logger.E("getItems totalCount :" + totalCount);
                 // With zero items, dataList is left as it is, and the group list is not topped up.

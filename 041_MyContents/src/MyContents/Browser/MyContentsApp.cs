@@ -60,7 +60,7 @@ namespace MyContents.Browser
             data["user_response"] = new JsonData();
             data["user_response"]["responseSID"] = response;
             Logger.E("Mycontent Music response: " + data.ToString());
-            return data.ToString();
+            return data.ToJson();
         }
 
         private void setRepeat(object sender, ActionRequestEventArgs e)
@@ -183,8 +183,8 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["result_code"] = "SUCCESS";
             Logger.E("Mycontent TrackNext response: " + data.ToString());
-            e.Response = data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToString());
+            e.Response = data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToJson());
         }
 
         private void TrackPrevious(object sender, ActionRequestEventArgs e)
@@ -194,8 +194,8 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["result_code"] = "SUCCESS";
             Logger.E("Mycontent TrackPrevious response: " + data.ToString());
-            e.Response = data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToString());
+            e.Response = data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToJson());
         }
 
         private void Restart(object sender, ActionRequestEventArgs e)
@@ -205,8 +205,8 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["result_code"] = "SUCCESS";
             Logger.E("Mycontent Restart response: " + data.ToString());
-            e.Response = data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToString());
+            e.Response = data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToJson());
         }
         private void changeUSB(object sender, ActionRequestEventArgs e)
         {
@@ -228,8 +228,8 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["result_code"] = "SUCCESS";
             Logger.E("Mycontent changeUSB response: " + data.ToString());
-            e.Response = data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToString());
+            e.Response = data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToJson());
         }
 
         private void CloseMycontent(object sender, ActionRequestEventArgs e)
@@ -241,8 +241,8 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["result_code"] = "SUCCESS";
             Logger.E("Mycontent changeUSB response: " + data.ToString());
-            e.Response = data.ToString();
-            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToString());
+            e.Response = data.ToJson();
+            sBixby.CompleteExecutionRequestHandler(e.ActionHandlerKey, data.ToJson());
         }
 
 

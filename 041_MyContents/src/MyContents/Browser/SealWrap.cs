@@ -159,7 +159,7 @@ namespace MyContents.Browser
 
             // Overwrites the placeholder object that requestList assigns before calling this
             // method.
-            data["param_media_extension"] = jsonData.ToString();
+            data["param_media_extension"] = jsonData.ToJson();
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace MyContents.Browser
             // Must run after param_source_name is set on requestOption; a null source name throws
             // in addExtension at Equals.
             addExtension(data, requestOption.param_source_name);
-            string requestPara = data.ToString();
+            string requestPara = data.ToJson();
 
             Common.Logger.E("SealWrap  CsfRequestList requestPara:" + requestPara);
             JsonData returndata = SealCsf.CsfRequestList(cb, requestPara);
@@ -337,7 +337,7 @@ namespace MyContents.Browser
             JsonData param = new JsonData();
             param["param_agent"] = agent;
             param["get_item_count_for_each_type"] = true;
-            requestPara = param.ToString();
+            requestPara = param.ToJson();
 
             Common.Logger.E("[sealWrap]GetEachCount para" + requestPara);
 
@@ -385,7 +385,7 @@ namespace MyContents.Browser
             param["param_agent"] = agent;
             param["param_count"] = count;
             param["param_index"] = index;
-            return SealCsf.CsfGetItemList(param.ToString());
+            return SealCsf.CsfGetItemList(param.ToJson());
         }
 
         public JsonData GetContentItemList(int agent, int index, int count)
@@ -394,7 +394,7 @@ namespace MyContents.Browser
             param["param_agent"] = agent;
             param["param_count"] = count;
             param["param_index"] = index;
-            return SealCsf.CsfGetItemList(param.ToString());
+            return SealCsf.CsfGetItemList(param.ToJson());
         }
 
         /// <summary>
@@ -406,7 +406,7 @@ namespace MyContents.Browser
             param["param_agent"] = agent;
             param["param_count"] = count;
             param["param_index"] = index;
-            return SealCsf.CsfGetItemListV2(param.ToString());
+            return SealCsf.CsfGetItemListV2(param.ToJson());
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace MyContents.Browser
             JsonData param = new JsonData();
             param["param_agent"] = agent;
             param["param_index"] = index;
-            requestPara = param.ToString();
+            requestPara = param.ToJson();
             return SealCsf.CsfGetSelectState(requestPara);
         }
 
@@ -466,7 +466,7 @@ namespace MyContents.Browser
             string requestPara = "";
             JsonData param = new JsonData();
             param["param_agent"] = agent;
-            requestPara = param.ToString();
+            requestPara = param.ToJson();
             return SealCsf.CsfGetSelectCount(requestPara);
         }
 
@@ -486,7 +486,7 @@ namespace MyContents.Browser
             {
                 param["param_item_list"].Add(itemList[i]);
             }
-            requestPara = param.ToString();
+            requestPara = param.ToJson();
             JsonData json = SealCsf.CsfToggleSelect(requestPara);
             // Throws NullReferenceException if the service returns null.
             Common.Logger.E("SetItemSelectStatus res:" + json.ToString());
@@ -510,7 +510,7 @@ namespace MyContents.Browser
             }
 
             Common.Logger.E("[SealWrap]SetSelectAllItems param = " + data);
-            JsonData json = SealCsf.CsfSelectAll(data.ToString());
+            JsonData json = SealCsf.CsfSelectAll(data.ToJson());
 
 
             Common.Logger.End("[SealWrap]SetSelectAllItems res = " + json);
@@ -542,7 +542,7 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["param_agent"] = agent;
             data["param_navigation"] = 1;
-            string navigaionPara = data.ToString();
+            string navigaionPara = data.ToJson();
             SealCsf.CsfSetNavigation(navigaionPara);
 
             JsonData paraData = new JsonData();
@@ -552,7 +552,7 @@ namespace MyContents.Browser
             paraData["param_user_data_addr"] = 0; //reserved
 
 
-            string requestPara = paraData.ToString();
+            string requestPara = paraData.ToJson();
 
 
             Common.Logger.E("[SealWrapl]DeleteItem---paramter: " + requestPara);
@@ -573,7 +573,7 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["param_agent"] = agent;
             data["param_navigation"] = 1;
-            string navigaionPara = data.ToString();
+            string navigaionPara = data.ToJson();
             SealCsf.CsfSetNavigation(navigaionPara);
             JsonData paraData = new JsonData();
             paraData["param_agent"] = agent;
@@ -581,7 +581,7 @@ namespace MyContents.Browser
             paraData["param_source_device_type"] = 2; //SAF_SOURCE_DEVICE_TYPE_LIST_AIRSHARE = 2,  /**< Source is Airshare */
             paraData["param_user_data_addr"] = 0; //reserved
             paraData["param_dest_device_path"] = dest;
-            string requestPara = paraData.ToString();
+            string requestPara = paraData.ToJson();
 
             Common.Logger.E("[SealWrapl]Send---paramter: " + requestPara);
 
@@ -595,7 +595,7 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["param_agent"] = agent;
             data["param_navigation"] = navi;
-            string navigaionPara = data.ToString();
+            string navigaionPara = data.ToJson();
             SealCsf.CsfSetNavigation(navigaionPara);
 
         }
@@ -610,7 +610,7 @@ namespace MyContents.Browser
             JsonData data = new JsonData();
             data["param_share_handle"] = agent;
             data["param_stop_type"] = stopType;
-            string stopSendPara = data.ToString();
+            string stopSendPara = data.ToJson();
             SealCsf.CsfStopBatchProcessV3Sync(stopSendPara);
         }
 
@@ -641,7 +641,7 @@ namespace MyContents.Browser
         {
             JsonData jsonData = new JsonData();
             jsonData["param_uri"] = filepath;
-            JsonData data = SealPvr.IsRecordingFile(jsonData.ToString());
+            JsonData data = SealPvr.IsRecordingFile(jsonData.ToJson());
             Common.Logger.E(" [IsRecording]: isRecording filepath :" + data);
             bool isRecording = false;
             if (data != null)
@@ -669,7 +669,7 @@ namespace MyContents.Browser
         {
             JsonData jsonData = new JsonData();
             jsonData["param_uri"] = filepath;
-            JsonData data = SealPvr.GetCIThumbType(jsonData.ToString());
+            JsonData data = SealPvr.GetCIThumbType(jsonData.ToJson());
             Common.Logger.E(" [IsRecording]: IsCIThumb returndata :" + data);
             int iIsCIThumb = 0;
             if (data != null)
@@ -705,7 +705,7 @@ namespace MyContents.Browser
             jsonData["param_agent"] = agent;
             jsonData["param_index"] = indexOfCsf;
 
-            JsonData returndata = SealCsf.CsfGetItem(jsonData.ToString());
+            JsonData returndata = SealCsf.CsfGetItem(jsonData.ToJson());
             Common.Logger.E("SealWrap  GetItem returndata:" + returndata);
 
             if (returndata == null)
@@ -740,7 +740,7 @@ namespace MyContents.Browser
             Common.Logger.E("[ContentViewCollection]getUsbItem filePath[param_uri]: " + jsonData.ToString());
             try
             {
-                isFileExpired = SealPvr.IsFileExpired(jsonData.ToString());
+                isFileExpired = SealPvr.IsFileExpired(jsonData.ToJson());
 
             }
             catch (Exception e)

@@ -831,7 +831,7 @@ namespace MyContents.Common
             rootObj["browser"]["device_name"] = deviceName;
             rootObj["browser"]["active"] = playback;
 
-            strValue = rootObj.ToString();
+            strValue = rootObj.ToJson();
             Logger.E("WriteMycontentStatus set  content_playing_info strValue:" + strValue);
             // A failed write is only logged, and the SetString result is ignored.
             try

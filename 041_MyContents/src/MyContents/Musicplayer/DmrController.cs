@@ -38,7 +38,7 @@ namespace MyContents.Musicplayer
             JsonData jsonData = new JsonData();
             jsonData["dmrPairId"] = playerInstanceId;
             Logger.E("[DMRController] Initialize param:" + jsonData);
-            SealDmr.Attach(jsonData.ToString(), attachSuccessCB, attachFailedCB);
+            SealDmr.Attach(jsonData.ToJson(), attachSuccessCB, attachFailedCB);
             SealDmr.SetCallback(dmr_requests);
         }
 
@@ -125,7 +125,7 @@ namespace MyContents.Musicplayer
             JsonData jsonData = new JsonData();
             jsonData["dmrPairId"] = dmrInstanceId;
             Logger.E("[DMRController] detachDMR param:" + jsonData);
-            SealDmr.Detach(jsonData.ToString());
+            SealDmr.Detach(jsonData.ToJson());
         }
 
         public void updateDuration(int totalTime)
@@ -174,7 +174,7 @@ namespace MyContents.Musicplayer
                 stateJson["dmrPairId"] = dmrInstanceId;
                 stateJson["name"] = notifyName;
                 stateJson["playingState"] = dmrState;
-                bool notifyRes = SealDmr.Notify(stateJson.ToString());
+                bool notifyRes = SealDmr.Notify(stateJson.ToJson());
                 Logger.E("[dmr-controller] updatePlayState, notifyRes: " + notifyRes + " dmrPairId: " + dmrInstanceId);
             }
         }

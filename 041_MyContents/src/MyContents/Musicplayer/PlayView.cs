@@ -1501,7 +1501,7 @@ namespace MyContents.Musicplayer
                 playerObj["player"]["media_type"] = "";
                 playerObj["player"]["date"] = "";
             }
-            strValue = playerObj.ToString();
+            strValue = playerObj.ToJson();
 
             Logger.E("writeMusicPlayerStatus set  content_playing_info strValue:" + strValue);
             // A failure to publish the status is logged and swallowed so it never interrupts

@@ -62,7 +62,7 @@ namespace MyContents.Musicplayer
             {
                 filterObject["param_media_extension_music"].Add(supportFilterList[i]);
             }
-            data["param_media_extension"] = filterObject.ToString();
+            data["param_media_extension"] = filterObject.ToJson();
         }
 
         public bool RequestList(RequestOption requestOption, SealCsf.CallbackDelegate cb)
@@ -93,7 +93,7 @@ namespace MyContents.Musicplayer
             data["param_media_extension"] = new JsonData();
             addExtension(data, requestOption.param_source_name);
 
-            string jsonParam = data.ToString();
+            string jsonParam = data.ToJson();
 
             JsonData res = SealCsf.CsfRequestListForMusic(cb, jsonParam);
             Logger.E("SealWrap  CsfRequestList returndata:" + res);
@@ -161,7 +161,7 @@ namespace MyContents.Musicplayer
             data["param_agent"] = agent;
             data["param_count"] = count;
             data["param_index"] = index;
-            return SealCsf.CsfGetItemList(data.ToString());
+            return SealCsf.CsfGetItemList(data.ToJson());
         }
 
         public JsonData GetUsbItemList(int agent, int index, int count)
@@ -170,7 +170,7 @@ namespace MyContents.Musicplayer
             data["param_agent"] = agent;
             data["param_count"] = count;
             data["param_index"] = index;
-            return SealCsf.CsfGetItemListV2(data.ToString());
+            return SealCsf.CsfGetItemListV2(data.ToJson());
         }
 
         /// <summary>
@@ -221,9 +221,9 @@ namespace MyContents.Musicplayer
             JsonData data = new JsonData();
             data["param_agent"] = agent;
             data["param_index"] = indexOfCsf;
-            string para = data.ToString();
+            string para = data.ToJson();
             Logger.E(" SealWrap GetItem: para: " + para);
-            return SealCsf.CsfGetItem(data.ToString());
+            return SealCsf.CsfGetItem(data.ToJson());
         }
     }
 }

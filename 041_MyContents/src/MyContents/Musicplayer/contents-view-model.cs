@@ -289,7 +289,7 @@ namespace MyContents.Musicplayer
 
             try
             {
-                sealWrap.SetPageStyle(csfPageInfo.ToString());
+                sealWrap.SetPageStyle(csfPageInfo.ToJson());
                 totalCount = sealWrap.GetItemCount(csfAgen);
                 if (totalCount > 0)
                 {
