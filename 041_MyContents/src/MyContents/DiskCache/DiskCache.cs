@@ -222,7 +222,7 @@ namespace MyContents.DiskCache
             {
                 // A zero-length map file cannot be deserialized, so both files are discarded and
                 // the cache starts empty.
-                if (FileHelper.GetFileLenth(fileMapPath) == 0 || FileHelper.GetFileLenth(frequencyMapPath) == 0)
+                if (new FileInfo(fileMapPath).Length == 0 || new FileInfo(frequencyMapPath).Length == 0)
                 {
                     CacheLog.E("ReadBinaryFile cacheMapFilePath/frequencyMapFilePath is 0kb");
                     FileHelper.DeleteFile(fileMapPath);

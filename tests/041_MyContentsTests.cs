@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// MyContents (041) on the stand-in host, browsing the USB storage "Stick" of device.json (its files are the sample
+    /// folder stubs/media/USBDriveA1, served by the Seal stand-in's content service).
+    /// </summary>
+    public class MyContentsTests : IDisposable
+    {
+        const string App = "041_MyContents/bin/Debug/net10.0/MyContents.dll";
+        const string Launch = "appcontrol http://tizen.org/appcontrol/operation/default launch_type=mycontents device_type=USB "
+            + "device_path=/opt/media/USBDriveA1 device_name=Stick\nwait 2500\n";
+        // The thumbnail disk cache of the program (a fixed device path).
+        const string ThumbCache = "/opt/usr/home/owner/share/mycontents_temp";
+
+        public MyContentsTests()
+        {
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.mycontents";
+            if (Directory.Exists(ThumbCache))
+                Directory.Delete(ThumbCache, true);
+        }
+
+        public void Dispose()
+        {
+            StandInRun.Environment.Clear();
+            if (Directory.Exists(ThumbCache))
+                Directory.Delete(ThumbCache, true);
+        }
+
+        /// <summary>The grid's tiles of a dump (the last one), their texts in the order they stand (rows, then columns).</summary>
+        static List<string> Grid(string output)
+        {
+            string dump = output.Substring(output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+            var tiles = new List<(int y, int x, string text)>();
+            var tile = new Regex("ThumbnailView name=\"ImageItem\" pos=(-?\\d+),(-?\\d+)");
+            var text = new Regex("name=\"MainText\" text=\"([^\"]*)\"");
+            Match at = null;
+            foreach (string line in dump.Split('\n'))
+            {
+                Match m = tile.Match(line);
+                if (m.Success)
+                    at = m;
+                Match t = text.Match(line);
+                if (t.Success && at != null)
+                {
+                    tiles.Add((int.Parse(at.Groups[2].Value), int.Parse(at.Groups[1].Value), t.Groups[1].Value));
+                    at = null;
+                }
+            }
+            return tiles.OrderBy(t => t.y).ThenBy(t => t.x).Select(t => t.text).ToList();
+        }
+
+        [Fact]
+        public void StartsWithTheStoragesItemsAndTheFocusOnTheGrid()
+        {
+            string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
+
+            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(dump));
+            Assert.Contains("GridView name=\"GridListView\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+        }
+
+        [Fact]
+        public void AFolderOpensAndBackComesToTheRoot()
+        {
+            string output = StandInRun.Run(App, Launch + "key Return\nwait 2000\ndump\nkey XF86Back\nwait 2000\ndump\nexit\n");
+            string inFolder = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Equal(new[] { "Upper folder", "beach.png", "forest.png" }, Grid(inFolder));
+            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(output));
+        }
+
+        [Fact]
+        public void APhotosThumbnailIsMadeOnceAndReadFromTheDiskCacheAfter()
+        {
+            const string Thumb = "/opt/usr/home/owner/share/mycontents_temp/app/usb1/";
+            StandInRun.Run(App, Launch + "exit\n");
+            Assert.Contains("I/Seal: Csf thumbnail /opt/media/USBDriveA1/sunset.png -> " + Thumb, StandInRun.LastError);
+
+            string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
+
+            Assert.DoesNotContain("Csf thumbnail /opt/media/USBDriveA1/sunset.png", StandInRun.LastError);
+            Assert.Matches("MainImage\" url=\"" + Thumb + "[0-9a-f]+\\.jpg\"", dump);
+        }
+
+        [Fact]
+        public void OpeningAPhotoLaunchesThePhotoPlayer()
+        {
+            StandInRun.Run(App, Launch + "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
+
+            Assert.Matches("I/Seal: launch Aul.launchApp \\{\"appId\":\"org.tizen.mycontent-photo-player-tv\",\"data\":\\{[^\\n]*"
+                + "\"content_path\":\"/opt/media/USBDriveA1\"", StandInRun.LastError);
+        }
+    }
+}
