@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -29,6 +30,8 @@ namespace Tests
         public void Dispose()
         {
             StandInRun.Environment.Clear();
+            foreach (string copy in copies)
+                Directory.Delete(copy, true);
             if (Directory.Exists(ThumbCache))
                 Directory.Delete(ThumbCache, true);
         }
@@ -54,6 +57,48 @@ namespace Tests
                 }
             }
             return tiles.OrderBy(t => t.y).ThenBy(t => t.x).Select(t => t.text).ToList();
+        }
+
+        /// <summary>A copy of the sample folder (modified times set) served as "Stick" by a device.json of its own.</summary>
+        string SampleCopy()
+        {
+            string root = Directory.CreateTempSubdirectory("h21-stick").FullName;
+            string sample = Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1");
+            foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(root, Path.GetRelativePath(sample, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+            File.SetLastWriteTime(Path.Combine(root, "clip.mp4"), new DateTime(2025, 1, 15));
+            File.SetLastWriteTime(Path.Combine(root, "sunset.png"), new DateTime(2026, 6, 15));
+            JObject device = JObject.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            device["usbData"]["usb1"]["folder"] = root;
+            File.WriteAllText(Path.Combine(root, ".device.json"), device.ToString());
+            copies.Add(root);
+            return Path.Combine(root, ".device.json");
+        }
+
+        readonly List<string> copies = new List<string>();
+
+        [Fact]
+        public void SortByDateOrdersTheFilesNewestFirstAndTheFoldersAfter()
+        {
+            string device = SampleCopy();
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 800\n"
+                + "key Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
+
+            Assert.Contains("text=\"Sort by : Date\"", output);
+            Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music" }, Grid(output));
+        }
+
+        [Fact]
+        public void FilterByPhotosLeavesTheFoldersAndThePhotos()
+        {
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n");
+
+            Assert.Contains("text=\"Filter by : Photos\"", output);
+            Assert.Equal(new[] { "Holiday", "Music", "sunset.png" }, Grid(output));
         }
 
         [Fact]
