@@ -141,5 +141,30 @@ namespace Tests
             Assert.Matches("I/Seal: launch Aul.launchApp \\{\"appId\":\"org.tizen.mycontent-photo-player-tv\",\"data\":\\{[^\\n]*"
                 + "\"content_path\":\"/opt/media/USBDriveA1\"", StandInRun.LastError);
         }
+
+        [Fact]
+        public void TheMusicPlayerPlaysThroughTheMediaControlServer()
+        {
+            string dump = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
+                + "called_app=org.tizen.usb-launcher-tv device_type=USB device_path=/opt/media/USBDriveA1 "
+                + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\nwait 3000\ndump\nexit\n");
+
+            Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
+        }
+
+        // The program ends itself when the browsed device is removed (the USB host's state) or the panel is hidden: no dump
+        // comes after, and its termination is logged.
+        [Theory]
+        [InlineData("memory/sysman/usbhost_status 0")]
+        [InlineData("memory/volt/panel_hide 1")]
+        public void ExitsWhenTheDeviceIsRemovedOrThePanelHidden(string vconf)
+        {
+            string output = StandInRun.Run(App, Launch + "vconf " + vconf + "\nwait 1500\ndump\nexit\n");
+
+            Assert.DoesNotContain("RootLayer", output);
+            Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+            Assert.Contains("AppFrameWork  OnTerminate", StandInRun.LastError);
+        }
     }
 }

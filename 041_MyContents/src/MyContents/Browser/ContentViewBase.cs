@@ -904,14 +904,14 @@ namespace MyContents.Browser
                 return;
             }
             // Missing or empty fields keep their defaults: code 0 and not partial.
-            if (eventData["RequestCode"] != null && eventData["RequestCode"].ToString() != "")
+            if (eventData.GetValue("RequestCode") != null && eventData["RequestCode"].ToString() != "")
             {
                 eventCode = int.Parse(eventData["RequestCode"].ToString());
             }
 
             Logger.E("[ContentViewBase] onContentDataReady dataReady eventCode: " + eventCode);
 
-            if (eventData["PartialEvent"] != null && eventData["PartialEvent"].ToString() != "")
+            if (eventData.GetValue("PartialEvent") != null && eventData["PartialEvent"].ToString() != "")
             {
                 partialEvent = bool.Parse(eventData["PartialEvent"].ToString());
             }

@@ -443,7 +443,7 @@ namespace MyContents.Browser
                 // the item is still returned.
                 try {
                     data.Hd = -1;
-                    if (item["HD"]!=null && item["HD"].ToString()!="") {
+                    if (item.GetValue("HD")!=null && item["HD"].ToString()!="") {
                         data.Hd = Int32.Parse(item["HD"].ToString());
                         Logger.E ("[ContentViewCollection] pvr HD is not null, data.Hd = " + data.Hd);
                     }
@@ -1312,7 +1312,7 @@ namespace MyContents.Browser
             int agent = int.Parse(param_back["param_agent"].ToString());
             // param_ispartial is optional here. When it is absent, the previous partialEvent value
             // is kept.
-            if(param_back["param_ispartial"] != null)
+            if(param_back.GetValue("param_ispartial") != null)
             {
                 partialEvent = bool.Parse(param_back["param_ispartial"].ToString());
             }
@@ -1468,7 +1468,7 @@ namespace MyContents.Browser
             eventType = int.Parse(o["param_event"].ToString());
 
             Logger.E("[ContentViewCollection] parseCotnent resultEvent:" + eventType);
-            if(o["param_ispartial"] != null)
+            if(o.GetValue("param_ispartial") != null)
             {
                 partialEvent = bool.Parse(o["param_ispartial"].ToString());
             }

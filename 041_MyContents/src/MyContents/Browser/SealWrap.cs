@@ -427,7 +427,7 @@ namespace MyContents.Browser
             Common.Logger.E("GetPageIndex513 param:" + requestPara);
             JsonData json = SealCsf.CsfGetPageIndex(requestPara);
             Common.Logger.E("GetPageIndex513  res:" + json);
-            if (json != null && json["return_data"] != null)
+            if (json != null && json.GetValue("return_data") != null)
             {
 
                 pageIndex = (int)json["return_data"];

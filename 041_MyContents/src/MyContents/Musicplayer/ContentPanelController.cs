@@ -304,7 +304,7 @@ namespace MyContents.Musicplayer
                     Logger.E("[ContentPanelController]  metadata param is not null");
                     // Casting a non-string JSON value to string throws; the catch below logs it
                     // and skips SetMetadata.
-                    if (param["title"] != null && (string)param["title"] != "")
+                    if (param.GetValue("title") != null && (string)param["title"] != "")
                     {
                         Logger.E("[ContentPanelController]metadata title = " + (string)param["title"]);
                         metadata.Title = (string)param["title"];
@@ -312,13 +312,13 @@ namespace MyContents.Musicplayer
                     else
                     {
                         Logger.E("[ContentPanelController] to set metadata, title is null!");
-                        if (param["description"] != null && (string)param["description"] != "")
+                        if (param.GetValue("description") != null && (string)param["description"] != "")
                         {
                             metadata.Title = (string)param["description"];
                             Logger.E("[ContentPanelController]setContentPanelMetaData metadata.Title = " + metadata.Title);
                         }
                     }
-                    if (param["artist"] != null && (string)param["artist"] != "")
+                    if (param.GetValue("artist") != null && (string)param["artist"] != "")
                     {
                         metadata.Artist = (string)param["artist"];
                         Logger.E("[ContentPanelController]setContentPanelMetaData artist = " + metadata.Artist);
@@ -327,7 +327,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, artist is null!");
                     }
-                    if (param["album"] != null && (string)param["album"] != "")
+                    if (param.GetValue("album") != null && (string)param["album"] != "")
                     {
                         metadata.Album = (string)param["album"];
                         Logger.E("[ContentPanelController]setContentPanelMetaData album = " + metadata.Album);
@@ -336,7 +336,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, album is null!");
                     }
-                    if (param["genre"] != null && (string)param["genre"] != "")
+                    if (param.GetValue("genre") != null && (string)param["genre"] != "")
                     {
                         metadata.Genre = (string)param["genre"];
                         Logger.E("[ContentPanelController]setContentPanelMetaData genre = " + metadata.Genre);
@@ -345,7 +345,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, genre is null!");
                     }
-                    if (param["duration"] != null && param["duration"].ToString() != "")
+                    if (param.GetValue("duration") != null && param["duration"].ToString() != "")
                     {
                         metadata.Duration = param["duration"].ToString();
                         Logger.E("[ContentPanelController]setContentPanelMetaData duration = " + metadata.Duration);
@@ -354,7 +354,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, duration is null!");
                     }
-                    if (param["lastsaved"] != null && param["lastsaved"].ToString() != "")
+                    if (param.GetValue("lastsaved") != null && param["lastsaved"].ToString() != "")
                     {
                         metadata.Date = param["lastsaved"].ToString();
                         Logger.E("[ContentPanelController]setContentPanelMetaData lastsaved = " + metadata.Date);
@@ -363,7 +363,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, lastsaved is null!");
                     }
-                    if (param["description"] != null && (string)param["description"] != "")
+                    if (param.GetValue("description") != null && (string)param["description"] != "")
                     {
                         metadata.Description = (string)param["description"];
                         Logger.E("[ContentPanelController]setContentPanelMetaData description = " + metadata.Description);
@@ -372,7 +372,7 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("[ContentPanelController] to set metadata, description is null!");
                     }
-                    if (param["content_path"] != null && (string)param["content_path"] != "")
+                    if (param.GetValue("content_path") != null && (string)param["content_path"] != "")
                     {
                         metadata.AlbumArtPath = (string)param["content_path"];
                         Logger.E("[ContentPanelController]setContentPanelMetaData AlbumArtPath = " + metadata.AlbumArtPath);

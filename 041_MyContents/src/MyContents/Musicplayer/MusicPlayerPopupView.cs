@@ -315,7 +315,7 @@ namespace MyContents.Musicplayer
 
 				// The popup is drawn only when a "msgContent" entry exists. Otherwise the route is
 				// popped at once, so no empty popup is ever left on screen.
-				if(messageParameter !=null && messageParameter["msgContent"] != null)
+				if(messageParameter !=null && messageParameter.GetValue("msgContent") != null)
 				{
 					Logger.E("[MusicPlayerPopupView] message Param: " + messageParameter.ToString());
 

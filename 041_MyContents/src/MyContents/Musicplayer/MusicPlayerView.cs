@@ -110,9 +110,9 @@ namespace MyContents.Musicplayer
                 contentViewModel = new ContentViewModel();
                 // prepare_data is used only when select_play is "SELECTED" and prepare_data is
                 // non-empty. Every other case uses "musicplayer".
-                if(param != null && param["select_play"] != null && (string)(param["select_play"]) == "SELECTED")
+                if(param != null && param.GetValue("select_play") != null && (string)(param["select_play"]) == "SELECTED")
                 {
-                    if(param != null && param["prepare_data"] != null && (string)(param["prepare_data"]) != "")
+                    if(param != null && param.GetValue("prepare_data") != null && (string)(param["prepare_data"]) != "")
                     {
                         prepareData = (string)param["prepare_data"];
                         select_play = true;
@@ -126,7 +126,7 @@ namespace MyContents.Musicplayer
                 {
                     prepareData = "musicplayer";
                 }
-                if (param != null && param["category_type"] != null && (string)(param["category_type"]) != "")
+                if (param != null && param.GetValue("category_type") != null && (string)(param["category_type"]) != "")
                 {
                     SortType = (string)param["category_type"];
                 }
@@ -135,7 +135,7 @@ namespace MyContents.Musicplayer
                     // Folder/title order is used when the caller gives no category.
                     SortType = "CATEGORY-FOLDER-TITLE";
                 }
-                if(param != null && param["called_app"] != null && (string)(param["called_app"]) != "")
+                if(param != null && param.GetValue("called_app") != null && (string)(param["called_app"]) != "")
                 {
                     MusicPlayerUtility.Instance.SetCalledAppName((string)param["called_app"]);
                     // Only the USB launcher registers for device removal, so the player closes
@@ -154,7 +154,7 @@ namespace MyContents.Musicplayer
                 {
                     MusicPlayerUtility.Instance.SetCalledAppName("");
                 }
-                if (param != null && param["content_path"] != null && (string)param["content_path"] != "")
+                if (param != null && param.GetValue("content_path") != null && (string)param["content_path"] != "")
                 {
                     scanPath = (string)param["content_path"];
                 }
@@ -163,20 +163,20 @@ namespace MyContents.Musicplayer
                     Logger.E("[MusicPlayerView] content_path use default!");
                 }
 
-                if (param != null && param["content_id"] != null && (string)param["content_id"] != "")
+                if (param != null && param.GetValue("content_id") != null && (string)param["content_id"] != "")
                 {
                     contentId = (string)param["content_id"];
 		    Logger.E("[MusicPlayerView]RenderView contentId = " + contentId);
                 }
 	     
                 Logger.E("[MusicPlayerView]RenderView deviceType");
-                if (param != null && (object)(param["device_type"]) != null)
+                if (param != null && (object)(param.GetValue("device_type")) != null)
                 {
                     deviceType = (string)param["device_type"];
                     Logger.E("[MusicPlayerView]RenderView deviceType = " + deviceType);
                     // folder_id is read only for DLNA sources, which are the only ones that send
                     // it on in makeDataSource.
-                    if(deviceType == "SOURCE_DLNA" && param != null && (object)(param["folder_id"]) != null) {
+                    if(deviceType == "SOURCE_DLNA" && param != null && (object)(param.GetValue("folder_id")) != null) {
                         folderId = (string)param["folder_id"];
                         Logger.E("[MusicPlayerView]RenderView folderId = " + folderId);
                     }
@@ -370,7 +370,7 @@ namespace MyContents.Musicplayer
             if (viewInfo != null) {
                 param = (JsonData)viewInfo.currentViewInfo.Parameter;
             }
-            if (param != null && param["url"] != null && (string)param["url"] != "")
+            if (param != null && param.GetValue("url") != null && (string)param["url"] != "")
             {
                 string url = (string)param["url"];
                 Logger.E("[MusicPlayerView] InitializeComponents: " + url);

@@ -558,7 +558,7 @@ namespace MyContents.Musicplayer
             {
                 title = (string)param["title"];
             }
-            if (param["lastsaved"] != null)
+            if (param.GetValue("lastsaved") != null)
             {
                 lastsaved = (long)param["lastsaved"];
             }

@@ -188,7 +188,7 @@ namespace MyContents.Musicplayer
             Logger.E("GetPageIndex513 param:" + jsonParam);
             JsonData data = SealCsf.CsfGetPageIndex(jsonParam);
             Logger.E("GetPageIndex513  res:" + data);
-            if (data != null && data["return_data"] != null)
+            if (data != null && data.GetValue("return_data") != null)
             {
                 res = (int)data["return_data"];
             } else
