@@ -34,13 +34,13 @@ namespace Tests
         static IEnumerable<string> Entries(string dir) =>
             Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
 
-        static string Run(bool restart, string commands)
+        static string Run(bool restart, string commands, out string dump)
         {
             string device = Path.GetTempFileName();
             try
             {
                 File.WriteAllText(device, DeviceState(restart));
-                StandInRun.Run(Program, Start + commands + "exit\n", device);
+                dump = StandInRun.Run(Program, Start + commands + "exit\n", device);
                 return StandInRun.LastError;
             }
             finally
@@ -49,10 +49,9 @@ namespace Tests
             }
         }
 
-        // Down on Guide opens its menu, Return on Move starts moving, Right and Return put it after News; the restart
-        // shows News before Guide.
-        [Fact]
-        public void MovedTileKeepsItsPlaceAfterARestart()
+        // Runs a first start with the hand-off of Guide and News, then a restart on the data folder it left; returns
+        // the first run's log and the restart's dump and log.
+        static (string first, string restartDump, string restartLog) FirstAndRestart(string commands)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             var before = new HashSet<string>(Written.SelectMany(Entries));
@@ -64,13 +63,9 @@ namespace Tests
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
 
-                string moved = Run(false, "key Right\nkey Right\nkey Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
-                string restarted = Run(true, "");
-
-                Assert.Contains("MoveComponent from:1, to:2, id:d/webapp@t1Guide0001.Guide", moved);
-                int news = restarted.IndexOf("AddItem entity=d/webapp@t2News0002.News");
-                int guide = restarted.IndexOf("AddItem entity=d/webapp@t1Guide0001.Guide");
-                Assert.True(news >= 0 && guide > news, "News before Guide after the restart");
+                string first = Run(false, commands, out _);
+                string restarted = Run(true, "dump\n", out string dump);
+                return (first, dump, restarted);
             }
             finally
             {
@@ -86,6 +81,33 @@ namespace Tests
                 if (oldHandOff != null)
                     File.WriteAllText(HandOff, oldHandOff);
             }
+        }
+
+        // Down on Guide opens its menu, Return on Move starts moving, Right and Return put it after News; the restart
+        // shows News before Guide.
+        [Fact]
+        public void MovedTileKeepsItsPlaceAfterARestart()
+        {
+            var (moved, _, restarted) = FirstAndRestart("key Right\nkey Right\nkey Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
+
+            Assert.Contains("MoveComponent from:1, to:2, id:d/webapp@t1Guide0001.Guide", moved);
+            int news = restarted.IndexOf("AddItem entity=d/webapp@t2News0002.News");
+            int guide = restarted.IndexOf("AddItem entity=d/webapp@t1Guide0001.Guide");
+            Assert.True(news >= 0 && guide > news, "News before Guide after the restart");
+        }
+
+        // From the bar's left end, Guide is the sixth tile (four system tiles, live TV); Down, Down on Remove, Return,
+        // then OK (left of the focused Cancel) in the confirm box: the tile goes, and the restart has News alone.
+        [Fact]
+        public void RemovedTileStaysGoneAfterARestart()
+        {
+            var (removed, dump, _) = FirstAndRestart(string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
+                + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\nkey Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n");
+
+            Assert.Contains("remove TILE : [WebApp | Guide]", removed);
+            Assert.Contains("FSEdenModel.Remove d/webapp@t1Guide0001.Guide from parent = s/app.layer", removed);
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", dump);
+            Assert.DoesNotContain("d/webapp@t1Guide0001.Guide", dump);
         }
     }
 }
