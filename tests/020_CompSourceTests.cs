@@ -46,6 +46,22 @@ namespace Tests
             Assert.Contains("I/SourceService: connect source=56 unique_key=uuid:media-1", StandInRun.LastError);
         }
 
+        // Up on the media server in the source row opens its menu (Add to home, the plug-in's AddToHomeMenuItem); Return
+        // adds the tile to the bar in moving mode, Return puts it down: the app row gets it and the bar shows it.
+        [Fact]
+        public void AddToHomePutsTheSourceOnTheBar()
+        {
+            string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(56, "Media Server", true, "uuid:media-1"));
+            string output = FirstScreenRun.Run(DeviceState("", sources), HandOff,
+                LeftEnd + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\nkey Right\nkey Right\nwait 300\nkey Up\nwait 500\nkey Return\nwait 1500\nkey Return\nwait 1500\ndump\n");
+
+            Assert.Contains("AddToHome requested - ID:s/source.layer.dlna@DLNA/uuid:media-1", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/source.layer.dlna@DLNA/uuid:media-1 to parent=s/app.layer", StandInRun.LastError);
+            Assert.Matches("MoveComponent from:(\\d+), to:\\1, id:s/source.layer.dlna@DLNA/uuid:media-1", StandInRun.LastError);
+            string bar = output.Substring(output.LastIndexOf("LauncherView.List"));
+            Assert.Contains("FSTextLabel text=\"Media Server\"", bar);
+        }
+
         // The name and icon a source change hands on (to the TV viewer, the edit menu) are the table's full paths, once.
         [Fact]
         public void SourceResourceWithFullPathIsTheTablesPathOnce()

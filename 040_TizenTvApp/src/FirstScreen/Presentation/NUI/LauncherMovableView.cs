@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             {
                 icon.Size2D = IconSize;
             }
-            background.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            background.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             icon.SetImage(element.FocusedIcon, data.Tile);
             // A null title becomes an empty string.
             title.Text = element.Title ?? string.Empty;
