@@ -42,6 +42,8 @@ namespace Tizen.Tv.App.FirstScreen
             alm.LoadApp();
             // Answers other apps' questions on the message port FS/SERVER (add to home, launcher full).
             InfoProvider.GetInstance(InfoProvider.Type.Provider);
+            // Takes the voice assistant's path rules (the bar's handlers act on them).
+            Singleton<BixbyManager>.GetInstance();
             bpi.Start();
         }
 

@@ -122,6 +122,9 @@ namespace Tizen.StandIn
                 case "vconf":
                     SetVconf(words[1], string.Join(" ", words, 2, words.Length - 2));
                     break;
+                case "bixby":
+                    BixbyIncoming("1.0", words[1], (++bixbyRequests).ToString(), string.Join(" ", words, 2, words.Length - 2));
+                    break;
                 case "datacontrol":
                     Tizen.Applications.DataControl.Provider.HostRequest(words);
                     break;
@@ -135,6 +138,13 @@ namespace Tizen.StandIn
             finish();
             return false;
         }
+
+        static int bixbyRequests;
+
+        /// <summary>The voice assistant's service sends the app a command (bixby COMMAND CONTENT: a path rule's state is
+        /// "emes_state" with the state's JSON), through the library the app reached it by (stubs/native/bixby_ipc.c).</summary>
+        [System.Runtime.InteropServices.DllImport("libbixby-ipc.so.0", EntryPoint = "standin_bixby_incoming")]
+        static extern int BixbyIncoming(string version, string command, string requestId, string content);
 
         [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_set_int")]
         static extern int VconfSetInt(string key, int value);

@@ -31,7 +31,7 @@ namespace Tizen.Uix.VoiceControl
 
     public class VoiceCommandList
     {
-        private readonly List<VoiceCommand> commands = new List<VoiceCommand>();
+        internal readonly List<VoiceCommand> commands = new List<VoiceCommand>();
 
         public int Count => commands.Count;
 
@@ -134,6 +134,7 @@ namespace Tizen.Uix.VoiceControl
 
         public static void SetCommandList(VoiceCommandList list, CommandType type)
         {
+            Log.Info("VoiceControl", "set " + type + " list (" + list.Count + "): " + string.Join("|", list.commands.ConvertAll(c => c.Command)));
             lock (commandLists)
             {
                 commandLists[type] = list;

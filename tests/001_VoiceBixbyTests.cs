@@ -1,0 +1,38 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    // The bar's voice commands (001's VoiceManager) and the voice assistant's path rules (001's BixbyManager and its
+    // handlers through 106), from a start with the default device state and the sample hand-off.
+    [Collection("FirstScreen components")]
+    public class VoiceBixbyTests
+    {
+        static string Run(string commands) => FirstScreenRun.Run(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")),
+            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")), commands);
+
+        // Once the voice client is ready, the list of the bar's tiles and menus is set on it.
+        [Fact]
+        public void BarTitlesReachTheVoiceClient()
+        {
+            Run("wait 8000\n");
+
+            Assert.Matches(@"I/VoiceControl: .*set TV_SEARCH list \(\d+\): .*\|Live TV\|Guide\|News\|Internet", FirstScreenRun.Log);
+        }
+
+        // The service's state of the rule "Settings", while the bar is shown, focuses the setting tile; the same state
+        // while the bar is hidden keeps the tile for the next show.
+        [Fact]
+        public void SettingsPathRuleFocusesTheSettingTile()
+        {
+            const string state = "bixby emes_state {\"appName\":\"TVSmartHub\",\"seqNum\":\"1\",\"ruleId\":\"TVSmartHub_5\",\"stateId\":\"Settings\",\"isLastState\":true}\n";
+            Run("wait 500\n" + state + "vconf memory/volt/firstscreen_state 1\nkey Right\nkey Right\nwait 300\n" + state + "wait 500\n");
+
+            string log = FirstScreenRun.Log;
+            Assert.Contains("Run bixby pathrule 'TVSmartHub_5'", log);
+            int stored = log.IndexOf("SET STRING KEY:BixbySetFocusCompID, value:s/setting");
+            int focused = log.IndexOf("SetFocus : s/setting");
+            Assert.True(stored >= 0 && focused > stored, "kept while hidden, then focused while shown");
+        }
+    }
+}
