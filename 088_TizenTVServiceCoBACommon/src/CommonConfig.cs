@@ -1074,10 +1074,12 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.TV_to_Mobile, "db/coba/tv_to_mobile");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.UninstallVisible, "db/coba/uninstall_visible");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.WinesType, "db/coba/wines_type");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.COLOR_THEME, "db/coba/color_theme");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SetupTvSourceType, "db/coba/setup_tv_source_type");
 
                     // Seeds a null notifier entry for every int key, meaning registered in the
                     // catalogue but not yet subscribed.
@@ -1180,8 +1182,6 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.FLAG_SELECTED_MULTI_LIVETV, "db/coba/flag_selected_multi_livetv");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.HgeServiceResults, "db/coba/hgeserviceresults");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.INIT_READONLY_RUNMODE, "db/coba/init_readonly_runmode");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_USER, "db/coba/input_changed_by_user");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.INPUT_CHANGED_BY_VAR, "db/coba/input_changed_by_var");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.IPTV_BROWSER_APP_ID, "db/coba/iptv_browser_app_id");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI1, "db/coba/minictrl_hdmi1");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.MINICTRL_HDMI2, "db/coba/minictrl_hdmi2");
@@ -1204,6 +1204,10 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE, "memory/coba/wall_state");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE_REQUEST, "memory/coba/wall_state_request");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ORDERED_CHANNELS, "db/coba/ordered_channels");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.SetupTvBrandName, "db/coba/setup_tv_brand_name");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.AppLaunchTagKey, "db/coba/app_launch_tag");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.ConfigImageFolderCh, "db/coba/config_image_folder_ch");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.TP_COUNTRY_CODE_CURRENT, "db/coba/tp_country_code_current");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration
