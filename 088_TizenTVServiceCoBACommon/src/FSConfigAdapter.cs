@@ -461,7 +461,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 53, which matches the implicit run before it: NotiCount comes out as 52.
             /// Adding or removing a key above shifts that run and breaks the match.
             /// </summary>
-            SmartHubResetEvent = 1,
+            SmartHubResetEvent = 53,
             Sso,
             SsoLoginStatus,
             AngelConsole,
@@ -474,7 +474,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SupportAtmos,
             IotThingStatus,
 
-            DeletePrivateInfo = 2,
+            DeletePrivateInfo = 1001,
             CheckInStatus,
             AlarmMode,
             OntimerManual,
@@ -500,7 +500,7 @@ namespace Tizen.TV.Service.CoBA.Common
             WinesType,
             VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
 
-            CommonKeyEnd = 3,
+            CommonKeyEnd = 2000,
 
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -525,11 +525,11 @@ namespace Tizen.TV.Service.CoBA.Common
             TvModelType,
             GameMode,
 
-            DtvType = 4,
+            DtvType = 2021,
             TizenYear,
             MrtHpLine,
 
-            SystemInfoKeyEnd = 5,
+            SystemInfoKeyEnd = 4000,
             /// <summary>
             /// The value is 4001 and SystemSettingKeyEnd is 4003, so CountrySetting, at 4002, is
             /// currently the only key that can route to SystemSetting.
@@ -539,7 +539,7 @@ namespace Tizen.TV.Service.CoBA.Common
             //SystemSetting
             CountrySetting,
             
-            SystemSettingKeyEnd = 6,
+            SystemSettingKeyEnd = 4003,
         }
         
         // StrKey open to RC
@@ -751,7 +751,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1,
+            CloneResult = 1001,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -790,7 +790,7 @@ namespace Tizen.TV.Service.CoBA.Common
             AppLaunchTagKey,
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
-            CommonKeyEnd = 2,
+            CommonKeyEnd = 2000,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -809,7 +809,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 3,
+            SystemInfoKeyEnd = 4000,
         }
     }
 }
