@@ -81,6 +81,8 @@ namespace Tests
             try
             {
                 var cache = new AppLayerCache(null);
+                // The device has a tuner, so a first row starts with the live TV tile: the edits start from an empty row.
+                cache.RemoveComponent("s/livetv@RF");
                 cache.AddComponent("d/webapp@a");
                 cache.AddComponent("d/webapp@c");
                 cache.InsertComponent("d/webapp@a", "d/webapp@b");

@@ -45,6 +45,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     RegisterConfigChange();
 
+                    // As FirstScreen's main: the live sources (the live TV tile once the TV has channels) join the row on each reset.
+                    SourceAppManager.GetInstance();
                     alm = new AppListManager();
                     alm.SetInitialFocusID(this.initialFocusID);
                     powerManager = new PowerManager();

@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         void IConfigStrListener.OnChange(FSConfigAdapter.StrKey key, string changedValue)
         {
             FSLogger.Debug(String.Format("VConf Changed: [{0}] => [{1}]", key, changedValue));
-            if (key == FSConfigAdapter.StrKey.ACT_FEATURE_AGREEMENT_STR)
+            if (key == FSConfigAdapter.StrKey.DisclaimerAgree)
             {
                 // The cache is refreshed right away, so the IsDisclaimerAgree* checks see the new
                 // value before listeners are notified.
@@ -90,7 +90,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             try
             {
                 string disclaimerAgree;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ACT_FEATURE_AGREEMENT_STR, out disclaimerAgree);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DisclaimerAgree, out disclaimerAgree);
                 // An unreadable string throws and leads to null, which callers treat as not
                 // agreed.
                 return JsonConvert.DeserializeObject<DisclaimerAgreeData>(disclaimerAgree);

@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         private Disclaimer()
         {
             DisclaimerDataCache = GetDisclaimerAgree();
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.ACT_FEATURE_AGREEMENT_STR, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.DisclaimerAgree, this);
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.DISCLAIMER_REVIEW_NOTI_INT, this);
         }
 
@@ -58,7 +58,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         /// </summary>
         ~Disclaimer()
         {
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.ACT_FEATURE_AGREEMENT_STR, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.DisclaimerAgree, this);
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.DISCLAIMER_REVIEW_NOTI_INT, this);
         }
 
