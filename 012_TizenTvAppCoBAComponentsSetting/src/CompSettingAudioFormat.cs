@@ -9,6 +9,7 @@ using Tizen.TV.Multimedia;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.TV.System.Config;
 using Types = Tizen.TV.Broadcast.TVService.Types;
 

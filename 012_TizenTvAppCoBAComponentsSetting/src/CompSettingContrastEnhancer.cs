@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 using System.Linq;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

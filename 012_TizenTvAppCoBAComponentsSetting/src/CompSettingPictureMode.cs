@@ -9,6 +9,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 using static Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureMode;
 using Type = Tizen.Tv.App.CoBA.Components.Setting.ResourcePictureMode.UIType;
 

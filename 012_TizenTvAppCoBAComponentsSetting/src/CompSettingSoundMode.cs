@@ -13,6 +13,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.Multimedia;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -10,6 +10,7 @@ using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.Service.SourceList;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

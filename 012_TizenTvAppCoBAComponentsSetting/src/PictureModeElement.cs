@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
