@@ -498,6 +498,7 @@ namespace Tizen.TV.Service.CoBA.Common
             COLOR_THEME,
             WinesType,
             VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
 
             CommonKeyEnd = 2000,
 
@@ -763,8 +764,6 @@ namespace Tizen.TV.Service.CoBA.Common
             FLAG_SELECTED_MULTI_LIVETV,
             HgeServiceResults,
             INIT_READONLY_RUNMODE,
-            INPUT_CHANGED_BY_USER,
-            INPUT_CHANGED_BY_VAR,
             IPTV_BROWSER_APP_ID,
             MINICTRL_HDMI1,
             MINICTRL_HDMI2,
@@ -790,6 +789,7 @@ namespace Tizen.TV.Service.CoBA.Common
             AppLaunchTagKey,
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             CommonKeyEnd = 2000,
             
             //Only SystemInfo

@@ -8,7 +8,7 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Hotel.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Tizen.Tv.App.FirstScreen.Presentation.Library;
-using System.IO;
+using DirectoryInfo = System.IO.DirectoryInfo;
 
 namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
 {
@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
             // under the same condition.
             if (isHotelHomeApp == true)
             {
-                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED, this);
+                ConfigAdapter.GetInstance().RegisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         {
             if (isHotelHomeApp == true)
             {
-                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED, this);
+                ConfigAdapter.GetInstance().UnregisterConfigStrChanged(ConfigAdapter.EStrKey.AppUnInstall, this);
             }
         }
 
@@ -98,7 +98,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         }
 
         /// <summary>
-        /// Returns false when the lookup throws InvalidOperationException, when the metadata lacks
+        /// Returns false when the lookup throws InvalidOperationException or finds no installed app (the lookup
+        /// answers null for a store id it cannot resolve), when the metadata lacks
         /// the service type key, or when its value is anything other than enterprise.home.
         /// </summary>
         private bool IsEnterpriseHomeService()
@@ -117,7 +118,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
                 }
 
                 checkTime.Check();
-                if (appInfo.Metadata.ContainsKey(SERVICE_TYPE) == true)
+                if (appInfo?.Metadata.ContainsKey(SERVICE_TYPE) == true)
                 {
                     string serviceType = appInfo.Metadata[SERVICE_TYPE];
                     Logger.Debug(string.Format("value:{0}", serviceType));
@@ -142,11 +143,11 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Components.Home
         {
             switch (key)
             {
-                case ConfigAdapter.EStrKey.CONFIG_APP_UNINSTALLED:
+                case ConfigAdapter.EStrKey.AppUnInstall:
                     OnAppUnInstallChange(key, changedValue);
                     break;
                 default:
-                    throw new System.Exception(string.Format("Unknown key:{0}", key));
+                    throw new global::System.Exception(string.Format("Unknown key:{0}", key));
             }
         }
 
