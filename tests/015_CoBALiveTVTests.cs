@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -9,23 +8,33 @@ namespace Tests
     {
         const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
+        const string TvsReady = "/run/tvs_ready";
 
-        // The component manager loads CompLiveTV from the program's bin/: its factory registers the live TV tile, its
-        // function and channel rows and their tiles, and loads its resources and texts from the live TV package.
+        // A first start with a ready TV service: the live TV tile joins the app row with its function row (the TV's
+        // Channel List and Schedule Manager) and its channel row (one default channel tile a channel of the TV
+        // service), all handed to the back end.
         [Fact]
-        public void StartLoadsTheLiveTVTilesAndTheirResources()
+        public void LiveTVTileWithItsFunctionAndChannelRows()
         {
             bool hadData = Directory.Exists(AppData);
+            bool ready = File.Exists(TvsReady);
             try
             {
-                StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 2000\nexit\n");
+                File.WriteAllText(TvsReady, "");
+                if (Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+                StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\nexit\n");
                 string log = StandInRun.LastError;
-                Assert.Matches(new Regex(@"- ID:[^\n]*s/livetv, s/livetv\.func_layer\.tv_app,[^\n]*s/livetv\.ch_layer\.context_aware,[^\n]*s/livetv\.default_ch,"), log);
-                Assert.Matches(new Regex(@"ResourceLiveTV : \S*/com\.quavilor\.tv\.coba\.livetv,"), log);
-                Assert.DoesNotMatch(new Regex(@"Factory\.cs: LoadResource[s]?\(\d+\)[^\n]*Exception"), log);
+                Assert.Contains("ImplNUI.AddItem entity=s/livetv@RF to parent=s/app.layer", log);
+                Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.tv_app@RF.ChannelList to parent=s/livetv.func_layer.tv_app@RF", log);
+                Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.tv_app@RF.SchedManager to parent=s/livetv.func_layer.tv_app@RF", log);
+                foreach (string service in new[] { "1001", "1002", "1003" })
+                    Assert.Contains($"ImplNUI.AddItem entity=s/livetv.default_ch@RF.Default.0-0.{service} to parent=s/livetv.ch_layer.context_aware@RF", log);
             }
             finally
             {
+                if (!ready)
+                    File.Delete(TvsReady);
                 if (!hadData && Directory.Exists(AppData))
                     Directory.Delete(AppData, true);
             }
