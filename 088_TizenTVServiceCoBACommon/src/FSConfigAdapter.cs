@@ -496,9 +496,9 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
-            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
             WinesType,
             VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
 
             CommonKeyEnd = 2000,
 
@@ -751,7 +751,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1001,
+            CloneResult = 1,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -786,11 +786,11 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
-            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             AppLaunchTagKey,
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
-            CommonKeyEnd = 2000,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
+            CommonKeyEnd = 2,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -809,7 +809,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 4000,
+            SystemInfoKeyEnd = 3,
         }
     }
 }
