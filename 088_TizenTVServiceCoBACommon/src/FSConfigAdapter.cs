@@ -751,7 +751,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1,
+            CloneResult = 1001,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -790,7 +790,7 @@ namespace Tizen.TV.Service.CoBA.Common
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
             SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
-            CommonKeyEnd = 2,
+            CommonKeyEnd = 2000,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -809,7 +809,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 3,
+            SystemInfoKeyEnd = 4000,
         }
     }
 }
