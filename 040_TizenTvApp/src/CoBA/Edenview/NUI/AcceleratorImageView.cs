@@ -217,8 +217,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 TileView.DisposeAndErase(ref this.lockIcon);
             }
-            unfocusedBackground.SetImage(string.Empty);
-            focusedBackground.SetImage(string.Empty);
+            unfocusedBackground.SetImage(string.Empty, null);
+            focusedBackground.SetImage(string.Empty, null);
 
             base.UnbindData();
         }

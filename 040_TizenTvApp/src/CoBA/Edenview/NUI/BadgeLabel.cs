@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             SetDigitViewCount(digits.Count);
             for (var i = 0; i < digits.Count; i++)
             {
-                digitViews[i].SetImage(digits[i]);
+                digitViews[i].SetImage(digits[i], null);
             }
 
             RepositionViews();

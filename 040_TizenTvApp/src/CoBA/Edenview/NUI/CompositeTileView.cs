@@ -167,7 +167,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             if (GUIDef.HAMBURGER_ENABLE)
             {
-                unfocusedIcon.SetImage(GUIDef.LAUNCHER_ICON_HAMBURGER);
+                unfocusedIcon.SetImage(GUIDef.LAUNCHER_ICON_HAMBURGER, null);
             }
        
             int notiCount = 0;

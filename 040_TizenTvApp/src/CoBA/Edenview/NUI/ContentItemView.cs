@@ -322,7 +322,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 menuExists = data.HasMenuItem();
                 if (menuExists)
                 {
-                    indicator.SetImage(GUIDef.LAUNCHER_TILE_INDICATOR_ARROW);
+                    indicator.SetImage(GUIDef.LAUNCHER_TILE_INDICATOR_ARROW, null);
                 }
             }
 

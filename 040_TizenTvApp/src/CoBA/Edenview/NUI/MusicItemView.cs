@@ -110,8 +110,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public override void UnbindData()
         {
-            image.SetImage(string.Empty);
-            sourceIcon.SetImage(string.Empty);
+            image.SetImage(string.Empty, null);
+            sourceIcon.SetImage(string.Empty, null);
             base.UnbindData();
         }
 

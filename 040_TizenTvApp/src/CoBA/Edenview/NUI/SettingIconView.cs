@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private void PostSelected(Tile tile)
         {
-            focusedBg.SetImage(GUIDef.BRIGHT_BACKGROUND ? string.Empty : GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            focusedBg.SetImage(GUIDef.BRIGHT_BACKGROUND ? string.Empty : GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             title.StartAutoScroll();
 
             if (!GUIDef.TIZEN_LITE_FLAG)
@@ -370,7 +370,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (supportFocusAnimation && (frameAnimation != null))
                 {
-                    focusedIcon.SetImage(string.Empty);
+                    focusedIcon.SetImage(string.Empty, null);
                     frameAnimation.Attach(focusedIcon);
                     frameAnimation.Play();
                 }
@@ -423,15 +423,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // Rebinding cancels any press block left over from the previous data.
             blockSelectTimer.Stop();
-            unfocusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_N);
-            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            unfocusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_N, null);
+            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
 
             if (Focused)
             {
                 // In BindData callback called at first launch,
                 // setting the focus view to true but focused bg is loss.
                 // Add this code to fix focus view patch only 4 function pages
-                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             }
 
             base.BindData(tile);
@@ -449,7 +449,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public override void OnFocused(TileViewModel tile, TtsPlayer.Mode ttsMode, int groupCount = 0, TileViewModel groupTile = null, string buttonText = null)
         {
-            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             base.OnFocused(tile, ttsMode, groupCount, groupTile, buttonText);
         }
 
@@ -457,7 +457,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (selected)
             {
-                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_S);
+                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_S, null);
             }
             // The selected flag is not passed on, so the base class always receives its default.
             base.OnUnfocused(tile);
@@ -561,11 +561,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             if (GUIDef.BRIGHT_BACKGROUND)
             {
-                unfocusedBg.SetImage(string.Empty);
-                focusedBg.SetImage(string.Empty);
+                unfocusedBg.SetImage(string.Empty, null);
+                focusedBg.SetImage(string.Empty, null);
                 if (!GUIDef.TIZEN_LITE_FLAG)
                 {
-                    focusedBgToHide.SetImage(string.Empty);
+                    focusedBgToHide.SetImage(string.Empty, null);
                 }
             }
 
@@ -581,7 +581,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     loadingBg.PivotPoint = PivotPoint.Center;
                     loadingBg.ParentOrigin = ParentOrigin.Center;
                     loadingBg.Size2D = new Size2D(146,146);
-                    loadingBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+                    loadingBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
                     focusedLayer.Add(loadingBg);
                     if (Focused)
                     {
@@ -628,11 +628,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // treated as a numbered PNG frame sequence.
             if(startAniImagePath.Contains(".json"))
             {
-                focusedIcon.SetImage(string.Empty);
-                unfocusedIcon.SetImage(string.Empty);
+                focusedIcon.SetImage(string.Empty, null);
+                unfocusedIcon.SetImage(string.Empty, null);
                 if (!GUIDef.TIZEN_LITE_FLAG)
                 {
-                    focusedIconToHide.SetImage(string.Empty);
+                    focusedIconToHide.SetImage(string.Empty, null);
                 }
                 supportJsonAnimation = true;
                 startPlayIndex = settingExtension.focused_icon_animation_start_index;
@@ -722,7 +722,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (!bindDataFromOnSelected && Focused)
                 {
                     FSLogger.Debug("Play by bindDataFromOnSelected");
-                    focusedIcon.SetImage(string.Empty);
+                    focusedIcon.SetImage(string.Empty, null);
                     frameAnimation.Attach(focusedIcon);
                     frameAnimation.Play();
                 }
@@ -795,7 +795,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             base.ShowFocusIcon();
             if (GUIDef.BRIGHT_BACKGROUND)
             {
-                focusedBg.SetImage(string.Empty);
+                focusedBg.SetImage(string.Empty, null);
             }
             if (supportJsonAnimation)
             {
@@ -806,7 +806,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (supportFocusAnimation && (frameAnimation != null))
                 {
-                    focusedIcon.SetImage(string.Empty);
+                    focusedIcon.SetImage(string.Empty, null);
                     frameAnimation.Attach(focusedIcon);
                     frameAnimation.Play();
                 }

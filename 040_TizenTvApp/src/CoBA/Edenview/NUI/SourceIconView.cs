@@ -92,11 +92,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // Backgrounds are set before base.BindData and again when the view is already focused,
             // so a rebound view shows the right state at once.
-            unfocusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_N);
-            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            unfocusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_N, null);
+            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             if(Focused)
             {
-                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             }
             base.BindData(data);
 
@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// /// <param name="buttonText">The this button text. If the buttonText is null or empty, this parameter will not be read.</param>
         public override void OnFocused(TileViewModel tile, TtsPlayer.Mode ttsMode, int groupCount = 0, TileViewModel groupTile = null, string buttonText = null)
         {
-            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F);
+            focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_F, null);
             base.OnFocused(tile, ttsMode, groupCount, groupTile, buttonText);
         }
 
@@ -175,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // selected, so its own selected handling does not run.
             if(selected)
             { 
-                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_S);
+                focusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_S, null);
             }
             base.OnUnfocused(tile, false);
         }
