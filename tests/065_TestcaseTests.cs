@@ -43,7 +43,7 @@ namespace Tests
         }
 
         // The cases that pass on the host: the app list's add and check, the config adapter's system info and vconf
-        // round trips with their change calls, the timer, async order, the preview store and the source manager's
+        // round trips with their change calls, the system settings' country, the timer, async order, the preview store and the source manager's
         // reads. The rest need what only the TV has (README, "The test cases (065)").
         [Fact]
         public void TestCasesRunThroughTheFramework()
@@ -58,6 +58,7 @@ namespace Tests
                 "[N] SourceManager::SourceCategory" })
                 Assert.Contains("DTF PASS " + check, output);
             Assert.DoesNotContain("DTF FAIL AddComponent", output);
+            Assert.DoesNotContain("DTF FAIL TCCommonConfig", output);
             Assert.Contains("DTF FAIL TCMemory.TC_Memory2: Could not find file '/proc/self/vd_memstat'", output);
         }
     }
