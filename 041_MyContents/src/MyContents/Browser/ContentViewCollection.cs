@@ -385,6 +385,7 @@ namespace MyContents.Browser
                     data.Size = Int64.Parse(item["SIZE"].ToString());
                     data.Width = Int32.Parse(item["WIDTH"].ToString());
                     data.Height = Int32.Parse(item["HEIGHT"].ToString());
+                    data.GetThumbPath = (string)item["THUMBNAIL_PATH"];
                     if ((type == (int)ItemTypeEnum.eItem360Photo)
                             || (type == (int)ItemTypeEnum.eItem360Video)) {
                         data.StitchType = Int32.Parse(item["STITCH_TYPE"].ToString());
@@ -442,7 +443,7 @@ namespace MyContents.Browser
                 // the item is still returned.
                 try {
                     data.Hd = -1;
-                    if (item["HD"]!=null && item["HD"].ToString()!="") {
+                    if (item.GetValue("HD")!=null && item["HD"].ToString()!="") {
                         data.Hd = Int32.Parse(item["HD"].ToString());
                         Logger.E ("[ContentViewCollection] pvr HD is not null, data.Hd = " + data.Hd);
                     }
@@ -881,7 +882,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 int count = sealWrap.GetItemCount(this.csfAgen);
                 Logger.I("[getPtpRootContents] totalCount: " + count);
 
@@ -908,7 +909,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 int itemCount = sealWrap.GetItemCount(this.csfAgen);
                 JsonData itemList = sealWrap.GetContentItemList(this.csfAgen, 0, itemCount);
                 Logger.E("getDCIMFolder JsonItems:" + itemList);
@@ -1068,7 +1069,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int count = sealWrap.GetItemCount(agent);
             itemCount = count;
@@ -1219,7 +1220,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int count = sealWrap.GetItemCount(agent);
 
@@ -1311,7 +1312,7 @@ namespace MyContents.Browser
             int agent = int.Parse(param_back["param_agent"].ToString());
             // param_ispartial is optional here. When it is absent, the previous partialEvent value
             // is kept.
-            if(param_back["param_ispartial"] != null)
+            if(param_back.GetValue("param_ispartial") != null)
             {
                 partialEvent = bool.Parse(param_back["param_ispartial"].ToString());
             }
@@ -1467,7 +1468,7 @@ namespace MyContents.Browser
             eventType = int.Parse(o["param_event"].ToString());
 
             Logger.E("[ContentViewCollection] parseCotnent resultEvent:" + eventType);
-            if(o["param_ispartial"] != null)
+            if(o.GetValue("param_ispartial") != null)
             {
                 partialEvent = bool.Parse(o["param_ispartial"].ToString());
             }
@@ -1585,7 +1586,7 @@ namespace MyContents.Browser
             jd["param_column"] = 8;
             jd["param_need_padding"] = 0;
 
-            sealWrap.SetPageStyle(jd.ToString());
+            sealWrap.SetPageStyle(jd.ToJson());
 
             int itemCount = sealWrap.GetItemCount(this.csfAgen);
 
@@ -1656,7 +1657,7 @@ namespace MyContents.Browser
             jd["param_need_padding"] = 0;
 
             try {
-                sealWrap.SetPageStyle(jd.ToString());
+                sealWrap.SetPageStyle(jd.ToJson());
                 totalCount = sealWrap.GetItemCount(this.csfAgen);
                 Logger.E("getItems totalCount :" + totalCount);
                 // With zero items, dataList is left as it is, and the group list is not topped up.
