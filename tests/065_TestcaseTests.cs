@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Testcase;
+using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Xunit;
@@ -26,6 +28,11 @@ namespace Tests
                 BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
                 // The cases run inside the home screen on the TV, whose start sets the launcher's app list up so.
                 AppListManager.SetInstanceImpl(() => new AppListManagerST());
+                // As at the start, the component manager has registered its classes (on its own thread) before the
+                // launcher's list asks it for the bar's components.
+                var manager = Singleton<ComponentManager>.GetInstance();
+                var classes = (ComponentVersionManager)typeof(ComponentManager).GetField("cvm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                SpinWait.SpinUntil(() => classes.hashs.Count > 0, 5000);
                 Console.SetOut(TextWriter.Synchronized(output));
                 foreach (Type type in typeof(TC).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(TC))).OrderBy(t => t.Name))
                 {
