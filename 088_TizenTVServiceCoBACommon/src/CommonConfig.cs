@@ -1204,10 +1204,10 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE, "memory/coba/wall_state");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.WALL_STATE_REQUEST, "memory/coba/wall_state_request");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ORDERED_CHANNELS, "db/coba/ordered_channels");
-                    this.commonStrKey.Add(FSConfigAdapter.StrKey.SetupTvBrandName, "db/coba/setup_tv_brand_name");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.AppLaunchTagKey, "db/coba/app_launch_tag");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ConfigImageFolderCh, "db/coba/config_image_folder_ch");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.TP_COUNTRY_CODE_CURRENT, "db/coba/tp_country_code_current");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.SetupTvBrandName, "db/coba/setup_tv_brand_name");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration
