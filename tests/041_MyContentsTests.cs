@@ -153,6 +153,20 @@ namespace Tests
             Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
         }
 
+        [Fact]
+        public void TheDmrPlayerShowsWhatTheDmrServiceSendsAndPlaysIt()
+        {
+            string dump = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=dmr "
+                + "called_app=dmr_service_app title=Harbour artist=Tidewaiters uri=http://localhost/harbour.mp3 playerInstanceId=1 "
+                + "startingTimePosition=0 fileSize=1668\nwait 3000\ndump\nexit\n");
+
+            Assert.Contains("SAFTextLabel text=\"Harbour\"", dump);
+            Assert.Contains("SAFTextLabel text=\"Tidewaiters\"", dump);
+            Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("\"module\":\"Player\",\"func\":\"play\"", StandInRun.LastError);
+            Assert.Contains("\"module\":\"Dmr\",\"func\":\"notify\"", StandInRun.LastError);
+        }
+
         // The program ends itself when the browsed device is removed (the USB host's state) or the panel is hidden: no dump
         // comes after, and its termination is logged.
         [Theory]
