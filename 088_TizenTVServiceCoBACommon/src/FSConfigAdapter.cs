@@ -461,7 +461,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 53, which matches the implicit run before it: NotiCount comes out as 52.
             /// Adding or removing a key above shifts that run and breaks the match.
             /// </summary>
-            SmartHubResetEvent = 53,
+            SmartHubResetEvent = 1,
             Sso,
             SsoLoginStatus,
             AngelConsole,
@@ -474,7 +474,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SupportAtmos,
             IotThingStatus,
 
-            DeletePrivateInfo = 1001,
+            DeletePrivateInfo = 2,
             CheckInStatus,
             AlarmMode,
             OntimerManual,
@@ -496,8 +496,11 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
+            WinesType,
+            VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
 
-            CommonKeyEnd = 2000,
+            CommonKeyEnd = 3,
 
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -522,11 +525,11 @@ namespace Tizen.TV.Service.CoBA.Common
             TvModelType,
             GameMode,
 
-            DtvType = 2021,
+            DtvType = 4,
             TizenYear,
             MrtHpLine,
 
-            SystemInfoKeyEnd = 4000,
+            SystemInfoKeyEnd = 5,
             /// <summary>
             /// The value is 4001 and SystemSettingKeyEnd is 4003, so CountrySetting, at 4002, is
             /// currently the only key that can route to SystemSetting.
@@ -536,7 +539,7 @@ namespace Tizen.TV.Service.CoBA.Common
             //SystemSetting
             CountrySetting,
             
-            SystemSettingKeyEnd = 4003,
+            SystemSettingKeyEnd = 6,
         }
         
         // StrKey open to RC
@@ -748,7 +751,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1001,
+            CloneResult = 1,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -761,8 +764,6 @@ namespace Tizen.TV.Service.CoBA.Common
             FLAG_SELECTED_MULTI_LIVETV,
             HgeServiceResults,
             INIT_READONLY_RUNMODE,
-            INPUT_CHANGED_BY_USER,
-            INPUT_CHANGED_BY_VAR,
             IPTV_BROWSER_APP_ID,
             MINICTRL_HDMI1,
             MINICTRL_HDMI2,
@@ -785,7 +786,11 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
-            CommonKeyEnd = 2000,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
+            AppLaunchTagKey,
+            ConfigImageFolderCh,
+            TP_COUNTRY_CODE_CURRENT,
+            CommonKeyEnd = 2,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -804,7 +809,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 4000,
+            SystemInfoKeyEnd = 3,
         }
     }
 }
