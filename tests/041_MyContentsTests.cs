@@ -180,5 +180,15 @@ namespace Tests
             Assert.Contains("onExitApp call Exit", StandInRun.LastError);
             Assert.Contains("AppFrameWork  OnTerminate", StandInRun.LastError);
         }
+
+        [Fact]
+        public void BackAtTheRootAsksToExitAndExitEndsTheProgram()
+        {
+            string output = StandInRun.Run(App, Launch + "key XF86Back\nwait 1000\ndump\nkey Left\nwait 300\nkey Return\nwait 1000\ndump\nexit\n");
+
+            Assert.Single(Regex.Matches(output, "RootLayer"));
+            Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output);
+            Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+        }
     }
 }
