@@ -60,7 +60,7 @@ namespace Tests
         }
 
         /// <summary>A copy of the sample folder (modified times set) served as "Stick" by a device.json of its own.</summary>
-        string SampleCopy()
+        string SampleCopy(Action<JObject> change = null)
         {
             string root = Directory.CreateTempSubdirectory("h21-stick").FullName;
             string sample = Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1");
@@ -74,6 +74,7 @@ namespace Tests
             File.SetLastWriteTime(Path.Combine(root, "sunset.png"), new DateTime(2026, 6, 15));
             JObject device = JObject.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
             device["usbData"]["usb1"]["folder"] = root;
+            change?.Invoke(device);
             File.WriteAllText(Path.Combine(root, ".device.json"), device.ToString());
             copies.Add(root);
             return Path.Combine(root, ".device.json");
@@ -140,6 +141,31 @@ namespace Tests
 
             Assert.Matches("I/Seal: launch Aul.launchApp \\{\"appId\":\"org.tizen.mycontent-photo-player-tv\",\"data\":\\{[^\\n]*"
                 + "\"content_path\":\"/opt/media/USBDriveA1\"", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void APhotoSentToTheOtherUsbDriveIsCopiedWithItsProgressAndTheGridComesBack()
+        {
+            string card = Directory.CreateTempSubdirectory("h21-card").FullName;
+            copies.Add(card);
+            // A TV that records and copies (the options then hold Play selected, Delete, Send to USB drive, Refresh).
+            string device = SampleCopy(d =>
+            {
+                d["usbData"]["usb2"]["folder"] = card;
+                d["systemInfo"]["125"] = 1;
+                d["systemInfo"]["50007"] = 1;
+            });
+            // Options, Send to USB drive; in the edit mode the photo is checked, then Send, the drive "Card", and OK.
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
+                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
+            string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFTextLabel text=\"Successfully sent\"", progress);
+            Assert.Contains("SAFTextLabel text=\"100%\"", progress);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1/sunset.png")),
+                File.ReadAllBytes(Path.Combine(card, "sunset.png")));
+            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
         [Fact]

@@ -1004,8 +1004,8 @@ static char *csf_handle(const char *func, const char *params)
     } else if (F("setNavigation")) {
         ret = csf_answer(0, "0");
     } else if (F("batchProcess")) {
-        /* A delete (share type 1) or a copy to the destination device's folder (2) of the selected items, one
-           progress event a file, then the end of all. */
+        /* A delete (share type 1) or a copy to the destination device's folder (2) of the selected items: a file's
+           progress and end (or its failure), then the end of all. */
         int copy = member_int(param, "param_share_type") == 2, total = 0, done = 0;
         char *dest = member_or(param, "param_dest_device_path", ""), *dest_local = copy ? csf_local(dest, NULL, NULL) : NULL;
         for (int i = 0; i < a->nitems; i++)
@@ -1025,16 +1025,27 @@ static char *csf_handle(const char *func, const char *params)
                 failed = unlink(local) != 0;
             }
             fprintf(stderr, "I/Seal: Csf %s %s%s\n", copy ? "copy" : "delete", it->path, failed ? " failed" : "");
-            done++;
-            struct buf e = {0};
-            put(&e, "\"param_event\":17,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,"
-                    "\"param_progress\":%d",
-                a->id, done, total, total ? done * 100 / total : 100);
-            csf_event(cb, e.s);
-            free(e.s), free(local);
+            if (!failed)
+                done++;
+            /* The file's progress (all of it), then its end: the share events of the file's name and counts. */
+            for (int event = failed ? 13 : 19; event; event = event == 19 ? 17 : 0) {
+                struct buf e = {0};
+                put(&e, "\"param_event\":%d,\"param_share_handle\":%d,\"param_share_current_file_name\":", event, a->id);
+                put_str(&e, it->name);
+                put(&e, ",\"param_share_total_file_count\":%d,\"param_share_done_file_count\":%d,"
+                        "\"param_share_current_file_size\":%lld,\"param_share_progress_file_size\":%lld,"
+                        "\"param_share_success_file_size\":%lld",
+                    total, done, it->size, it->size, it->size);
+                csf_event(cb, e.s);
+                free(e.s);
+                if (failed)
+                    break;
+            }
+            free(local);
         }
-        put(&b, "\"param_event\":18,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,\"param_progress\":100",
-            a->id, done, total);
+        put(&b, "\"param_event\":18,\"param_share_handle\":%d,\"param_share_current_file_name\":\"\","
+                "\"param_share_total_file_count\":%d,\"param_share_done_file_count\":%d",
+            a->id, total, done);
         csf_event(cb, b.s);
         free(b.s), free(dest), free(dest_local);
         ret = csf_answer(0, "0");
