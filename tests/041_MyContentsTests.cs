@@ -90,7 +90,7 @@ namespace Tests
                 + "key Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Sort by : Date\"", output);
-            Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music" }, Grid(output));
+            Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music", "Recordings" }, Grid(output));
         }
 
         [Fact]
@@ -99,7 +99,7 @@ namespace Tests
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n");
 
             Assert.Contains("text=\"Filter by : Photos\"", output);
-            Assert.Equal(new[] { "Holiday", "Music", "sunset.png" }, Grid(output));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "sunset.png" }, Grid(output));
         }
 
         [Fact]
@@ -107,7 +107,7 @@ namespace Tests
         {
             string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
 
-            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(dump));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(dump));
             Assert.Contains("GridView name=\"GridListView\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
         }
 
@@ -118,7 +118,7 @@ namespace Tests
             string inFolder = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
             Assert.Equal(new[] { "Upper folder", "beach.png", "forest.png" }, Grid(inFolder));
-            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(output));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
         [Fact]
@@ -137,10 +137,22 @@ namespace Tests
         [Fact]
         public void OpeningAPhotoLaunchesThePhotoPlayer()
         {
-            StandInRun.Run(App, Launch + "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
+            StandInRun.Run(App, Launch + "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
 
             Assert.Matches("I/Seal: launch Aul.launchApp \\{\"appId\":\"org.tizen.mycontent-photo-player-tv\",\"data\":\\{[^\\n]*"
                 + "\"content_path\":\"/opt/media/USBDriveA1\"", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void TheRecordingsAreListedByTheirProgramme()
+        {
+            // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded).
+            string device = SampleCopy(d => d["systemInfo"]["125"] = 1);
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+                + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
+
+            Assert.Contains("text=\"Filter by : Recorded\"", output);
+            Assert.Equal(new[] { "Upper folder", "City News at Six" }, Grid(output));
         }
 
         [Fact]
@@ -157,7 +169,7 @@ namespace Tests
             });
             // Options, Send to USB drive; in the edit mode the photo is checked, then Send, the drive "Card", and OK.
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
-                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
             string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
@@ -165,7 +177,7 @@ namespace Tests
             Assert.Contains("SAFTextLabel text=\"100%\"", progress);
             Assert.Equal(File.ReadAllBytes(Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1/sunset.png")),
                 File.ReadAllBytes(Path.Combine(card, "sunset.png")));
-            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(output));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
         [Fact]

@@ -717,8 +717,29 @@ static void csf_put_item(struct buf *b, const struct csf_item *it)
     put(b, ",\"FORMAT\":");
     put_str(b, it->type == CSF_FOLDER ? "" : csf_ext(it->name));
     put(b, ",\"MODIFIED_TIME\":%ld,\"SIZE\":%lld,\"PLAYED_COUNT\":0,\"WIDTH\":0,\"HEIGHT\":0,\"DURATION\":0,"
-           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0}",
+           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0",
         it->mtime, it->size);
+    if (it->type == CSF_PVR) {
+        /* A recording's programme: the recorder's record of the file, device.json's "recordings" member of its name
+           (the fields the service names); a field it lacks is empty, the title the file's. */
+        char *all = dj_raw("recordings"), *rec = all ? dj_member_raw(all, it->name) : NULL, *raw;
+        const char *fields[][2] = {{"PROGRAM_TITLE", NULL}, {"PROGRAM_START_TIME", "0"}, {"CHANNEL_NAME", "\"\""},
+                                   {"CHANNEL_NUM", "\"\""}, {"CHANNEL_TYPE", "0"}, {"SYNOPSIS", "\"\""}, {"GUIDANCE", "\"\""},
+                                   {"HD", "\"\""}, {"MODIFIED_MONTH", "\"\""}, {"IS_LOCAL_RECORD", "true"},
+                                   {"HAS_AUDIO_ONLY", "false"}, {"PLAY_COUNT", "0"}, {"INCOMPLETE_REASON", "0"}};
+        for (size_t f = 0; f < sizeof fields / sizeof *fields; f++) {
+            put(b, ",\"%s\":", fields[f][0]);
+            if ((raw = rec ? dj_member_raw(rec, fields[f][0]) : NULL))
+                put(b, "%s", raw);
+            else if (fields[f][1])
+                put(b, "%s", fields[f][1]);
+            else
+                put_str(b, title);
+            free(raw);
+        }
+        free(all), free(rec);
+    }
+    put(b, "}");
     free(title);
 }
 
