@@ -461,7 +461,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 53, which matches the implicit run before it: NotiCount comes out as 52.
             /// Adding or removing a key above shifts that run and breaks the match.
             /// </summary>
-            SmartHubResetEvent = 1,
+            SmartHubResetEvent = 53,
             Sso,
             SsoLoginStatus,
             AngelConsole,
@@ -474,7 +474,7 @@ namespace Tizen.TV.Service.CoBA.Common
             SupportAtmos,
             IotThingStatus,
 
-            DeletePrivateInfo = 2,
+            DeletePrivateInfo = 1001,
             CheckInStatus,
             AlarmMode,
             OntimerManual,
@@ -496,11 +496,11 @@ namespace Tizen.TV.Service.CoBA.Common
             PARENTAL_CONTROL_VERSION,
             RATING_AGE,
             COLOR_THEME,
-            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
             WinesType,
             VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
+            SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
 
-            CommonKeyEnd = 3,
+            CommonKeyEnd = 2000,
 
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -525,11 +525,11 @@ namespace Tizen.TV.Service.CoBA.Common
             TvModelType,
             GameMode,
 
-            DtvType = 4,
+            DtvType = 2021,
             TizenYear,
             MrtHpLine,
 
-            SystemInfoKeyEnd = 5,
+            SystemInfoKeyEnd = 4000,
             /// <summary>
             /// The value is 4001 and SystemSettingKeyEnd is 4003, so CountrySetting, at 4002, is
             /// currently the only key that can route to SystemSetting.
@@ -539,7 +539,7 @@ namespace Tizen.TV.Service.CoBA.Common
             //SystemSetting
             CountrySetting,
             
-            SystemSettingKeyEnd = 6,
+            SystemSettingKeyEnd = 4003,
         }
         
         // StrKey open to RC
@@ -786,10 +786,10 @@ namespace Tizen.TV.Service.CoBA.Common
             WALL_STATE,
             WALL_STATE_REQUEST,
             ORDERED_CHANNELS,
-            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             AppLaunchTagKey,
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
+            SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
             CommonKeyEnd = 2,
             
             //Only SystemInfo
