@@ -60,7 +60,7 @@ namespace Tests
         }
 
         /// <summary>A copy of the sample folder (modified times set) served as "Stick" by a device.json of its own.</summary>
-        string SampleCopy()
+        string SampleCopy(Action<JObject> change = null)
         {
             string root = Directory.CreateTempSubdirectory("h21-stick").FullName;
             string sample = Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1");
@@ -74,6 +74,7 @@ namespace Tests
             File.SetLastWriteTime(Path.Combine(root, "sunset.png"), new DateTime(2026, 6, 15));
             JObject device = JObject.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
             device["usbData"]["usb1"]["folder"] = root;
+            change?.Invoke(device);
             File.WriteAllText(Path.Combine(root, ".device.json"), device.ToString());
             copies.Add(root);
             return Path.Combine(root, ".device.json");
@@ -89,7 +90,7 @@ namespace Tests
                 + "key Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Sort by : Date\"", output);
-            Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music" }, Grid(output));
+            Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music", "Recordings" }, Grid(output));
         }
 
         [Fact]
@@ -98,7 +99,7 @@ namespace Tests
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n");
 
             Assert.Contains("text=\"Filter by : Photos\"", output);
-            Assert.Equal(new[] { "Holiday", "Music", "sunset.png" }, Grid(output));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "sunset.png" }, Grid(output));
         }
 
         [Fact]
@@ -106,7 +107,7 @@ namespace Tests
         {
             string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
 
-            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(dump));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(dump));
             Assert.Contains("GridView name=\"GridListView\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
         }
 
@@ -117,7 +118,7 @@ namespace Tests
             string inFolder = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
             Assert.Equal(new[] { "Upper folder", "beach.png", "forest.png" }, Grid(inFolder));
-            Assert.Equal(new[] { "Holiday", "Music", "clip.mp4", "sunset.png" }, Grid(output));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
         [Fact]
@@ -136,10 +137,47 @@ namespace Tests
         [Fact]
         public void OpeningAPhotoLaunchesThePhotoPlayer()
         {
-            StandInRun.Run(App, Launch + "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
+            StandInRun.Run(App, Launch + "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
 
             Assert.Matches("I/Seal: launch Aul.launchApp \\{\"appId\":\"org.tizen.mycontent-photo-player-tv\",\"data\":\\{[^\\n]*"
                 + "\"content_path\":\"/opt/media/USBDriveA1\"", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void TheRecordingsAreListedByTheirProgramme()
+        {
+            // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded).
+            string device = SampleCopy(d => d["systemInfo"]["125"] = 1);
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+                + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
+
+            Assert.Contains("text=\"Filter by : Recorded\"", output);
+            Assert.Equal(new[] { "Upper folder", "City News at Six" }, Grid(output));
+        }
+
+        [Fact]
+        public void APhotoSentToTheOtherUsbDriveIsCopiedWithItsProgressAndTheGridComesBack()
+        {
+            string card = Directory.CreateTempSubdirectory("h21-card").FullName;
+            copies.Add(card);
+            // A TV that records and copies (the options then hold Play selected, Delete, Send to USB drive, Refresh).
+            string device = SampleCopy(d =>
+            {
+                d["usbData"]["usb2"]["folder"] = card;
+                d["systemInfo"]["125"] = 1;
+                d["systemInfo"]["50007"] = 1;
+            });
+            // Options, Send to USB drive; in the edit mode the photo is checked, then Send, the drive "Card", and OK.
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
+                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
+            string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFTextLabel text=\"Successfully sent\"", progress);
+            Assert.Contains("SAFTextLabel text=\"100%\"", progress);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1/sunset.png")),
+                File.ReadAllBytes(Path.Combine(card, "sunset.png")));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
         [Fact]
@@ -151,6 +189,20 @@ namespace Tests
 
             Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
             Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void TheDmrPlayerShowsWhatTheDmrServiceSendsAndPlaysIt()
+        {
+            string dump = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=dmr "
+                + "called_app=dmr_service_app title=Harbour artist=Tidewaiters uri=http://localhost/harbour.mp3 playerInstanceId=1 "
+                + "startingTimePosition=0 fileSize=1668\nwait 3000\ndump\nexit\n");
+
+            Assert.Contains("SAFTextLabel text=\"Harbour\"", dump);
+            Assert.Contains("SAFTextLabel text=\"Tidewaiters\"", dump);
+            Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("\"module\":\"Player\",\"func\":\"play\"", StandInRun.LastError);
+            Assert.Contains("\"module\":\"Dmr\",\"func\":\"notify\"", StandInRun.LastError);
         }
 
         // The program ends itself when the browsed device is removed (the USB host's state) or the panel is hidden: no dump
@@ -165,6 +217,16 @@ namespace Tests
             Assert.DoesNotContain("RootLayer", output);
             Assert.Contains("onExitApp call Exit", StandInRun.LastError);
             Assert.Contains("AppFrameWork  OnTerminate", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void BackAtTheRootAsksToExitAndExitEndsTheProgram()
+        {
+            string output = StandInRun.Run(App, Launch + "key XF86Back\nwait 1000\ndump\nkey Left\nwait 300\nkey Return\nwait 1000\ndump\nexit\n");
+
+            Assert.Single(Regex.Matches(output, "RootLayer"));
+            Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output);
+            Assert.Contains("onExitApp call Exit", StandInRun.LastError);
         }
     }
 }

@@ -717,8 +717,29 @@ static void csf_put_item(struct buf *b, const struct csf_item *it)
     put(b, ",\"FORMAT\":");
     put_str(b, it->type == CSF_FOLDER ? "" : csf_ext(it->name));
     put(b, ",\"MODIFIED_TIME\":%ld,\"SIZE\":%lld,\"PLAYED_COUNT\":0,\"WIDTH\":0,\"HEIGHT\":0,\"DURATION\":0,"
-           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0}",
+           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0",
         it->mtime, it->size);
+    if (it->type == CSF_PVR) {
+        /* A recording's programme: the recorder's record of the file, device.json's "recordings" member of its name
+           (the fields the service names); a field it lacks is empty, the title the file's. */
+        char *all = dj_raw("recordings"), *rec = all ? dj_member_raw(all, it->name) : NULL, *raw;
+        const char *fields[][2] = {{"PROGRAM_TITLE", NULL}, {"PROGRAM_START_TIME", "0"}, {"CHANNEL_NAME", "\"\""},
+                                   {"CHANNEL_NUM", "\"\""}, {"CHANNEL_TYPE", "0"}, {"SYNOPSIS", "\"\""}, {"GUIDANCE", "\"\""},
+                                   {"HD", "\"\""}, {"MODIFIED_MONTH", "\"\""}, {"IS_LOCAL_RECORD", "true"},
+                                   {"HAS_AUDIO_ONLY", "false"}, {"PLAY_COUNT", "0"}, {"INCOMPLETE_REASON", "0"}};
+        for (size_t f = 0; f < sizeof fields / sizeof *fields; f++) {
+            put(b, ",\"%s\":", fields[f][0]);
+            if ((raw = rec ? dj_member_raw(rec, fields[f][0]) : NULL))
+                put(b, "%s", raw);
+            else if (fields[f][1])
+                put(b, "%s", fields[f][1]);
+            else
+                put_str(b, title);
+            free(raw);
+        }
+        free(all), free(rec);
+    }
+    put(b, "}");
     free(title);
 }
 
@@ -1004,8 +1025,8 @@ static char *csf_handle(const char *func, const char *params)
     } else if (F("setNavigation")) {
         ret = csf_answer(0, "0");
     } else if (F("batchProcess")) {
-        /* A delete (share type 1) or a copy to the destination device's folder (2) of the selected items, one
-           progress event a file, then the end of all. */
+        /* A delete (share type 1) or a copy to the destination device's folder (2) of the selected items: a file's
+           progress and end (or its failure), then the end of all. */
         int copy = member_int(param, "param_share_type") == 2, total = 0, done = 0;
         char *dest = member_or(param, "param_dest_device_path", ""), *dest_local = copy ? csf_local(dest, NULL, NULL) : NULL;
         for (int i = 0; i < a->nitems; i++)
@@ -1025,16 +1046,27 @@ static char *csf_handle(const char *func, const char *params)
                 failed = unlink(local) != 0;
             }
             fprintf(stderr, "I/Seal: Csf %s %s%s\n", copy ? "copy" : "delete", it->path, failed ? " failed" : "");
-            done++;
-            struct buf e = {0};
-            put(&e, "\"param_event\":17,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,"
-                    "\"param_progress\":%d",
-                a->id, done, total, total ? done * 100 / total : 100);
-            csf_event(cb, e.s);
-            free(e.s), free(local);
+            if (!failed)
+                done++;
+            /* The file's progress (all of it), then its end: the share events of the file's name and counts. */
+            for (int event = failed ? 13 : 19; event; event = event == 19 ? 17 : 0) {
+                struct buf e = {0};
+                put(&e, "\"param_event\":%d,\"param_share_handle\":%d,\"param_share_current_file_name\":", event, a->id);
+                put_str(&e, it->name);
+                put(&e, ",\"param_share_total_file_count\":%d,\"param_share_done_file_count\":%d,"
+                        "\"param_share_current_file_size\":%lld,\"param_share_progress_file_size\":%lld,"
+                        "\"param_share_success_file_size\":%lld",
+                    total, done, it->size, it->size, it->size);
+                csf_event(cb, e.s);
+                free(e.s);
+                if (failed)
+                    break;
+            }
+            free(local);
         }
-        put(&b, "\"param_event\":18,\"param_share_handle\":%d,\"param_done_count\":%d,\"param_total_count\":%d,\"param_progress\":100",
-            a->id, done, total);
+        put(&b, "\"param_event\":18,\"param_share_handle\":%d,\"param_share_current_file_name\":\"\","
+                "\"param_share_total_file_count\":%d,\"param_share_done_file_count\":%d",
+            a->id, total, done);
         csf_event(cb, b.s);
         free(b.s), free(dest), free(dest_local);
         ret = csf_answer(0, "0");
