@@ -27,23 +27,38 @@ namespace Tests
             Assert.NotNull(started);
         }
 
-        // CoBA's start loads the plug-in with its resources from its package, and the remote's source key reaches the
-        // plug-in's handler as the back end's source-key event.
+        // CoBA's start loads the plug-in with its resources from its package; the row holds the connected sources of the
+        // source service and the remote's source key (the back end's source-key event) reaches the row's key handler,
+        // which walks the row's visible tiles in order.
         [Fact]
-        public void StartLoadsTheSourcePlugInAndTheSourceKeyReachesIt()
+        public void StartLoadsTheSourcePlugInAndTheSourceKeyWalksTheRowOfConnectedSources()
         {
+            string program = Path.Combine(StandInRun.RepoRoot, Program);
+            JObject state = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(program), "device.json")));
+            state["sources"] = JArray.Parse(@"[
+                { ""sourceType"": 0, ""editName"": """", ""iconPath"": """", ""detectedName"": """", ""uniqueKey"": """", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 },
+                { ""sourceType"": 14, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Blu-ray"", ""uniqueKey"": """", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 },
+                { ""sourceType"": 15, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Old Player"", ""uniqueKey"": """", ""connectionState"": false, ""powerState"": 0, ""mbrActivityIndex"": -2 },
+                { ""sourceType"": 56, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Media Server"", ""uniqueKey"": ""uuid:media-1"", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 } ]");
+            string device = Path.Combine(Path.GetTempPath(), "coba-source-test-device.json");
+            File.WriteAllText(device, state.ToString());
             bool hadData = Directory.Exists(AppData);
             try
             {
                 StandInRun.Run(Program,
-                    "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 2000\nkey XF86Display\nwait 500\nexit\n");
+                    "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\nkey XF86Display\nwait 500\nexit\n",
+                    device);
                 string log = StandInRun.LastError;
                 Assert.Contains("com.quavilor.tv.coba.source/shared/res/", log);
                 Assert.Matches("Loaded Dll Components[^\n]*\n[^\n]*s/source, s/source.layer, s/source.layer.tv, s/source.layer.hdmi", log);
                 Assert.Contains("InvokeBPIEvent:KeySource", log);
+                Assert.Matches("(?s)Source key pressed.*sorted child list : s/source.layer.tv@TV\n.*sorted child list : s/source.layer.hdmi@HDMI2\n"
+                    + ".*sorted child list : s/source.layer.dlna@DLNA/uuid:media-1\n.*sorted child list : s/source.layer.connectionguide\n", log);
+                Assert.DoesNotContain("s/source.layer.hdmi@HDMI3", log);
             }
             finally
             {
+                File.Delete(device);
                 if (!hadData && Directory.Exists(AppData))
                     Directory.Delete(AppData, true);
             }
