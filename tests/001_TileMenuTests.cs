@@ -49,9 +49,10 @@ namespace Tests
             }
         }
 
-        // Runs a first start with the hand-off of Guide and News, then a restart on the data folder it left; returns
-        // the first run's log and the restart's dump and log.
-        static (string first, string restartDump, string restartLog) FirstAndRestart(string commands)
+        // Runs a first start with the hand-off of Guide and News, then a restart on the data folder it left (after a
+        // Smart Hub reset: the device's app row no longer set up, the smart hub's hand-off given again); returns the
+        // first run's log and the restart's dump and log.
+        static (string first, string restartDump, string restartLog) FirstAndRestart(string commands, bool reset = false)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             var before = new HashSet<string>(Written.SelectMany(Entries));
@@ -64,7 +65,7 @@ namespace Tests
                     Directory.Delete(data, true);
 
                 string first = Run(false, commands, out _);
-                string restarted = Run(true, "dump\n", out string dump);
+                string restarted = Run(!reset, "dump\n", out string dump);
                 return (first, dump, restarted);
             }
             finally
@@ -98,16 +99,33 @@ namespace Tests
 
         // From the bar's left end, Guide is the sixth tile (four system tiles, live TV); Down, Down on Remove, Return,
         // then OK (left of the focused Cancel) in the confirm box: the tile goes, and the restart has News alone.
+        static readonly string RemoveGuide = string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
+            + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\nkey Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n";
+
         [Fact]
         public void RemovedTileStaysGoneAfterARestart()
         {
-            var (removed, dump, _) = FirstAndRestart(string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
-                + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\nkey Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n");
+            var (removed, dump, _) = FirstAndRestart(RemoveGuide);
 
             Assert.Contains("remove TILE : [WebApp | Guide]", removed);
             Assert.Contains("FSEdenModel.Remove d/webapp@t1Guide0001.Guide from parent = s/app.layer", removed);
             Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", dump);
             Assert.DoesNotContain("d/webapp@t1Guide0001.Guide", dump);
+        }
+
+        // After a Smart Hub reset the restart finds the app row not set up: it drops the stored web apps, says so to
+        // the reset's listeners (018's search tile clears its history) and takes the smart hub's list again, so the
+        // removed tile is back.
+        [Fact]
+        public void SmartHubResetRebuildsTheDefaultList()
+        {
+            var (removed, dump, restarted) = FirstAndRestart(RemoveGuide, reset: true);
+
+            Assert.Contains("remove TILE : [WebApp | Guide]", removed);
+            Assert.Contains("Delete all webapps.", restarted);
+            Assert.Contains("CompSearch.cs: OnTriggerSmartHubReset", restarted);
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@t1Guide0001.Guide\"", dump);
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", dump);
         }
     }
 }

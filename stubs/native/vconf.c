@@ -1,6 +1,8 @@
 /* Stands in for the TV platform: the vconf key store (libvconf.so.0). Keys start with the values of device.json "vconf";
    a key the device does not list reads as 0, false or "". Writes stay in memory and reach the callbacks registered for
-   the key at once, on the writer's thread. */
+   the key: on the program's main loop once the stand-in host gave a way to post to it (standin_vconf_set_poster), as
+   the device tells a change through the main loop, after the write has returned; else at once, on the writer's
+   thread. */
 #include "devicejson.h"
 #include <pthread.h>
 
@@ -126,7 +128,31 @@ char *vconf_get_str(const char *key)
     return ret;
 }
 
-/* Stores the value and calls the key's callbacks with a copy of the node. */
+typedef void (*work_fn)(void *arg);
+static void (*post_to_main)(work_fn work, void *arg);
+
+void standin_vconf_set_poster(void (*post)(work_fn work, void *arg)) { post_to_main = post; }
+
+/* One change told to the key's callbacks. */
+struct notice {
+    keynode_t copy;
+    watch_t *calls;
+    int count;
+};
+
+static void deliver(void *arg)
+{
+    struct notice *n = arg;
+    for (int c = 0; c < n->count; c++)
+        n->calls[c].cb(&n->copy, n->calls[c].user_data);
+    free(n->calls);
+    free(n->copy.keyname);
+    if (n->copy.type == VCONF_TYPE_STRING)
+        free(n->copy.value.s);
+    free(n);
+}
+
+/* Stores the value and tells the key's callbacks, with a copy of the node. */
 static int set(const char *key, int type, int i, const char *s)
 {
     if (!key || (type == VCONF_TYPE_STRING && !s))
@@ -142,27 +168,25 @@ static int set(const char *key, int type, int i, const char *s)
         n->value.s = strdup(s);
     else
         n->value.i = i;
-    keynode_t copy = *n;
-    copy.keyname = strdup(key);
+    struct notice *notice = calloc(1, sizeof *notice);
+    notice->copy = *n;
+    notice->copy.keyname = strdup(key);
     if (type == VCONF_TYPE_STRING)
-        copy.value.s = strdup(s);
-    copy.next = NULL;
-    int count = 0;
+        notice->copy.value.s = strdup(s);
+    notice->copy.next = NULL;
     for (watch_t *w = watches; w; w = w->next)
         if (!strcmp(w->key, key))
-            count++;
-    watch_t *calls = count ? calloc(count, sizeof *calls) : NULL;
-    count = 0;
+            notice->count++;
+    notice->calls = notice->count ? calloc(notice->count, sizeof *notice->calls) : NULL;
+    notice->count = 0;
     for (watch_t *w = watches; w; w = w->next)
         if (!strcmp(w->key, key))
-            calls[count++] = *w;
+            notice->calls[notice->count++] = *w;
     pthread_mutex_unlock(&lock);
-    for (int c = 0; c < count; c++)
-        calls[c].cb(&copy, calls[c].user_data);
-    free(calls);
-    free(copy.keyname);
-    if (type == VCONF_TYPE_STRING)
-        free(copy.value.s);
+    if (notice->count && post_to_main)
+        post_to_main(deliver, notice);
+    else
+        deliver(notice);
     return 0;
 }
 

@@ -1,10 +1,12 @@
 /* Stands in for the TV platform: the web-app service (libwebappservice-api.so). Its app DB is the "webApps" object
    of device.json: one member per store id, holding the app's plain fields (tizen_app_id, app_title, is_locked,
-   package_name, ...). A launch is logged to standard error, as the TV's launcher starts the app; installs,
-   syncs and updates succeed with nothing to do; a store id the DB does not hold is not found. An app launched to the
-   foreground is reported as the most recent app (see report_recent). */
+   package_name, ...). A launch is logged to standard error, as the TV's launcher starts the app; a sync installs
+   the apps the DB lists as not installed (see WASAppSync_0); updates succeed with nothing to do; a store id the DB
+   does not hold is not found. An app launched to the foreground is reported as the most recent app (see
+   report_recent). */
 #include "devicejson.h"
 #include <pthread.h>
+#include <unistd.h>
 
 #define WAS_RES_OK 0
 #define WAS_RES_NOT_FOUND -2
@@ -64,6 +66,31 @@ static int field_int(const char *app, const char *key)
     return value;
 }
 
+/* Apps the sync installed in this run. */
+struct installed {
+    char *store_id;
+    struct installed *next;
+};
+static struct installed *installed_apps;
+
+static int is_installed(const char *store_id)
+{
+    for (struct installed *i = installed_apps; i; i = i->next)
+        if (!strcmp(i->store_id, store_id))
+            return 1;
+    return 0;
+}
+
+static void mark_installed(const char *store_id)
+{
+    struct installed *i = malloc(sizeof *i);
+    i->store_id = strdup(store_id);
+    pthread_mutex_lock(&lock);
+    i->next = installed_apps;
+    installed_apps = i;
+    pthread_mutex_unlock(&lock);
+}
+
 int WASGetAppInfo(const char *store_id, struct app_info *info)
 {
     char *app = find_app(store_id);
@@ -103,6 +130,8 @@ int WASGetAppInfo(const char *store_id, struct app_info *info)
     for (struct lock_state *l = locks; l; l = l->next)
         if (!strcmp(l->store_id, store_id))
             info->is_locked = l->locked;
+    if (is_installed(store_id))
+        info->install_state = 1;
     pthread_mutex_unlock(&lock);
     return WAS_RES_OK;
 }
@@ -187,8 +216,109 @@ int WASTerminateAppByRuntitle(const char *runtitle) { (void)runtitle; return WAS
 int WASGetAppStatus(const char *store_id, int *status) { (void)store_id; *status = 0; return WAS_RES_OK; }
 int WASGetCurrentShowingApp(char **store_id) { *store_id = strdup(""); return WAS_RES_OK; }
 
-/* Sync and auto update: the DB is the device's and does not change, so there is nothing to tell. */
-int WASAppSync_0(void *list_cb, void *result_cb, void *user_data) { (void)list_cb; (void)result_cb; (void)user_data; return WAS_RES_OK; }
+/* Sync: the DB's apps whose install_state is 0 are listed but not installed yet; the sync lists them to the caller,
+   then, on a thread of its own, downloads and installs each (install start, download progress 0 to 100 by 25,
+   download success, install progress 50 and 100, install success, half a second apart), after which the app
+   reads as installed (install_state 1) and the sync's result for it follows (no event type, no error). Auto
+   update has nothing to tell. */
+#define WAS_EVENT_INSTALL_START 100
+#define WAS_EVENT_DOWNLOAD_PROGRESS 101
+#define WAS_EVENT_DOWNLOAD_SUCCESS 102
+#define WAS_EVENT_INSTALL_PROGRESS 109
+#define WAS_EVENT_INSTALL_SUCCESS 110
+#define WAS_EVENT_SYNC_DONE 0 /* no event type: the sync's result for the app */
+
+struct sync_list_data {
+    char *app_id, *app_icon, *panel_icon, *firstscreen_icon, *app_title, *app_version, *updated_date;
+    int app_size, app_featured, app_state;
+    char *icon_colorpick, *font_colorpick;
+    int display;
+    char *firstscreen_icon_dir;
+};
+typedef void (*sync_list_cb)(struct sync_list_data *list, unsigned int count, void *user_data);
+typedef void (*sync_result_cb)(const char *store_id, int type, int progress, int error, void *user_data);
+
+static char *pending[64];
+static int pending_count;
+
+static void collect_pending(const char *store_id, int kind, const char *str, double num)
+{
+    (void)kind; (void)str; (void)num;
+    char *app = find_app(store_id);
+    if (app && pending_count < 64 && !field_int(app, "install_state") && !is_installed(store_id))
+        pending[pending_count++] = strdup(store_id);
+    free(app);
+}
+
+struct sync_job {
+    char **ids;
+    int count;
+    sync_result_cb result;
+    void *user_data;
+};
+
+static void *run_sync(void *arg)
+{
+    struct sync_job *job = arg;
+    for (int i = 0; i < job->count; i++) {
+        const char *id = job->ids[i];
+        job->result(id, WAS_EVENT_INSTALL_START, 0, 0, job->user_data);
+        for (int progress = 0; progress <= 100; progress += 25) {
+            usleep(500000);
+            job->result(id, WAS_EVENT_DOWNLOAD_PROGRESS, progress, 0, job->user_data);
+        }
+        job->result(id, WAS_EVENT_DOWNLOAD_SUCCESS, 100, 0, job->user_data);
+        for (int progress = 50; progress <= 100; progress += 50) {
+            usleep(500000);
+            job->result(id, WAS_EVENT_INSTALL_PROGRESS, progress, 0, job->user_data);
+        }
+        mark_installed(id);
+        job->result(id, WAS_EVENT_INSTALL_SUCCESS, 100, 0, job->user_data);
+        job->result(id, WAS_EVENT_SYNC_DONE, 100, 0, job->user_data);
+        free(job->ids[i]);
+    }
+    free(job->ids);
+    free(job);
+    return NULL;
+}
+
+int WASAppSync_0(void *list_cb, void *result_cb, void *user_data)
+{
+    pthread_mutex_lock(&lock);
+    pending_count = 0;
+    dj_section("webApps", collect_pending);
+    struct sync_job *job = calloc(1, sizeof *job);
+    job->count = pending_count;
+    job->ids = calloc(pending_count + 1, sizeof(char *));
+    memcpy(job->ids, pending, pending_count * sizeof(char *));
+    pthread_mutex_unlock(&lock);
+    struct sync_list_data *list = calloc(job->count + 1, sizeof *list);
+    for (int i = 0; i < job->count; i++) {
+        char *app = find_app(job->ids[i]);
+        list[i].app_id = job->ids[i];
+        list[i].app_title = field_str(app, "app_title", "");
+        list[i].app_state = 0;
+        free(app);
+    }
+    if (list_cb)
+        ((sync_list_cb)list_cb)(list, job->count, user_data);
+    for (int i = 0; i < job->count; i++)
+        free(list[i].app_title);
+    free(list);
+    job->result = (sync_result_cb)result_cb;
+    job->user_data = user_data;
+    if (!job->result) {
+        for (int i = 0; i < job->count; i++)
+            free(job->ids[i]);
+        free(job->ids);
+        free(job);
+        return WAS_RES_OK;
+    }
+    pthread_t t;
+    pthread_create(&t, NULL, run_sync, job);
+    pthread_detach(t);
+    return WAS_RES_OK;
+}
 int WASMonitorAppAutoUpdate_0(void *list_cb, void *result_cb, void *user_data) { (void)list_cb; (void)result_cb; (void)user_data; return WAS_RES_OK; }
 int WASAppAutoUpdate_0(void) { return WAS_RES_OK; }
 int WASGetAppAutoUpdateStatus_0(int *status) { *status = 0; return WAS_RES_OK; }

@@ -127,6 +127,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             this.progress_image = progress_image;
 
             Update();
+            // The progress comes on the service's thread: the tile takes it on the event thread.
+            EventManager.Send(o => ((Component)Parent).UpdateItem(), new EventManager.Object(this));
         }
 
         public void OnChangedSetupPreview(string storeId)

@@ -18,6 +18,7 @@ namespace Tizen.StandIn
 
         internal static void Run(CoreApplication app, string[] args)
         {
+            VconfSetPoster(vconfPoster);
             MainLoop.Post(() =>
             {
                 try
@@ -138,6 +139,16 @@ namespace Tizen.StandIn
             finish();
             return false;
         }
+
+        delegate void VconfPoster(IntPtr work, IntPtr arg);
+
+        // A vconf change reaches the key's callbacks on the main loop, as on the device (stubs/native/vconf.c).
+        static readonly VconfPoster vconfPoster = (work, arg) => MainLoop.Post(() => RunNative(work, arg));
+
+        static unsafe void RunNative(IntPtr work, IntPtr arg) => ((delegate* unmanaged<IntPtr, void>)work)(arg);
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "standin_vconf_set_poster")]
+        static extern void VconfSetPoster(VconfPoster post);
 
         static int bixbyRequests;
 
