@@ -151,6 +151,141 @@ namespace Tests
             Assert.Contains("I/Seal: launch LaunchHelper.launchApp {\"type\":\"normal\",\"appId\":\"Wx8kT2mQ4r.WeatherNow\"", StandInRun.LastError);
         }
 
+        // A web result opens the browser at its address.
+        [Fact]
+        public void OpeningAWebResultLaunchesTheBrowserAtItsAddress()
+        {
+            string web = "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"web\",\"domain\":[\"web\"],\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}}";
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=quiz", "data=" + web);
+
+            Assert.Contains("I/Seal: launch Aul.launchAppEx {\"appId\":\"org.tizen.browser\",\"data\":{\"__APP_SVC_URI__\":\"http://quiz.example.org\"", StandInRun.LastError);
+        }
+
+        // The detail pages are other apps' assemblies, not on this device: an app that is not installed goes to the
+        // store's detail (CommonStore.dll) and a movie to the UB detail (CommonDetail.dll); each load finds no file and
+        // nothing is launched.
+        [Theory]
+        [InlineData("{\"type\":\"app\",\"domain\":[\"app\"],\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}",
+            "CommonStore.dll, is not exists", "storeDetailAssembly == null")]
+        [InlineData("{\"type\":\"umd_movie\",\"domain\":[\"umd_movie\"],\"umd_program\":{\"id\":\"mv1\",\"title\":\"Quiz Night\",\"season_number\":0,\"genres\":[{\"name\":\"Drama\"}],\"rating\":\"PG\",\"poster\":null}}",
+            "CommonDetail.dll, is not exists", "launch ub detail result:False")]
+        public void OpeningAResultWithADetailPageRunsToTheDetailsAbsence(string item, string notFound, string handled)
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=quiz",
+                "data={\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[" + item + "]}}");
+
+            string log = StandInRun.LastError;
+            Assert.Contains(notFound, log);
+            Assert.True(log.IndexOf(handled) > log.IndexOf(notFound));
+            Assert.DoesNotContain("I/Seal: launch", log);
+        }
+
+        // A channel result of a programme on air (the voice app's result) in the device's tunable list: Return tunes
+        // it, the program source id's service set through the Seal service and the TV viewer launched.
+        [Fact]
+        public void OpeningAChannelResultOnAirTunesItsService()
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+
+            string log = StandInRun.LastError;
+            int tune = log.IndexOf("I/Seal: tune Tvs.setService {\"serviceId\":\"1002\"}");
+            Assert.True(tune >= 0);
+            Assert.True(log.IndexOf("I/Seal: launch Aul.launchApp {\"appId\":\"org.tizen.tv-viewer\"", tune) > tune);
+        }
+
+        // An opened result is reported to the home screen's port: FirstScreen's search tile, running, shows it under
+        // "Recent Searches", and opening it there hands its keyword back to the search.
+        [Fact]
+        public void OpenedResultShowsInTheRunningFirstScreensRecentSearches()
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N")), device = Path.GetTempFileName();
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["vconf"]["db/first_screen/type"] = "com.quavilor.tv.csfs";
+            File.WriteAllText(device, state.ToJsonString());
+            StandInRun.Environment["TV_MESSAGE_PORTS"] = ports;
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
+            try
+            {
+                string output = FirstScreenRun.Run(CompSourceTests.DeviceState(
+                    @", { ""id"": ""com.quavilor.tv.searchall"", ""package"": ""com.quavilor.tv.searchall"", ""label"": ""Search"" }", ""),
+                    CompSourceTests.HandOff, "", () =>
+                    {
+                        for (int i = 0; i < 600 && !File.Exists(Path.Combine(ports, "com.quavilor.tv.csfs/firstscreenPort.untrusted/listening")); i++)
+                            System.Threading.Thread.Sleep(100);
+                        Run("wait 2500\nkey Return\nwait 1500\nexit\n", device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+                        return CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 300\nkey Up\nwait 500\ndump\nkey Return\nwait 500\n";
+                    });
+
+                Assert.Contains("TextLabel text=\"Recent Searches\"", output);
+                Assert.Contains("FSTextLabel text=\"Wild Rivers\"", output);
+                Assert.Matches("launch app=com.quavilor.tv.searchall .*keywords=rivers .*enter_point=firstscreen_recent", StandInRun.LastError);
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_MESSAGE_PORTS");
+                StandInRun.Environment.Remove("TV_APP_ID");
+                File.Delete(device);
+                if (Directory.Exists(ports))
+                    Directory.Delete(ports, true);
+            }
+        }
+
+        // A programme that has not started is not tuned: its reminder goes to the Seal service's notification module,
+        // with the channel's service to tune when it starts.
+        [Fact]
+        public void OpeningAProgrammeNotStartedSetsItsReminder()
+        {
+            Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(1));
+
+            string log = StandInRun.LastError;
+            string reminder = log.Substring(log.IndexOf("I/Seal: reminder Notification.remindMe ")).Split('\n')[0];
+            Assert.Contains("\\\"title\\\":\\\"Wild Rivers\\\"", reminder);
+            Assert.Contains("\\\"tuneActionData\\\":{\\\"tuneType\\\":\\\"RF\\\",\\\"id\\\":\\\"1002\\\"", reminder);
+            Assert.DoesNotContain("I/Seal: tune", log);
+        }
+
+        // With the programme rating lock on, an adult result asks for the PIN first: a wrong PIN is refused (the popup
+        // stays, nothing is tuned), the PIN of db/menu/system/change_pin unlocks it and Return then tunes it.
+        [Fact]
+        public void RatingLockAsksForThePinBeforeAnAdultResultOpens()
+        {
+            string device = Path.GetTempFileName();
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["vconf"]["db/menu/broadcasting/program-rating-lock"] = true;
+            state["vconf"]["db/menu/system/change_pin"] = "1234";
+            File.WriteAllText(device, state.ToJsonString());
+            try
+            {
+                string output = Run("wait 2500\nkey Return\nwait 1000\nkey 1\nkey 2\nkey 3\nkey 5\nwait 1000\ndump\n" +
+                    "key 1\nkey 2\nkey 3\nkey 4\nwait 1500\ndump\nkey Return\nwait 1500\nexit\n",
+                    device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1, "No"));
+
+                string[] dumps = output.Split("Layer name=\"RootLayer\"");
+                Assert.Contains("PinPopup name=\"PinPopup\"", dumps[1]);
+                Assert.Contains("text=\"Incorrect PIN. Try again.\"", dumps[1]);
+                Assert.DoesNotContain("PinPopup", dumps[2]);
+                string log = StandInRun.LastError;
+                int unlocked = log.IndexOf("AreInputtedPinsCorrect: True");
+                Assert.True(unlocked > 0);
+                Assert.True(log.IndexOf("I/Seal: tune Tvs.setService {\"serviceId\":\"1002\"}") > unlocked);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
+        // The voice app's result of one channel (9-1 of device.json, program source 1002), its programme starting
+        // the hours given from now and lasting two hours; a certificate other than "Yes" makes it adult.
+        static string ChannelResult(int startHours, string cert = "Yes")
+        {
+            DateTime start = DateTime.UtcNow.AddHours(startHours);
+            return "{\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"channel\",\"domain\":[\"channel\"],\"channel_number\":\"9-1\"," +
+                "\"channel\":{\"channel_name\":\"Nature One\",\"schedule\":{\"start_time\":\"" + start.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) +
+                "\",\"end_time\":\"" + start.AddHours(2).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture) + "\"},\"dtv\":true,\"source_id\":\"1002\"}," +
+                "\"program\":{\"id\":\"prog-2\",\"title\":\"Wild Rivers\",\"cert_flag\":\"" + cert + "\",\"poster\":null},\"umd_program\":null,\"umd_channel\":null}]}}";
+        }
+
         const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
                 "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
                 "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +
