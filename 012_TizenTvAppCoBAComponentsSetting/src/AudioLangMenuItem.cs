@@ -34,7 +34,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceAudioLang.Text(ResourceAudioLang.TextType.AudioLanguage);
+            Title = ResourceAudioLang.Text(ResourceAudioLang.TextType.AudioOption);
         }
 
         public override string VoiceMenuCommandSid()
@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // The read result is not checked, so an unset key leaves the default int value of
             // zero.
-            GetInstance().GetConfigInt(IntKey.KEY_REGION_KIND, out int systemInfoRegionValue);
+            GetInstance().GetConfigInt(IntKey.RegionKind, out int systemInfoRegionValue);
             // A value with no matching enum member falls to the default branch and returns false.
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)systemInfoRegionValue;
             FSLogger.Debug($"KEY_REGION_KIND: {systemInfoRegionValue.ToString()} " +
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case SystemInfoRegionE.SYS_REGION_XT:   // Global
                     // The country is read only for these regions; elsewhere the region alone
                     // decides.
-                    GetInstance().GetConfigInt(IntKey.KEY_COUNTRY_SETTING, out int systemInfoCountryValue);
+                    GetInstance().GetConfigInt(IntKey.CountrySetting, out int systemInfoCountryValue);
                     SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)systemInfoCountryValue;
                     FSLogger.Debug($"KEY_COUNTRY_SETTING: {systemInfoCountryValue.ToString()} " +
                         $"/systemInfoCountry: {systemInfoCountry.ToString()}");

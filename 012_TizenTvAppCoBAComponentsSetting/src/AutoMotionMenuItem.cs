@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceAutoMotion.Text(ResourceAutoMotion.TextType.AutoMotionPlus);
+            Title = ResourceAutoMotion.Text(ResourceAutoMotion.TextType.AutoMotionSetting);
 
         }
 

@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceCaption.Text(ResourceCaption.TextType.TitleText);
+            Title = ResourceCaption.Text(ResourceCaption.TextType.CaptionOption);
         }
 
         public override string VoiceMenuCommandSid()

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.TITLE);
+            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.ColorSpaceSetting);
         }
 
         public override string VoiceMenuCommandSid()

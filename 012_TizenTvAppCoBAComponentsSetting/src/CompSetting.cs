@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             switch (e)
             {
-                case BPIEvent.GUI_SHOW:
+                case BPIEvent.Show:
                 {
                     RegisterShowVoiceCommand();
 
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
                 }
-                case BPIEvent.GUI_HIDE:
+                case BPIEvent.Hide:
                 {
                     FSLogger.Debug("GUI Hide");
 
@@ -432,7 +432,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // registered and a later show tries again.
                 flagShowVocieCommandRegister = true;
                 string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
-                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.HelpArea, comp, true);
+                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -458,7 +458,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Debug("comp ID: " + comp.ID);
                 flagShowVocieCommandRegister = false;
                 string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
-                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.HelpArea, comp, true);
+                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -538,25 +538,25 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(selectCmd, VCAction.Accelerator, comp, false);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(selectCmd, VCAction.CompSelect, comp, false);
 
                     if (menuCmdList != null)
                     {
                         foreach (string cmd in menuCmdList)
                         {
-                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(cmd, VCAction.MenuList, comp, false);
+                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(cmd, VCAction.FocusedCompShowMenu, comp, false);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(selectCmd, VCAction.Accelerator, comp, false);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(selectCmd, VCAction.CompSelect, comp, false);
 
                     if (menuCmdList != null)
                     {
                         foreach (string cmd in menuCmdList)
                         {
-                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(cmd, VCAction.MenuList, comp, false);
+                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(cmd, VCAction.FocusedCompShowMenu, comp, false);
                         }
                     }
                 }
@@ -572,11 +572,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.Toast, label, pair.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.CompCustom, label, pair.Value);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(pair.Key, VCAction.Toast, label, pair.Value);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(pair.Key, VCAction.CompCustom, label, pair.Value);
                 }
             }
         }

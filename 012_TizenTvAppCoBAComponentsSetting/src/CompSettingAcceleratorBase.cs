@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		protected bool IsStandByMode()
 		{
 			FSLogger.Debug($"Power State: {powerManager?.PowerState()}");
-			return powerManager?.PowerState() == PowerManager.State.POWER_STATE_STANDBY;
+			return powerManager?.PowerState() == PowerManager.State.Standby;
 		}
 
 		protected void SetEnableStatus(bool enable)

@@ -69,9 +69,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeAudioFormatUiData()
         {
-            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, ResourceAudioFormat.UIType.LinearPcm);
-            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigital, ResourceAudioFormat.UIType.LinearDd);
-            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigitalPlus, ResourceAudioFormat.UIType.LinearDdPlus);
+            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, ResourceAudioFormat.UIType.Pcm);
+            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigital, ResourceAudioFormat.UIType.DolbyDigital);
+            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigitalPlus, ResourceAudioFormat.UIType.DolbyDigitalPlus);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // Example: if only Pcm and DolbyDigitalPlus report Enable, the list becomes
                     // {0: Pcm, 1: DolbyDigitalPlus}, with DolbyDigital skipped and no gap left.
                     LibavocEnum.AvocErrore retCheck = Avocd.AvocCheckAudioFormat(item.Key);
-                    if (retCheck != LibavocEnum.AvocErrore.Enable)
+                    if (retCheck != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Debug($"audioFormatMode disalbe: { item.Key }");
                         continue;
@@ -216,7 +216,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
 
                 int supportAtmos = 0;
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TV_SUPPORT_ATMOS, out supportAtmos);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SupportAtmos, out supportAtmos);
                 FSLogger.Debug($"supportAtmos : { supportAtmos }, if atomos is supported, do not show confirm message");
                 if (supportAtmos == 1)
                 {
@@ -228,8 +228,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     new MessageBox.Button(ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Ok))
                 };
 
-                string titleContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Title);
-                string messageContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Content);
+                string titleContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.AudioFormat);
+                string messageContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.DolbyDigalPlusConfirm);
                 // One OK button, and the 0 is the index the MessageBox is given.
                 MessageBox messageBox = new MessageBox(titleContent, messageContent, buttons, 0);
                 messageBox.Show();
@@ -307,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // A failed set is only logged. SetCurrentAudio and the confirm dialog still
                     // run, and the highlight then follows whatever mode the device reports.
                     retSetAudioFormat = Avocd.AvocSetAudioFormat(audioFormatData[currentIndex]);
-                    if (retSetAudioFormat != LibavocEnum.AvocErrore.OK)
+                    if (retSetAudioFormat != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocSetColorToneMode is failed");
                     }
@@ -333,7 +333,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if (isSupportSetAudio == null)
                 {
                     int systemCountry = 0;
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TV_KEY_COUNTRY_SETTING, out systemCountry);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CountrySetting, out systemCountry);
                     SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)systemCountry;
                     FSLogger.Debug($"KEY_COUNTRY_SETTING: { systemCountry } /systemInfoCountry: { systemInfoCountry }");
 

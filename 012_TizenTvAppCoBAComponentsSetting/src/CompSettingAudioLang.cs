@@ -177,7 +177,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 AudioLanguageElement.AudioLanguageElementData audioLanguageElementData = new AudioLanguageElement.AudioLanguageElementData();
                 audioLanguageElementData.index = 0;
-                audioLanguageElementData.languageName = CompSettingCommon.LanguageCodeText(LanguageCode.INVALID_LANGUAGE);
+                audioLanguageElementData.languageName = CompSettingCommon.LanguageCodeText(LanguageCode.Unknown);
                 audioLanguageElementData.flagDim = true;
 
                 Element element = new AudioLanguageElement(this, audioLanguageElementData, settingEnable);
@@ -249,7 +249,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
 
             IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(profile);
-            LanguageCode currentLanguageCode = LanguageCode.INVALID_LANGUAGE;
+            LanguageCode currentLanguageCode = LanguageCode.Unknown;
             int currentLanguageIndex = 0;
             _ = avControl.GetCurrentAudioInfo(ref currentLanguageCode, ref currentLanguageIndex);
             FSLogger.Debug(string.Format("languageCode: {0}, /languageIndex: {1}", currentLanguageCode, currentLanguageIndex));
@@ -349,54 +349,54 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             switch (code)
             {
-                case AudioEncodeType.AC3P:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3P);
+                case AudioEncodeType.EnhancedAC3:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.EnhancedAC3);
                 case AudioEncodeType.AC3:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3);
-                case AudioEncodeType.AAC_PLUS:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.AAC_PLUS);
-                case AudioEncodeType.HEAAC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HEAAC);
-                case AudioEncodeType.MP3:
+                case AudioEncodeType.HE_AAC_V2:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC_V2);
+                case AudioEncodeType.HE_AAC:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC);
+                case AudioEncodeType.Mp3:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.MP3);
-                case AudioEncodeType.PCM:
+                case AudioEncodeType.Pcm:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.PCM);
-                case AudioEncodeType.LPCM:
+                case AudioEncodeType.LpcmDvd:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.LPCM);
-                case AudioEncodeType.WMA:
+                case AudioEncodeType.Wma:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.WMA);
-                case AudioEncodeType.HEAAC_MC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HEAAC_MC);
+                case AudioEncodeType.HE_AAC5_1:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC5_1);
                 case AudioEncodeType.DRA:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DRA);
                 case AudioEncodeType.HE_AAC4:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC4);
                 case AudioEncodeType.AAC4:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AAC4);
-                case AudioEncodeType.DOLBY_AC4:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DOLBY_AC4);
+                case AudioEncodeType.AC4:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC4);
                 case AudioEncodeType.DTS:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS);
-                case AudioEncodeType.DTS_HD:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS_HD);
+                case AudioEncodeType.DTSHD:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTSHD);
                 case AudioEncodeType.DTS_MASTER_AUDIO:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS_MASTER_AUDIO);
-                case AudioEncodeType.DTS_LBR:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS_LBR);
-                case AudioEncodeType.DTS_EXPRESS:
+                case AudioEncodeType.DTSHD_LBR:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTSHD_LBR);
+                case AudioEncodeType.Dtse:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTS_EXPRESS);
-                case AudioEncodeType.MPEG:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.MPEG);
+                case AudioEncodeType.MPEG2:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.MPEG2);
                 case AudioEncodeType.G711_A2:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.G711_A2);
                 case AudioEncodeType.G711_A1:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.G711_A1);
                 case AudioEncodeType.DOLBY_MS12:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DOLBY_MS12);
-                case AudioEncodeType.DOLBY_DDP_5_1:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DOLBY_DDP_5_1);
-                case AudioEncodeType.MPEG_H:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.MPEG_H);
+                case AudioEncodeType.EnhancedAC3_5_1:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.EnhancedAC3_5_1);
+                case AudioEncodeType.MPEGH:
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.MPEGH);
                 case AudioEncodeType.OPUS:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.OPUS);
                 case AudioEncodeType.VORBIS:
@@ -407,7 +407,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.DDPLUS);
                 default:
                     FSLogger.Error("Wrong encode type: " + code);
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.INVALID);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.Unknown);
             }
         }
 
@@ -424,11 +424,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case AudioEncodingType.AC3:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3);
                 case AudioEncodingType.DDPLUS:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3P);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.EnhancedAC3);
                 case AudioEncodingType.AAC_LC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.AAC_PLUS);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC_V2);
                 case AudioEncodingType.HE_AAC:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HEAAC);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC);
                 default:
                     FSLogger.Error("Wrong index: " + type);
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3);

@@ -295,7 +295,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             using (new CheckDeadlock("ToggleAutoMotionMode AvocSetAutoMotionPlus", "ToggleAutoMotionMode"))
                 try
                 {
-                    if (Avocd.AvocSetAutoMotionPlus(autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.AvocSaveSourceAll) != LibavocEnum.AvocResultCodee.avocSuccesse)
+                    if (Avocd.AvocSetAutoMotionPlus(autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != LibavocEnum.AvocResultCodee.avocSuccesse)
                     {
                         FSLogger.Error($"AvocSetAutoMotionPlus is failed");
                         return;

@@ -76,11 +76,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public void OnBPIEvent(BPIEvent e)
         {
             FSLogger.Debug($"Event: {e}");
-            if (e == BPIEvent.CC_DLG_CLOSING)
+            if (e == BPIEvent.HidePopup)
             {
                 updateVisibleByShowDone = false;
             }
-            else if(e == BPIEvent.CC_DLG_SHOW_DONE)
+            else if(e == BPIEvent.ShowPopup)
             {
                 UpdateVisbie();
             }
@@ -119,7 +119,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // While focused, caption config changes are not listened to, since OnSelected updates
             // the element itself after toggling.
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.CaptionOnOff, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.Caption, this);
 
             UpdateVisbie();
         }
@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             base.OnUnfocused(element);
 
             // Back out of focus, external caption changes must refresh the tile again.
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.CaptionOnOff, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.Caption, this);
         }
 
         /// <summary>
@@ -138,14 +138,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.MustCallerAppId);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.menu")
             {
                 return false;
             }
 
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.MustAppControlData);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + appControlData);
             if (appControlData == null || appControlData == "")
             {
@@ -290,7 +290,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private CaptionOnOff CurrentCaptionStatus()
         {
             int captionOnOff;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CaptionOnOff, out captionOnOff);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Caption, out captionOnOff);
             FSLogger.Debug("captionOnOff: " + captionOnOff.ToString());
 
             // Only exactly 0 means Off; e.g. 1 or 2 both read as On.
@@ -321,7 +321,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
             FSLogger.Debug("Set captionOnOff: " + status.ToString());
             // Stores 0 for Off and 1 for On.
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.CaptionOnOff, Convert.ToInt32(status));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.Caption, Convert.ToInt32(status));
 
             return status;
         }

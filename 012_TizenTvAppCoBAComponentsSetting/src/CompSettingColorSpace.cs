@@ -62,18 +62,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeColorSpaceUiData()
         {
-            colorSpaceUiTypeData.Add(ColorSpaceMode.Auto, ResourceColorSpace.UIType.AUTO);
-            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.NATIVE);
+            colorSpaceUiTypeData.Add(ColorSpaceMode.Auto, ResourceColorSpace.UIType.Auto);
+            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.Native);
 
             bool colorSpaceSupport = false;
             // Custom is offered only when this config flag is true; if the read leaves it false,
             // the cycle has just Auto and Native.
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.BoolKey_CompSetting_ColorSpace, out colorSpaceSupport);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.ColorSpaceSupport, out colorSpaceSupport);
             FSLogger.Debug($"colorSpaceSupport: {colorSpaceSupport}");
 
             if (colorSpaceSupport)
             {
-                colorSpaceUiTypeData.Add(ColorSpaceMode.Custom, ResourceColorSpace.UIType.CUSTOM);
+                colorSpaceUiTypeData.Add(ColorSpaceMode.Custom, ResourceColorSpace.UIType.Custom);
             }
         }
 

@@ -44,11 +44,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		private void InitializeColorToneUiData()
 		{
-			colorToneUiTypeData.Add(ColorToneMode.Off, ResourceColorTone.UIType.TYPE_NONE);
-			colorToneUiTypeData.Add(ColorToneMode.Cool, ResourceColorTone.UIType.TYPE_COOL);
-			colorToneUiTypeData.Add(ColorToneMode.Standard, ResourceColorTone.UIType.TYPE_STANDARD);
-			colorToneUiTypeData.Add(ColorToneMode.Warm1, ResourceColorTone.UIType.TYPE_WARM1);
-			colorToneUiTypeData.Add(ColorToneMode.Warm2, ResourceColorTone.UIType.TYPE_WARM2);
+			colorToneUiTypeData.Add(ColorToneMode.Off, ResourceColorTone.UIType.Off);
+			colorToneUiTypeData.Add(ColorToneMode.Cool, ResourceColorTone.UIType.Cool);
+			colorToneUiTypeData.Add(ColorToneMode.Standard, ResourceColorTone.UIType.Standard);
+			colorToneUiTypeData.Add(ColorToneMode.Warm1, ResourceColorTone.UIType.Warm1);
+			colorToneUiTypeData.Add(ColorToneMode.Warm2, ResourceColorTone.UIType.Warm2);
 		}
 
 		private void SetCurrentElement()

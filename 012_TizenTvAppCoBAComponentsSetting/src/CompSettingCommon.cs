@@ -25,25 +25,25 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static Profile CurrentSoundProfie()
         {
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MasterAudioValue, out int masterType);
-            Profile soundProfile = Profile.None;
+            Profile soundProfile = Profile.Main;
 
             // Only a master audio setting of 1 consults TVService; every other value, and a failed
-            // config read that leaves it 0, yields Profile.None.
+            // config read that leaves it 0, yields Profile.Main.
             if (masterType == 1)
             {
                 // The util adapter reports which profile and service currently own the master
                 // audio; the service ID it fills in is not used here.
                 IUtil adapter = TVServiceAPI.Instance().CreateUtil();
-                Profile masterAudioProfile = Profile.None;
+                Profile masterAudioProfile = Profile.Main;
                 int masterAudioServiceId = -1;
                 adapter.GetMasterAudio(ref masterAudioProfile, ref masterAudioServiceId);
                 FSLogger.Debug($"masterAudioProfile: {masterAudioProfile}");
 
                 // Any master audio profile other than Tv collapses to None, so callers only ever
                 // see Tv or None from this method.
-                if (masterAudioProfile == Profile.Tv)
+                if (masterAudioProfile == Profile.TV)
                 {
-                    soundProfile = Profile.Tv;
+                    soundProfile = Profile.TV;
                 }
             }
 
@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static void ShowDisableMessage()
         {
             FS.BPIFactory.GetInstance().ShowToastPopup(
-                new FS.ToastPopup(ResourceMessage.Text(ResourceMessage.TextType.AlertNotAvailable)));
+                new FS.ToastPopup(ResourceMessage.Text(ResourceMessage.TextType.FunctionNotAvailable)));
         }
 
         /// <summary>
@@ -165,11 +165,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Chi shows a Korea-specific name when the country is kr and the same text as Zho
                 // everywhere else.
                 case LanguageCode.Chi:
-                    return systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.kr ? ResourceLanguage.Text(ResourceLanguage.TextType.TChinese) : ResourceLanguage.Text(ResourceLanguage.TextType.Chinese);
+                    return systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.Kr ? ResourceLanguage.Text(ResourceLanguage.TextType.TChinese) : ResourceLanguage.Text(ResourceLanguage.TextType.Chinese);
                 // Chs has separate texts for kr and hu and falls back to the Zho text for every
                 // other country.
                 case LanguageCode.Chs:
-                    if (systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.kr)
+                    if (systemInfoCountry == Tizen.TV.System.Config.SystemInfoCountryE.Kr)
                     {
                         return ResourceLanguage.Text(ResourceLanguage.TextType.SChinese);
                     }

@@ -57,9 +57,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		private void InitializeContrastEnhancerUiData()
 		{
-			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.Off, ResourceContrastEnhancer.UIType.ContrastEnhancerOffForContrastEnhancer);
-			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.Low, ResourceContrastEnhancer.UIType.ContrastEnhancerLowForContrastEnhancer);
-			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.High, ResourceContrastEnhancer.UIType.ContrastEnhancerHighForContrastEnhancer);
+			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.Off, ResourceContrastEnhancer.UIType.Off);
+			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.Low, ResourceContrastEnhancer.UIType.Low);
+			contrastEnhancerUiTypeData.Add(ContrastEnhancerMode.High, ResourceContrastEnhancer.UIType.High);
 		}
 
 		private void SetCurrentElement()
@@ -244,7 +244,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				{
 					// A non-zero return is only logged; currentIndex has already advanced and is
 					// corrected by SetCurrentElement.
-					if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], LibavocEnum.AvocSaveTypee.eAvocSaveTypeNvramAll) != 0)
+					if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != 0)
 					{
 						FSLogger.Error("AvocSetDynamicContrast is failed");
 					}

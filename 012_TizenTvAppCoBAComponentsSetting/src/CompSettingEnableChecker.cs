@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Listener callbacks are dispatched through the event manager at high priority,
                 // not invoked on this thread. The handler reads the cache when it runs, so it sees
                 // the latest value rather than this one.
-                FSEventManager.Send(OnNotifyKeyChanged, new FSEventManager.Object(this, new object[] { menuId }), FSEventManager.Priority.FS_EVENT_MANAGER_HIGH);
+                FSEventManager.Send(OnNotifyKeyChanged, new FSEventManager.Object(this, new object[] { menuId }), FSEventManager.Priority.High);
             }
             catch (Exception e)
             {

@@ -60,7 +60,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public void OnBPIEvent(Tizen.TV.Service.CoBA.BPI.BPIEvent e)
         {
-            if (e == Tizen.TV.Service.CoBA.BPI.BPIEvent.GUIShowFinished)
+            if (e == Tizen.TV.Service.CoBA.BPI.BPIEvent.ShowFinished)
             {
                 Common.FSLogger.Debug("GUI ShowFinished");
                 // The shown state can go stale while the GUI is hidden, so the mode is reread each

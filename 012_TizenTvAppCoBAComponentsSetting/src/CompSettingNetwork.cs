@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public void OnBPIEvent(BPIEvent e)
         {
-            if (e == BPIEvent.GUI_SHOW_FINISHED)
+            if (e == BPIEvent.ShowFinished)
             {
                 FSLogger.Debug("GUI ShowFinished");
 
@@ -109,9 +109,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Decides whether focus stays on this tile. It checks who launched the screen and with
             // what app-control payload.
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + callerAppId);
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APP_CONTROL_DATA);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + appControlData);
 
             if (callerAppId == "org.tizen.menu")
@@ -181,26 +181,26 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         /// <summary>
         /// Each status must appear only once, because Dictionary.Add throws on a duplicate key. A
-        /// status missing from this map is shown with the OFF look.
+        /// status missing from this map is shown with the disconnected look.
         /// </summary>
         private void InitializeNetworkUiData()
         {
-            networkUiData.Add(FSNetworkUtil.Status.DISABLED, ResourceNetwork.UIType.OFF);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_CON_WAIT_IP, ResourceNetwork.UIType.ETH_CHECKING_CON);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_DISCON, ResourceNetwork.UIType.ETH_CHECKING_CON_DISABLED);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_INTERNET, ResourceNetwork.UIType.ETH_CON_WITH_INTERNET);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_INTERNET_HALFCIRCLE, ResourceNetwork.UIType.ETH_CON_WITH_INTERNET_FAIL);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_NO_INTERNET, ResourceNetwork.UIType.ETH_CON_NO_INTERNET);
-            networkUiData.Add(FSNetworkUtil.Status.ETH_RECOVERED_WAIT_IP, ResourceNetwork.UIType.ETH_RECONNECTING);
-            networkUiData.Add(FSNetworkUtil.Status.NOT_CONNECTED, ResourceNetwork.UIType.NOT_CONNECTED);
-            networkUiData.Add(FSNetworkUtil.Status.NOT_CONNECTED_SKIP_CHECKING, ResourceNetwork.UIType.NOT_CONNECTED_SKIP_CHECKING);
-            networkUiData.Add(FSNetworkUtil.Status.NOT_SUPPORTED, ResourceNetwork.UIType.NOT_SUPPORTED);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_CON_WAIT_IP, ResourceNetwork.UIType.WIFI_CHECKING_CON);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_DISCON, ResourceNetwork.UIType.WIFI_CHECKING_CON_DISABLED);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_INTERNET, ResourceNetwork.UIType.WIFI_CON_WITH_INTERNET);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_INTERNET_HALFCIRCLE, ResourceNetwork.UIType.WIFI_CON_WITH_INTERNET_FAIL);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_NO_INTERNET, ResourceNetwork.UIType.WIFI_CON_NO_INTERNET);
-            networkUiData.Add(FSNetworkUtil.Status.WIFI_RECOVERED_WAIT_IP, ResourceNetwork.UIType.WIFI_RECONNECTING);
+            networkUiData.Add(FSNetworkUtil.Status.Checking, ResourceNetwork.UIType.Checking);
+            networkUiData.Add(FSNetworkUtil.Status.WireConnected, ResourceNetwork.UIType.ConnectedWire);
+            networkUiData.Add(FSNetworkUtil.Status.WireConnectedNoAccess, ResourceNetwork.UIType.ConnectedNoAccessWire);
+            networkUiData.Add(FSNetworkUtil.Status.CellularConnected, ResourceNetwork.UIType.ConnectedCellular);
+            networkUiData.Add(FSNetworkUtil.Status.Disconnected, ResourceNetwork.UIType.DisconnectedNormal);
+            networkUiData.Add(FSNetworkUtil.Status.WifiVeryWeakConnected, ResourceNetwork.UIType.ConnectedWifiVeryWeak);
+            networkUiData.Add(FSNetworkUtil.Status.WifiWeakConnected, ResourceNetwork.UIType.ConnectedWifiWeak);
+            networkUiData.Add(FSNetworkUtil.Status.WifiMediumConnected, ResourceNetwork.UIType.ConnectedWifiMidium);
+            networkUiData.Add(FSNetworkUtil.Status.WifiStrongConnected, ResourceNetwork.UIType.ConnectedWifiStrong);
+            networkUiData.Add(FSNetworkUtil.Status.WifiVeryStrongConnected, ResourceNetwork.UIType.ConnectedWifiVeryStrong);
+            networkUiData.Add(FSNetworkUtil.Status.WifiNoSignal, ResourceNetwork.UIType.DisconnectedWifiNoSignal);
+            networkUiData.Add(FSNetworkUtil.Status.WifiVeryWeakNoAccess, ResourceNetwork.UIType.DisconnectedWifiVeryWeak);
+            networkUiData.Add(FSNetworkUtil.Status.WifiWeakNoAccess, ResourceNetwork.UIType.DisconnectedWifiWeak);
+            networkUiData.Add(FSNetworkUtil.Status.WifiMediumNoAccess, ResourceNetwork.UIType.DisconnectedWifiMidium);
+            networkUiData.Add(FSNetworkUtil.Status.WifiStrongNoAccess, ResourceNetwork.UIType.DisconnectedWifiStrong);
+            networkUiData.Add(FSNetworkUtil.Status.WifiVeryStrongNoAccess, ResourceNetwork.UIType.DisconnectedWifiVeryStrong);
         }
 
         private void UpdateCurrentItemInformation()
@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             else
             {
                 FSLogger.Debug("Wrong Network Mode: " + currentNetworkStatus.ToString());
-                Elements = new Element[] { new NetworkElement(this, ResourceNetwork.UIType.OFF, settingEnable) };
+                Elements = new Element[] { new NetworkElement(this, ResourceNetwork.UIType.DisconnectedNormal, settingEnable) };
             }
 
             // Elements always holds exactly one entry here, so index 0 is safe.

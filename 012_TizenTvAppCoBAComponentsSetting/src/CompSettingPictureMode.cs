@@ -117,13 +117,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Focus is kept only when the settings menu app opened this component with app control
             // JSON whose "type" is "backlight". Any other caller, or empty data, returns false.
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.hmenu_CallerAppId);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.menu")
             {
                 return false;
             }
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.hmenu_AppControlData);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + appControlData);
             if (appControlData == null || appControlData == "")
             {
@@ -214,7 +214,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 OnAvocIlluminationChanged;
             Avocd.HdrModeChanged += OnAvocHdrModeChanged;
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PictureModeCommon_AiPicture, this);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.MultiScreenCommon_SubCurrentInputSource, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PipSource, this);
             // The delegate is kept in a field so the same instance can be passed to
             // UnregisterEventHandler.
             delegateCurrentSourceEvent = new SourceManager.CurrentSourceEvent(OnCurrentSourceChanged);
@@ -232,7 +232,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 OnAvocIlluminationChanged;
             Avocd.HdrModeChanged -= OnAvocHdrModeChanged;
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PictureModeCommon_AiPicture, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.MultiScreenCommon_SubCurrentInputSource, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PipSource, this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateCurrentSourceEvent);
             delegateCurrentSourceEvent = null;
             Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_MODE_MENU_ID, this);
@@ -262,8 +262,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Debug(string.Format($"Current Picture UI type: {pictureUiData[currentMode]}"));
                 // Only game-type UI modes refresh the item on this signal. Other mode changes are
                 // handled through OnAvocPictureModeChanged.
-                if (pictureUiData[currentMode] == UIType.UITypeDynamicGame
-                    || pictureUiData[currentMode] == UIType.UITypeDynamicGameHdr)
+                if (pictureUiData[currentMode] == UIType.Game
+                    || pictureUiData[currentMode] == UIType.GameHdr)
                 {
                     UpdateItem();
                 }
@@ -286,7 +286,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         UpdateAllElements();
                         break;
                     }
-                case FSConfigAdapter.IntKey.MultiScreenCommon_SubCurrentInputSource:
+                case FSConfigAdapter.IntKey.PipSource:
                     {
                         // The input source value becoming 1 while a deferred update is pending
                         // cancels the timer and refreshes at once, instead of waiting out the
@@ -368,7 +368,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // above keeps further events from starting it again until OnTimer or OnChange clears
             // the flag.
             if (!FSConfigAdapter.GetInstance()
-                    .GetConfigInt(FSConfigAdapter.IntKey.MultiScreenCommon_SubCurrentInputSource, out int inputSource)
+                    .GetConfigInt(FSConfigAdapter.IntKey.PipSource, out int inputSource)
                 || inputSource == 0)
             {
                 // updateTimer is null if creating it failed in Run, and this call would then throw
@@ -491,81 +491,81 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Normal
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Dynamic, Type.UITypeDynamic);
+                PictureModeCommon.PictureMode.Dynamic, Type.Dynamic);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Entertain, Type.UITypeDynamic);
+                PictureModeCommon.PictureMode.Entertain, Type.Dynamic);
 
             // DYNAMIC(PC HDR)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.DynamicPcHdr, Type.UITypeDynamic);
+                PictureModeCommon.PictureMode.DynamicPcHdr, Type.Dynamic);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Standard, Type.UITypeStandard);
+                PictureModeCommon.PictureMode.Standard, Type.Standard);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.StandardHdr, Type.UITypeStandard);
+                PictureModeCommon.PictureMode.StandardHdr, Type.Standard);
 
             // STANDARD(PC)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.PcStandard, Type.UITypeStandard);
+                PictureModeCommon.PictureMode.PcStandard, Type.Standard);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.PcStandardHdr, Type.UITypeStandard);
+                PictureModeCommon.PictureMode.PcStandardHdr, Type.Standard);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Natural, Type.UITypeNatural);
+                PictureModeCommon.PictureMode.Natural, Type.Natural);
 
             // MOVIE
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Movie, Type.UITypeMovie);
+                PictureModeCommon.PictureMode.Movie, Type.Movie);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.MovieHdr, Type.UITypeMovie);
+                PictureModeCommon.PictureMode.MovieHdr, Type.Movie);
 
             // CAL NIGHT (SEE COLORS)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.CalNight, Type.UITypeCalNight);
+                PictureModeCommon.PictureMode.CalNight, Type.CalNight);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.CalDay, Type.UITypeCalDay);
+                PictureModeCommon.PictureMode.CalDay, Type.CalDay);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.CalNightHdr, Type.UITypeCalNight);
+                PictureModeCommon.PictureMode.CalNightHdr, Type.CalNight);
 
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.CalDayHdr, Type.UITypeCalDay);
+                PictureModeCommon.PictureMode.CalDayHdr, Type.CalDay);
 
             // Dim
             // GAME vs DYNAMIC(GAME)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.Game, Type.UITypeDynamicGame);
+                PictureModeCommon.PictureMode.Game, Type.Game);
 
             // GAME(PC) vs DYNAMIC(GAME) (PC HDR)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.PcGame, Type.UITypeDynamicGame);
+                PictureModeCommon.PictureMode.PcGame, Type.Game);
 
 
             // GAME BOOST vs DYNAMIC(GAME)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.GameBoost, Type.UITypeDynamicGame);
+                PictureModeCommon.PictureMode.GameBoost, Type.Game);
 
 
             // GAME HDR vs DYNAMIC(GAME) (HDR)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.GameHdr, Type.UITypeDynamicGameHdr);
+                PictureModeCommon.PictureMode.GameHdr, Type.GameHdr);
 
             // GAME(PC) vs DYNAMIC(GAME) (PC HDR)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.PcGameHdr, Type.UITypeDynamicGameHdr);
+                PictureModeCommon.PictureMode.PcGameHdr, Type.GameHdr);
 
             // GAME BOOST vs DYNAMIC(GAME) (HDR)
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.GameBoostHdr, Type.UITypeDynamicGameHdr);
+                PictureModeCommon.PictureMode.GameBoostHdr, Type.GameHdr);
 
             // SEE COLORS
             pictureUiData.Add(
-                PictureModeCommon.PictureMode.SeeColors, Type.UITypeAdvanced);
+                PictureModeCommon.PictureMode.SeeColors, Type.SeeColors);
         }
 
         /// <summary>
@@ -660,12 +660,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     LibavocEnum.AvocErrore ret = Avocd.AvocCheckPictureModeByMode(
-                        LibavocEnum.AvocPictureModee.AvocPictureMode_Pc);
+                        LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_STANDARD_PC);
                     FSLogger.Debug("AvocCheckPictureModeByMode return: " + ret);
                     // AvocErrorNotFromTvview counts as success here, alongside AvocErrorNone. Any
                     // other code, or an exception, gives false.
-                    if (ret != LibavocEnum.AvocErrore.AvocErrorNone &&
-                        ret != LibavocEnum.AvocErrore.AvocErrorNotFromTvview)
+                    if (ret != LibavocEnum.AvocErrore.AVOC_ERROR_NONE &&
+                        ret != LibavocEnum.AvocErrore.AVOC_ERROR_NOT_FROM_TVVIEW)
                     {
                         FSLogger.Debug("GetPcPictureMode return false");
                         return false;
@@ -690,7 +690,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return new PictureModeElement(this, pictureUiData[pictureMode], settingEnable);
             }
             FSLogger.Debug("Wrong Picture Mode: " + pictureMode);
-            return new PictureModeElement(this, Type.UITypeDynamic, settingEnable);
+            return new PictureModeElement(this, Type.Dynamic, settingEnable);
         }
 
         private void TogglePictureMode()
@@ -718,7 +718,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // Set picture mode
                     int ret = Avocd.AvocSetPictureMode(
                         pictureModeData[currentIndex].pictureMode,
-                        LibavocEnum.AvocSaveTypee.AvocSaveType_SelfUse);
+                        LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                     FSLogger.Debug("AvocSetPictureMode return: " + ret);
                 }
                 catch (Exception e)

@@ -214,9 +214,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializePictureSizeUiData()
         {
-            pictureSizeUiData.Add(PictureSize.Ratio16x9, ResourcePictureSize.UIType.RATIO_16_9);
-            pictureSizeUiData.Add(PictureSize.Custom, ResourcePictureSize.UIType.CUSTOM);
-            pictureSizeUiData.Add(PictureSize.Ratio4x3, ResourcePictureSize.UIType.RATIO_4_3);
+            pictureSizeUiData.Add(PictureSize.Ratio16x9, ResourcePictureSize.UIType.Ratio16to9);
+            pictureSizeUiData.Add(PictureSize.Custom, ResourcePictureSize.UIType.Custom);
+            pictureSizeUiData.Add(PictureSize.Ratio4x3, ResourcePictureSize.UIType.Ratio4to3);
         }
 
         private void InitializePictureSizePayloadData()
@@ -346,7 +346,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return new PictureSizeElement(this, pictureSizeUiData[pictureSize], settingEnable);
             }
             FSLogger.Debug(string.Format("Wrong Picture Size: {0}", pictureSize));
-            return new PictureSizeElement(this, ResourcePictureSize.UIType.RATIO_16_9, settingEnable);
+            return new PictureSizeElement(this, ResourcePictureSize.UIType.Ratio16to9, settingEnable);
         }
 
         private PictureSize CurrentPictureSize()
@@ -502,7 +502,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourcePictureSize.Text(ResourcePictureSize.TextType.TITLE);
+            Title = ResourcePictureSize.Text(ResourcePictureSize.TextType.GotoPictureSetup);
         }
 
         public override string VoiceMenuCommandSid()

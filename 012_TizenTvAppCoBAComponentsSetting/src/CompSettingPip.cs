@@ -33,8 +33,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			// to an int and used as the index.
 			Elements = new Element[]
 			{
-				new PipElement(this, ResourcePip.UIType.OFF, settingEnable),
-				new PipElement(this, ResourcePip.UIType.ON, settingEnable)
+				new PipElement(this, ResourcePip.UIType.Off, settingEnable),
+				new PipElement(this, ResourcePip.UIType.On, settingEnable)
 			};
 			// Any nonzero PIPONOFF value maps to On, so the index is always 0 or 1.
 			CurrentElement = Elements[Convert.ToInt32(CurrentPipStatus())];
@@ -65,13 +65,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			base.OnFocused(element);
 			// While focused, PIPONOFF changes are not listened for, so the tile's own toggle does
 			// not trigger a second refresh; listening resumes when focus leaves.
-			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PIPONOFF, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PipOnOff, this);
 		}
 
 		public override void OnUnfocused(Element element)
 		{
 			base.OnUnfocused(element);
-			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PIPONOFF, this);
+			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.PipOnOff, this);
 		}
 
 		public static Core.Component Alloc(Core.Component parent, String instanceId)
@@ -193,7 +193,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		private PipOnOff CurrentPipStatus()
 		{
 			int pipOnOff;
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.PIPONOFF, out pipOnOff);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.PipOnOff, out pipOnOff);
 			FSLogger.Debug("pipOnOff: " + pipOnOff);
 
 			// Only 0 means Off; for example, 2 reads as On.
@@ -221,7 +221,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			}
 
 			FSLogger.Debug("Set pipOnOff: " + pipOnOff);
-			FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.PIPONOFF, Convert.ToInt32(pipOnOff));
+			FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.PipOnOff, Convert.ToInt32(pipOnOff));
 		}
 
 		public override void UpdateEnable()

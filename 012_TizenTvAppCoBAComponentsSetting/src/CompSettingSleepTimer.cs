@@ -44,11 +44,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // enum.
             Elements = new[]
             {
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Always),
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.OffTimerOff),
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Off30Min),
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Off60Min),
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Off120Min)
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer180),
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.TimerOff),
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer30),
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer60),
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer120)
             };
 
             // Picks the element for the stored timer type; a stored value outside the five types
@@ -116,14 +116,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            var CallerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APPID);
+            var CallerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + CallerAppId);
             if (CallerAppId != "org.tizen.menu")
             {
                 return false;
             }
 
-            var AppControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.APPCONTROL_INFO);
+            var AppControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + AppControlData);
             // The JSON is parsed twice, once for the key check and once for the value; text that
             // is not a JSON object of strings throws here.
@@ -265,7 +265,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         private SleepTimerType CurrentSleepTimerType()
         {
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.APP_SLEEPTIMER_SAVETIME, out int sleepTypeValue);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SleepTimerSaveTime, out int sleepTypeValue);
             
             sleepTimerType = (SleepTimerType)sleepTypeValue;
             FSLogger.Debug("KEY_SLEEPTIMER_SAVETIME: " + sleepTypeValue.ToString() + " /sleepTimerType: " + sleepTimerType.ToString());
@@ -302,7 +302,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // The type is written before the remaining time, so a remaining-time listener sees the
             // new type already stored.
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.APP_SLEEPTIMER_SAVETIME, sleepTimerTypeValue);
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SleepTimerSaveTime, sleepTimerTypeValue);
             FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.KEY_AUTOPOWEROFFSTATUS, remainSleepTime.ToString());
 
             FSLogger.Debug(string.Format("toggleToOff: {0} /Set sleep timer: {1}", toggleToOff, sleepTimerTypeValue));
@@ -316,7 +316,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             if (unfocusRegister)
             {
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.APP_SLEEPTIMER_SAVETIME, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SleepTimerSaveTime, this);
             }
             else
             {
@@ -328,7 +328,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             if (unfocusRegister)
             {
-                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.APP_SLEEPTIMER_SAVETIME, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SleepTimerSaveTime, this);
             }
             else
             {
@@ -340,7 +340,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             switch (key)
             {
-                case FSConfigAdapter.IntKey.APP_SLEEPTIMER_SAVETIME:
+                case FSConfigAdapter.IntKey.SleepTimerSaveTime:
                     OnSleepSaveTimeChanged(key, changedValue);
                     break;
                 default:

@@ -156,7 +156,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public override bool WantToMaintainLastFocus()
         {
             string callerAppId = Singleton<Vdb>.GetInstance().Data(
-                Vdb.StringKey.LAUNCH_EVENT_CALLER_APP_ID);
+                Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + callerAppId);
 
             // Launches from these callers keep the last focused item. For the menu caller, this
@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             else if (callerAppId == "org.tizen.menu")
             {
                 string appControlData = Singleton<Vdb>.GetInstance().Data(
-                    Vdb.StringKey.LAUNCH_EVENT_APP_CONTROL_DATA);
+                    Vdb.StringKey.AppControlData);
                 FSLogger.Debug("AppControlData: " + appControlData);
 
                 if (appControlData == null || appControlData == "")
@@ -304,7 +304,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(
                 FSConfigAdapter.IntKey.SYSTEM_MODESET, this);
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(
-                FSConfigAdapter.IntKey.EXTERNAL_SPEAKER_HANDSHAKING, this);
+                FSConfigAdapter.IntKey.ExtSpkHandShaking, this);
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(
                 FSConfigAdapter.StrKey.CONTENTS_DATE0TIME, this);
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(
@@ -347,7 +347,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(
                 FSConfigAdapter.IntKey.SYSTEM_MODESET, this);
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(
-                FSConfigAdapter.IntKey.EXTERNAL_SPEAKER_HANDSHAKING, this);
+                FSConfigAdapter.IntKey.ExtSpkHandShaking, this);
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(
                 FSConfigAdapter.StrKey.CONTENTS_DATE0TIME, this);
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(
@@ -484,24 +484,24 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeSoundUiData()
         {
-            soundUiData.Add(SoundMode.Standard, ResourceSoundMode.UIType.STANDARD);
-            soundUiData.Add(SoundMode.Music, ResourceSoundMode.UIType.MUSIC);
-            soundUiData.Add(SoundMode.Movie, ResourceSoundMode.UIType.MOVIE);
-            soundUiData.Add(SoundMode.ClearVoice, ResourceSoundMode.UIType.CLEAR_VOICE);
-            soundUiData.Add(SoundMode.Optimize, ResourceSoundMode.UIType.OPTIMIZE);
-            soundUiData.Add(SoundMode.Amplify, ResourceSoundMode.UIType.AMPLIFY);
-            soundUiData.Add(SoundMode.Game, ResourceSoundMode.UIType.GAME);
+            soundUiData.Add(SoundMode.Standard, ResourceSoundMode.UIType.Standard);
+            soundUiData.Add(SoundMode.Music, ResourceSoundMode.UIType.Music);
+            soundUiData.Add(SoundMode.Movie, ResourceSoundMode.UIType.Movie);
+            soundUiData.Add(SoundMode.ClearVoice, ResourceSoundMode.UIType.ClearVoice);
+            soundUiData.Add(SoundMode.Optimize, ResourceSoundMode.UIType.Optimize);
+            soundUiData.Add(SoundMode.Amplify, ResourceSoundMode.UIType.Amplify);
+            soundUiData.Add(SoundMode.Game, ResourceSoundMode.UIType.Game);
 
-            soundUiData.Add(SoundMode.SoundbarStandard, ResourceSoundMode.UIType.SOUNDBAR_STANDARD);
-            soundUiData.Add(SoundMode.SoundbarMusic, ResourceSoundMode.UIType.SOUNDBAR_MUSIC);
-            soundUiData.Add(SoundMode.SoundbarSpeech, ResourceSoundMode.UIType.SOUNDBAR_SPEECH);
-            soundUiData.Add(SoundMode.SoundbarSport, ResourceSoundMode.UIType.SOUNDBAR_SPORT);
-            soundUiData.Add(SoundMode.SoundbarMovie, ResourceSoundMode.UIType.SOUNDBAR_MOVIE);
-            soundUiData.Add(SoundMode.SoundbarNight, ResourceSoundMode.UIType.SOUNDBAR_NIGHT);
-            soundUiData.Add(SoundMode.SoundbarSurround, ResourceSoundMode.UIType.SOUNDBAR_SURROUND);
-            soundUiData.Add(SoundMode.SoundbarSmart, ResourceSoundMode.UIType.SOUNDBAR_SMART);
-            soundUiData.Add(SoundMode.SoundbarGame, ResourceSoundMode.UIType.SOUNDBAR_GAME);
-            soundUiData.Add(SoundMode.SoundbarAdaptive, ResourceSoundMode.UIType.SOUNDBAR_ADAPTIVE);
+            soundUiData.Add(SoundMode.SoundbarStandard, ResourceSoundMode.UIType.SoundbarStandard);
+            soundUiData.Add(SoundMode.SoundbarMusic, ResourceSoundMode.UIType.SoundbarMusic);
+            soundUiData.Add(SoundMode.SoundbarSpeech, ResourceSoundMode.UIType.SoundbarSpeech);
+            soundUiData.Add(SoundMode.SoundbarSport, ResourceSoundMode.UIType.SoundbarSport);
+            soundUiData.Add(SoundMode.SoundbarMovie, ResourceSoundMode.UIType.SoundbarMovie);
+            soundUiData.Add(SoundMode.SoundbarNight, ResourceSoundMode.UIType.SoundbarNight);
+            soundUiData.Add(SoundMode.SoundbarSurround, ResourceSoundMode.UIType.SoundbarSurround);
+            soundUiData.Add(SoundMode.SoundbarSmart, ResourceSoundMode.UIType.SoundbarSmart);
+            soundUiData.Add(SoundMode.SoundbarGame, ResourceSoundMode.UIType.SoundbarGame);
+            soundUiData.Add(SoundMode.SoundbarAdaptive, ResourceSoundMode.UIType.SoundbarAdaptive);
         }
 
         private void GenerateData()
@@ -577,10 +577,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagSoundBarMode()
         {
             FSConfigAdapter.GetInstance().GetConfigInt(
-                FSConfigAdapter.IntKey.EXTERNAL_SPEAKER_HANDSHAKING, out int extSpeakerHandshaking);
+                FSConfigAdapter.IntKey.ExtSpkHandShaking, out int extSpeakerHandshaking);
             FSLogger.Debug("extSpeakerHandshaking: " + extSpeakerHandshaking.ToString());
 
-            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.NONE;
+            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.SoundTvOutputSpeaker;
             Audio.SoundManagerGetSpeakerSelection(ref speakerSelection);
             FSLogger.Debug("speakerSelection: " + speakerSelection.ToString());
 
@@ -645,7 +645,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // On AI-tech models Optimize is removed before the availability check, so it can
                 // never appear in the list.
                 if (FSConfigAdapter.GetInstance().GetConfigBool(
-                    FSConfigAdapter.BoolKey.AI_TECH_SUPPORT, out bool aiTechSupport))
+                    FSConfigAdapter.BoolKey.AiTechSupport, out bool aiTechSupport))
                 {
                     if (aiTechSupport)
                     {
@@ -662,7 +662,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         // result is skipped. Keep this exact comparison if you change the check.
                         if (Avocd.AvocCheckSoundModeByMode(
                             (LibavocEnum.AvocAudioSoundModee)soundMode) !=
-                                LibavocEnum.AvocErrore.AVOCERROR)
+                                LibavocEnum.AvocErrore.AVOC_ERROR)
                         {
                             FSLogger.Debug(string.Format("soundMode disalbe: {0}", soundMode));
                         }
@@ -696,7 +696,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             FSLogger.Debug("Wrong Sound Mode: " + soundMode.ToString());
             return new SoundModeElement(
-                this, ResourceSoundMode.UIType.SOUNDBAR_STANDARD, settingEnable);
+                this, ResourceSoundMode.UIType.SoundbarStandard, settingEnable);
         }
 
         /// <summary>
@@ -724,7 +724,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                             (LibavocEnum.AvocAudioSoundModee)SoundMode.Standard;
                         if (Avocd.AvocGetSoundMode(
                             out currentMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
-                                LibavocEnum.AvocErrore.AVOCERRORNONE)
+                                LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             FSLogger.Error("AvocGetSoundMode is failed");
                         }
@@ -769,7 +769,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         if (Avocd.AvocSetSoundMode(
                             (LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode,
                                 LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
-                                    LibavocEnum.AvocErrore.AVOCERRORNONE)
+                                    LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             FSLogger.Error("AvocSetSoundMode is failed");
                         }

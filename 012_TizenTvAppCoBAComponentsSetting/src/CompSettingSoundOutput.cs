@@ -123,7 +123,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppStringBtSettingCallerID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + callerAppId);
 
             //If entered by Quick Panel or Other App, Maintain Last Focus
@@ -132,7 +132,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             //Because the shell AppControlData contains a value, 
             //in the isDataEmptyStr there's "{}" in determining whether there's no value.
-            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppStringBtSettingAppControlData);
+            string appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + appControlData);
 
             // if Data is empty, Default Focus Position, otherwise Maintain Last Focus
@@ -177,7 +177,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NetWorkSpeakerAvailable, this);
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.MultiRoomNumberOfSpeaker, this);
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.BluetoothDeviceInformationString, this);
-            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.ReceiverSoundInfomationString, this);
+            FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.ReceiverDevice, this);
             Audio.speakerChanged += OnSpeakerChanged;
             // Every handler added here must be removed in UnregisterUpdateHandler, or config
             // changes would keep refreshing after exit.
@@ -193,7 +193,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.MultiRoomNumberOfSpeaker, this);
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NetWorkSpeakerAvailable, this);
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.BluetoothDeviceInformationString, this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.ReceiverSoundInfomationString, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.ReceiverDevice, this);
             Audio.speakerChanged -= OnSpeakerChanged;
             Singleton<MbrManager>.GetInstance().UnregisterEventHandler(this);
         }
@@ -204,8 +204,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public void OnMbrStateChanged(MbrStateChangedEventArgs eventArgs)
         {
             FSLogger.Debug($"[{InstanceID}] {eventArgs.EventType}); {eventArgs.Source} {eventArgs.OldSource}");
-            if (eventArgs.EventType == MbrStateEvent.SpeakerAdded ||
-                eventArgs.EventType == MbrStateEvent.SpeakerConnectionStateChanged)
+            if (eventArgs.EventType == MbrStateEvent.OPTICAL_ADD ||
+                eventArgs.EventType == MbrStateEvent.MODIFY)
             {
                 UpdateAllElements();
             }
@@ -497,7 +497,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         private void GenerateReceiverData()
         {
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ReceiverSoundInfomationString, out string receviernformation);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ReceiverDevice, out string receviernformation);
 
             FSLogger.Debug($"recevierInfomation: {receviernformation}");
             string[] deviceInformation = receviernformation.Split(new Char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -650,13 +650,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool ExternalSpeakerAvailable()
         {
             // If either setting can't be read, the external speaker is still listed.
-            if (!FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SettingMrtHpLineInt, out int mrtHpLine))
+            if (!FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MrtHpLine, out int mrtHpLine))
             {
                 FSLogger.Error("Fail to get Systeminfo of MrtHpLine");
                 /* Available returned if CallSettingInfo fail. */
                 return true;
             }
-            if (!FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.SettingSpdifSupportBool, out bool spdifSupport))
+            if (!FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.SpdifSupport, out bool spdifSupport))
             {
                 FSLogger.Error("Fail to get Systeminfo of SpdifSupport");
                 /* Available returned if CallSettingInfo fail. */
@@ -678,14 +678,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private SoundOutputElement.SoundOutput SoundOutput()
         {
             /* Read the Stored Info. */
-            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.SoundOutSpdifARC;
+            SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.SoundTvOutputExternalSpeaker;
             Audio.SoundManagerGetSpeakerSelection(ref speakerSelection);
             FSLogger.Debug("speakerSelection: " + speakerSelection.ToString());
 
             // HTS OUT is as same as ARC OUT
-            if (speakerSelection == SoundTvOutputRoute.SoundOutHTS)
+            if (speakerSelection == SoundTvOutputRoute.SoundTvOutputReceiver)
             {
-                speakerSelection = SoundTvOutputRoute.SoundOutSpdifARC;
+                speakerSelection = SoundTvOutputRoute.SoundTvOutputExternalSpeaker;
             }
 
             SoundOutputElement.SoundOutput speaker = speakerSelection;
@@ -724,10 +724,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 lastSelectTime = DateTime.Now;
                 switch (speakerSelection)
                 {
-                    case SoundTvOutputRoute.VoiceMultiRoom:
+                    case SoundTvOutputRoute.SoundTvOutputMultiroomLink:
                         selectDelay = IGNORE_SELECT_MULTIROOM_DELAY;
                         break;
-                    case SoundTvOutputRoute.VoiceBt:
+                    case SoundTvOutputRoute.SoundTvOutputBtHeadset:
                         selectDelay = IGNORE_SELECT_BT_DELAY;
                         break;
                     default:
@@ -737,12 +737,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Debug($"lastSelectTime: {lastSelectTime}, selectDelay: {selectDelay}");
 
                 // The receiver is turned on over HDMI-CEC before the route is set to it.
-                if (speakerSelection == SoundTvOutputRoute.SoundOutHTS)
+                if (speakerSelection == SoundTvOutputRoute.SoundTvOutputReceiver)
                 {
                     HdmiCec.CecSetReceiverOn();
                     Audio.SoundManagerSetSpeakerSelection(speakerSelection);
                 }
-                else if (speakerSelection == SoundTvOutputRoute.VoiceMultiRoom)
+                else if (speakerSelection == SoundTvOutputRoute.SoundTvOutputMultiroomLink)
                 {
                     // If the multiroom link can't be changed, the index goes back to the previous
                     // entry. The redraw is forced because toSelectIndexByTimer is still set at
@@ -767,7 +767,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     Audio.SoundManagerSetSpeakerSelection(speakerSelection);
 
                     // Switching back to the TV speaker also unmutes the master output.
-                    if (speakerSelection == SoundTvOutputRoute.SoundOutSpeaker)
+                    if (speakerSelection == SoundTvOutputRoute.SoundTvOutputSpeaker)
                     {
                         FSLogger.Debug("SoundManagerSetMasterMute as false");
                         Audio.SoundManagerSetMasterMute(false);
@@ -831,8 +831,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             directPopupId = id;
             FSLogger.Debug($"ShowPushDirectPopup directPopupId: {directPopupId}");
 
-            string sidYesButton = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.Yes);
-            string sidNoButton = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.No);
+            string sidYesButton = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.AutoSetting);
+            string sidNoButton = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.Cancel);
 
             List<MessageBox.Button> buttons = new List<MessageBox.Button>()
             {
@@ -840,7 +840,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 new MessageBox.Button(sidNoButton, null),
             };
 
-            string sidTitle = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.WarningConfirm);
+            string sidTitle = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.SetupGuide);
             string sidDesc = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.PushDirectMessage);
 
             var messageBox = new MessageBox(sidTitle, sidDesc, buttons, 0, DimType.Dim);

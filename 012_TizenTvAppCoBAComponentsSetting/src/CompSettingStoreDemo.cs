@@ -56,14 +56,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public override bool WantToMaintainLastFocus()
         {
-            string second = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(Tizen.TV.Service.CoBA.Core.Vdb.StringKey.SECOND_APP_ID);
+            string second = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(Tizen.TV.Service.CoBA.Core.Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + second);
             if(second != "org.tizen.menu")
             {
                 return false;
             }
 
-            string appControlDataStr = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(Tizen.TV.Service.CoBA.Core.Vdb.StringKey.APP_CONTROL_DATA);
+            string appControlDataStr = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(Tizen.TV.Service.CoBA.Core.Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + appControlDataStr);
             if(appControlDataStr == null || appControlDataStr == "")
             {

@@ -57,11 +57,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public void OnBPIEvent(BPIEvent e)
         {
             FSLogger.Debug(string.Format("Event: {0}", e));
-            if (e == BPIEvent.EVENT_HIDE_DONE)
+            if (e == BPIEvent.Hide)
             {
                 updateVisibleByShowDone = false;
             }
-            else if (e == BPIEvent.EVENT_SHOW_DONE)
+            else if (e == BPIEvent.ShowFinished)
             {
                 UpdateVisbie();
             }
@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string vdb_unique_key_string = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.UNIQUE_KEY_LAST_CALLER_APP_ID);
+            string vdb_unique_key_string = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.Debug("CallerAppId: " + vdb_unique_key_string);
             // Focus is kept only when the menu app launched this with accessibility-shortcuts
             // app-control data.
@@ -120,7 +120,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return false;
             }
 
-            string vdb_unique_key_string2 = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.UNIQUE_KEY_LAST_APP_CONTROL_DATA);
+            string vdb_unique_key_string2 = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
             FSLogger.Debug("AppControlData: " + vdb_unique_key_string2);
             if (vdb_unique_key_string2 == null || vdb_unique_key_string2 == "")
             {
@@ -212,8 +212,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // toggle do not trigger a rebuild while it has focus.
             if (unfoucsUpdate == true)
             {
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_LANGUAGE, this);
-                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_MODE, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SubtitleLanguage, this);
+                FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.SubtitleMode, this);
                 FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_ITEM, this);
             }
             else
@@ -234,8 +234,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             if (unfoucsUpdate == true)
             {
-                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_LANGUAGE, this);
-                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_MODE, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SubtitleLanguage, this);
+                FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.SubtitleMode, this);
                 FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_ITEM, this);
             }
             else
@@ -339,11 +339,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             int subtitleDataIndex = startIndex;
             int currentSubtitleIndex;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_LANGUAGE, out currentSubtitleIndex);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SubtitleLanguage, out currentSubtitleIndex);
             FSLogger.Debug(string.Format("currentSubtitleIndex: {0}, startIndex: {1}", currentSubtitleIndex, startIndex));
 
             int currentSubtitleMode;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_MODE, out currentSubtitleMode);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SubtitleMode, out currentSubtitleMode);
             FSLogger.Debug("currentMode: " + currentSubtitleMode.ToString());
 
             // If the TV service fails partway through, the exception is logged and the entries
@@ -351,7 +351,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // the languages.
             try
             {
-                IServiceDataAux serviceDataAux = TVServiceAPI.Instance().CreateServiceDataAux(Profile.ATSC_T, 0);
+                IServiceDataAux serviceDataAux = TVServiceAPI.Instance().CreateServiceDataAux(Profile.Main, 0);
                 ulong currentServiceId = CurrentServiceId();
 
                 uint subtilteSize = 0;
@@ -362,7 +362,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 for (uint subtitleIndex = 0; subtitleIndex < subtilteSize; subtitleIndex++)
                 {
-                    LanguageCode languageCode = LanguageCode.LANG_NUL;
+                    LanguageCode languageCode = LanguageCode.Undefined;
                     HybridSBT hybridSBT = new HybridSBT();
 
                     serviceDataAux.GetHybridSBT(currentServiceId, subtitleIndex, ref languageCode, hybridSBT);
@@ -405,7 +405,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             ulong currentServiceId = 0;
             try
             {
-                using (ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.ATSC_T))
+                using (ServiceData serviceData = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Main))
                 {
                     currentServiceId = serviceData.GetServiceId();
                 }
@@ -493,13 +493,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     FSLogger.Debug(string.Format("SubtitleLanguage: {0}", ((SubtitleMultiLanguageElement)CurrentElement).elementData.index));
                     // The TV-service path stores the language's own index from the hybrid subtitle
                     // list, not its position in this component's list.
-                    FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_LANGUAGE, ((SubtitleMultiLanguageElement)CurrentElement).elementData.index);
+                    FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SubtitleLanguage, ((SubtitleMultiLanguageElement)CurrentElement).elementData.index);
                 }
 
                 FSLogger.Debug(string.Format("SubtitleMode: {0}", ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode));
                 // The mode is written for every language choice, so a change of language also
                 // brings along that track's mode.
-                FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_MODE, ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode);
+                FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.SubtitleMode, ((SubtitleMultiLanguageElement)CurrentElement).elementData.subtitleMode);
             }
         }
         #endregion
@@ -563,7 +563,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             inputData.subtitleName = elementData.subtitleName;
             // A mode of 1 is shown with the hard-of-hearing marker.
             inputData.subtitleHohMode = (elementData.subtitleMode == 1);
-            return ResourceSubtitle.Data(ResourceSubtitle.UIType.MULTI_LANGUAGE_SUBTITLE, inputData, flagDim);
+            return ResourceSubtitle.Data(ResourceSubtitle.UIType.MultiLanguage, inputData, flagDim);
         }
 
         public override void UpdateEnable(bool enable)
@@ -585,7 +585,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            UIJson = ResourceSubtitle.Data(ResourceSubtitle.UIType.EXIT, flagDim);
+            UIJson = ResourceSubtitle.Data(ResourceSubtitle.UIType.Off, flagDim);
         }
 
         public override void UpdateEnable(bool enable)
@@ -616,7 +616,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         #region Interface Functions
         public override void Update()
         {
-            Title = ResourceSubtitle.Text(ResourceSubtitle.TextType.TITLE);
+            Title = ResourceSubtitle.Text(ResourceSubtitle.TextType.SubtitleSetup);
         }
 
         public override string VoiceMenuCommandSid()

@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagRegionSupportSubtitle()
         {
             int regionKind = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_REGION_KIND, out regionKind);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.RegionKind, out regionKind);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)regionKind;
 
             FSLogger.Debug("KEY_REGION_KIND: " + regionKind + " /systemInfoRegion: " + systemInfoRegion);
@@ -126,7 +126,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagSelaCountrySupportSubtitle()
         {
             int countryKind = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_COUNTRY_SETTING, out countryKind);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CountrySetting, out countryKind);
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)countryKind;
 
             FSLogger.Debug("KEY_COUNTRY_SETTING: " + countryKind + " /systemInfoCountry: " + systemInfoCountry);
@@ -150,9 +150,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 // Uses the ATSCSatellite profile with index 0 regardless of the region being
                 // checked.
-                IDataControl dataProvider = TVServiceAPI.Instance().CreateDataControl(Profile.ATSCSatellite, 0);
+                IDataControl dataProvider = TVServiceAPI.Instance().CreateDataControl(Profile.Main, 0);
 
-                CaptionDataMode captionDataMode = CaptionDataMode.NonDisplayable;
+                CaptionDataMode captionDataMode = CaptionDataMode.Invalid;
                 // Only a positive result counts as success. Failure or an exception means no
                 // subtitle support.
                 if (dataProvider.GetCaptionDataMode(ref captionDataMode) > 0)
@@ -161,7 +161,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     FSLogger.Debug("captionDataMode: " + captionDataMode);
                     // 608 caption data leaves captions in charge. Any other readable mode allows
                     // subtitles.
-                    if (captionDataMode == CaptionDataMode.Displayable_608)
+                    if (captionDataMode == CaptionDataMode.Analog)
                     {
                         return false;
                     }
@@ -187,10 +187,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // If the read leaves -1, the check passes. Only an explicit 0 for either the DTV count
             // or the tuner count disables subtitles.
             int numOfDTV = -1;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_NUM_OF_DTV, out numOfDTV);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumberOfDtv, out numOfDTV);
 
             int numOfTuner = -1;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_NUM_OF_TUNER, out numOfTuner);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumberOfTuner, out numOfTuner);
 
             FSLogger.Debug("KEY_NUM_OF_DTV: " + numOfDTV + " /KEY_NUM_OF_TUNER: " + numOfTuner);
 
@@ -205,7 +205,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagATSC()
         {
             int regionKind = 0;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_REGION_KIND, out regionKind);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.RegionKind, out regionKind);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)regionKind;
 
 

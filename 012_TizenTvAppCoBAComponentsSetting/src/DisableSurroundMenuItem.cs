@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			this.Title = ResourceSoundOutput.Text(TextType.DisableSurroundSound);
+			this.Title = ResourceSoundOutput.Text(TextType.DisableSurround);
 		}
 
 		public override string VoiceMenuCommandSid()

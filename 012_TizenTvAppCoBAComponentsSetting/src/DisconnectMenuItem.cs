@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
                 // The device-state config is written before each disconnect call.
                 FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.DUDB_BT_DEVICE_STATE_TYPE, "bt_msg_set_dontuse");
-                btAudio.Disconnect(BluetoothAudioProfileType.AllProfile);
+                btAudio.Disconnect(BluetoothAudioProfileType.All);
                 result = true;
             }
             return result;
@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // OnDisConnectButtonSelected.
             bool result = (bool)((object[])obj.param)[0];
             FSLogger.Debug("Result: " + result);
-            string btnDisconnect = ResourceSoundOutput.Text(TextType.Close);
+            string btnDisconnect = ResourceSoundOutput.Text(TextType.Ok);
             List<MessageBox.Button> btns = new List<MessageBox.Button>()
                                            {
                 new MessageBox.Button(btnDisconnect, null)
@@ -135,9 +135,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             if(result)
             {
-                return string.Format(ResourceSoundOutput.Text(TextType.DisconnectSuccessContents), deviceName);
+                return string.Format(ResourceSoundOutput.Text(TextType.DisconnectCompelete), deviceName);
             }
-            return ResourceSoundOutput.Text(TextType.DisconnectFailContents);
+            return ResourceSoundOutput.Text(TextType.Failed);
         }
     }
 }

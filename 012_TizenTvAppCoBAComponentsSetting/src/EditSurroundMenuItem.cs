@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			this.Title = ResourceSoundOutput.Text(TextType.EditSurroundSoundSpeaker);
+			this.Title = ResourceSoundOutput.Text(TextType.EditSurround);
 		}
 
 		public override string VoiceMenuCommandSid()

@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 using (new CheckDeadlock("Check See Color", "ShowDisableInfomation"))
                 {
                     // Starts as an out-of-range value so that a failed lookup never compares equal
-                    // to Source.Dtv.
+                    // to Source.TV.
                     Source currentSource = (Source)(-1);
                     var sourceControl = TVServiceAPI.Instance().CreateSourceControl((Profile)1, 0);
                     sourceControl.GetCurrentSourceInfo(ref currentSource);
@@ -68,14 +68,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                     // See Color is only checked for non-DTV sources; on DTV the generic game-mode
                     // info text is shown.
-                    if (currentSource != Source.Dtv)
+                    if (currentSource != Source.TV)
                     {
                         Tizen.TV.System.Avoc.LibavocEnum.AvocPictureModee avocPictureMode;
                         Tizen.TV.Service.CoBA.Core.Util.Picture.GetCurrentPictureMode(out avocPictureMode);
 
                         FSLogger.Debug($"avocPictureMode: {avocPictureMode}");
 
-                        if (avocPictureMode == Tizen.TV.System.Avoc.LibavocEnum.AvocPictureModee.AVOC_SEE_COLOR)
+                        if (avocPictureMode == Tizen.TV.System.Avoc.LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_SEE_COLOR)
                         {
                             CompSettingCommon.ShowDisableMessage();
                             return true;
@@ -88,10 +88,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Exception(e);
             }
 
-            string dp = ResourceGameMode.Text(ResourceGameMode.TextType.TEXT_GAME_MODE_DISABLE_INFO);
-            List<MessageBox.Button> buttons = new List<MessageBox.Button> { new MessageBox.Button(ResourceGameMode.Text(ResourceGameMode.TextType.BUTTON_OK))};
-            string title = ResourceGameMode.Text(ResourceGameMode.TextType.TEXT_GAME_MODE);
-            MessageBox messageBox = new MessageBox(title, dp, buttons, 0, DimType.TransParent);
+            string dp = ResourceGameMode.Text(ResourceGameMode.TextType.NotAvailable);
+            List<MessageBox.Button> buttons = new List<MessageBox.Button> { new MessageBox.Button(ResourceGameMode.Text(ResourceGameMode.TextType.Ok))};
+            string title = ResourceGameMode.Text(ResourceGameMode.TextType.GameMode);
+            MessageBox messageBox = new MessageBox(title, dp, buttons, 0, DimType.Transparent);
             messageBox.Show();
             return true;
         }

@@ -75,7 +75,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (Tizen.TV.System.Avoc.Avocd.AvocGetGameBoost(out flag) == Tizen.TV.System.Avoc.LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         CoBAServiceCommon.FSLogger.Debug($"AvocGetGameBoost: {flag}");
-                        return flag == Tizen.TV.System.Avoc.LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_ON_OFF_ON;
+                        return flag == Tizen.TV.System.Avoc.LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_ON;
                     }
                     else
                     {

@@ -25,7 +25,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceGameMode.Text(ResourceGameMode.TextType.TEXT_GAME_MODE_SETTING);
+            Title = ResourceGameMode.Text(ResourceGameMode.TextType.GotoGameModeSetting);
         }
 
         public override string VoiceMenuCommandSid() { return "TV_SID_QUICKSETTINGS_GO_TO_GAMEMODE_SETTINGS"; }

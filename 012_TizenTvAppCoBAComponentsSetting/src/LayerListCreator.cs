@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         protected void AddAutoMotion(List<string> componentList)
         {
             bool ret;
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.KEY_AUTO_MOTION_MODE_SUPPORT, out ret);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.AutoMotionPlusSupport, out ret);
             FSLogger.Debug(string.Format("KEY_AUTO_MOTION_MODE_SUPPORT: {0}", ret));
             
             if (ret)

@@ -60,7 +60,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // The raw config integer is cast straight to SystemInfoRegionE, so it must use the
             // same numbering.
             int regionType;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_REGION_KIND, out regionType);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.RegionKind, out regionType);
             SystemInfoRegionE systemInfoRegion = (SystemInfoRegionE)regionType;
             FSLogger.Debug("KEY_REGION_KIND: " + regionType + " /systemInfoRegion: " + systemInfoRegion);
             switch (systemInfoRegion) {
@@ -78,9 +78,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Starts at -1; the test needs an exact 0, so -1 does not count as no digital tuner.
             int dtvNumber = -1;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_NUM_OF_DTV, out dtvNumber);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumberOfDtv, out dtvNumber);
             int atvNumber;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.KEY_NUM_OF_ATV, out atvNumber);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NumberOfAtv, out atvNumber);
             FSLogger.Debug("KEY_NUM_OF_DTV: " + dtvNumber + " /KEY_NUM_OF_ATV: " + atvNumber);
 
             // Analog-only means no digital tuner and at least one analog one, e.g. DTV 0 and ATV 2

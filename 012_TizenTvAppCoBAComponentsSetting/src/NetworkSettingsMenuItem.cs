@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceNetwork.Text(ResourceNetwork.TextType.NETWORK_SETTINGS);
+            Title = ResourceNetwork.Text(ResourceNetwork.TextType.NetworkSetting);
         }
 
         public override string VoiceMenuCommandSid() => "COM_TV_SID_NETWORK_SETTINGS";

@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceNetwork.Text(ResourceNetwork.TextType.NETWORK_STATUS);
+            Title = ResourceNetwork.Text(ResourceNetwork.TextType.NetworkStatus);
         }
 
         public override string VoiceMenuCommandSid() => "COM_TV_SID_NETWORK_STATUS";

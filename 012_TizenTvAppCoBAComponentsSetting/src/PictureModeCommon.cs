@@ -78,9 +78,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             List<MessageBox.Button> Buttons = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.POPUP_BT_OK), null),
+                new MessageBox.Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.Ok), null),
             };
-            MessageBox msgBox = new MessageBox(ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_PICTURE_MODE), message, Buttons);
+            MessageBox msgBox = new MessageBox(ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureMode), message, Buttons);
             msgBox.Show();
         }
 
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // The base text is a format string with three slots: menu name, blocking mode, and a
             // third item.
-            message = ResourcePictureMode.Text(ResourcePictureMode.TextType.MESSAGE_DISABLE_PICTURE_BASE);
+            message = ResourcePictureMode.Text(ResourcePictureMode.TextType.ChangeMode);
 
             switch (CurrentPictureMode())
             {
@@ -99,17 +99,17 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case PictureMode.GameBoost:
                 case PictureMode.GameBoostHdr:
                     message = string.Format(message,
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_PICTURE_MODE),
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MODE_GAME),
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_CONTRAST));
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureMode),
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.Game),
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureSetup));
                     return true;
 
                 // See Colors fills the last two slots with the same mode name.
                 case PictureMode.SeeColors:
                     message = string.Format(message,
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_PICTURE_MODE),
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MODE_SEECOLORS),
-                        ResourcePictureMode.Text(ResourcePictureMode.TextType.MODE_SEECOLORS));
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureMode),
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.SeeColors),
+                        ResourcePictureMode.Text(ResourcePictureMode.TextType.SeeColors));
                     return true;
             }
             // Checked only when the current mode alone gives no reason; if the checker has no
@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
             if (!flagMenuEnable)
             {
-                message = ResourcePictureMode.Text(ResourcePictureMode.TextType.MESSAGE_DISABLE_PICTURE_MODE);
+                message = ResourcePictureMode.Text(ResourcePictureMode.TextType.FunctionNotAvailable);
                 return true;
             }
 

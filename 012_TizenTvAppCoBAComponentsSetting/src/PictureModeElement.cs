@@ -99,11 +99,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // otherwise the tile shows no HDR.
             if (!HdrSupport())
             {
-                return ResourcePictureMode.HdrType.NONE;
+                return ResourcePictureMode.HdrType.None;
             }
             if (!HdrStatus())
             {
-                return ResourcePictureMode.HdrType.NONE;
+                return ResourcePictureMode.HdrType.None;
             }
             using (CheckDeadlock __deadlock = new CheckDeadlock("AvocGetHdrType", "HdrType"))
             {
@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (avReturn != LibavocEnum.AvocReturn.AVOC_RETURN_SUCCESS)
                     {
                         FSLogger.Error("AvocGetHdrType failed");
-                        return ResourcePictureMode.HdrType.NONE;
+                        return ResourcePictureMode.HdrType.None;
                     }
                     FSLogger.Debug($"AvocGetHdrType: {eHdrType}");
 
@@ -123,18 +123,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         // HDR10+ is shown the same as HDR10, since the tile has no separate HDR10+
                         // state.
                         case LibavocEnum.AvocHDRTypee.AVOC_HDR_TYPE_HDR10PLUS:
-                            return ResourcePictureMode.HdrType.HDR10;
+                            return ResourcePictureMode.HdrType.HDR;
                         case LibavocEnum.AvocHDRTypee.AVOC_HDR_TYPE_HLG:
-                            return ResourcePictureMode.HdrType.HLG;
+                            return ResourcePictureMode.HdrType.HDR;
                     }
 
                     // Any other reported type, or a failed or throwing query, shows as no HDR.
-                    return ResourcePictureMode.HdrType.NONE;
+                    return ResourcePictureMode.HdrType.None;
                 }
                 catch (Exception e)
                 {
                     FSLogger.Exception(e);
-                    return ResourcePictureMode.HdrType.NONE;
+                    return ResourcePictureMode.HdrType.None;
                 }
             }
         }
@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // Only the two game UI types can show the high-refresh badge; every other type skips
             // the AV control call entirely.
             if (uiType != ResourcePictureMode.UIType.Game
-                && uiType != ResourcePictureMode.UIType.GameBoost)
+                && uiType != ResourcePictureMode.UIType.Game)
             {
                 return false;
             }
@@ -154,7 +154,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 using (CheckDeadlock __deadlock = new CheckDeadlock("TVServiceAPI GetResolution", "FreeSyncResolution"))
                 {
-                    IAVControl pAVControl = TVServiceAPI.Instance().CreateAVControl(Profile.PROFILE_TV, 0);
+                    IAVControl pAVControl = TVServiceAPI.Instance().CreateAVControl(Profile.TV, 0);
                     // Starting value passed by ref; it is used only if the call does not return
                     // -1.
                     Resolution resolution = Resolution.RESOLUTION_1080P_60;
@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // The return value of GetConfigBool is ignored, so whatever the out value holds is
             // used.
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.HDR_SUPPORT, out bool hdrSupport);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.HdrSupport, out bool hdrSupport);
             FSLogger.Debug("HdrSupport: " + hdrSupport);
             return hdrSupport;
         }

@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         //##MenuItem.UpdateResource
         public override void Update()
         {
-            Title = ResourcePictureMode.Text(ResourcePictureMode.TextType.TITLE_PICTURE_MODE);
+            Title = ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureMode);
         }
 
         //##MenuItem.GetVoiceMenuText.Begin
@@ -81,7 +81,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 // When disabled, a fixed message is passed, so ShowDisableInfomation always shows
                 // it and skips the mode-based lookup.
-                string forceMessage = ResourcePictureMode.Text(ResourcePictureMode.TextType.MESSAGE_DISABLE_PICTURE_MODE);
+                string forceMessage = ResourcePictureMode.Text(ResourcePictureMode.TextType.FunctionNotAvailable);
                 PictureModeCommon.ShowDisableInfomation(forceMessage);
             }
         }

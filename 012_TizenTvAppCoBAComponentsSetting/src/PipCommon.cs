@@ -24,14 +24,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 			var buttons = new List<MessageBox.Button>()
 			{
-				new MessageBox.Button(ResourcePip.Text(ResourcePip.TextType.OK), null),
+				new MessageBox.Button(ResourcePip.Text(ResourcePip.TextType.Ok), null),
 			};
 
-			string title = ResourcePip.Text(ResourcePip.TextType.PIP_INFO_TITLE);
-			string desc = ResourcePip.Text(ResourcePip.TextType.PIP_INFO_DESC);
+			string title = ResourcePip.Text(ResourcePip.TextType.Pip);
+			string desc = ResourcePip.Text(ResourcePip.TextType.PipIsNotAvaliable);
 
 			// The single OK button at index 0 is the default focus.
-			var msgBox = new MessageBox(title, desc, buttons, 0, DimType.DIM);
+			var msgBox = new MessageBox(title, desc, buttons, 0, DimType.Dim);
 
 			msgBox.Show();
 

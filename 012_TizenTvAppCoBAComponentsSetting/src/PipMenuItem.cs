@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourcePip.Text(ResourcePip.TextType.PIP);
+            Title = ResourcePip.Text(ResourcePip.TextType.PipSetup);
         }
 
         public override string VoiceMenuCommandSid()

@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			this.Title = ResourceSoundOutput.Text(TextType.SetupSurroundSoundSpeaker);
+			this.Title = ResourceSoundOutput.Text(TextType.SetupSurround);
 		}
 
 		public override string VoiceMenuCommandSid()

@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Enable = isEnable;
             FSLogger.Debug(string.Format("Enable: {0}", Enable));
 
-            Title = ResourceSleepTimer.Text(ResourceSleepTimer.TextType.OffTimerSetting);
+            Title = ResourceSleepTimer.Text(ResourceSleepTimer.TextType.SetupSleepTimer);
         }
 
         public override string VoiceMenuCommandSid()

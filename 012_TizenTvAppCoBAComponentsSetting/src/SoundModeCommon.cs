@@ -28,12 +28,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // on to the menu-flag check.
             if (flagGameSoundMode && Picture.GetCurrentPictureMode(out LibavocEnum.AvocPictureModee avocPictureMode))
             {
-                if (avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_GAME
-                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_HDR_GAME
-                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_DOLBY_HDR_GAME
-                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_DOLBY_VISION_GAME
-                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_HLG_GAME
-                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_VIDEO_MODE_HDR10_PLUS_GAME)
+                if (avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_GAME
+                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_GAME_HDR
+                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_DOLBYVISION_HDR_GAME
+                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_FILMMAKER_GAME
+                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_HLG_FILMMAKER_GAME
+                    || avocPictureMode == LibavocEnum.AvocPictureModee.AVOC_PICTURE_MODE_HDR10_PLUS_GAME)
                 {
                     return ShowErrorInfomation(avocPictureMode);
                 }
@@ -54,12 +54,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return false;
             }
 
-            SoundTvOutputRoute route = SoundTvOutputRoute.SoundRouteNone;
+            SoundTvOutputRoute route = SoundTvOutputRoute.SoundTvOutputSpeaker;
             Audio.SoundManagerGetSpeakerSelection(ref route);
             FSLogger.Debug("speakerSelection: " + route.ToString());
             // The message depends on the output route: anything other than TV speakers asks the
             // user to switch to the TV speaker.
-            if (route != SoundTvOutputRoute.SoundRouteTvSpeaker)
+            if (route != SoundTvOutputRoute.SoundTvOutputSpeaker)
             {
                 ShowErrorInfomation(SoundModeCommon.MessageType.SpearkerUnavailable);
             }
@@ -74,14 +74,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             List<MessageBox.Button> buttons = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.POPUP_BUTTON_OK)),
+                new MessageBox.Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.Ok)),
             };
 
             // SoundModeUnavailable is titled with the settings menu name; the other two use the
             // sound-mode menu name.
             string title = (type == MessageType.SoundModeUnavailable)
-                ? ResourceSoundMode.Text(ResourceSoundMode.TextType.MENU_SOUND_MODE_SETTINGS)
-                : ResourceSoundMode.Text(ResourceSoundMode.TextType.MENU_SOUND_MODE);
+                ? ResourceSoundMode.Text(ResourceSoundMode.TextType.SetupSoundMode)
+                : ResourceSoundMode.Text(ResourceSoundMode.TextType.SoundMode);
 
             new MessageBox(title, ContentsText(type), buttons).Show();
         }
@@ -92,16 +92,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // sound-mode menu name, the picture-mode menu name and the Standard label.
             string contents = ResourcePictureMode.Text(ResourcePictureMode.TextType.POPUP_SOUND_MODE_IS_AVAILABLE_WHEN);
             contents = string.Format(contents,
-                                     ResourceSoundMode.Text(ResourceSoundMode.TextType.MENU_SOUND_MODE),
-                                     ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_PICTURE_MODE),
+                                     ResourceSoundMode.Text(ResourceSoundMode.TextType.SoundMode),
+                                     ResourcePictureMode.Text(ResourcePictureMode.TextType.PictureMode),
                                      ResourcePictureMode.Text(ResourcePictureMode.TextType.MENU_STANDARD));
 
             List<MessageBox.Button> buttons = new List<MessageBox.Button>
             {
-                new MessageBox.Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.POPUP_BUTTON_OK)),
+                new MessageBox.Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.Ok)),
             };
 
-            string title = ResourceSoundMode.Text(ResourceSoundMode.TextType.MENU_SOUND_MODE);
+            string title = ResourceSoundMode.Text(ResourceSoundMode.TextType.SoundMode);
             MessageBox messageBox = new MessageBox(title, contents, buttons);
             messageBox.Show();
             return true;
@@ -112,11 +112,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             switch (type)
             {
                 case MessageType.SoundModeUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.POPUP_CANNOT_SELECT_STANDARD_EQ_MODE);
+                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.EqualizerUnavailable);
                 case MessageType.SpearkerUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.POPUP_SETUP_AVAILABLE_WHEN_SPEAKER_CHANGES_TO_TV);
+                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.SpeakerUnavailable);
                 case MessageType.FunctionUnavailable:
-                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.POPUP_SETTING_UNAVAILABLE);
+                    return ResourceSoundMode.Text(ResourceSoundMode.TextType.FunctionUnavailable);
                 // Unreachable for the three declared values; an undeclared cast value gives an
                 // empty body.
                 default:

@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             bool previousEnable = Enable;
 
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.EXTSPK_HDMICECMSG_HANDSHAKING, out int extSpeakerHandshaking);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.ExtSpkHandShaking, out int extSpeakerHandshaking);
             FSLogger.Debug(string.Format("extSpeakerHandshaking: {0}", extSpeakerHandshaking));
 
             // Any nonzero handshaking value means an external speaker is active, so the external
@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
 
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.EXTSPK_HDMICECMSG_HANDSHAKING, out int extSpeakerHandshaking);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.ExtSpkHandShaking, out int extSpeakerHandshaking);
             if (extSpeakerHandshaking == 0)
             {
                 AvocError ret;
@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 using (new CheckDeadlock("AvocGetSoundMode"))
                 {
-                    ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_AUDIO_USER_SOUND_MODE);
+                    ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
                 }
 
                 // A failed query leaves Enable as it is rather than disabling the item.
@@ -107,7 +107,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceSoundMode.Text(ResourceSoundMode.TextType.MENU_SOUND_MODE_SETTINGS);
+            Title = ResourceSoundMode.Text(ResourceSoundMode.TextType.SetupSoundMode);
         }
 
         public override string VoiceMenuCommandSid()
@@ -126,7 +126,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
 
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.EXTSPK_HDMICECMSG_HANDSHAKING, out int extSpeakerHandshaking);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.ExtSpkHandShaking, out int extSpeakerHandshaking);
             // External speaker path: launches its own equalizer loader and skips the TV sound-mode
             // check entirely.
             if (extSpeakerHandshaking != 0)
@@ -156,7 +156,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             LibavocEnum.AvocAudioSoundModee avocSoundMode;
             using (new CheckDeadlock("AvocGetSoundMode"))
             {
-                ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_AUDIO_USER_SOUND_MODE);
+                ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
             }
 
             // A failed query falls through to the SoundModeUnavailable message, the same as a

@@ -176,7 +176,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             if (soundOutputElementData.soundOutputType == SoundOutput.MultiroomLink)
             {
                 int hpLineOut;
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MCH_AUD_HPOUTLINEOUT, out hpLineOut);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MrtHpLine, out hpLineOut);
                 inputData.flagLoading = hpLineOut == MULTI_ROOM_SPEAKER_LOADING;
             }
             FSLogger.Debug("uiType: " + inputData.uiType);
@@ -195,27 +195,27 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             switch (soundOutputElementData.soundOutputType)
             {
                 case SoundOutput.TvSpeaker:
-                    return UIType.TvSpeaker;
+                    return UIType.Tv;
                 case SoundOutput.ExternalSpeaker:
-                    return UIType.ExternalSpeaker;
+                    return UIType.Optical;
             }
             FSLogger.Debug("soundOutputElementData.deviceName: " + soundOutputElementData.deviceName);
             switch (soundOutputElementData.deviceName)
             {
                 case "BT Audio Devices":
-                    return UIType.BtAudio;
+                    return UIType.BtAudioDevice;
                 case "BT Headphone":
-                    return UIType.BtHeadphone;
+                    return UIType.Headphone;
                 case "BT SoundShare":
-                    return UIType.BtSoundShare;
+                    return UIType.BtAudioSpeaker;
                 case "Receiver":
                     return UIType.Receiver;
                 case "Ambient360":
-                    return UIType.Ambient;
+                    return UIType.Ambient360;
                 case "Multiroom":
-                    return UIType.Multiroom;
+                    return UIType.Speaker;
                 case "Soundbar":
-                    return UIType.Soundbase;
+                    return UIType.SoundBar;
             }
             FSLogger.Debug("soundOutputElementData.modelName: " + soundOutputElementData.modelName);
             switch (soundOutputElementData.modelName)
@@ -223,28 +223,28 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case "SD":
                     return UIType.Receiver;
                 case "SA":
-                    return UIType.Soundbase;
+                    return UIType.SoundBar;
                 case "MA":
-                    return UIType.Ambient;
+                    return UIType.Ambient360;
                 case "MR":
-                    return UIType.OTR;
+                    return UIType.Radient360;
                 case "MD":
                 case "MM":
-                    return UIType.MultiroomDefault;
+                    return UIType.Speaker;
                 case "M2":
                 case "M3":
                 case "M4":
                 case "M5":
-                    return UIType.Multiroom;
+                    return UIType.Speaker;
                 case "S2":
-                    return UIType.SoundbaseEDEN;
+                    return UIType.SurrondSoundBar;
                 case "BA":
-                    return UIType.BtSoundShare;
+                    return UIType.BtAudioSpeaker;
                 case "VL":
-                    return UIType.WiFiTvSpeaker;
+                    return UIType.VL;
                 default:
                     FSLogger.Error("Cannot Set UI Type");
-                    return UIType.MultiroomDefault;
+                    return UIType.Speaker;
             }
         }
 
@@ -271,11 +271,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // The sub-jack value 2 clears weSupportOptical. With SPDIF and 2 the text is
             // HeadJackIn, with SPDIF alone it is ListOptical, with neither it is List, and with 2
             // but no SPDIF it stays ListOptical.
-            ResourceSoundOutput.TextType textType = TextType.ExteralSpeakerListOptical;
+            ResourceSoundOutput.TextType textType = TextType.AudioOutOptical;
             int hpLineOut;
             bool supportOptical;
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.MCHEDEN_AUD_HPLINEOUT_SUBJACK_STATUS, out hpLineOut);
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.LMTVSET_SUPPORT_SPDIF, out supportOptical);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.SpdifSupport, out supportOptical);
 
             bool weSupportOptical = true;
             if (hpLineOut == 2)
@@ -287,14 +287,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 if(!weSupportOptical)
                 {
-                    textType = TextType.ExternalSpeakerHeadJackIn;
+                    textType = TextType.Optical;
                 }
             }
             else
             {
                 if(weSupportOptical)
                 {
-                    textType = TextType.ExternalSpeakerList;
+                    textType = TextType.AudioOut;
                 }
             }
             FSLogger.Debug(string.Format("hpLineOut: {0}, supportOptical: {1}, textType: {2}", hpLineOut, supportOptical, textType));
@@ -317,7 +317,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
             if (soundOutputElementData.deviceName == "BT Audio Devices")
             {
-                return ResourceSoundOutput.Text(ResourceSoundOutput.TextType.BtAudio);
+                return ResourceSoundOutput.Text(ResourceSoundOutput.TextType.BtAudioDevices);
             }
             return soundOutputElementData.deviceName;
         }

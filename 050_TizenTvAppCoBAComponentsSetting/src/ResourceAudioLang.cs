@@ -52,7 +52,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             TRUEHD,
             HE_ACC_INDICATOR_ACC,
             AC4,
-            Unknown
+            Unknown,
+            // Encodings the audio-language tile names that no text of the tree is: they read as "".
+            MP3,
+            PCM,
+            LPCM,
+            WMA,
+            HE_AAC4,
+            AAC4,
+            DTS_MASTER_AUDIO,
+            DTS_EXPRESS,
+            G711_A2,
+            G711_A1,
+            DOLBY_MS12,
+            OPUS,
+            VORBIS,
+            AMR,
+            DDPLUS,
         }
 
         /// <summary>

@@ -29,7 +29,8 @@ namespace Tizen.TV.Service.CoBA.Core
             CallerAppId = 0,
             AppControlData = 1,
             AppControlReplyData = 2,
-            BixbySetFocusCompID = 3
+            BixbySetFocusCompID = 3,
+            SETTING_USER_FOCUS = 4      // the setting tile a focus request named while the bar was hidden, taken on its next show
         }
 
         private Dictionary<StringKey, string> hashStr = new Dictionary<StringKey, string>();

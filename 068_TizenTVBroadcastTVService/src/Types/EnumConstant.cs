@@ -116,6 +116,17 @@ namespace Tizen.TV.Broadcast.TVService.Types
 		BSSAAC,
 		Aif,
 		Adpcm,
+		// Encodings CoBA's audio-language tile names that no value above is.
+		HE_AAC4,
+		AAC4,
+		DTS_MASTER_AUDIO,
+		G711_A2,
+		G711_A1,
+		DOLBY_MS12,
+		OPUS,
+		VORBIS,
+		AMR,
+		DDPLUS,
 	}
 	/// <summary>
 	/// This enumeration type defines the audio type.

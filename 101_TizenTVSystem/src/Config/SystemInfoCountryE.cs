@@ -31,5 +31,19 @@ namespace Tizen.TV.System.Config
         DVB_Australia,
         DVB_NewZealand,
         DVB_Norway,
+        // CoBA's setting tiles' country checks (audio format, language names, visible menus); the tree holds no number for them.
+        SYS_COUNTRY_AMERICA,
+        SYS_COUNTRY_JP,
+        Japan,
+        Netherlands,
+        Austria,
+        Switzerland,
+        Germany,
+        hu,
+        KHM,
+        NPL,
+        NZL,
+        AUS,
+        AUT,
     }
 }
