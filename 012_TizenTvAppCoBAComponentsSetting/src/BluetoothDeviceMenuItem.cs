@@ -21,7 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			this.Title = ResourceSoundOutput.Text(TextType.BluetoothDeviceList);
+			this.Title = ResourceSoundOutput.Text(TextType.BtDeviceList);
 		}
 
 		public override string VoiceMenuCommandSid()

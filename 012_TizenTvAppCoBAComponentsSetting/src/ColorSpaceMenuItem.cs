@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             if (Enable)
             {
                 // "colorspace-mode" selects the settings screen that is opened.
-                CompSettingCommon.LaunchSettingApp("colorspace-mode");
+                CompSettingCommon.LaunchSettingApp("colorspace-mode", CompSettingCommon.RelocateType.None);
             }
             else
             {

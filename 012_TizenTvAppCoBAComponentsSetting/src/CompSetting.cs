@@ -431,7 +431,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // The flag is set only when a visible child exists. With none, nothing is
                 // registered and a later show tries again.
                 flagShowVocieCommandRegister = true;
-                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
+                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting);
                 Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
@@ -457,7 +457,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 FSLogger.Debug("comp ID: " + comp.ID);
                 flagShowVocieCommandRegister = false;
-                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
+                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting);
                 Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
@@ -565,7 +565,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void SetToastVoiceCommand(bool flagRegister)
         {
-            string label = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING_TOAST);
+            string label = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessage);
             // Every toast entry shares one label. Unregistering must pass the same key, label and
             // flag that were used to register.
             foreach (KeyValuePair<string, bool> pair in voiceCommandList)

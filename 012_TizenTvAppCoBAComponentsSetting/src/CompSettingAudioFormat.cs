@@ -31,6 +31,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             DolbyDigitalPlus = 5,
         }
 
+        /// <summary>
+        /// The digital output audio format the picture and sound service holds now; the tile's modes carry the service's values.
+        /// </summary>
+        private AudioFormatMode CurrentAudioFormat()
+        {
+            Avocd.AvocGetAudioFormat(out LibavocEnum.AvocAudioFormate value);
+            return (AudioFormatMode)value;
+        }
+
         private const int INVALID_INDEX = -1;
         private int currentIndex = 0;
         private SourceManager.CurrentSourceEvent delegateCurrentSourceEvent = null;
@@ -139,7 +148,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // Example: if only Pcm and DolbyDigitalPlus report Enable, the list becomes
                     // {0: Pcm, 1: DolbyDigitalPlus}, with DolbyDigital skipped and no gap left.
-                    LibavocEnum.AvocErrore retCheck = Avocd.AvocCheckAudioFormat(item.Key);
+                    LibavocEnum.AvocErrore retCheck = Avocd.AvocCheckAudioFormat((LibavocEnum.AvocAudioFormate)item.Key);
                     if (retCheck != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Debug($"audioFormatMode disalbe: { item.Key }");
@@ -306,7 +315,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // A failed set is only logged. SetCurrentAudio and the confirm dialog still
                     // run, and the highlight then follows whatever mode the device reports.
-                    retSetAudioFormat = Avocd.AvocSetAudioFormat(audioFormatData[currentIndex]);
+                    retSetAudioFormat = Avocd.AvocSetAudioFormat((LibavocEnum.AvocAudioFormate)audioFormatData[currentIndex]);
                     if (retSetAudioFormat != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocSetColorToneMode is failed");

@@ -239,7 +239,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             var currentServiceId = CompSettingCommon.CurrentServiceId(profile);
             uint audioLanguageSize = 0;
 
-            IServiceDataAux audioDataAux = TVServiceAPI.Instance().CreateServiceDataAux(profile);
+            IServiceDataAux audioDataAux = TVServiceAPI.Instance().CreateServiceDataAux(profile, 0);
             _ = audioDataAux.SizeOfAudio(currentServiceId, ref audioLanguageSize);
             FSLogger.Debug(string.Format("audioLanguageSize: {0}", audioLanguageSize));
 
@@ -248,7 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
 
-            IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(profile);
+            IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(profile, 0);
             LanguageCode currentLanguageCode = LanguageCode.Unknown;
             int currentLanguageIndex = 0;
             _ = avControl.GetCurrentAudioInfo(ref currentLanguageCode, ref currentLanguageIndex);
@@ -334,7 +334,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             if (coreAppStatus == 0)
             {
-                IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(CompSettingCommon.CurrentSoundProfie());
+                IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(CompSettingCommon.CurrentSoundProfie(), 0);
                 // Switches the track by index in the TV service. The list itself is refreshed
                 // later by the config-change callback, not here.
                 avControl.SetCurrentAudioByIndex(currentIndex);
@@ -425,9 +425,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3);
                 case AudioEncodingType.DDPLUS:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.EnhancedAC3);
-                case AudioEncodingType.AAC_LC:
+                case AudioEncodingType.AAV:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC_V2);
-                case AudioEncodingType.HE_AAC:
+                case AudioEncodingType.HEAAV:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.HE_AAC);
                 default:
                     FSLogger.Error("Wrong index: " + type);

@@ -29,6 +29,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
 
         /// <summary>
+        /// The motion smoothing mode the picture and sound service holds now; the tile's modes carry the service's values.
+        /// </summary>
+        private AutoMotionMode CurrentAutoMotion()
+        {
+            Avocd.AvocGetAutoMotionPlus(out LibavocEnum.AvocAutoMotionPluse value, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            return (AutoMotionMode)value;
+        }
+
+        /// <summary>
         /// Position in Elements and key in autoMotionData, in the range 0 to Count - 1.
         /// </summary>
         private int currentIndex = 0;
@@ -295,7 +304,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             using (new CheckDeadlock("ToggleAutoMotionMode AvocSetAutoMotionPlus", "ToggleAutoMotionMode"))
                 try
                 {
-                    if (Avocd.AvocSetAutoMotionPlus(autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != LibavocEnum.AvocResultCodee.avocSuccesse)
+                    if (Avocd.AvocSetAutoMotionPlus((LibavocEnum.AvocAutoMotionPluse)autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error($"AvocSetAutoMotionPlus is failed");
                         return;

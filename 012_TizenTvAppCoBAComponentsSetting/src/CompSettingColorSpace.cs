@@ -26,6 +26,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Native = 1,
             Custom = 4,
         }
+
+        /// <summary>
+        /// The colour space the picture and sound service holds now; the tile's modes carry the service's values.
+        /// </summary>
+        private ColorSpaceMode CurrentColorSpace()
+        {
+            Avocd.AvocGetColorSpace(out LibavocEnum.AvocColorSpaceTypee value, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            return (ColorSpaceMode)value;
+        }
         /// <summary>
         /// Insertion order sets the cycle order and element positions: Auto, Native, then Custom
         /// when supported.
@@ -259,8 +268,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    var result = Avocd.AvocSetColorSpace((LibavocEnum.AvocColorSpace)colorSpaceData[currentIndex]);
-                    if (result != LibavocEnum.AvocStatus.AVOC_STATUS_OK)
+                    var result = Avocd.AvocSetColorSpace((LibavocEnum.AvocColorSpaceTypee)colorSpaceData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
+                    if (result != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocSetColorSpace is failed");
                     }

@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				{
 					// Only a parameter error excludes a mode; any other return code keeps it in
 					// the cycle.
-					if (Avocd.AvocCheckColorToneMode(colordata.Key) != (uint)LibavocEnum.AvocError.AVOC_ERROR_PARAMETER)
+					if (Avocd.AvocCheckColorToneMode((LibavocEnum.AvocColorToneModee)colordata.Key) != LibavocEnum.AvocErrore.AVOC_ERROR_INVALID_PARAMETER)
 					{
 						// Keys stay consecutive. For example, if Cool is rejected, Off=0,
 						// Standard=1, Warm1=2, Warm2=3.
@@ -284,7 +284,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				{
 					// Failures are only logged, and currentIndex has already moved on;
 					// SetCurrentElement afterwards re-reads the device.
-					if (Avocd.AvocSetColorToneMode(colorToneData[currentIndex], LibavocEnum.AvocSaveType.AVOC_SAVE_SENSITIVE) !=
+					if (Avocd.AvocSetColorToneMode((LibavocEnum.AvocColorToneModee)colorToneData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
 						0)
 					{
 						FSLogger.Error("AvocSetColorToneMode is failed");
@@ -325,6 +325,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			Standard,
 			Warm1,
 			Warm2
+		}
+
+		/// <summary>
+		/// The colour tone the picture and sound service holds now; the tile's modes carry the service's values.
+		/// </summary>
+		private ColorToneMode CurrentColorTone()
+		{
+		    Avocd.AvocGetColorToneMode(out LibavocEnum.AvocColorToneModee value, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+		    return (ColorToneMode)value;
 		}
 	}
 }

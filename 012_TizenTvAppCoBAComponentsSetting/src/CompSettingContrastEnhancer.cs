@@ -23,6 +23,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			High = 3,
 		}
 
+		/// <summary>
+		/// The contrast enhancer the picture and sound service holds now; the tile's modes carry the service's values.
+		/// </summary>
+		private ContrastEnhancerMode CurrentContrastEnhancer()
+		{
+		    Avocd.AvocGetDynamicContrast(out LibavocEnum.AvocDynamicContrastTypee value, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+		    return (ContrastEnhancerMode)value;
+		}
+
 		public static readonly string CLASS_ID = "s/setting.layer.contrastenhancer";
 
 		private const int INVALID_INDEX = -1;
@@ -244,7 +253,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				{
 					// A non-zero return is only logged; currentIndex has already advanced and is
 					// corrected by SetCurrentElement.
-					if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != 0)
+					if (Avocd.AvocSetDynamicContrast((LibavocEnum.AvocDynamicContrastTypee)contrastEnhancerData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) != 0)
 					{
 						FSLogger.Error("AvocSetDynamicContrast is failed");
 					}

@@ -277,7 +277,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // Starts at Off so that an unrecognized value from a successful call still
                     // falls through to Off.
                     Tizen.TV.System.Avoc.LibavocEnum.AvocGameModee gameMode = Tizen.TV.System.Avoc.LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF;
-                    if (Tizen.TV.System.Avoc.Avocd.AvocGetGameMode(Tizen.TV.System.Avoc.LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_MIRRORING, out gameMode) == Tizen.TV.System.Avoc.LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
+                    if (Tizen.TV.System.Avoc.Avocd.AvocGetGameMode(Tizen.TV.System.Avoc.LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_MIRRORING, out gameMode) == (int) Tizen.TV.System.Avoc.LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         Common.FSLogger.Debug("AvocGetGameMode: " + gameMode.ToString());
                         if (gameMode == Tizen.TV.System.Avoc.LibavocEnum.AvocGameModee.AVOC_GAME_MODE_ON)
@@ -336,7 +336,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // A failure is only logged; the new mode is still returned, although the
                     // caller ignores it.
-                    if (Tizen.TV.System.Avoc.Avocd.AvocSetGameMode(Tizen.TV.System.Avoc.LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_MIRRORING, gameMode) != Tizen.TV.System.Avoc.LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
+                    if (Tizen.TV.System.Avoc.Avocd.AvocSetGameMode(Tizen.TV.System.Avoc.LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_MIRRORING, (Tizen.TV.System.Avoc.LibavocEnum.AvocGameModee)gameMode) != (int) Tizen.TV.System.Avoc.LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         Common.FSLogger.Error("AvocSetGameMode is failed");
                     }

@@ -717,7 +717,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         $"Set currentIndex: {currentIndex}, pictureMode: {pictureModeData[currentIndex].pictureMode}"));
                     // Set picture mode
                     int ret = Avocd.AvocSetPictureMode(
-                        pictureModeData[currentIndex].pictureMode,
+                        (LibavocEnum.AvocPictureModee)pictureModeData[currentIndex].pictureMode,
                         LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                     FSLogger.Debug("AvocSetPictureMode return: " + ret);
                 }

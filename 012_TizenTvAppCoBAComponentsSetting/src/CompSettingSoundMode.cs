@@ -724,7 +724,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                             (LibavocEnum.AvocAudioSoundModee)SoundMode.Standard;
                         if (Avocd.AvocGetSoundMode(
                             out currentMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
-                                LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
+                                (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             FSLogger.Error("AvocGetSoundMode is failed");
                         }
@@ -769,7 +769,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         if (Avocd.AvocSetSoundMode(
                             (LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode,
                                 LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
-                                    LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
+                                    (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             FSLogger.Error("AvocSetSoundMode is failed");
                         }

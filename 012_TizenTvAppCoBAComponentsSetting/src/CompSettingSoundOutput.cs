@@ -688,7 +688,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 speakerSelection = SoundTvOutputRoute.SoundTvOutputExternalSpeaker;
             }
 
-            SoundOutputElement.SoundOutput speaker = speakerSelection;
+            SoundOutputElement.SoundOutput speaker = (SoundOutputElement.SoundOutput)speakerSelection;
             FSLogger.Debug("soundOutput: " + speaker.ToString());
 
             return speaker;
@@ -707,7 +707,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.Debug($"currentSoundOutput: {currentSoundOutput}");
 
                 FSLogger.Error($"currentIndex: {currentIndex}, previousIndex: {previousIndex}, toSelectIndexByTimer: {toSelectIndexByTimer}");
-                SoundTvOutputRoute speakerSelection = soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
+                SoundTvOutputRoute speakerSelection = (SoundTvOutputRoute)soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
                 FSLogger.Error($"soundOutput: {soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType}, speakerSelection: {speakerSelection}");
 
                 // Skips the switch only when the route already matches and the press sequence came

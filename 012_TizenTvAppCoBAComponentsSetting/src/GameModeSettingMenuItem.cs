@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -76,8 +76,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 var eStatus = LibavocEnum.AvocSettingOnOffe.AVOC_SETTING_ON;
                 try
                 {
-                    LibavocEnum.AvocReturn avReturn = Avocd.AvocGetHdrStatus(out eStatus);
-                    if (avReturn != LibavocEnum.AvocReturn.AVOC_RETURN_SUCCESS)
+                    LibavocEnum.AvocErrore avReturn = Avocd.AvocGetHdrStatus(out eStatus);
+                    if (avReturn != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocGetHdrStatus failed");
                         return false;
@@ -109,8 +109,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    LibavocEnum.AvocReturn avReturn = Avocd.AvocGetHdrType(out LibavocEnum.AvocHDRTypee eHdrType);
-                    if (avReturn != LibavocEnum.AvocReturn.AVOC_RETURN_SUCCESS)
+                    LibavocEnum.AvocErrore avReturn = Avocd.AvocGetHdrType(out LibavocEnum.AvocHDRTypee eHdrType);
+                    if (avReturn != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocGetHdrType failed");
                         return ResourcePictureMode.HdrType.None;
@@ -189,7 +189,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     var avReturn = Avocd.AvocGetAiIllumination(out int status);
-                    if (avReturn != LibavocEnum.AvocReturn.AVOC_RETURN_SUCCESS)
+                    if (avReturn != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocGetAiIllumination failed");
                         return false;

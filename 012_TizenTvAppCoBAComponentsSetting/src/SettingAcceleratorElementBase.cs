@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             if (FSSystemProperty.IsTheWall == true)
             {
                 FSLogger.Debug("Wall product do not show menu");
-                Menu menu = this.Menu;
+                var menu = this.Menu;
                 if (null == menu)
                 {
                     FSLogger.Debug("Menu is null");

@@ -2,6 +2,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.Avoc;
+using LibavocEnum = Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -49,8 +50,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    AvocError ret = Avocd.AvocGetAiAudioSceneBased(out int value);
-                    if (ret != AvocError.AVOC_ERROR_NONE)
+                    LibavocEnum.AvocErrore ret = Avocd.AvocGetAiAudioSceneBased(out int value);
+                    if (ret != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocGetAiAudioSceneBased failed");
                         return false;

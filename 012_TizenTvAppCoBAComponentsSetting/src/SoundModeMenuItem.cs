@@ -87,16 +87,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.ExtSpkHandShaking, out int extSpeakerHandshaking);
             if (extSpeakerHandshaking == 0)
             {
-                AvocError ret;
+                LibavocEnum.AvocErrore ret;
                 LibavocEnum.AvocAudioSoundModee avocSoundMode;
 
                 using (new CheckDeadlock("AvocGetSoundMode"))
                 {
-                    ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+                    ret = (LibavocEnum.AvocErrore)Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
                 }
 
                 // A failed query leaves Enable as it is rather than disabling the item.
-                if (ret == AvocError.AVOC_ERROR_NONE
+                if (ret == LibavocEnum.AvocErrore.AVOC_ERROR_NONE
                     && avocSoundMode != LibavocEnum.AvocAudioSoundModee.AVOC_AUDIO_SOUND_MODE_STANDARD)
                 {
                     Enable = false;
@@ -152,16 +152,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 return;
             }
 
-            AvocError ret;
+            LibavocEnum.AvocErrore ret;
             LibavocEnum.AvocAudioSoundModee avocSoundMode;
             using (new CheckDeadlock("AvocGetSoundMode"))
             {
-                ret = Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+                ret = (LibavocEnum.AvocErrore)Avocd.AvocGetSoundMode(out avocSoundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
             }
 
             // A failed query falls through to the SoundModeUnavailable message, the same as a
             // non-Standard mode.
-            if (ret == AvocError.AVOC_ERROR_NONE
+            if (ret == LibavocEnum.AvocErrore.AVOC_ERROR_NONE
                 && avocSoundMode == LibavocEnum.AvocAudioSoundModee.AVOC_AUDIO_SOUND_MODE_STANDARD)
             {
                 if (!Enable)

@@ -24,7 +24,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Picture,
             General,
             ExternalDeviceManager,
-            Ok
+            Ok,
+            // The sound mode tile's notice names these; no text of the tree is theirs, so they read as "".
+            POPUP_SOUND_MODE_IS_AVAILABLE_WHEN,
+            MENU_STANDARD
         }
         /// <summary>
         /// Returns the localized dialog text. SeeColors is the only entry returned as a literal and

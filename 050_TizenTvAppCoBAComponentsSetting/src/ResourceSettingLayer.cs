@@ -25,7 +25,22 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Off,
             On,
             QuickSetting,
-            ToastMessage
+            ToastMessage,
+            // The setting layer's voice help commands: their ids are their names.
+            IDS_REC_BODY_CONNECTION,
+            IDS_REC_BLUETOOTH,
+            IDS_REC_SMARTTHINGS,
+            IDS_REC_WIFI,
+            IDS_REC_WIRED,
+            IDS_REC_TV_SOUND,
+            IDS_REC_EXTNERAL_SPEAKER,
+            IDS_REC_WIFI_ALT,
+            IDS_REC_SMARTVIEW_ALT,
+            IDS_REC_WIRETL,
+            IDS_REC_EXTERNAL_DEVICE_ALT,
+            IDS_REC_PICTURE_ALT,
+            IDS_REC_SOUND_ALT,
+            IDS_REC_MORE_HELP,
         };
 
         /// @brief Get string of voiceId
@@ -71,6 +86,21 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return "TV_SID_EDEN_QUICK_SETTINGS";
                 case VoiceId.ToastMessage:
                     return "TV_SID_FIRST_SCREEN_SET_MENU_NAME_CHANGE_SETTING_PICTURE_MODE";
+                case VoiceId.IDS_REC_BODY_CONNECTION:
+                case VoiceId.IDS_REC_BLUETOOTH:
+                case VoiceId.IDS_REC_SMARTTHINGS:
+                case VoiceId.IDS_REC_WIFI:
+                case VoiceId.IDS_REC_WIRED:
+                case VoiceId.IDS_REC_TV_SOUND:
+                case VoiceId.IDS_REC_EXTNERAL_SPEAKER:
+                case VoiceId.IDS_REC_WIFI_ALT:
+                case VoiceId.IDS_REC_SMARTVIEW_ALT:
+                case VoiceId.IDS_REC_WIRETL:
+                case VoiceId.IDS_REC_EXTERNAL_DEVICE_ALT:
+                case VoiceId.IDS_REC_PICTURE_ALT:
+                case VoiceId.IDS_REC_SOUND_ALT:
+                case VoiceId.IDS_REC_MORE_HELP:
+                    return voiceId.ToString();
                 default:
                     FSLogger.Error("Wrong type !!! : " + voiceId.ToString());
                     break;

@@ -1075,6 +1075,37 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.USB_DEVICE, "db/coba/usb_device");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.UninstallVisible, "db/coba/uninstall_visible");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.WinesType, "db/coba/wines_type");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.AI_TECH_SUPPORT, "db/coba/ai_tech_support");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.CSFS_VISIBLE, "db/coba/csfs_visible");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.GameModeAutoSwitching, "db/coba/gamemodeautoswitching");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.HIDDEN_MODE, "db/coba/hidden_mode");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_ITEM, "db/coba/int_accessibility_subtitles_item");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_SELECTED_INDEX, "db/coba/int_accessibility_subtitles_selected_index");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_SYSTEM_CORE_APP_IS_RUNNING, "db/coba/int_system_core_app_is_running");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_SYSTEM_CORE_APP_SUBTITLE_CHANGED, "db/coba/int_system_core_app_subtitle_changed");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.KEY_MAX_PIP_NUM, "db/coba/key_max_pip_num");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.KEY_NATIONAL_LANG, "db/coba/key_national_lang");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.KEY_PANEL_RESOLUTION, "db/coba/key_panel_resolution");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.KEY_java_folder_nav_region, "db/coba/key_java_folder_nav_region");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MCHBASE_PIP_ACTIVATE, "db/coba/mchbase_pip_activate");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MCHEDEN_AUD_HPLINEOUT_SUBJACK_STATUS, "db/coba/mcheden_aud_hplineout_subjack_status");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MM_PLAYER_VIDEO_ID, "db/coba/mm_player_video_id");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MOTION_PLUS_RATE_MIN, "db/coba/motion_plus_rate_min");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MasterAudioValue, "db/coba/masteraudiovalue");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.MultiRoomNumberOfSpeaker, "db/coba/multiroomnumberofspeaker");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.NetWorkSpeakerAvailable, "db/coba/networkspeakeravailable");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.PICTURE_SIZE, "db/coba/picture_size");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.PICTURE_SIZE_VIDEO, "db/coba/picture_size_video");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.PIPSTATUS, "db/coba/pipstatus");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.PictureModeCommon_AiPicture, "db/coba/picturemodecommon_aipicture");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SECCFGIP_SVC_STORE_MODE, "db/coba/seccfgip_svc_store_mode");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SYSTEM_MODESET, "db/coba/system_modeset");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SelectHostSpeaker, "db/coba/selecthostspeaker");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.SoundBtAudioConnectionState, "db/coba/soundbtaudioconnectionstate");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.TISCommonConfigAudioChanged, "db/coba/tiscommonconfigaudiochanged");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.TISCommonConfigAudioUpdate, "db/coba/tiscommonconfigaudioupdate");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.TISCommonConfigPsiaudiolanguageIndex, "db/coba/tiscommonconfigpsiaudiolanguageindex");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.XmlGameClassifierEnable, "db/coba/xmlgameclassifierenable");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.VALSALIN_SUPPORT, "db/coba/valsalin_support");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.PARENTAL_CONTROL_VERSION, "db/coba/parental_control_version");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.RATING_AGE, "db/coba/rating_age");
@@ -1208,6 +1239,14 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.ConfigImageFolderCh, "db/coba/config_image_folder_ch");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.TP_COUNTRY_CODE_CURRENT, "db/coba/tp_country_code_current");
                     this.commonStrKey.Add(FSConfigAdapter.StrKey.SetupTvBrandName, "db/coba/setup_tv_brand_name");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.BluetoothDeviceInformationString, "db/coba/bluetoothdeviceinformationstring");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CONTENTS_DATE0TIME, "db/coba/contents_date0time");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.CONTENTS_DATE1TIME, "db/coba/contents_date1time");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.DUDB_BT_DEVICE_STATE_TYPE, "db/coba/dudb_bt_device_state_type");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.KEY_AUTOPOWEROFFSTATUS, "db/coba/key_autopoweroffstatus");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.PICTURE_SIZE_VIDEO_INFO, "db/coba/picture_size_video_info");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.PICTURE_SIZE_VIDEO_PICTURESIZE, "db/coba/picture_size_video_picturesize");
+                    this.commonStrKey.Add(FSConfigAdapter.StrKey.PICTURE_SIZE_VIDEO_STATUS, "db/coba/picture_size_video_status");
 
 
                     // Seeds a null notifier entry for every string key, so the first registration

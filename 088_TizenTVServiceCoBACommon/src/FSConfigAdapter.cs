@@ -499,6 +499,38 @@ namespace Tizen.TV.Service.CoBA.Common
             WinesType,
             VIS_SMARTMENU,  // no store entry (as FirstScreen's): the tree names no key for it, so it reads as unset (0)
             SetupTvSourceType,  // the source the set-up TV menu is opened for (the source tiles write it)
+            // CoBA's setting tiles' keys with no twin here (their entries are db/coba/<name>).
+            AI_TECH_SUPPORT,
+            CSFS_VISIBLE,
+            GameModeAutoSwitching,
+            HIDDEN_MODE,
+            INT_ACCESSIBILITY_SUBTITLES_ITEM,
+            INT_ACCESSIBILITY_SUBTITLES_SELECTED_INDEX,
+            INT_SYSTEM_CORE_APP_IS_RUNNING,
+            INT_SYSTEM_CORE_APP_SUBTITLE_CHANGED,
+            KEY_MAX_PIP_NUM,
+            KEY_NATIONAL_LANG,
+            KEY_PANEL_RESOLUTION,
+            KEY_java_folder_nav_region,
+            MCHBASE_PIP_ACTIVATE,
+            MCHEDEN_AUD_HPLINEOUT_SUBJACK_STATUS,
+            MM_PLAYER_VIDEO_ID,
+            MOTION_PLUS_RATE_MIN,
+            MasterAudioValue,
+            MultiRoomNumberOfSpeaker,
+            NetWorkSpeakerAvailable,
+            PICTURE_SIZE,
+            PICTURE_SIZE_VIDEO,
+            PIPSTATUS,
+            PictureModeCommon_AiPicture,
+            SECCFGIP_SVC_STORE_MODE,
+            SYSTEM_MODESET,
+            SelectHostSpeaker,
+            SoundBtAudioConnectionState,
+            TISCommonConfigAudioChanged,
+            TISCommonConfigAudioUpdate,
+            TISCommonConfigPsiaudiolanguageIndex,
+            XmlGameClassifierEnable,
 
             CommonKeyEnd = 2000,
 
@@ -790,6 +822,15 @@ namespace Tizen.TV.Service.CoBA.Common
             ConfigImageFolderCh,
             TP_COUNTRY_CODE_CURRENT,
             SetupTvBrandName,  // the set-top box brand the set-up TV menu is opened for
+            // CoBA's setting tiles' keys with no twin here (their entries are db/coba/<name>).
+            BluetoothDeviceInformationString,
+            CONTENTS_DATE0TIME,
+            CONTENTS_DATE1TIME,
+            DUDB_BT_DEVICE_STATE_TYPE,
+            KEY_AUTOPOWEROFFSTATUS,
+            PICTURE_SIZE_VIDEO_INFO,
+            PICTURE_SIZE_VIDEO_PICTURESIZE,
+            PICTURE_SIZE_VIDEO_STATUS,
             CommonKeyEnd = 2,
             
             //Only SystemInfo

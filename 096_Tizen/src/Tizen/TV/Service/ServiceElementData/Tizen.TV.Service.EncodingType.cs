@@ -32,6 +32,10 @@ namespace Tizen.TV.Service.ServiceElementData
         PCM,
         BSS_MPEG,
         BSS_AAC,
+        /// <summary>
+        /// Dolby Digital Plus Audio Encoding (CoBA's audio-language tile names it).
+        /// </summary>
+        DDPLUS,
     }
 
     /// <summary>
