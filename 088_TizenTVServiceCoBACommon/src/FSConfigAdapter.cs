@@ -783,7 +783,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// Pinned to 1001, inside the Common range. 2001 and up are SystemInfo string keys,
             /// which are read-only.
             /// </summary>
-            CloneResult = 1,
+            CloneResult = 1001,
             ThirdPartyInternetPreviousId,
             ACT_AGREEMENT_PP_LINK,
             ACT_FEATURE_AGREEMENT_STR,
@@ -831,7 +831,7 @@ namespace Tizen.TV.Service.CoBA.Common
             PICTURE_SIZE_VIDEO_INFO,
             PICTURE_SIZE_VIDEO_PICTURESIZE,
             PICTURE_SIZE_VIDEO_STATUS,
-            CommonKeyEnd = 2,
+            CommonKeyEnd = 2000,
             
             //Only SystemInfo
             SystemInfoKeyStart,
@@ -850,7 +850,7 @@ namespace Tizen.TV.Service.CoBA.Common
             /// <summary>
             /// String keys have no SystemSetting range, so anything at or above 4000 is Invalid.
             /// </summary>
-            SystemInfoKeyEnd = 3,
+            SystemInfoKeyEnd = 4000,
         }
     }
 }
