@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.TITLE);
+            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.ColorSpaceSetting);
         }
 
         public override string VoiceMenuCommandSid()
@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             if (Enable)
             {
                 // "colorspace-mode" selects the settings screen that is opened.
-                CompSettingCommon.LaunchSettingApp("colorspace-mode");
+                CompSettingCommon.LaunchSettingApp("colorspace-mode", CompSettingCommon.RelocateType.None);
             }
             else
             {

@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             switch (e)
             {
-                case BPIEvent.GUI_SHOW:
+                case BPIEvent.Show:
                 {
                     RegisterShowVoiceCommand();
 
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
                 }
-                case BPIEvent.GUI_HIDE:
+                case BPIEvent.Hide:
                 {
                     FSLogger.Debug("GUI Hide");
 
@@ -431,8 +431,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // The flag is set only when a visible child exists. With none, nothing is
                 // registered and a later show tries again.
                 flagShowVocieCommandRegister = true;
-                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
-                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.HelpArea, comp, true);
+                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting);
+                Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -457,8 +457,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 FSLogger.Debug("comp ID: " + comp.ID);
                 flagShowVocieCommandRegister = false;
-                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING);
-                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.HelpArea, comp, true);
+                string voiceId = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting);
+                Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.CompCustom, comp, true);
                 break;
             }
         }
@@ -538,25 +538,25 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(selectCmd, VCAction.Accelerator, comp, false);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(selectCmd, VCAction.CompSelect, comp, false);
 
                     if (menuCmdList != null)
                     {
                         foreach (string cmd in menuCmdList)
                         {
-                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(cmd, VCAction.MenuList, comp, false);
+                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(cmd, VCAction.FocusedCompShowMenu, comp, false);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(selectCmd, VCAction.Accelerator, comp, false);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(selectCmd, VCAction.CompSelect, comp, false);
 
                     if (menuCmdList != null)
                     {
                         foreach (string cmd in menuCmdList)
                         {
-                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(cmd, VCAction.MenuList, comp, false);
+                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(cmd, VCAction.FocusedCompShowMenu, comp, false);
                         }
                     }
                 }
@@ -565,18 +565,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void SetToastVoiceCommand(bool flagRegister)
         {
-            string label = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.IDS_REC_QUICK_SETTING_TOAST);
+            string label = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessage);
             // Every toast entry shares one label. Unregistering must pass the same key, label and
             // flag that were used to register.
             foreach (KeyValuePair<string, bool> pair in voiceCommandList)
             {
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.Toast, label, pair.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.CompCustom, label, pair.Value);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(pair.Key, VCAction.Toast, label, pair.Value);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(pair.Key, VCAction.CompCustom, label, pair.Value);
                 }
             }
         }

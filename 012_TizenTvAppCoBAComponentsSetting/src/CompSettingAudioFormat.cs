@@ -31,6 +31,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             DolbyDigitalPlus = 5,
         }
 
+        /// <summary>
+        /// The digital output audio format the picture and sound service holds now; the tile's modes carry the service's values.
+        /// </summary>
+        private AudioFormatMode CurrentAudioFormat()
+        {
+            Avocd.AvocGetAudioFormat(out LibavocEnum.AvocAudioFormate value);
+            return (AudioFormatMode)value;
+        }
+
         private const int INVALID_INDEX = -1;
         private int currentIndex = 0;
         private SourceManager.CurrentSourceEvent delegateCurrentSourceEvent = null;
@@ -69,9 +78,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeAudioFormatUiData()
         {
-            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, ResourceAudioFormat.UIType.LinearPcm);
-            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigital, ResourceAudioFormat.UIType.LinearDd);
-            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigitalPlus, ResourceAudioFormat.UIType.LinearDdPlus);
+            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, ResourceAudioFormat.UIType.Pcm);
+            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigital, ResourceAudioFormat.UIType.DolbyDigital);
+            audioFormatUiTypeData.Add(AudioFormatMode.DolbyDigitalPlus, ResourceAudioFormat.UIType.DolbyDigitalPlus);
         }
 
         /// <summary>
@@ -139,8 +148,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // Example: if only Pcm and DolbyDigitalPlus report Enable, the list becomes
                     // {0: Pcm, 1: DolbyDigitalPlus}, with DolbyDigital skipped and no gap left.
-                    LibavocEnum.AvocErrore retCheck = Avocd.AvocCheckAudioFormat(item.Key);
-                    if (retCheck != LibavocEnum.AvocErrore.Enable)
+                    LibavocEnum.AvocErrore retCheck = Avocd.AvocCheckAudioFormat((LibavocEnum.AvocAudioFormate)item.Key);
+                    if (retCheck != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Debug($"audioFormatMode disalbe: { item.Key }");
                         continue;
@@ -216,7 +225,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
 
                 int supportAtmos = 0;
-                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TV_SUPPORT_ATMOS, out supportAtmos);
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SupportAtmos, out supportAtmos);
                 FSLogger.Debug($"supportAtmos : { supportAtmos }, if atomos is supported, do not show confirm message");
                 if (supportAtmos == 1)
                 {
@@ -228,8 +237,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     new MessageBox.Button(ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Ok))
                 };
 
-                string titleContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Title);
-                string messageContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.Content);
+                string titleContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.AudioFormat);
+                string messageContent = ResourceAudioFormat.Text(ResourceAudioFormat.TextType.DolbyDigalPlusConfirm);
                 // One OK button, and the 0 is the index the MessageBox is given.
                 MessageBox messageBox = new MessageBox(titleContent, messageContent, buttons, 0);
                 messageBox.Show();
@@ -306,8 +315,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // A failed set is only logged. SetCurrentAudio and the confirm dialog still
                     // run, and the highlight then follows whatever mode the device reports.
-                    retSetAudioFormat = Avocd.AvocSetAudioFormat(audioFormatData[currentIndex]);
-                    if (retSetAudioFormat != LibavocEnum.AvocErrore.OK)
+                    retSetAudioFormat = Avocd.AvocSetAudioFormat((LibavocEnum.AvocAudioFormate)audioFormatData[currentIndex]);
+                    if (retSetAudioFormat != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocSetColorToneMode is failed");
                     }
@@ -333,7 +342,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if (isSupportSetAudio == null)
                 {
                     int systemCountry = 0;
-                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.TV_KEY_COUNTRY_SETTING, out systemCountry);
+                    FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CountrySetting, out systemCountry);
                     SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)systemCountry;
                     FSLogger.Debug($"KEY_COUNTRY_SETTING: { systemCountry } /systemInfoCountry: { systemInfoCountry }");
 

@@ -26,6 +26,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Native = 1,
             Custom = 4,
         }
+
+        /// <summary>
+        /// The colour space the picture and sound service holds now; the tile's modes carry the service's values.
+        /// </summary>
+        private ColorSpaceMode CurrentColorSpace()
+        {
+            Avocd.AvocGetColorSpace(out LibavocEnum.AvocColorSpaceTypee value, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            return (ColorSpaceMode)value;
+        }
         /// <summary>
         /// Insertion order sets the cycle order and element positions: Auto, Native, then Custom
         /// when supported.
@@ -62,18 +71,18 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeColorSpaceUiData()
         {
-            colorSpaceUiTypeData.Add(ColorSpaceMode.Auto, ResourceColorSpace.UIType.AUTO);
-            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.NATIVE);
+            colorSpaceUiTypeData.Add(ColorSpaceMode.Auto, ResourceColorSpace.UIType.Auto);
+            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.Native);
 
             bool colorSpaceSupport = false;
             // Custom is offered only when this config flag is true; if the read leaves it false,
             // the cycle has just Auto and Native.
-            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.BoolKey_CompSetting_ColorSpace, out colorSpaceSupport);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.ColorSpaceSupport, out colorSpaceSupport);
             FSLogger.Debug($"colorSpaceSupport: {colorSpaceSupport}");
 
             if (colorSpaceSupport)
             {
-                colorSpaceUiTypeData.Add(ColorSpaceMode.Custom, ResourceColorSpace.UIType.CUSTOM);
+                colorSpaceUiTypeData.Add(ColorSpaceMode.Custom, ResourceColorSpace.UIType.Custom);
             }
         }
 
@@ -259,8 +268,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    var result = Avocd.AvocSetColorSpace((LibavocEnum.AvocColorSpace)colorSpaceData[currentIndex]);
-                    if (result != LibavocEnum.AvocStatus.AVOC_STATUS_OK)
+                    var result = Avocd.AvocSetColorSpace((LibavocEnum.AvocColorSpaceTypee)colorSpaceData[currentIndex], LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
+                    if (result != LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                     {
                         FSLogger.Error("AvocSetColorSpace is failed");
                     }

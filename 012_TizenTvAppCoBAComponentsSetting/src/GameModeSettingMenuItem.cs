@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
@@ -25,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceGameMode.Text(ResourceGameMode.TextType.TEXT_GAME_MODE_SETTING);
+            Title = ResourceGameMode.Text(ResourceGameMode.TextType.GotoGameModeSetting);
         }
 
         public override string VoiceMenuCommandSid() { return "TV_SID_QUICKSETTINGS_GO_TO_GAMEMODE_SETTINGS"; }
