@@ -17,6 +17,8 @@ namespace Tests
         static object Start()
         {
             Assert.NotNull(Tizen.Applications.PackageManager.GetPackage("com.quavilor.tv.coba"));
+            // The event manager first, as the start does: the logger's watchdog thread posts to it every few seconds.
+            FSEventManager.Initialize();
             FSLogger.Initialize("com.quavilor.tv.coba", "CoBA");
             return new object();
         }
