@@ -2,8 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Testcase;
+using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Components;
 using Tizen.Tv.App.FirstScreen.Presentation;
 using Xunit;
@@ -26,6 +28,11 @@ namespace Tests
                 BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
                 // The cases run inside the home screen on the TV, whose start sets the launcher's app list up so.
                 AppListManager.SetInstanceImpl(() => new AppListManagerST());
+                // As at the start, the component manager has registered its classes (on its own thread) before the
+                // launcher's list asks it for the bar's components.
+                var manager = Singleton<ComponentManager>.GetInstance();
+                var classes = (ComponentVersionManager)typeof(ComponentManager).GetField("cvm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                SpinWait.SpinUntil(() => classes.hashs.Count > 0, 5000);
                 Console.SetOut(TextWriter.Synchronized(output));
                 foreach (Type type in typeof(TC).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(TC))).OrderBy(t => t.Name))
                 {
@@ -43,7 +50,7 @@ namespace Tests
         }
 
         // The cases that pass on the host: the app list's add and check, the config adapter's system info and vconf
-        // round trips with their change calls, the timer, async order, the preview store and the source manager's
+        // round trips with their change calls, the system settings' country, the timer, async order, the preview store and the source manager's
         // reads. The rest need what only the TV has (README, "The test cases (065)").
         [Fact]
         public void TestCasesRunThroughTheFramework()
@@ -58,6 +65,7 @@ namespace Tests
                 "[N] SourceManager::SourceCategory" })
                 Assert.Contains("DTF PASS " + check, output);
             Assert.DoesNotContain("DTF FAIL AddComponent", output);
+            Assert.DoesNotContain("DTF FAIL TCCommonConfig", output);
             Assert.Contains("DTF FAIL TCMemory.TC_Memory2: Could not find file '/proc/self/vd_memstat'", output);
         }
     }
