@@ -286,6 +286,30 @@ namespace Tests
                 "\"program\":{\"id\":\"prog-2\",\"title\":\"Wild Rivers\",\"cert_flag\":\"" + cert + "\",\"poster\":null},\"umd_program\":null,\"umd_channel\":null}]}}";
         }
 
+        // The voice assistant's chooser rule (TVSearchAll_19) opens the chooser on the catalogue's match; its callbacks
+        // reach the search: a page left at the first item is answered "no more item", Return opens the focused result,
+        // Back closes the chooser and the search.
+        [Fact]
+        public void ChooserRuleOpensTheChooserAndItsCallbacksReachTheSearch()
+        {
+            const string open = "wait 1500\nvconf db/comss/countrycode US\n" +
+                "bixby emes_pathrule_info {\"pathRuleInfo\":{\"pathRuleId\":\"TVSearchAll_19\",\"utterance\":\"quiz\",\"apps\":[{\"appName\":\"TVSearchAll\"}],\"states\":[]}}\n" +
+                "bixby emes_state {\"appName\":\"TVSearchAll\",\"seqNum\":\"1\",\"ruleId\":\"TVSearchAll_19\",\"stateId\":\"ContentChooser\",\"isLastState\":true,\"parameters\":[{\"parameterName\":\"title\",\"slotValue\":\"quiz\"}]}\nwait 2500\n";
+            WithServer(Catalogue, device =>
+            {
+                string output = Run(open + "dump\nbixby emes_state {\"appName\":\"TVSearchAll\",\"seqNum\":\"2\",\"ruleId\":\"TVSearchAll_20\",\"stateId\":\"ContentChooser\"," +
+                    "\"isLastState\":true,\"parameters\":[{\"parameterName\":\"page\",\"slotValue\":\"previous\"}]}\nwait 500\nkey Return\nwait 1500\nexit\n", device, "enter_point=firstscreen");
+
+                string log = StandInRun.LastError;
+                Assert.Contains("LinearViewEx name=\"apps-list\"", output);
+                Assert.Contains("\"ruleId\":\"TVSearchAll_20\",\"currentStateIds\":[\"ContentChooser\"],\"nlgParamMode\":\"none\",\"screenParameters\":[{\"parameterName\":\"Direction\",\"attributeName\":\"Valid\",\"attributeValue\":\"No\"}]", log);
+                Assert.Contains("appID: Qz1.QuizMaster", log);
+
+                Run(open + "key XF86Back\nwait 1000\nexit\n", device, "enter_point=firstscreen");
+                Assert.Contains("search all hiden callback", StandInRun.LastError);
+            });
+        }
+
         const string Catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"},{\"domain\":\"web\",\"name\":\"Web\"}]," +
                 "\"app\":[{\"app_info\":{\"id\":\"Qz1.QuizMaster\",\"title\":\"Quiz Master\",\"category\":\"Games\",\"poster\":null}}," +
                 "{\"app_info\":{\"id\":\"Ck2.Cooking\",\"title\":\"Cooking Time\",\"category\":\"Lifestyle\",\"poster\":null}}]," +

@@ -95,6 +95,7 @@ namespace Tizen.TV.Service.CommonSearch
             // Runs even when the library loads failed, because the exception above is caught and
             // only logged.
             InitCommonSearch();
+            InitBixby();
         }
 
         private void InitCommonSearch()
