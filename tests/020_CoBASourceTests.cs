@@ -18,6 +18,7 @@ namespace Tests
         static object Start()
         {
             Assert.NotNull(Tizen.Applications.PackageManager.GetPackage("com.quavilor.tv.coba"));
+            FSEventManager.Initialize(); // first, as the start does: the logger's watchdog thread posts to it
             FSLogger.Initialize("com.quavilor.tv.coba", "CoBA");
             return new object();
         }
