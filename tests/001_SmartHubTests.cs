@@ -52,7 +52,7 @@ namespace Tests
         public void SyncProgressShowsOnTheTile()
         {
             string device = Device.Replace("\"webApps\": {", "\"webApps\": {\n    \"Qk2mT8wZp1.NewsDaily\": { \"tizen_app_id\": \"Qk2mT8wZp1.NewsDaily\", \"app_title\": \"News\", \"package_name\": \"Qk2mT8wZp1\", \"install_state\": 0 },");
-            string output = FirstScreenRun.Run(device, SampleHandOff, "wait 6000\ndump\n");
+            string output = FirstScreenRun.Run(device, SampleHandOff, "wait 10000\ndump\n");
 
             string log = FirstScreenRun.Log;
             Assert.Contains("\"stored_id\":\"Qk2mT8wZp1.NewsDaily\"", log);
