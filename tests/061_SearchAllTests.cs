@@ -275,6 +275,53 @@ namespace Tests
             }
         }
 
+        // A category's row holds the first page (20) of its results; the focus entering the row asks the server once for
+        // the next page, whose items are added to the row.
+        [Fact]
+        public void ACategoryRowAsksForItsNextPageWhenFocused()
+        {
+            var apps = new System.Text.StringBuilder();
+            for (int i = 1; i <= 25; i++)
+                apps.Append(i > 1 ? "," : "").Append("{\"app_info\":{\"id\":\"Qz" + i + ".Quiz\",\"title\":\"Quiz " + i + "\",\"category\":\"Games\",\"poster\":null}}");
+            string catalogue = "{\"domains\":[{\"domain\":\"app\",\"name\":\"Apps\"}],\"app\":[" + apps + "]}";
+            WithServer(catalogue, device =>
+            {
+                string right = string.Concat(System.Linq.Enumerable.Repeat("key Right\n", 24));
+                string output = Run("wait 1500\ntype quiz\nwait 1500\nkey Select\nwait 1500\nkey Down\nwait 1500\n" + right + "wait 500\ndump\nexit\n",
+                    device, "enter_point=firstscreen");
+
+                Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz 25\"", output);
+            });
+        }
+
+        // The searched keyword goes to the front of the kept history, an older entry of it (any case) is dropped, and at
+        // most seven are kept.
+        [Fact]
+        public void HistoryKeepsTheNewestSevenKeywordsOnceEach()
+        {
+            string home = "/home/owner/apps_rw/com.quavilor.tv.searchall";
+            if (Directory.Exists(home))
+                Directory.Delete(home, true);
+            Directory.CreateDirectory(home + "/data");
+            try
+            {
+                var kept = new JsonArray();
+                foreach (string name in new[] { "a", "Quiz", "b", "c", "d", "e", "f", "g" })
+                    kept.Add(new JsonObject { ["Name"] = name, ["timestamp"] = "1" });
+                File.WriteAllText(home + "/data/local-storage.dat", new JsonObject { ["history_keywords"] = kept.ToJsonString() }.ToJsonString() + "SAFEND\n");
+
+                Run("wait 1500\ntype quiz\nwait 500\nkey Select\nwait 500\nexit\n", null, "enter_point=firstscreen");
+
+                string line = File.ReadAllLines(home + "/data/local-storage.dat")[0];
+                var stored = JsonNode.Parse(JsonNode.Parse(line.Substring(0, line.LastIndexOf("SAFEND")))["history_keywords"].GetValue<string>()).AsArray();
+                Assert.Equal(new[] { "quiz", "a", "b", "c", "d", "e", "f" }, System.Linq.Enumerable.Select(stored, k => (string)k["Name"]));
+            }
+            finally
+            {
+                Directory.Delete(home, true);
+            }
+        }
+
         // The voice app's result of one channel (9-1 of device.json, program source 1002), its programme starting
         // the hours given from now and lasting two hours; a certificate other than "Yes" makes it adult.
         static string ChannelResult(int startHours, string cert = "Yes")

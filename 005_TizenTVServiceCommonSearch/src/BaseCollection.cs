@@ -507,7 +507,7 @@ namespace Tizen.TV.Service.CommonSearch
             // A POST is sent only after RequestCompoundSearch has replaced postBody with its
             // search object; RequestBestMatch clears postBody, so a later per-domain request after
             // a plain best-match search goes out as GET.
-            if (postBody != null && postBody["domain"] != null)
+            if (postBody != null && postBody.GetValue("domain") != null)
             {
                 SearchLogger.Log("send POST request for each domain");
                 // The compound body is reused with only its domain swapped to the requested
