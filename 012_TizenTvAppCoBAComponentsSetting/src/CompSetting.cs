@@ -572,7 +572,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 if (flagRegister == true)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.CompCustom, label, pair.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(pair.Key, VCAction.ToastException, label, pair.Value);
                 }
                 else
                 {

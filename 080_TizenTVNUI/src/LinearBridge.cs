@@ -288,16 +288,40 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// Replaces the data of an item; the list updates the item's view.
+        /// Replaces the data of an item; the list updates the item's view. Data of another view type
+        /// or size than the data the view shows (the data before the first of the updates that did
+        /// not notify) replaces the view: the list unloads it while that data is in place, then
+        /// loads the item anew at its new size.
         /// </summary>
         public void Update(int groupIndex, int itemIndex, object data, bool notify = true)
         {
-            objects[groupIndex][itemIndex] = data;
-            if (notify)
+            object shown = objects[groupIndex][itemIndex];
+            if (unnotified.TryGetValue((groupIndex, itemIndex), out object before))
             {
-                Notify(DataChangeEventType.Update, groupIndex, itemIndex, 0, 0);
+                shown = before;
             }
+            objects[groupIndex][itemIndex] = data;
+            if (!notify)
+            {
+                unnotified.TryAdd((groupIndex, itemIndex), shown);
+                return;
+            }
+            unnotified.Remove((groupIndex, itemIndex));
+            int type = GetItemType(groupIndex, itemIndex);
+            Size size = GetNormalSize(groupIndex, itemIndex);
+            objects[groupIndex][itemIndex] = shown;
+            if (GetItemType(groupIndex, itemIndex) == type && GetNormalSize(groupIndex, itemIndex).Width == size.Width)
+            {
+                objects[groupIndex][itemIndex] = data;
+                Notify(DataChangeEventType.Update, groupIndex, itemIndex, 0, 0);
+                return;
+            }
+            Notify(DataChangeEventType.Update, groupIndex, itemIndex, 1, 0);
+            objects[groupIndex][itemIndex] = data;
+            Notify(DataChangeEventType.Update, groupIndex, itemIndex, 2, 0);
         }
+
+        private readonly Dictionary<(int, int), object> unnotified = new Dictionary<(int, int), object>();
 
         /// <summary>
         /// Puts new data in place of all the data (one group); the list loads its items anew.

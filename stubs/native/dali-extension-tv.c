@@ -182,3 +182,41 @@ EXPORT void *Csharp_DaliExt_GetColorpickValue(const char *image_path)
 {
     return NULL;
 }
+
+/* The vector (Lottie) animation view (079's VectorAnimationView, the setting tiles' icons): the view is a native
+   object of the toolkit; here it keeps what it is told (frames, repeat, the connected callbacks) and draws nothing.
+   No frame is rendered, so neither the finished nor the frame signal is ever emitted. */
+struct vector_view { int playing, frame, min_frame, max_frame, repeat_mode, repeat_count; void *finished; void *frame_cb; };
+
+EXPORT void *CSharp_DaliExt_VectorAnimationView_New(void) { return calloc(1, sizeof(struct vector_view)); }
+EXPORT void CSharp_DaliExt_delete_VectorAnimationView(struct vector_view *v) { free(v); }
+EXPORT void *CSharp_DaliExt_VectorAnimationView_UpCast(void *v) { return v; }
+EXPORT void *CSharp_DaliExt_VectorAnimationView_DownCast(void *v) { return v; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_Play(struct vector_view *v) { if (v) v->playing = 1; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_Pause(struct vector_view *v) { if (v) v->playing = 0; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_Stop(struct vector_view *v, int end_action) { if (v) v->playing = 0; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_SetFrame(struct vector_view *v, int frame) { if (v) v->frame = frame; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_SetMinAndMaxFrame(struct vector_view *v, int min_frame, int max_frame)
+{
+    if (v) { v->min_frame = min_frame; v->max_frame = max_frame; }
+}
+EXPORT void CSharp_DaliExt_VectorAnimationView_SetRepeatMode(struct vector_view *v, int mode) { if (v) v->repeat_mode = mode; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_SetRepeatCount(struct vector_view *v, int count) { if (v) v->repeat_count = count; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_FinishFile(struct vector_view *v) { if (v) v->playing = 0; }
+EXPORT void *CSharp_DaliExt_VectorAnimationView_SetVGDataHandle(struct vector_view *v, void *data) { return v; }
+EXPORT void *CSharp_DaliExt_VectorAnimationView_SetOriginalSize(struct vector_view *v, int width, int height) { return v; }
+EXPORT void *CSharp_DaliExt_VectorAnimationView_VgCompleteSignal(struct vector_view *v) { return v ? (void *)&v->finished : NULL; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_VgCompleteSignal_Connect(void **signal, void *func) { if (signal) *signal = func; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_VgCompleteSignal_Disconnect(void **signal, void *func)
+{
+    if (signal && *signal == func) *signal = NULL;
+}
+EXPORT void *CSharp_DaliExt_VectorAnimationView_VgFrameSignal(struct vector_view *v) { return v ? (void *)&v->frame_cb : NULL; }
+EXPORT void CSharp_DaliExt_VectorAnimationView_VgFrameSignal_Connect(struct vector_view *v, void **signal, void *func)
+{
+    if (signal) *signal = func;
+}
+EXPORT void CSharp_DaliExt_VectorAnimationView_VgFrameSignal_Disconnect(struct vector_view *v, void **signal, void *func)
+{
+    if (signal && *signal == func) *signal = NULL;
+}
