@@ -181,6 +181,62 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteFromTheOptionsRemovesTheCheckedRecordingWithItsProgressAndTheGridAfter()
+        {
+            // A TV that records and copies: four options, so Down, Down, Up reaches Delete (the second) in the
+            // Recordings folder, filtered by Recorded; in the edit mode the recording is checked, then Delete and
+            // the confirmation's Delete.
+            string device = SampleCopy(d =>
+            {
+                d["systemInfo"]["125"] = 1;
+                d["systemInfo"]["50007"] = 1;
+            });
+            string recording = Path.Combine(Path.GetDirectoryName(device), "Recordings/citynews.srf");
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+                + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\n"
+                + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
+                + "key Down\nwait 300\nkey Down\nwait 300\nkey Up\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Left\nwait 300\nkey Return\nwait 2500\ndump\n"
+                + "key Return\nwait 2500\ndump\nexit\n", device);
+            string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFTextLabel text=\"Deleted successfully\"", progress);
+            Assert.Contains("SAFTextLabel text=\"100%\"", progress);
+            Assert.False(File.Exists(recording));
+            Assert.Equal(new[] { "Upper folder" }, Grid(output));
+        }
+
+        // Return held on a tile opens its long-press menu (Information, and Delete for a photo).
+        const string LongPressOnThePhoto = "key Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\n"
+            + "keydown Return\nwait 1500\nkeyup Return\nwait 500\ndump\n";
+
+        [Fact]
+        public void ALongPressOpensTheMenuWhoseInformationShowsTheContentInfoWindow()
+        {
+            string output = StandInRun.Run(App, Launch + LongPressOnThePhoto + "key Return\nwait 1500\ndump\nexit\n");
+            string menu = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFOptionList name=\"LongPressOptionList\"", menu.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("SAFTextLabel name=\"TitleInfor\" text=\"sunset.png\"", output);
+            Assert.Contains("SAFTextLabel name=\"FormatInfor\" text=\"png\"", output);
+        }
+
+        [Fact]
+        public void TheLongPressMenusDeleteRemovesThePhotoWithItsProgressAndTheGridAfter()
+        {
+            string device = SampleCopy();
+            string photo = Path.Combine(Path.GetDirectoryName(device), "sunset.png");
+            // Delete (Down), the confirmation's Delete (Left, Return), then the progress view's OK.
+            string output = StandInRun.Run(App, Launch + LongPressOnThePhoto + "key Down\nwait 300\nkey Return\nwait 1000\n"
+                + "key Left\nwait 300\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
+            string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFTextLabel text=\"Deleted successfully\"", progress);
+            Assert.False(File.Exists(photo));
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4" }, Grid(output));
+        }
+
+        [Fact]
         public void TheMusicPlayerPlaysThroughTheMediaControlServer()
         {
             string dump = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "

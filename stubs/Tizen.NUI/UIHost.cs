@@ -1,5 +1,6 @@
 // Stands in for the TV platform: the UI commands of the stand-in host, registered by the UI toolkit's application:
 //   key NAME  - a key press and release, delivered by the window (focused view and parents, window, focus manager);
+//   keydown NAME, keyup NAME - the press and the release apart (a key held between them, e.g. with a wait);
 //   dump      - the window's view tree on standard output, one view a line, indented by depth;
 //   type TEXT - the platform's on-screen keyboard committing TEXT into the focused text field or editor.
 using System;
@@ -25,6 +26,8 @@ namespace Tizen.NUI
                 for (int i = 1; i < words.Length; i++)
                     PressKey(words[i]);
             };
+            Host.UICommands["keydown"] = words => FeedKey(words[1], Key.StateType.Down);
+            Host.UICommands["keyup"] = words => FeedKey(words[1], Key.StateType.Up);
             Host.UICommands["type"] = words =>
             {
                 string text = string.Join(" ", words, 1, words.Length - 1);
@@ -44,9 +47,14 @@ namespace Tizen.NUI
         /// <summary>Feeds a press and a release of the named key to the window.</summary>
         public static void PressKey(string name)
         {
+            FeedKey(name, Key.StateType.Down);
+            FeedKey(name, Key.StateType.Up);
+        }
+
+        static void FeedKey(string name, Key.StateType state)
+        {
             string text = name.Length == 1 ? name : name == "space" ? " " : "";
-            Window.Instance.FeedKey(new Key(name, Key.StateType.Down, 0, text) { Time = (uint)MainLoop.Now });
-            Window.Instance.FeedKey(new Key(name, Key.StateType.Up, 0, text) { Time = (uint)MainLoop.Now });
+            Window.Instance.FeedKey(new Key(name, state, 0, text) { Time = (uint)MainLoop.Now });
         }
 
         /// <summary>The window's layers and views, one a line, indented two spaces a level.</summary>

@@ -13,7 +13,8 @@ namespace MyContents.Browser
     /// content area. The items come as one flat list cut into the groups' sizes. Return on an item, the
     /// back key and the play key go to the content view through EventMediator (GridListViewItemPress,
     /// GridListViewReturnKey, GridListViewPlaykey, each with the grid); a focus move goes to the
-    /// focus-change handler.
+    /// focus-change handler. Outside the edit mode, Return held for a second opens the focused item's
+    /// long-press menu (LongPressView) instead, as SAF's grid tells a long press from a click.
     /// </summary>
     public class GridListView
     {
@@ -26,6 +27,7 @@ namespace MyContents.Browser
         private string sortType;
         private GridViewFocusChage focusChange;
         private int[] groupBorder = new int[0];
+        private Timer longPressTimer;
 
         public GridListView(View parent, int viewType, int editType, bool isInEdit, string sortType)
         {
@@ -124,6 +126,7 @@ namespace MyContents.Browser
             {
                 return;
             }
+            stopLongPressTimer();
             gridView.GridEvent -= onGridEvent;
             gridView.KeyEvent -= onKeyEvent;
             gridView.SetBridge(null);
@@ -147,6 +150,10 @@ namespace MyContents.Browser
 
         private bool onKeyEvent(object source, View.KeyEventArgs e)
         {
+            if (e.Key.KeyPressedName == "Return" && !isInEdit)
+            {
+                return onReturnKey(e.Key.State);
+            }
             if (e.Key.State != Key.StateType.Down)
             {
                 return false;
@@ -162,6 +169,56 @@ namespace MyContents.Browser
                 return true;
             }
             return false;
+        }
+    
+        /// <summary>
+        /// Return pressed starts the long-press timer; released before it fires, it presses the item.
+        /// A release whose press began elsewhere (or that ends a long press) is not the grid's.
+        /// </summary>
+        private bool onReturnKey(Key.StateType state)
+        {
+            if (state == Key.StateType.Down)
+            {
+                if (longPressTimer == null)
+                {
+                    longPressTimer = new Timer(1000);
+                    longPressTimer.Tick += onLongPress;
+                    longPressTimer.Start();
+                }
+                return true;
+            }
+            if (longPressTimer == null)
+            {
+                return false;
+            }
+            stopLongPressTimer();
+            EventMediator.Trigger(EventType.GRID_LIST_VIEW_ITEM_PRESS, gridView);
+            return true;
+        }
+
+        private bool onLongPress(object source, Timer.TickEventArgs e)
+        {
+            stopLongPressTimer();
+            gridView.GetFocusItemIndex(out int group, out int item);
+            ViewInfo viewInfo = new ViewInfo();
+            viewInfo.navigateViewInfo.ParentView = Global.GetInstance().MainViewInstance;
+            viewInfo.navigateViewInfo.ViewType = ViewType.POPUPVIEW;
+            viewInfo.navigateViewInfo.IsDestroyView = true;
+            viewInfo.currentViewInfo.focusWidgetID = "ContentGridList";
+            viewInfo.navigateViewInfo.Parameter = gridView.GetBridge().GetData(item, group);
+            Router.GetInstance().Navigate(ViewName.VIEW_LONGPRESS, viewInfo);
+            return false;
+        }
+
+        private void stopLongPressTimer()
+        {
+            if (longPressTimer != null)
+            {
+                longPressTimer.Stop();
+                longPressTimer.Tick -= onLongPress;
+                longPressTimer.Dispose();
+                longPressTimer = null;
+            }
         }
     }
 }
