@@ -206,10 +206,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             }
 
-            // Each update restarts the 10 ms timer, so deferred tiles are filled only once updates
-            // stop arriving for that long. The updated tile leaves the deferred list because it is
-            // filled right below.
-            if (GUIDef.ADDITEM_SKIP_ON)
+            // While tiles wait (deferred during the start), each update restarts the 10 ms timer,
+            // so deferred tiles are filled only once updates stop arriving for that long. The start's
+            // updates all reach here through the main loop, after the flag is off again. The updated
+            // tile leaves the deferred list because it is filled right below.
+            if (GUIDef.ADDITEM_SKIP_ON || skipAddItem.Count > 0)
             {
                 if (updateTimer == null)
                 {
