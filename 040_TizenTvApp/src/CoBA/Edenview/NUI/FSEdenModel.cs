@@ -167,6 +167,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             using (new CheckTime("CT:AddMissingItem"))
             {
+                // Every deferred tile is filled before their parents are told, once each: the system
+                // group's composite tile builds its items on its first bind, with all of them.
+                bool uiUpdate = uiUpdateEnabled;
+                uiUpdateEnabled = false;
                 foreach (var t in skipAddItem)
                 {
                     FSLogger.Debug("Added ID : " + t.ID);
@@ -177,6 +181,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     TryNotifyDataChanged(parent);
                 }
                 skipAddItem.Clear();
+                uiUpdateEnabled = uiUpdate;
+                if (uiUpdate)
+                    NotifyDataChanged();
                 if (updateTimer != null)
                 {
                     // The timer is disposed but the field still holds it, so a later UpdateItem
