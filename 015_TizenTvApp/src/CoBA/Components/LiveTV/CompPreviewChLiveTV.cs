@@ -303,6 +303,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             switch (comp.Param.Source)
             {
+                case ParamSource.RF:
                 case ParamSource.DTV:
                 case ParamSource.DTV_AIR:
                     {
