@@ -32,5 +32,55 @@ namespace Tests
                     Directory.Delete(AppData, true);
             }
         }
+
+        // Runs CoBA from a first start (no saved launcher) with the smart hub key, moves from the system group's last
+        // item (apps) to the setting tile and up to its row's picture mode, then the commands.
+        static string RunAtPictureMode(string commands, string device = null)
+        {
+            bool hadData = Directory.Exists(AppData);
+            try
+            {
+                if (hadData)
+                    Directory.Delete(AppData, true);
+                return StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n"
+                    + "key Left Left Left\nwait 500\nkey Up\nwait 300\nkey Right\nwait 300\n" + commands + "exit\n", device);
+            }
+            finally
+            {
+                if (device != null)
+                    File.Delete(device);
+                if (!hadData && Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+            }
+        }
+
+        // The picture mode quick setting: Return sets the next mode through Avoc (the device's Standard, then Natural)
+        // and the tile shows the new mode.
+        [Fact]
+        public void PictureModeQuickSettingSetsTheNextModeThroughAvoc()
+        {
+            string output = RunAtPictureMode("dump\nkey Return\nwait 1000\ndump\n");
+            string[] dumps = output.Split("Layer name=\"RootLayer\"");
+            Assert.Equal(3, dumps.Length);
+            Assert.Contains("TextLabel text=\"Picture Mode\"", dumps[1]);
+            Assert.DoesNotContain("TextLabel text=\"Natural\"", dumps[1]);
+            Assert.Contains("I/Avoc: set pictureMode=65542", StandInRun.LastError);
+            Assert.Matches("SettingIconView(?:[^\n]*\n)*?[^\n]*TextLabel text=\"Picture Mode\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"Natural\"", dumps[2]);
+        }
+
+        // The quick setting goes through the picture modes Avoc offers in their order, past the last back to the first:
+        // without Natural on offer, Standard is followed by Movie, Dynamic and Standard.
+        [Fact]
+        public void PictureModeCyclesThroughTheOfferedModesAndWraps()
+        {
+            string program = System.IO.Path.Combine(StandInRun.RepoRoot, Program);
+            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(program), "device.json")));
+            state["avoc"]["pictureModes"] = "65536,65537,65538";
+            string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "coba-setting-test-device.json");
+            File.WriteAllText(device, state.ToString());
+            RunAtPictureMode("key Return\nwait 600\nkey Return\nwait 600\nkey Return\nwait 600\n", device);
+            Assert.Matches("(?s)I/Avoc: set pictureMode=65538\n.*I/Avoc: set pictureMode=65536\n.*I/Avoc: set pictureMode=65537\n", StandInRun.LastError);
+            Assert.DoesNotContain("pictureMode=65542", StandInRun.LastError);
+        }
     }
 }

@@ -39,5 +39,38 @@ namespace Tests
                     Directory.Delete(AppData, true);
             }
         }
+
+        // The live TV tile's row: from the system group's last item (apps) key Right reaches the tile and key Up its row,
+        // which shows the function row and one tile a channel of the TV service (its name and number); Return on the
+        // first channel hands it to the TV viewer.
+        [Fact]
+        public void ChannelRowShowsTheChannelsAndReturnTunesOne()
+        {
+            bool hadData = Directory.Exists(AppData);
+            bool ready = File.Exists(TvsReady);
+            try
+            {
+                File.WriteAllText(TvsReady, "");
+                if (Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+                string dump = StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\n"
+                    + "key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right Right Return\nwait 500\nexit\n");
+                string log = StandInRun.LastError;
+                Assert.Matches("FSLinearView name=\"AcceleratorPageView\\[\\d\\].List\"[^\n]*\\*\n", dump);
+                Assert.Contains("TextLabel text=\"Channel List\"", dump);
+                Assert.Contains("TextLabel text=\"Schedule Manager\"", dump);
+                foreach (var (name, number) in new[] { ("City News", "7"), ("Nature One", "9"), ("Sports Live", "11") })
+                    Assert.Matches($"LiveTVDefaultChView[^\\n]*\\n(?:[^\\n]*\\n)*? *TextLabel text=\"{name}\"(?:[^\\n]*\\n)*? *TextLabel text=\"{number}\" pos=0,-41", dump);
+                Assert.Contains("Changing Channel >>>>> RF.0 -> (7-1, 1001)", log);
+                Assert.Matches("launch app=org.tizen.tv-viewer [^\n]*change_source_with_svcid=1001", log);
+            }
+            finally
+            {
+                if (!ready)
+                    File.Delete(TvsReady);
+                if (!hadData && Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+            }
+        }
     }
 }

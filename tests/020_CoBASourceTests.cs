@@ -28,11 +28,9 @@ namespace Tests
             Assert.NotNull(started);
         }
 
-        // CoBA's start loads the plug-in with its resources from its package; the row holds the connected sources of the
-        // source service and the remote's source key (the back end's source-key event) reaches the row's key handler,
-        // which walks the row's visible tiles in order.
-        [Fact]
-        public void StartLoadsTheSourcePlugInAndTheSourceKeyWalksTheRowOfConnectedSources()
+        // The sources of the test's device: the TV, a Blu-ray player on HDMI 2, an HDMI 3 that is not connected and a
+        // media server.
+        static string Device()
         {
             string program = Path.Combine(StandInRun.RepoRoot, Program);
             JObject state = JObject.Parse(File.ReadAllText(Path.Combine(Path.GetDirectoryName(program), "device.json")));
@@ -43,26 +41,75 @@ namespace Tests
                 { ""sourceType"": 56, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Media Server"", ""uniqueKey"": ""uuid:media-1"", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 } ]");
             string device = Path.Combine(Path.GetTempPath(), "coba-source-test-device.json");
             File.WriteAllText(device, state.ToString());
+            return device;
+        }
+
+        // Runs CoBA from a first start (no saved launcher) with the smart hub key, then the commands.
+        static string RunCoBA(string commands, string device = null)
+        {
             bool hadData = Directory.Exists(AppData);
             try
             {
-                StandInRun.Run(Program,
-                    "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\nkey XF86Display\nwait 500\nexit\n",
-                    device);
-                string log = StandInRun.LastError;
-                Assert.Contains("com.quavilor.tv.coba.source/shared/res/", log);
-                Assert.Matches("Loaded Dll Components[^\n]*\n[^\n]*s/source, s/source.layer, s/source.layer.tv, s/source.layer.hdmi", log);
-                Assert.Contains("InvokeBPIEvent:KeySource", log);
-                Assert.Matches("(?s)Source key pressed.*sorted child list : s/source.layer.tv@TV\n.*sorted child list : s/source.layer.hdmi@HDMI2\n"
-                    + ".*sorted child list : s/source.layer.dlna@DLNA/uuid:media-1\n.*sorted child list : s/source.layer.connectionguide\n", log);
-                Assert.DoesNotContain("s/source.layer.hdmi@HDMI3", log);
+                if (hadData)
+                    Directory.Delete(AppData, true);
+                return StandInRun.Run(Program,
+                    "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n" + commands + "exit\n", device);
             }
             finally
             {
-                File.Delete(device);
+                if (device != null)
+                    File.Delete(device);
                 if (!hadData && Directory.Exists(AppData))
                     Directory.Delete(AppData, true);
             }
+        }
+
+        // The system group is one item of the launcher: the notification, setting, source, search and apps tiles.
+        [Fact]
+        public void SystemGroupHoldsTheSystemTilesInOneItem()
+        {
+            string dump = RunCoBA("dump\n");
+            Assert.Matches("CompositeTileView[^\n]*\n(?:[^\n]*\n)*?[^\n]*SystemItemView name=\"s/notification\"(?:[^\n]*\n)*?[^\n]*SystemItemView name=\"s/setting\""
+                + "(?:[^\n]*\n)*?[^\n]*SystemItemView name=\"s/source\"(?:[^\n]*\n)*?[^\n]*SystemItemView name=\"s/search\"(?:[^\n]*\n)*?[^\n]*SystemItemView name=\"s/apps\"", dump);
+        }
+
+        // CoBA's start loads the plug-in with its resources from its package; the row holds the connected sources of the
+        // source service. The remote's source key (the back end's source-key event) reaches the row's key handler: with no
+        // current source the first press focuses the TV tile, the next the following tile of the row (its title shown
+        // focused in the dump), and two seconds after the last press the TV switches to the focused source.
+        [Fact]
+        public void SourceKeyMovesTheFocusTileToTileAndSwitchesToTheFocusedSource()
+        {
+            string output = RunCoBA("key XF86Display\nwait 300\ndump\nkey XF86Display\nwait 300\ndump\nwait 2500\n", Device());
+            string log = StandInRun.LastError;
+            Assert.Contains("com.quavilor.tv.coba.source/shared/res/", log);
+            Assert.Matches("Loaded Dll Components[^\n]*\n[^\n]*s/source, s/source.layer, s/source.layer.tv, s/source.layer.hdmi", log);
+            Assert.Contains("InvokeBPIEvent:KeySource", log);
+            Assert.DoesNotContain("s/source.layer.hdmi@HDMI3", log);
+            Assert.Matches("(?s)SetFocus to s/source.layer.tv@TV\n.*SetFocus to s/source.layer.hdmi@HDMI2\n.*Time to Source Change : \\[s/source.layer.hdmi@HDMI2\\]", log);
+            Assert.Matches("launch app=org.tizen.tv-viewer [^\n]*sourceName=Blu-ray", log);
+            string[] dumps = output.Split("Layer name=\"RootLayer\"");
+            Assert.Equal(3, dumps.Length);
+            Assert.Matches(Focused("TV"), dumps[1]);
+            Assert.DoesNotMatch(Focused("Blu-ray"), dumps[1]);
+            Assert.Matches(Focused("Blu-ray"), dumps[2]);
+            Assert.DoesNotMatch(Focused("TV"), dumps[2]);
+        }
+
+        // A source tile's title when focused: its unfocused text hidden, its focused text shown.
+        static string Focused(string title) =>
+            $"TextLabel text=\"{title}\" [^\\n]*visible=false\\n *TextLabel text=\"{title}\" [^\\n]*visible=true";
+
+        // The key walks only the sources of the row: past the last it comes back to the first, never to the connection
+        // guide that closes the row.
+        [Fact]
+        public void SourceKeyWrapsToTheFirstSourceAndSkipsTheConnectionGuide()
+        {
+            RunCoBA("key XF86Display\nwait 300\nkey XF86Display\nwait 300\nkey XF86Display\nwait 300\nkey XF86Display\nwait 300\n", Device());
+            string log = StandInRun.LastError;
+            Assert.Matches("(?s)SetFocus to s/source.layer.tv@TV\n.*SetFocus to s/source.layer.hdmi@HDMI2\n.*SetFocus to s/source.layer.dlna@DLNA/uuid:media-1\n"
+                + ".*SetFocus to s/source.layer.tv@TV\n", log);
+            Assert.DoesNotContain("SetFocus to s/source.layer.connectionguide", log);
         }
 
         // A source tile of the row: an HDMI input with a device name is a titled tile on the launcher backgrounds; without
