@@ -40,7 +40,15 @@ namespace Tests
         public static string Run(string deviceState, string handOff, string commands) => Run(deviceState, handOff, commands, () => "");
 
         /// <summary>As above; then (asked for once the commands are written) gives the commands that follow them.</summary>
-        public static string Run(string deviceState, string handOff, string commands, Func<string> then)
+        public static string Run(string deviceState, string handOff, string commands, Func<string> then) =>
+            Run(deviceState, handOff, commands, then, null, null);
+
+        /// <summary>As Run; then restarts the program on the data folder the first run left, with the restart's device
+        /// state and commands (after the smart-hub key's request); returns the restart's dumps.</summary>
+        public static string RunAndRestart(string deviceState, string handOff, string commands, string restartState, string restartCommands) =>
+            Run(deviceState, handOff, commands, () => "", restartState, restartCommands);
+
+        static string Run(string deviceState, string handOff, string commands, Func<string> then, string restartState, string restartCommands)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string device = Path.GetTempFileName();
@@ -62,7 +70,11 @@ namespace Tests
                 File.WriteAllText(HandOff, handOff);
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
-                return StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then, () => "exit\n" }, device, new string[0]);
+                string output = StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then, () => "exit\n" }, device, new string[0]);
+                if (restartState == null)
+                    return output;
+                File.WriteAllText(device, restartState.Replace("{store}", address));
+                return StandInRun.Run(Program, Start + restartCommands + "exit\n", device);
             }
             finally
             {
