@@ -18,8 +18,9 @@ namespace Tests
 
         // A hotel TV: system info 10030 names the hotel plug-in folder (bin/hotel/), the menu language in the form the
         // hotel's language tile reads, and the hotel's home app, a web app of the enterprise-home service type.
-        internal static string HotelDevice() => PlugInDevice.State(d =>
+        internal static string HotelDevice(System.Action<JsonObject> edit = null) => PlugInDevice.State(d =>
         {
+            edit?.Invoke(d);
             d["systemInfo"]["10030"] = "hotel";
             d["vconf"]["db/menu_widget/language"] = "en_US.utf8";
             d["apps"].AsArray().Add(new JsonObject { ["id"] = HotelHome, ["package"] = HotelHome, ["label"] = "Hotel Home",
@@ -90,6 +91,37 @@ namespace Tests
                 ConfigAdapter.GetInstance().SetConfigStr(ConfigAdapter.EStrKey.CloneResult, "");
                 foreach (string dir in missing.Where(d => d != null && Directory.Exists(d)))
                     Directory.Delete(dir, true);
+            }
+        }
+
+        // After a clone restore (its mark OTVRestore in CloneResult), the hotel app row puts the clone's apps back once
+        // the back end says the system info is ready: the clone's Weather, installed, comes onto the bar and the mark
+        // is cleared, so the next start is no restore.
+        [Fact]
+        public void RestoreBringsTheClonesAppsBackOnceSystemInfoIsReady()
+        {
+            string clone = DEF.CLONE_DIRECTORY, missing = FirstFolderMissing(clone);
+            try
+            {
+                Directory.CreateDirectory(clone);
+                using (var writer = new CSStreamWriter(clone + DEF.APP_LAYER_CACHE))
+                    writer.WriteLine("d/webapp@Wx8kT2mQ4r.WeatherNow");
+                string dump = FirstScreenRun.Run(HotelDevice(d =>
+                {
+                    d["vconf"]["db/eden/hotel/cloning/result"] = "OTVRestore";
+                    d["webApps"]["Wx8kT2mQ4r.WeatherNow"]["firstscreen_icon_dir"] = "/tmp/weather/";
+                }), HotelHandOff(), "wait 3000\ndump\n");
+
+                Assert.Contains("LoadApps: d/webapp@Wx8kT2mQ4r.WeatherNow", FirstScreenRun.Log);
+                Assert.Contains("[Event Received] SYSTEM_INFO_READY", FirstScreenRun.Log);
+                Assert.Contains("ImplNUI.AddItem entity=d/webapp@Wx8kT2mQ4r.WeatherNow to parent=s/app.layer", FirstScreenRun.Log);
+                Assert.Contains("SetConfigStr key: db/eden/hotel/cloning/result / value: \n", FirstScreenRun.Log);
+                Assert.Contains("WebAppLauncherView name=\"d/webapp@Wx8kT2mQ4r.WeatherNow\"", dump);
+            }
+            finally
+            {
+                if (missing != null && Directory.Exists(missing))
+                    Directory.Delete(missing, true);
             }
         }
 

@@ -194,6 +194,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             // UI updates on the model are enabled before gui.Start, so the first drawn page
             // reflects the model.
             gui.Start();
+            // The system info is read through the platform from the start; the back end tells its listeners it is
+            // ready once the components have run (hotel mode's app row then restores the clone's apps).
+            nuiApp.TriggerBpiEvent(BPIEvent.SYSTEM_INFO_READY);
 
             Logger.CheckTime("GUI Start - 3");
             // Keys are handled only after the GUI has started, so no key event reaches listeners
