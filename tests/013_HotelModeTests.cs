@@ -96,27 +96,30 @@ namespace Tests
 
         // After a clone restore (its mark OTVRestore in CloneResult), the hotel app row puts the clone's apps back once
         // the back end says the system info is ready: the clone's Weather, installed, comes onto the bar and the mark
-        // is cleared, so the next start is no restore.
-        [Fact]
-        public void RestoreBringsTheClonesAppsBackOnceSystemInfoIsReady()
+        // is cleared, so the next start is no restore. A web app the web-app service does not list yet is waited for
+        // (the row retries): nothing is added and the mark stays.
+        [Theory]
+        [InlineData("Wx8kT2mQ4r.WeatherNow", true)]
+        [InlineData("Zz9NotYet01.Later", false)]
+        public void RestoreBringsTheClonesAppsBackOnceSystemInfoIsReady(string app, bool installed)
         {
             string clone = DEF.CLONE_DIRECTORY, missing = FirstFolderMissing(clone);
             try
             {
                 Directory.CreateDirectory(clone);
                 using (var writer = new CSStreamWriter(clone + DEF.APP_LAYER_CACHE))
-                    writer.WriteLine("d/webapp@Wx8kT2mQ4r.WeatherNow");
+                    writer.WriteLine("d/webapp@" + app);
                 string dump = FirstScreenRun.Run(HotelDevice(d =>
                 {
                     d["vconf"]["db/eden/hotel/cloning/result"] = "OTVRestore";
                     d["webApps"]["Wx8kT2mQ4r.WeatherNow"]["firstscreen_icon_dir"] = "/tmp/weather/";
                 }), HotelHandOff(), "wait 3000\ndump\n");
 
-                Assert.Contains("LoadApps: d/webapp@Wx8kT2mQ4r.WeatherNow", FirstScreenRun.Log);
+                Assert.Contains("LoadApps: d/webapp@" + app, FirstScreenRun.Log);
                 Assert.Contains("[Event Received] SYSTEM_INFO_READY", FirstScreenRun.Log);
-                Assert.Contains("ImplNUI.AddItem entity=d/webapp@Wx8kT2mQ4r.WeatherNow to parent=s/app.layer", FirstScreenRun.Log);
-                Assert.Contains("SetConfigStr key: db/eden/hotel/cloning/result / value: \n", FirstScreenRun.Log);
-                Assert.Contains("WebAppLauncherView name=\"d/webapp@Wx8kT2mQ4r.WeatherNow\"", dump);
+                Assert.Equal(installed, FirstScreenRun.Log.Contains($"ImplNUI.AddItem entity=d/webapp@{app} to parent=s/app.layer"));
+                Assert.Equal(installed, FirstScreenRun.Log.Contains("SetConfigStr key: db/eden/hotel/cloning/result / value: \n"));
+                Assert.Equal(installed, dump.Contains($"WebAppLauncherView name=\"d/webapp@{app}\""));
             }
             finally
             {
