@@ -173,10 +173,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Deferred tiles were stored in tileEntityMap when added, so this lookup finds
                     // the entity unless the tile was removed in the meantime.
                     FillTile(t, tileEntityMap[t]);
-                    var parent = GetParent(t);
-                    TryNotifyDataChanged(parent);
+                    // The parents are told once all are filled: a group is then built with all its
+                    // tiles (the system group's composite tile makes its sub items only once).
+                    notifyChangedTiles.Add(GetParent(t));
                 }
                 skipAddItem.Clear();
+                if (uiUpdateEnabled)
+                    NotifyDataChanged();
                 if (updateTimer != null)
                 {
                     // The timer is disposed but the field still holds it, so a later UpdateItem
