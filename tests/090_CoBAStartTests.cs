@@ -1,4 +1,7 @@
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -45,6 +48,70 @@ namespace Tests
             Assert.Contains("ImplNUI.Alloc", StandInRun.LastError);
             Assert.Contains("GUI Start - END", StandInRun.LastError);
             Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*\\*", dump);
+            // The tiles held back while the modules started are filled: the system group and the hand-off's apps.
+            Assert.Contains("SystemItemView name=\"s/source\"", dump);
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", dump);
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@Qk2mT8wZp1.NewsDaily\"", dump);
+        }
+
+        // From the system group's first tile (Left past its start), five times Right: the group's four other tiles,
+        // then the app row's first, the live TV tile, and the web app after it.
+        const string ToLiveTV = "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n"
+            + "key Right\nkey Right\nkey Right\nkey Right\nkey Right\nwait 300\n";
+
+        static string[] Focused(string log) =>
+            Regex.Matches(log, "FocusChange tile=(\\S+) focused=True").Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
+        public void KeyRightMovesTheFocus()
+        {
+            Run(ToLiveTV + "key Right\nwait 300\n");
+            string[] focused = Focused(StandInRun.LastError);
+            Assert.Equal(new[] { "s/livetv@RF", "d/webapp@vUf39tzQ3s.UniversalGuide" }, focused.Skip(focused.Length - 2));
+        }
+
+        // Return on a web app's tile launches it through the web-app service.
+        [Fact]
+        public void KeyReturnLaunchesTheWebApp()
+        {
+            Run(ToLiveTV + "key Right\nwait 300\nkey Return\nwait 1000\n");
+            Assert.Contains("I/WebAppService: launch app=vUf39tzQ3s.UniversalGuide", StandInRun.LastError);
+        }
+
+        static double PositionX(string dump, string tile) =>
+            double.Parse(Regex.Match(dump, "name=\"" + Regex.Escape(tile) + "\" pos=(-?[\\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+
+        // The tile menu (Down) and its Move: Right moves the live TV tile past Guide, Return puts it down.
+        [Fact]
+        public void MenuMoveChangesTheDump()
+        {
+            string dump = Run(ToLiveTV + "dump\nkey Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 500\nkey Return\nwait 1000\ndump\n");
+            string before = dump.Substring(0, dump.LastIndexOf("Layer name=\"RootLayer\"")), after = dump.Substring(before.Length);
+            Assert.True(PositionX(before, "s/livetv@RF") < PositionX(before, "d/webapp@vUf39tzQ3s.UniversalGuide"));
+            Assert.True(PositionX(after, "s/livetv@RF") > PositionX(after, "d/webapp@vUf39tzQ3s.UniversalGuide"));
+        }
+
+        // The menu's Remove asks first (Cancel has the focus; Left to Remove): the tile leaves the dump.
+        [Fact]
+        public void MenuRemoveChangesTheDump()
+        {
+            string dump = Run(ToLiveTV + "key Right\nwait 300\nkey Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 800\n"
+                + "key Left\nwait 300\nkey Return\nwait 1500\ndump\n");
+            Assert.Contains("Remove Guide from the Home Screen?", dump);
+            Assert.Contains("RemoveComponent:d/webapp@vUf39tzQ3s.UniversalGuide", StandInRun.LastError);
+            Assert.DoesNotContain("name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", dump);
+        }
+
+        // The USB tile of the source row (Up from the source tile, Right twice), its menu (Up) and "Information": the
+        // source plug-in invokes launch_usb_detail_info, which the source widget serves with its popup.
+        [Fact]
+        public void UsbInformationRunsThroughTheServiceManager()
+        {
+            string dump = Run("key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\nkey Right\nkey Right\nwait 300\n"
+                + "key Up\nwait 800\nkey Right\nwait 300\nkey Right\nwait 300\nkey Up\nwait 800\nkey Up\nwait 300\nkey Return\nwait 1500\ndump\n");
+            Assert.Contains("InvokeService launch_usb_detail_info", StandInRun.LastError);
+            Assert.Matches("Popup [^\n]*visible=true \\*", dump);
+            Assert.Contains("TextLabel text=\"Stick\"", dump);
         }
 
         // The core hands the back end the first-screen component, its two layers and the hand-off's apps as web-app
