@@ -167,22 +167,18 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             using (new CheckTime("CT:AddMissingItem"))
             {
-                // Every deferred tile is filled before their parents are told, once each: the system
-                // group's composite tile builds its items on its first bind, with all of them.
-                bool uiUpdate = uiUpdateEnabled;
-                uiUpdateEnabled = false;
                 foreach (var t in skipAddItem)
                 {
                     FSLogger.Debug("Added ID : " + t.ID);
                     // Deferred tiles were stored in tileEntityMap when added, so this lookup finds
                     // the entity unless the tile was removed in the meantime.
                     FillTile(t, tileEntityMap[t]);
-                    var parent = GetParent(t);
-                    TryNotifyDataChanged(parent);
+                    // The parents are told once all are filled: a group is then built with all its
+                    // tiles (the system group's composite tile makes its sub items only once).
+                    notifyChangedTiles.Add(GetParent(t));
                 }
                 skipAddItem.Clear();
-                uiUpdateEnabled = uiUpdate;
-                if (uiUpdate)
+                if (uiUpdateEnabled)
                     NotifyDataChanged();
                 if (updateTimer != null)
                 {
