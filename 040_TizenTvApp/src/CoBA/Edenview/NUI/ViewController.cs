@@ -680,7 +680,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // No focus is treated as launcher focus, so the launcher's focused tile is reported
             // before anything has been focused.
-            if (focusedViewType.Type == FocusType.None || focusedViewType.Type == FocusType.LauncherMenu)
+            if (focusedViewType.Type == FocusType.None || focusedViewType.Type == FocusType.Launcher || focusedViewType.Type == FocusType.LauncherMenu)
             {
                 return launcherView?.GetFocusedTile();
             }
