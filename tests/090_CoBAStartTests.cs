@@ -44,7 +44,7 @@ namespace Tests
         [Fact]
         public void StartLoadsTheBackEndAndShowsTheLauncher()
         {
-            string dump = Run("dump\n");
+            string dump = Run("wait 1000\ndump\n");
             Assert.Contains("ImplNUI.Alloc", StandInRun.LastError);
             Assert.Contains("GUI Start - END", StandInRun.LastError);
             Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*\\*", dump);
@@ -56,7 +56,7 @@ namespace Tests
 
         // From the system group's first tile (Left past its start), five times Right: the group's four other tiles,
         // then the app row's first, the live TV tile, and the web app after it.
-        const string ToLiveTV = "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n"
+        const string ToLiveTV = "wait 1000\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n"
             + "key Right\nkey Right\nkey Right\nkey Right\nkey Right\nwait 300\n";
 
         static string[] Focused(string log) =>
@@ -107,7 +107,7 @@ namespace Tests
         [Fact]
         public void UsbInformationRunsThroughTheServiceManager()
         {
-            string dump = Run("key Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\nkey Right\nkey Right\nwait 300\n"
+            string dump = Run("wait 1000\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\nkey Right\nkey Right\nwait 300\n"
                 + "key Up\nwait 800\nkey Right\nwait 300\nkey Right\nwait 300\nkey Up\nwait 800\nkey Up\nwait 300\nkey Return\nwait 1500\ndump\n");
             Assert.Contains("InvokeService launch_usb_detail_info", StandInRun.LastError);
             Assert.Matches("Popup [^\n]*visible=true \\*", dump);
@@ -119,7 +119,7 @@ namespace Tests
         [Fact]
         public void SourceKeyStepsThroughTheRowAndSwitches()
         {
-            Run("key XF86Display\nwait 300\nkey XF86Display\nwait 3000\n");
+            Run("wait 1000\nkey XF86Display\nwait 300\nkey XF86Display\nwait 3000\n");
             Assert.Contains("Time to Source Change : [s/source.layer.hdmi@HDMI1]", StandInRun.LastError);
         }
 
