@@ -201,6 +201,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             Window.Instance.KeyEvent += CbWindowKeyPress;
 
+            // The ad agent takes the program's port once its daemon runs: the plug-ins that wait for it hear it ready.
+            if (Tizen.TV.Service.AdAgent.AdAgent.InitialzeAd(Tizen.TV.Service.CoBA.Core.DB.PACKAGE_NAME) == 0)
+                nuiApp.TriggerBpiEvent(BPIEvent.AdAgentReady);
+
             FSLogger.CheckTime("GUI Start - END");
         }
 

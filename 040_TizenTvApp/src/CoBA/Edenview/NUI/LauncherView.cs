@@ -1279,7 +1279,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         return;
 
-                    case LinearView.ListEventType.ItemFocused:
+                    case LinearView.ListEventType.ItemFocusInStart:
                         // we can still get stale item focused event if we just removed a focused item
                         // ignore them, because can get click on composite item with index -1
                         ItemFocusInHandler(groupIndex, itemIndex);
