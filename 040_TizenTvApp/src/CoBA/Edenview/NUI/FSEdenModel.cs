@@ -173,10 +173,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Deferred tiles were stored in tileEntityMap when added, so this lookup finds
                     // the entity unless the tile was removed in the meantime.
                     FillTile(t, tileEntityMap[t]);
-                    var parent = GetParent(t);
-                    TryNotifyDataChanged(parent);
+                    notifyChangedTiles.Add(GetParent(t));
                 }
                 skipAddItem.Clear();
+                // Each parent is told once, with all its deferred tiles: the system group's view
+                // builds its sub items at its first bind only.
+                if (uiUpdateEnabled)
+                    NotifyDataChanged();
                 if (updateTimer != null)
                 {
                     // The timer is disposed but the field still holds it, so a later UpdateItem
