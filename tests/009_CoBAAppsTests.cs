@@ -26,16 +26,15 @@ namespace Tests
         static string Right(int times, params string[] then) => Keys(Enumerable.Repeat("Right", times).Concat(then).ToArray());
 
         // Runs CoBA with the device's state (the store at the server's address; edit changes it) and the store's data
-        // (withoutAds leaves out the home configuration's "AD"); returns the dumps. What the run writes goes after it.
-        static string Run(string commands, Action<JObject> edit = null, bool withoutAds = false)
+        // (editStore changes it); returns the dumps. What the run writes goes after it.
+        static string Run(string commands, Action<JObject> edit = null, Action<JObject> editStore = null)
         {
             string program = Path.Combine(StandInRun.RepoRoot, Program);
             string device = Path.GetTempFileName(), data = Path.GetTempFileName();
             bool[] had = Written.Select(Directory.Exists).ToArray();
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
             JObject store = JObject.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/StoreServer/store.json")));
-            if (withoutAds)
-                ((JObject)store["/store/firstscreen/v2/home"]["rsp"]).Remove("AD");
+            editStore?.Invoke(store);
             File.WriteAllText(data, store.ToString());
             var server = Process.Start(new ProcessStartInfo("python3")
             {
@@ -127,13 +126,40 @@ namespace Tests
         [InlineData(false)]
         public void AdTileFollowsTheStoresSwitch(bool adsOn)
         {
-            string dump = Run("pause\nwait 1000\nresume\nwait 2000\ndump\n", null, !adsOn);
+            string dump = Run("pause\nwait 1000\nresume\nwait 2000\ndump\n", null,
+                store => { if (!adsOn) ((JObject)store["/store/firstscreen/v2/home"]["rsp"]).Remove("AD"); });
             string log = StandInRun.LastError;
             Assert.Contains("OnBPIEvent: AdAgentReady", log);
             Assert.Contains("store: GET /store/firstscreen/v2/home -> 200", StoreLog);
             Assert.Equal(adsOn, log.Contains("I/AdAgent: execute {\"param_exec_type\": 0,\"param_reqs_cat\": \"Featured\""));
             Assert.Equal(adsOn, log.Contains("ImplNUI.AddItem entity=s/ads.layer@ADS_PREVIEW11"));
             Assert.Equal(adsOn, dump.Contains("AdsLauncherView name=\"s/ads\""));
+        }
+
+        // With no store to ask (no store address) the switch stays unknown: the hide asks the store again, as each check
+        // does while unknown, and no ad is asked for.
+        [Fact]
+        public void AdTileStaysHiddenWhileTheSwitchIsUnknown()
+        {
+            string dump = Run("pause\nwait 1000\nresume\nwait 2000\ndump\n", state => ((JObject)state["vconf"]).Remove("rtc/db/comss/gpmurl/store"));
+            string log = StandInRun.LastError;
+            Assert.Contains("OnBPIEvent: AdAgentReady", log);
+            string afterHide = log.Substring(log.IndexOf("OnBPIEvent: Hide"));
+            Assert.Contains("httpRequest.AdsAvailable: Invalid", afterHide);
+            Assert.Contains("UpdateAdsAvailable", afterHide);
+            Assert.DoesNotContain("I/AdAgent: execute", log);
+            Assert.DoesNotContain("name=\"s/ads\"", dump);
+        }
+
+        // A recommended app whose store id would climb out of the program's web-app folder is dropped before any folder
+        // or download is made for it; the others are kept.
+        [Fact]
+        public void RecommendedAppOutsideTheWebAppFolderIsDropped()
+        {
+            Run("wait 1000\n", null, store => ((JArray)store["/store/firstscreen/v2/accelerator/APPS"]["rsp"]["accelerator"]).Add(
+                JObject.Parse(@"{ ""appId"": ""../../escape"", ""title"": ""Escape"", ""icon_r"": ""{store}/icons/maps.png"", ""squareIcon"": ""false"" }")));
+            Assert.Contains("invalid storeId: ../../escape", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=s/apps.layer.recommend@Gm5pR7sL2v.GameHub", StandInRun.LastError);
         }
     }
 }
