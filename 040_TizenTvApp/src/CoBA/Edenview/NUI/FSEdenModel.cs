@@ -173,11 +173,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Deferred tiles were stored in tileEntityMap when added, so this lookup finds
                     // the entity unless the tile was removed in the meantime.
                     FillTile(t, tileEntityMap[t]);
+                    // The parents are told once all are filled: a group is then built with all its
+                    // tiles (the system group's composite tile makes its sub items only once).
                     notifyChangedTiles.Add(GetParent(t));
                 }
                 skipAddItem.Clear();
-                // Each parent is told once, with all its deferred tiles: the system group's view
-                // builds its sub items at its first bind only.
                 if (uiUpdateEnabled)
                     NotifyDataChanged();
                 if (updateTimer != null)
