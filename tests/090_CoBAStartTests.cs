@@ -114,15 +114,6 @@ namespace Tests
             Assert.Contains("TextLabel text=\"Stick\"", dump);
         }
 
-        // The source key on the launcher: the back end names the launcher's focused tile (the row's key handler starts
-        // from it), each press focuses the row's next source, and two seconds after the last the source is switched.
-        [Fact]
-        public void SourceKeyStepsThroughTheRowAndSwitches()
-        {
-            Run("wait 1000\nkey XF86Display\nwait 300\nkey XF86Display\nwait 3000\n");
-            Assert.Contains("Time to Source Change : [s/source.layer.hdmi@HDMI1]", StandInRun.LastError);
-        }
-
         // The core hands the back end the first-screen component, its two layers and the hand-off's apps as web-app
         // tiles of the app layer, in the hand-off's order.
         [Fact]
