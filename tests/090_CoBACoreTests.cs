@@ -130,6 +130,11 @@ namespace Tests
             SynchronizationContext.SetSynchronizationContext(context);
             FSEventManager.Initialize();
             SynchronizationContext.SetSynchronizationContext(previous);
+            // An earlier test's queue, whose drain was posted to a loop that no longer runs, would hold this test's events.
+            var queue = (Queue<System.Action>)typeof(FSEventManager).GetField("delayedQueue",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            lock (queue)
+                queue.Clear();
             var services = new ServiceManager();
             var caller = new Service();
             var widget = new Service();
