@@ -35,7 +35,7 @@ namespace Tests
             File.WriteAllText(Assist, SampleHandOff);
             try
             {
-                string output = FirstScreenRun.Run(Device, "", "dump\n");
+                string output = FirstScreenRun.Run(Device, "", "wait 1500\ndump\n");
 
                 Assert.DoesNotContain("/store/firstscreen/v2/home", FirstScreenRun.StoreLog);
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", output);

@@ -43,7 +43,7 @@ namespace Tests
         public void HotelModeStartsWithTheHotelTiles()
         {
             string output = FirstScreenRun.Run(HotelDevice(), HotelHandOff(),
-                "wait 1500\ndump\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\ndump\n");
+                "wait 3000\ndump\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\ndump\n");
             string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
             Assert.Contains("additionalDll : hotel", FirstScreenRun.Log);
