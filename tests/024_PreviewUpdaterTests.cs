@@ -54,7 +54,10 @@ namespace Tests
         {
             bool hadMarker = File.Exists(Marker);
             if (!hadMarker)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Marker));
                 File.WriteAllText(Marker, "");
+            }
             if (!keepBlacklist)
                 File.Delete(Blacklist);
             try
