@@ -8,7 +8,7 @@ namespace Tizen.StandIn
 {
     /// <summary>
     /// Runs an application's lifecycle on the main loop and reads commands, one a line:
-    /// appcontrol OPERATION [key=value ...], wait MS, vconf KEY VALUE, datacontrol DATAID get|set|add|remove KEY [VALUE], pause, resume, exit, and whatever
+    /// appcontrol OPERATION [key=value ...] [--caller=APPID], wait MS, vconf KEY VALUE, datacontrol DATAID get|set|add|remove KEY [VALUE], pause, resume, exit, and whatever
     /// the UI layer registers (key NAME, dump).
     /// </summary>
     public static class Host
@@ -59,13 +59,16 @@ namespace Tizen.StandIn
         {
             string operation = words.Length > start ? words[start] : AppControlOperations.Default;
             var data = new Dictionary<string, object>();
+            string caller = null;
             for (int i = start + 1; i < words.Length; i++)
             {
                 int eq = words[i].IndexOf('=');
-                if (eq > 0)
+                if (words[i].StartsWith("--caller="))
+                    caller = words[i].Substring(eq + 1);
+                else if (eq > 0)
                     data[words[i].Substring(0, eq)] = words[i].Substring(eq + 1);
             }
-            return new ReceivedAppControl(operation, data);
+            return new ReceivedAppControl(operation, data, caller);
         }
 
         static void ReadCommands(CoreApplication app)
