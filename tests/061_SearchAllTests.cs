@@ -244,6 +244,19 @@ namespace Tests
             Assert.DoesNotContain("I/Seal: tune", log);
         }
 
+        // The quick keys typed in the results open their popups: 12321 the search's version, 32123 the assistant's
+        // parameters (after the first is closed).
+        [Fact]
+        public void QuickKeysOpenTheVersionAndTheAssistantsParametersPopups()
+        {
+            string output = Run("wait 2500\nkey 1 2 3 2 1\nwait 500\ndump\nkey Return\nkey 3 2 1 2 3\nwait 500\ndump\nexit\n",
+                null, "enter_point=voice", "callapi=search", "keywords=weather", "data=" + VoiceResult);
+
+            string[] dumps = output.Split("Layer name=\"RootLayer\"");
+            Assert.Contains("TextLabel text=\"Search Version\"", dumps[1]);
+            Assert.Contains("TextLabel text=\"Bixby Parameters\"", dumps[2]);
+        }
+
         // With the programme rating lock on, an adult result asks for the PIN first: a wrong PIN is refused (the popup
         // stays, nothing is tuned), the PIN of db/menu/system/change_pin unlocks it and Return then tunes it.
         [Fact]

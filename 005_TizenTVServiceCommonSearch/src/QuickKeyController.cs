@@ -135,7 +135,9 @@ namespace Tizen.TV.Service.CommonSearch
                         JsonData popupParams = new JsonData();
                         popupParams["msgType"] = "search_version_popup";
                         popupParams["msgTitle"] = "Search Version";
+                        popupParams["msgContent"] = "";
                         popupParams["msgBtn1"] = SearchTextResources.TextResources.Resources.COM_SID_OK;
+                        popupParams["msgBtn2"] = "";
                         PopupManager.Instance.CreatePopup(popupParams);
                         break;
                     }
@@ -144,7 +146,9 @@ namespace Tizen.TV.Service.CommonSearch
                         JsonData popupParams = new JsonData();
                         popupParams["msgType"] = "bix_params_popup";
                         popupParams["msgTitle"] = "Bixby Parameters";
+                        popupParams["msgContent"] = "";
                         popupParams["msgBtn1"] = SearchTextResources.TextResources.Resources.COM_SID_OK;
+                        popupParams["msgBtn2"] = "";
                         PopupManager.Instance.CreatePopup(popupParams);
                         break;
                     }
