@@ -241,6 +241,7 @@ namespace Tests
             string reminder = log.Substring(log.IndexOf("I/Seal: reminder Notification.remindMe ")).Split('\n')[0];
             Assert.Contains("\\\"title\\\":\\\"Wild Rivers\\\"", reminder);
             Assert.Contains("\\\"tuneActionData\\\":{\\\"tuneType\\\":\\\"RF\\\",\\\"id\\\":\\\"1002\\\"", reminder);
+            Assert.Contains("\\\"language\\\":\\\"en_US\\\",", reminder);
             Assert.DoesNotContain("I/Seal: tune", log);
         }
 

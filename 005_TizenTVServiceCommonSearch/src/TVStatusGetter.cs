@@ -168,7 +168,7 @@ namespace Tizen.TV.Service.CommonSearch
             int index = menuLanguage.IndexOf('.');
             if (index != -1)
             {
-                language = menuLanguage.Substring(0, menuLanguage.Length - index);
+                language = menuLanguage.Substring(0, index);
             }
             return language;
         }
