@@ -20,14 +20,16 @@ namespace Tests
             try
             {
                 var framework = Task.Run(() => StandInRun.Run(Framework,
-                    "appcontrol " + Default + " provider=" + Path.Combine(StandInRun.RepoRoot, Client) + "\nwait 8000\nexit\n", fwDevice));
+                    "appcontrol " + Default + " provider=" + Path.Combine(StandInRun.RepoRoot, Client) + "\nwait 18000\nexit\n", fwDevice));
                 Task.Delay(1500).Wait();
 
-                string output = StandInRun.Run(Client, "wait 4000\nexit\n", clientDevice, Default, "provider=sample.photos", "query=SELECT title, date FROM photos");
+                // A second query after 12 s: the client outlives the logger's watchdog (its first report at 10 s).
+                string output = StandInRun.Run(Client, "wait 12000\nappcontrol " + Default + " provider=sample.photos query=SELECT\nwait 3000\nexit\n",
+                    clientDevice, Default, "provider=sample.photos", "query=SELECT title, date FROM photos");
                 framework.Wait();
 
                 Assert.Contains("providers sample.photos=Photos", output);
-                Assert.Contains("done Query True title=Harbour at dawn|Lighthouse date=2026-11-02|2026-11-09", output);
+                Assert.Equal(2, output.Split("done Query True title=Harbour at dawn|Lighthouse date=2026-11-02|2026-11-09").Length - 1);
                 Assert.Contains("registered sample.photos (Photos)", StandInRun.LastError);
                 Assert.Contains(": Query ", StandInRun.LastError);
             }

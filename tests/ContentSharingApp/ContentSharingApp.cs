@@ -66,6 +66,8 @@ namespace Tests.ContentSharingApp
         protected override void OnCreate()
         {
             base.OnCreate();
+            // First, as CoBA's start does: the logger's watchdog posts to the event manager's main loop.
+            Tizen.TV.Service.CoBA.Common.FSEventManager.Initialize();
             Tizen.TV.Service.CoBA.Common.FSLogger.Initialize("test.content.client", "ContentSharing");
             Tizen.TV.Service.CoBA.Common.FSParallelThread.Initialize(2);
         }
@@ -100,7 +102,7 @@ namespace Tests.ContentSharingApp
         public void OnRequestDone(RequestDoneEventArgs e)
         {
             Console.WriteLine("done " + e.EventType + " " + e.Result + " " +
-                string.Join(" ", e.ContentInfoKeyList.Select(k => k + "=" + string.Join("|", e.ContentInfoList[k]))));
+                string.Join(" ", (e.ContentInfoKeyList ?? new List<string>()).Select(k => k + "=" + string.Join("|", e.ContentInfoList[k]))));
         }
 
         static void Main(string[] args) => new App().Run(args);
