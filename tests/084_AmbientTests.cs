@@ -21,6 +21,15 @@ namespace Tests
             Assert.True(log.IndexOf("Status=AppLaunched") < log.IndexOf("Event=FirstRenderingFinish"));
         }
 
+        // A launch naming a track plays it (PlayAudio, the music helper's player) and tells the ambient app so.
+        [Fact]
+        public void LaunchNamingATrackPlaysItAndTellsTheAmbientApp()
+        {
+            string log = RunThenHost(Launch, "BackgroundImage=/opt/usr/ambient/bg.jpg", "MusicFeasibility=true", "BackgroundMusic=media/USBDriveA1/Music/tune.mp3");
+
+            Assert.Contains(Content + ": Event=MusicPlay", log);
+        }
+
         [Fact]
         public void StandAloneContentAppSendsNothing()
         {
@@ -29,8 +38,8 @@ namespace Tests
             Assert.DoesNotContain(Content + ":", log);
         }
 
-        // Runs the content app with the launch request, then the ambient host stand-in, which logs what reached its
-        // port; returns the host's log. The ports the runs made are removed.
+        // Runs the content app with the launch request (a second for a track's player to start), then the ambient host
+        // stand-in, which logs what reached its port; returns the host's log. The ports the runs made are removed.
         static string RunThenHost(params string[] launch)
         {
             string ports = Path.Combine(Path.GetTempPath(), "tv-standin-ports"), device = Path.GetTempFileName();
@@ -38,7 +47,7 @@ namespace Tests
             try
             {
                 File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"" + Content + "\""));
-                Assert.Contains("font E_WHITE_FONT", StandInRun.Run(ContentApp, "exit\n", device, launch));
+                Assert.Contains("font E_WHITE_FONT", StandInRun.Run(ContentApp, "wait 1000\nexit\n", device, launch));
                 File.WriteAllText(device, state.Replace("\"self\": \"org.tizen.standin\"", "\"self\": \"org.tizen.ambientapp\""));
                 StandInRun.Run(AmbientHost, "wait 500\nexit\n", device);
                 return StandInRun.LastError;

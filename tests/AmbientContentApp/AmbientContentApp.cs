@@ -8,7 +8,7 @@ namespace Tests.AmbientContentApp
 {
     /// <summary>
     /// An ambient content app: on its launch request it shows the BackgroundImage, prints its font colour, then tells
-    /// the ambient host that its first rendering finished and that it needs a download.
+    /// the ambient host that its first rendering finished and that it needs a download; a BackgroundMusic track is played.
     /// </summary>
     class App : NUIContentAppBase
     {
@@ -20,6 +20,8 @@ namespace Tests.AmbientContentApp
             Console.WriteLine("font " + GetFontColor());
             NotiFirstRenderFinished();
             NotiDownloadState(EDownloadType.E_MESSAGE_NEED_DOWNLOAD);
+            if (e.ReceivedAppControl.ExtraData.TryGet("BackgroundMusic", out string track))
+                PlayAudio(track, true);
         }
 
         static void Main(string[] args) => new App().Run(args);
