@@ -5,8 +5,9 @@
    state: the vconf keys (libvconf.so.0 beside this library), device.json's "apps", "webApps" and "network", and its
    "seal" section, whose member "Module.func" is the answer of a function that only reads the device's state; a module
    not in modules[] is answered "Not Support Module Name", as the device's service answers one it does not serve.
-   Launches and tunes are logged to standard error. The search helper's and REST requests go over HTTP (http:// only)
-   to the URL they carry; a search URL that is not absolute is taken from device.json's "searchServer". */
+   Launches and tunes are logged to standard error; a launch succeeds when device.json's "apps" lists the app. The
+   search helper's and REST requests go over HTTP (http:// only) to the URL they carry; a search URL that is not
+   absolute is taken from device.json's "searchServer". */
 #include "devicejson.h"
 #include <netdb.h>
 #include <pthread.h>
@@ -1108,6 +1109,23 @@ static const char *modules[] = {"AVInfo", "AdAgent", "Aul", "AvocApi", "Csf", "D
                                 "SearchHelper", "Tune", "TuneHelper", "TuneHelperV2", "Tvs", "UBHelper", "Util", "Vconf",
                                 "Was"};
 
+/* Whether device.json's "apps" lists the app id. */
+static int app_listed(const char *id)
+{
+    char *apps = dj_raw("apps");
+    int found = 0;
+    for (const char *p = apps; !found && *id && p && (p = strstr(p, "\"id\"")); p += 4) {
+        const char *v = dj_ws(p + 4);
+        char *s = NULL;
+        if (*v == ':' && *(v = dj_ws(v + 1)) == '"')
+            dj_string(v, &s);
+        found = s && !strcmp(s, id);
+        free(s);
+    }
+    free(apps);
+    return found;
+}
+
 /* The answer (JSON text, malloc'd) of module.func with params; NULL answers null. */
 static char *handle(const char *module, const char *func, const char *params)
 {
@@ -1146,8 +1164,12 @@ static char *handle(const char *module, const char *func, const char *params)
     }
     if (IS("Aul", "launchApp") || IS("Aul", "launchAppEx") || IS("Was", "launchApp") || IS("Was", "forceLaunchApp") ||
         IS("LaunchHelper", "launchApp")) {
+        /* Launched when device.json's "apps" lists it, as the app manager launches. */
+        char *id = member_or(params, "appId", "");
+        int listed = app_listed(id);
         log_line("launch", module, func, params);
-        ANSWER_BOOL(1);
+        free(id);
+        ANSWER_BOOL(listed);
     }
     if (IS("Aul", "terminateApp")) {
         log_line("terminate", module, func, params);
@@ -1217,23 +1239,15 @@ static char *handle(const char *module, const char *func, const char *params)
     if (IS("Was", "getAppInfo")) {
         /* A web app of "webApps", or an app of "apps": installed (installState "3"). */
         char *id = member_or(params, "appId", ""), *all = dj_raw("webApps"), *app = all ? dj_member_raw(all, id) : NULL;
-        char *apps = dj_raw("apps");
-        for (const char *p = apps; !app && *id && p && (p = strstr(p, "\"id\"")); p += 4) {
-            const char *v = dj_ws(p + 4);
-            char *s = NULL;
-            if (*v == ':' && *(v = dj_ws(v + 1)) == '"')
-                dj_string(v, &s);
-            if (s && !strcmp(s, id))
-                app = strdup("{}");
-            free(s);
-        }
+        if (!app && app_listed(id))
+            app = strdup("{}");
         if (app) {
             const char *rest = dj_ws(dj_ws(app) + 1);
             put(&b, "{\"appId\":");
             put_str(&b, id);
             put(&b, ",\"installState\":\"3\"%s%s", *rest == '}' ? "" : ",", rest);
         }
-        free(id), free(all), free(app), free(apps);
+        free(id), free(all), free(app);
         if (!b.s)
             return NULL;
         struct buf q = {0};
