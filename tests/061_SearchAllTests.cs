@@ -12,8 +12,15 @@ namespace Tests
         const string SearchAll = "061_TizenTVServiceSearchAll/out/com.quavilor.tv.searchall/bin/Tizen.Tv.Service.SearchAll.dll";
         const string Launch = "http://tizen.org/appcontrol/operation/default";
 
+        // Without a device state of its own, the search asks the search server over the test catalogue.
         static string Run(string commands, string deviceJson = null, params string[] extra)
         {
+            if (deviceJson == null)
+            {
+                string output = null;
+                WithServer(Catalogue, device => output = Run(commands, device, extra));
+                return output;
+            }
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.searchall";
             try
             {
@@ -29,7 +36,7 @@ namespace Tests
         }
 
         // Runs the search server on a free port over the catalogue given; the device points the search at it.
-        static void WithServer(string catalogue, Action<string> run)
+        static void WithServer(string catalogue, Action<string> run, Action<JsonNode> edit = null)
         {
             string data = Path.GetTempFileName(), device = Path.GetTempFileName();
             File.WriteAllText(data, catalogue);
@@ -45,6 +52,7 @@ namespace Tests
                     Assert.StartsWith("listening on ", line);
                     var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
                     state["searchServer"] = line.Substring("listening on ".Length);
+                    edit?.Invoke(state);
                     File.WriteAllText(device, state.ToJsonString());
                     run(device);
                 }
@@ -87,6 +95,31 @@ namespace Tests
                 Assert.Contains("No search results found.", output);
                 Assert.DoesNotContain("Quiz Master", output);
             });
+        }
+
+        // A search server that does not answer (nothing listens on its port) shows the server error popup with its status.
+        [Fact]
+        public void UnansweredServerShowsTheServerErrorPopup()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string device = Path.GetTempFileName();
+            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["searchServer"] = "http://localhost:" + port;
+            File.WriteAllText(device, state.ToJsonString());
+            try
+            {
+                string output = Run("wait 1500\ntype quiz\nwait 1500\nkey Select\nwait 2000\ndump\nexit\n", device, "enter_point=firstscreen");
+
+                Assert.Contains("Popup name=\"msgPopup\"", output);
+                Assert.Contains("text=\"Unable to connect to the server (0). Check the network.\"", output);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
         }
 
         // A searched keyword is kept (the app's local storage) and offered to the keyboard on the next start; the Smart
@@ -198,36 +231,35 @@ namespace Tests
         [Fact]
         public void OpenedResultShowsInTheRunningFirstScreensRecentSearches()
         {
-            string ports = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N")), device = Path.GetTempFileName();
-            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
-            state["vconf"]["db/first_screen/type"] = "com.quavilor.tv.csfs";
-            File.WriteAllText(device, state.ToJsonString());
-            StandInRun.Environment["TV_MESSAGE_PORTS"] = ports;
-            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
-            try
+            string ports = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N"));
+            WithServer(Catalogue, device =>
             {
-                string output = FirstScreenRun.Run(CompSourceTests.DeviceState(
-                    @", { ""id"": ""com.quavilor.tv.searchall"", ""package"": ""com.quavilor.tv.searchall"", ""label"": ""Search"" }", ""),
-                    CompSourceTests.HandOff, "", () =>
-                    {
-                        for (int i = 0; i < 600 && !File.Exists(Path.Combine(ports, "com.quavilor.tv.csfs/firstscreenPort.untrusted/listening")); i++)
-                            System.Threading.Thread.Sleep(100);
-                        Run("wait 2500\nkey Return\nwait 1500\nexit\n", device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
-                        return CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 300\nkey Up\nwait 500\ndump\nkey Return\nwait 500\n";
-                    });
+                StandInRun.Environment["TV_MESSAGE_PORTS"] = ports;
+                StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
+                try
+                {
+                    string output = FirstScreenRun.Run(CompSourceTests.DeviceState(
+                        @", { ""id"": ""com.quavilor.tv.searchall"", ""package"": ""com.quavilor.tv.searchall"", ""label"": ""Search"" }", ""),
+                        CompSourceTests.HandOff, "", () =>
+                        {
+                            for (int i = 0; i < 600 && !File.Exists(Path.Combine(ports, "com.quavilor.tv.csfs/firstscreenPort.untrusted/listening")); i++)
+                                System.Threading.Thread.Sleep(100);
+                            Run("wait 2500\nkey Return\nwait 1500\nexit\n", device, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+                            return CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 300\nkey Up\nwait 500\ndump\nkey Return\nwait 500\n";
+                        });
 
-                Assert.Contains("TextLabel text=\"Recent Searches\"", output);
-                Assert.Contains("FSTextLabel text=\"Wild Rivers\"", output);
-                Assert.Matches("launch app=com.quavilor.tv.searchall .*keywords=rivers .*enter_point=firstscreen_recent", StandInRun.LastError);
-            }
-            finally
-            {
-                StandInRun.Environment.Remove("TV_MESSAGE_PORTS");
-                StandInRun.Environment.Remove("TV_APP_ID");
-                File.Delete(device);
-                if (Directory.Exists(ports))
-                    Directory.Delete(ports, true);
-            }
+                    Assert.Contains("TextLabel text=\"Recent Searches\"", output);
+                    Assert.Contains("FSTextLabel text=\"Wild Rivers\"", output);
+                    Assert.Matches("launch app=com.quavilor.tv.searchall .*keywords=rivers .*enter_point=firstscreen_recent", StandInRun.LastError);
+                }
+                finally
+                {
+                    StandInRun.Environment.Remove("TV_MESSAGE_PORTS");
+                    StandInRun.Environment.Remove("TV_APP_ID");
+                    if (Directory.Exists(ports))
+                        Directory.Delete(ports, true);
+                }
+            }, state => state["vconf"]["db/first_screen/type"] = "com.quavilor.tv.csfs");
         }
 
         // A programme that has not started is not tuned: its reminder goes to the Seal service's notification module,
@@ -263,12 +295,7 @@ namespace Tests
         [Fact]
         public void RatingLockAsksForThePinBeforeAnAdultResultOpens()
         {
-            string device = Path.GetTempFileName();
-            var state = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
-            state["vconf"]["db/menu/broadcasting/program-rating-lock"] = true;
-            state["vconf"]["db/menu/system/change_pin"] = "1234";
-            File.WriteAllText(device, state.ToJsonString());
-            try
+            WithServer(Catalogue, device =>
             {
                 string output = Run("wait 2500\nkey Return\nwait 1000\nkey 1\nkey 2\nkey 3\nkey 5\nwait 1000\ndump\n" +
                     "key 1\nkey 2\nkey 3\nkey 4\nwait 1500\ndump\nkey Return\nwait 1500\nexit\n",
@@ -282,11 +309,11 @@ namespace Tests
                 int unlocked = log.IndexOf("AreInputtedPinsCorrect: True");
                 Assert.True(unlocked > 0);
                 Assert.True(log.IndexOf("I/Seal: tune Tvs.setService {\"serviceId\":\"1002\"}") > unlocked);
-            }
-            finally
+            }, state =>
             {
-                File.Delete(device);
-            }
+                state["vconf"]["db/menu/broadcasting/program-rating-lock"] = true;
+                state["vconf"]["db/menu/system/change_pin"] = "1234";
+            });
         }
 
         // A category's row holds the first page (20) of its results; the focus entering the row asks the server once for

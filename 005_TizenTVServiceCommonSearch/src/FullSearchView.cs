@@ -505,6 +505,7 @@ namespace Tizen.TV.Service.CommonSearch
             tmp["0"] = errMsg;
             popupContent["msgContent"] = FunctionProvider.Instance.TransferMultiLanguage(TextResources.Resources.TV_SID_IOTTHINGS_MIX_UNABLE_CONNECT_QUAVILOR_SERVER_CHECK, tmp);
             popupContent["msgBtn1"] = TextResources.Resources.COM_SID_OK;
+            popupContent["msgBtn2"] = "";
 
             PopupManager.Instance.CreatePopup(popupContent);
         }

@@ -80,7 +80,8 @@ namespace Tizen.TV.Service.CommonSearch
                     ["msgType"] = "app_sync_not_completed",
                     ["msgTitle"] = TextResources.Resources.COM_SID_INFORMATION_M_INFO,
                     ["msgContent"] = TextResources.Resources.COM_TV_SID_SMART_HUB_UPDATED_TRY_AGAIN_LATER_KR_SMARTHUB,
-                    ["msgBtn1"] = TextResources.Resources.COM_SID_OK
+                    ["msgBtn1"] = TextResources.Resources.COM_SID_OK,
+                    ["msgBtn2"] = ""
                 };
 
                 PopupManager.Instance.CreatePopup(data);
@@ -295,7 +296,7 @@ namespace Tizen.TV.Service.CommonSearch
                 curText = multiText.Replace("{0}", data["0"].ToString());
             }
 
-            if (data["1"] != null)
+            if (data.GetValue("1") != null)
             {
                 curText = curText.Replace("{1}", data["1"].ToString());
                 SearchLogger.Log("data[1] = " + curText);
