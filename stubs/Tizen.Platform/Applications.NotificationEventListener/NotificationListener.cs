@@ -98,7 +98,8 @@ namespace Tizen.Applications.NotificationEventListener
         public bool IsOngoing { get; }
         public bool IsVisible { get; }
         public DateTime TimeStamp { get; }
-        public ProgressArgs Progress { get; private set; } = new ProgressArgs();
+        /// <summary>The progress of the notification; null when it was posted without one.</summary>
+        public ProgressArgs Progress { get; private set; }
 
         public T GetStyle<T>() where T : StyleArgs => styles.OfType<T>().FirstOrDefault();
 
