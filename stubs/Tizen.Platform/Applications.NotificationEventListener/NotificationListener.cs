@@ -220,7 +220,9 @@ namespace Tizen.Applications.NotificationEventListener
         {
             if (string.IsNullOrEmpty(appId) || uniqueNumber <= 0)
                 throw new ArgumentException("Invalid parameter entered");
-            NotificationStore.Delete(uniqueNumber);
+            // Only the app's own notification of that number goes; else the service answers that no such id exists.
+            if (NotificationStore.Get(uniqueNumber)?.AppID != appId || !NotificationStore.Delete(uniqueNumber))
+                throw new InvalidOperationException("Not exist id");
             Log.Info("NotificationListener", $"delete id={uniqueNumber} app={appId}");
         }
 
