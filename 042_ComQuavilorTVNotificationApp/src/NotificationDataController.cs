@@ -214,16 +214,12 @@ namespace Com.Quavilor.TV.NotificationApp
             SendAppControlByEventType(info, eventType);
             try
             {
-                // The event is sent through the listener manager here and again through
-                // SendEvent(int, UserEventType) below, so the same event goes out twice.
                 NotificationListenerManager.SendEvent(info.UniqueId, eventType);
             }
             catch (Exception e)
             {
                 NotiLogger.Warn("SendEvent Failed " + e.Message);
             }
-
-            SendEvent(info.UniqueId, eventType);
         }
 
         /// <summary>

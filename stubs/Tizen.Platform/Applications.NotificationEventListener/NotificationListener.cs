@@ -1,8 +1,8 @@
 // Stands in for the TV platform: Tizen.Applications.NotificationEventListener, the listener's side of the notification
 // service. It reads the notifications the programs of this machine posted (see StandIn/NotificationStore.cs); while a
 // handler is registered it looks at them every 100 ms and raises Added, Updated and Deleted on the main loop. An event
-// sent to a notification is logged (I/NotificationListener: …); a button's event launches the button's app control,
-// as the service does.
+// sent to a notification goes to its poster, and is logged (I/NotificationListener: …); launching a button's app
+// control is the viewer's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -233,19 +233,12 @@ namespace Tizen.Applications.NotificationEventListener
             Log.Info("NotificationListener", "delete all");
         }
 
-        /// <summary>An event from the user to the notification; a button's event launches that button's app control.</summary>
+        /// <summary>An event from the user to the notification, for its poster: logged; it launches nothing.</summary>
         public static void SendEvent(int uniqueNumber, UserEventType eventType)
         {
-            var stored = NotificationStore.Get(uniqueNumber);
-            if (stored == null)
+            if (NotificationStore.Get(uniqueNumber) == null)
                 throw new ArgumentException("Invalid parameter entered");
             Log.Info("NotificationListener", $"event id={uniqueNumber} {eventType}");
-            if (eventType >= UserEventType.Button1 && eventType <= UserEventType.Button10)
-            {
-                var button = stored.Buttons.FirstOrDefault(b => b.Index == (int)eventType);
-                if (button?.Action != null)
-                    AppControl.SendLaunchRequest(button.Action.ToAppControl());
-            }
         }
     }
 }
