@@ -47,6 +47,17 @@ namespace Tests
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
         }
 
+        /// <summary>The request of the app's one launch of the service (what follows "uri= " on its launch line).</summary>
+        static string LaunchOfTheService(string log) =>
+            Assert.Single(log.Split('\n'), l => l.Contains("launch app=com.quavilor.tv.notification-serviceapp")).Split(" uri= ")[1];
+
+        /// <summary>Gives the service the request the app launched it with, as the platform delivers a launch.</summary>
+        static void DeliverToTheService(string request)
+        {
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
+            StandInRun.Run(Service, Request + "__OSP_LAUNCH_TYPE__=datacontrol\n" + Request + request + "\nexit\n");
+        }
+
         [Fact]
         public void ShowsTheBannerOfANotificationTheServicePosted()
         {
@@ -113,9 +124,48 @@ namespace Tests
             // The focus starts on the list's first item, its OK button: Return clicks that button.
             string dump = StandInRun.Run(App, Request + "view=center\nwait 800\nkey Return\nwait 800\ndump\nexit\n");
 
+            Assert.Single(StandInRun.LastError.Split('\n'), l => l.Contains("launch app="));
             Assert.Contains("launch app=org.tizen.alert-syspopup", StandInRun.LastError);
             Assert.Contains("text=\"There are no notifications.\"", dump);
             Assert.Empty(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+        }
+
+        [Fact]
+        public void APlainNotificationsTuneButtonLaunchesTheServiceOnceAndItsRequestTunes()
+        {
+            // An own push message without images or progress, its one button a tune action.
+            const string message = "{\"x.com.quavilor.data\":{\"x.com.quavilor.tv.message_type\":\"notification\",\"x.com.quavilor.tv.notification\":{" +
+                "\"service_info\":{\"service_id\":\"com.quavilor.vd.notification.search\"},\"message_id\":\"match_1\"," +
+                "\"title\":\"Match\",\"message\":\"Kick-off\",\"buttons\":[{\"text_sid\":\"COM_SID_OK\",\"action\":{" +
+                "\"action_type\":\"tune\",\"tune_info\":{\"tune_type\":\"antenna\",\"tune_sourceid\":1002}}}]}}}";
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
+            StandInRun.Run(Service, "wait 300\n" + Request + "test=17\n" + Request + "ocf_noti=" + message + "\nexit\n");
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
+
+            string dump = StandInRun.Run(App, Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n");
+            Assert.Contains("text=\"Match\"", dump);
+            Assert.DoesNotContain("ProgressBar", dump);
+            Assert.Contains("BanerViewType : Basic", StandInRun.LastError);
+            string request = LaunchOfTheService(StandInRun.LastError);
+            Assert.Single(StandInRun.LastError.Split('\n'), l => l.Contains("launch app="));
+
+            DeliverToTheService(request);
+            Assert.Contains("I/Seal: tune TuneHelper.setAntennaUsingPrgSrcId", StandInRun.LastError);
+            Assert.Contains("\"programSourceId\":\"1002\"", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void TurningAServiceOffInTheSettingsReachesTheService()
+        {
+            PostTestNotification();
+
+            // Back closes the settings; the change goes to the service, whose data-control provider tells it on.
+            StandInRun.Run(App, Request + "view=setting\nwait 800\nkey Return\nwait 300\nkey XF86Back\nwait 800\nexit\n");
+            string request = LaunchOfTheService(StandInRun.LastError);
+            Assert.Equal("update_onoff_option=1 changed_service0=com.quavilor.vd.notification.search", request);
+
+            DeliverToTheService(request);
+            Assert.Contains("data change com.quavilor.vd.notification.search MapRemove service_onoff_option=false", StandInRun.LastError);
         }
 
         [Fact]
@@ -126,6 +176,11 @@ namespace Tests
             // Without the package after the comma the alarm is only logged; with it the notification goes.
             StandInRun.Run(App, Request + "expired_notification=1\nwait 300\nexit\n");
             Assert.Contains("Failed to parse expiredInfo", StandInRun.LastError);
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
+
+            // Another package's notification of that number: there is none, the service's stays.
+            StandInRun.Run(App, Request + "expired_notification=1,org.other.pkg\nwait 300\nexit\n");
+            Assert.Contains("Failed to Delete a notification (1 org.other.pkg)", StandInRun.LastError);
             Assert.Single(Directory.GetFiles(Path.Combine(root, "notifications"), "*.json"));
 
             StandInRun.Run(App, Request + "expired_notification=1,com.quavilor.tv.notification-serviceapp\nwait 300\nexit\n");
