@@ -51,11 +51,27 @@ namespace Tests
         static string LaunchOfTheService(string log) =>
             Assert.Single(log.Split('\n'), l => l.Contains("launch app=com.quavilor.tv.notification-serviceapp")).Split(" uri= ")[1];
 
-        /// <summary>Gives the service the request the app launched it with, as the platform delivers a launch.</summary>
-        static void DeliverToTheService(string request)
+        /// <summary>Runs the service (its data-control provider started, then the commands given), and, while it runs, the
+        /// app with its commands; returns the app's dump and log, the service's log is StandInRun.LastError.</summary>
+        static string WithTheServiceRunning(string serviceCommands, string appCommands, out string appLog)
         {
+            string dump = null, log = null, mark = Path.Combine(Path.GetTempPath(), "tv-standin-ports/com.quavilor.tv.notification-serviceapp/standin.launch.untrusted/listening");
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
-            StandInRun.Run(Service, Request + "__OSP_LAUNCH_TYPE__=datacontrol\n" + Request + request + "\nexit\n");
+            StandInRun.Run(Service, new Func<string>[]
+            {
+                () => Request + "__OSP_LAUNCH_TYPE__=datacontrol\n" + serviceCommands,
+                () =>
+                {
+                    for (int i = 0; i < 600 && !File.Exists(mark); i++)
+                        System.Threading.Thread.Sleep(100);
+                    StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
+                    dump = StandInRun.Run(App, appCommands);
+                    log = StandInRun.LastError;
+                    return "wait 1500\nexit\n";
+                },
+            }, null, new string[0]);
+            appLog = log;
+            return dump;
         }
 
         [Fact]
@@ -138,18 +154,13 @@ namespace Tests
                 "\"service_info\":{\"service_id\":\"com.quavilor.vd.notification.search\"},\"message_id\":\"match_1\"," +
                 "\"title\":\"Match\",\"message\":\"Kick-off\",\"buttons\":[{\"text_sid\":\"COM_SID_OK\",\"action\":{" +
                 "\"action_type\":\"tune\",\"tune_info\":{\"tune_type\":\"antenna\",\"tune_sourceid\":1002}}}]}}}";
-            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
-            StandInRun.Run(Service, "wait 300\n" + Request + "test=17\n" + Request + "ocf_noti=" + message + "\nexit\n");
-            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
-
-            string dump = StandInRun.Run(App, Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n");
+            string dump = WithTheServiceRunning("wait 300\n" + Request + "test=17\n" + Request + "ocf_noti=" + message + "\nwait 300\n",
+                Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n", out string appLog);
             Assert.Contains("text=\"Match\"", dump);
+            Assert.Contains("BanerViewType : Basic", appLog);
             Assert.DoesNotContain("ProgressBar", dump);
-            Assert.Contains("BanerViewType : Basic", StandInRun.LastError);
-            string request = LaunchOfTheService(StandInRun.LastError);
-            Assert.Single(StandInRun.LastError.Split('\n'), l => l.Contains("launch app="));
-
-            DeliverToTheService(request);
+            LaunchOfTheService(appLog);
+            Assert.Single(appLog.Split('\n'), l => l.Contains("launch app="));
             Assert.Contains("I/Seal: tune TuneHelper.setAntennaUsingPrgSrcId", StandInRun.LastError);
             Assert.Contains("\"programSourceId\":\"1002\"", StandInRun.LastError);
         }
@@ -159,12 +170,9 @@ namespace Tests
         {
             PostTestNotification();
 
-            // Back closes the settings; the change goes to the service, whose data-control provider tells it on.
-            StandInRun.Run(App, Request + "view=setting\nwait 800\nkey Return\nwait 300\nkey XF86Back\nwait 800\nexit\n");
-            string request = LaunchOfTheService(StandInRun.LastError);
-            Assert.Equal("update_onoff_option=1 changed_service0=com.quavilor.vd.notification.search", request);
-
-            DeliverToTheService(request);
+            // Back closes the settings; the change is launched to the running service, whose data-control provider tells it on.
+            WithTheServiceRunning("wait 300\n", Request + "view=setting\nwait 800\nkey Return\nwait 300\nkey XF86Back\nwait 800\nexit\n", out string appLog);
+            Assert.Equal("update_onoff_option=1 changed_service0=com.quavilor.vd.notification.search", LaunchOfTheService(appLog));
             Assert.Contains("data change com.quavilor.vd.notification.search MapRemove service_onoff_option=false", StandInRun.LastError);
         }
 

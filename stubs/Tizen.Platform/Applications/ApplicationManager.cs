@@ -123,7 +123,8 @@ namespace Tizen.Applications
                 return running.Contains(applicationId);
         }
 
-        /// <summary>The stand-in's launch: logs the request to standard error and marks the app running.</summary>
+        /// <summary>The stand-in's launch: logs the request to standard error and marks the app running; a program of
+        /// the app that runs on this machine gets the request (Host/Launches.cs).</summary>
         internal static void Launch(AppControl request)
         {
             string appId = request.ApplicationId;
@@ -136,6 +137,7 @@ namespace Tizen.Applications
                 lock (running)
                     if (!running.Contains(appId))
                         running.Add(appId);
+                Launches.Send(request);
             }
         }
 

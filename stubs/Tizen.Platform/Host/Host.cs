@@ -24,6 +24,7 @@ namespace Tizen.StandIn
                 try
                 {
                     app.HostCreate();
+                    Launches.Listen(app);
                     if (app.IsUIApp)
                         app.HostResume();
                     if (args != null && args.Length > 0)
@@ -185,6 +186,7 @@ namespace Tizen.StandIn
         static void Exit(CoreApplication app)
         {
             app.HostTerminate();
+            Launches.Stop();
             Console.Out.Flush();
             MainLoop.Quit();
         }
