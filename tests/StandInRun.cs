@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Tests
 {
@@ -44,20 +47,50 @@ namespace Tests
                 start.Environment[variable.Key] = variable.Value;
             using (var process = Process.Start(start))
             {
-                var error = process.StandardError.ReadToEndAsync();
-                var dumps = process.StandardOutput.ReadToEndAsync();
-                foreach (var part in parts)
+                var log = new StringBuilder();
+                var previous = running;
+                running = log;
+                var error = Task.Run(() =>
                 {
-                    process.StandardInput.Write(part());
-                    process.StandardInput.Flush();
+                    var buffer = new char[8192];
+                    for (int n; (n = process.StandardError.Read(buffer, 0, buffer.Length)) > 0;)
+                        lock (log)
+                            log.Append(buffer, 0, n);
+                });
+                var dumps = process.StandardOutput.ReadToEndAsync();
+                try
+                {
+                    foreach (var part in parts)
+                    {
+                        process.StandardInput.Write(part());
+                        process.StandardInput.Flush();
+                    }
+                }
+                finally
+                {
+                    running = previous;
                 }
                 process.StandardInput.Close();
                 string output = dumps.Result;
                 if (!process.WaitForExit(120000))
                     process.Kill();
-                LastError = error.Result;
+                error.Wait();
+                LastError = log.ToString();
                 return output;
             }
+        }
+
+        static StringBuilder running;
+
+        /// <summary>In a part of Run: waits until the running program's log holds text (at most timeoutMs); true once it does.</summary>
+        public static bool WaitForLog(string text, int timeoutMs = 60000)
+        {
+            var log = running;
+            for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < timeoutMs; Thread.Sleep(100))
+                lock (log)
+                    if (log.ToString().Contains(text))
+                        return true;
+            return false;
         }
 
         /// <summary>Environment variables the runs get beside those above (a test sets and clears them).</summary>
