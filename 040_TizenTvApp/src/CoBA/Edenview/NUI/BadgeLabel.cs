@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public BadgeLabel(string background, string digitTemplate)
         {
-            SetImage(background);
+            SetImage(background, null);
             this.digitTemplate = digitTemplate;
         }
 
