@@ -45,11 +45,11 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             string confirm = ResourceInternet.Text(ResourceInternet.TextType.PopupClearAll);
             List<Button> buttons = new List<Button>
             {
-                new Button(cancel_text, OnConfirmButtonSelected),
-                new Button(confirm, null)
+                new Button(confirm, OnConfirmButtonSelected),
+                new Button(cancel_text, null)
             };
 
-            string title = ResourceInternet.Text(ResourceInternet.TextType.Cancel);
+            string title = ResourceInternet.Text(ResourceInternet.TextType.PopupClearAll);
             string change_context = ResourceInternet.Text(ResourceInternet.TextType.ClearAllMessage);
             MessageBox msgBox = new MessageBox(title, change_context, buttons);
             msgBox.Show();
