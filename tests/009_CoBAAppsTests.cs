@@ -105,6 +105,47 @@ namespace Tests
             Assert.Contains("launch app=org.tizen.browser operation= uri=https://recipes.example.org/ BookmarkLaunch=true", StandInRun.LastError);
         }
 
+        // The browser's recent sites (their snapshots readable images) carry Remove and Clear All with the plug-in's texts,
+        // found where it looks; Clear All asks first, under its own title, and its confirm button clears the list.
+        [Fact]
+        public void BrowserRecentClearAllAsksAndClears()
+        {
+            string snapshot = Path.Combine(StandInRun.RepoRoot, "stubs/StoreServer/icons/maps.png");
+            string dump = Run(Right(8) + "wait 1500\nkey Up\nwait 1000\nkey Up\nwait 1000\nkey Up\nwait 300\nkey Return\nwait 1000\ndump\n"
+                + "key Left\nwait 300\nkey Return\nwait 1500\n", state => state["vconf"]["db/browser_service/browser_recent"] =
+                ((string)state["vconf"]["db/browser_service/browser_recent"]).Replace("\"snapshot_data\":\"\"", "\"snapshot_data\":\"" + snapshot + "\""));
+            string log = StandInRun.LastError;
+            Assert.Contains("TextLabel text=\"Remove\"", dump);
+            Assert.Matches("Popup [^\n]*visible=true \\*\n(.*\n){2}\\s*TextLabel text=\"Clear All\"", dump);
+            Assert.Contains("RemoveAllData", log);
+            Assert.Contains("ImplNUI.RemoveItem ID=org.tizen.browser.layer.recent@1", log);
+            Assert.DoesNotContain("TextResourceInternet.resources.dll'", log);
+        }
+
+        // A recent app (its icon from the web-app service) carries Delete All and Remove; Remove asks first and its confirm
+        // takes the app from the recent row.
+        [Fact]
+        public void AppsRecentRemoveAsksAndRemoves()
+        {
+            string icons = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "icons-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.Copy(Path.Combine(StandInRun.RepoRoot, "stubs/StoreServer/icons/weather.png"), Path.Combine(icons, "250x250.png"));
+            try
+            {
+                string dump = Run(Right(4) + "wait 1500\nkey Up\nwait 1000\nkey Return\nwait 2000\nkey Up\nwait 1000\nkey Up\nwait 300\nkey Return\n"
+                    + "wait 1000\ndump\nkey Left\nwait 300\nkey Return\nwait 1500\n",
+                    state => state["webApps"]["Wx8kT2mQ4r.WeatherNow"]["firstscreen_icon_dir"] = icons + "/");
+                Assert.Contains("TextLabel text=\"Delete All\"", dump);
+                Assert.Matches("Popup [^\n]*visible=true \\*\n(.*\n){2}\\s*TextLabel text=\"Remove\"", dump);
+                Assert.Contains("Remove Weather from this list?", dump);
+                Assert.Contains("ImplNUI.RemoveItem ID=s/apps.layer.recent@Wx8kT2mQ4r.WeatherNow", StandInRun.LastError);
+                Assert.DoesNotContain("TextResourceApps.resources.dll'", StandInRun.LastError);
+            }
+            finally
+            {
+                Directory.Delete(icons, true);
+            }
+        }
+
         // Without a network the store is not asked, and Return on the internet tile shows the network message instead of
         // launching the browser.
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -227,6 +228,49 @@ namespace Tests
                 File.Delete(device);
                 if (Directory.Exists(ports))
                     Directory.Delete(ports, true);
+            }
+        }
+
+        // The same report reaches CoBA's search tile, running: the recent result is added and the tile is reached without the
+        // back end's view of it throwing for its art (its play icon was missing from the blank art).
+        [Fact]
+        public void OpenedResultReachesTheRunningCoBAsSearchTile()
+        {
+            string ports = Path.Combine(Path.GetTempPath(), "ports-" + Guid.NewGuid().ToString("N"));
+            string[] written = { "/home/owner/apps_rw/com.quavilor.tv.coba", "/opt/usr/home/owner/share/com.quavilor.tv.coba" };
+            bool[] had = written.Select(Directory.Exists).ToArray();
+            StandInRun.Environment["TV_MESSAGE_PORTS"] = ports;
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.coba";
+            try
+            {
+                StandInRun.Run("090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll", new Func<string>[]
+                {
+                    () => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\n",
+                    () =>
+                    {
+                        for (int i = 0; i < 600 && !File.Exists(Path.Combine(ports, "com.quavilor.tv.coba/firstscreenPort.untrusted/listening")); i++)
+                            System.Threading.Thread.Sleep(100);
+                        Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
+                        StandInRun.WaitForLog("ImplNUI.AddItem entity=s/search.layer.recent@");
+                        return "key Left\nkey Left\nkey Left\nkey Left\nwait 400\nkey Right\nkey Right\nkey Right\nwait 1000\n";
+                    },
+                    () => "exit\n",
+                }, null, new string[0]);
+
+                string log = StandInRun.LastError;
+                Assert.Contains("ImplNUI.AddItem entity=s/search.layer.recent@channel", log);
+                Assert.Contains("Select Tile = s/search", log);
+                Assert.DoesNotContain("Should not delete local image resource", log);
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_MESSAGE_PORTS");
+                StandInRun.Environment.Remove("TV_APP_ID");
+                if (Directory.Exists(ports))
+                    Directory.Delete(ports, true);
+                for (int i = 0; i < written.Length; i++)
+                    if (!had[i] && Directory.Exists(written[i]))
+                        Directory.Delete(written[i], true);
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -16,7 +17,7 @@ namespace Tests
 
         // A start with FirstScreen's sample hand-off (Guide, News, the browser), then the commands;
         // returns the dump (the log in StandInRun.LastError). What the run wrote goes, the hand-off is put back.
-        static string Run(string commands, string deviceJson = null)
+        static string Run(string commands, string deviceJson = null, Func<string> then = null)
         {
             bool hadData = Directory.Exists(AppData), hadImages = Directory.Exists(Images);
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
@@ -24,7 +25,7 @@ namespace Tests
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
                 File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
-                return StandInRun.Run(Program, Start + commands + "exit\n", deviceJson);
+                return StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then ?? (() => ""), () => "exit\n" }, deviceJson, new string[0]);
             }
             finally
             {
@@ -154,6 +155,31 @@ namespace Tests
             Run("appcontrol http://tizen.org/appcontrol/operation/default appId=Wx8kT2mQ4r.WeatherNow\nwait 1500\n");
             Assert.Contains("AddComponent : d/webapp@Wx8kT2mQ4r.WeatherNow", StandInRun.LastError);
             Assert.Contains("ImplNUI.AddItem entity=d/webapp@Wx8kT2mQ4r.WeatherNow to parent=s/app.layer", StandInRun.LastError);
+        }
+
+        // A notification count shows the badge on the notification tile: the count's digit over the badge's background.
+        [Fact]
+        public void NotificationCountShowsTheBadge()
+        {
+            string dump = Run("vconf db/notification/noti_count 4\n", null, () =>
+            {
+                StandInRun.WaitForLog("\"badge_number\": 4");
+                return "wait 500\ndump\n";
+            });
+            Assert.Contains("BadgeLabel url=\"", dump);
+            Assert.Contains("eden_launcher_noti_badge_4_n.png\"", dump);
+        }
+
+        // Once the voice client is ready the launcher's commands are set on it as the core's words, not their text ids.
+        [Fact]
+        public void VoiceCommandsAreTheCoresWords()
+        {
+            Run("", null, () =>
+            {
+                StandInRun.WaitForLog("set NormalCommand list");
+                return "";
+            });
+            Assert.Matches(@"set NormalCommand list \(\d+\): Options\|Remove\|Add to Home\|Settings\|Search\|Apps\|", StandInRun.LastError);
         }
 
         // icon_updated=1 refreshes the web-app tiles' icons from the web-app service.
