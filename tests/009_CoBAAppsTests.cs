@@ -75,7 +75,7 @@ namespace Tests
         public void SearchAndNotificationTilesLaunchTheirApps()
         {
             Run(Keys("Return", "Right", "Right", "Right", "Return"));
-            Assert.Contains("I/AppManager: ApplicationManager.cs: Launch(133) > launch app=com.quavilor.tv.searchall operation= uri= Title=Search enter_point=firstscreen", StandInRun.LastError);
+            Assert.Contains("launch app=com.quavilor.tv.searchall operation= uri= Title=Search enter_point=firstscreen", StandInRun.LastError);
             Assert.Contains("launch app=com.quavilor.tv.notification-app operation= uri= view=center", StandInRun.LastError);
         }
 

@@ -52,8 +52,9 @@ namespace Tests
             Assert.Single(log.Split('\n'), l => l.Contains("launch app=com.quavilor.tv.notification-serviceapp")).Split(" uri= ")[1];
 
         /// <summary>Runs the service (its data-control provider started, then the commands given), and, while it runs, the
-        /// app with its commands; returns the app's dump and log, the service's log is StandInRun.LastError.</summary>
-        static string WithTheServiceRunning(string serviceCommands, string appCommands, out string appLog)
+        /// app with its commands; the service ends once its log has awaited. Returns the app's dump and log, the service's
+        /// log is StandInRun.LastError.</summary>
+        static string WithTheServiceRunning(string serviceCommands, string appCommands, string awaited, out string appLog)
         {
             string dump = null, log = null, mark = Path.Combine(Path.GetTempPath(), "tv-standin-ports/com.quavilor.tv.notification-serviceapp/standin.launch.untrusted/listening");
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
@@ -67,7 +68,8 @@ namespace Tests
                     StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
                     dump = StandInRun.Run(App, appCommands);
                     log = StandInRun.LastError;
-                    return "wait 1500\nexit\n";
+                    StandInRun.WaitForLog(awaited);
+                    return "exit\n";
                 },
             }, null, new string[0]);
             appLog = log;
@@ -155,7 +157,7 @@ namespace Tests
                 "\"title\":\"Match\",\"message\":\"Kick-off\",\"buttons\":[{\"text_sid\":\"COM_SID_OK\",\"action\":{" +
                 "\"action_type\":\"tune\",\"tune_info\":{\"tune_type\":\"antenna\",\"tune_sourceid\":1002}}}]}}}";
             string dump = WithTheServiceRunning("wait 300\n" + Request + "test=17\n" + Request + "ocf_noti=" + message + "\nwait 300\n",
-                Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n", out string appLog);
+                Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n", "I/Seal: tune", out string appLog);
             Assert.Contains("text=\"Match\"", dump);
             Assert.Contains("BanerViewType : Basic", appLog);
             Assert.DoesNotContain("ProgressBar", dump);
@@ -171,7 +173,7 @@ namespace Tests
             PostTestNotification();
 
             // Back closes the settings; the change is launched to the running service, whose data-control provider tells it on.
-            WithTheServiceRunning("wait 300\n", Request + "view=setting\nwait 800\nkey Return\nwait 300\nkey XF86Back\nwait 800\nexit\n", out string appLog);
+            WithTheServiceRunning("wait 300\n", Request + "view=setting\nwait 800\nkey Return\nwait 300\nkey XF86Back\nwait 800\nexit\n", "data change", out string appLog);
             Assert.Equal("update_onoff_option=1 changed_service0=com.quavilor.vd.notification.search", LaunchOfTheService(appLog));
             Assert.Contains("data change com.quavilor.vd.notification.search MapRemove service_onoff_option=false", StandInRun.LastError);
         }
