@@ -134,6 +134,15 @@ namespace Tests
             Assert.Matches("MainImage\" url=\"" + Thumb + "[0-9a-f]+\\.jpg\"", dump);
         }
 
+        // In Holiday the first photo's thumbnail comes back while the grid still loads the second tile: both are shown.
+        [Fact]
+        public void AThumbnailThatComesWhileTheGridStillLoadsIsShown()
+        {
+            string dump = StandInRun.Run(App, Launch + "key Return\nwait 2500\ndump\nexit\n");
+
+            Assert.Equal(2, Regex.Matches(dump, "MainImage\" url=\"" + ThumbCache + "/app/usb1/[0-9a-f]+\\.jpg\"").Count);
+        }
+
         [Fact]
         public void OpeningAPhotoLaunchesThePhotoPlayer()
         {

@@ -198,11 +198,12 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// The view of the item; null for an index out of range.
+        /// The view of the item, from the time it is loaded (an update may come while the grid still
+        /// loads the items after it); null for an item not loaded.
         /// </summary>
         public View GetLoadedItemView(int groupIndex, int itemIndex)
         {
-            return IsItemIndexValid(groupIndex, itemIndex) ? itemViews[groupIndex][itemIndex] : null;
+            return groupIndex >= 0 && groupIndex < itemViews.Count && itemIndex >= 0 && itemIndex < itemViews[groupIndex].Count ? itemViews[groupIndex][itemIndex] : null;
         }
 
         /// <summary>
@@ -411,6 +412,7 @@ namespace Tizen.TV.NUI
                 titleViews.Add(title);
 
                 List<View> views = new List<View>();
+                itemViews.Add(views);
                 for (int i = 0; i < bridge.GetItemCount(g); i++)
                 {
                     View view = bridge.GetItemView(g, i);
@@ -421,7 +423,6 @@ namespace Tizen.TV.NUI
                     views.Add(view);
                     SendGridEvent(GridEventType.ItemLoaded, g, i, 0, 0);
                 }
-                itemViews.Add(views);
             }
             LayoutItems();
         }
