@@ -82,6 +82,9 @@ namespace Tests
 
         readonly List<string> copies = new List<string>();
 
+        // In Filter by, from All to Recorded (All, Videos, Photos, Music, Recorded: a TV that records).
+        const string FourDowns = "key Down\nwait 300\nkey Down\nwait 300\nkey Down\nwait 300\nkey Down\nwait 300\n";
+
         [Fact]
         public void SortByDateOrdersTheFilesNewestFirstAndTheFoldersAfter()
         {
@@ -94,12 +97,12 @@ namespace Tests
         }
 
         [Fact]
-        public void FilterByPhotosLeavesTheFoldersAndThePhotos()
+        public void OneDownInFilterByPicksVideosAndLeavesTheFoldersAndTheVideo()
         {
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n");
 
-            Assert.Contains("text=\"Filter by : Photos\"", output);
-            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "sunset.png" }, Grid(output));
+            Assert.Contains("text=\"Filter by : Videos\"", output);
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4" }, Grid(output));
         }
 
         [Fact]
@@ -157,7 +160,7 @@ namespace Tests
         {
             // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded).
             string device = SampleCopy(d => d["systemInfo"]["125"] = 1);
-            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
                 + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Filter by : Recorded\"", output);
@@ -176,9 +179,9 @@ namespace Tests
                 d["systemInfo"]["125"] = 1;
                 d["systemInfo"]["50007"] = 1;
             });
-            // Options, Send to USB drive; in the edit mode the photo is checked, then Send, the drive "Card", and OK.
+            // Options, Send to USB drive (the third); in the edit mode the photo is checked, then Send, the drive "Card", and OK.
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
-                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
             string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
@@ -192,19 +195,19 @@ namespace Tests
         [Fact]
         public void DeleteFromTheOptionsRemovesTheCheckedRecordingWithItsProgressAndTheGridAfter()
         {
-            // A TV that records and copies: four options, so Down, Down, Up reaches Delete (the second) in the
-            // Recordings folder, filtered by Recorded; in the edit mode the recording is checked, then Delete and
-            // the confirmation's Delete.
+            // A TV that records and copies: in the Recordings folder, filtered by Recorded, Down reaches the options'
+            // Delete (the second of four); in the edit mode the recording is checked, then Delete and the confirmation's
+            // Delete.
             string device = SampleCopy(d =>
             {
                 d["systemInfo"]["125"] = 1;
                 d["systemInfo"]["50007"] = 1;
             });
             string recording = Path.Combine(Path.GetDirectoryName(device), "Recordings/citynews.srf");
-            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
                 + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
-                + "key Down\nwait 300\nkey Down\nwait 300\nkey Up\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 300\nkey Return\nwait 500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Left\nwait 300\nkey Return\nwait 2500\ndump\n"
                 + "key Return\nwait 2500\ndump\nexit\n", device);
             string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));

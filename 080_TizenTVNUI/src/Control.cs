@@ -482,7 +482,7 @@ namespace Tizen.TV.NUI
             {
                 FocusGained -= OnControlFocusGained;
                 FocusLost -= OnControlFocusLost;
-                KeyEvent -= OnControlKeyEvent;
+                base.KeyEvent -= OnControlKeyEvent;
                 AddedToWindow -= OnControlAddedToWindow;
                 Relayout -= OnControlRelayout;
                 AccessibilityManager.Instance.EnlargeChanged -= OnEnlargeChanged;
@@ -505,7 +505,7 @@ namespace Tizen.TV.NUI
             Focusable = true;
             FocusGained += OnControlFocusGained;
             FocusLost += OnControlFocusLost;
-            KeyEvent += OnControlKeyEvent;
+            base.KeyEvent += OnControlKeyEvent;
             AddedToWindow += OnControlAddedToWindow;
             Relayout += OnControlRelayout;
             AccessibilityManager.Instance.EnlargeChanged += OnEnlargeChanged;
@@ -578,9 +578,29 @@ namespace Tizen.TV.NUI
             OnFocusLost();
         }
 
+        private EventHandlerWithReturnType<object, KeyEventArgs, bool> keyEventHandlers;
+
+        /// <summary>
+        /// The key event of the control. As on the platform, the control's own OnKey runs only
+        /// when none of the handlers took the key.
+        /// </summary>
+        public new event EventHandlerWithReturnType<object, KeyEventArgs, bool> KeyEvent
+        {
+            add { keyEventHandlers += value; }
+            remove { keyEventHandlers -= value; }
+        }
+
         private bool OnControlKeyEvent(object source, KeyEventArgs e)
         {
-            return OnKey(e.Key);
+            bool handled = false;
+            if (keyEventHandlers != null)
+            {
+                foreach (EventHandlerWithReturnType<object, KeyEventArgs, bool> handler in keyEventHandlers.GetInvocationList())
+                {
+                    handled |= handler(source, e);
+                }
+            }
+            return handled || OnKey(e.Key);
         }
 
         private static AlphaFunction GetAlphaFunction(string curve)
