@@ -111,7 +111,7 @@ namespace Tests
             string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
 
             Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(dump));
-            Assert.Contains("GridView name=\"GridListView\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("GridView name=\"ContentGridList\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
         }
 
         [Fact]
@@ -295,6 +295,16 @@ namespace Tests
             Assert.Single(Regex.Matches(output, "RootLayer"));
             Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output);
             Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void CancelOnTheExitPopupGivesTheGridItsFocusBackAndBackAsksAgain()
+        {
+            string output = StandInRun.Run(App, Launch + "key XF86Back\nwait 1000\nkey Return\nwait 1000\ndump\nkey XF86Back\nwait 1000\ndump\nexit\n");
+            string cancelled = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("GridView name=\"ContentGridList\"", cancelled.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output.Substring(cancelled.Length));
         }
     }
 }

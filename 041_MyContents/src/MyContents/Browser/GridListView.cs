@@ -70,7 +70,7 @@ namespace MyContents.Browser
             bridge = new GridListDataBridge(groups, groupList, viewType, sortType, isInEdit, editType);
             bridge.SetFocusChangeEvent(focusChange);
             gridView = new GridView();
-            gridView.Name = "GridListView";
+            gridView.Name = "ContentGridList";
             gridView.Size2D = new Size2D(parent.Size2D.Width, parent.Size2D.Height);
             gridView.GridEvent += onGridEvent;
             gridView.KeyEvent += onKeyEvent;
