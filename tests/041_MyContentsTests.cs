@@ -259,6 +259,18 @@ namespace Tests
             Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
         }
 
+        // The USB launcher's player (device_path given) ends when its storage is removed.
+        [Fact]
+        public void TheUsbLaunchersMusicPlayerEndsWhenTheUsbIsRemoved()
+        {
+            string output = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
+                + "called_app=org.tizen.usb-launcher-tv device_type=USB device_path=/opt/media/USBDriveA1 "
+                + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\nwait 3000\nvconf memory/sysman/usbhost_status 0\nwait 1500\ndump\nexit\n");
+
+            Assert.DoesNotContain("RootLayer", output);
+            Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+        }
+
         [Fact]
         public void TheDmrPlayerShowsWhatTheDmrServiceSendsAndPlaysIt()
         {

@@ -522,7 +522,7 @@ namespace MyContents.Browser
             paramter = "";
             if (dataCollection.TryGet("device_path", out paramter))
             {
-                LaunchParamters.GetInstance().MountPath = paramter;
+                MyContents.Musicplayer.LaunchParamters.GetInstance().MountPath = paramter;
             }
             else
             {
