@@ -82,6 +82,9 @@ namespace Tests
 
         readonly List<string> copies = new List<string>();
 
+        // In Filter by, from All to Recorded (All, Videos, Photos, Music, Recorded: a TV that records).
+        const string FourDowns = "key Down\nwait 300\nkey Down\nwait 300\nkey Down\nwait 300\nkey Down\nwait 300\n";
+
         [Fact]
         public void SortByDateOrdersTheFilesNewestFirstAndTheFoldersAfter()
         {
@@ -94,12 +97,12 @@ namespace Tests
         }
 
         [Fact]
-        public void FilterByPhotosLeavesTheFoldersAndThePhotos()
+        public void OneDownInFilterByPicksVideosAndLeavesTheFoldersAndTheVideo()
         {
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Return\nwait 2500\ndump\nexit\n");
 
-            Assert.Contains("text=\"Filter by : Photos\"", output);
-            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "sunset.png" }, Grid(output));
+            Assert.Contains("text=\"Filter by : Videos\"", output);
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4" }, Grid(output));
         }
 
         [Fact]
@@ -108,7 +111,7 @@ namespace Tests
             string dump = StandInRun.Run(App, Launch + "dump\nexit\n");
 
             Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(dump));
-            Assert.Contains("GridView name=\"GridListView\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("GridView name=\"ContentGridList\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
         }
 
         [Fact]
@@ -134,6 +137,15 @@ namespace Tests
             Assert.Matches("MainImage\" url=\"" + Thumb + "[0-9a-f]+\\.jpg\"", dump);
         }
 
+        // In Holiday the first photo's thumbnail comes back while the grid still loads the second tile: both are shown.
+        [Fact]
+        public void AThumbnailThatComesWhileTheGridStillLoadsIsShown()
+        {
+            string dump = StandInRun.Run(App, Launch + "key Return\nwait 2500\ndump\nexit\n");
+
+            Assert.Equal(2, Regex.Matches(dump, "MainImage\" url=\"" + ThumbCache + "/app/usb1/[0-9a-f]+\\.jpg\"").Count);
+        }
+
         [Fact]
         public void OpeningAPhotoLaunchesThePhotoPlayer()
         {
@@ -148,7 +160,7 @@ namespace Tests
         {
             // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded).
             string device = SampleCopy(d => d["systemInfo"]["125"] = 1);
-            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
                 + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Filter by : Recorded\"", output);
@@ -167,9 +179,9 @@ namespace Tests
                 d["systemInfo"]["125"] = 1;
                 d["systemInfo"]["50007"] = 1;
             });
-            // Options, Send to USB drive; in the edit mode the photo is checked, then Send, the drive "Card", and OK.
+            // Options, Send to USB drive (the third); in the edit mode the photo is checked, then Send, the drive "Card", and OK.
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
-                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\nkey Return\nwait 500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\nwait 2500\ndump\nkey Return\nwait 2500\ndump\nexit\n", device);
             string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
@@ -183,19 +195,19 @@ namespace Tests
         [Fact]
         public void DeleteFromTheOptionsRemovesTheCheckedRecordingWithItsProgressAndTheGridAfter()
         {
-            // A TV that records and copies: four options, so Down, Down, Up reaches Delete (the second) in the
-            // Recordings folder, filtered by Recorded; in the edit mode the recording is checked, then Delete and
-            // the confirmation's Delete.
+            // A TV that records and copies: in the Recordings folder, filtered by Recorded, Down reaches the options'
+            // Delete (the second of four); in the edit mode the recording is checked, then Delete and the confirmation's
+            // Delete.
             string device = SampleCopy(d =>
             {
                 d["systemInfo"]["125"] = 1;
                 d["systemInfo"]["50007"] = 1;
             });
             string recording = Path.Combine(Path.GetDirectoryName(device), "Recordings/citynews.srf");
-            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\nkey Down\nwait 300\nkey Down\nwait 300\n"
+            string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
                 + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
-                + "key Down\nwait 300\nkey Down\nwait 300\nkey Up\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 300\nkey Return\nwait 500\n"
+                + "key Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 300\nkey Return\nwait 500\n"
                 + "key Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Left\nwait 300\nkey Return\nwait 2500\ndump\n"
                 + "key Return\nwait 2500\ndump\nexit\n", device);
             string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
@@ -247,6 +259,18 @@ namespace Tests
             Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
         }
 
+        // The USB launcher's player (device_path given) ends when its storage is removed.
+        [Fact]
+        public void TheUsbLaunchersMusicPlayerEndsWhenTheUsbIsRemoved()
+        {
+            string output = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
+                + "called_app=org.tizen.usb-launcher-tv device_type=USB device_path=/opt/media/USBDriveA1 "
+                + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\nwait 3000\nvconf memory/sysman/usbhost_status 0\nwait 1500\ndump\nexit\n");
+
+            Assert.DoesNotContain("RootLayer", output);
+            Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+        }
+
         [Fact]
         public void TheDmrPlayerShowsWhatTheDmrServiceSendsAndPlaysIt()
         {
@@ -283,6 +307,16 @@ namespace Tests
             Assert.Single(Regex.Matches(output, "RootLayer"));
             Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output);
             Assert.Contains("onExitApp call Exit", StandInRun.LastError);
+        }
+
+        [Fact]
+        public void CancelOnTheExitPopupGivesTheGridItsFocusBackAndBackAsksAgain()
+        {
+            string output = StandInRun.Run(App, Launch + "key XF86Back\nwait 1000\nkey Return\nwait 1000\ndump\nkey XF86Back\nwait 1000\ndump\nexit\n");
+            string cancelled = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("GridView name=\"ContentGridList\"", cancelled.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("SAFTextLabel text=\"Do you want to exit?\"", output.Substring(cancelled.Length));
         }
     }
 }
