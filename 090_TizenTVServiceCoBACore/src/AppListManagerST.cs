@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
@@ -79,6 +80,8 @@ namespace Tizen.TV.Service.CoBA.Core
             setting += string.Format("|PreloadingCount;{0}|MAX;{1}|BEGIN;", preloadingCount, AppListManager.MAX_TILE);
 
             int totalcount = 0;
+            // The launcher's tiles as the service plug-in manager and the preview updater read them.
+            JArray launcherApps = new JArray();
             foreach (var id in Components())
             {
                 string mid, iid;
@@ -89,6 +92,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 Component cs = l.FirstOrDefault();
                 // Tiles with no component are skipped and are not counted in the END total.
                 if (cs == null) continue;
+                launcherApps.Add(new JObject { ["id"] = cs.InstanceID, ["component_id"] = cs.ID });
                 string storedId = cs.InstanceID;
                 FSLogger.Debug(string.Format("  launcher/list : instanceID:{0}, storedId:{1}", cs.InstanceID, storedId));
                 if (!string.IsNullOrEmpty(storedId))
@@ -128,7 +132,10 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             setting += string.Format("|END;{0}", totalcount);
-            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.LauncherList, setting);
+            // The "id;bool" list is the web apps' preloading, which CompWebApp reads; the launcher list is JSON.
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.APP_PRELOADING, setting);
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.LauncherList,
+                new JObject { ["app_layer"] = new JObject { ["list"] = launcherApps } }.ToString(Formatting.None));
         }
 
         public void OnChange(FSConfigAdapter.StrKey key, String changedValue)
