@@ -1,3 +1,4 @@
+using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
@@ -22,6 +23,10 @@ namespace Tizen.TV.Service.CoBA.Core
             Singleton<ResourceManager>.GetInstance().SetPath(PRESENTATION_PACKAGE_ID);
             // As FirstScreen's main does: the component manager starts loading the plug-ins while the back end loads.
             Singleton<ComponentManager>.GetInstance();
+
+            // The keys that hide the launcher (the back end's register_keylist), as the app's metadata gives them.
+            if (ApplicationManager.GetInstalledApplication(PACKAGE_ID).Metadata.TryGetValue("register_keylist", out string keys))
+                Singleton<Vdb>.GetInstance().SetCustomKey("register_keylist", keys);
 
             BPIFactory.SetPackageName(PRESENTATION_PACKAGE_ID);
             BPIBase bpi = BPIFactory.AllocInstance();
