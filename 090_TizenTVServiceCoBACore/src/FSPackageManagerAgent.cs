@@ -31,7 +31,15 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 if (!packages.TryGetValue(packageId, out var entry))
                 {
-                    Package package = PackageManager.GetPackage(packageId);
+                    Package package = null;
+                    try
+                    {
+                        package = PackageManager.GetPackage(packageId);
+                    }
+                    catch (global::System.ArgumentException)
+                    {
+                        // the package manager's answer for a package that is not installed
+                    }
                     if (package == null)
                     {
                         FSLogger.Error($"package {packageId} is not installed");

@@ -190,7 +190,7 @@ namespace Tizen.Applications
 
         internal DirectoryInfo(ApplicationInfo info)
         {
-            string pkgRoot = PackageManager.GetPackage(info.PackageId)?.RootPath;
+            string pkgRoot = PackageManager.Find(info.PackageId)?.RootPath;
             root = Device.ResolvePath(pkgRoot);
         }
 

@@ -37,14 +37,14 @@ namespace Tizen.Applications
             get
             {
                 string exec = Device.GetString(node, "exec", "");
-                string root = PackageManager.GetPackage(PackageId)?.RootPath;
+                string root = PackageManager.Find(PackageId)?.RootPath;
                 return root == null ? exec : Path.Combine(root, "bin", exec);
             }
         }
         public string IconPath => Device.GetString(node, "icon", "");
         public string ApplicationType => Device.GetString(node, "type", "dotnet");
-        public string SharedResourcePath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/res/";
-        public string SharedTrustedPath => Device.ResolvePath(PackageManager.GetPackage(PackageId)?.RootPath) + "/shared/trusted/";
+        public string SharedResourcePath => Device.ResolvePath(PackageManager.Find(PackageId)?.RootPath) + "/shared/res/";
+        public string SharedTrustedPath => Device.ResolvePath(PackageManager.Find(PackageId)?.RootPath) + "/shared/trusted/";
 
         public IDictionary<string, string> Metadata
         {

@@ -109,8 +109,12 @@ namespace Tizen.Applications
             return true;
         }
 
-        /// <summary>The installed package, or null when device.json lists none of that id.</summary>
-        public static Package GetPackage(string packageId)
+        /// <summary>The installed package; for an id device.json lists no package of, the platform's no-such-package error.</summary>
+        public static Package GetPackage(string packageId) =>
+            Find(packageId) ?? throw new ArgumentException("Failed to create package handle: no such package " + packageId);
+
+        /// <summary>The installed package, or null when device.json lists none of that id (the stand-in's own lookups).</summary>
+        internal static Package Find(string packageId)
         {
             var node = Device.List("packages").FirstOrDefault(p => Device.GetString(p, "id") == packageId);
             return node == null ? null : new Package(node);
