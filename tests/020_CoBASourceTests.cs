@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -28,8 +30,8 @@ namespace Tests
             Assert.NotNull(started);
         }
 
-        // The sources of the test's device: the TV, a Blu-ray player on HDMI 2, an HDMI 3 that is not connected and a
-        // media server.
+        // The sources of the test's device: the TV, a Blu-ray player on HDMI 2, a game console on HDMI 3 that is not
+        // connected and a media server.
         static string Device()
         {
             string program = Path.Combine(StandInRun.RepoRoot, Program);
@@ -39,21 +41,25 @@ namespace Tests
                 { ""sourceType"": 14, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Blu-ray"", ""uniqueKey"": """", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 },
                 { ""sourceType"": 15, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Old Player"", ""uniqueKey"": """", ""connectionState"": false, ""powerState"": 0, ""mbrActivityIndex"": -2 },
                 { ""sourceType"": 56, ""editName"": """", ""iconPath"": """", ""detectedName"": ""Media Server"", ""uniqueKey"": ""uuid:media-1"", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 } ]");
+            state["sourceDeviceTypes"] = new JObject { ["15"] = 7 };
             string device = Path.Combine(Path.GetTempPath(), "coba-source-test-device.json");
             File.WriteAllText(device, state.ToString());
             return device;
         }
 
         // Runs CoBA from a first start (no saved launcher) with the smart hub key, then the commands.
-        static string RunCoBA(string commands, string device = null)
+        static string RunCoBA(string commands, string device = null) => RunCoBA(device, () => commands);
+
+        // As above, the commands in parts (a part may first wait for the log, StandInRun.AfterLog).
+        static string RunCoBA(string device, params Func<string>[] parts)
         {
             bool hadData = Directory.Exists(AppData);
             try
             {
                 if (hadData)
                     Directory.Delete(AppData, true);
-                return StandInRun.Run(Program,
-                    "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n" + commands + "exit\n", device);
+                return StandInRun.Run(Program, parts.Prepend(() => "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default "
+                    + "entry_point=smarthub_key\nwait 3000\n").Append(() => "exit\n").ToArray(), device, new string[0]);
             }
             finally
             {
@@ -94,6 +100,21 @@ namespace Tests
             Assert.DoesNotMatch(Focused("Blu-ray"), dumps[1]);
             Assert.Matches(Focused("Blu-ray"), dumps[2]);
             Assert.DoesNotMatch(Focused("TV"), dumps[2]);
+        }
+
+        // The game console plugged into HDMI 3 while CoBA runs (its cable, between the universal remote's hotplug states
+        // Detecting and DetectSucceed): the source list's change reaches the hotplug path, which adds its tile to the launcher
+        // (placed once the new tile's move mode times out).
+        [Fact]
+        public void HotpluggedSourceJoinsTheLauncher()
+        {
+            const string Status = "vconf memory/mbr/hotplug_auto_detection_status ";
+            string dump = RunCoBA(Device(), () => Status + "1\n" + Status + "2\n",
+                () => StandInRun.AfterLog("HandleVconf - InitialState", "vconf memory/sysman/hdmi3 1\n"),
+                () => StandInRun.AfterLog("HandleSourceList - DetectingState", Status + "3\n"),
+                () => StandInRun.AfterLog("FinishMoving item=s/source.layer.hdmi@HDMI3", "wait 300\ndump\n"));
+            Assert.Contains("Hotplug - Movable Mode : HDMI3", StandInRun.LastError);
+            Assert.Contains("IconTitleLauncherView name=\"s/source.layer.hdmi@HDMI3\"", dump);
         }
 
         // A source tile's title when focused: its unfocused text hidden, its focused text shown.

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -16,7 +17,10 @@ namespace Tests
 
         // A start with FirstScreen's sample hand-off (Guide, News, the browser), then the commands;
         // returns the dump (the log in StandInRun.LastError). What the run wrote goes, the hand-off is put back.
-        static string Run(string commands, string deviceJson = null)
+        static string Run(string commands, string deviceJson = null) => Run(deviceJson, () => commands);
+
+        // As above, the commands in parts (a part may first wait for the log, StandInRun.AfterLog).
+        static string Run(string deviceJson, params Func<string>[] parts)
         {
             bool hadData = Directory.Exists(AppData), hadImages = Directory.Exists(Images);
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
@@ -24,7 +28,7 @@ namespace Tests
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
                 File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
-                return StandInRun.Run(Program, Start + commands + "exit\n", deviceJson);
+                return StandInRun.Run(Program, parts.Prepend(() => Start).Append(() => "exit\n").ToArray(), deviceJson, new string[0]);
             }
             finally
             {
@@ -154,6 +158,46 @@ namespace Tests
             Run("appcontrol http://tizen.org/appcontrol/operation/default appId=Wx8kT2mQ4r.WeatherNow\nwait 1500\n");
             Assert.Contains("AddComponent : d/webapp@Wx8kT2mQ4r.WeatherNow", StandInRun.LastError);
             Assert.Contains("ImplNUI.AddItem entity=d/webapp@Wx8kT2mQ4r.WeatherNow to parent=s/app.layer", StandInRun.LastError);
+        }
+
+        // The app row's tiles reach the service plug-in manager through the launcher list (db/eden/launcher/list), which
+        // the app list writes as the manager reads it.
+        [Fact]
+        public void LauncherListReachesTheServicePluginManager()
+        {
+            Run(null, () => StandInRun.AfterLog("AddServicePlugin Qk2mT8wZp1.NewsDaily"));
+            Assert.Contains("Store ID :[vUf39tzQ3s.UniversalGuide] / Component ID : [d/webapp@vUf39tzQ3s.UniversalGuide]", StandInRun.LastError);
+            Assert.Contains("AddServicePlugin vUf39tzQ3s.UniversalGuide", StandInRun.LastError);
+        }
+
+        // Back hides the launcher: the app's metadata registers it (register_keylist) with the window hider.
+        [Fact]
+        public void BackHidesTheLauncher()
+        {
+            string dump = Run(null, () => "wait 1000\nkey XF86Back\n", () => StandInRun.AfterLog("WindowHider.OnHideFinished", "dump\n"));
+            Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=false", dump);
+        }
+
+        // The demo package on the USB drive, with the hidden firmware-download menu on, is asked to be installed (the
+        // package manager knows no such package).
+        [Fact]
+        public void DemoPackageOnTheUsbDriveIsInstalled()
+        {
+            const string Drive = "/opt/media/USBDriveA1", Tpk = Drive + "/com.quavilor.tv.coba.demo.tpk";
+            bool hadDrive = Directory.Exists(Drive);
+            Directory.CreateDirectory(Drive);
+            File.WriteAllText(Tpk, "");
+            try
+            {
+                Run(null, () => "vconf db/coba/hidden_fw_download_on 1\n", () => StandInRun.AfterLog("install " + Tpk));
+                Assert.Contains("install " + Tpk + " (Tpk) refused", StandInRun.LastError);
+            }
+            finally
+            {
+                File.Delete(Tpk);
+                if (!hadDrive)
+                    Directory.Delete(Drive, true);
+            }
         }
 
         // icon_updated=1 refreshes the web-app tiles' icons from the web-app service.

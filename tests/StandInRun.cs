@@ -44,7 +44,9 @@ namespace Tests
                 start.Environment[variable.Key] = variable.Value;
             using (var process = Process.Start(start))
             {
-                var error = process.StandardError.ReadToEndAsync();
+                var error = log = new System.Text.StringBuilder();
+                process.ErrorDataReceived += (sender, e) => { if (e.Data != null) lock (error) error.Append(e.Data).Append('\n'); };
+                process.BeginErrorReadLine();
                 var dumps = process.StandardOutput.ReadToEndAsync();
                 foreach (var part in parts)
                 {
@@ -55,13 +57,31 @@ namespace Tests
                 string output = dumps.Result;
                 if (!process.WaitForExit(120000))
                     process.Kill();
-                LastError = error.Result;
+                process.WaitForExit();
+                LastError = error.ToString();
                 return output;
             }
         }
 
         /// <summary>Environment variables the runs get beside those above (a test sets and clears them).</summary>
         public static readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
+
+        static System.Text.StringBuilder log = new System.Text.StringBuilder();
+
+        /// <summary>For a part of the commands: waits until the running program's log holds text (a minute at most), then
+        /// gives the commands.</summary>
+        public static string AfterLog(string text, string commands = "")
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 60000)
+            {
+                lock (log)
+                    if (log.ToString().Contains(text))
+                        break;
+                System.Threading.Thread.Sleep(100);
+            }
+            return commands;
+        }
 
         /// <summary>What the last run wrote to standard error (its log).</summary>
         public static string LastError { get; private set; }
