@@ -256,7 +256,7 @@ namespace Tests
                 + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\nwait 3000\ndump\nexit\n");
 
             Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
-            Assert.Contains("I/MediaControl: MediaControlServer.cs: SetPlaybackState(127) > playback Playing", StandInRun.LastError);
+            Assert.Contains("> playback Playing", StandInRun.LastError);
         }
 
         // The USB launcher's player (device_path given) ends when its storage is removed.

@@ -17,7 +17,10 @@ namespace Tests
 
         // A start with FirstScreen's sample hand-off (Guide, News, the browser), then the commands;
         // returns the dump (the log in StandInRun.LastError). What the run wrote goes, the hand-off is put back.
-        static string Run(string commands, string deviceJson = null, Func<string> then = null)
+        static string Run(string commands, string deviceJson = null) => Run(deviceJson, () => commands);
+
+        // As above, the commands in parts (a part may first wait for the log, StandInRun.AfterLog).
+        static string Run(string deviceJson, params Func<string>[] parts)
         {
             bool hadData = Directory.Exists(AppData), hadImages = Directory.Exists(Images);
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
@@ -25,7 +28,7 @@ namespace Tests
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
                 File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
-                return StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then ?? (() => ""), () => "exit\n" }, deviceJson, new string[0]);
+                return StandInRun.Run(Program, parts.Prepend(() => Start).Append(() => "exit\n").ToArray(), deviceJson, new string[0]);
             }
             finally
             {
@@ -161,11 +164,7 @@ namespace Tests
         [Fact]
         public void NotificationCountShowsTheBadge()
         {
-            string dump = Run("vconf db/notification/noti_count 4\n", null, () =>
-            {
-                StandInRun.WaitForLog("\"badge_number\": 4");
-                return "wait 500\ndump\n";
-            });
+            string dump = Run(null, () => "vconf db/notification/noti_count 4\n", () => StandInRun.AfterLog("\"badge_number\": 4", "wait 500\ndump\n"));
             Assert.Contains("BadgeLabel url=\"", dump);
             Assert.Contains("eden_launcher_noti_badge_4_n.png\"", dump);
         }
@@ -174,12 +173,48 @@ namespace Tests
         [Fact]
         public void VoiceCommandsAreTheCoresWords()
         {
-            Run("", null, () =>
-            {
-                StandInRun.WaitForLog("set NormalCommand list");
-                return "";
-            });
+            Run(null, () => StandInRun.AfterLog("set NormalCommand list"));
             Assert.Matches(@"set NormalCommand list \(\d+\): Options\|Remove\|Add to Home\|Settings\|Search\|Apps\|", StandInRun.LastError);
+        }
+
+        // The app row's tiles reach the service plug-in manager through the launcher list (db/eden/launcher/list), which
+        // the app list writes as the manager reads it.
+        [Fact]
+        public void LauncherListReachesTheServicePluginManager()
+        {
+            Run(null, () => StandInRun.AfterLog("AddServicePlugin Qk2mT8wZp1.NewsDaily"));
+            Assert.Contains("Store ID :[vUf39tzQ3s.UniversalGuide] / Component ID : [d/webapp@vUf39tzQ3s.UniversalGuide]", StandInRun.LastError);
+            Assert.Contains("AddServicePlugin vUf39tzQ3s.UniversalGuide", StandInRun.LastError);
+        }
+
+        // Back hides the launcher: the app's metadata registers it (register_keylist) with the window hider.
+        [Fact]
+        public void BackHidesTheLauncher()
+        {
+            string dump = Run(null, () => "wait 1000\nkey XF86Back\n", () => StandInRun.AfterLog("WindowHider.OnHideFinished", "dump\n"));
+            Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=false", dump);
+        }
+
+        // The demo package on the USB drive, with the hidden firmware-download menu on, is asked to be installed (the
+        // package manager knows no such package).
+        [Fact]
+        public void DemoPackageOnTheUsbDriveIsInstalled()
+        {
+            const string Drive = "/opt/media/USBDriveA1", Tpk = Drive + "/com.quavilor.tv.coba.demo.tpk";
+            bool hadDrive = Directory.Exists(Drive);
+            Directory.CreateDirectory(Drive);
+            File.WriteAllText(Tpk, "");
+            try
+            {
+                Run(null, () => "vconf db/coba/hidden_fw_download_on 1\n", () => StandInRun.AfterLog("install " + Tpk));
+                Assert.Contains("install " + Tpk + " (Tpk) refused", StandInRun.LastError);
+            }
+            finally
+            {
+                File.Delete(Tpk);
+                if (!hadDrive)
+                    Directory.Delete(Drive, true);
+            }
         }
 
         // icon_updated=1 refreshes the web-app tiles' icons from the web-app service.

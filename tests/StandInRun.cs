@@ -93,6 +93,14 @@ namespace Tests
             return false;
         }
 
+        /// <summary>For a part of the commands: waits until the running program's log holds text (a minute at most), then
+        /// gives the commands.</summary>
+        public static string AfterLog(string text, string commands = "")
+        {
+            WaitForLog(text);
+            return commands;
+        }
+
         /// <summary>Environment variables the runs get beside those above (a test sets and clears them).</summary>
         public static readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
 
