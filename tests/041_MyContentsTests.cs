@@ -141,7 +141,11 @@ namespace Tests
         [Fact]
         public void AThumbnailThatComesWhileTheGridStillLoadsIsShown()
         {
-            string dump = StandInRun.Run(App, Launch + "key Return\nwait 2500\ndump\nexit\n");
+            string dump = StandInRun.Run(App, new Func<string>[]
+            {
+                () => Launch + "key Return\n",
+                () => StandInRun.AfterLog("UpdateItem  groupIndex:0 itemIndex:2", "wait 300\ndump\nexit\n"),
+            }, null, new string[0]);
 
             Assert.Equal(2, Regex.Matches(dump, "MainImage\" url=\"" + ThumbCache + "/app/usb1/[0-9a-f]+\\.jpg\"").Count);
         }

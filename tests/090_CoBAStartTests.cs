@@ -195,6 +195,16 @@ namespace Tests
             Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=false", dump);
         }
 
+        // A request from the voice client starts the voice entry: the assistant's library is loaded from bin/ and its members found.
+        [Fact]
+        public void VoiceClientsRequestLoadsTheAssistant()
+        {
+            Run(null, () => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key --caller=org.tizen.voice-client\n",
+                () => StandInRun.AfterLog("CheckTime END  : Initialize Bixby"));
+            Assert.Contains("Property : ActionExecutionRequestedEventHandler", StandInRun.LastError);
+            Assert.DoesNotContain("BixbyMethod is missing", StandInRun.LastError);
+        }
+
         // The demo package on the USB drive, with the hidden firmware-download menu on, is asked to be installed (the
         // package manager knows no such package).
         [Fact]

@@ -30,6 +30,11 @@ namespace Tizen.Bixby
 
         public EventHandler<StateRequestEventArgs> ApplicationStateRequestedEventHandler { get; set; }
 
+        /// <summary>Hands the assistant the app's state it asked for (none asks here: the state is dropped).</summary>
+        public void CompleteApplicationStateRequestHandler(int appStateHandlerKey, string appState)
+        {
+        }
+
         /// <summary>Hands the assistant the result of a request (none waits here: the result is dropped).</summary>
         public void CompleteExecutionRequestHandler(string actionHandlerKey, string result)
         {
