@@ -2,14 +2,39 @@
    travel in message buffers as the service's tagged tree (node: low tag byte, type << 2 | high tag bits, 4-byte
    length, payload). Its services are device.json's "channels" (ServiceID, ChMajor, ChMinor, ChName, ChType: the
    service's channel type, 2 a digital TV channel), its current service "currentChannel". The service navigation
-   answers GetServiceList and GetCurrentServiceInfo from them and the service data utility the service names; every
-   other call is refused (the caller's result stays -1). Each call is written to standard error. */
+   answers GetServiceList and GetCurrentServiceInfo from them and the service data utility the service names. The
+   source control answers GetCurrentSourceInfo: device.json's "currentSource" (the service's source number, 0 the
+   antenna when absent) until the TV viewer switches the TV to another (standin_tvs_change_source, which the
+   stand-in's viewer launch calls); the viewer then holds one reference on the main profile (GetReferenceCount, else
+   0). Every other call is refused (the caller's result stays -1). Each call is written to standard error. */
 #include "devicejson.h"
 #include <stdint.h>
 
 enum { LEAF_VARIABLE = 1, BRANCH_LIST = 2 };
 enum { PROP_CHANNEL_MODE = 1, PROP_SERVICE_ID = 12, PROP_MAJOR = 13, PROP_MINOR = 14, PROP_SERVICE_NAME = 16 };
 enum { NAV_GET_SERVICE_LIST = 31, NAV_GET_CURRENT_SERVICE_INFO2 = 36 };
+enum { SRC_GET_CURRENT_SOURCE_INFO = 4, REF_GET_REFERENCE_COUNT = 7 };
+
+static int source_read, current_source, viewer_references;
+
+static int source_now(void)
+{
+    if (!source_read) {
+        char *raw = dj_raw("currentSource");
+        current_source = raw ? atoi(raw) : 0;
+        free(raw);
+        source_read = 1;
+    }
+    return current_source;
+}
+
+void standin_tvs_change_source(int source)
+{
+    current_source = source;
+    source_read = 1;
+    viewer_references = 1;
+    fprintf(stderr, "I/TVService: source %d set by the TV viewer\n", source);
+}
 
 struct buffer {
     unsigned char *data;
@@ -193,6 +218,22 @@ int TCIPCConnection_Call(void *h, const char *iface, short code, void *in, void 
         end_node(b, top);
         free(current);
         fprintf(stderr, "I/TVService: %s GetCurrentServiceInfo\n", iface);
+        return 1;
+    }
+    if (!strcmp(iface, "com.quavilor.ISourceControl") && code == SRC_GET_CURRENT_SOURCE_INFO) {
+        size_t top = begin_node(b, BRANCH_LIST, 0);
+        leaf_int(b, 1); /* the source control's success */
+        leaf_int(b, source_now());
+        end_node(b, top);
+        fprintf(stderr, "I/TVService: %s GetCurrentSourceInfo source=%d\n", iface, current_source);
+        return 1;
+    }
+    if (!strcmp(iface, "com.quavilor.IReferenceCount") && code == REF_GET_REFERENCE_COUNT) {
+        size_t top = begin_node(b, BRANCH_LIST, 0);
+        leaf_int(b, 0);
+        leaf_int(b, viewer_references);
+        end_node(b, top);
+        fprintf(stderr, "I/TVService: %s GetReferenceCount count=%d\n", iface, viewer_references);
         return 1;
     }
     fprintf(stderr, "I/TVService: %s call %d (refused)\n", iface, code);

@@ -123,7 +123,7 @@ namespace Tizen.Applications
                 return running.Contains(applicationId);
         }
 
-        /// <summary>The stand-in's launch: logs the request to standard error and marks the app running.</summary>
+        /// <summary>The stand-in's launch: logs the request to standard error and marks the app running; the TV viewer's switches the source (TvViewer).</summary>
         internal static void Launch(AppControl request)
         {
             string appId = request.ApplicationId;
@@ -137,6 +137,8 @@ namespace Tizen.Applications
                     if (!running.Contains(appId))
                         running.Add(appId);
             }
+            if (appId == "org.tizen.tv-viewer")
+                TvViewer.Launched(request.ExtraData.Items);
         }
 
         internal static void Terminated(string appId)
