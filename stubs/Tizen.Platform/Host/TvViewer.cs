@@ -1,7 +1,8 @@
 // Stands in for the TV platform: the TV viewer (org.tizen.tv-viewer). Launched with change_source=N it switches the
-// TV to source N as the device does: the TV service's current source (stubs/native/tvs_api.c) becomes N, and the TV
-// tells it through vconf memory/eden/source/current_source, {"source_type":"tv-service","source":NAME}, whose
-// listeners hear the change on the main loop.
+// TV to source N as the device does, once the viewer runs (after the launch has returned, on the main loop; at once
+// outside the stand-in host): the TV service's current source (stubs/native/tvs_api.c) becomes N, and the TV tells it
+// through vconf memory/eden/source/current_source, {"source_type":"tv-service","source":NAME}, to the key's listeners.
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -20,9 +21,16 @@ namespace Tizen.StandIn
         {
             if (!data.TryGetValue("change_source", out object value) || !int.TryParse(value as string, out int source))
                 return;
-            ChangeSource(source);
             string name = Names.TryGetValue(source, out string known) ? known : source.ToString();
-            VconfSetStr("memory/eden/source/current_source", "{\"source_type\":\"tv-service\",\"source\":\"" + name + "\"}");
+            Action change = () =>
+            {
+                ChangeSource(source);
+                VconfSetStr("memory/eden/source/current_source", "{\"source_type\":\"tv-service\",\"source\":\"" + name + "\"}");
+            };
+            if (MainLoop.Thread != null)
+                MainLoop.Post(change);
+            else
+                change();
         }
 
         [DllImport("libtvs-api.so", EntryPoint = "standin_tvs_change_source")]
