@@ -72,5 +72,33 @@ namespace Tests
                     Directory.Delete(AppData, true);
             }
         }
+
+        // The TV showing an app (vconf current_source app-source): Channel List switches the TV to the antenna through the
+        // TV viewer, waits until the TV service is on it and then opens the channel list.
+        [Fact]
+        public void ChannelListSwitchesToTheAntennaThenOpensTheChannelList()
+        {
+            bool hadData = Directory.Exists(AppData);
+            bool ready = File.Exists(TvsReady);
+            try
+            {
+                File.WriteAllText(TvsReady, "");
+                if (Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+                StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 8000\n"
+                    + "vconf memory/eden/source/current_source app-source\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 2500\nexit\n");
+                string log = StandInRun.LastError;
+                Assert.Matches("launch app=org.tizen.tv-viewer [^\n]*change_source=0", log);
+                Assert.InRange(log.IndexOf("I/TVService: source 0 set by the TV viewer"), 0, log.IndexOf("Changing Source is completed."));
+                Assert.Contains("launch app=org.tizen.channel-list", log);
+            }
+            finally
+            {
+                if (!ready)
+                    File.Delete(TvsReady);
+                if (!hadData && Directory.Exists(AppData))
+                    Directory.Delete(AppData, true);
+            }
+        }
     }
 }
