@@ -112,6 +112,59 @@ namespace Tests
                 }
             }
         }
+
+        // device.livetv.json: the TV showing an app, a cable box the MBR service runs on HDMI 1, a TV key operator on the
+        // antenna, TV Plus with its store app, an RVU source. The bar: the antenna tile, the box's, TV Plus.
+        static string RunLiveTV(string commands) => RunBar(Start + commands, Path.Combine(StandInRun.RepoRoot, "stubs/device.livetv.json"));
+
+        // Return on the box's Guide while the TV is on another source: the TV viewer switches it, the key waits for
+        // the switch and goes out on the change notice.
+        [Fact]
+        public void SetTopKeyAskedOffItsSourceIsSentAfterTheSwitch()
+        {
+            RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Right\nwait 300\nkey Return\nwait 2500\nexit\n");
+
+            string log = StandInRun.LastError;
+            Assert.Contains("launch app=org.tizen.tv-viewer operation= uri= change_source=13", log);
+            int queued = log.IndexOf("Set deferred job"), switched = log.IndexOf("I/TVService: source 13 set by the TV viewer");
+            Assert.InRange(queued, 0, switched);
+            Assert.InRange(log.IndexOf("I/Mbr: send key=34"), switched, int.MaxValue);
+        }
+
+        // The TV key operator (the CA module's): the antenna tile shows its logo, its row its applications; Return on
+        // Home launches the operator's home application.
+        [Fact]
+        public void TvKeyRowLaunchesTheOperatorsApplication()
+        {
+            string output = RunLiveTV("key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Return\nwait 1500\nexit\n");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.tv_key@RF.Home to parent=s/livetv.func_layer.tv_key@RF", StandInRun.LastError);
+            Assert.Contains("/ca/guide_logo.png\"", output);
+            Assert.Contains("I/CA: launch operator app type=home url=https://operator.example.org/home", StandInRun.LastError);
+        }
+
+        // TV Plus in the US with the TV Plus store installed: its row offers the store (Shop), Return launches it.
+        [Fact]
+        public void TVPlusRowOffersTheStoreApp()
+        {
+            string output = RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
+
+            Assert.Contains("FSTextLabel text=\"Shop\"", output);
+            Assert.Contains("I/WebAppService: launch app=Tp4Ks8Wq2e", StandInRun.LastError);
+        }
+
+        // The RVU source added to the bar from the source row: its row's Home sends the Menu key through the RVU client.
+        // (Putting the tile down throws in the source row's add-to-home report, 020's CompSourceLayer.SendAddToHomeKPI, which
+        // looks the RVU source up under an id it does not have; Left and Right select the tile again.)
+        [Fact]
+        public void RvuTileFromTheSourceRowSendsItsKey()
+        {
+            RunLiveTV("key Left\nkey Left\nwait 300\nkey Up\nwait 800\nkey Right\nwait 300\nkey Right\nwait 300\nkey Up\nwait 500\n"
+                + "key Return\nwait 1500\nkey Return\nwait 1500\nkey Left\nwait 500\nkey Right\nwait 500\nkey Up\nwait 800\nkey Return\nwait 1500\nexit\n");
+
+            Assert.Contains("AddToHome requested - ID:s/livetv@RVU", StandInRun.LastError);
+            Assert.Matches("launch app=org.tizen.RVUCApp [^\n]*shef_type=key shef_value=Menu", StandInRun.LastError);
+        }
     }
 
     // The tile's own rules: the source value of a tile id, the source it stands for, and the tiles it draws.
