@@ -46,8 +46,9 @@ namespace Tests
 
         // From the bar's right end (Guide, News, the browser after live TV), Left four times reaches the art tile, Up its
         // preview row (the first tile, Sunflowers), Up again the tile's menu, whose focus starts on Clear all.
-        static readonly string ToTheMenu = "wait 2500\n" + string.Concat(Enumerable.Repeat("key Right\n", 10))
-            + string.Concat(Enumerable.Repeat("key Left\n", 4)) + "wait 1000\nkey Up\nwait 1000\nkey Up\nwait 1000\n";
+        static readonly string ToTheArtTile = "wait 2500\n" + string.Concat(Enumerable.Repeat("key Right\n", 10))
+            + string.Concat(Enumerable.Repeat("key Left\n", 4)) + "wait 1000\n";
+        static readonly string ToTheMenu = ToTheArtTile + "key Up\nwait 1000\nkey Up\nwait 1000\n";
 
         // Remove or Clear all opens its confirm box; OK (left of the focused No) closes it and asks the art app to act
         // on its tile: the app is launched with the command and the tile's play URL.
@@ -79,7 +80,7 @@ namespace Tests
         public void RestartTakesTheRowsTheArtAppLeft()
         {
             string dump = WithContentService(() => FirstScreenRun.RunAndRestart(ArtDevice(), HandOff, "wait 2500\n",
-                ArtDevice(row => { row["_id"] = 2; row["tiles"].AsArray().RemoveAt(0); }), "wait 2500\ndump\n"));
+                ArtDevice(row => { row["_id"] = 2; row["tiles"].AsArray().RemoveAt(0); }), ToTheArtTile + "dump\n"));
 
             Assert.Contains("COMPARE : SECTION section@2 => FALSE", FirstScreenRun.Log);
             Assert.Contains("FSTextLabel text=\"Water Lilies\"", dump);
