@@ -124,7 +124,7 @@ namespace Tizen.Applications
         }
 
         /// <summary>The stand-in's launch: logs the request to standard error and marks the app running; a program of
-        /// the app that runs on this machine gets the request (Host/Launches.cs).</summary>
+        /// the app that runs on this machine gets the request (Host/Launches.cs); the TV viewer's switches the source (TvViewer).</summary>
         internal static void Launch(AppControl request)
         {
             string appId = request.ApplicationId;
@@ -139,6 +139,8 @@ namespace Tizen.Applications
                         running.Add(appId);
                 Launches.Send(request);
             }
+            if (appId == "org.tizen.tv-viewer")
+                TvViewer.Launched(request.ExtraData.Items);
         }
 
         internal static void Terminated(string appId)
