@@ -13,13 +13,16 @@ namespace Tests
         const string SearchAll = "061_TizenTVServiceSearchAll/out/com.quavilor.tv.searchall/bin/Tizen.Tv.Service.SearchAll.dll";
         const string Launch = "http://tizen.org/appcontrol/operation/default";
 
-        // Without a device state of its own, the search asks the search server over the test catalogue.
-        static string Run(string commands, string deviceJson = null, params string[] extra)
+        static string Run(string commands, string deviceJson = null, params string[] extra) => Run(new Func<string>[] { () => commands }, deviceJson, extra);
+
+        // As above, the commands in parts. Without a device state of its own, the search asks the search server over the
+        // test catalogue.
+        static string Run(Func<string>[] parts, string deviceJson, params string[] extra)
         {
             if (deviceJson == null)
             {
                 string output = null;
-                WithServer(Catalogue, device => output = Run(commands, device, extra));
+                WithServer(Catalogue, device => output = Run(parts, device, extra));
                 return output;
             }
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.searchall";
@@ -28,7 +31,7 @@ namespace Tests
                 string[] args = new string[extra.Length + 1];
                 args[0] = Launch;
                 extra.CopyTo(args, 1);
-                return StandInRun.Run(SearchAll, commands, deviceJson, args);
+                return StandInRun.Run(SearchAll, parts, deviceJson, args);
             }
             finally
             {
@@ -112,7 +115,11 @@ namespace Tests
             File.WriteAllText(device, state.ToJsonString());
             try
             {
-                string output = Run("wait 1500\ntype quiz\nwait 1500\nkey Select\nwait 2000\ndump\nexit\n", device, "enter_point=firstscreen");
+                string output = Run(new Func<string>[]
+                {
+                    () => "wait 1500\ntype quiz\nwait 1500\nkey Select\n",
+                    () => StandInRun.AfterLog("ShowErrorPopup", "wait 500\ndump\nexit\n"),
+                }, device, "enter_point=firstscreen");
 
                 Assert.Contains("Popup name=\"msgPopup\"", output);
                 Assert.Contains("text=\"Unable to connect to the server (0). Check the network.\"", output);
