@@ -34,5 +34,18 @@ namespace Tests
             int focused = log.IndexOf("SetFocus : s/setting");
             Assert.True(stored >= 0 && focused > stored, "kept while hidden, then focused while shown");
         }
+
+        // A rule no handler knows is answered as the handlers answer (the state's result to the service) and the program
+        // goes on to its exit (the source handler's web-app list passes its filter by value).
+        [Fact]
+        public void UnknownPathRuleIsAnsweredAndTheProgramGoesOn()
+        {
+            Run("bixby emes_state {\"appName\":\"TVSmartHub\",\"seqNum\":\"1\",\"ruleId\":\"TVSmartHub_999\",\"stateId\":\"Unknown\",\"isLastState\":true}\n");
+
+            string log = FirstScreenRun.Log;
+            Assert.Contains("Can't find out Bixby Handler.", log);
+            Assert.Matches("I/BixbyService: \\[ES->EM\\] .*esem_state_result.*\"result\":\"success\".*\"ruleId\":\"TVSmartHub_999\"", log);
+            Assert.Contains("NUIApp.OnTerminate", log);
+        }
     }
 }

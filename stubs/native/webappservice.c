@@ -162,7 +162,12 @@ int WASGetAppidByRuntitle(const char *runtitle, char **store_id)
 int WASIsISPApp(const char *store_id) { (void)store_id; return 0; }
 int WASIsHybridApp(const char *store_id) { (void)store_id; return 0; }
 
-int WASGetAppList(void *filter, int viewmode, int offset, int limit, void **app_list, int *count)
+/* The caller (070's Interop.WAS) passes the filter by value. */
+typedef struct {
+    int app_featured, is_premium_game, app_type;
+} was_app_filter_s;
+
+int WASGetAppList(was_app_filter_s filter, int viewmode, int offset, int limit, void **app_list, int *count)
 {
     (void)filter; (void)viewmode; (void)offset; (void)limit;
     *app_list = NULL;
