@@ -74,16 +74,45 @@ namespace Tests
 
         // The bar keeps the art app's rows in its data folder; a restart reads the app's rows again and, where the app
         // has stored them again since without a tile (as it does on Remove; the database gives the stored row a new
-        // id), replaces the kept row: the tile is gone.
+        // id), replaces the kept row: the tile is gone. The first run ends once the rows are kept, the restart's dump
+        // waits for the new row and is taken on the art tile.
         [Fact]
         public void RestartTakesTheRowsTheArtAppLeft()
         {
-            string dump = WithContentService(() => FirstScreenRun.RunAndRestart(ArtDevice(), HandOff, "wait 2500\n",
-                ArtDevice(row => { row["_id"] = 2; row["tiles"].AsArray().RemoveAt(0); }), "wait 2500\ndump\n"));
+            string dump = WithContentService(() => FirstScreenRun.RunAndRestart(ArtDevice(), HandOff,
+                () => { StandInRun.WaitForLog("id:tile@12", "PreviewManagerCache.cs: OnSaveOnMainThread"); return ""; },
+                ArtDevice(row => { row["_id"] = 2; row["tiles"].AsArray().RemoveAt(0); }), () =>
+                {
+                    StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@2");
+                    return string.Concat(Enumerable.Repeat("key Right\n", 10)) + string.Concat(Enumerable.Repeat("key Left\n", 4)) + "wait 1000\ndump\n";
+                }));
 
             Assert.Contains("COMPARE : SECTION section@2 => FALSE", FirstScreenRun.Log);
             Assert.Contains("FSTextLabel text=\"Water Lilies\"", dump);
             Assert.DoesNotContain("Sunflowers", dump);
+        }
+
+        // A web app's rows, kept by the content service under its package, show on its tile: the preview manager takes
+        // the tile's store id to the package the tile asks for. Guide is the bar's second tile from its right end.
+        [Fact]
+        public void WebAppTileShowsItsPackagesRows()
+        {
+            string device = PlugInDevice.State(d =>
+            {
+                var row = d["previews"]["org.tizen.art-app"].DeepClone();
+                row["app_pkg_name"] = "vUf39tzQ3s";
+                d["previews"]["vUf39tzQ3s"] = row;
+            });
+            string dump = WithContentService(() => FirstScreenRun.Run(device, HandOff, "", () =>
+            {
+                StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@1");
+                return string.Concat(Enumerable.Repeat("key Right\n", 10)) + "key Left\nkey Left\nwait 1000\ndump\n";
+            }));
+
+            Assert.Contains("CT:PreviewMetadata:vUf39tzQ3s", FirstScreenRun.Log);
+            Assert.DoesNotContain("CT:PreviewMetadata:vUf39tzQ3s.UniversalGuide", FirstScreenRun.Log);
+            Assert.Contains("FSTextLabel text=\"Sunflowers\"", dump);
+            Assert.Contains("FSTextLabel text=\"Water Lilies\"", dump);
         }
     }
 }

@@ -44,11 +44,11 @@ namespace Tests
             Run(deviceState, handOff, commands, then, null, null);
 
         /// <summary>As Run; then restarts the program on the data folder the first run left, with the restart's device
-        /// state and commands (after the smart-hub key's request); returns the restart's dumps.</summary>
-        public static string RunAndRestart(string deviceState, string handOff, string commands, string restartState, string restartCommands) =>
-            Run(deviceState, handOff, commands, () => "", restartState, restartCommands);
+        /// state; each run's commands are asked for once its smart-hub key's request is written. Returns the restart's dumps.</summary>
+        public static string RunAndRestart(string deviceState, string handOff, Func<string> commands, string restartState, Func<string> restartCommands) =>
+            Run(deviceState, handOff, "", commands, restartState, restartCommands);
 
-        static string Run(string deviceState, string handOff, string commands, Func<string> then, string restartState, string restartCommands)
+        static string Run(string deviceState, string handOff, string commands, Func<string> then, string restartState, Func<string> restartCommands)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string device = Path.GetTempFileName();
@@ -74,7 +74,7 @@ namespace Tests
                 if (restartState == null)
                     return output;
                 File.WriteAllText(device, restartState.Replace("{store}", address));
-                return StandInRun.Run(Program, Start + restartCommands + "exit\n", device);
+                return StandInRun.Run(Program, new Func<string>[] { () => Start, restartCommands, () => "exit\n" }, device, new string[0]);
             }
             finally
             {

@@ -42,9 +42,17 @@ namespace Tests
                 start.Environment["TV_DEVICE_JSON"] = deviceJson;
             foreach (var variable in Environment)
                 start.Environment[variable.Key] = variable.Value;
+            var log = new System.Text.StringBuilder();
+            var outer = running;
+            running = log;
             using (var process = Process.Start(start))
             {
-                var error = process.StandardError.ReadToEndAsync();
+                var error = System.Threading.Tasks.Task.Run(() =>
+                {
+                    for (string line; (line = process.StandardError.ReadLine()) != null;)
+                        lock (log)
+                            log.Append(line).Append('\n');
+                });
                 var dumps = process.StandardOutput.ReadToEndAsync();
                 foreach (var part in parts)
                 {
@@ -55,9 +63,35 @@ namespace Tests
                 string output = dumps.Result;
                 if (!process.WaitForExit(120000))
                     process.Kill();
-                LastError = error.Result;
+                error.Wait();
+                running = outer;
+                LastError = log.ToString();
                 return output;
             }
+        }
+
+        // What the running program has written to standard error so far.
+        static System.Text.StringBuilder running;
+
+        /// <summary>Waits (up to two minutes) until the running program's log holds the texts, in this order: a part that
+        /// needs what the program logs once it is done calls it before it gives its commands.</summary>
+        public static void WaitForLog(params string[] texts)
+        {
+            var log = running;
+            for (int i = 0; i < 1200 && !Holds(log, texts); i++)
+                System.Threading.Thread.Sleep(100);
+        }
+
+        static bool Holds(System.Text.StringBuilder log, string[] texts)
+        {
+            string text;
+            lock (log)
+                text = log.ToString();
+            int at = 0;
+            foreach (string t in texts)
+                if ((at = text.IndexOf(t, at)) < 0)
+                    return false;
+            return true;
         }
 
         /// <summary>Environment variables the runs get beside those above (a test sets and clears them).</summary>

@@ -975,6 +975,13 @@ namespace Tizen.Tv.App.FirstScreen.Components
         /// </summary>
         public void Update(string id)
         {
+            // A web app's rows are its package's, as the content service keeps them and FirstScreen's tiles ask for
+            // them (CompWebApp: Childs(package)); a store id is taken to its package.
+            string package = null;
+            if (Singleton<FSWebAppCommon>.GetInstance().GetPackageName2(id, ref package))
+            {
+                id = package;
+            }
             lock (autolock)
             {
                 if (updateHandler.IsPossible(id))
