@@ -84,12 +84,16 @@ namespace Tests
             }
         }
 
+        // From the bar's left end, Guide is the sixth tile (four system tiles, live TV).
+        static readonly string ToGuide = string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
+            + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\n";
+
         // Down on Guide opens its menu, Return on Move starts moving, Right and Return put it after News; the restart
         // shows News before Guide.
         [Fact]
         public void MovedTileKeepsItsPlaceAfterARestart()
         {
-            var (moved, _, restarted) = FirstAndRestart("key Right\nkey Right\nkey Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
+            var (moved, _, restarted) = FirstAndRestart(ToGuide + "key Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
 
             Assert.Contains("MoveComponent from:1, to:2, id:d/webapp@t1Guide0001.Guide", moved);
             int news = restarted.IndexOf("AddItem entity=d/webapp@t2News0002.News");
@@ -97,10 +101,9 @@ namespace Tests
             Assert.True(news >= 0 && guide > news, "News before Guide after the restart");
         }
 
-        // From the bar's left end, Guide is the sixth tile (four system tiles, live TV); Down, Down on Remove, Return,
-        // then OK (left of the focused Cancel) in the confirm box: the tile goes, and the restart has News alone.
-        static readonly string RemoveGuide = string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
-            + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\nkey Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n";
+        // On Guide, Down, Down on Remove, Return, then OK (left of the focused Cancel) in the confirm box: the tile goes,
+        // and the restart has News alone.
+        static readonly string RemoveGuide = ToGuide + "key Down\nwait 500\nkey Down\nwait 300\nkey Return\nwait 500\nkey Left\nkey Return\nwait 1000\n";
 
         [Fact]
         public void RemovedTileStaysGoneAfterARestart()

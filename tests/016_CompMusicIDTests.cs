@@ -39,7 +39,7 @@ namespace Tests
                 try
                 {
                     Assert.StartsWith("listening on ws://127.0.0.1:9012", recogniser.StandardOutput.ReadLine());
-                    string output = FirstScreenRun.Run(File.ReadAllText(device), "[]", "key Left\nwait 1000\ndump\n");
+                    string output = FirstScreenRun.Run(File.ReadAllText(device), "[]", CompSourceTests.LeftEnd + "key Right\nkey Right\nkey Right\nwait 1000\ndump\n");
 
                     Assert.Contains("ImplNUI.AddItem entity=s/musicid.layer to parent=s/search", StandInRun.LastError);
                     Assert.Contains("ImplNUI.AddItem entity=s/musicid.layer.musiciditem@MUSICID_ITEM to parent=s/musicid.layer", StandInRun.LastError);

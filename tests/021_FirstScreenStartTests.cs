@@ -26,7 +26,8 @@ namespace Tests
                           { ""id"": ""com.quavilor.tv.csfs.res.tizen30"", ""root"": ""../../com.quavilor.tv.csfs.res.tizen30"" } ],
             ""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
                        ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
-                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"" },
+                       ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"",
+                       ""memory/eden/source/current_source"": ""{\""source_type\"":\""tv-service\"",\""source\"":\""TV\""}"" },
             ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
             ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
 
@@ -49,10 +50,18 @@ namespace Tests
         }
 
         // The tile whose focused shadow shows: the named view above a shown "dropshadow_launcher_focused" image
-        // with no hidden view between them.
+        // with no hidden view between them, outside a closed composite tile (the system group, 40 wide).
         static string FocusedTile(string dump)
         {
-            string[] lines = dump.Split('\n');
+            int closed = -1;
+            string[] lines = dump.Split('\n').Where(l =>
+            {
+                int depth = l.Length - l.TrimStart().Length;
+                if (closed >= 0 && depth > closed)
+                    return false;
+                closed = l.Contains("CompositeTileView") && l.Contains("size=40x94") ? depth : -1;
+                return true;
+            }).ToArray();
             for (int i = 0; i < lines.Length; i++)
             {
                 int indent = lines[i].Length - lines[i].TrimStart().Length;
@@ -90,7 +99,7 @@ namespace Tests
 
                 string output = StandInRun.Run(Program,
                     "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\ndump\n" +
-                    "key Right\nkey Right\ndump\nkey Return\nwait 500\nkey Right\ndump\nkey Return\nwait 500\nexit\n", device);
+                    "key Right\ndump\nkey Return\nwait 500\nkey Right\ndump\nkey Return\nwait 500\nexit\n", device);
                 string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
                 Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true *", output);
@@ -98,9 +107,9 @@ namespace Tests
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", output);
                 foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen", "s/notification to parent=s/system.layer" })
                     Assert.Contains("ImplNUI.AddItem entity=" + builtIn, StandInRun.LastError);
-                // The focus starts on the notification tile (the plug-in) and moves right along the bar, past the live
-                // TV tile, the app row's first.
-                Assert.Equal(new[] { "s/notification", "d/webapp@t1Guide0001.Guide", "d/webapp@t2News0002.News" }, dumps.Skip(1).Select(FocusedTile));
+                // The focus starts on the current source's tile (the antenna's live TV tile, the app row's first) and
+                // moves right along the bar.
+                Assert.Equal(new[] { "s/livetv@RF", "d/webapp@t1Guide0001.Guide", "d/webapp@t2News0002.News" }, dumps.Skip(1).Select(FocusedTile));
                 // An installed web app is launched through the web-app service, one not installed opens its store page.
                 Assert.Contains("I/WebAppService: launch app=t1Guide0001.Guide", StandInRun.LastError);
                 Assert.Matches("I/AppManager: .*launch app=com.quavilor.tv.store .*widget_id=t2News0002.News", StandInRun.LastError);
@@ -122,6 +131,43 @@ namespace Tests
                 if (oldHandOff != null)
                     File.WriteAllText(HandOff, oldHandOff);
             }
+        }
+
+        // With the default device state and the sample hand-off: the commands, then once the log holds the texts, a dump.
+        static string RunUntil(string commands, params string[] logged) => FirstScreenRun.Run(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")),
+            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")), commands, () => { StandInRun.WaitForLog(logged); return "wait 500\ndump\n"; });
+
+        // The views under the focused (*) view of a dump.
+        static string FocusedSubtree(string dump)
+        {
+            var lines = dump.Split('\n').SkipWhile(l => !l.EndsWith(" *")).ToArray();
+            int indent = lines[0].Length - lines[0].TrimStart().Length;
+            return string.Join("\n", lines.Skip(1).TakeWhile(l => l.Length - l.TrimStart().Length > indent));
+        }
+
+        // The next show follows the request's entry point: the source key focuses the source row on the current source
+        // (the TV), the voice app's "settings" the setting row; the bar is brought back as the TV does, hidden
+        // (pause), asked, shown (resume).
+        [Theory]
+        [InlineData("entry_point=source_key", "SetFocusOnCurrentSource !!!", "SourceIconView", "s/source.layer.tv@TV")]
+        [InlineData("entry_point=settings --caller=org.tizen.voice-app", "SetFocusOnVoiceCommand !!!", "SettingIconView", "s/setting.layer.picturemode")]
+        public void ShowFocusesTheTileTheEntryPointAsksFor(string request, string rule, string row, string focused)
+        {
+            string dump = RunUntil("wait 1500\npause\nappcontrol http://tizen.org/appcontrol/operation/default " + request + "\nresume\n", rule);
+
+            Assert.Contains("ImplNUI.SetFocus ID=" + focused, FirstScreenRun.Log);
+            Assert.Contains(row, FocusedSubtree(dump));
+        }
+
+        // A notification count (the vconf key the notification tile reads) shows as the badge's digits on the bar.
+        [Fact]
+        public void NotificationCountShowsTheBadge()
+        {
+            string dump = RunUntil("vconf db/notification/noti_count 12\n", "CheckDeadlock END  :NotifyKeyChanged: KEY:NotiCount,VALUE:12");
+
+            Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true", dump);
+            Assert.Contains("Resource/notification/badge/eden_launcher_noti_badge_1_n.png", dump);
+            Assert.Contains("Resource/notification/badge/eden_launcher_noti_badge_2_n.png", dump);
         }
     }
 

@@ -58,6 +58,8 @@ namespace Tizen.Tv.App.FirstScreen
 
         public void OnShow()
         {
+            // The focus on show follows the entry point (the source key, the voice app's "settings"), else the current source.
+            alm.SetFocusOnShow();
         }
 
         public void OnHide()
