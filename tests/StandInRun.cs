@@ -80,21 +80,33 @@ namespace Tests
             }
         }
 
+        // What the running program has written to standard error so far.
         static StringBuilder running;
 
-        /// <summary>In a part of Run: waits until the running program's log holds text (at most timeoutMs); true once it does.</summary>
-        public static bool WaitForLog(string text, int timeoutMs = 60000)
+        /// <summary>In a part of Run: waits (up to two minutes) until the running program's log holds the texts, in this
+        /// order; true once it does.</summary>
+        public static bool WaitForLog(params string[] texts)
         {
             var log = running;
-            for (var watch = Stopwatch.StartNew(); watch.ElapsedMilliseconds < timeoutMs; Thread.Sleep(100))
-                lock (log)
-                    if (log.ToString().Contains(text))
-                        return true;
+            for (int i = 0; i < 1200; i++, Thread.Sleep(100))
+                if (Holds(log, texts))
+                    return true;
             return false;
         }
 
-        /// <summary>For a part of the commands: waits until the running program's log holds text (a minute at most), then
-        /// gives the commands.</summary>
+        static bool Holds(StringBuilder log, string[] texts)
+        {
+            string text;
+            lock (log)
+                text = log.ToString();
+            int at = 0;
+            foreach (string t in texts)
+                if ((at = text.IndexOf(t, at)) < 0)
+                    return false;
+            return true;
+        }
+
+        /// <summary>For a part of the commands: waits until the running program's log holds text, then gives the commands.</summary>
         public static string AfterLog(string text, string commands = "")
         {
             WaitForLog(text);
