@@ -169,6 +169,23 @@ namespace Tests
             Assert.Contains("Resource/notification/badge/eden_launcher_noti_badge_1_n.png", dump);
             Assert.Contains("Resource/notification/badge/eden_launcher_noti_badge_2_n.png", dump);
         }
+
+        // High contrast with the screen reader on: the bar shows with its _hc art and the platform's arrows (blank files
+        // the preloaded library hands out), and the reader says the focused tile.
+        [Fact]
+        public void HighContrastShowsTheBarWithItsArtAndTheReaderSaysTheTile()
+        {
+            var state = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            state["vconf"]["db/menu/system/accessibility/highcontrast"] = 1;
+            state["vconf"]["db/setting/accessibility/tts"] = true;
+            string dump = FirstScreenRun.Run(state.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")),
+                "", () => { StandInRun.WaitForLog("I/TTS: "); return "dump\n"; });
+
+            Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true", dump);
+            Assert.Contains("dropshadow_launcher_focused_hc.png", dump);
+            Assert.Contains("r_icon_arrow_b/r_icon_xs_arrow_d_b.png", dump);
+            Assert.Matches("I/TTS: .* > Smart Hub, 2 items Live TV", FirstScreenRun.Log);
+        }
     }
 
     // The show controller decides on each request whether the bar shows; the back end is the dummy one.
