@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -21,7 +22,10 @@ namespace Tests
             {
                 var framework = Task.Run(() => StandInRun.Run(Framework,
                     "appcontrol " + Default + " provider=" + Path.Combine(StandInRun.RepoRoot, Client) + "\nwait 18000\nexit\n", fwDevice));
-                Task.Delay(1500).Wait();
+                // The client starts once the framework listens on its port.
+                string fw = Path.Combine(ports, "com.quavilor.tv.csfw");
+                for (int i = 0; i < 600 && !(Directory.Exists(fw) && Directory.GetDirectories(fw, "csfw-service.*").Any(d => File.Exists(Path.Combine(d, "listening")))); i++)
+                    Task.Delay(100).Wait();
 
                 // A second query after 12 s: the client outlives the logger's watchdog (its first report at 10 s).
                 string output = StandInRun.Run(Client, "wait 12000\nappcontrol " + Default + " provider=sample.photos query=SELECT\nwait 3000\nexit\n",
