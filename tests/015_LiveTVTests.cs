@@ -24,7 +24,7 @@ namespace Tests
             "key Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\n";
 
         // A first start of the bar with no hand-off and a ready TV service; what the run left behind goes.
-        static string RunBar(string commands, string device = null)
+        static string RunBar(string commands, string device = null, string until = null)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
@@ -35,7 +35,8 @@ namespace Tests
                 File.WriteAllText(TvsReady, "");
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
-                return StandInRun.Run(Program, commands, device);
+                return until == null ? StandInRun.Run(Program, commands, device)
+                    : StandInRun.Run(Program, new Func<string>[] { () => commands, () => StandInRun.AfterLog(until, "exit\n") }, device, new string[0]);
             }
             finally
             {
@@ -114,15 +115,17 @@ namespace Tests
         }
 
         // device.livetv.json: the TV showing an app, a cable box the MBR service runs on HDMI 1, a TV key operator on the
-        // antenna, TV Plus with its store app, an RVU source. The bar: the antenna tile, the box's, TV Plus.
-        static string RunLiveTV(string commands) => RunBar(Start + commands, Path.Combine(StandInRun.RepoRoot, "stubs/device.livetv.json"));
+        // antenna, TV Plus with its store app, an RVU source. The bar: the antenna tile, the box's, TV Plus. The program
+        // exits once its log holds until.
+        static string RunLiveTV(string commands, string until) =>
+            RunBar(Start + commands, Path.Combine(StandInRun.RepoRoot, "stubs/device.livetv.json"), until);
 
         // Return on the box's Guide while the TV is on another source: the TV viewer switches it, the key waits for
         // the switch and goes out on the change notice.
         [Fact]
         public void SetTopKeyAskedOffItsSourceIsSentAfterTheSwitch()
         {
-            RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Right\nwait 300\nkey Return\nwait 2500\nexit\n");
+            RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Right\nwait 300\nkey Return\n", "I/Mbr: send key=34");
 
             string log = StandInRun.LastError;
             Assert.Contains("launch app=org.tizen.tv-viewer operation= uri= change_source=13", log);
@@ -136,7 +139,7 @@ namespace Tests
         [Fact]
         public void TvKeyRowLaunchesTheOperatorsApplication()
         {
-            string output = RunLiveTV("key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Return\nwait 1500\nexit\n");
+            string output = RunLiveTV("key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Return\n", "I/CA: launch operator app");
 
             Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.tv_key@RF.Home to parent=s/livetv.func_layer.tv_key@RF", StandInRun.LastError);
             Assert.Contains("/ca/guide_logo.png\"", output);
@@ -147,7 +150,7 @@ namespace Tests
         [Fact]
         public void TVPlusRowOffersTheStoreApp()
         {
-            string output = RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right\nwait 300\nkey Return\nwait 1500\nexit\n");
+            string output = RunLiveTV("key Right\nwait 500\nkey Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right\nwait 300\nkey Return\n", "launch app=Tp4Ks8Wq2e");
 
             Assert.Contains("FSTextLabel text=\"Shop\"", output);
             Assert.Contains("I/WebAppService: launch app=Tp4Ks8Wq2e", StandInRun.LastError);
@@ -160,7 +163,7 @@ namespace Tests
         public void RvuTileFromTheSourceRowSendsItsKey()
         {
             RunLiveTV("key Left\nkey Left\nwait 300\nkey Up\nwait 800\nkey Right\nwait 300\nkey Right\nwait 300\nkey Up\nwait 500\n"
-                + "key Return\nwait 1500\nkey Return\nwait 1500\nkey Left\nwait 500\nkey Right\nwait 500\nkey Up\nwait 800\nkey Return\nwait 1500\nexit\n");
+                + "key Return\nwait 1500\nkey Return\nwait 1500\nkey Left\nwait 500\nkey Right\nwait 500\nkey Up\nwait 800\nkey Return\n", "launch app=org.tizen.RVUCApp");
 
             Assert.Contains("AddToHome requested - ID:s/livetv@RVU", StandInRun.LastError);
             Assert.Matches("launch app=org.tizen.RVUCApp [^\n]*shef_type=key shef_value=Menu", StandInRun.LastError);

@@ -267,9 +267,13 @@ namespace Tests
         [Fact]
         public void TheUsbLaunchersMusicPlayerEndsWhenTheUsbIsRemoved()
         {
-            string output = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
-                + "called_app=org.tizen.usb-launcher-tv device_type=USB device_path=/opt/media/USBDriveA1 "
-                + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\nwait 3000\nvconf memory/sysman/usbhost_status 0\nwait 1500\ndump\nexit\n");
+            string output = StandInRun.Run(App, new Func<string>[]
+            {
+                () => "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
+                    + "called_app=org.tizen.usb-launcher-tv device_type=USB device_path=/opt/media/USBDriveA1 "
+                    + "music_url=/opt/media/USBDriveA1/Music/tune.mp3\n",
+                () => StandInRun.AfterLog("> playback Playing", "vconf memory/sysman/usbhost_status 0\nwait 1500\ndump\nexit\n"),
+            }, null, new string[0]);
 
             Assert.DoesNotContain("RootLayer", output);
             Assert.Contains("onExitApp call Exit", StandInRun.LastError);
