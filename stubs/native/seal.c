@@ -620,8 +620,9 @@ static void csf_add(struct csf_agent *a, const char *name, const char *path, int
     it->size = size;
 }
 
-/* Scans the request's folder into a new agent (NULL when the folder is no storage's). */
-static struct csf_agent *csf_scan(const char *param)
+/* Scans the request's folder into a new agent (NULL when the folder is no storage's); a play list (songs only)
+   holds no folders. */
+static struct csf_agent *csf_scan(const char *param, int songs_only)
 {
     char *scan = member_or(param, "param_scan_path", ""), *mount = NULL;
     char *local = csf_local(scan, NULL, &mount);
@@ -640,7 +641,7 @@ static struct csf_agent *csf_scan(const char *param)
         lists[k] = ext_text ? dj_member_raw(ext_text, kinds[k][0]) : NULL;
     struct csf_agent *a = calloc(1, sizeof *a);
     a->sort = member_or(param, "param_sort_category", "CATEGORY-FOLDER-TITLE");
-    a->in_folder = strcmp(scan, mount) != 0;
+    a->in_folder = strcmp(scan, mount) != 0 && !songs_only;
     if (a->in_folder)
         csf_add(a, "..", scan, CSF_UPFOLDER, 0, 0);
     struct dirent *e;
@@ -652,9 +653,10 @@ static struct csf_agent *csf_scan(const char *param)
         put(&file, "%s/%s", local, e->d_name);
         put(&path, "%s/%s", scan, e->d_name);
         if (stat(file.s, &st) == 0) {
-            if (S_ISDIR(st.st_mode))
-                csf_add(a, e->d_name, path.s, CSF_FOLDER, st.st_mtime, 0);
-            else
+            if (S_ISDIR(st.st_mode)) {
+                if (!songs_only)
+                    csf_add(a, e->d_name, path.s, CSF_FOLDER, st.st_mtime, 0);
+            } else
                 for (int k = 0; k < 4; k++)
                     if (csf_in_list(lists[k], csf_ext(e->d_name))) {
                         if (!strcmp(content, "CONTENT-FOLDER") || !strcmp(content, kinds[k][1]))
@@ -667,12 +669,12 @@ static struct csf_agent *csf_scan(const char *param)
     closedir(dir);
     csf_sort_by = a->sort;
     qsort(a->items, a->nitems, sizeof *a->items, csf_compare);
-    /* By date, the files are grouped by the month they were modified in. */
+    /* By date, the files are grouped by the day they were modified on, each group named yyyyMMdd. */
     if (strstr(a->sort, "DATE"))
         for (int i = a->in_folder; i < a->nitems && a->items[i].type != CSF_FOLDER; i++) {
             char month[16];
             time_t t = a->items[i].mtime;
-            strftime(month, sizeof month, "%Y.%m", localtime(&t));
+            strftime(month, sizeof month, "%Y%m%d", localtime(&t));
             if (!a->ngroups || strcmp(a->group_names[a->ngroups - 1], month)) {
                 a->group_names = realloc(a->group_names, (a->ngroups + 1) * sizeof *a->group_names);
                 a->group_counts = realloc(a->group_counts, (a->ngroups + 1) * sizeof *a->group_counts);
@@ -718,16 +720,17 @@ static void csf_put_item(struct buf *b, const struct csf_item *it)
     put(b, ",\"FORMAT\":");
     put_str(b, it->type == CSF_FOLDER ? "" : csf_ext(it->name));
     put(b, ",\"MODIFIED_TIME\":%ld,\"SIZE\":%lld,\"PLAYED_COUNT\":0,\"WIDTH\":0,\"HEIGHT\":0,\"DURATION\":0,"
-           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0",
+           "\"ALBUM\":\"\",\"ARTIST\":\"\",\"GENRE\":\"\",\"DATE_TAKEN\":\"\",\"STITCH_TYPE\":0,\"IS_DRM\":false",
         it->mtime, it->size);
     if (it->type == CSF_PVR) {
         /* A recording's programme: the recorder's record of the file, device.json's "recordings" member of its name
-           (the fields the service names); a field it lacks is empty, the title the file's. */
+           (the fields the service names); a field it lacks is empty (unrated, unlocked), the title the file's. */
         char *all = dj_raw("recordings"), *rec = all ? dj_member_raw(all, it->name) : NULL, *raw;
         const char *fields[][2] = {{"PROGRAM_TITLE", NULL}, {"PROGRAM_START_TIME", "0"}, {"CHANNEL_NAME", "\"\""},
                                    {"CHANNEL_NUM", "\"\""}, {"CHANNEL_TYPE", "0"}, {"SYNOPSIS", "\"\""}, {"GUIDANCE", "\"\""},
                                    {"HD", "\"\""}, {"MODIFIED_MONTH", "\"\""}, {"IS_LOCAL_RECORD", "true"},
-                                   {"HAS_AUDIO_ONLY", "false"}, {"PLAY_COUNT", "0"}, {"INCOMPLETE_REASON", "0"}};
+                                   {"HAS_AUDIO_ONLY", "false"}, {"PLAY_COUNT", "0"}, {"INCOMPLETE_REASON", "0"},
+                                   {"PARENTAL_RATING", "0"}, {"CONTENT_LOCK", "false"}};
         for (size_t f = 0; f < sizeof fields / sizeof *fields; f++) {
             put(b, ",\"%s\":", fields[f][0]);
             if ((raw = rec ? dj_member_raw(rec, fields[f][0]) : NULL))
@@ -898,7 +901,7 @@ static char *csf_handle(const char *func, const char *params)
         ret = key ? csf_answer_text(0, key) : csf_answer(-1, NULL);
         free(mount), free(key), free(local);
     } else if (F("requestList") || F("requestListForMusic")) {
-        a = csf_scan(param);
+        a = csf_scan(param, F("requestListForMusic"));
         if (a) {
             struct buf e = {0};
             put(&b, "%d", a->id);
@@ -921,7 +924,8 @@ static char *csf_handle(const char *func, const char *params)
     } else if (!a && (F("setPageStyle") || F("getItemCount") || F("getItemList") || F("getItemListV2") || F("getItem") ||
                       F("setNavigation") || F("getSelectState") || F("getSelectCount") || F("toggleSelect") ||
                       F("selectAll") || F("deselectAll") || F("batchProcess") || F("getPageIndex"))) {
-        ret = csf_answer(-1, NULL);
+        /* No such agent: an error, a count of none and no selection where the call answers one. */
+        ret = csf_answer(-1, F("getItemCount") || F("getSelectCount") ? "0" : F("getSelectState") ? "false" : NULL);
     } else if (F("setPageStyle")) {
         a->style = member_int(param, "param_page_style");
         ret = csf_answer(0, "0");
