@@ -94,6 +94,9 @@ namespace Tests
 
             Assert.Contains("text=\"Sort by : Date\"", output);
             Assert.Equal(new[] { "sunset.png", "clip.mp4", "Holiday", "Music", "Recordings" }, Grid(output));
+            // Each date group is headed by its date (the service's group name, yyyyMMdd, shown day first in English).
+            Assert.Contains("SAFTextLabel name=\"GroupTitle0\" text=\"15/06/2026\"", output);
+            Assert.Contains("SAFTextLabel name=\"GroupTitle1\" text=\"15/01/2025\"", output);
         }
 
         [Fact]
@@ -162,13 +165,21 @@ namespace Tests
         [Fact]
         public void TheRecordingsAreListedByTheirProgramme()
         {
-            // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded).
-            string device = SampleCopy(d => d["systemInfo"]["125"] = 1);
+            // A TV that records: the filter then offers Recorded (All, Videos, Photos, Music, Recorded). The recording is
+            // rated 18, above the TV's rating lock (15): it is shown blocked.
+            string device = SampleCopy(d =>
+            {
+                d["systemInfo"]["125"] = 1;
+                d["recordings"]["citynews.srf"]["PARENTAL_RATING"] = 18;
+                d["vconf"]["db/menu/broadcasting/program-rating-lock-dvb"] = 15;
+            });
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
                 + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Filter by : Recorded\"", output);
             Assert.Equal(new[] { "Upper folder", "City News at Six" }, Grid(output));
+            Assert.Contains("getUsbItemValue data.IsLocked: True", StandInRun.LastError);
+            Assert.Contains("MainImage\" url=\"" + StandInRun.RepoRoot + "/041_MyContents/res/images/DefaultThumb/mc_f_blocked_content.png\"", output);
         }
 
         [Fact]
@@ -250,6 +261,24 @@ namespace Tests
             Assert.Contains("SAFTextLabel text=\"Deleted successfully\"", progress);
             Assert.False(File.Exists(photo));
             Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4" }, Grid(output));
+        }
+
+        // A song opened in the browser (Music, then tune.mp3) plays with the folder's songs in the player's list.
+        [Fact]
+        public void ASongOpenedFromTheBrowserListsTheFoldersSongsInThePlayer()
+        {
+            string device = SampleCopy();
+            string music = Path.Combine(Path.GetDirectoryName(device), "Music");
+            File.Copy(Path.Combine(music, "tune.mp3"), Path.Combine(music, "waves.mp3"));
+            bool listed = false;
+            string dump = StandInRun.Run(App, new Func<string>[]
+            {
+                () => Launch + "key Right\nwait 300\nkey Return\nwait 2000\nkey Right\nwait 300\nkey Return\n",
+                () => (listed = StandInRun.WaitForLog("CreateMusicListView!", "voiceText: tune\n", "voiceText: waves\n")) ? "dump\nexit\n" : "exit\n",
+            }, device, new string[0]);
+
+            Assert.True(listed);
+            Assert.Contains("TextItem name=\"ListItem1\"", dump.Substring(dump.IndexOf("View name=\"MusicGridList\"", StringComparison.Ordinal)));
         }
 
         [Fact]
