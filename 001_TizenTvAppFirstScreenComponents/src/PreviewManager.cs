@@ -21,6 +21,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
             PreviewManagerST.Clear();
         }
 
+        public static void EnableSync()
+        {
+            Logger.Debug($"EnableSync");
+            PreviewManagerST.ContentDBSync = true;
+        }
+
         /// <summary>
         /// Each instance method locks the store's own singletonLock, so calls from all instances
         /// are serialized on the one shared store. The lock is taken through the static field, so

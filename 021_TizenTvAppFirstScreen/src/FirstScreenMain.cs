@@ -99,6 +99,8 @@ namespace Tizen.Tv.App.FirstScreen
             Logger.SetPackageName(PackageName.FIRST_SCREEN);
             Logger.SetLogTag("FirstScreen");
             DB.Initialize(PackageName.FIRST_SCREEN);
+            // The preview rows follow the content service's change notices (PreviewManagerST listens once sync is on).
+            PreviewManager.EnableSync();
 
             BPIBase bpi = BPI.AllocInstance(BPI.Type.IMPL_NUI);
             bpi.RegisterApp(new FirstScreenMain(bpi));

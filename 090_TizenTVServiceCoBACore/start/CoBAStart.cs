@@ -23,6 +23,8 @@ namespace Tizen.TV.Service.CoBA.Core
             Singleton<ResourceManager>.GetInstance().SetPath(PRESENTATION_PACKAGE_ID);
             // As FirstScreen's main does: the component manager starts loading the plug-ins while the back end loads.
             Singleton<ComponentManager>.GetInstance();
+            // The preview rows follow the content service's change notices (PreviewManagerST listens once sync is on).
+            Singleton<PreviewSyncManager>.GetInstance().Start();
 
             // The keys that hide the launcher (the back end's register_keylist), as the app's metadata gives them.
             if (ApplicationManager.GetInstalledApplication(PACKAGE_ID).Metadata.TryGetValue("register_keylist", out string keys))
