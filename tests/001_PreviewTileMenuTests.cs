@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Tizen.Applications;
+using Tizen.Applications.Messages;
 using Xunit;
 
 namespace Tests
@@ -39,6 +41,49 @@ namespace Tests
                     File.Delete(Ready);
                 if (madeDir)
                     Directory.Delete(Path.GetDirectoryName(Ready));
+            }
+        }
+
+        // Guide's rows (its package vUf39tzQ3s) as the content service keeps them: the art app's row.
+        internal static string GuideDevice(Action<JsonNode> edit = null) => PlugInDevice.State(d =>
+        {
+            var row = d["previews"]["org.tizen.art-app"].DeepClone();
+            row["app_pkg_name"] = "vUf39tzQ3s";
+            edit?.Invoke(row["sections"][0]);
+            d["previews"]["vUf39tzQ3s"] = row;
+        });
+
+        // Guide's rows stored again in the device state a run reads: a new row (section 2), the first tile gone, the other renamed.
+        internal static void GuideRowsStoredAgain(string device)
+        {
+            File.WriteAllText(device + ".new", GuideDevice(row => { row["_id"] = 2; row["tiles"].AsArray().RemoveAt(0); row["tiles"][0]["title"] = "Irises"; }));
+            File.Move(device + ".new", device, true);
+        }
+
+        // Runs the home screen as appId with the content service's ready mark and own message ports; post(package) leaves
+        // the content service's notice that the package's rows changed at the home screen's preview refresh port (the
+        // port of its first ContentDBEvent), as the content service sends it.
+        internal static T WithPreviewNotices<T>(string appId, Func<Action<string>, T> run)
+        {
+            string ports = Directory.CreateTempSubdirectory().FullName;
+            Environment.SetEnvironmentVariable("TV_MESSAGE_PORTS", ports);
+            StandInRun.Environment["TV_APP_ID"] = appId;
+            try
+            {
+                return WithContentService(() => run(package =>
+                {
+                    using (var notice = new Bundle())
+                    {
+                        notice.AddItem("app_pkg_name", package);
+                        new MessagePort("preview-event-receiver", false).Send(notice, appId, "preview_refresh_port0");
+                    }
+                }));
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_APP_ID");
+                Environment.SetEnvironmentVariable("TV_MESSAGE_PORTS", null);
+                Directory.Delete(ports, true);
             }
         }
 
@@ -98,13 +143,7 @@ namespace Tests
         [Fact]
         public void WebAppTileShowsItsPackagesRows()
         {
-            string device = PlugInDevice.State(d =>
-            {
-                var row = d["previews"]["org.tizen.art-app"].DeepClone();
-                row["app_pkg_name"] = "vUf39tzQ3s";
-                d["previews"]["vUf39tzQ3s"] = row;
-            });
-            string dump = WithContentService(() => FirstScreenRun.Run(device, HandOff, "", () =>
+            string dump = WithContentService(() => FirstScreenRun.Run(GuideDevice(), HandOff, "", () =>
             {
                 StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@1");
                 return string.Concat(Enumerable.Repeat("key Right\n", 10)) + "key Left\nkey Left\nwait 1000\ndump\n";
@@ -114,6 +153,27 @@ namespace Tests
             Assert.DoesNotContain("CT:PreviewMetadata:vUf39tzQ3s.UniversalGuide", FirstScreenRun.Log);
             Assert.Contains("FSTextLabel text=\"Sunflowers\"", dump);
             Assert.Contains("FSTextLabel text=\"Water Lilies\"", dump);
+        }
+
+        // The start switches the preview sync on: the content service's notice that Guide's rows were stored again is read
+        // by the preview refresh port's listener, which reads the package's rows again, and Guide's tile shows the new row.
+        [Fact]
+        public void ContentServiceNoticeBringsTheNewRowsToTheTile()
+        {
+            string dump = WithPreviewNotices("com.quavilor.tv.csfs", post => FirstScreenRun.Run(GuideDevice(), HandOff, "", () =>
+            {
+                StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@1");
+                GuideRowsStoredAgain(FirstScreenRun.DeviceFile);
+                post("vUf39tzQ3s");
+                StandInRun.WaitForLog("CheckTime END  : LoadpreviewDB:vUf39tzQ3s");
+                StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@2");
+                return string.Concat(Enumerable.Repeat("key Right\n", 10)) + "key Left\nkey Left\nwait 1000\ndump\n";
+            }));
+
+            Assert.Contains("CheckTime END  : LoadpreviewDB:vUf39tzQ3s", FirstScreenRun.Log);
+            Assert.Contains("FSTextLabel text=\"Irises\"", dump);
+            Assert.DoesNotContain("Sunflowers", dump);
+            Assert.DoesNotContain("Water Lilies", dump);
         }
     }
 }

@@ -227,6 +227,35 @@ namespace Tests
             }
         }
 
+        // The start switches the preview sync on: the content service's notice that Guide's rows were stored again is read
+        // by the preview refresh port's listener, which reads the package's rows again, and Guide's row shows the new one.
+        [Fact]
+        public void ContentServiceNoticeBringsTheNewRowsToTheTile()
+        {
+            string device = Path.GetTempFileName();
+            File.WriteAllText(device, PreviewTileMenuTests.GuideDevice());
+            try
+            {
+                string dump = PreviewTileMenuTests.WithPreviewNotices("com.quavilor.tv.coba", post => Run(device, () =>
+                {
+                    StandInRun.WaitForLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@1");
+                    PreviewTileMenuTests.GuideRowsStoredAgain(device);
+                    post("vUf39tzQ3s");
+                    StandInRun.WaitForLog("CheckTime END  : LoadpreviewDB:vUf39tzQ3s");
+                    return StandInRun.AfterLog("ImplNUI.AddItem entity=d/webapp.layer.tile@tile@12 to parent=d/webapp.layer@section@2",
+                        ToLiveTV + "key Right\nwait 1000\ndump\n");
+                }));
+                Assert.Contains("CheckTime END  : LoadpreviewDB:vUf39tzQ3s", StandInRun.LastError);
+                Assert.Contains("TextLabel text=\"Irises\"", dump);
+                Assert.DoesNotContain("Sunflowers", dump);
+                Assert.DoesNotContain("Water Lilies", dump);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
         // icon_updated=1 refreshes the web-app tiles' icons from the web-app service.
         [Fact]
         public void IconUpdatedRefreshesTheIcons()

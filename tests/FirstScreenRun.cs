@@ -24,6 +24,9 @@ namespace Tests
         /// <summary>What the last run wrote to standard error (its log).</summary>
         public static string Log => StandInRun.LastError;
 
+        /// <summary>The device state file the running program reads (a test may change it during the run).</summary>
+        public static string DeviceFile { get; private set; }
+
         static IEnumerable<string> Entries(string dir) =>
             Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
 
@@ -51,7 +54,7 @@ namespace Tests
         static string Run(string deviceState, string handOff, string commands, Func<string> then, string restartState, Func<string> restartCommands)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
-            string device = Path.GetTempFileName();
+            string device = DeviceFile = Path.GetTempFileName();
             var before = new HashSet<string>(Written.SelectMany(Entries));
             string[] missing = Written.Select(Missing).ToArray();
             string oldHandOff = File.Exists(HandOff) ? File.ReadAllText(HandOff) : null;
