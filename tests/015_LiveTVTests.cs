@@ -156,16 +156,17 @@ namespace Tests
             Assert.Contains("I/WebAppService: launch app=Tp4Ks8Wq2e", StandInRun.LastError);
         }
 
-        // The RVU source added to the bar from the source row: its row's Home sends the Menu key through the RVU client.
-        // (Putting the tile down throws in the source row's add-to-home report, 020's CompSourceLayer.SendAddToHomeKPI, which
-        // looks the RVU source up under an id it does not have; Left and Right select the tile again.)
+        // The RVU source added to the bar from the source row and put down with one Return (the move finishes): its row's
+        // Home sends the Menu key through the RVU client.
         [Fact]
         public void RvuTileFromTheSourceRowSendsItsKey()
         {
             RunLiveTV("key Left\nkey Left\nwait 300\nkey Up\nwait 800\nkey Right\nwait 300\nkey Right\nwait 300\nkey Up\nwait 500\n"
-                + "key Return\nwait 1500\nkey Return\nwait 1500\nkey Left\nwait 500\nkey Right\nwait 500\nkey Up\nwait 800\nkey Return\n", "launch app=org.tizen.RVUCApp");
+                + "key Return\nwait 1500\nkey Return\nwait 1500\nkey Up\nwait 800\nkey Return\n", "launch app=org.tizen.RVUCApp");
 
             Assert.Contains("AddToHome requested - ID:s/livetv@RVU", StandInRun.LastError);
+            Assert.Contains("Original Component ID: s/source.layer.rvu@RVU/rvu-server-1", StandInRun.LastError);
+            Assert.Contains("ViewController.MoveModeUpdated Finish", StandInRun.LastError);
             Assert.Matches("launch app=org.tizen.RVUCApp [^\n]*shef_type=key shef_value=Menu", StandInRun.LastError);
         }
     }

@@ -510,7 +510,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
       }
       else if (id.StartsWith(CompSourceRvu.LIVETV_RVU_ID))
       {
-        originalComponentID = CompSourceCommon.GenerateComponentID(SourceType.RVU);
+        // The RVU child's id carries its source's unique key after the type.
+        originalComponentID = ChildAll()?.Find(item => item.ID.StartsWith(CompSourceCommon.GenerateComponentID(SourceType.RVU)))?.ID;
       }
       else if (id.StartsWith(CompSourceTV.LIVETV_CLASSID))
       {

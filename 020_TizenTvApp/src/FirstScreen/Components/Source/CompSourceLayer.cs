@@ -448,7 +448,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
             else if (id.StartsWith(CompSourceRvu.LIVETV_RVU_ID))
             {
-                originalComponentID = CompSourceCommon.GenerateComponentID(ESourceType.RVU);
+                // The RVU child's id carries its source's unique key after the type.
+                originalComponentID = ChildAll()?.Find(item => item.ID.StartsWith(CompSourceCommon.GenerateComponentID(ESourceType.RVU)))?.ID;
             }
             else if (id.StartsWith(CompSourceTV.LIVETV_CLASSID))
             {
