@@ -121,6 +121,19 @@ namespace Tests
         static string Focused(string title) =>
             $"TextLabel text=\"{title}\" [^\\n]*visible=false\\n *TextLabel text=\"{title}\" [^\\n]*visible=true";
 
+        // The Blu-ray player's HDMI 2 has a receiver (device.json's "hdmiCec" "hdmi2": 1): Up on its tile, which the source
+        // key focuses, opens a menu that offers Anynet+.
+        [Fact]
+        public void SourceWithAReceiverOffersAnynetInItsMenu()
+        {
+            string device = Device();
+            JObject state = JObject.Parse(File.ReadAllText(device));
+            state["hdmiCec"] = new JObject { ["hdmi2"] = 1 };
+            File.WriteAllText(device, state.ToString());
+            string output = RunCoBA("key XF86Display\nwait 300\nkey XF86Display\nwait 300\nkey Up\ndump\n", device);
+            Assert.Matches("AcceleratorMenu (?:[^\n]*\n)*? *TextLabel text=\"Anynet\\+ \\(HDMI-CEC\\)\"", output);
+        }
+
         // The key walks only the sources of the row: past the last it comes back to the first, never to the connection
         // guide that closes the row.
         [Fact]

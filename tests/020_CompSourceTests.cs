@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using Tizen.Tv.App.FirstScreen.Components.Source;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Xunit;
@@ -60,6 +61,22 @@ namespace Tests
             Assert.Matches("MoveComponent from:(\\d+), to:\\1, id:s/source.layer.dlna@DLNA/uuid:media-1", StandInRun.LastError);
             string bar = output.Substring(output.LastIndexOf("LauncherView.List"));
             Assert.Contains("FSTextLabel text=\"Media Server\"", bar);
+        }
+
+        // A receiver on HDMI 1 (device.json's "hdmiCec" "hdmi1": 1) that is also the sound output's device (vconf
+        // memory/volume-setting/receiver-device): Return on the setting row's sound output chooses it, which turns it on
+        // through the HDMI-CEC service, and Up on its source in the source row opens a menu that offers Anynet+.
+        [Fact]
+        public void ReceiverIsTurnedOnBySoundOutputAndItsSourceOffersAnynet()
+        {
+            JObject device = JObject.Parse(DeviceState("", string.Join(",", Source(0, "", true), Source(13, "AV Receiver", true))));
+            device["hdmiCec"] = new JObject { ["hdmi1"] = 1 };
+            device["vconf"]["memory/volume-setting/receiver-device"] = "0\nAV Receiver\nR-100";
+            string output = FirstScreenRun.Run(device.ToString(), HandOff, LeftEnd + "key Right\nwait 1000\nkey Up\nwait 500\nkey Right\nkey Right\nwait 300\nkey Return\n",
+                () => StandInRun.AfterLog("I/HdmiCec: receiver on", "key Down\nwait 300\nkey Right\nwait 300\nkey Up\nwait 300\nkey Right\nwait 300\nkey Up\ndump\n"));
+
+            Assert.Matches("(?s)I/HdmiCec: receiver on\n.*I/SoundManager: speaker=2", StandInRun.LastError);
+            Assert.Matches("AcceleratorMenu (?:[^\n]*\n)*? *FSTextLabel text=\"Anynet\\+ \\(HDMI-CEC\\)\"", output);
         }
 
         // The name and icon a source change hands on (to the TV viewer, the edit menu) are the table's full paths, once.
