@@ -91,7 +91,7 @@ namespace Tests
                 RunBar(Start + "key Right\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1500\nexit\n",
                     Path.Combine(StandInRun.RepoRoot, "stubs/device.settop.json"));
 
-                Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.http@HDMI1.Home", StandInRun.LastError);
+                Assert.Contains("ImplNUI.AddItem entity=s/livetv.func.http@HDMI1/0.Home", StandInRun.LastError);
                 Assert.Contains("[HTTP RequestAsync] http://localhost:4000/api/v1/dish/remotekeycommand/Menu", StandInRun.LastError);
                 if (serviceRuns)
                 {
