@@ -40,7 +40,7 @@ namespace Tests
         }
 
         // Runs the search server on a free port over the catalogue given; the device points the search at it.
-        static void WithServer(string catalogue, Action<string> run, Action<JsonNode> edit = null)
+        internal static void WithServer(string catalogue, Action<string> run, Action<JsonNode> edit = null)
         {
             string data = Path.GetTempFileName(), device = Path.GetTempFileName();
             File.WriteAllText(data, catalogue);

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using LitJson;
@@ -46,6 +48,30 @@ namespace Tests
 
             Assert.Equal("Not Support Module Name", result);
             Assert.True(sw.ElapsedMilliseconds < 8000);
+        }
+
+        // Many searches in a row through the search helper (the Seal stand-in asking the search server replacement):
+        // every answer reaches its callback, also one that comes before its send has returned.
+        [Fact]
+        public void EverySearchAnswerReachesItsCallback()
+        {
+            SearchAllTests.WithServer("{\"domains\":[]}", device =>
+            {
+                string server = (string)JsonNode.Parse(File.ReadAllText(device))["searchServer"];
+                WebsocketConnection.SetScheduler(TaskScheduler.Default, Thread.CurrentThread);
+                WebsocketConnection.LoadWebsocketSO("SealTests");
+                WebsocketConnection.init();
+                for (int i = 0; i < 100 && !WebsocketConnection.CheckSealInitStatus(); i++)
+                    Thread.Sleep(100);
+                SealSearchHelper.Init();
+                int answered = 0;
+                for (int i = 0; i < 200; i++)
+                    SealSearchHelper.Send(server + "/searchall/service/v5/domains", "GET", rsp => Interlocked.Increment(ref answered));
+                for (int i = 0; i < 300 && answered < 200; i++)
+                    Thread.Sleep(100);
+
+                Assert.Equal(200, answered);
+            });
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Tizen.TV.Service.Seal
             SealCall.On(ResponseId, (JsonData msg) =>
             {
                 string reqId = msg.GetValue("reqId")?.ToString();
+                lock (pending) { } // an answer can come before its Send has stored the callback: it waits for that
                 if (reqId != null && pending.TryRemove(reqId, out CallbackDelegate cb))
                 {
                     cb(msg["rsp"]);
@@ -59,12 +60,15 @@ namespace Tizen.TV.Service.Seal
         public static string Send(string url, string method, CallbackDelegate cb)
         {
             init();
-            string reqId = SealCall.Sync(Module, "send", "url", url, "method", method);
-            if (cb != null && reqId != "")
+            lock (pending)
             {
-                pending[reqId] = cb;
+                string reqId = SealCall.Sync(Module, "send", "url", url, "method", method);
+                if (cb != null && reqId != "")
+                {
+                    pending[reqId] = cb;
+                }
+                return reqId;
             }
-            return reqId;
         }
     }
 }

@@ -21,17 +21,21 @@ namespace Tizen.TV.Service.Seal
         {
             string id = SealCall.On("UtilTimer", (JsonData msg) =>
             {
+                lock (timers) { } // a timer can expire before SetTimer has stored its callback: it waits for that
                 if (timers.TryRemove(msg["rsp"]["timerID"].ToString(), out CallbackDelegate timerCb))
                 {
                     timerCb(msg);
                 }
             });
-            JsonData ret = SealCall.SyncJson(Module, "setTimer", "type", type, "delay", delay, "callbackId", id);
-            if (ret != null && cb != null)
+            lock (timers)
             {
-                timers[ret["timerID"].ToString()] = cb;
+                JsonData ret = SealCall.SyncJson(Module, "setTimer", "type", type, "delay", delay, "callbackId", id);
+                if (ret != null && cb != null)
+                {
+                    timers[ret["timerID"].ToString()] = cb;
+                }
+                return ret;
             }
-            return ret;
         }
 
         /// <summary>
