@@ -155,15 +155,24 @@ namespace Tests
             }
         }
 
-        // FirstScreen's search tile opens a recent search with its keyword and the result's data: the search shows
-        // that keyword's results at once.
+        // FirstScreen's search tile opens a recent search with its keyword and the bundle the search reported of the
+        // opened result (a typed search's post_body is empty): the search shows that keyword's results at once, when
+        // started by it and when already running.
         [Fact]
         public void FirstScreenRecentRestoresTheKeywordsResults()
         {
             WithServer(Catalogue, device =>
             {
-                string data = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"keyword\":\"quiz\"}"));
-                string output = Run("wait 2500\ndump\nexit\n", device, "enter_point=firstscreen_recent", "keywords=quiz", "data=" + data);
+                string data = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("{\"type_new\":\"app\",\"poster\":\"\",\"title\":\"Quiz Master\"," +
+                    "\"keyword\":\"quiz\",\"from\":\"IME\",\"app_id\":\"Qz1.QuizMaster\",\"post_body\":\"\"}"));
+                Func<string> shown = () => StandInRun.AfterLog("ShowBestMatchResults", "wait 500\ndump\nexit\n");
+                string output = Run(new[] { shown }, device, "enter_point=firstscreen_recent", "keywords=quiz", "data=" + data);
+
+                Assert.Contains("TextField name=\"InputField.SinglelineText\" text=\"quiz\"", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz Master\"", output);
+
+                output = Run(new Func<string>[] { () => StandInRun.AfterLog("normal launch search case",
+                    "appcontrol " + Launch + " enter_point=firstscreen_recent keywords=quiz data=" + data + "\n"), shown }, device, "enter_point=firstscreen");
 
                 Assert.Contains("TextField name=\"InputField.SinglelineText\" text=\"quiz\"", output);
                 Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz Master\"", output);

@@ -487,7 +487,7 @@ namespace Tizen.TV.Service.CommonSearch
                 // Only the first query's fields become parameters; for example fields
                 // [{field:"genre",keyword:"drama"}] give one entry
                 // {ParameterName:"genre",SlotValue:"drama"}.
-                if (post_body["queries"] != null && post_body["queries"].IsArray &&
+                if (post_body.ContainsKey("queries") && post_body["queries"] != null && post_body["queries"].IsArray &&
                 post_body["queries"][0] != null && post_body["queries"][0]["fields"] != null && post_body["queries"][0]["fields"].IsArray)
                 {
                     SearchLogger.Log("-----post_body queries : " + post_body["queries"].ToString());
