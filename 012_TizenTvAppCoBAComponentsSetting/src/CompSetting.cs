@@ -268,6 +268,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdOpen, bixbyItemName, this);
             Singleton<BixbyManager>.GetInstance().RegisterHandler(bixbyActionIdClose, bixbyItemName, this);
+            Singleton<BixbyManager>.GetInstance().SetAction(bixbyActionIdOpen);
+            Singleton<BixbyManager>.GetInstance().SetAction(bixbyActionIdClose);
 
             InitializeVoiceCommand();
             Component focuse = BPIFactory.GetInstance().FocusedEntity() as Component;

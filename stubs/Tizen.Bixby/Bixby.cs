@@ -1,8 +1,9 @@
-// Stands in for the TV platform: the voice assistant's app interface (Tizen.Bixby). No assistant runs here, so no
-// request comes: the app's handlers are kept and never called.
+// Stands in for the TV platform: the voice assistant's app interface (Tizen.Bixby). No assistant runs here: the app's
+// handlers are kept, and the host command "bixbyaction ACTION [key=value ...]" is the assistant's request of an action.
 using System;
 using System.Collections.Generic;
 using Tizen.Applications;
+using Tizen.StandIn;
 
 namespace Tizen.Bixby
 {
@@ -11,7 +12,7 @@ namespace Tizen.Bixby
         public Bundle Parameters { get; internal set; }
         public string Response { get; set; }
         /// <summary>The key of the request, handed back with its result.</summary>
-        public string ActionHandlerKey { get; internal set; }
+        public int ActionHandlerKey { get; internal set; }
     }
 
     public class StateRequestEventArgs : EventArgs
@@ -25,6 +26,27 @@ namespace Tizen.Bixby
 
         public static Bixby Instance => instance ??= new Bixby();
 
+        int requests;
+
+        Bixby()
+        {
+            Host.UICommands["bixbyaction"] = RequestAction;
+        }
+
+        /// <summary>"bixbyaction ACTION [key=value ...]": the assistant asks the handler the app set for ACTION (on the main
+        /// loop), with the parameters actionId=ACTION and the pairs given.</summary>
+        void RequestAction(string[] words)
+        {
+            var parameters = new Bundle();
+            parameters.AddItem("actionId", words[1]);
+            for (int i = 2; i < words.Length; i++)
+                if (words[i].IndexOf('=') > 0)
+                    parameters.AddItem(words[i].Substring(0, words[i].IndexOf('=')), words[i].Substring(words[i].IndexOf('=') + 1));
+            Log.Info("Bixby", "action request " + (requests + 1) + ": " + string.Join(" ", words, 1, words.Length - 1));
+            if (ActionExecutionRequestedEventHandler.TryGetValue(words[1], out var handler) && handler != null)
+                handler(this, new ActionRequestEventArgs { Parameters = parameters, ActionHandlerKey = ++requests });
+        }
+
         /// <summary>The handlers of the actions the app offers, by action name.</summary>
         public IDictionary<string, EventHandler<ActionRequestEventArgs>> ActionExecutionRequestedEventHandler { get; } = new Dictionary<string, EventHandler<ActionRequestEventArgs>>();
 
@@ -35,9 +57,10 @@ namespace Tizen.Bixby
         {
         }
 
-        /// <summary>Hands the assistant the result of a request (none waits here: the result is dropped).</summary>
-        public void CompleteExecutionRequestHandler(string actionHandlerKey, string result)
+        /// <summary>Hands the assistant the result of a request (logged).</summary>
+        public void CompleteExecutionRequestHandler(int actionHandlerKey, string result)
         {
+            Log.Info("Bixby", "action request " + actionHandlerKey + " completed: " + result);
         }
 
         public void Dispose()

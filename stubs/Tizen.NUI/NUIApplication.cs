@@ -76,6 +76,8 @@ namespace Tizen.NUI
             Tizen.StandIn.MainLoop.Post(() => Window.Instance.SetWindowFocus(true));
         }
 
+        internal void HostRaised() => OnHostResume();
+
         protected override void OnTerminate()
         {
             base.OnTerminate();

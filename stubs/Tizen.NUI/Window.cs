@@ -36,6 +36,7 @@ namespace Tizen.NUI
         Size2D windowSize;
         Position2D windowPosition = new Position2D(0, 0);
         bool visible = true;
+        bool lowered;
 
         public class KeyEventArgs : EventArgs
         {
@@ -130,12 +131,18 @@ namespace Tizen.NUI
             visible = false;
         }
 
+        /// <summary>A window its app lowered comes back to the front, and the platform resumes the app (on the main loop,
+        /// after the call has returned), as on the TV.</summary>
         public void Raise()
         {
+            if (lowered)
+                MainLoop.Post(() => NUIApplication.Current?.HostRaised());
+            lowered = false;
         }
 
         public void Lower()
         {
+            lowered = true;
         }
 
         public void Activate()
