@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -9,28 +11,58 @@ namespace Tests
         const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
 
-        // The factory loads its resources from the setting package and the setting tile joins the system group with
-        // its row of quick settings (the e-Manual, picture mode and sound mode the region's list offers), all
-        // handed to the back end.
-        [Fact]
-        public void SettingTileWithItsQuickSettings()
+        // Runs CoBA from a first start (no saved launcher) with the smart hub key, then the commands in parts (a part may
+        // first wait for the log, StandInRun.AfterLog); returns the dumps.
+        static string Run(params Func<string>[] parts)
         {
             bool hadData = Directory.Exists(AppData);
             try
             {
-                StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\nexit\n");
-                string log = StandInRun.LastError;
-                Assert.Matches(@"ResourceSetting BasePath: \S*/com\.quavilor\.tv\.coba\.setting/shared/res/", log);
-                Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", log);
-                Assert.Contains("ImplNUI.AddItem entity=s/setting.layer to parent=s/setting", log);
-                Assert.Contains("ImplNUI.AddItem entity=s/setting.layer.picturemode to parent=s/setting.layer", log);
-                Assert.Contains("ImplNUI.AddItem entity=s/setting.layer.soundmode to parent=s/setting.layer", log);
+                if (hadData)
+                    Directory.Delete(AppData, true);
+                return StandInRun.Run(Program, parts.Prepend(() => "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\n")
+                    .Append(() => "exit\n").ToArray(), null, new string[0]);
             }
             finally
             {
                 if (!hadData && Directory.Exists(AppData))
                     Directory.Delete(AppData, true);
             }
+        }
+
+        // The factory loads its resources from the setting package and the setting tile joins the system group with
+        // its row of quick settings, the nine of the region's list (past the sound mode, which reaches the external speaker
+        // service: no sound bar), all handed to the back end; with the tile focused (the group's second), the row shows
+        // the sound mode's value.
+        [Fact]
+        public void SettingTileWithItsQuickSettings()
+        {
+            string dump = Run(() => StandInRun.AfterLog("CheckTime END  : ThreadAllocForMainThread s/setting.layer, cur_cnt:0, new_cnt:9",
+                "key Left Left Left Left Left Left\nwait 300\nkey Right\nwait 1000\ndump\n"));
+            string log = StandInRun.LastError;
+            Assert.Matches(@"ResourceSetting BasePath: \S*/com\.quavilor\.tv\.coba\.setting/shared/res/", log);
+            Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", log);
+            Assert.Contains("ImplNUI.AddItem entity=s/setting.layer to parent=s/setting", log);
+            foreach (string tile in new[] { "emanual", "picturemode", "soundmode", "soundoutput", "gamemode", "caption", "sleeptimer", "network", "storedemo" })
+                Assert.Contains("ImplNUI.AddItem entity=s/setting.layer." + tile + " to parent=s/setting.layer", log);
+            Assert.Matches("TextLabel text=\"Standard\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sound Mode\"", dump);
+        }
+
+        // Voice "open Quick Settings" (the assistant's tvLauncher.Open for the item QuickSettings, the setting tile's
+        // action) shows the launcher hidden by Back with the setting tile focused; "close" hides it again (once on screen:
+        // db/coba/csfs_visible, the device's).
+        [Fact]
+        public void VoiceOpensAndClosesQuickSettings()
+        {
+            string[] dumps = Run(() => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key --caller=org.tizen.voice-client\n",
+                () => StandInRun.AfterLog("CheckTime END  : Initialize Bixby", "key XF86Back\n"),
+                () => StandInRun.AfterLog("WindowHider.OnHideFinished", "bixbyaction tvLauncher.Open item=QuickSettings action=open\n"),
+                () => StandInRun.WaitForLog("action request 1", "FocusChange tile=s/setting focused=True") ? "wait 500\ndump\nvconf db/coba/csfs_visible 1\n"
+                    + "bixbyaction tvLauncher.Close item=QuickSettings action=close\n" : "",
+                () => StandInRun.WaitForLog("action request 2", "WindowHider.OnHideFinished") ? "dump\n" : "").Split("Layer name=\"RootLayer\"");
+            Assert.Equal(3, dumps.Length);
+            Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=true", dumps[1]);
+            Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=false", dumps[2]);
         }
 
         // Runs CoBA from a first start (no saved launcher) with the smart hub key, moves from the system group's last
