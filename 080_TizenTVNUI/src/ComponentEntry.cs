@@ -48,6 +48,8 @@ namespace Tizen.TV.NUI
             Add(styles, TooltipStyle.Instance, "C_Tooltip_White", "C_Tooltip_WhiteIcon", "C_Tooltip_WhiteMultiLine", "C_Tooltip_WhiteMultiLineIcon");
             Add(styles, new CTextItemWhiteMultiline01(), "C_TextItem_WhiteMultiline01");
             Add(styles, new CTextItemWhiteMultiline01Expand(), "C_TextItem_WhiteMultiline01_Expand");
+            Add(styles, new CTextItemWhiteSingleline01(), "C_TextItem_WhiteSingleline01");
+            Add(styles, new CTextItemWhiteSingleline03(), "C_TextItem_WhiteSingleline03");
             Add(styles, new CTextItemWhiteSingleline05(), "C_TextItem_WhiteSingleline05");
             Add(styles, new CTextItemWhiteSingleline06(), "C_TextItem_WhiteSingleline06");
             Add(styles, new CImageItemWhiteMultiline01(), "C_ImageItem_WhiteMultiline01");
