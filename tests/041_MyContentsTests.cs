@@ -278,7 +278,9 @@ namespace Tests
             }, device, new string[0]);
 
             Assert.True(listed);
-            Assert.Contains("TextItem name=\"ListItem1\"", dump.Substring(dump.IndexOf("View name=\"MusicGridList\"", StringComparison.Ordinal)));
+            string list = dump.Substring(dump.IndexOf("View name=\"MusicGridList\"", StringComparison.Ordinal));
+            Assert.Contains("TextItem name=\"ListItem1\"", list);
+            Assert.Contains("TextLabel name=\"MainText\" text=\"waves\"", list);
         }
 
         [Fact]
