@@ -18,10 +18,10 @@ namespace Tests
 
         static string StoreLog;
 
-        // The keys, each with a short wait, from the bar's left end, the notification tile (the start's focus is in the
-        // system group; Left stops at the end).
+        // The keys, each with a short wait, from the bar's left end, the notification tile (the start's focus is the live
+        // TV tile, right of the system group; Left stops at the end).
         static string Keys(params string[] keys) =>
-            string.Concat(new[] { "Left", "Left", "Left", "Left" }.Concat(keys).Select(k => $"key {k}\nwait 400\n"));
+            string.Concat(new[] { "Left", "Left", "Left", "Left", "Left" }.Concat(keys).Select(k => $"key {k}\nwait 400\n"));
 
         static string Right(int times, params string[] then) => Keys(Enumerable.Repeat("Right", times).Concat(then).ToArray());
 

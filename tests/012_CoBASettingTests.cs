@@ -33,8 +33,8 @@ namespace Tests
             }
         }
 
-        // Runs CoBA from a first start (no saved launcher) with the smart hub key, moves from the system group's last
-        // item (apps) to the setting tile and up to its row's picture mode, then the commands.
+        // Runs CoBA from a first start (no saved launcher) with the smart hub key, moves from the start's focus (the live
+        // TV tile) to the setting tile and up to its row's picture mode, then the commands.
         static string RunAtPictureMode(string commands, string device = null)
         {
             bool hadData = Directory.Exists(AppData);
@@ -43,7 +43,7 @@ namespace Tests
                 if (hadData)
                     Directory.Delete(AppData, true);
                 return StandInRun.Run(Program, "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n"
-                    + "key Left Left Left\nwait 500\nkey Up\nwait 300\nkey Right\nwait 300\n" + commands + "exit\n", device);
+                    + "key Left Left Left Left\nwait 500\nkey Up\nwait 300\nkey Right\nwait 300\n" + commands + "exit\n", device);
             }
             finally
             {

@@ -53,13 +53,13 @@ namespace Tests
                 Assert.Contains($"ImplNUI.AddItem entity=s/livetv.default_ch@RF.Default.0-0.{service} to parent=s/livetv.ch_layer.context_aware@RF", log);
         }
 
-        // The live TV tile's row: from the system group's last item (apps) key Right reaches the tile and key Up its row,
+        // The live TV tile's row: from the start's focus, the tile, key Up reaches its row,
         // which shows the function row and one tile a channel of the TV service (its name and number); Return on the
         // first channel hands it to the TV viewer.
         [Fact]
         public void ChannelRowShowsTheChannelsAndReturnTunesOne()
         {
-            string dump = FirstStart("key Right\nwait 500\nkey Up\nwait 500\ndump\nkey Right Right Return\n",
+            string dump = FirstStart("key Up\nwait 500\ndump\nkey Right Right Return\n",
                 () => StandInRun.AfterLog("change_source_with_svcid=1001", "exit\n"));
             string log = StandInRun.LastError;
             Assert.Matches("FSLinearView name=\"AcceleratorPageView\\[\\d\\].List\"[^\n]*\\*\n", dump);
@@ -76,7 +76,7 @@ namespace Tests
         [Fact]
         public void ChannelListSwitchesToTheAntennaThenOpensTheChannelList()
         {
-            FirstStart("vconf memory/eden/source/current_source app-source\nwait 500\nkey Right\nwait 500\nkey Up\nwait 500\nkey Return\n",
+            FirstStart("vconf memory/eden/source/current_source app-source\nwait 500\nkey Up\nwait 500\nkey Return\n",
                 () => StandInRun.AfterLog("launch app=org.tizen.channel-list", "exit\n"));
             string log = StandInRun.LastError;
             Assert.Matches("launch app=org.tizen.tv-viewer [^\n]*change_source=0", log);

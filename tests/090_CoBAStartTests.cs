@@ -66,6 +66,16 @@ namespace Tests
         static string[] Focused(string log) =>
             Regex.Matches(log, "FocusChange tile=(\\S+) focused=True").Select(m => m.Groups[1].Value).ToArray();
 
+        // The first show focuses the tile the focus rules ask for, the live TV tile on the antenna: the tiles held back
+        // while the modules started are filled before it.
+        [Fact]
+        public void FirstShowFocusesTheLiveTVTile()
+        {
+            Run(null, () => StandInRun.AfterLog("focused=True"));
+            Assert.Equal("s/livetv@RF", Focused(StandInRun.LastError).First());
+            Assert.DoesNotContain("Group index or item index is invalid", StandInRun.LastError);
+        }
+
         [Fact]
         public void KeyRightMovesTheFocus()
         {

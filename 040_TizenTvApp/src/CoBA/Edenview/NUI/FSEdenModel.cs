@@ -91,6 +91,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 skipAddItem.Add(tile);
                 lock (tileEntityMap)
                     tileEntityMap[tile] = entity;
+                // Each held-back tile, as each update, restarts the 10 ms timer: the tiles are filled once
+                // the start is done, before the show that its resume posts.
+                if (updateTimer == null)
+                {
+                    updateTimer = new Timer(10);
+                    updateTimer.Tick += AddMissingItem;
+                }
+                updateTimer.Start();
             }
             else
             {
