@@ -29,6 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components
             cvm.Add(CompSourceUsb.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceUsb.Alloc), 2));
             cvm.Add(CompSourcePtp.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourcePtp.Alloc), 2));
             cvm.Add(CompSourceDlna.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceDlna.Alloc), 2));
+            cvm.Add(CompSourceRvu.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceRvu.Alloc), 2));
             cvm.Add(CompSourceWIDI.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceWIDI.Alloc), 2));
             cvm.Add(CompSourceConnectionGuide.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceConnectionGuide.Alloc), 2));
             cvm.Add(CompSourceUniversalRemote.CLASS_ID, new ComponentAgent(new DelegateFork(CompSourceUniversalRemote.Alloc), 2));
