@@ -146,6 +146,16 @@ static void (*post_to_main)(work_fn work, void *arg);
 
 void standin_vconf_set_poster(void (*post)(work_fn work, void *arg)) { post_to_main = post; }
 
+/* Runs work on the program's main loop (at once before the host gave the poster), for the other native stand-ins whose
+   device tells a program through its main loop. */
+void standin_post_to_main(work_fn work, void *arg)
+{
+    if (post_to_main)
+        post_to_main(work, arg);
+    else
+        work(arg);
+}
+
 /* One change told to the key's callbacks. */
 struct notice {
     keynode_t copy;
