@@ -1,13 +1,15 @@
 /* Stands in for the TV platform: the picture and sound settings service (libavoc.so). Its modes start with the values of
-   device.json "avoc" ("pictureMode", "gameMode", "soundMode", "seniorMode", "hdr"; 0 when absent) and keep what the
-   program sets; a set is logged to standard error as "I/Avoc: set NAME=VALUE". A picture mode is offered when
-   "pictureModes" (a comma list of mode numbers) names it. Callbacks are registered and given back; nothing changes a
+   device.json "avoc" ("pictureMode", "gameMode", "soundMode", "seniorMode", "hdr", "gameBoost", "aiIllumination",
+   "aiAudioSceneBased", "colorToneMode", "audioFormat"; 0 when absent) and keep what the program sets; a set is logged to standard error as
+   "I/Avoc: set NAME=VALUE". A picture mode is offered when "pictureModes" (a comma list of mode numbers) names it; every
+   other mode, colour tone and audio format is offered. Callbacks are registered and given back; nothing changes a
    mode behind the program, so none is called. */
 #include "devicejson.h"
 #include <pthread.h>
 
-enum { PICTURE, GAME, SOUND, SENIOR, HDR, COUNT };
-static const char *names[COUNT] = { "pictureMode", "gameMode", "soundMode", "seniorMode", "hdr" };
+enum { PICTURE, GAME, SOUND, SENIOR, HDR, GAME_BOOST, AI_ILLUMINATION, AI_AUDIO_SCENE_BASED, COLOR_TONE, AUDIO_FORMAT, COUNT };
+static const char *names[COUNT] = { "pictureMode", "gameMode", "soundMode", "seniorMode", "hdr", "gameBoost", "aiIllumination",
+                                    "aiAudioSceneBased", "colorToneMode", "audioFormat" };
 static int values[COUNT];
 static char *offered;
 static int loaded;
@@ -73,6 +75,8 @@ int avoc_check_senior_mode(void) { return 0; }
 int avoc_check_game_mode(int window) { return 0; }
 int avoc_check_sound_mode(void) { return 0; }
 int avoc_check_sound_mode_by_mode(int mode) { return 0; }
+int avoc_check_color_tone_mode(int window, int mode) { return 0; }
+int avoc_check_audio_format(int format) { return 0; }
 
 int avoc_get_picture_mode(int window, int *mode, int save_type) { *mode = get(PICTURE); return 0; }
 int avoc_set_picture_mode(int window, int mode, int save_type) { return set(PICTURE, mode); }
@@ -83,3 +87,8 @@ int avoc_set_sound_mode(int mode, int save_type) { return set(SOUND, mode); }
 int avoc_get_senior_mode(int *on_off) { *on_off = get(SENIOR); return 0; }
 int avoc_set_senior_mode(int on_off) { return set(SENIOR, on_off); }
 int avoc_get_hdr_status(int *on_off) { *on_off = get(HDR); return 0; }
+int avoc_get_game_boost(int *on_off) { *on_off = get(GAME_BOOST); return 0; }
+int avoc_get_ai_illumination(int *on_off) { *on_off = get(AI_ILLUMINATION); return 0; }
+int avoc_get_ai_audio_scene_based(int *on_off) { *on_off = get(AI_AUDIO_SCENE_BASED); return 0; }
+int avoc_get_color_tone_mode(int window, int *mode, int save_type) { *mode = get(COLOR_TONE); return 0; }
+int avoc_get_audio_format(int *format) { *format = get(AUDIO_FORMAT); return 0; }

@@ -3,7 +3,7 @@
    package_name, ...). A launch is logged to standard error, as the TV's launcher starts the app; a sync installs
    the apps the DB lists as not installed (see WASAppSync_0); updates succeed with nothing to do; a store id the DB
    does not hold is not found. An app launched to the foreground is reported as the most recent app (see
-   report_recent). */
+   report_recent). The e-Manual's store id is the DB's app with "is_emanual" true (see WASGetEmanualID). */
 #include "devicejson.h"
 #include <pthread.h>
 #include <unistd.h>
@@ -157,6 +157,29 @@ int WASGetAppidByRuntitle(const char *runtitle, char **store_id)
     (void)runtitle;
     *store_id = NULL;
     return WAS_RES_NOT_FOUND;
+}
+
+/* The e-Manual is the app of the DB whose "is_emanual" is true; not found when the DB holds none. */
+static char *emanual;
+
+static void find_emanual(const char *store_id, int kind, const char *str, double num)
+{
+    (void)kind; (void)str; (void)num;
+    char *app = find_app(store_id);
+    if (app && !emanual && field_int(app, "is_emanual"))
+        emanual = strdup(store_id);
+    free(app);
+}
+
+int WASGetEmanualID(char **store_id)
+{
+    pthread_mutex_lock(&lock);
+    free(emanual);
+    emanual = NULL;
+    dj_section("webApps", find_emanual);
+    *store_id = emanual ? strdup(emanual) : NULL;
+    pthread_mutex_unlock(&lock);
+    return *store_id ? WAS_RES_OK : WAS_RES_NOT_FOUND;
 }
 
 int WASIsISPApp(const char *store_id) { (void)store_id; return 0; }
