@@ -31,21 +31,22 @@ namespace Tests
         }
 
         // The factory loads its resources from the setting package and the setting tile joins the system group with
-        // its row of quick settings, the nine of the region's list (past the sound mode, which reaches the external speaker
+        // its row of quick settings, the eleven of the region's list (past the sound mode, which reaches the external speaker
         // service: no sound bar), all handed to the back end; with the tile focused (the group's second), the row shows
-        // the sound mode's value.
+        // the sound mode's value; every native call of the row finds its library and entry point.
         [Fact]
         public void SettingTileWithItsQuickSettings()
         {
-            string dump = Run(() => StandInRun.AfterLog("CheckTime END  : ThreadAllocForMainThread s/setting.layer, cur_cnt:0, new_cnt:9",
+            string dump = Run(() => StandInRun.AfterLog("CheckTime END  : ThreadAllocForMainThread s/setting.layer, cur_cnt:0, new_cnt:11",
                 "key Left Left Left Left Left Left\nwait 300\nkey Right\nwait 1000\ndump\n"));
             string log = StandInRun.LastError;
             Assert.Matches(@"ResourceSetting BasePath: \S*/com\.quavilor\.tv\.coba\.setting/shared/res/", log);
             Assert.Contains("ImplNUI.AddItem entity=s/setting to parent=s/system.layer", log);
             Assert.Contains("ImplNUI.AddItem entity=s/setting.layer to parent=s/setting", log);
-            foreach (string tile in new[] { "emanual", "picturemode", "soundmode", "soundoutput", "gamemode", "caption", "sleeptimer", "network", "storedemo" })
+            foreach (string tile in new[] { "emanual", "picturemode", "soundmode", "soundoutput", "gamemode", "caption", "sleeptimer", "network", "colortone", "audioformat", "storedemo" })
                 Assert.Contains("ImplNUI.AddItem entity=s/setting.layer." + tile + " to parent=s/setting.layer", log);
             Assert.Matches("TextLabel text=\"Standard\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sound Mode\"", dump);
+            Assert.DoesNotMatch("EntryPointNotFound|DllNotFound", log);
         }
 
         // Voice "open Quick Settings" (the assistant's tvLauncher.Open for the item QuickSettings, the setting tile's
