@@ -101,6 +101,25 @@ namespace Tests
             });
         }
 
+        // A second search in the running search shows only its own results in every row: the rows drop the first
+        // search's items when their data is reset.
+        [Fact]
+        public void SecondSearchShowsOnlyTheNewKeywordsResults()
+        {
+            string output = Run(new Func<string>[]
+            {
+                () => StandInRun.AfterLog("normal launch search case", "type quiz\n"),
+                () => StandInRun.AfterLog("autoword=Quiz Master", "key Select\n"),
+                () => StandInRun.AfterLog("P_RESULTS PG002 {key=quiz", "key XF86Back\ntype cooking\n"),
+                () => StandInRun.AfterLog("autoword=Cooking Time", "key Select\n"),
+                () => StandInRun.AfterLog("P_RESULTS PG002 {key=cooking", "dump\nexit\n"),
+            }, null, "enter_point=firstscreen");
+
+            Assert.Contains("TextLabel name=\"MainText\" text=\"Cooking Time\"", output);
+            Assert.DoesNotContain("Quiz Master", output);
+            Assert.DoesNotContain("quiz.example.org", output);
+        }
+
         // A search server that does not answer (nothing listens on its port) shows the server error popup with its status.
         [Fact]
         public void UnansweredServerShowsTheServerErrorPopup()

@@ -324,7 +324,8 @@ namespace Tizen.TV.NUI
         private readonly Dictionary<(int, int), object> unnotified = new Dictionary<(int, int), object>();
 
         /// <summary>
-        /// Puts new data in place of all the data (one group); the list loads its items anew.
+        /// Puts new data in place of all the data (one group); the list drops its groups and items
+        /// (while the old data is in place), then loads its items anew.
         /// </summary>
         public void Reset(List<object> datas, bool notify = true)
         {
@@ -333,6 +334,10 @@ namespace Tizen.TV.NUI
 
         public void Reset(List<List<object>> datas, bool notify = true)
         {
+            if (notify)
+            {
+                Notify(DataChangeEventType.Clear, -1, -1, 0, 0);
+            }
             objects = datas ?? new List<List<object>>();
             if (notify)
             {
