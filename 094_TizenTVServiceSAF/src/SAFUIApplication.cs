@@ -98,8 +98,8 @@ namespace Tizen.TV.Service.SAF
             SAFLogger.Log("onCreate");
             base.OnCreate();
 
-            // Called here, on the UI thread, so the scheduler exists before SAFInitSeal's
-            // background task and ThreadMgr ask for it.
+            // Called here, on the UI thread, so the scheduler exists before SAFInitSeal and
+            // ThreadMgr ask for it.
             UITaskSchedulerService.Instance.GetUITaskScheduler();
 
             if (bInitSeal)
@@ -257,16 +257,15 @@ namespace Tizen.TV.Service.SAF
         private void SAFInitSeal()
         {
             SAFLogger.Log("InitSeal task start");
-            // Runs off the UI thread, passing the UI scheduler and thread to the connection before
-            // init so that its callbacks can be marshalled back.
-            Task.Run(
-            () =>
+            // Runs on the UI thread, before OnCreate returns (a subclass may call Seal right after
+            // base.OnCreate), passing the UI scheduler and thread to the connection before init so
+            // that its callbacks can be marshalled back; init only starts the connect timer.
             {
                 WebsocketConnection.SetScheduler(UITaskSchedulerService.Instance.GetUITaskScheduler(),
                 UITaskSchedulerService.Instance.GetUIThread());
                 WebsocketConnection.SetCallback("SetSealInitCallback", SetSealInitCallback);
                 WebsocketConnection.init();
-            });
+            }
         }
 
         private string SetSealInitCallback(JsonData InValue)
