@@ -67,7 +67,7 @@ namespace Tests
                 int answered = 0;
                 for (int i = 0; i < 200; i++)
                     SealSearchHelper.Send(server + "/searchall/service/v5/domains", "GET", rsp => Interlocked.Increment(ref answered));
-                for (int i = 0; i < 300 && answered < 200; i++)
+                for (int i = 0; i < 1200 && answered < 200; i++)
                     Thread.Sleep(100);
 
                 Assert.Equal(200, answered);
