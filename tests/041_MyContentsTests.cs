@@ -173,13 +173,19 @@ namespace Tests
                 d["recordings"]["citynews.srf"]["PARENTAL_RATING"] = 18;
                 d["vconf"]["db/menu/broadcasting/program-rating-lock-dvb"] = 15;
             });
+            File.SetLastWriteTime(Path.Combine(Path.GetDirectoryName(device), "Recordings/citynews.srf"), new DateTime(2025, 12, 14));
+            // Then its long-press menu's Information: the info window shows the programme (a digital channel's).
             string output = StandInRun.Run(App, Launch + "key Down\nwait 300\nkey Return\nwait 800\n" + FourDowns
-                + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\nexit\n", device);
+                + "key Return\nwait 2500\nkey Up\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 2500\ndump\n"
+                + "key Right\nwait 300\nkeydown Return\nwait 1500\nkeyup Return\nwait 500\nkey Return\nwait 1500\ndump\nexit\n", device);
 
             Assert.Contains("text=\"Filter by : Recorded\"", output);
             Assert.Equal(new[] { "Upper folder", "City News at Six" }, Grid(output));
             Assert.Contains("getUsbItemValue data.IsLocked: True", StandInRun.LastError);
             Assert.Contains("MainImage\" url=\"" + StandInRun.RepoRoot + "/041_MyContents/res/images/DefaultThumb/mc_f_blocked_content.png\"", output);
+            Assert.Contains("SAFTextLabel name=\"tvmode\" text=\"DTV\"", output);
+            Assert.Contains("SAFTextLabel name=\"ChannelTitle\" text=\"City News\"", output);
+            Assert.Contains("SAFTextLabel name=\"duration\" text=\"14/12/2025\"", output);
         }
 
         [Fact]

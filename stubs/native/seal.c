@@ -724,11 +724,14 @@ static void csf_put_item(struct buf *b, const struct csf_item *it)
         it->mtime, it->size);
     if (it->type == CSF_PVR) {
         /* A recording's programme: the recorder's record of the file, device.json's "recordings" member of its name
-           (the fields the service names); a field it lacks is empty (unrated, unlocked), the title the file's. */
-        char *all = dj_raw("recordings"), *rec = all ? dj_member_raw(all, it->name) : NULL, *raw;
+           (the fields the service names); a field it lacks is empty (unrated, unlocked), the title the file's, the
+           MODIFIED_MONTH the file's modified day (yyyyMMdd, as the date groups are named). */
+        char *all = dj_raw("recordings"), *rec = all ? dj_member_raw(all, it->name) : NULL, *raw, month[16];
+        time_t t = it->mtime;
+        strftime(month, sizeof month, "\"%Y%m%d\"", localtime(&t));
         const char *fields[][2] = {{"PROGRAM_TITLE", NULL}, {"PROGRAM_START_TIME", "0"}, {"CHANNEL_NAME", "\"\""},
                                    {"CHANNEL_NUM", "\"\""}, {"CHANNEL_TYPE", "0"}, {"SYNOPSIS", "\"\""}, {"GUIDANCE", "\"\""},
-                                   {"HD", "\"\""}, {"MODIFIED_MONTH", "\"\""}, {"IS_LOCAL_RECORD", "true"},
+                                   {"HD", "\"\""}, {"MODIFIED_MONTH", month}, {"IS_LOCAL_RECORD", "true"},
                                    {"HAS_AUDIO_ONLY", "false"}, {"PLAY_COUNT", "0"}, {"INCOMPLETE_REASON", "0"},
                                    {"PARENTAL_RATING", "0"}, {"CONTENT_LOCK", "false"}};
         for (size_t f = 0; f < sizeof fields / sizeof *fields; f++) {
