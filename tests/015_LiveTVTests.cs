@@ -31,7 +31,8 @@ namespace Tests
             bool ready = File.Exists(TvsReady);
             try
             {
-                File.Delete(HandOff);
+                if (oldHandOff != null)
+                    File.Delete(HandOff);
                 File.WriteAllText(TvsReady, "");
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
