@@ -47,8 +47,9 @@ namespace Tests
         public void AppsPanelShowsTheStoresRecommendationsAndLaunchesOne()
         {
             string output = FirstScreenRun.Run(DeviceState(Connected), HandOff,
-                "wait 5000\nkey Right\nkey Right\n",
-                () => StandInRun.AfterLog("entity=s/apps.layer.recommend@Gm5pR7sL2v.GameHub", "wait 1000\ndump\nkey Up\nwait 1000\nkey Return\nwait 3000\n"));
+                "",
+                () => StandInRun.AfterLog("FocusChange tile=s/source focused=True", "wait 500\nkey Right\nkey Right\n")
+                    + StandInRun.AfterLog("entity=s/apps.layer.recommend@Gm5pR7sL2v.GameHub", "wait 1000\ndump\nkey Up\nwait 1000\nkey Return\nwait 3000\n"));
 
             Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenRun.StoreLog);
             Added("s/apps", "s/system.layer");
