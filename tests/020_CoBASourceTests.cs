@@ -134,22 +134,26 @@ namespace Tests
             Assert.Matches("AcceleratorMenu (?:[^\n]*\n)*? *TextLabel text=\"Anynet\\+ \\(HDMI-CEC\\)\"", output);
         }
 
-        // device.livetv.json's RVU source is a tile of the row (the key's third stop, once the cable box's tile, which the
-        // first start adds, is put down); its menu's Add to Home puts its live TV tile on the launcher, one Return puts it
-        // down, and the tile's row's Home sends the Menu key through the RVU client.
+        // device.livetv.json's RVU source and a second one are tiles of the row (the key's third and fourth stops, once the
+        // cable box's tile, which the first start adds, is put down); the second's menu's Add to Home puts the live TV tile
+        // on the launcher, one Return puts it down (the add logged for the second), and the tile's row's Home sends the
+        // Menu key through the RVU client.
         [Fact]
         public void RvuTileFromTheSourceRowSendsItsKey()
         {
             string device = Path.Combine(Path.GetTempPath(), "coba-rvu-test-device.json");
-            File.Copy(Path.Combine(StandInRun.RepoRoot, "stubs/device.livetv.json"), device, true);
+            JObject state = JObject.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.livetv.json")));
+            ((JArray)state["sources"]).Add(JObject.Parse(@"{ ""sourceType"": 57, ""editName"": """", ""detectedName"": ""Loft Player"", ""iconPath"": """",
+                ""uniqueKey"": ""rvu-server-2"", ""connectionState"": true, ""powerState"": 1, ""mbrActivityIndex"": -2 }"));
+            File.WriteAllText(device, state.ToString());
             string dump = RunCoBA(device, () => StandInRun.AfterLog("MoveModeUpdated Move", "key Return\n"),
                 () => StandInRun.AfterLog("FinishMoving item=s/livetv@HDMI1/0", "key XF86Display\nwait 300\nkey XF86Display\nwait 300\n"
-                    + "key XF86Display\nwait 300\ndump\nkey Up\nwait 500\nkey Return\n"),
+                    + "key XF86Display\nwait 300\nkey XF86Display\nwait 300\ndump\nkey Up\nwait 500\nkey Return\n"),
                 () => StandInRun.AfterLog("AddToHome requested - ID:s/livetv@RVU", "wait 500\nkey Return\n"),
                 () => StandInRun.AfterLog("FinishMoving item=s/livetv@RVU", "wait 500\nkey Up\nwait 800\nkey Return\n"),
                 () => StandInRun.AfterLog("launch app=org.tizen.RVUCApp"));
-            Assert.Matches(Focused("Media Box"), dump);
-            Assert.Contains("Original Component ID: s/source.layer.rvu@RVU/rvu-server-1", StandInRun.LastError);
+            Assert.Matches(Focused("Loft Player"), dump);
+            Assert.Contains("Original Component ID: s/source.layer.rvu@RVU/rvu-server-2", StandInRun.LastError);
             Assert.Matches("launch app=org.tizen.RVUCApp [^\n]*shef_type=key shef_value=Menu", StandInRun.LastError);
         }
 

@@ -32,6 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
     public SourceKeyEventHandler keyEventHandler = null;
     bool activated = false;
     private string addedToHomeSourceID = null;
+    private string addedToHomeRvuID = null;
     // Use for tracking of Whole Source Change System (Source -> ViewType -> TV Model)
     private SourceManager.SourceListChangedEvent delegateSourceListChangedEvent = null;
     private SourceManager.CurrentSourceEvent delegateCurrentSourceEvent = null;
@@ -216,11 +217,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
       }
     }
 
-    /// @fn      public bool AddToHome(string childID)
+    /// @fn      public bool AddToHome(string childID, string rvuID = null)
     /// @brief   AddToHome function
     /// @param   [in]  childID   The childID
+    /// @param   [in]  rvuID     The RVU tile whose menu asked, for the add's KPI
     /// @return  boolean
-    public bool AddToHome(string childID)
+    public bool AddToHome(string childID, string rvuID = null)
     {
       if (alm == null)
       {
@@ -238,6 +240,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
           // Save Source ID
           addedToHomeSourceID = childID;
+          addedToHomeRvuID = rvuID;
 
           // Do Async
           FSLogger.Debug("   AddToHome requested - ID:" + childID);
@@ -510,8 +513,8 @@ namespace Tizen.Tv.App.CoBA.Components.Source
       }
       else if (id.StartsWith(CompSourceRvu.LIVETV_RVU_ID))
       {
-        // The RVU child's id carries its source's unique key after the type.
-        originalComponentID = ChildAll()?.Find(item => item.ID.StartsWith(CompSourceCommon.GenerateComponentID(SourceType.RVU)))?.ID;
+        // All RVU sources share one home id, so the tile whose menu asked is the one AddToHome kept.
+        originalComponentID = addedToHomeRvuID;
       }
       else if (id.StartsWith(CompSourceTV.LIVETV_CLASSID))
       {

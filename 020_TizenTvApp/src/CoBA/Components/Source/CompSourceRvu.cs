@@ -267,9 +267,9 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             CompSourceLayer layerOfSource = this.Parent as CompSourceLayer;
             if (layerOfSource != null)
             {
-                // Add-to-home always passes the shared LIVETV_RVU_ID, not this InstanceID, and
-                // does nothing when the parent is not a CompSourceLayer.
-                layerOfSource.AddToHome(LIVETV_RVU_ID);
+                // Add-to-home always passes the shared LIVETV_RVU_ID, with this tile's ID for the
+                // add's KPI, and does nothing when the parent is not a CompSourceLayer.
+                layerOfSource.AddToHome(LIVETV_RVU_ID, ID);
             }
         }
         public void DelegateGetDetailInformation(out UsbDetailInfo viewInfo)

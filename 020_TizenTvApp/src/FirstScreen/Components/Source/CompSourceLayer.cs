@@ -22,6 +22,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         public SourceKeyEventHandler keyEventHandler = null;
         private bool activated = false;
         private string addedToHomeSourceID = null;
+        private string addedToHomeRvuID = null;
 
         // keep object instance to prevent GB
         private SourceManager.SourceListChangedEvent delegateSourceListChangedEvent = null;
@@ -219,8 +220,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         /// Add new child component
         /// </summary>
         /// <param name="childID">source id : e.g.   source.hdmi.2</param>
+        /// <param name="rvuID">the RVU tile whose menu asked, for the add's KPI</param>
         /// <returns></returns>
-        public bool AddToHome(string childID)
+        public bool AddToHome(string childID, string rvuID = null)
         {
             if (alm == null)
             {
@@ -237,6 +239,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
                     // The id is stored so that OnMoveApp can match the later move callback for
                     // this add. Each new successful add overwrites it.
                     addedToHomeSourceID = childID;
+                    addedToHomeRvuID = rvuID;
                     Logger.Debug($"   AddToHome requested - ID:{childID}");
                     return true;
                 }
@@ -448,8 +451,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
             else if (id.StartsWith(CompSourceRvu.LIVETV_RVU_ID))
             {
-                // The RVU child's id carries its source's unique key after the type.
-                originalComponentID = ChildAll()?.Find(item => item.ID.StartsWith(CompSourceCommon.GenerateComponentID(ESourceType.RVU)))?.ID;
+                // All RVU sources share one home id, so the tile whose menu asked is the one AddToHome kept.
+                originalComponentID = addedToHomeRvuID;
             }
             else if (id.StartsWith(CompSourceTV.LIVETV_CLASSID))
             {

@@ -272,9 +272,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
             if (Parent is CompSourceLayer parent)
             {
-                // The home entry always uses the fixed LIVETV_RVU_ID, not this instance's ID. The
-                // menu is rebuilt afterwards because adding changes which entries apply.
-                parent.AddToHome(LIVETV_RVU_ID);
+                // The home entry always uses the fixed LIVETV_RVU_ID; this instance's ID goes along
+                // for the add's KPI. The menu is rebuilt afterwards because adding changes which
+                // entries apply.
+                parent.AddToHome(LIVETV_RVU_ID, ID);
             }
             if (CurrentElement is CompSourceRvuElement currentElement)
             {
