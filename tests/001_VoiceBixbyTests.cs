@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests
@@ -20,19 +21,32 @@ namespace Tests
             Assert.Matches(@"I/VoiceControl: .*set TV_SEARCH list \(\d+\): .*\|Live TV\|Guide\|News\|Internet", FirstScreenRun.Log);
         }
 
-        // The service's state of the rule "Settings", while the bar is shown, focuses the setting tile; the same state
-        // while the bar is hidden keeps the tile for the next show.
+        // The service's state of the rule "Settings", while the bar is shown (FirstScreen the device's home screen, whose
+        // window's state the TV keeps), focuses the setting tile; the same state once Back hid the bar keeps the tile for
+        // the next show.
         [Fact]
         public void SettingsPathRuleFocusesTheSettingTile()
         {
             const string state = "bixby emes_state {\"appName\":\"TVSmartHub\",\"seqNum\":\"1\",\"ruleId\":\"TVSmartHub_5\",\"stateId\":\"Settings\",\"isLastState\":true}\n";
-            Run("wait 500\n" + state + "vconf memory/volt/firstscreen_state 1\nkey Right\nkey Right\nwait 300\n" + state + "wait 500\n");
+            var device = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            device["vconf"]["db/first_screen/type"] = "com.quavilor.tv.csfs";
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
+            try
+            {
+                FirstScreenRun.Run(device.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")),
+                    "", () => StandInRun.AfterLog("CSFS Show Status Show", state), () => StandInRun.AfterLog("SetFocus : s/setting", "key XF86Back\n"),
+                    () => StandInRun.AfterLog("WindowHider.OnHideFinished", state + "wait 500\n"));
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_APP_ID");
+            }
 
             string log = FirstScreenRun.Log;
             Assert.Contains("Run bixby pathrule 'TVSmartHub_5'", log);
-            int stored = log.IndexOf("SET STRING KEY:BixbySetFocusCompID, value:s/setting");
             int focused = log.IndexOf("SetFocus : s/setting");
-            Assert.True(stored >= 0 && focused > stored, "kept while hidden, then focused while shown");
+            int stored = log.IndexOf("SET STRING KEY:BixbySetFocusCompID, value:s/setting");
+            Assert.True(focused >= 0 && stored > focused, "focused while shown, then kept while hidden");
         }
 
         // A rule no handler knows is answered as the handlers answer (the state's result to the service) and the program

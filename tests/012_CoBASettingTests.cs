@@ -51,16 +51,25 @@ namespace Tests
 
         // Voice "open Quick Settings" (the assistant's tvLauncher.Open for the item QuickSettings, the setting tile's
         // action) shows the launcher hidden by Back with the setting tile focused; "close" hides it again (once on screen:
-        // db/coba/csfs_visible, the device's).
+        // CoBA, the device's home screen, runs as its app, and the TV keeps its window's state).
         [Fact]
         public void VoiceOpensAndClosesQuickSettings()
         {
-            string[] dumps = Run(() => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key --caller=org.tizen.voice-client\n",
-                () => StandInRun.AfterLog("CheckTime END  : Initialize Bixby", "key XF86Back\n"),
-                () => StandInRun.AfterLog("WindowHider.OnHideFinished", "bixbyaction tvLauncher.Open item=QuickSettings action=open\n"),
-                () => StandInRun.WaitForLog("action request 1", "FocusChange tile=s/setting focused=True") ? "wait 500\ndump\nvconf db/coba/csfs_visible 1\n"
-                    + "bixbyaction tvLauncher.Close item=QuickSettings action=close\n" : "",
-                () => StandInRun.WaitForLog("action request 2", "WindowHider.OnHideFinished") ? "dump\n" : "").Split("Layer name=\"RootLayer\"");
+            StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.coba";
+            string[] dumps;
+            try
+            {
+                dumps = Run(() => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key --caller=org.tizen.voice-client\n",
+                    () => StandInRun.AfterLog("CheckTime END  : Initialize Bixby", "key XF86Back\n"),
+                    () => StandInRun.AfterLog("WindowHider.OnHideFinished", "bixbyaction tvLauncher.Open item=QuickSettings action=open\n"),
+                    () => StandInRun.WaitForLog("action request 1", "FocusChange tile=s/setting focused=True") ? "wait 500\ndump\n"
+                        + "bixbyaction tvLauncher.Close item=QuickSettings action=close\n" : "",
+                    () => StandInRun.WaitForLog("action request 2", "WindowHider.OnHideFinished") ? "dump\n" : "").Split("Layer name=\"RootLayer\"");
+            }
+            finally
+            {
+                StandInRun.Environment.Remove("TV_APP_ID");
+            }
             Assert.Equal(3, dumps.Length);
             Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=true", dumps[1]);
             Assert.Matches("FSLinearView name=\"LauncherView.List\"[^\n]*visible=false", dumps[2]);

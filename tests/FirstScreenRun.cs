@@ -42,16 +42,16 @@ namespace Tests
         /// <summary>Runs the smart-hub key's request, then the commands and exit; returns the dumps.</summary>
         public static string Run(string deviceState, string handOff, string commands) => Run(deviceState, handOff, commands, () => "");
 
-        /// <summary>As above; then (asked for once the commands are written) gives the commands that follow them.</summary>
-        public static string Run(string deviceState, string handOff, string commands, Func<string> then) =>
+        /// <summary>As above; then (each part asked for once the one before is written) gives the commands that follow them.</summary>
+        public static string Run(string deviceState, string handOff, string commands, params Func<string>[] then) =>
             Run(deviceState, handOff, commands, then, null, null);
 
         /// <summary>As Run; then restarts the program on the data folder the first run left, with the restart's device
         /// state; each run's commands are asked for once its smart-hub key's request is written. Returns the restart's dumps.</summary>
         public static string RunAndRestart(string deviceState, string handOff, Func<string> commands, string restartState, Func<string> restartCommands) =>
-            Run(deviceState, handOff, "", commands, restartState, restartCommands);
+            Run(deviceState, handOff, "", new[] { commands }, restartState, restartCommands);
 
-        static string Run(string deviceState, string handOff, string commands, Func<string> then, string restartState, Func<string> restartCommands)
+        static string Run(string deviceState, string handOff, string commands, Func<string>[] then, string restartState, Func<string> restartCommands)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string device = DeviceFile = Path.GetTempFileName();
@@ -73,7 +73,7 @@ namespace Tests
                 File.WriteAllText(HandOff, handOff);
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
-                string output = StandInRun.Run(Program, new Func<string>[] { () => Start + commands, then, () => "exit\n" }, device, new string[0]);
+                string output = StandInRun.Run(Program, then.Prepend(() => Start + commands).Append(() => "exit\n").ToArray(), device, new string[0]);
                 if (restartState == null)
                     return output;
                 File.WriteAllText(device, restartState.Replace("{store}", address));

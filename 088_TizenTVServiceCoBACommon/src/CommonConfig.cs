@@ -1076,7 +1076,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.UninstallVisible, "db/coba/uninstall_visible");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.WinesType, "db/coba/wines_type");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.AI_TECH_SUPPORT, "db/coba/ai_tech_support");
-                    this.commonIntKey.Add(FSConfigAdapter.IntKey.CSFS_VISIBLE, "db/coba/csfs_visible");
+                    this.commonIntKey.Add(FSConfigAdapter.IntKey.CSFS_VISIBLE, "memory/volt/firstscreen_state");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.GameModeAutoSwitching, "db/coba/gamemodeautoswitching");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.HIDDEN_MODE, "db/coba/hidden_mode");
                     this.commonIntKey.Add(FSConfigAdapter.IntKey.INT_ACCESSIBILITY_SUBTITLES_ITEM, "db/coba/int_accessibility_subtitles_item");

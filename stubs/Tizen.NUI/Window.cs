@@ -1,6 +1,7 @@
 // Stands in for the TV platform: the UI toolkit's window. It holds the layers and delivers the keys that the
 // stand-in host feeds it (key NAME): to the focused view's KeyEvent, bubbling to its parents until handled,
-// then to the window's KeyEvent and the keyboard focus manager.
+// then to the window's KeyEvent and the keyboard focus manager. As the TV's window manager, it keeps vconf
+// memory/volt/firstscreen_state for the home screen's window as it shows and hides.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -124,11 +125,13 @@ namespace Tizen.NUI
         public void Show()
         {
             visible = true;
+            TellShown();
         }
 
         public void Hide()
         {
             visible = false;
+            TellShown();
         }
 
         /// <summary>A window its app lowered comes back to the front, and the platform resumes the app (on the main loop,
@@ -138,12 +141,35 @@ namespace Tizen.NUI
             if (lowered)
                 MainLoop.Post(() => NUIApplication.Current?.HostRaised());
             lowered = false;
+            TellShown();
         }
 
         public void Lower()
         {
             lowered = true;
+            TellShown();
         }
+
+        int toldShown = -1;
+
+        /// <summary>The TV's window manager keeps memory/volt/firstscreen_state for the home screen's window (the window
+        /// of the app vconf db/first_screen/type names): 1 while it is shown and not lowered, else 0; set through vconf,
+        /// so the key's listeners are told.</summary>
+        void TellShown()
+        {
+            int shown = visible && !lowered ? 1 : 0;
+            string app = NUIApplication.Current?.ApplicationInfo.ApplicationId;
+            if (shown == toldShown || app == null || app != VconfGetStr("db/first_screen/type"))
+                return;
+            toldShown = shown;
+            VconfSetInt("memory/volt/firstscreen_state", shown);
+        }
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_get_str")]
+        static extern string VconfGetStr(string key);
+
+        [System.Runtime.InteropServices.DllImport("libvconf.so.0", EntryPoint = "vconf_set_int")]
+        static extern int VconfSetInt(string key, int value);
 
         public void Activate()
         {
