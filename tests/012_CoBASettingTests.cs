@@ -115,5 +115,19 @@ namespace Tests
             Assert.Matches("(?s)I/Avoc: set pictureMode=65538\n.*I/Avoc: set pictureMode=65536\n.*I/Avoc: set pictureMode=65537\n", StandInRun.LastError);
             Assert.DoesNotContain("pictureMode=65542", StandInRun.LastError);
         }
+
+        // The sleep timer quick setting (five right of the picture mode) shows the device's timer, off, and each Return
+        // saves and shows the next: 30 min, then 60 min.
+        [Fact]
+        public void SleepTimerShowsTheSavedTimerAndReturnMovesToTheNext()
+        {
+            string[] dumps = RunAtPictureMode("key Right Right Right Right Right\nwait 500\ndump\nkey Return\nwait 1000\ndump\nkey Return\nwait 1000\ndump\n")
+                .Split("Layer name=\"RootLayer\"");
+            Assert.Equal(4, dumps.Length);
+            Assert.Matches("TextLabel text=\"Off\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sleep Timer\"", dumps[1]);
+            Assert.Matches("TextLabel text=\"Sleep Timer\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"30 min\"", dumps[2]);
+            // (the tile's value labels take turns: the next one shows in the first again)
+            Assert.Matches("TextLabel text=\"60 min\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sleep Timer\"", dumps[3]);
+        }
     }
 }

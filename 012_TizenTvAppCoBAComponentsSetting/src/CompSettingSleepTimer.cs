@@ -44,11 +44,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // enum.
             Elements = new[]
             {
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer180),
                 new SleepTimerElement(this, ResourceSleepTimer.UIType.TimerOff),
                 new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer30),
                 new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer60),
-                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer120)
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer120),
+                new SleepTimerElement(this, ResourceSleepTimer.UIType.Timer180)
             };
 
             // Picks the element for the stored timer type; a stored value outside the five types
