@@ -87,6 +87,17 @@ namespace Tests
             }
         }
 
+        // CoBA's device.json with a change, written to a file of the test's name.
+        static string Device(string name, Action<Newtonsoft.Json.Linq.JObject> change)
+        {
+            string program = System.IO.Path.Combine(StandInRun.RepoRoot, Program);
+            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(program), "device.json")));
+            change(state);
+            string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "coba-setting-" + name + ".json");
+            File.WriteAllText(device, state.ToString());
+            return device;
+        }
+
         // The picture mode quick setting: Return sets the next mode through Avoc (the device's Standard, then Natural)
         // and the tile shows the new mode.
         [Fact]
@@ -106,14 +117,23 @@ namespace Tests
         [Fact]
         public void PictureModeCyclesThroughTheOfferedModesAndWraps()
         {
-            string program = System.IO.Path.Combine(StandInRun.RepoRoot, Program);
-            var state = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(program), "device.json")));
-            state["avoc"]["pictureModes"] = "65536,65537,65538";
-            string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "coba-setting-test-device.json");
-            File.WriteAllText(device, state.ToString());
+            string device = Device("picture", state => state["avoc"]["pictureModes"] = "65536,65537,65538");
             RunAtPictureMode("key Return\nwait 600\nkey Return\nwait 600\nkey Return\nwait 600\n", device);
             Assert.Matches("(?s)I/Avoc: set pictureMode=65538\n.*I/Avoc: set pictureMode=65536\n.*I/Avoc: set pictureMode=65537\n", StandInRun.LastError);
             Assert.DoesNotContain("pictureMode=65542", StandInRun.LastError);
+        }
+
+        // The sound mode quick setting (right of the picture mode) shows the device's mode, Movie (3), and Return sets
+        // the next mode Avoc offers, Clear Voice (4).
+        [Fact]
+        public void SoundModeShowsTheDeviceModeAndReturnSetsTheNextOffered()
+        {
+            string device = Device("sound", state => state["avoc"]["soundMode"] = 3);
+            string[] dumps = RunAtPictureMode("key Right\nwait 500\ndump\nkey Return\nwait 1000\ndump\n", device).Split("Layer name=\"RootLayer\"");
+            Assert.Equal(3, dumps.Length);
+            Assert.Matches("TextLabel text=\"Movie\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sound Mode\"", dumps[1]);
+            Assert.Contains("I/Avoc: set soundMode=4", StandInRun.LastError);
+            Assert.Matches("TextLabel text=\"Sound Mode\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"Clear Voice\"", dumps[2]);
         }
 
         // The sleep timer quick setting (five right of the picture mode) shows the device's timer, off, and each Return

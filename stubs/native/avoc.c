@@ -74,7 +74,7 @@ int avoc_check_picture_mode(int window) { return 0; }
 int avoc_check_senior_mode(void) { return 0; }
 int avoc_check_game_mode(int window) { return 0; }
 int avoc_check_sound_mode(void) { return 0; }
-int avoc_check_sound_mode_by_mode(int mode) { return 0; }
+int avoc_check_sound_mode_by_mode(int mode) { return 1; } /* 1: offered, as both sound mode tiles read it */
 int avoc_check_color_tone_mode(int window, int mode) { return 0; }
 int avoc_check_audio_format(int format) { return 0; }
 
