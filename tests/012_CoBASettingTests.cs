@@ -145,18 +145,25 @@ namespace Tests
             Assert.Matches("TextLabel text=\"Sound Mode\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"Clear Voice\"", dumps[2]);
         }
 
-        // The sleep timer quick setting (five right of the picture mode) shows the device's timer, off, and each Return
-        // saves and shows the next: 30 min, then 60 min.
+        // The sleep timer quick setting (five right of the picture mode) shows the saved timer, 60 min with its 60 minutes
+        // left, and each Return saves and shows the next: 120 min, 180 min, then off.
         [Fact]
         public void SleepTimerShowsTheSavedTimerAndReturnMovesToTheNext()
         {
-            string[] dumps = RunAtPictureMode("key Right Right Right Right Right\nwait 500\ndump\nkey Return\nwait 1000\ndump\nkey Return\nwait 1000\ndump\n")
-                .Split("Layer name=\"RootLayer\"");
-            Assert.Equal(4, dumps.Length);
-            Assert.Matches("TextLabel text=\"Off\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sleep Timer\"", dumps[1]);
-            Assert.Matches("TextLabel text=\"Sleep Timer\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"30 min\"", dumps[2]);
-            // (the tile's value labels take turns: the next one shows in the first again)
-            Assert.Matches("TextLabel text=\"60 min\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sleep Timer\"", dumps[3]);
+            string device = Device("sleep", state =>
+            {
+                state["vconf"]["memory/menu/system/time/sleeptimer/savetime"] = 2;
+                state["vconf"]["db/coba/key_autopoweroffstatus"] = "60";
+            });
+            string[] dumps = RunAtPictureMode("key Right Right Right Right Right\nwait 500\ndump\n"
+                + string.Concat(System.Linq.Enumerable.Repeat("key Return\nwait 1000\ndump\n", 3)), device).Split("Layer name=\"RootLayer\"");
+            Assert.Equal(5, dumps.Length);
+            // (the tile's value labels take turns: each next one shows in the other)
+            string before = "TextLabel text=\"VALUE\"[^\n]*\n[^\n]*\n[^\n]*\n *TextLabel text=\"Sleep Timer\"", after = "TextLabel text=\"Sleep Timer\"(?:[^\n]*\n){2}[^\n]*\n *TextLabel text=\"VALUE\"";
+            Assert.Matches(before.Replace("VALUE", "60 min"), dumps[1]);
+            Assert.Matches(after.Replace("VALUE", "120 min"), dumps[2]);
+            Assert.Matches(before.Replace("VALUE", "180 min"), dumps[3]);
+            Assert.Matches(after.Replace("VALUE", "Off"), dumps[4]);
         }
     }
 }

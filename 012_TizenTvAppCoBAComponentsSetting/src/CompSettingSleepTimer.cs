@@ -255,6 +255,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // This also switches CurrentElement, so passing TimerOff moves the tile to the off
                 // element.
                 CurrentElement = Elements[Convert.ToInt32(sleepTimerType)];
+                sleepTimeData.TryGetValue(sleepTimerType, out remainSleepTime);
                 (CurrentElement as SleepTimerElement).SetDefaultData();
             }
         }

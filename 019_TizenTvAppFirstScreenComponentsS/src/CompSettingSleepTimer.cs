@@ -225,6 +225,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 // Moves the current element to the saved step, since the element shown may belong
                 // to an earlier step.
                 CurrentElement = Elements[Convert.ToInt32(sleepTimerType)];
+                sleepTimeData.TryGetValue(sleepTimerType, out remainSleepTime);
                 (CurrentElement as SleepTimerElement).SetDefaultData();
             }
         }
