@@ -140,7 +140,7 @@ namespace Tests
             Assert.Matches("MainImage\" url=\"" + Thumb + "[0-9a-f]+\\.jpg\"", dump);
         }
 
-        // In Holiday the first photo's thumbnail comes back while the grid still loads the second tile: both are shown.
+        // In Holiday a photo's thumbnail comes back while the grid still loads its tile or the next one: both are shown.
         [Fact]
         public void AThumbnailThatComesWhileTheGridStillLoadsIsShown()
         {

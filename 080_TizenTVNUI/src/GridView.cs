@@ -89,6 +89,10 @@ namespace Tizen.TV.NUI
         private readonly List<List<View>> itemViews = new List<List<View>>();
         private readonly List<List<Rect>> itemRects = new List<List<Rect>>();
         private readonly List<View> titleViews = new List<View>();
+        // Updates that came for an item not loaded yet (the grid may load off the main loop), applied once it is; both
+        // sides take the lock.
+        private readonly HashSet<(int, int)> pendingUpdates = new HashSet<(int, int)>();
+        private readonly object locker = new object();
         private LinearBridge bridge = null;
         private View itemGroup = null;
         private float scrollPosition = 0;
@@ -215,11 +219,19 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// The bridge rebinds the loaded view of the item to its data.
+        /// The bridge rebinds the loaded view of the item to its data; an item not loaded yet is rebound once it is.
         /// </summary>
         public void UpdateItem(int itemIndex, int groupIndex)
         {
-            View view = GetLoadedItemView(groupIndex, itemIndex);
+            View view;
+            lock (locker)
+            {
+                view = GetLoadedItemView(groupIndex, itemIndex);
+                if (view == null)
+                {
+                    pendingUpdates.Add((groupIndex, itemIndex));
+                }
+            }
             if (view != null)
             {
                 bridge.UpdateItem(groupIndex, itemIndex, view);
@@ -420,7 +432,16 @@ namespace Tizen.TV.NUI
                     {
                         itemGroup.Add(view);
                     }
-                    views.Add(view);
+                    bool updated;
+                    lock (locker)
+                    {
+                        views.Add(view);
+                        updated = pendingUpdates.Remove((g, i));
+                    }
+                    if (updated && view != null)
+                    {
+                        bridge.UpdateItem(g, i, view);
+                    }
                     SendGridEvent(GridEventType.ItemLoaded, g, i, 0, 0);
                 }
             }
@@ -451,6 +472,10 @@ namespace Tizen.TV.NUI
                 }
             }
             itemViews.Clear();
+            lock (locker)
+            {
+                pendingUpdates.Clear();
+            }
             itemRects.Clear();
             titleViews.Clear();
         }
