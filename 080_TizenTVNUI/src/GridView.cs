@@ -424,7 +424,10 @@ namespace Tizen.TV.NUI
                 titleViews.Add(title);
 
                 List<View> views = new List<View>();
-                itemViews.Add(views);
+                lock (locker)
+                {
+                    itemViews.Add(views);
+                }
                 for (int i = 0; i < bridge.GetItemCount(g); i++)
                 {
                     View view = bridge.GetItemView(g, i);
@@ -471,9 +474,9 @@ namespace Tizen.TV.NUI
                     bridge?.RemoveGroupTitleView(g, titleViews[g]);
                 }
             }
-            itemViews.Clear();
             lock (locker)
             {
+                itemViews.Clear();
                 pendingUpdates.Clear();
             }
             itemRects.Clear();

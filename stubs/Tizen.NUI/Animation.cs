@@ -1,5 +1,6 @@
 // Stands in for the TV platform: the UI toolkit's animation. It finishes at once: on Play the animated properties
-// take their end values and Finished is raised on the stand-in host's main loop.
+// take their end values and Finished is raised on the stand-in host's main loop; Stop raises it for one still playing
+// or paused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -155,10 +156,18 @@ namespace Tizen.NUI
             }
         }
 
+        /// <summary>A playing or paused animation stops and raises Finished once, on the main loop, as the toolkit does.</summary>
         public void Stop()
         {
+            bool wasRunning = State != States.Stopped;
             generation++;
             State = States.Stopped;
+            if (wasRunning)
+                MainLoop.Post(() =>
+                {
+                    if (!disposed)
+                        Finished?.Invoke(this, EventArgs.Empty);
+                });
         }
 
         public void Stop(EndActions action) => Stop();
@@ -166,9 +175,11 @@ namespace Tizen.NUI
         /// <summary>The animation back at its start, stopped; its steps stay.</summary>
         public void Reset() => Stop();
 
+        /// <summary>Stops without Finished and drops the steps.</summary>
         public void Clear()
         {
-            Stop();
+            generation++;
+            State = States.Stopped;
             steps.Clear();
         }
 
