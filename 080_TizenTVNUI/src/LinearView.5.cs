@@ -474,6 +474,12 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
+                        // A delete whose animation was stopped before its Finished came still holds its view.
+                        if (deleteAniView != null)
+                        {
+                            deleteAniView.GetParent()?.Remove(deleteAniView);
+                            itemBridge.UnloadItemByViewType(deleteViewType, deleteAniView);
+                        }
                         deleteViewType = itemBridge.GetItemType(item.groupIndex, item.index);
                         deleteAniView = item.itemView;
                     }
