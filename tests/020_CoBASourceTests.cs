@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -104,18 +105,31 @@ namespace Tests
 
         // The game console plugged into HDMI 3 while CoBA runs (its cable, between the universal remote's hotplug states
         // Detecting and DetectSucceed): the source list's change reaches the hotplug path, which adds its tile to the launcher
-        // (placed once the new tile's move mode times out).
+        // (placed once the new tile's move mode times out). Unplugged while the source row shows, no tile of it stays and
+        // the others close up to the row's first places; plugged back, it is in the row once.
         [Fact]
-        public void HotpluggedSourceJoinsTheLauncher()
+        public void HotpluggedSourceJoinsTheLauncherLeavesTheRowWhenUnpluggedAndComesBackOnce()
         {
             const string Status = "vconf memory/mbr/hotplug_auto_detection_status ";
-            string dump = RunCoBA(Device(), () => Status + "1\n" + Status + "2\n",
+            string[] dumps = RunCoBA(Device(), () => Status + "1\n" + Status + "2\n",
                 () => StandInRun.AfterLog("HandleVconf - InitialState", "vconf memory/sysman/hdmi3 1\n"),
                 () => StandInRun.AfterLog("HandleSourceList - DetectingState", Status + "3\n"),
-                () => StandInRun.AfterLog("FinishMoving item=s/source.layer.hdmi@HDMI3", "wait 300\ndump\n"));
+                () => StandInRun.AfterLog("FinishMoving item=s/source.layer.hdmi@HDMI3", "key XF86Display\n"),
+                () => StandInRun.AfterLog("SetFocus to s/source.layer.tv@TV", "wait 300\ndump\nvconf memory/sysman/hdmi3 0\n"),
+                () => StandInRun.AfterLog("HDMI3 from parent = s/source.layer\n", "wait 500\ndump\nvconf memory/sysman/hdmi3 1\n"),
+                () => StandInRun.WaitForLog("HDMI3 cable disconnected", "entity=s/source.layer.hdmi@HDMI3 to parent=s/source.layer") ? "wait 500\ndump\n" : "")
+                .Split("Layer name=\"RootLayer\"");
             Assert.Contains("Hotplug - Movable Mode : HDMI3", StandInRun.LastError);
-            Assert.Contains("IconTitleLauncherView name=\"s/source.layer.hdmi@HDMI3\"", dump);
+            Assert.Contains("IconTitleLauncherView name=\"s/source.layer.hdmi@HDMI3\"", dumps[1]);
+            Assert.DoesNotContain("Old Player", dumps[2]);
+            Assert.Equal(RowTiles(dumps[1]).Select(t => t.X).Take(4), RowTiles(dumps[2]).Select(t => t.X));
+            Assert.Single(RowTiles(dumps[3]), t => t.Title == "Old Player");
         }
+
+        // The source row's tiles in a dump from left to right: their places and titles.
+        static (int X, string Title)[] RowTiles(string dump) =>
+            Regex.Matches(dump, "SourceIconView pos=(\\d+),[^\n]*\n(?:[^\n]*\n)*? *TextLabel text=\"([^\"]*)\"")
+                .Select(m => (int.Parse(m.Groups[1].Value), m.Groups[2].Value)).OrderBy(t => t.Item1).ToArray();
 
         // A source tile's title when focused: its unfocused text hidden, its focused text shown.
         static string Focused(string title) =>

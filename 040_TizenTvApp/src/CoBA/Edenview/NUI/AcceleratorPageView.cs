@@ -1441,7 +1441,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
             }
 
-            bridge.Remove(itemIndex, groupIndex);
+            // With the delete motion: only its end lays the later tiles out anew (a remove without it leaves a gap).
+            bridge.Remove(itemIndex, groupIndex, true);
         }
 
         internal override void OnShow(bool withAni)
