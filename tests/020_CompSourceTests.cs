@@ -30,14 +30,15 @@ namespace Tests
             $@"{{ ""sourceType"": {type}, ""editName"": """", ""detectedName"": ""{name}"", ""iconPath"": """", ""uniqueKey"": ""{key}"", ""connectionState"": {(connected ? "true" : "false")}, ""powerState"": 1, ""mbrActivityIndex"": -2 }}";
 
         // The source tile's row lists the connected sources of the source service; choosing a network source switches
-        // to it through the service, by its unique key.
+        // to it through the service, by its unique key. HDMI 1 unplugged two tiles before the focused one leaves the
+        // focus on it.
         [Fact]
         public void SourceRowListsConnectedSourcesAndChoosingOneSwitchesTheTvToIt()
         {
             string sources = string.Join(",", Source(0, "", true), Source(13, "Game Console", true), Source(14, "Old Player", false),
-                Source(56, "Media Server", true, "uuid:media-1"));
-            string output = FirstScreenRun.Run(DeviceState("", sources), HandOff,
-                LeftEnd + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\nkey Right\nkey Right\nwait 300\nkey Return\nwait 500\n");
+                Source(53, "Stick", true, "usb1"), Source(56, "Media Server", true, "uuid:media-1"));
+            string output = FirstScreenRun.Run(DeviceState("", sources), HandOff, LeftEnd + "key Right\nkey Right\nwait 300\nkey Up\nwait 300\ndump\n" +
+                "key Right\nkey Right\nkey Right\nwait 300\nvconf memory/sysman/hdmi1 0\n", () => StandInRun.AfterLog("Removing s/source.layer.hdmi@HDMI1", "wait 500\nkey Return\nwait 500\n"));
 
             Assert.Contains("ImplNUI.AddItem entity=s/source to parent=s/system.layer", StandInRun.LastError);
             Assert.DoesNotContain("Can not alloc id : s/source", StandInRun.LastError);

@@ -936,11 +936,11 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             if (linearView.HasFocus())
             {
                 linearView.GetFocusItemIndex(out var focusedGroup, out var focusedItem);
-                // Keeps focus on the same logical tile when an item at or before it is removed, by
-                // moving the index back by one. Example: focus at 3, item 1 removed, focus goes to
-                // 2. Focus at 0 is never moved below 0. Only the item index is compared, not the
-                // group.
-                if (itemIndex <= focusedItem && focusedItem > 0)
+                // When the focused item itself is removed, focus moves back to the item before it
+                // (focus at 0 is never moved below 0). An item removed before the focus is left to
+                // the list, whose delete moves the index back by one so the same tile keeps it.
+                // Only the item index is compared, not the group.
+                if (itemIndex == focusedItem && focusedItem > 0)
                 {
                     linearView.SetFocusTo(focusedGroup, focusedItem - 1, true);
                 }
