@@ -455,7 +455,7 @@ namespace Tests
 
         // The voice assistant's chooser rule (TVSearchAll_19) opens the chooser on the catalogue's match; its callbacks
         // reach the search: a page left at the first item is answered "no more item", Return opens the focused result,
-        // Back closes the chooser and the search.
+        // Back closes the chooser and the search; on a web-only match, Return on "Search on TV" shows its results.
         [Fact]
         public void ChooserRuleOpensTheChooserAndItsCallbacksReachTheSearch()
         {
@@ -474,6 +474,15 @@ namespace Tests
 
                 Run(open + "key XF86Back\nwait 1000\nexit\n", device, "enter_point=firstscreen");
                 Assert.Contains("search all hiden callback", StandInRun.LastError);
+
+                output = Run(new Func<string>[]
+                {
+                    () => open.Replace("quiz", "example"),
+                    () => StandInRun.AfterLog("Set focus to LinearViewEx decision-list", "key Return\n"),
+                    () => StandInRun.AfterLog("P_RESULTS PG002 {key=example", "dump\nexit\n"),
+                }, device, "enter_point=firstscreen");
+                Assert.Matches("SAFLinearView name=\"10\" .* visible=true \\*", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"http://quiz.example.org\"", output);
             });
         }
 

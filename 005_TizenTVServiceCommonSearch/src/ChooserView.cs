@@ -1033,7 +1033,7 @@ namespace Tizen.TV.Service.CommonSearch
   
    
                 mainView.entryViewInstance.Inputfield.Text = FullSearchCollection.Instance.inputKeyword;
-                mainView.entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, InputField.InputPanelMetaKey.Done);
+                mainView.entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, InputField.InputPanelMetaKey.Enter);
                 mainView.entryViewInstance.IsDoneKeyPressed = true;
             }
 
