@@ -31,8 +31,11 @@ namespace Tests
             ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
             ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
 
+        // The icons are a real image (16x12 px).
+        static readonly string Icon = Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1/sunset.png");
+
         static string Entry(string appId, string title) =>
-            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""/tmp/{appId}.png"",""normalIcon"":""/tmp/{appId}.png""}}";
+            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""{Icon}"",""normalIcon"":""{Icon}""}}";
 
         // Where a run writes outside the repository: the hand-off folder, the exception logs, the image downloads.
         static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };
@@ -103,7 +106,8 @@ namespace Tests
                 string[] dumps = output.Split("Layer name=\"RootLayer\"");
 
                 Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true *", output);
-                Assert.Contains("WebAppLauncherView name=\"d/webapp@t1Guide0001.Guide\"", output);
+                // A tile takes its icon's size scaled to the bar's height: 16x12 is 125x94.
+                Assert.Matches("WebAppLauncherView name=\"d/webapp@t1Guide0001.Guide\" pos=\\S+ size=125x94", output);
                 Assert.Contains("WebAppLauncherView name=\"d/webapp@t2News0002.News\"", output);
                 foreach (string builtIn in new[] { "s/firstscreen to parent=null", "s/system.layer to parent=s/firstscreen", "s/app.layer to parent=s/firstscreen", "s/notification to parent=s/system.layer" })
                     Assert.Contains("ImplNUI.AddItem entity=" + builtIn, StandInRun.LastError);

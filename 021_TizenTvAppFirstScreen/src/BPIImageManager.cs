@@ -28,6 +28,7 @@ namespace Tizen.Tv.App.FirstScreen
 
             pm = new PreviewManager();
             BPI.GetInstance().SetGetURLHandler(new GetPathHandler(GetPath));
+            BPI.GetInstance().SetGetImageSizeHandler(new GetImageSizeHandler(SizeManager.GetInstance().GetImageSize));
         }
 
         public void Destroy()
@@ -35,6 +36,7 @@ namespace Tizen.Tv.App.FirstScreen
             // The handler is cleared before the managers go away, so BPI no longer calls GetPath
             // once dm is null.
             BPI.GetInstance().SetGetURLHandler(null);
+            BPI.GetInstance().SetGetImageSizeHandler(null);
             pm = null;
             dm.UnsubscribeHandler((ICheckRemoveHandler)this);
             dm.UnsubscribeHandler((IGlobalHandler)this);
