@@ -455,7 +455,8 @@ namespace Tests
 
         // The voice assistant's chooser rule (TVSearchAll_19) opens the chooser on the catalogue's match; its callbacks
         // reach the search: a page left at the first item is answered "no more item", Return opens the focused result,
-        // Back closes the chooser and the search; on a web-only match, Return on "Search on TV" shows its results.
+        // Back closes the chooser and the search; on a web-only match, Return on "Search on TV" shows its results. The
+        // full-search rule (TVSearchAll_1) fills the field with the utterance and shows its results.
         [Fact]
         public void ChooserRuleOpensTheChooserAndItsCallbacksReachTheSearch()
         {
@@ -483,6 +484,15 @@ namespace Tests
                 }, device, "enter_point=firstscreen");
                 Assert.Matches("SAFLinearView name=\"10\" .* visible=true \\*", output);
                 Assert.Contains("TextLabel name=\"MainText\" text=\"http://quiz.example.org\"", output);
+
+                output = Run(new Func<string>[]
+                {
+                    () => open.Replace("TVSearchAll_19", "TVSearchAll_1").Replace("ContentChooser", "FullSearch"),
+                    () => StandInRun.AfterLog("P_RESULTS PG002 {key=quiz", "dump\nexit\n"),
+                }, device, "enter_point=firstscreen");
+                Assert.Contains("TextField name=\"InputField.SinglelineText\" text=\"quiz\"", output);
+                Assert.Contains("TextLabel name=\"MainText\" text=\"Quiz Master\"", output);
+                Assert.DoesNotContain("is not supported", StandInRun.LastError);
             });
         }
 

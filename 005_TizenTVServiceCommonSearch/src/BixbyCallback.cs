@@ -364,7 +364,7 @@ namespace Tizen.TV.Service.CommonSearch
                         SearchLogger.Log("Exception: " + e);
                     }                    
                     mainView.entryViewInstance.Inputfield.Text = PathRuleCallback.utterance;
-                    mainView.entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.AltGr | Tizen.TV.NUI.InputField.InputPanelMetaKey.Alt);
+                    mainView.entryViewInstance.Inputfield.EnableMetaKeyAtInputPanel(true, Tizen.TV.NUI.InputField.InputPanelMetaKey.Enter);
                     // The field is filled and marked as submitted, as though the user had typed
                     // the utterance and pressed Done. After that, old results are cleared and
                     // loading is shown before the request.

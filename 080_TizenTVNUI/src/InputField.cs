@@ -1845,16 +1845,6 @@ namespace Tizen.TV.NUI
             /// enter command
             /// </summary>
             Enter,
-
-            /// <summary>
-            /// alt key
-            /// </summary>
-            Alt,
-
-            /// <summary>
-            /// alt-gr key
-            /// </summary>
-            AltGr,
         }
 
         /// <summary>
