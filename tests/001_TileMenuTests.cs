@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -28,8 +29,11 @@ namespace Tests
             ""network"": { ""type"": ""Ethernet"", ""state"": ""Connected"" },
             ""webApps"": { ""t1Guide0001.Guide"": { ""tizen_app_id"": ""t1Guide0001.Guide"", ""app_title"": ""Guide"", ""package_name"": ""t1Guide0001"" } } }";
 
+        // The icons are a real image (16x12 px): the tiles are 125x94.
+        static readonly string Icon = Path.Combine(StandInRun.RepoRoot, "stubs/media/USBDriveA1/sunset.png");
+
         static string Entry(string appId, string title) =>
-            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""/tmp/{appId}.png"",""normalIcon"":""/tmp/{appId}.png""}}";
+            $@"{{""appId"":""{appId}"",""appType"":""web"",""launcherApp"":""true"",""title"":""{title}"",""focusedIcon"":""{Icon}"",""normalIcon"":""{Icon}""}}";
 
         static IEnumerable<string> Entries(string dir) =>
             Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
@@ -51,8 +55,8 @@ namespace Tests
 
         // Runs a first start with the hand-off of Guide and News, then a restart on the data folder it left (after a
         // Smart Hub reset: the device's app row no longer set up, the smart hub's hand-off given again); returns the
-        // first run's log and the restart's dump and log.
-        static (string first, string restartDump, string restartLog) FirstAndRestart(string commands, bool reset = false)
+        // first run's log and dump and the restart's dump and log.
+        static (string first, string firstDump, string restartDump, string restartLog) FirstAndRestart(string commands, bool reset = false)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             var before = new HashSet<string>(Written.SelectMany(Entries));
@@ -64,9 +68,9 @@ namespace Tests
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
 
-                string first = Run(false, commands, out _);
+                string first = Run(false, commands, out string firstDump);
                 string restarted = Run(!reset, "dump\n", out string dump);
-                return (first, dump, restarted);
+                return (first, firstDump, dump, restarted);
             }
             finally
             {
@@ -88,13 +92,23 @@ namespace Tests
         static readonly string ToGuide = string.Concat(Enumerable.Repeat("key Left\n", 8)) + "wait 300\n"
             + string.Concat(Enumerable.Repeat("key Right\n", 5)) + "wait 300\n";
 
+        // The moving tile, the passed tile and the arrows (the view that holds the 50 px wide arrow containers).
+        static string[] Places(string dump) => new[] { "name=\"d/webapp@t1Guide0001.Guide\" pos=\\S+",
+            "name=\"d/webapp@t2News0002.News\" pos=\\S+", "View pos=\\S+ size=\\S+ visible=true\n *View pos=0,0 size=50x94" }
+            .Select(p => Regex.Match(dump, p).Value).ToArray();
+
         // Down on Guide opens its menu, Return on Move starts moving, Right and Return put it after News; the restart
-        // shows News before Guide.
+        // shows News before Guide. While moving, Right and Left bring the row back as it was laid out when moving
+        // started: the moving tile in the middle of its widened place, News after it, the arrows at its edges.
         [Fact]
         public void MovedTileKeepsItsPlaceAfterARestart()
         {
-            var (moved, _, restarted) = FirstAndRestart(ToGuide + "key Down\nwait 500\nkey Return\nwait 500\nkey Right\nwait 300\nkey Return\nwait 1500\n");
+            var (moved, dump, _, restarted) = FirstAndRestart(ToGuide + "key Down\nwait 500\nkey Return\nwait 500\ndump\n"
+                + "key Right\nwait 300\nkey Left\nwait 300\ndump\nkey Right\nwait 300\nkey Return\nwait 1500\n");
 
+            string[] dumps = dump.Split("Layer name=\"RootLayer\"");
+            Assert.DoesNotContain("", Places(dumps[1]));
+            Assert.Equal(Places(dumps[1]), Places(dumps[2]));
             Assert.Contains("MoveComponent from:1, to:2, id:d/webapp@t1Guide0001.Guide", moved);
             int news = restarted.IndexOf("AddItem entity=d/webapp@t2News0002.News");
             int guide = restarted.IndexOf("AddItem entity=d/webapp@t1Guide0001.Guide");
@@ -108,7 +122,7 @@ namespace Tests
         [Fact]
         public void RemovedTileStaysGoneAfterARestart()
         {
-            var (removed, dump, _) = FirstAndRestart(RemoveGuide);
+            var (removed, _, dump, _) = FirstAndRestart(RemoveGuide);
 
             Assert.Contains("remove TILE : [WebApp | Guide]", removed);
             Assert.Contains("FSEdenModel.Remove d/webapp@t1Guide0001.Guide from parent = s/app.layer", removed);
@@ -122,7 +136,7 @@ namespace Tests
         [Fact]
         public void SmartHubResetRebuildsTheDefaultList()
         {
-            var (removed, dump, restarted) = FirstAndRestart(RemoveGuide, reset: true);
+            var (removed, _, dump, restarted) = FirstAndRestart(RemoveGuide, reset: true);
 
             Assert.Contains("remove TILE : [WebApp | Guide]", removed);
             Assert.Contains("Delete all webapps.", restarted);

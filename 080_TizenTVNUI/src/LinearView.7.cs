@@ -375,8 +375,7 @@ namespace Tizen.TV.NUI
             // handle move
             if (CurrentState == States.Moving && fromGroupIndex == toGroupIndex)
             {
-                toGroup.MoveItem(fromItemIndex, toItemIndex, isAnimationEnable?itemAni:null,
-                    GetEnlargeSize(toGroupIndex, toItemIndex).Width / 2 + MoveOffset, movingIndicator, IsRTL);
+                toGroup.MoveItem(fromItemIndex, toItemIndex, isAnimationEnable?itemAni:null, movingIndicator, IsRTL);
                 itemBridge.SwapGroupData(fromGroupIndex, fromItemIndex, toItemIndex);
 
                 SendListEvent(ListEventType.ItemMoved, fromGroupIndex, fromItemIndex, toItemIndex);
@@ -450,8 +449,7 @@ namespace Tizen.TV.NUI
             SetCurFocusIndex(toGroupIndex, toItemIndex);
             SetScrollBar();
 
-            // Move mode does not scale items. The move queued into itemAni by MoveItem is played
-            // instead.
+            // Move mode does not scale items: MoveItem and the shifts above have placed them.
             if (CurrentState != States.Moving)
             {
                 // handle item scale

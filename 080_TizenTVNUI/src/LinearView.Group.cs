@@ -116,7 +116,7 @@ namespace Tizen.TV.NUI
             /// Moves the item at fromItemIndex to toItemIndex: the two swap places (index and
             /// rect), and the moving indicator follows the moved item.
             /// </summary>
-            public void MoveItem(int fromItemIndex, int toItemIndex, Animation ani, float indicatorOffset, View movingIndicator, bool bRTL = false)
+            public void MoveItem(int fromItemIndex, int toItemIndex, Animation ani, View movingIndicator, bool bRTL = false)
             {
                 Item from = GetItem(fromItemIndex);
                 Item to = GetItem(toItemIndex);
@@ -152,21 +152,14 @@ namespace Tizen.TV.NUI
                     {
                         continue;
                     }
-                    float destX = bRTL ? (-item.rect.W - item.rect.X) : item.rect.X;
-                    if (ani != null)
-                    {
-                        ani.AnimateTo(item.itemView, "PositionX", destX);
-                    }
-                    else
-                    {
-                        item.itemView.PositionX = destX;
-                    }
+                    // At its new place with no offset, which it records; the list then lays out the
+                    // moved item and the items right of it for the focus.
+                    item.ResetItemPosition(0, ani != null, bRTL);
                 }
 
                 if (movingIndicator != null)
                 {
-                    float indicatorX = from.rect.X + from.rect.W / 2 - indicatorOffset;
-                    movingIndicator.PositionX = bRTL ? -indicatorX : indicatorX;
+                    movingIndicator.PositionX = bRTL ? -from.rect.X : from.rect.X;
                 }
                 ani?.Play();
             }
