@@ -93,7 +93,8 @@ namespace Tests
             Assert.Contains("ImplNUI.AddItem entity=s/apps.layer.recent@Wx8kT2mQ4r.WeatherNow to parent=s/apps.recent_layer", StandInRun.LastError);
         }
 
-        // The internet tile's row holds the store's sites; Return on the tile launches the browser, on a site opens it.
+        // The internet tile's row holds the browser's recent sites (on blank art) and the store's sites; Return on the tile
+        // launches the browser, on the row's first site (a recent one) opens it.
         [Fact]
         public void InternetTileShowsTheStoresSitesAndOpensOne()
         {
@@ -101,8 +102,9 @@ namespace Tests
             Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 200", StoreLog);
             Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){7}.*TextLabel text=\"Daily Recipes\"", dump);
             Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){7}.*TextLabel text=\"City Maps\"", dump);
+            Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){7}.*TextLabel text=\"Tide Tables\"", dump);
             Assert.Contains("I/WebAppService: launch app=org.tizen.browser", StandInRun.LastError);
-            Assert.Contains("launch app=org.tizen.browser operation= uri=https://recipes.example.org/ BookmarkLaunch=true", StandInRun.LastError);
+            Assert.Contains("launch app=org.tizen.browser operation= uri=https://tides.example.org/ BookmarkLaunch=true", StandInRun.LastError);
         }
 
         // The browser's recent sites (their snapshots readable images) carry Remove and Clear All with the plug-in's texts,

@@ -299,7 +299,8 @@ namespace Tests
         }
 
         // The same report reaches CoBA's search tile, running: the recent result is added and the tile is reached without the
-        // back end's view of it throwing for its art (its play icon was missing from the blank art).
+        // back end's view of it throwing for its art (its play icon was missing from the blank art). A web result's tile,
+        // on the browser icon's blank art, shows, and Return on it opens the site.
         [Fact]
         public void OpenedResultReachesTheRunningCoBAsSearchTile()
         {
@@ -310,7 +311,7 @@ namespace Tests
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.coba";
             try
             {
-                StandInRun.Run("090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll", new Func<string>[]
+                string output = StandInRun.Run("090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll", new Func<string>[]
                 {
                     () => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\n",
                     () =>
@@ -319,14 +320,19 @@ namespace Tests
                             System.Threading.Thread.Sleep(100);
                         Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1));
                         StandInRun.WaitForLog("ImplNUI.AddItem entity=s/search.layer.recent@");
-                        return "key Left\nkey Left\nkey Left\nkey Left\nwait 400\nkey Right\nkey Right\nkey Right\nwait 1000\n";
+                        Run("wait 2500\nkey Return\nwait 1500\nexit\n", null, "enter_point=voice", "callapi=search", "keywords=quiz",
+                            "data={\"rsp\":{\"stat\":\"ok\",\"tvcontent\":[{\"type\":\"web\",\"domain\":[\"web\"],\"web_info\":{\"web_link\":\"http://quiz.example.org\"}}]}}");
+                        StandInRun.WaitForLog("ImplNUI.AddItem entity=s/search.layer.recent@web");
+                        return "key Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 400\nkey Right\nkey Right\nkey Right\nwait 1000\ndump\nkey Up\nwait 500\nkey Return\n";
                     },
-                    () => "exit\n",
+                    () => StandInRun.AfterLog("launch app=", "exit\n"),
                 }, null, new string[0]);
 
                 string log = StandInRun.LastError;
                 Assert.Contains("ImplNUI.AddItem entity=s/search.layer.recent@channel", log);
                 Assert.Contains("Select Tile = s/search", log);
+                Assert.Matches("WebAppImageView [^\\n]*visible=true\\n(.*\\n){1,9}? *TextLabel text=\"http://quiz.example.org\"", output);
+                Assert.Contains("launch app=org.tizen.browser operation= uri=http://quiz.example.org", log);
                 Assert.DoesNotContain("Should not delete local image resource", log);
             }
             finally
