@@ -1431,11 +1431,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 int curGroupIndex, curItemIndex;
                 linearView.GetFocusItemIndex(out curGroupIndex, out curItemIndex);
-                // Removing an item at or before the focused one shifts focus back one place, so
-                // the same tile stays focused. Focus at index 0 is left alone.
-                if (itemIndex <= curItemIndex && curItemIndex > 0)
+                // When the focused item itself is removed, focus moves back to the item before it
+                // (focus at index 0 is left alone). An item removed before the focus is left to the
+                // list, whose delete moves the index back by one so the same tile keeps it.
+                if (itemIndex == curItemIndex && curItemIndex > 0)
                 {
-                    // remove item before focused, focus index may changed
                     // Prevent while removing last item, because in ViewModel ItemRemoved was called before FullViewReset
                     linearView.SetFocusTo(curGroupIndex, curItemIndex - 1);
                 }
