@@ -107,7 +107,8 @@ namespace Tests
         // Detecting and DetectSucceed): the source list's change reaches the hotplug path, which adds its tile to the launcher
         // (placed once the new tile's move mode times out). Unplugged while the source row shows, no tile of it stays and
         // the others close up to the row's first places; plugged back, it is in the row once. The Blu-ray player unplugged
-        // two tiles before the focused media server leaves the focus on it: Return switches to it.
+        // two tiles before the focused media server leaves the focus on it: the screen reader names it and Return switches
+        // to it.
         [Fact]
         public void HotpluggedSourceJoinsTheLauncherLeavesTheRowWhenUnpluggedAndComesBackOnce()
         {
@@ -119,7 +120,7 @@ namespace Tests
                 () => StandInRun.AfterLog("SetFocus to s/source.layer.tv@TV", "wait 300\ndump\nvconf memory/sysman/hdmi3 0\n"),
                 () => StandInRun.AfterLog("HDMI3 from parent = s/source.layer\n", "wait 500\ndump\nvconf memory/sysman/hdmi3 1\n"),
                 () => StandInRun.WaitForLog("HDMI3 cable disconnected", "entity=s/source.layer.hdmi@HDMI3 to parent=s/source.layer") ? "wait 500\ndump\n"
-                    + "key Right\nkey Right\nkey Right\nwait 300\nvconf memory/sysman/hdmi2 0\n" : "",
+                    + "vconf db/setting/accessibility/tts true\nkey Right\nkey Right\nkey Right\nwait 300\nvconf memory/sysman/hdmi2 0\n" : "",
                 () => StandInRun.AfterLog("Removing s/source.layer.hdmi@HDMI2", "wait 500\nkey Return\n"),
                 () => StandInRun.WaitForLog("Removing s/source.layer.hdmi@HDMI2", "ChangeSource - DONE") ? "" : "")
                 .Split("Layer name=\"RootLayer\"");
@@ -128,6 +129,7 @@ namespace Tests
             Assert.DoesNotContain("Old Player", dumps[2]);
             Assert.Equal(RowTiles(dumps[1]).Select(t => t.X).Take(4), RowTiles(dumps[2]).Select(t => t.X));
             Assert.Single(RowTiles(dumps[3]), t => t.Title == "Old Player");
+            Assert.Matches("Removing s/source.layer.hdmi@HDMI2\n(?:(?!I/TTS)[^\n]*\n)*I/TTS: [^\n]*Media Server", StandInRun.LastError);
             Assert.Contains("I/SourceService: connect source=56 unique_key=uuid:media-1", StandInRun.LastError);
         }
 

@@ -31,7 +31,7 @@ namespace Tests
 
         // The source tile's row lists the connected sources of the source service; choosing a network source switches
         // to it through the service, by its unique key. HDMI 1 unplugged two tiles before the focused one leaves the
-        // focus on it.
+        // focus on it, and the focus change names it.
         [Fact]
         public void SourceRowListsConnectedSourcesAndChoosingOneSwitchesTheTvToIt()
         {
@@ -46,6 +46,7 @@ namespace Tests
                 Assert.Contains($"FSTextLabel text=\"{title}\"", output);
             Assert.DoesNotContain("Old Player", output);
             Assert.Contains("I/SourceService: connect source=56 unique_key=uuid:media-1", StandInRun.LastError);
+            Assert.Matches("Removing s/source.layer.hdmi@HDMI1\n(?:(?![^\n]*SetFocused ID:)[^\n]*\n)*[^\n]*SetFocused ID:s/source.layer.dlna@DLNA/uuid:media-1\n", StandInRun.LastError);
         }
 
         // Up on the media server in the source row opens its menu (Add to home, the plug-in's AddToHomeMenuItem); Return

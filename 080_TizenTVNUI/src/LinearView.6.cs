@@ -629,7 +629,9 @@ namespace Tizen.TV.NUI
 
             if (requireBounceItem)
             {
-                PlayDeleteAnimation();
+                // The bridge lets the removed item go only after telling the list (LinearBridge.Remove),
+                // so in its data the focused item is still at its index from before the delete.
+                PlayDeleteAnimation(curFocusGroupIndex == groupIndex && curFocusItemIndex >= deleteItemIndex ? curFocusItemIndex + deleteItemNum : curFocusItemIndex);
             }
         }
 

@@ -674,7 +674,7 @@ namespace Tizen.TV.NUI
         /// Make quiver all the item after delete item.
         /// Focused item is anchor of Animation.
         /// </summary>
-        private void PlayDeleteAnimation()
+        private void PlayDeleteAnimation(int bridgeFocusItemIndex)
         {
             TNLog.I(string.Format("[Name : " + Name + "]Play delete item animation."));
             // Any running delete animation is finished first so its items start from their final
@@ -694,9 +694,9 @@ namespace Tizen.TV.NUI
                     if (HasFocused())
                     {
                         // The focused item springs back to the focus scale, and the bridge is told
-                        // it has focus again.
+                        // it has focus again, by its index in the bridge's data.
                         deleteAnimation.AnimateTo(item.itemView, "Scale", GetFocusScale(curFocusGroupIndex, curFocusItemIndex), DELETE_INTERVAL, DELETE_INTERVAL + DELETE_DURATION, AnimationCurve.Elastic);
-                        itemBridge.FocusChange(curFocusGroupIndex, curFocusItemIndex, item.itemView, true);
+                        itemBridge.FocusChange(curFocusGroupIndex, bridgeFocusItemIndex, item.itemView, true);
                     }
                 }
 
