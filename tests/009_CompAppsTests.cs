@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
@@ -73,9 +74,21 @@ namespace Tests
             Assert.DoesNotContain("entity=org.tizen.browser.layer.recent@9", FirstScreenRun.Log);
             Added("org.tizen.browser.layer.recommend@https://recipes.example.org/", "org.tizen.browser.recommend_layer");
             Added("org.tizen.browser.layer.recommend@https://maps.example.org/", "org.tizen.browser.recommend_layer");
+            Assert.Single(Regex.Matches(FirstScreenRun.Log, "ImplNUI.AddItem entity=org.tizen.browser.recommend_layer "));
             foreach (string title in new[] { "Tides", "Daily Recipes", "City Maps" })
+            {
                 Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){5}.*FSTextLabel text=\"" + title + "\"", output);
+                Assert.Single(Regex.Matches(output, "FSTextLabel text=\"" + title + "\""));
+            }
             Assert.Contains("I/WebAppService: launch app=org.tizen.browser", FirstScreenRun.Log);
+
+            // The tile's queued preview update may reload it between the adds of its layers (a race): more starts,
+            // each adding the recommended layer once.
+            for (int i = 0; i < 3; i++)
+            {
+                FirstScreenRun.Run(DeviceState(Connected), HandOff, "", () => StandInRun.AfterLog("entity=org.tizen.browser.layer.recommend@https://maps.example.org/"));
+                Assert.Single(Regex.Matches(FirstScreenRun.Log, "ImplNUI.AddItem entity=org.tizen.browser.recommend_layer "));
+            }
         }
 
         // With no network the store is not asked, and Return on the internet tile shows the network message instead

@@ -189,8 +189,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         }
 
         /// <summary>
-        /// Does nothing if children already exist, so a second request started before the first
-        /// finished cannot add duplicates.
+        /// Does nothing if children already exist, and skips a child whose id a reload added
+        /// during a yield, so neither a second request nor a reload can add duplicates.
         /// </summary>
         private async void ThreadAllocForMainThread(List<Component> list)
         {
@@ -202,6 +202,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 foreach (var comp in list)
                 {
                     Logger.Debug("listComp: " + comp.ID);
+                    // A reload during the yield may have made this child already; the copy is let go.
+                    if (listComponent.Exists(item => item.ID.Equals(comp.ID)))
+                    {
+                        comp.RemoveChildAll();
+                        continue;
+                    }
                     listComponent.Add(comp);
                     comp.Run(0);
                     // Yields between children so each Run can proceed before the next starts.
