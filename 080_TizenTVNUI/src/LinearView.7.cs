@@ -375,7 +375,8 @@ namespace Tizen.TV.NUI
             // handle move
             if (CurrentState == States.Moving && fromGroupIndex == toGroupIndex)
             {
-                toGroup.MoveItem(fromItemIndex, toItemIndex, isAnimationEnable?itemAni:null, movingIndicator, IsRTL);
+                toGroup.MoveItem(fromItemIndex, toItemIndex, isAnimationEnable?itemAni:null,
+                    GetEnlargeSize(toGroupIndex, toItemIndex).Width / 2 + MoveOffset, movingIndicator, IsRTL);
                 itemBridge.SwapGroupData(fromGroupIndex, fromItemIndex, toItemIndex);
 
                 SendListEvent(ListEventType.ItemMoved, fromGroupIndex, fromItemIndex, toItemIndex);

@@ -114,9 +114,10 @@ namespace Tizen.TV.NUI
 
             /// <summary>
             /// Moves the item at fromItemIndex to toItemIndex: the two swap places (index and
-            /// rect), and the moving indicator follows the moved item.
+            /// rect), and the moving indicator follows the moved item to its place, as
+            /// CreateMovingIndicator puts it (indicatorOffset, read from the item passed, is not needed).
             /// </summary>
-            public void MoveItem(int fromItemIndex, int toItemIndex, Animation ani, View movingIndicator, bool bRTL = false)
+            public void MoveItem(int fromItemIndex, int toItemIndex, Animation ani, float indicatorOffset, View movingIndicator, bool bRTL = false)
             {
                 Item from = GetItem(fromItemIndex);
                 Item to = GetItem(toItemIndex);
