@@ -47,6 +47,8 @@ namespace Tests
             public ItemBridge(int count) : base(Enumerable.Range(0, count).Cast<object>().ToList()) { }
             public override View GetItemView(int groupIndex, int itemIndex) => new View();
             public override Size GetNormalSize(int groupIndex, int itemIndex) => new Size(100, 50, 0);
+            // Item n grows by half its normal width per n when focused: item 2 is 200 wide, its focus scale 2.
+            public override Size GetFocusedSize(int groupIndex, int itemIndex) => new Size(100 + 50 * (int)GetData(itemIndex, groupIndex), 50, 0);
         }
 
         [Theory]
@@ -106,6 +108,28 @@ namespace Tests
             }
             list.GetFocusItemIndex(out int group, out int item);
             Assert.Equal((0, expected), (group, item));
+        }
+
+        // An item removed before the focused one: the focused item springs back to its own focus scale (the bridge
+        // still holds the removed item while the list plays its delete motion).
+        [Fact]
+        public void LinearViewDeleteBeforeTheFocusKeepsTheFocusedItemsScale()
+        {
+            var list = new LinearView("C_LinearView_Default") { Size = new Size(1000, 100, 0) };
+            Window.Instance.GetDefaultLayer().Add(list);
+            var bridge = new ItemBridge(4);
+            list.SetBridge(bridge);
+            FocusManager.Instance.SetCurrentFocusView(list);
+            Drain();
+            list.MoveFocus("Right");
+            list.MoveFocus("Right");
+            Drain();
+
+            bridge.Remove(0, 0, true);
+            Drain();
+
+            list.GetFocusItemIndex(out _, out int item);
+            Assert.Equal((1, 2f), (item, ((View)list.GetLoadedItemView(0, 1)).ScaleX));
         }
 
         [Theory]

@@ -693,9 +693,9 @@ namespace Tizen.TV.NUI
                 {
                     if (HasFocused())
                     {
-                        // The focused item springs back to the focus scale, and the bridge is told
-                        // it has focus again, by its index in the bridge's data.
-                        deleteAnimation.AnimateTo(item.itemView, "Scale", GetFocusScale(curFocusGroupIndex, curFocusItemIndex), DELETE_INTERVAL, DELETE_INTERVAL + DELETE_DURATION, AnimationCurve.Elastic);
+                        // The focused item springs back to its focus scale, and the bridge is told
+                        // it has focus again, both by its index in the bridge's data.
+                        deleteAnimation.AnimateTo(item.itemView, "Scale", GetFocusScale(curFocusGroupIndex, bridgeFocusItemIndex), DELETE_INTERVAL, DELETE_INTERVAL + DELETE_DURATION, AnimationCurve.Elastic);
                         itemBridge.FocusChange(curFocusGroupIndex, bridgeFocusItemIndex, item.itemView, true);
                     }
                 }
