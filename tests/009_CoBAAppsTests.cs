@@ -26,8 +26,9 @@ namespace Tests
         static string Right(int times, params string[] then) => Keys(Enumerable.Repeat("Right", times).Concat(then).ToArray());
 
         // Runs CoBA with the device's state (the store at the server's address; edit changes it) and the store's data
-        // (editStore changes it); returns the dumps. What the run writes goes after it.
-        static string Run(string commands, Action<JObject> edit = null, Action<JObject> editStore = null)
+        // (editStore changes it); returns the dumps. With restart (asked for after each start's commands), starts it again
+        // on the data it left and returns the restart's dumps. What the run writes goes after it.
+        static string Run(string commands, Action<JObject> edit = null, Action<JObject> editStore = null, Func<string> restart = null)
         {
             string program = Path.Combine(StandInRun.RepoRoot, Program);
             string device = Path.GetTempFileName(), data = Path.GetTempFileName();
@@ -51,7 +52,8 @@ namespace Tests
                 File.WriteAllText(device, state.ToString());
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
                 File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
-                return StandInRun.Run(Program, Start + commands + "exit\n", device);
+                string output = StandInRun.Run(Program, new Func<string>[] { () => Start + commands, restart ?? (() => ""), () => "exit\n" }, device, new string[0]);
+                return restart == null ? output : StandInRun.Run(Program, new Func<string>[] { () => Start, restart, () => "exit\n" }, device, new string[0]);
             }
             finally
             {
@@ -105,6 +107,11 @@ namespace Tests
             Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){7}.*TextLabel text=\"Tide Tables\"", dump);
             Assert.Contains("I/WebAppService: launch app=org.tizen.browser", StandInRun.LastError);
             Assert.Contains("launch app=org.tizen.browser operation= uri=https://tides.example.org/ BookmarkLaunch=true", StandInRun.LastError);
+
+            // A start on the data the first left asks with the stored ETag; the store's 304 gives the stored sites.
+            dump = Run("", restart: () => StandInRun.AfterLog("recommend@https://maps.example.org/", Right(8) + "wait 1500\ndump\n"));
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 304", StoreLog);
+            Assert.Matches("InternetImageView [^\n]*visible=true\n(.*\n){7}.*TextLabel text=\"City Maps\"", dump);
         }
 
         // The browser's recent sites (their snapshots readable images) carry Remove and Clear All with the plug-in's texts,

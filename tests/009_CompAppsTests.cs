@@ -89,6 +89,12 @@ namespace Tests
                 FirstScreenRun.Run(DeviceState(Connected), HandOff, "", () => StandInRun.AfterLog("entity=org.tizen.browser.layer.recommend@https://maps.example.org/"));
                 Assert.Single(Regex.Matches(FirstScreenRun.Log, "ImplNUI.AddItem entity=org.tizen.browser.recommend_layer "));
             }
+
+            // A start on the data the first left asks with the stored ETag; the store's 304 gives the stored sites.
+            const string Maps = "entity=org.tizen.browser.layer.recommend@https://maps.example.org/";
+            FirstScreenRun.RunAndRestart(DeviceState(Connected), HandOff, () => StandInRun.AfterLog(Maps), DeviceState(Connected), () => StandInRun.AfterLog(Maps));
+            Assert.Contains("store: GET /store/firstscreen/v2/accelerator/BROWSER -> 304", FirstScreenRun.StoreLog);
+            Added("org.tizen.browser.layer.recommend@https://maps.example.org/", "org.tizen.browser.recommend_layer");
         }
 
         // With no network the store is not asked, and Return on the internet tile shows the network message instead

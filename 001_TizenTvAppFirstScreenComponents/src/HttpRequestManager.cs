@@ -129,6 +129,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
                                 }
                             }
                         }
+                        // Redirects are not followed, so a 304 comes back as a response: the body stored under contentId.
+                        else if (statusCode == HttpStatusCode.NotModified)
+                        {
+                            result = GetResponseBody(inputData.contentId);
+                        }
                     }
                 }
                 catch (WebException ex)

@@ -154,6 +154,11 @@ namespace Tizen.TV.Service.CoBA.Core
                                 }
                             }
                         }
+                        // Redirects are not followed, so a 304 comes back as a response: the body stored under contentId.
+                        else if (statusCode == HttpStatusCode.NotModified)
+                        {
+                            result = GetResponseBody(inputData.contentId);
+                        }
                     }
                 }
                 catch (WebException ex)
