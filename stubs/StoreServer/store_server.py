@@ -14,7 +14,7 @@ import hashlib
 import json
 import os
 import sys
-from http.server import BaseHTTPRequestHandler, HTTPServer
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit
 
 
@@ -66,7 +66,7 @@ def main():
     parser.add_argument("--port", type=int, default=0)
     args = parser.parse_args()
     StoreHandler.data_file = args.data
-    server = HTTPServer(("127.0.0.1", args.port), StoreHandler)
+    server = ThreadingHTTPServer(("127.0.0.1", args.port), StoreHandler)
     print(f"listening on http://127.0.0.1:{server.server_address[1]}", flush=True)
     try:
         server.serve_forever()
