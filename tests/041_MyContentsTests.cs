@@ -117,14 +117,23 @@ namespace Tests
             Assert.Contains("GridView name=\"ContentGridList\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
         }
 
+        // Back from a folder gives the root with the focus on that folder: Return opens it again.
         [Fact]
-        public void AFolderOpensAndBackComesToTheRoot()
+        public void AFolderOpensAndBackComesToTheRootOnThatFolder()
         {
             string output = StandInRun.Run(App, Launch + "key Return\nwait 2000\ndump\nkey XF86Back\nwait 2000\ndump\nexit\n");
             string inFolder = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
 
             Assert.Equal(new[] { "Upper folder", "beach.png", "forest.png" }, Grid(inFolder));
             Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
+
+            output = StandInRun.Run(App, new Func<string>[]
+            {
+                () => Launch + "key Right\nwait 300\nkey Return\n",
+                () => StandInRun.AfterLog("tune.mp3", "wait 1000\nkey XF86Back\n"),
+                () => StandInRun.AfterLog("setGridListFocus SetFoucsItemIndex focusIndex: 1", "wait 1000\nkey Return\nwait 2000\ndump\nexit\n"),
+            }, null, new string[0]);
+            Assert.Equal(new[] { "Upper folder", "tune.mp3" }, Grid(output));
         }
 
         [Fact]

@@ -187,7 +187,7 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Moves the focus to the item; an index out of range is ignored.
         /// </summary>
-        public void SetFoucsItemIndex(int groupIndex, int itemIndex)
+        public void SetFoucsItemIndex(int itemIndex, int groupIndex)
         {
             if (!IsItemIndexValid(groupIndex, itemIndex))
             {
