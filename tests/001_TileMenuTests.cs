@@ -38,13 +38,15 @@ namespace Tests
         static IEnumerable<string> Entries(string dir) =>
             Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
 
-        static string Run(bool restart, string commands, out string dump)
+        // The commands are given once the log holds after, where given.
+        static string Run(bool restart, string commands, out string dump, string after = null)
         {
             string device = Path.GetTempFileName();
             try
             {
                 File.WriteAllText(device, DeviceState(restart));
-                dump = StandInRun.Run(Program, Start + commands + "exit\n", device);
+                dump = StandInRun.Run(Program, new System.Func<string>[] { () => Start,
+                    () => after == null ? commands + "exit\n" : StandInRun.AfterLog(after, commands + "exit\n") }, device, new string[0]);
                 return StandInRun.LastError;
             }
             finally
@@ -55,7 +57,7 @@ namespace Tests
 
         // Runs a first start with the hand-off of Guide and News, then a restart on the data folder it left (after a
         // Smart Hub reset: the device's app row no longer set up, the smart hub's hand-off given again); returns the
-        // first run's log and dump and the restart's dump and log.
+        // first run's log and dump and the restart's dump (once News, in every restart, is added) and log.
         static (string first, string firstDump, string restartDump, string restartLog) FirstAndRestart(string commands, bool reset = false)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
@@ -69,7 +71,7 @@ namespace Tests
                     Directory.Delete(data, true);
 
                 string first = Run(false, commands, out string firstDump);
-                string restarted = Run(!reset, "dump\n", out string dump);
+                string restarted = Run(!reset, "dump\n", out string dump, "AddItem entity=d/webapp@t2News0002.News");
                 return (first, firstDump, dump, restarted);
             }
             finally

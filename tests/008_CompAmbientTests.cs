@@ -26,9 +26,9 @@ namespace Tests
             Directory.Exists(dir) ? Directory.EnumerateFileSystemEntries(dir, "*", SearchOption.AllDirectories) : Enumerable.Empty<string>();
 
         // Runs FirstScreen's first start on the smart-hub key with the device state given (its apps and packages
-        // joined to the program's own, and Agreed), with the hand-off file given, then the commands; removes what
-        // the run wrote outside the repository.
-        internal static string RunFirstScreen(string apps, string packages, string more, string handOff, string commands)
+        // joined to the program's own, and Agreed), with the hand-off file given, then the commands (once the log holds
+        // after, where given); removes what the run wrote outside the repository.
+        internal static string RunFirstScreen(string apps, string packages, string more, string handOff, string commands, string after = null)
         {
             string data = Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Program), "../data");
             string device = Path.GetTempFileName(), handOffFile = Written[0] + "/voltapps/firstscreen_data/FromSmarthubToFS.txt";
@@ -45,7 +45,8 @@ namespace Tests
                 File.WriteAllText(handOffFile, handOff);
                 if (Directory.Exists(data))
                     Directory.Delete(data, true);
-                return StandInRun.Run(Program, "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\n" + commands, device);
+                return StandInRun.Run(Program, new Func<string>[] { () => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer\nwait 1000\n",
+                    () => after == null ? commands : StandInRun.AfterLog(after, commands) }, device, new string[0]);
             }
             finally
             {

@@ -31,7 +31,8 @@ namespace Tests
 
         // A web app whose metadata says it has a setup preview would get the setup layer (s/setup.layer) while its
         // package's shared/res/SetupPreview.dll says so; the package has no such library here: the load fails, is
-        // logged, and the tile stays a plain web-app tile. It is the bar's last tile: key Right to the end focuses it.
+        // logged, and the tile stays a plain web-app tile. It is the bar's last tile: once it is added, key Right to the end
+        // focuses it.
         [Fact]
         public void SetupPreviewWithoutItsLibraryLeavesTheWebAppTilePlain()
         {
@@ -45,7 +46,7 @@ namespace Tests
                     $@", {{ ""id"": ""t3Setup0003.Setup"", ""root"": ""{root}"" }}",
                     @", ""webApps"": { ""t3Setup0003.Setup"": { ""tizen_app_id"": ""t3Setup0003.Setup"", ""app_title"": ""Setup"", ""package_name"": ""t3Setup0003.Setup"" } }",
                     @"[{""appId"":""t3Setup0003.Setup"",""appType"":""web"",""launcherApp"":""true"",""title"":""Setup"",""focusedIcon"":""/tmp/s.png"",""normalIcon"":""/tmp/s.png""}]",
-                    "key Right Right Right Right Right Right Right Right\nwait 500\ndump\nexit\n");
+                    "key Right Right Right Right Right Right Right Right\nwait 500\ndump\nexit\n", "AddItem entity=d/webapp@t3Setup0003.Setup");
 
                 Assert.Matches("LoadDllComponents.* - ID:.*s/setup.layer, s/setup.layer.preview, ", StandInRun.LastError);
                 Assert.Contains("Exception  t3Setup0003.Setup: System.IO.FileNotFoundException", StandInRun.LastError);
