@@ -43,14 +43,16 @@ namespace Tests
         static void Added(string entity, string parent) =>
             Assert.Contains($"ImplNUI.AddItem entity={entity} to parent={parent}", FirstScreenRun.Log);
 
-        // The apps panel holds the store's recommended apps; Return on the first launches it, and it turns recent.
+        // The apps panel holds the store's recommended apps (dumped once an icon is downloaded); Return on the first
+        // launches it, and it turns recent.
         [Fact]
         public void AppsPanelShowsTheStoresRecommendationsAndLaunchesOne()
         {
             string output = FirstScreenRun.Run(DeviceState(Connected), HandOff,
                 "",
                 () => StandInRun.AfterLog("FocusChange tile=s/source focused=True", "wait 500\nkey Right\nkey Right\n")
-                    + StandInRun.AfterLog("entity=s/apps.layer.recommend@Gm5pR7sL2v.GameHub", "wait 1000\ndump\nkey Up\nwait 1000\nkey Return\nwait 3000\n"));
+                    + StandInRun.AfterLog("entity=s/apps.layer.recommend@Gm5pR7sL2v.GameHub")
+                    + StandInRun.AfterLog("/250X250.png, DownloadComplete", "wait 1000\ndump\nkey Up\nwait 1000\nkey Return\nwait 3000\n"));
 
             Assert.Contains("store: GET /store/firstscreen/v2/accelerator/APPS -> 200", FirstScreenRun.StoreLog);
             Added("s/apps", "s/system.layer");
