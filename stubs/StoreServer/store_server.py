@@ -7,7 +7,8 @@ server's address. A path the file does not hold is not found (404); a request wi
 header) is refused (401). Each body carries an ETag; a request whose If-None-Match names it gets 304 and no body.
 The files of its icons/ folder (blank art) are served under /icons/. Listens on the loopback address, on the port
 --port gives (0, the default, picks a free one), and prints "listening on http://127.0.0.1:PORT" when ready. Each
-request is logged to standard error.
+request is logged to standard error. Each connection gets its own thread and is closed after its one answer, which
+says so (Connection: close).
 """
 import argparse
 import hashlib
@@ -49,6 +50,7 @@ class StoreHandler(BaseHTTPRequestHandler):
             self.send_header("ETag", etag)
         self.send_header("Content-Type", "application/json; charset=utf-8")
         self.send_header("Content-Length", str(len(body)))
+        self.send_header("Connection", "close")  # each connection serves one answer (HTTP/1.0): a client must not reuse it
         self.end_headers()
         try:
             self.wfile.write(body)
