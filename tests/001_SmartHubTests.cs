@@ -9,6 +9,7 @@ namespace Tests
     public class SmartHubTests
     {
         const string Assist = "/home/owner/share/voltapps/firstscreen_data/makeYourSmartDataAssist.txt";
+        const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
 
         static string Device => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")).Replace("http://localhost:8701", "{store}");
 
@@ -44,6 +45,22 @@ namespace Tests
             {
                 File.Delete(Assist);
             }
+        }
+
+        // A hand-off the smart hub left broken (cut short) keeps the row the earlier import stored: a restart on it
+        // (past the first start's clean-up) still shows that import's apps.
+        [Fact]
+        public void BrokenHandOffKeepsTheStoredRow()
+        {
+            string output = FirstScreenRun.RunAndRestart(Device, SampleHandOff, () =>
+            {
+                StandInRun.WaitForLog("LoadSmartHub START", "SetAppList Size:");
+                File.WriteAllText(HandOff, SampleHandOff.Substring(0, SampleHandOff.Length / 2));
+                return "";
+            }, Device.Replace("\"db/volt/make_your_smarthub\": \"done\",", "\"db/volt/make_your_smarthub\": \"done\", \"db/first_screen/app_layer_init\": 1,"),
+                () => StandInRun.AfterLog("LoadSmartHub START", "wait 1500\ndump\n"));
+
+            Assert.Contains("WebAppLauncherView name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", output);
         }
 
         // News is in the web-app service's list but not installed: the sync downloads and installs it, and its tile

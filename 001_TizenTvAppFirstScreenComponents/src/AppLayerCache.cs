@@ -216,6 +216,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                             catch (Exception e)
                             {
                                 Logger.Exception(e);
+                                return;
                             }
                         }
                         else
@@ -236,8 +237,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                             Logger.Debug($"name:{name}");
                         }
 
-                        // The row is replaced even when parsing failed, in which case it holds
-                        // only what listeners added.
+                        // The row is replaced with the parsed entries and what listeners added.
+                        // A parse failure returns above and keeps the stored row.
                         SetAppList(list.ToArray());
                         pm.Save();
                     }
@@ -401,6 +402,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     Logger.Debug($"[No LiveTV Component] Add {item} to show Setup TV.");
                     applist.Insert(0, item);
                 }
+
+                Save();
             }
 
             // Runs after the first-run cleanup, so previews are restored only for entries still in
