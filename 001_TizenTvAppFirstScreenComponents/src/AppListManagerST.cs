@@ -534,6 +534,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                         using (var sw = new StreamWriter(fs))
                         {
                             sw.Write(json);
+                            sw.Flush();
 
                             using (Bundle data = new Bundle())
                             {
@@ -1153,7 +1154,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 return false;
             }
             List<Component> settingList = setting?.Child("s/setting.layer")?.ChildAll();
-            if(settingList == null)
+            if(settingList == null || settingList.Count == 0)
             {
                 return false;
             }
