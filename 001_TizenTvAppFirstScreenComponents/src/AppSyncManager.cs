@@ -214,30 +214,33 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         /// <summary>
         /// Creates or updates the record for a store id and returns it, so the caller can notify at
-        /// once. These writes are done without taking the dictionary lock.
+        /// once. These writes are done under the dictionary lock.
         /// </summary>
         private AppSyncData m_UpdateAppSync(string storeId, bool dim = false, int progress = 0)
         {
             Logger.Debug($"storeId:{storeId} / progress:{progress}");
 
-            if (appSyncDic.ContainsKey(storeId) == false)
+            lock (appSyncDic)
             {
-                Logger.Debug("ContainsKey false");
-                string progress_img = "";
-                ProgressImg(progress, out progress_img);
-                appSyncDic.Add(storeId, new AppSyncData(dim, progress, progress_img, appSyncDic));
-            }
-            else
-            {
-                Logger.Debug("ContainsKey true");
-                appSyncDic[storeId].dim = dim;
-                appSyncDic[storeId].progress = progress;
-                // The icon path is rebuilt from the new progress on every update, so it always
-                // matches progress.
-                ProgressImg(progress, out appSyncDic[storeId].progress_img);
-            }
+                if (appSyncDic.ContainsKey(storeId) == false)
+                {
+                    Logger.Debug("ContainsKey false");
+                    string progress_img = "";
+                    ProgressImg(progress, out progress_img);
+                    appSyncDic.Add(storeId, new AppSyncData(dim, progress, progress_img, appSyncDic));
+                }
+                else
+                {
+                    Logger.Debug("ContainsKey true");
+                    appSyncDic[storeId].dim = dim;
+                    appSyncDic[storeId].progress = progress;
+                    // The icon path is rebuilt from the new progress on every update, so it always
+                    // matches progress.
+                    ProgressImg(progress, out appSyncDic[storeId].progress_img);
+                }
 
-            return appSyncDic[storeId];
+                return appSyncDic[storeId];
+            }
         }
 
         /// <summary>
