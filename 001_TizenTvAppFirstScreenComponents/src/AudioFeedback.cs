@@ -27,8 +27,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             FSThread.SetName("AudioFeedbackThread");
 
-            // Each semaphore release matches one queued pattern. Release is capped at 10, so more
-            // than 10 pending requests make m_Play throw SemaphoreFullException.
+            // Each semaphore release matches one queued pattern.
             while (escape == false)
             {
                 semPlayMoveNavigation.WaitOne();
@@ -38,11 +37,12 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 }
 
                 bool hasAudio = false;
+                Pattern pattern = Pattern.MoveNavigation;
                 lock (listAudio)
                 {
                     if (listAudio.Count != 0)
                     {
-                        Pattern pattern = listAudio[0];
+                        pattern = listAudio[0];
                         listAudio.RemoveAt(0);
                         hasAudio = true;
                     }
@@ -50,15 +50,14 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 if (hasAudio)
                 {
-                    // Every queued item plays MoveNavigation whatever pattern was dequeued, so
-                    // Select requests sound the same as moves.
-                    Play(Pattern.MoveNavigation);
+                    // Every queued item plays the pattern that was dequeued.
+                    Play(pattern);
                 }
             }
         }
 
         private bool escape = false;
-        private Semaphore semPlayMoveNavigation = new Semaphore(0, 10);
+        private Semaphore semPlayMoveNavigation = new Semaphore(0, int.MaxValue);
         private List<Pattern> listAudio = new List<Pattern>();
         private Common.Manager.PowerManager powerManager = new Common.Manager.PowerManager();
 
