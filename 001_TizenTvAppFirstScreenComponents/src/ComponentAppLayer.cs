@@ -182,15 +182,15 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 Logger.Debug(string.Format("index:{0}", index));
 
                 PreviewManager previewManager = new PreviewManager();
-                // Each tile whose preview contentId is "QUAVILOR_SERVICE1" pushes the insertion
-                // point one slot right and becomes the new anchor. With anchor at index 2 and one
+                // Each tile directly after the anchor whose preview contentId is "QUAVILOR_SERVICE1"
+                // pushes the insertion point one slot right and becomes the new anchor. With anchor at index 2 and one
                 // such tile, the new tile goes to index 4.
                 foreach (Component component in m_control.listComponent)
                 {
                     string contentId = "";
                     previewManager.Get(component.InstanceID,"contentId", ref contentId);
                     Logger.Debug(string.Format("  {0}/contentId:{1}", component.InstanceID, contentId));
-                    if (contentId == "QUAVILOR_SERVICE1")
+                    if (contentId == "QUAVILOR_SERVICE1" && m_control.listComponent.IndexOf(component) == index + 1)
                     {
                         index++;
                         previous = component.ID;
