@@ -126,6 +126,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         /// </summary>
         private bool doneVconf = false;
         private bool doneSourceList = false;
+        private bool checkStarted = false;
         private Dictionary<string, SourceInfo> postSourceList;
 
         public DetectingState(AddToHomeHandler handler, Dictionary<string, SourceInfo> preSourceList)
@@ -177,19 +178,25 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         /// <summary>
         /// async void, so callers return before the wait ends. A Reset during the wait replaces
-        /// this state, but the continuation still runs and afterwards sets Handler.HotplugState to
-        /// DetectedState.
+        /// this state, and the continuation then stops without notifying or changing
+        /// Handler.HotplugState.
         /// </summary>
         private async void StateChangeCheck()
         {
             Logger.Error("StateChangeCheck - DetectingState");
 
-            if (doneVconf && doneSourceList)
+            if (doneVconf && doneSourceList && !checkStarted)
             {
+                checkStarted = true;
                 // Candidates 마무리 확인
                 // 최대 500 msec * 6회 우선 처리
 
                 await TryToCheckCandidates();
+
+                if (!ReferenceEquals(Handler.HotplugState, this))
+                {
+                    return;
+                }
 
                 GetCurrentSourceList(out postSourceList);
                 CreateAddToHomeSourceList();
