@@ -306,7 +306,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 foreach (Component app in all)
                 {
-                    foreach (Component cont in app.ChildAll())
+                    foreach (Component cont in app.ChildAll() ?? new List<Component>())
                     {
                         // Both lists get a "|" together so entry N in one matches entry N in the
                         // other, e.g. "a|b" and "x|y".
@@ -383,9 +383,9 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             // Only the first "s/setting" component is read. Its visible grandchildren form the
             // list, e.g. three visible settings give "v1|v2|v3".
-            foreach (Component part in comps[0].ChildAll())
+            foreach (Component part in comps[0].ChildAll() ?? new List<Component>())
             {
-                foreach (Component app in part.ChildAll())
+                foreach (Component app in part.ChildAll() ?? new List<Component>())
                 {
                     if (app.Visible)
                     {
