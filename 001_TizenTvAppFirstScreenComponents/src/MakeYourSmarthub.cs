@@ -349,7 +349,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         private void SaveInfo(List<Data> list)
         {
             FileInfo fileInfo = new FileInfo(FROM_SMARTHUB_TO_FS_PATH);
-            using (var filestream = fileInfo.Open(FileMode.OpenOrCreate))
+            using (var filestream = fileInfo.Open(FileMode.Create))
             using (var streamWriter = new StreamWriter(filestream))
             {
                 var serializedString = JsonConvert.SerializeObject(list,Formatting.Indented);
