@@ -37,6 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"id:{id}, values:{values}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Set(id, values, save) ;
             }
         }
@@ -50,6 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"id:{id}, key:{key}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 return singleton.Get(id, key, ref value);
             }
         }
@@ -59,6 +61,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"id:{id}, key:{key}, value:{value}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Set(id, key, value, save);
             }
         }
@@ -68,6 +71,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"Save");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Save();
             }
         }
@@ -77,6 +81,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"Data:{id}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 return singleton.Data(id);
             }
         }
@@ -86,6 +91,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"SetChlids:{id}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 return singleton.SetChilds(id, childs, save) ;
             }
         }
@@ -95,6 +101,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"Childs:{id}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 return singleton.Childs(id);
             }
         }
@@ -104,6 +111,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"Remove:{id}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Remove(id, save);
             }
         }
@@ -113,6 +121,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Debug($"API Update{id}");
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Update(id);
             }
         }
@@ -125,6 +134,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 Logger.Debug($"API RegisterContentStatusListener");
                 singleton.RegisterContentStatusListener(handler, monitor);
             }
@@ -134,6 +144,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 Logger.Debug($"API UnregisterContentStatusListener");
                 singleton.UnregisterContentStatusListener(handler, monitor);
             }
@@ -143,6 +154,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.Notify(id);
             }
         }
@@ -151,6 +163,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 singleton.PrintTree();
             }
         }
@@ -159,6 +172,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             lock (singleton.singletonLock)
             {
+                GC.KeepAlive(this);
                 return singleton.Keys();
             }
         }
@@ -198,8 +212,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 if (referenceCount == 0)
                 {
-                    singleton.Destroy();
-                    singleton = null;
+                    lock (singleton.singletonLock)
+                    {
+                        singleton.Destroy();
+                        singleton = null;
+                    }
                 }
             }
         }
