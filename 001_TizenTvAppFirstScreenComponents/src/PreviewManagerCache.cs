@@ -402,6 +402,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             {
                 // File layout: entry count; then for each entry its key, its JSON (empty string
                 // when null), its child count and each child id.
+                lock (autolock)
                 using (CSBinaryWriter writer = new CSBinaryWriter(DB.PATH_DATA + FILENAME))
                 {
                     lock (autolock)
@@ -567,18 +568,21 @@ namespace Tizen.Tv.App.FirstScreen.Components
         }
 
         /// <summary>
-        /// Returns only top-level ids, meaning ids with no recorded parent. Unlike the other
-        /// methods, this reads listItem without taking autolock.
+        /// Returns only top-level ids, meaning ids with no recorded parent. Like the other
+        /// methods, this reads listItem under autolock.
         /// </summary>
         public List<string> Keys()
         {
             List<string> ws = new List<string>();
 
-            foreach (KeyValuePair<String, Entry> item in listItem)
+            lock (autolock)
             {
-                if (Parent(item.Key) == item.Key)
+                foreach (KeyValuePair<String, Entry> item in listItem)
                 {
-                    ws.Add(item.Key);
+                    if (Parent(item.Key) == item.Key)
+                    {
+                        ws.Add(item.Key);
+                    }
                 }
             }
             return ws;
