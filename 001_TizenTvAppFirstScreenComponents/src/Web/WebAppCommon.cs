@@ -454,6 +454,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 							Logger.Debug("ApplicationId: " + application?.ApplicationId + " /storedId: " + storedId);
 							Logger.Debug("PackageName:" + application?.PackageId);
 
+							if (storedId == null) {
+								return false;
+							}
 							UpdateCache(packageName, storedId);
 						}
 						catch(DownLoadableAppException e) {
