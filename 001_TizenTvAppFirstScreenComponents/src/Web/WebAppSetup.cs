@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 				{
 					// Reads uiData cached by previewData; if previewData never ran for this id,
 					// uiData is still null.
-					if (info[instanceId].uiData.ContainsKey("BUTTON_TEXT") == false)
+					if (info[instanceId].uiData == null || info[instanceId].uiData.ContainsKey("BUTTON_TEXT") == false)
 					{
 						return;
 					}
