@@ -37,8 +37,13 @@ namespace Tizen.TV.Chooser.Common
         public void Dispose()
         {
             ChooserLogger.Log("");
-            EventMediator.Remove(EVENT_HIGH_CONTRAST_CHANGE, OnHithContrastChanged);
             base.Dispose();
+        }
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            EventMediator.Remove(EVENT_HIGH_CONTRAST_CHANGE, OnHithContrastChanged);
+            base.Dispose(type);
         }
 
         /// <summary>
