@@ -92,11 +92,19 @@ namespace Tizen.TV.Chooser.Common
         {
             ChooserLogger.Log("", ChooserLogger.LogLevel.LOG_ERROR);
 
+            // destroy timer
+            if (renderItemTimer != null)
+            {
+                renderItemTimer.Stop();
+                renderItemTimer.Tick -= RenderItemTimerTick;
+                renderItemTimer.Dispose();
+                renderItemTimer = null;
+            }
+
             // destroy model
             if (this.chooserViewModel != null)
             {
-                // Cleared first so that a timer tick still pending after this would fail on the
-                // null model rather than add items to a list being torn down.
+                // Cleared before the list is torn down.
                 this.chooserViewModel.ClearAll();
                 this.chooserViewModel = null;
             }
