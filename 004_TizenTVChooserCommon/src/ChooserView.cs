@@ -175,8 +175,8 @@ namespace Tizen.TV.Chooser.Common
         {
             ChooserLogger.Log("", ChooserLogger.LogLevel.LOG_ERROR);
 
-            // Replaces any earlier data. Each call builds a new contentView without destroying the
-            // previous one.
+            // Replaces any earlier data. Each call destroys the previous contentView and builds a
+            // new one.
             listData = jData;
             
             RenderContentView();
@@ -233,6 +233,12 @@ namespace Tizen.TV.Chooser.Common
             ChooserLogger.Log("RenderContentView", ChooserLogger.LogLevel.LOG_ERROR);
 
             CheckContentType();
+
+            if (contentView != null)
+            {
+                contentView.DestroyView();
+                contentView = null;
+            }
 
             switch ( contentType)
             {
@@ -354,6 +360,7 @@ namespace Tizen.TV.Chooser.Common
             // Only the first entry's type decides the view for the whole list.
             if  ((listData != null)
                 && (listData.ContainsKey("data")) 
+                && (listData["data"].Count > 0)
                 && (listData["data"][0] != null)
                 && (listData["data"][0].ContainsKey("type")))
             {
