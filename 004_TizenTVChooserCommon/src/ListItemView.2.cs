@@ -345,6 +345,7 @@ namespace Tizen.TV.Chooser.Common
         public ListGroupTitleView(int groupIndex)
         {
             this.groupIndex = groupIndex;
+            RenderTitle();
         }
 
         private void RenderTitle()
