@@ -91,16 +91,6 @@ namespace Tizen.TV.Chooser.Common
                 defaultIcon = null;
             }
 
-            if(textItem != null)
-            {
-                if (textItem.Parent != null)
-                {
-                    (textItem.Parent as View).Remove(textItem);
-                }
-                textItem.Dispose();
-                textItem = null;
-            }
-
             if (durationText != null)
             {
                 if (durationText.Parent != null)
@@ -110,6 +100,16 @@ namespace Tizen.TV.Chooser.Common
                 durationText.Hide();
                 durationText.Dispose();
                 durationText = null;
+            }
+
+            if(textItem != null)
+            {
+                if (textItem.Parent != null)
+                {
+                    (textItem.Parent as View).Remove(textItem);
+                }
+                textItem.Dispose();
+                textItem = null;
             }
 
             //if vod type, text 3 is event info to show durationText of LinearTextItem
@@ -337,9 +337,13 @@ namespace Tizen.TV.Chooser.Common
             if (bridge == null)
                 return;
 
-            // A null from GetData is not checked, so the logging below throws for a missing
-            // record.
+            // A null from GetData leaves the current content in place.
             BaseModel itemData = bridge.GetData(itemIndex, groupIndex) as BaseModel;
+            if (itemData == null)
+            {
+                ChooserLogger.Log("itemData is null.");
+                return;
+            }
             ChooserLogger.Log("itemData.text1 = " + itemData.text1);
             ChooserLogger.Log("itemData.text2 = " + itemData.text2);
             ChooserLogger.Log("itemData.icon = " + itemData.icon);
