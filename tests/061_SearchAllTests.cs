@@ -262,6 +262,18 @@ namespace Tests
             Assert.True(log.IndexOf("I/Seal: launch Aul.launchApp {\"appId\":\"org.tizen.tv-viewer\"", tune) > tune);
         }
 
+        // A channel result whose programme poster has images with a url but no index, or no images, still shows.
+        [Theory]
+        [InlineData("{\"images\":{\"url\":\"http://img.example.org/p_%02d.jpg\"}}")]
+        [InlineData("{}")]
+        public void AChannelResultsPosterWithoutAnIndexOrImagesStillShowsTheResult(string poster)
+        {
+            string output = Run(new Func<string>[] { () => StandInRun.AfterLog("ShowBestMatchResults", "wait 500\ndump\nexit\n") }, null,
+                "enter_point=voice", "callapi=search", "keywords=rivers", "data=" + ChannelResult(-1).Replace("\"poster\":null", "\"poster\":" + poster));
+
+            Assert.Contains("TextLabel name=\"MainText\" text=\"Wild Rivers\"", output);
+        }
+
         // An opened result is reported to the home screen's port: FirstScreen's search tile, running, shows it under
         // "Recent Searches", and opening it there hands its keyword back to the search.
         [Fact]

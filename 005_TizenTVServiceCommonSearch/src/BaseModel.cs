@@ -63,14 +63,19 @@ namespace Tizen.TV.Service.CommonSearch
     }
     #endregion
 
+    private static bool HasKey(JsonData data, string key)
+    {
+      return data != null && data.IsObject && ((global::System.Collections.IDictionary)data).Contains(key);
+    }
+
     /*** Just for Channel ***/
     public void ParsePoster(JsonData poster)
     {
       // Rewrites the poster JSON in place, so callers that read the url afterwards get the
       // filled-in value.
-      if (poster != null && poster["images"] != null && poster["images"]["url"] != null)
+      if (HasKey(poster, "images") && HasKey(poster["images"], "url") && poster["images"]["url"] != null)
       {
-        if ((poster["images"]["index"] != null) && poster["images"]["index"].IsArray)
+        if (HasKey(poster["images"], "index") && (poster["images"]["index"] != null) && poster["images"]["index"].IsArray)
         {
           JsonData currentIndex = poster["images"]["index"];
           if (currentIndex.Count > 0)
