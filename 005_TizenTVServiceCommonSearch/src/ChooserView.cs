@@ -79,6 +79,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             SearchLogger.Log("begin");
             string state = o as string;
+            HideChooserLoading();
 
             chooserBgView.RaiseToTop();
             // clear data first to solve low confident chooser when no result return
@@ -1388,13 +1389,13 @@ namespace Tizen.TV.Service.CommonSearch
                         int nthItem = 1;
 
                         // Every non-empty slot is treated as a 1-based position and selects an
-                        // item. A slot that is not numeric makes int.Parse throw. Example: "2"
+                        // item. A slot that is not numeric is read as 0 and selects no item. Example: "2"
                         // selects searchDataList[1].
                         for (int i = 0; i < state.Parameters.Count; i++)
                         {
                             if (!string.IsNullOrEmpty(state.Parameters[i].SlotValue))
                             {
-                                nthItem = int.Parse(state.Parameters[i].SlotValue);
+                                int.TryParse(state.Parameters[i].SlotValue, out nthItem);
                                 SearchLogger.Log("TVSerachAll_21 :nthItem = " + nthItem);
                                 int index = nthItem -1;
                                 if (index >= 0 && index < searchDataList.Count)
