@@ -227,6 +227,10 @@ namespace Tizen.TV.Service.CommonSearch
                         _view.VoiceTexts = new string[] { item.voiceTouchText };
                         CommonSearch.voiceTouchTextList.Add(item.voiceTouchText);
                     }
+                    else
+                    {
+                        _view.VoiceTexts = new string[0];
+                    }
                 }
             }
             catch (Exception e)
