@@ -1142,30 +1142,29 @@ namespace Tizen.TV.Service.CommonSearch
                     // so untunable items still count here. For example, if 20 channel items arrive
                     // and only 15 are tunable, the collection holds 15, which is below 20, but
                     // paging stays open because the raw count is 20.
-                    if (channelItemCount >= 20)
+                    if (channelItemCount >= 20 && domainReqInfos.ContainsKey("channel"))
                     {
-                        // This indexer throws KeyNotFoundException if "channel" is not in
-                        // domainList, because domainReqInfos only has keys for domainList entries.
+                        // Skipped when "channel" is not in domainList, because domainReqInfos
+                        // only has keys for domainList entries.
                         tmpInfo = domainReqInfos["channel"];
                         tmpInfo.isLastPage = false;
                         domainReqInfos["channel"] = tmpInfo;
                         SearchLogger.I("-----[channel]tmpInfo.isLastPage : " + domainReqInfos["channel"].isLastPage);
                     }
 
-                    if (epgItemCount >= 20)
+                    if (epgItemCount >= 20 && domainReqInfos.ContainsKey("epg"))
                     {
-                        // As with channel, this throws if "epg" is not one of the domainList
-                        // entries.
+                        // Skipped when "epg" is not one of the domainList entries, as with channel.
                         tmpInfo = domainReqInfos["epg"];
                         tmpInfo.isLastPage = false;
                         domainReqInfos["epg"] = tmpInfo;
                         SearchLogger.I("-----[epg]tmpInfo.isLastPage : " + domainReqInfos["epg"].isLastPage);
                     }
 
-                    if (umdChannelItemCount >= 20)
+                    if (umdChannelItemCount >= 20 && domainReqInfos.ContainsKey("umd_channel"))
                     {
-                        // As with channel, this throws if "umd_channel" is not one of the
-                        // domainList entries.
+                        // Skipped when "umd_channel" is not one of the domainList entries, as with
+                        // channel.
                         tmpInfo = domainReqInfos["umd_channel"];
                         tmpInfo.isLastPage = false;
                         domainReqInfos["umd_channel"] = tmpInfo;
