@@ -181,9 +181,9 @@ namespace Tizen.TV.Service.CommonSearch
             int count = resultsList.Count;
             for (int i = count - 1; i >= 0; i--)
             {
-                if (titleList[i] != null)
+                if (i < titleList.Count && titleList[i] != null)
                 {
-                    resultsList[i].Remove(titleList[i]);
+                    titleList[i].Unparent();
                     titleList[i].Dispose();
                     titleList[i] = null;
                 }
@@ -1501,9 +1501,9 @@ namespace Tizen.TV.Service.CommonSearch
 
                     if (titleList.Count > 1 && titleList[focusableListIndex[i]] != null)
                     {
-                        // Only lists at position 2 and beyond are added to the KPI ids and counts.
+                        // Only lists at position 1 and beyond are added to the KPI ids and counts.
                         // The top-results entry is seeded separately as "TR".
-                        if (FullSearchCollection.Instance.domainList.Count > 1 && focusableListIndex[i] > 1 && !string.IsNullOrEmpty(FullSearchCollection.Instance.domainList[focusableListIndex[i] - 1])) //exclude best match
+                        if (FullSearchCollection.Instance.domainList.Count > 0 && focusableListIndex[i] > 0 && !string.IsNullOrEmpty(FullSearchCollection.Instance.domainList[focusableListIndex[i] - 1])) //exclude best match
                         {
                             try
                             {
