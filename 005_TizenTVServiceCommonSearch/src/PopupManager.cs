@@ -106,10 +106,10 @@ namespace Tizen.TV.Service.CommonSearch
                 case "search_version_popup":
                     currentPopup = new SearchVersionPopupView();
                     break;
-                // An unknown type leaves currentPopup as it was. After HideCurrentPopup that is
-                // null, and the call below then throws.
+                // An unknown type has no popup to show, so nothing more is done.
                 default:
-                    break;
+                    SearchLogger.Log("unknown msgType, return");
+                    return;
             }
 
             // Two buttons are used only when msgBtn2 is non-empty; otherwise one button is used
