@@ -282,11 +282,17 @@ namespace Tizen.TV.Service.CommonSearch
                 // The port listens only for the length of one send and stops afterwards. Replies
                 // that arrive later are not received.
                 messagePort.Listen();
-                SearchLogger.Log("-----[MessagePort]messagePort.PortName[" + messagePort.PortName + "],  messagePort.Listening[" + messagePort.Listening + "]");
-                // The target app is the one named by GetEdenAppName, on its "firstscreenPort"
-                // port. Failures are logged and not rethrown.
-                messagePort.Send(message, TVStatusGetter.Instance.GetEdenAppName(), "firstscreenPort");
-                messagePort.StopListening();
+                try
+                {
+                    SearchLogger.Log("-----[MessagePort]messagePort.PortName[" + messagePort.PortName + "],  messagePort.Listening[" + messagePort.Listening + "]");
+                    // The target app is the one named by GetEdenAppName, on its "firstscreenPort"
+                    // port. Failures are logged and not rethrown.
+                    messagePort.Send(message, TVStatusGetter.Instance.GetEdenAppName(), "firstscreenPort");
+                }
+                finally
+                {
+                    messagePort.StopListening();
+                }
             }
             catch (Exception e)
             {
