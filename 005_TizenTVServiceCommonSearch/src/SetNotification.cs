@@ -146,9 +146,8 @@ namespace Tizen.TV.Service.CommonSearch
 				finalData["notification"]["action"]["tuneActionData"]["id"] = TCServiceID;
 				finalData["notification"]["action"]["tuneActionData"]["provider"] = Tuning.Instance.GetSourceName ();
 
-				// Unlike the other branches, this one doesn't check rawData for null first, so it
-				// can throw before the null guard is ever reached.
-				if(itemData.rawData.ContainsKey("channel_number") && itemData.rawData["channel_number"] != null)
+				// As in the other branches, rawData is checked for null first.
+				if(itemData.rawData != null && itemData.rawData.ContainsKey("channel_number") && itemData.rawData["channel_number"] != null)
 				{
 					var channelNumberString = itemData.rawData["channel_number"].ToString ();
 					// RF numbers use a dash, e.g. "7-2" gives major 7 and minor 2. Any part that
@@ -167,7 +166,7 @@ namespace Tizen.TV.Service.CommonSearch
 				finalData["notification"]["action"]["tuneActionData"]["sourceId"] = sourceID;
 
 				string programId = "";
-				if(itemData.rawData["program"] != null && itemData.rawData["program"]["id"] != null)
+				if(itemData.rawData != null && itemData.rawData["program"] != null && itemData.rawData["program"]["id"] != null)
 				{
 					programId = itemData.rawData["program"]["id"].ToString ();
 				}
