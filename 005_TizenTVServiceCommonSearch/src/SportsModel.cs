@@ -50,9 +50,8 @@ namespace Tizen.TV.Service.CommonSearch
                 if (objSports["rating"] != null)
                 {
                     var rate = objSports ["rating"].ToString ();
-                    // Same substring rating test as ProgramModel, so a capital R anywhere sets the
-                    // flag.
-                    if ((rate.Contains ("R") || rate.Contains ("NC-17")) || rate.Contains ("TVMA"))
+                    // An exact R rating, or a rating containing NC-17 or TVMA, sets the flag.
+                    if ((rate == "R" || rate.Contains ("NC-17")) || rate.Contains ("TVMA"))
                     {
                         hasAdultFlag = true; 
                     }
