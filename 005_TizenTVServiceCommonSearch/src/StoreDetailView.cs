@@ -70,6 +70,13 @@ namespace Tizen.TV.Service.CommonSearch {
             // DestoryDetail but is not reused.
             isCreated = CreateDetailInstance();
             SearchLogger.Log("----- isCreated:"+isCreated.ToString());
+            if( !isCreated ) {
+                rootView.Hide();
+                return;
+            }
+
+            Window.Instance.WindowFocusChanged -= OnWindowFocusChanged;
+            Window.Instance.WindowFocusChanged += OnWindowFocusChanged;
 
             // This check runs after the root view is shown and the instance is created. A null or
             // empty appID therefore leaves an empty overlay up with isDetailShown still false.
@@ -127,8 +134,8 @@ namespace Tizen.TV.Service.CommonSearch {
             // Brings the main search root back before the overlay is hidden, so the screen is
             // never left blank.
             EventMediator.Trigger(CommonDefine.Event.SHOW_MAIN_ROOT_VIEW);
-            // This is the only place the handler is removed. CreateRootView adds it only when the
-            // root view is first made, so it is not added again on later shows.
+            // This is the only place the handler is removed. ShowDetail adds it again on each
+            // successful show.
             Window.Instance.WindowFocusChanged -= OnWindowFocusChanged;
 
             if( storeDetailInstance != null ) {
