@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CommonSearch
         }
         
         /// <summary>
-        /// This checks only the bridge. If LoadItem got non-AppsModel data and UpdateItem never
+        /// This checks the bridge and the item. If LoadItem got non-AppsModel data and UpdateItem never
         /// ran, imageItem is still null here.
         /// </summary>
         public void FocusChange(LinearBridge bridge, int groupIndex, int itemIndex, bool FlagFocused) {
@@ -93,6 +93,11 @@ namespace Tizen.TV.Service.CommonSearch
                 return;
             }
             
+            if(imageItem == null) {
+                SearchLogger.Log("-----imageItem == null");
+                return;
+            }
+
             if (FlagFocused) {
                 imageItem.StateFocused = true;
             } else {
