@@ -150,8 +150,8 @@ namespace Tizen.TV.Service.CommonSearch
                 textLable.HorizontalAlignment = HorizontalAlignment.Begin;
             }
 
-            // Both times must parse to a positive value. Otherwise the label text, timer and
-            // progress bar keep whatever state they had.
+            // Both times must parse to a positive value. Otherwise the label is cleared, the timer
+            // is released and the progress bar is disabled and hidden.
             if (TimeMgr.ConvertStringToUTCTime(item.startTime) > 0 && TimeMgr.ConvertStringToUTCTime(item.endTime) > 0)
             { 
 
@@ -187,6 +187,7 @@ namespace Tizen.TV.Service.CommonSearch
                         shadowItem.Add(progressBar);
                     }
                     progressBar.StateEnabled = true;
+                    progressBar.Show();
                     // The values are whole minutes, since the millisecond times are divided by 60
                     // * 1000. For example, a programme from 10:00 to 11:30 viewed at 10:45 gives
                     // MaxValue 90 and CurrentValue 45. The bounds check above keeps both
@@ -197,7 +198,8 @@ namespace Tizen.TV.Service.CommonSearch
                 }
                 else
                 {
-                    // A programme that has already ended gets no new text.
+                    // A programme that has already ended shows no text.
+                    textLable.Text = "";
                     if (curTime < startTime)
                     {
                         var progStr = TimeMgr.ConvertUTCTimeToLocalStr(startTime, "%m/%d/%Y, %I:%M %p");
@@ -217,6 +219,22 @@ namespace Tizen.TV.Service.CommonSearch
                     }
                 }
             }
+            else
+            {
+                textLable.Text = "";
+                if (progressTimer != null)
+                {
+                    progressTimer.Stop();
+                    progressTimer.Tick -= ProgressTimer_Tick;
+                    progressTimer.Dispose();
+                    progressTimer = null;
+                }
+                if (progressBar != null)
+                {
+                    progressBar.StateEnabled = false;
+                    progressBar.Hide();
+                }
+            }
         }
 
         /// <summary>
@@ -227,6 +245,11 @@ namespace Tizen.TV.Service.CommonSearch
             if (bridge == null)
             {
                 SearchLogger.Log("-----bridge == null");
+                return;
+            }
+            if (imageItem == null)
+            {
+                SearchLogger.Log("-----imageItem == null");
                 return;
             }
             if (FlagFocused)
