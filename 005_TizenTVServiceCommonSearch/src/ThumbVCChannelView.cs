@@ -109,7 +109,7 @@ namespace Tizen.TV.Service.CommonSearch
 			SearchLogger.Log("-----MainText["+itemData.title+"], SubText1["+itemData.subTitle+"]");
 
 			// A non-positive converted time is treated as missing; without both times the tile
-			// keeps its old progress state.
+			// drops its timer and disables and hides the bar.
 			if (TimeMgr.ConvertStringToUTCTime(itemData.startTime) > 0 && TimeMgr.ConvertStringToUTCTime(itemData.endTime) > 0)
 			{
 				endTime = TimeMgr.ConvertStringToUTCTime(itemData.endTime);
@@ -135,6 +135,7 @@ namespace Tizen.TV.Service.CommonSearch
 						shadowItem.Add(progressBar);
 					}
 					progressBar.StateEnabled = true;
+					progressBar.Show();
 					// Worked example: a 90-minute show gives 5,400,000 ms, so MaxValue 90; 30
 					// minutes in gives CurrentValue 30.
 					progressBar.MaxValue = Convert.ToUInt32(endTime - startTime)/60000;
@@ -157,6 +158,21 @@ namespace Tizen.TV.Service.CommonSearch
 					}
 				}
 			}
+			else
+			{
+				if(progressTimer != null)
+				{
+					progressTimer.Stop();
+					progressTimer.Tick -= ProgressTimer_Tick;
+					progressTimer.Dispose();
+					progressTimer = null;
+				}
+				if(progressBar != null)
+				{
+					progressBar.StateEnabled = false;
+					progressBar.Hide();
+				}
+			}
 		}
 
 		public void FocusChange(Tizen.TV.NUI.LinearBridge bridge, int groupIndex, int itemIndex, bool FlagFocused)
@@ -164,6 +180,11 @@ namespace Tizen.TV.Service.CommonSearch
 			if(bridge == null)
 			{
 				SearchLogger.Log("-----bridge == null");
+				return ;
+			}
+			if(imageItem == null)
+			{
+				SearchLogger.Log("-----imageItem == null");
 				return ;
 			}
 			if(FlagFocused)
