@@ -177,6 +177,12 @@ namespace Tizen.TV.Service.CommonSearch
                 return;
             }
 
+            if (imageItem == null)
+            {
+                SearchLogger.Log($"-----imageItem == null");
+                return;
+            }
+
             // Focus raises the logo opacity from 0.6, the value set at creation, to 0.9.
             if (FlagFocused)
             {
