@@ -99,6 +99,12 @@ namespace Tizen.TV.Service.CommonSearch
                 return;
             }
 
+            if (imageItem == null)
+            {
+                SearchLogger.Log($"-----imageItem == null");
+                return;
+            }
+
             // Only the focus state changes here. Web tiles have no logo opacity to adjust.
             if (FlagFocused)
             {
