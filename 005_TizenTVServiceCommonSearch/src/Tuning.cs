@@ -86,8 +86,7 @@ namespace Tizen.TV.Service.CommonSearch
                 return;
             }
             // An empty object is stored first so that the "errorRet" paths below have something to
-            // write into. If parsing throws, this empty object stays, and GetCurrentSource then
-            // reads a missing "source".
+            // write into. If parsing throws, this empty object stays and is marked as failed.
             remoteContentConfig = new JsonData();
             JsonData inputData = new JsonData();
             inputData["activityID"] = 0;
@@ -121,6 +120,7 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 SearchLogger.Log(" error: " + ex);
                 Tizen.Tv.App.FirstScreen.Common.Logger.Exception(ex);
+                remoteContentConfig["errorRet"] = true;
             }
         }
 
@@ -668,12 +668,11 @@ namespace Tizen.TV.Service.CommonSearch
                     }
                     JsonData data = JsonHelper.ParseJson(relRes);
                     SearchLogger.Log("ret: " + data["ret"]);
-                    // Any "ret" other than the exact text "True" marks the list as failed, but the
-                    // parsed reply then replaces tunableCHList, so the flag set here does not
-                    // survive.
+                    // Any "ret" other than the exact text "True" marks the list as failed. The
+                    // mark is written on the parsed reply, which then replaces tunableCHList.
                     if (data["ret"].ToString() != "True")
                     {
-                        tunableCHList["errorRet"] = true;
+                        data["errorRet"] = true;
                     }
 
                     SearchLogger.Log("end");
