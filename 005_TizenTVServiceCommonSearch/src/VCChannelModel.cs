@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.CommonSearch
             }
 
             JsonData poster = null;
-            JsonData rawPoster = model ["vc_program"];
+            JsonData rawPoster = model.ContainsKey ("vc_program") ? model ["vc_program"] : null;
             if (rawPoster != null && rawPoster ["poster"] != null)
             {
                 ParsePoster (rawPoster ["poster"]);
@@ -38,7 +38,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             // The tile picture only ever comes from the programme poster; a channel poster alone
             // still gives the default icon.
-            if (poster != null && poster ["images"] != null
+            if (poster != null && poster.ContainsKey ("images") && poster ["images"] != null
                 && poster ["images"] ["url"] != null)
             {
                 imagePath = poster ["images"] ["url"].ToString ();
@@ -90,7 +90,7 @@ namespace Tizen.TV.Service.CommonSearch
                     ttsText.Append (", ");
                 }
 
-                JsonData schedule = model ["vc_channel"]["schedule"];
+                JsonData schedule = model ["vc_channel"].ContainsKey ("schedule") ? model ["vc_channel"]["schedule"] : null;
                 if (schedule != null)
                 {
                     if (schedule ["start_time"] != null)
