@@ -61,8 +61,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
                 return;
             }
 
-            JObject jObject = JObject.Parse(serverData);
-            if (null == jObject || null == jObject["rsp"])
+            JObject jObject = null;
+            try
+            {
+                jObject = JObject.Parse(serverData);
+            }
+            catch (Exception e)
+            {
+                Logger.Debug("Exception occur: " + e);
+            }
+            if (null == jObject || !(jObject["rsp"] is JObject))
             {
                 AdsAvailable = EAdsAvailableStatus.Invalid;
                 return;
