@@ -262,10 +262,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
                 Logger.Debug("appsAdsPreviewList.Count: " + appsAdsPreviewList.Count);
                 if (appsAdsPreviewList.Count > 0)
                 {
-                    // clickId is inserted without a null check; a null value yields an empty field
-                    // in the JSON text.
+                    // A null clickId is sent as the number -1, as for the launcher close event.
                     string param_add_data = "{\"param_exec_type\": 4," +
-                                                "\"param_click_id\": " + appsAdsPreviewList[0].clickId + "," +
+                                                "\"param_click_id\": " + (appsAdsPreviewList[0].clickId ?? "-1") + "," +
                                                 "\"param_reqs_adid\": \"" + appsAdsPreviewList[0].adId + "\"}";
                     Logger.Debug(String.Format("Apps Ads preview detail: {0}",param_add_data));
                     AdAgent.AdExecute(param_add_data);
@@ -309,7 +308,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 
             string strResponse = Marshal.PtrToStringAnsi(response);
             Logger.Debug(String.Format("Response: {0}", strResponse));
-            JObject jsonResponse = JObject.Parse(strResponse);
+            JObject jsonResponse;
+            try
+            {
+                jsonResponse = JObject.Parse(strResponse);
+            }
+            catch (Exception e)
+            {
+                Logger.Exception(e);
+                return true;
+            }
             EventManager.Object obj = new EventManager.Object(jsonResponse);
             EventManager.Send(new EventManager.FunctionCallback<EventManager.Object>(OnUpdateAds), obj);
             return true;
