@@ -107,7 +107,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 
 		public override void OnSelected(Element element)
 		{
-			Logger.Debug("adsData.instanceId: " + adsData.instanceId);
+			Logger.Debug("adsData.instanceId: " + adsData?.instanceId);
 			base.OnSelected(element);
 
 			// When a popup is shown instead, neither the selection KPI nor the ad launch happens.
@@ -117,7 +117,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
 			}
 
 			KPIManager.SendSelect(this);
-			Singleton<AdsManager>.GetInstance().LaunchAds (adsData);
+			if (adsData != null)
+			{
+				Singleton<AdsManager>.GetInstance().LaunchAds (adsData);
+			}
 		}
 
 		public override string ContentInfo()
