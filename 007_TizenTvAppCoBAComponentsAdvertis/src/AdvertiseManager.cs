@@ -320,8 +320,8 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
                 FSLogger.Debug("appsAdsPreviewList.Count: " + appsAdsPreviewList.Count);
                 if (appsAdsPreviewList.Count > 0)
                 {
-                    // Here clickId is used as is, with no -1 fallback and no percent.
-                    string data = "{\"param_exec_type\": 4,\"param_click_id\": " + appsAdsPreviewList[0].clickId + ",\"param_reqs_adid\": \"" + appsAdsPreviewList[0].adId + "\"}";
+                    // A null clickId is sent as the number -1, as for the launcher; no percent.
+                    string data = "{\"param_exec_type\": 4,\"param_click_id\": " + (appsAdsPreviewList[0].clickId ?? "-1") + ",\"param_reqs_adid\": \"" + appsAdsPreviewList[0].adId + "\"}";
                     FSLogger.Debug("Apps Ads preview detail: " + data);
 
                     AdAgent.AdExecute(data);
@@ -422,7 +422,16 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
 
             // Parsing stays on the callback thread, but the cache update and listener notification
             // are handed to the event queue so they run in the same context as hide requests.
-            JObject json = JObject.Parse(strResponse);
+            JObject json;
+            try
+            {
+                json = JObject.Parse(strResponse);
+            }
+            catch (Exception e)
+            {
+                FSLogger.Exception(e);
+                return true;
+            }
 
             FSEventManager.Object obj = new FSEventManager.Object(json);
             FSEventManager.Send(OnUpdateAds, obj, FSEventManager.Priority.Low);
