@@ -308,6 +308,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ambient
                     Logger.Exception(new Exception(string.Format("Unknown version : {0}", version)));
                     break;
             }
+            if (json == null)
+            {
+                return;
+            }
             var extenion = new JObject();
             // An empty "extension" object is always added to the tile's JSON.
             json.Add("extension", extenion);
