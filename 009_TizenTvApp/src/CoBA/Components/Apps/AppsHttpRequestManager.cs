@@ -100,9 +100,10 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
             FSLogger.Debug("");
             //Get the http data
 
-            if (string.IsNullOrEmpty(jsonData))
+            string fetched = await getHttpWebRequestData(inputData);
+            if (!string.IsNullOrEmpty(fetched))
             {
-                jsonData = await getHttpWebRequestData(inputData);
+                jsonData = fetched;
             }            
             if (!string.IsNullOrEmpty(jsonData))
             {
