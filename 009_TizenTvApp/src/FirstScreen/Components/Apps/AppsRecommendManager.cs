@@ -51,8 +51,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             Logger.Debug("", "InvokeListener");
 
-            // This loop runs without taking the manager's lock, so registering for the same store
-            // id during the loop would modify the list being enumerated.
+            // This loop runs without taking the manager's lock; UpdateAppInfo hands it a copy of
+            // the list, so registering for the same store id during the loop does not change it.
             foreach (WeakReference<IAppUpdate> _weakListener in listListener)
             {
                 IAppUpdate _listener = null;
@@ -174,7 +174,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                 if (appUpdateInfo.ContainsKey(storeId))
                 {
                     Logger.Debug("get~", "GetAppUpdateInfoByStoreId");
-                    data = appUpdateInfo[storeId];
+                    data = new AppUpdateInfo();
+                    data.listListener.AddRange(appUpdateInfo[storeId].listListener);
                 }
             }
         }
