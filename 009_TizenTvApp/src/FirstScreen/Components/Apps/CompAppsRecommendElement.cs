@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 
         public CompAppsRecommendElement(Entity entity, string instanceId, string childID) : base(entity, null)
         {
-            // Null here makes Update clear the tile without reaching AcceleratorUIData.
+            // Null here leaves the title and store id empty until Update finds the data.
             appsRecommendData = Singleton<AppsRecommendManager>.GetInstance().AppsDataById(instanceId);
             Logger.Debug($"instanceId:{instanceId} childID:{childID}");
             parent = entity as CompAppsRecommend;
@@ -49,6 +49,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             Logger.Debug("CompAppsRecommendElement Update()");
             try
             {
+                appsRecommendData = Singleton<AppsRecommendManager>.GetInstance().AppsDataById(parent.InstanceID);
                 if (appsRecommendData == null)
                 {
                     Logger.Debug("appsRecommendData : null~!!");
