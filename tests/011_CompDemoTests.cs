@@ -48,5 +48,29 @@ namespace Tests
             entry.Update();
             Assert.Equal(title, (string)JObject.Parse(entry.UIJson)["title"]);
         }
+
+        // A stored ratio cut short (an interrupted write) is read as the default ratio: the ratio entry is still made
+        // and shows its preview.
+        [Fact]
+        public void RatioEntryIsMadeFromAShortRatioFile()
+        {
+            string file = DB.PATH_DATA + "ratio";
+            byte[] old = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            Directory.CreateDirectory(DB.PATH_DATA);
+            File.WriteAllBytes(file, new byte[3]);
+            try
+            {
+                var entry = new CompDemoGUISelectElement(new CompDemoGUISelect(null, "ratio"));
+                entry.Update();
+                Assert.Equal("ratio", (string)JObject.Parse(entry.UIJson)["title"]);
+            }
+            finally
+            {
+                if (old != null)
+                    File.WriteAllBytes(file, old);
+                else
+                    File.Delete(file);
+            }
+        }
     }
 }

@@ -59,12 +59,20 @@ namespace Tizen.Tv.App.FirstScreen.Components.Demo
                         // stream.
                         break;
                     }
-                    using (BinaryReader br = new BinaryReader(st))
+                    try
                     {
-                        // Reads the 8-byte double written by BinaryWriter.Write(double) in
-                        // OnSelected and OnFocused. A file shorter than 8 bytes throws here,
-                        // because this read is outside the try.
-                        CompDemoGUISelect.ratio = br.ReadDouble();
+                        using (BinaryReader br = new BinaryReader(st))
+                        {
+                            // Reads the 8-byte double written by BinaryWriter.Write(double) in
+                            // OnSelected and OnFocused. A file shorter than 8 bytes throws here
+                            // and falls back to 1.0 through the catch below.
+                            CompDemoGUISelect.ratio = br.ReadDouble();
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // using default value = 1
+                        CompDemoGUISelect.ratio = 1.0f;
                     }
                     break;
             }
