@@ -109,10 +109,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentAudioFormatIndex()
         {
             AudioFormatMode currentMode = CurrentAudioFormat();
-            // Where on a sequence of value-type pairs is never null, and FirstOrDefault on a pair
-            // gives default(KeyValuePair), not null. So findData is never null. A mode missing
-            // from the list gives key 0, and INVALID_INDEX is not returned.
-            var findData = audioFormatData.Where(p => p.Value == currentMode)?.FirstOrDefault();
+            // Each pair is lifted to a nullable pair, so FirstOrDefault gives null when the mode
+            // is missing from the list, and INVALID_INDEX is then returned.
+            var findData = audioFormatData.Where(p => p.Value == currentMode).Select(p => (KeyValuePair<int, AudioFormatMode>?)p).FirstOrDefault();
             if (findData == null)
             {
                 FSLogger.Debug("findData == null");
