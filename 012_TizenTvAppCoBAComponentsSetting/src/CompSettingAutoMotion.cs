@@ -38,7 +38,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
 
         /// <summary>
-        /// Position in Elements and key in autoMotionData, in the range 0 to Count - 1.
+        /// Position in Elements and key in autoMotionData, in the range 0 to Count - 1, or
+        /// INVALID_INDEX when the device's mode has no entry.
         /// </summary>
         private int currentIndex = 0;
 
@@ -101,9 +102,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentAutoMotionIndex()
         {
             AutoMotionMode currentAutoMotionMode = CurrentAutoMotion();
-            // Where plus FirstOrDefault on KeyValuePair gives a nullable pair here, so HasValue is
+            // Each matching pair is cast to a nullable pair before FirstOrDefault, so HasValue is
             // false when no entry has the current mode.
-            var findData = autoMotionData.Where(p => p.Value == currentAutoMotionMode)?.FirstOrDefault();
+            var findData = autoMotionData.Where(p => p.Value == currentAutoMotionMode).Select(p => (KeyValuePair<int, AutoMotionMode>?)p).FirstOrDefault();
 
             if (!findData.HasValue)
             {
@@ -129,9 +130,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.Debug($"index: {index}, currentIndex: {currentIndex}");
 
             AutoMotionMode currentAutoMotionMode = CurrentAutoMotion();
-            // The log reads autoMotionData[currentIndex] before the elements are rebuilt, so
-            // currentIndex must still be a valid key here.
-            FSLogger.Debug($"currentAutoMotionMode: {currentAutoMotionMode}, currentIndexMode: {autoMotionData[currentIndex]}");
+            // The log reads autoMotionData[currentIndex] before the elements are rebuilt, unless
+            // the last lookup found no entry and left INVALID_INDEX.
+            FSLogger.Debug($"currentAutoMotionMode: {currentAutoMotionMode}, currentIndexMode: {(currentIndex == INVALID_INDEX ? "none" : autoMotionData[currentIndex].ToString())}");
 
             // Elements are rebuilt on every show so that each one gets the current settingEnable
             // value.
