@@ -68,6 +68,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             BPIFactory.GetInstance().UnregisterEvent(this);
 
             UnregisterUpdateHandler();
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.Caption, this);
         }
 
         /// <summary>
