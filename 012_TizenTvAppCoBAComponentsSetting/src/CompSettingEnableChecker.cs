@@ -218,8 +218,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSParallelThread.Task((o) =>
             {
                 bool isEnable;
-                FlagMenuEnable(menuId, out isEnable);
-                NotifyKeyChanged(menuId, isEnable);
+                if (FlagMenuEnable(menuId, out isEnable))
+                {
+                    NotifyKeyChanged(menuId, isEnable);
+                }
                 return null;
             });
         }
