@@ -58,6 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		{
 			base.OnExit();
 			UnregisterUpdateHandler();
+			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PipOnOff, this);
 		}
 
 		public override void OnFocused(Element element)
