@@ -397,7 +397,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 base.OnSelected(element);
 
-                previousIndex = currentIndex;
+                if (toSelectIndexByTimer == TO_SELECT_TIMER_NONE)
+                {
+                    previousIndex = currentIndex;
+                }
                 // Each press advances one slot and wraps to the first entry, so with three outputs
                 // the index goes 0, 1, 2, 0. Throws DivideByZeroException if the list is empty.
                 currentIndex = ((currentIndex + 1) % soundOutputData.Count);
