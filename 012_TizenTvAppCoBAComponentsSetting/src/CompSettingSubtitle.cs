@@ -45,6 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             base.OnExit();
             BPIFactory.GetInstance().UnregisterEvent(this);
             UnregisterUpdateHandler();
+            UnregisterUpdateHandler(true);
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -479,9 +480,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 int coreAppStatus;
                 FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_SYSTEM_CORE_APP_IS_RUNNING, out coreAppStatus);
                 FSLogger.Debug("coreAppStatus: " + coreAppStatus.ToString());
-                // This compares against 1, whereas GenerateSubtitleData treats any nonzero value
-                // as the core app. So the two checks agree only while the flag is 0 or 1.
-                if (coreAppStatus == 1)
+                // As in GenerateSubtitleData, any nonzero value goes to the core app.
+                if (coreAppStatus != 0)
                 {
                     FSLogger.Debug(string.Format("CurrentSbtLanguage: {0}", (currentIndex - 1)));
                     // The core-app index counts languages from zero and does not include the off
