@@ -58,6 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 foreach (var item in Menu)
                 {
+                    item.Enable = enable;
                     item.Update();
                 }
             }
