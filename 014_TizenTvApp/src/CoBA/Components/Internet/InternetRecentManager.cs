@@ -301,9 +301,9 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
 
             try
             {
-                // Publishes every entry of recentDataList, across all users, as deleted through
+                // Publishes the entries of recentDataList that belong to userId as deleted through
                 // the same key RemoveRecentData uses.
-                var serialized = JsonConvert.SerializeObject(recentDataList);
+                var serialized = JsonConvert.SerializeObject(recentDataList.FindAll(data => data.userId == userId));
                 FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.BrowserDeletedRecentInfo, serialized);
             }
             catch (Exception e)
