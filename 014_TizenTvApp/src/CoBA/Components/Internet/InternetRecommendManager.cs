@@ -153,13 +153,11 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                     data.title = eo["title"]?.ToString();
                     data.icon = eo["icon"]?.ToString();
                     data.url = eo["url"]?.ToString();
-                    // data.icon is dereferenced without a null check, so an entry with no "icon"
-                    // field throws here and the catch below ends the whole loop, skipping
-                    // NotifiyUpdate for entries already added.
-                    data.icon = data.icon.Replace("{w}", "444");
+                    // An entry with no "icon" field keeps a null icon and no image is saved for it.
+                    data.icon = data.icon?.Replace("{w}", "444");
                     // The size placeholders are filled with 444x250, matching iconSize sent in
                     // EdenMobileAcceleratorData; change both together.
-                    data.icon = data.icon.Replace("{h}", "250");
+                    data.icon = data.icon?.Replace("{h}", "250");
                     data.order = eo["order"]?.ToString();
                     data.launcherApp = eo["launcherApp"]?.ToString();
                     data.launcherAppType = eo["launcherAppType"]?.ToString();
@@ -172,7 +170,10 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                     }
 
                     //Save local image
-                    SaveLocalImage(data);
+                    if (data.icon != null)
+                    {
+                        SaveLocalImage(data);
+                    }
 
                     // srcUrl is set only after the download request, and holds the resolved icon
                     // address, not a local path.
