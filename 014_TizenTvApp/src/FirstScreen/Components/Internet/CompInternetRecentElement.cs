@@ -18,8 +18,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         {
             internetRecentData = InternetRecentManager.Instance.InternetDataById(instanceId);
 
-            // With no matching entry the tile gets no menu, but Update still reads the entry and
-            // would throw.
+            // With no matching entry the tile gets no menu, and Update leaves its fields empty.
             if (internetRecentData != null)
             {
                 this.Menu = new List<MenuItem>();
@@ -36,6 +35,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         string UIData()
         {
             ResourceInternet.InputData inputData = new ResourceInternet.InputData();
+            if (internetRecentData != null)
             {
                 inputData.title = internetRecentData.title;
                 // The page snapshot serves as the focused image.
