@@ -42,8 +42,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 			Elements = new Element[] {new FuncLayerElement(this, Param)};
 			CurrentElement = Elements[0];
 			m_control = new ComponentControl(this, new CacheFuncLayerMbr(this));
-			// HDMI1 and HDMI2 register for events here, but OnMbrStateChanged reloads only for
-			// plain HDMI.
+			// HDMI, HDMI1 and HDMI2 register for events here, and OnMbrStateChanged reloads for
+			// each of them.
 			switch (Param.Source) {
 				case ParamSource.HDMI:
 				case ParamSource.HDMI1:
@@ -72,6 +72,8 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
 			switch (Param.Source) {
 				case ParamSource.HDMI:
+				case ParamSource.HDMI1:
+				case ParamSource.HDMI2:
 					ReloadChild();
 					break;
 			}
