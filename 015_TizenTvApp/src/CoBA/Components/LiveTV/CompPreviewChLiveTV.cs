@@ -361,9 +361,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 CompPreviewChLiveTV previewLiveTV = Parent as CompPreviewChLiveTV;
                 if(previewLiveTV.HasProgressBar())
                 {
-                    // Clamps the progress position so it never passes display_until. Here
-                    // display_until must be non-null and numeric, or int.Parse throws.
-                    PreviewChData.extension.display_current = Math.Min(LiveTVUtil.GetCurrentUTCTimeStamp(), int.Parse(PreviewChData.extension.display_until)).ToString();
+                    // Clamps the progress position so it never passes display_until. A missing
+                    // display_until counts as 0, but a non-numeric one makes int.Parse throw.
+                    PreviewChData.extension.display_current = Math.Min(LiveTVUtil.GetCurrentUTCTimeStamp(), int.Parse(PreviewChData.extension.display_until ?? "0")).ToString();
                 }
             }
             UIJson = ResourcePreviewCh.GeneratePreviewCh(PreviewChData);
