@@ -144,11 +144,14 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         {
             FSLogger.Info("UpdateContextAwareCaches");
 
-            // Iterates Caches without AutoLock; a cache added concurrently by
-            // GetContextAwareChannelList can make this enumeration throw.
-            foreach (var cache in Caches)
+            // Iterates Caches under AutoLock, so a cache added concurrently by
+            // GetContextAwareChannelList cannot disturb this enumeration.
+            lock (AutoLock)
             {
-                cache.Value.Sync();
+                foreach (var cache in Caches)
+                {
+                    cache.Value.Sync();
+                }
             }
 
             // Listeners are called through the event queue at high priority, not on the signal's
