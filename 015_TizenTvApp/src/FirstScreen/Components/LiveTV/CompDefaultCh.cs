@@ -82,9 +82,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             int delimitPos;
 
             // Param.ServiceID is null when the instance ID has fewer than four dot-separated
-            // parts. The parse below then dereferences Param.ChannelNumber, which is also unset in
-            // that case.
-            if (string.IsNullOrEmpty(Param.ServiceID))
+            // parts. Param.ChannelNumber is also unset in that case, so the numbers are left as
+            // they are.
+            if (string.IsNullOrEmpty(Param.ServiceID) && string.IsNullOrEmpty(Param.ChannelNumber))
+            {
+                // No channel number to parse.
+            }
+            else if (string.IsNullOrEmpty(Param.ServiceID))
             {
                 // <version 0.5> : "{ChannelNumber}"
                 delimitPos = Param.ChannelNumber.IndexOf('-');
