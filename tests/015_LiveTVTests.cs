@@ -187,6 +187,18 @@ namespace Tests
             Assert.Equal((source, port, mbrIndex, type), (param.Source, param.HdmiPort, param.MbrIndex, param.SourceType));
         }
 
+        // An AV or COMP input without an MBR entry (index -1) is the bare source name to the source manager, as its
+        // source ID is; with an entry, the index follows a slash.
+        [Theory]
+        [InlineData(EParamSource.AV, -1, "AV1")]
+        [InlineData(EParamSource.COMP, -1, "COMP1")]
+        [InlineData(EParamSource.AV, 2, "AV1/2")]
+        public void InputWithoutMbrEntryIsItsBareSourceName(EParamSource source, int mbrIndex, string id)
+        {
+            Assert.Equal(id, LiveTVUtil.GetSourceIDForSourceManager(source, 0, mbrIndex));
+            Assert.Equal(LiveTVUtil.GetLiveTVSourceID(source, 0, mbrIndex), LiveTVUtil.GetSourceIDForSourceManager(source, 0, mbrIndex));
+        }
+
         // A one-part channel shows its major alone; a named channel moves the number to the subtitle; no logo
         // draws the major on the default background.
         [Theory]

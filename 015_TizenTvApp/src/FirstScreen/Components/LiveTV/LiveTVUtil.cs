@@ -228,12 +228,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 case EParamSource.TVPlus:
                     return "TVPLUS";
                 case EParamSource.AV:
-                    // AV and COMP always get a "/index" suffix here, even with the default -1
-                    // ("AV1/-1"). GetLiveTVSourceID drops the suffix for -1, so the two methods
-                    // return different IDs for the same input.
-                    return "AV1/" + mbrIndex;
+                    // AV and COMP get a "/index" suffix unless mbrIndex is -1, matching
+                    // GetLiveTVSourceID.
+                    return (mbrIndex == -1) ? "AV1" : "AV1/" + mbrIndex;
                 case EParamSource.COMP:
-                    return "COMP1/" + mbrIndex;
+                    return (mbrIndex == -1) ? "COMP1" : "COMP1/" + mbrIndex;
                 case EParamSource.HDMI:
                     if (mbrIndex == -1)
                         return "HDMI" + hdmiPort;
