@@ -194,6 +194,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             Logger.Debug("Destructor : Prepare");
             Singleton<ComponentObserver>.GetInstance().UnsubscribeListener(this);
+            BPI.GetInstance().UnregisterEvent(this);
             // Detaching is harmless even if Run never attached the handler.
             CompSettingEnableChecker.GetInstance().SettingsServiceReadyDoneEvent -= OnSettingsServiceReadyDoneEvent;
         }
