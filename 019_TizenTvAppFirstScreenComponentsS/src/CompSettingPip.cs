@@ -58,6 +58,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             base.OnExit();
             UnregisterUpdateHandler();
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.PipOnOff, this);
         }
         public override void OnFocused(Element element)
         {
