@@ -73,6 +73,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             base.OnExit();
             UnregisterUpdateHandler();
+            UnregisterUpdateHandler(true);
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -218,6 +219,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             if (sleepTimerType != ESleepTimerType.TimerOff && sleepTimeData.ContainsKey(sleepTimerType) && sleepTimeData[sleepTimerType] != Int32.Parse(value))
             {
                 remainSleepTime = Int32.Parse(value);
+                CurrentElement = Elements[Convert.ToInt32(sleepTimerType)];
                 (CurrentElement as SleepTimerElement).SetCustomData(remainSleepTime);
             }
             else
