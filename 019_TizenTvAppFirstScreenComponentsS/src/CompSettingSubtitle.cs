@@ -37,6 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             base.OnExit();
             BPI.GetInstance().UnregisterEvent(this);
             UnregisterUpdateHandler();
+            UnregisterUpdateHandler(true);
         }
 
         public new static Component Alloc(Component parent, string instanceId)
@@ -407,9 +408,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
                 ConfigAdapter.GetInstance().GetConfigInt(ConfigAdapter.EIntKey.SettingSessionJsonObjectSize, out int coreAppStatus);
                 Logger.Debug("coreAppStatus: coreAppStatus");
-                // This branch tests for 1, while GenerateSubtitleData tests for 0 and sends every
-                // other value to the core app.
-                if( coreAppStatus == 1 )
+                // As in GenerateSubtitleData, 0 goes to the TV service and every other value goes
+                // to the core app.
+                if( coreAppStatus != 0 )
                 {
                     // to core app
                     Logger.Debug(string.Format("CurrentSbtLanguage: {0}", currentIndex-1));
