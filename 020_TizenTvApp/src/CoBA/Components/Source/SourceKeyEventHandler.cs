@@ -175,9 +175,9 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                 FSLogger.Debug("  Source Candidates : " + item.ClassID);
             }
             // The same ID may map to several components; only the one whose parent is the source
-            // layer is used. If none matches, the result is null and the log line below throws.
+            // layer is used. If none matches, the result is null.
             Component sourceComponent = componentList.Where(comp => comp.Parent.ClassID == CompSourceLayer.CLASS_ID).FirstOrDefault();
-            FSLogger.Debug("  Found!!! Source Component : " + sourceComponent.ID);
+            FSLogger.Debug("  Found!!! Source Component : " + sourceComponent?.ID);
             return sourceComponent;
         }
 
@@ -283,9 +283,12 @@ namespace Tizen.Tv.App.CoBA.Components.Source
                     FSEventManager.Send(DoSourceChange, new FSEventManager.Object(this, new object[] { toBeSetFocusedComponentID }), FSEventManager.Priority.High);
                 }
             }
-            // The reserved ID is cleared on every exit path, so a second expiry cannot replay the
-            // same change.
-            toBeSetFocusedComponentID = null;
+            // The reserved ID is cleared whenever the countdown expires, so a second expiry cannot
+            // replay the same change; on a stop request RequestStopTimer decides.
+            if (timerExpired)
+            {
+                toBeSetFocusedComponentID = null;
+            }
             FSLogger.Debug("Timer is successfully stopped!!!");
         }
 
