@@ -87,7 +87,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public override string AcceleratorInfo()
         {
-            return (CurrentElement is CompSourceUniversalRemoteElement) ? ((CompSourceUniversalRemoteElement)CurrentElement).title : InstanceID;
+            return (CurrentElement is CompSourceBDFunctionElement) ? ((CompSourceBDFunctionElement)CurrentElement).title : InstanceID;
         }
 
         public override string AcceleratorType()
