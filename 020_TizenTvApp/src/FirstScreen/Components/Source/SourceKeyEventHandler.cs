@@ -339,7 +339,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             }
 
             /* Timer is stopped */
-            toBeSetFocusedComponentID = null;
+            if (isTimerEnd)
+            {
+                toBeSetFocusedComponentID = null;
+            }
             Common.Logger.Debug("Timer is successfully stopped!!!");
         }
         /// <summary>
