@@ -110,92 +110,103 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
 
         /// <summary>
         /// Drops the shared instance and forces a collection before clearing the static state, then
-        /// creates a fresh instance so existing handles keep working. This runs without taking
+        /// creates a fresh instance so existing handles keep working. This runs while holding
         /// singletonLock.
         /// </summary>
         public static void Clear()
         {
             Logger.Debug("API Clear");
 
-            // remove DownloadManagerST object
-            if (singleton != null)
+            lock (singletonLock)
             {
-                // release reference
-                singleton = null;
+                // remove DownloadManagerST object
+                if (singleton != null)
+                {
+                    // release reference
+                    singleton = null;
 
-                // GC to clear DownloadManagerST object
-                GC.Collect();
+                    // GC to clear DownloadManagerST object
+                    GC.Collect();
 
-                // clear static resources
-                DownloadManagerST.Clear();
+                    // clear static resources
+                    DownloadManagerST.Clear();
 
-                // alloc new object
-                singleton = new DownloadManagerST();
+                    // alloc new object
+                    singleton = new DownloadManagerST();
+                }
+                else
+                    DownloadManagerST.Clear();
             }
-            else
-                DownloadManagerST.Clear();
+        }
+
+        private static DownloadManagerST Instance()
+        {
+            lock (singletonLock)
+            {
+                return singleton;
+            }
         }
 
         public string GetPath(string file, bool requestNotify)
         {
             // A plain string is wrapped with a null magic key, not the WebFile default of "".
-            return singleton.GetPath(new WebFile(file, null), requestNotify);
+            return Instance().GetPath(new WebFile(file, null), requestNotify);
         }
 
         public string GetPath(WebFile file, bool requestNotify)
         {
-            return singleton.GetPath(file, requestNotify);
+            return Instance().GetPath(file, requestNotify);
         }
 
         public bool RequestDownloadImage(DownloadManager.Url url, IDownloadManagerListener listener,
                                          string autofilename = null)
         {
-            return singleton.RequestDownloadImage(url, listener, autofilename);
+            return Instance().RequestDownloadImage(url, listener, autofilename);
         }
 
         public void RemoveImage(string srcUrl)
         {
-            singleton.RemoveImage(srcUrl);
+            Instance().RemoveImage(srcUrl);
         }
 
         public bool IncReferenceCount(string srcUrl)
         {
-            return singleton.IncReferenceCount(srcUrl);
+            return Instance().IncReferenceCount(srcUrl);
         }
 
         public bool DecReferenceCount(string srcUrl, bool cache = false)
         {
-            return singleton.DecReferenceCount(srcUrl, cache);
+            return Instance().DecReferenceCount(srcUrl, cache);
         }
 
         public void RemoveUnnecessaryImage()
         {
-            singleton.RemoveUnnecessaryImage();
+            Instance().RemoveUnnecessaryImage();
         }
 
         public void SubscribeHandler(IGlobalHandler handler)
         {
-            singleton.SubscribeHandler(handler);
+            Instance().SubscribeHandler(handler);
         }
 
         public void UnsubscribeHandler(IGlobalHandler handler)
         {
-            singleton.UnsubscribeHandler(handler);
+            Instance().UnsubscribeHandler(handler);
         }
 
         public void SubscribeHandler(ICheckRemoveHandler handler)
         {
-            singleton.SubscribeHandler(handler);
+            Instance().SubscribeHandler(handler);
         }
 
         public void UnsubscribeHandler(ICheckRemoveHandler handler)
         {
-            singleton.UnsubscribeHandler(handler);
+            Instance().UnsubscribeHandler(handler);
         }
 
         public bool CheckFileValidation()
         {
-            return singleton.CheckFileValidation();
+            return Instance().CheckFileValidation();
         }
     };
 };
