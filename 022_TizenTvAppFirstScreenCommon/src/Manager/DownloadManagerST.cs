@@ -649,7 +649,15 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                                 info.Delete();
                             }
                             Logger.Debug(String.Format(" Remove file:{0} {1} -> {2} {3}", temp.uri, totalSize, totalSize - temp.size, temp.key));
-                            hashs.Remove(temp.key);
+                            lock (tsLock)
+                            {
+                                hashs.Remove(temp.key);
+                                if (!flagDirty)
+                                {
+                                    EventManager.Send(CbSaveFile, new EventManager.Object(this), EventManager.Priority.Low);
+                                    flagDirty = true;
+                                }
+                            }
                             totalSize -= temp.size;
 
                             // Eviction stops as soon as the total drops below the budget. Later,
@@ -1225,9 +1233,27 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                                 success = false;
                             }
                         }
+                        lock (downloading)
+                        {
+                            if (downloading.ContainsKey(t))
+                            {
+                                success = false;
+                            }
+                        }
                         if (success)
                         {
                             RemoveImage(t);
+                        }
+                        else
+                        {
+                            lock (tsLock)
+                            {
+                                ImageObject obj;
+                                if (hashs.TryGetValue(t, out obj) && !fileNames.ContainsKey(obj.uri))
+                                {
+                                    fileNames.Add(obj.uri, "");
+                                }
+                            }
                         }
                     }
                     foreach (var t in listCheckRemove)
@@ -1236,8 +1262,8 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                     }
                 }
 
-                // Every file in IMAGE_PATH that is not the file of an entry with a nonzero count
-                // is deleted here. This includes files that no entry lists.
+                // Every file in IMAGE_PATH that is not the file of an entry with a nonzero count,
+                // or of one kept above, is deleted here. This includes files that no entry lists.
                 var entries = Directory.GetFiles(IMAGE_PATH, "*");
                 foreach (var t in entries)
                 {
