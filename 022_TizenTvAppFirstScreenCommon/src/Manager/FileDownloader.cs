@@ -63,7 +63,12 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager {
 		public void DownloadInBackground(DownloadManager.Url url, Result handler) {
 			// Running Synchronous Tasks concurrently
 			taskFactory.StartNew(async () => {
-				await DownloadAsync(url, handler);
+				await downloadSlots.WaitAsync();
+				try {
+					await DownloadAsync(url, handler);
+				} finally {
+					downloadSlots.Release();
+				}
 			});
 		}
 
@@ -142,9 +147,13 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager {
 		private static readonly int REQUEST_TIMEOUT_MS		= 10*1000;	// Defines http request, network read timeout
 
 		/// <summary>
-		/// The ConcurrentScheduler caps parallel downloads at MAX_CONCURRENT_THREADS, here 2.
+		/// The ConcurrentScheduler caps parallel running segments at MAX_CONCURRENT_THREADS, here 2.
 		/// </summary>
 		TaskFactory taskFactory = new TaskFactory(new ConcurrentExclusiveSchedulerPair(TaskScheduler.Default, MAX_CONCURRENT_THREADS).ConcurrentScheduler);
+		/// <summary>
+		/// Caps in-flight background downloads at MAX_CONCURRENT_THREADS.
+		/// </summary>
+		SemaphoreSlim downloadSlots = new SemaphoreSlim(MAX_CONCURRENT_THREADS);
 		/// <summary>
 		/// The Timeout covers sending and receiving headers; body reads are bounded by
 		/// REQUEST_TIMEOUT_MS per read instead.
