@@ -101,11 +101,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 try
                 {
                     // When neither copy exists, stream is null and the read throws, so version
-                    // stays 0. Here the stored version is written again without adding one, unlike
-                    // the branch that found both copies.
+                    // stays 0. Otherwise the stored version is written one higher, as in the branch
+                    // that found both copies.
                     using (reader = new BinaryReader(stream))
                     {
-                        version = reader.ReadInt32();
+                        version = reader.ReadInt32() + 1;
                     }
                 }
                 catch (Exception e)
