@@ -100,6 +100,29 @@ namespace Tests
             Assert.Equal(3, listener.Seen.Count);
         }
 
+        class Leaver : IChangeValue
+        {
+            public void OnChangeValue(Vdb.StringKey key, string value) => Vdb.GetInstance().UnregisterListener(key, this);
+            public void OnChangeValue(Vdb.IntegerKey key, int value) => Vdb.GetInstance().UnregisterListener(key, this);
+        }
+
+        // A listener that unregisters itself while told of a change leaves the others told, on both kinds of key.
+        [Fact]
+        public void VdbListenerMayUnregisterWhileNotified()
+        {
+            var vdb = Vdb.GetInstance();
+            var leaver = new Leaver();
+            var listener = new Listener();
+            vdb.RegisterListener(Vdb.IntegerKey.LauncherAdsWatchPercentage, leaver);
+            vdb.RegisterListener(Vdb.IntegerKey.LauncherAdsWatchPercentage, listener);
+            vdb.RegisterListener(Vdb.StringKey.AppControlReplyData, leaver);
+            vdb.RegisterListener(Vdb.StringKey.AppControlReplyData, listener);
+
+            vdb.Set(Vdb.IntegerKey.LauncherAdsWatchPercentage, 40);
+            vdb.Set(Vdb.StringKey.AppControlReplyData, "{}");
+            Assert.Equal(new[] { "LauncherAdsWatchPercentage=40", "AppControlReplyData={}" }, listener.Seen);
+        }
+
         // The paths come from the package manager once: root and data end with "/", the data
         // folder is made, and a later Initialize changes nothing.
         [Fact]

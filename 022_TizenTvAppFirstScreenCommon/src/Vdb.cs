@@ -49,9 +49,9 @@ namespace Tizen.Tv.App.FirstScreen.Common
                 return;
             }
         
-            // A listener that registers or unregisters for the same key from inside OnChangeValue
-            // changes this list while it is being iterated, and the foreach throws.
-            foreach (WeakReference<IChangeValue> weakHandler in listIntHandler[key])
+            // A listener may register or unregister for the same key from inside OnChangeValue,
+            // so a snapshot of the list is iterated.
+            foreach (WeakReference<IChangeValue> weakHandler in listIntHandler[key].ToArray())
             {
                 IChangeValue handler = null;
                 weakHandler.TryGetTarget(out handler);
@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                 return;
             }
         
-            foreach (WeakReference<IChangeValue> weakHandler in listStrHandler[key])
+            foreach (WeakReference<IChangeValue> weakHandler in listStrHandler[key].ToArray())
             {
                 IChangeValue handler = null;
                 weakHandler.TryGetTarget(out handler);
