@@ -559,8 +559,9 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
         /// <summary>
         /// A single store callback serves all three families. The changed key's path is read from
         /// the native node and matched against the maps in the order yes/no, number, text. A path
-        /// mapped in more than one family goes to the first family that holds it. The valsalin-vod
-        /// path is handled as yes/no, and the analog-country path as a number. A path in none of
+        /// mapped in more than one family goes to the first family that holds it and has a store
+        /// subscription for it. The valsalin-vod path is handled as yes/no when subscribed there,
+        /// and the analog-country path as a number when subscribed there. A path in none of
         /// the maps is ignored.
         /// </summary>
         public void OnVconfCallBack(System.IntPtr node, System.IntPtr userData)
@@ -576,7 +577,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
 
                 Logger.Debug("keyNode name: " + changedKey);
 
-                if (commonBoolKey.ContainsValue(changedKey))
+                if (commonBoolKey.Any(pair => pair.Value == changedKey && boolKeyNotifier[pair.Key] != null))
                 {
                     Logger.Debug("commonBoolKey.ContainsValue");
                     // Reverse lookup by value is a linear scan. If two enum members shared a path,
@@ -585,7 +586,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Wrapper.Config
                     Logger.Debug("commonBoolKey.matchKey: " + matchKey.ToString());
                     NotifyKeyChanged(matchKey, keyNode.boolValue);
                 }
-                else if (commonIntKey.ContainsValue(changedKey))
+                else if (commonIntKey.Any(pair => pair.Value == changedKey && intKeyNotifier[pair.Key] != null))
                 {
                     Logger.Debug("commonIntKey.ContainsValue");
                     var matchKey = commonIntKey.First((KeyValuePair<ConfigAdapter.EIntKey, string> pair) => pair.Value == changedKey).Key;
