@@ -58,8 +58,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Widget
             popupButton = msgBoxType;
             CreatePopup(strPopupStyle, strPopupTitle);
             CreateButton(lstButtonText);
-            // The content area is built only once the view is attached to a window. Dispose throws
-            // if that never happened.
+            // The content area is built only once the view is attached to a window. Dispose skips
+            // it if that never happened.
             AddedToWindow += OnAddedToWindow;
         }
 
@@ -150,8 +150,8 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Widget
         }
 
         /// <summary>
-        /// Overrides that do not call the base have to assign ContentView themselves, because
-        /// Dispose requires it.
+        /// Overrides that do not call the base have to assign ContentView themselves, so that
+        /// Dispose releases it.
         /// </summary>
         protected virtual void CreateContentArea()
         {
@@ -213,22 +213,24 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common.Widget
         protected override void Dispose(DisposeTypes type)
         {
             AddedToWindow -= OnAddedToWindow;
-            // A popup that was never added to a window has no content view, and disposing it
-            // throws here before anything is released.
-            if (!ContentView)
-            {
-                throw new Exception("CreateContentArea is not called");
-            }
+            // A popup that was never added to a window has no content view, so only the parts
+            // that exist are released.
             // Each child is detached from its parent before being disposed, and the event handler
             // is removed, so no callback reaches a disposed popup.
-            ContentView.Parent.Remove(ContentView);
-            ContentView.Dispose();
-            ContentView = null;
+            if (ContentView != null)
+            {
+                ContentView.Parent.Remove(ContentView);
+                ContentView.Dispose();
+                ContentView = null;
+            }
 
-            popupCtr.PopupEvent -= OnPopupEvent;
-            popupCtr.Parent.Remove(popupCtr);
-            popupCtr.Dispose();
-            popupCtr = null;
+            if (popupCtr != null)
+            {
+                popupCtr.PopupEvent -= OnPopupEvent;
+                popupCtr.Parent.Remove(popupCtr);
+                popupCtr.Dispose();
+                popupCtr = null;
+            }
 
             base.Dispose(type);
         }
