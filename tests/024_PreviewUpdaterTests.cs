@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests
@@ -48,9 +49,32 @@ namespace Tests
             Assert.DoesNotContain("I/UpdatePreview:", log);
         }
 
+        // The sample app loaded by force (its metadata says so) stays loaded and updated when it leaves the launcher list.
+        [Fact]
+        public void ForceLoadedAppKeepsUpdatingAfterLeavingTheLauncherList()
+        {
+            var device = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
+            foreach (var app in device["apps"].AsArray())
+                if ((string)app["id"] == Sample)
+                    app["metadata"]["http://developer.quavilor.com/tizen/metadata/preview-updater-force"] = "true";
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, device.ToJsonString());
+            try
+            {
+                string log = Run(Launcher + "wait 300\nvconf db/eden/launcher/list {\"app_layer\":{\"list\":[]}}\nwait 2500\nexit\n", deviceJson: file);
+
+                Assert.Contains("I/UpdatePreview: UpdatePreview.cs: Load(15) > Load", log);
+                Assert.Contains("> Update 2", log);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         // Runs the preview updater with its marker (the device's DDR size is not checked then); returns its log. The
         // marker, the blacklist (unless kept for the next start) and the start flag are removed.
-        static string Run(string commands, bool keepBlacklist = false)
+        static string Run(string commands, bool keepBlacklist = false, string deviceJson = null)
         {
             bool hadMarker = File.Exists(Marker);
             if (!hadMarker)
@@ -62,7 +86,7 @@ namespace Tests
                 File.Delete(Blacklist);
             try
             {
-                StandInRun.Run(PreviewUpdater, commands);
+                StandInRun.Run(PreviewUpdater, commands, deviceJson);
                 return StandInRun.LastError;
             }
             finally

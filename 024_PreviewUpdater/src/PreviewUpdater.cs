@@ -237,8 +237,8 @@ namespace PreviewUpdater
 
         /// <summary>
         /// Adds apps new to the launcher, then removes apps that left it. Except is set-based, so
-        /// duplicates in either list collapse. An unparsable list yields an empty result, which
-        /// removes every launcher handler.
+        /// duplicates in either list collapse. Force-loaded apps are never removed. An unparsable
+        /// list yields an empty result, which removes every other launcher handler.
         /// </summary>
         private void m_UpdateHandlers(string launcherList)
         {
@@ -254,7 +254,7 @@ namespace PreviewUpdater
                     m_AddHandler(newApp);
                 }
 
-                List<String> removed = appsInLauncher.Except(changed).ToList();
+                List<String> removed = appsInLauncher.Except(changed).Except(appsForceLoad).ToList();
                 foreach (var removedApp in removed)
                 {
                     Logger.Debug(removedApp + " removed");
