@@ -119,6 +119,9 @@ namespace PreviewUpdater
                         {
                             handleList.Add(element.Value);
                             element.Value.SetNextTime();
+                            long nextRemained = Math.Max(0, element.Value.RemainedTime());
+                            if (nextRemained < tickInterval)
+                                tickInterval = nextRemained;
                         }
                         else
                         {
