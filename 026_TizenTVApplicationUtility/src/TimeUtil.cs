@@ -59,6 +59,8 @@ namespace Tizen.TV.Application.Utility
             // local time through native code.
             ret = Interop.Internal.unsiged_timegm(ref tm_form);
             tm_form = Interop.Internal.convert_to_localtime(ret);
+            tm_form.Year += 1900;
+            tm_form.Mon += 1;
 
             Log.Info("timeutil", "year / month / day " + tm_form.Year.ToString() + " / " + tm_form.Mon.ToString() + " / " + tm_form.MDay.ToString());
             Log.Info("timeutil", "hour / minute / sec " + tm_form.Hour.ToString() + "/" + tm_form.Min.ToString() + "/" + tm_form.Sec.ToString());
