@@ -238,6 +238,8 @@ internal static partial class Interop
             // Covers both a null native result and a result with no string.
             if (tmpJsonEncodedOutput == null || tmpJsonEncodedOutput.OutString == null)
             {
+                if (tmpJsonEncodedOutput != null)
+                    DisposeCallResult(tmpJsonEncodedOutput);
                 jsonEncodedOutput = "";
                 _msg = string.Format("jsonEncodedInput is null");
                 Logger.Debug(_msg);
@@ -245,6 +247,7 @@ internal static partial class Interop
             }
 
             jsonEncodedOutput = tmpJsonEncodedOutput.OutString;
+            DisposeCallResult(tmpJsonEncodedOutput);
 
             _msg = string.Format("After call /{0}/{1}/{2}/", methodName, jsonEncodedInput, jsonEncodedOutput);
             Logger.Debug(_msg);
