@@ -15,6 +15,11 @@ namespace Tizen.TV.Service.ContentService
         private ContentDBMessagePort dbPort;
 
         /// <summary>
+        /// The handler list passed to the port by the last Listen call.
+        /// </summary>
+        private EventHandler<ContentDBEventArgs> addedHandlers;
+
+        /// <summary>
         /// EventReceived event
         /// </summary>
         /// <feature>http://tizen.org/feature/appfw.service</feature>
@@ -36,7 +41,14 @@ namespace Tizen.TV.Service.ContentService
         {
             // Runs the same path as Dispose, so an instance never disposed still sends the
             // unsubscribe request when collected.
-            Dispose();
+            try
+            {
+                Dispose();
+            }
+            catch (InvalidOperationException e)
+            {
+                Log.Error(ContentDBAPI.LOGTAG, "Exception was occurred at finalizer : " + e.Message);
+            }
         }
 
         /// <summary>
@@ -52,9 +64,10 @@ namespace Tizen.TV.Service.ContentService
             // are not forwarded until Listen is called again.
             if (EventReceived != null)
             {
-                // The callback list is static and shared by every port. Messages received by any
-                // instance reach these handlers.
-                dbPort.AddCallback(EventReceived);
+                // The callback list is this instance's port's own. Only messages received by that
+                // port reach these handlers.
+                addedHandlers = EventReceived;
+                dbPort.AddCallback(addedHandlers);
             }
             try
             {
@@ -89,9 +102,10 @@ namespace Tizen.TV.Service.ContentService
 
             // Removal comes after the port is stopped. If stopping throws, the handlers stay
             // registered. Delegate removal only matches the same handler list that Listen added.
-            if (EventReceived != null)
+            if (addedHandlers != null)
             {
-                dbPort.RemoveCallback(EventReceived);
+                dbPort.RemoveCallback(addedHandlers);
+                addedHandlers = null;
             }
         }
 
