@@ -6,7 +6,7 @@ namespace Tizen.TV.Service.ContentService
 {
     /// <summary>
     /// Subscribes to preview changes by sending requests to the provider's port. Incoming notices
-    /// are relayed to a handler list shared by all instances.
+    /// are relayed to this instance's handler list.
     /// </summary>
     public class ContentDBMessagePort : IDisposable
     {
@@ -38,11 +38,11 @@ namespace Tizen.TV.Service.ContentService
         /// </summary>
         private static uint portCount = 0;
         /// <summary>
-        /// Static lock guarding both portCount and the static handler list.
+        /// Static lock guarding both portCount and the handler lists.
         /// </summary>
         private static readonly Object mLock = new Object();
         private bool isListening = false;
-        private static event EventHandler<ContentDBEventArgs> dbEventHandler;
+        private event EventHandler<ContentDBEventArgs> dbEventHandler;
 
         public ContentDBMessagePort()
         {
@@ -148,10 +148,10 @@ namespace Tizen.TV.Service.ContentService
         }
 
         /// <summary>
-        /// Static: handles messages from every instance's port. The sender is the MessagePort that
+        /// Handles messages from this instance's port. The sender is the MessagePort that
         /// received the message.
         /// </summary>
-        private static void ContentDBMessageCallback(object sender, MessageReceivedEventArgs e)
+        private void ContentDBMessageCallback(object sender, MessageReceivedEventArgs e)
         {
             Log.Info(ContentDBAPI.LOGTAG, "Preview updated Message Received ");
 
