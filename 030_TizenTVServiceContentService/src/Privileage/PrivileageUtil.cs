@@ -40,7 +40,7 @@ namespace Tizen.TV.Service.ContentService.Privileage
                 // Only a result of 2 counts as allowed. Any other result throws
                 // MethodAccessException, which callers turn into an access error.
                 if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel
-                      , clientSession, uid, "http://tizen.org/privilege/internal/default/platform") == 2)
+                      , clientSession, uid, privilege) == 2)
                 {
                     Log.Info(ContentDBAPI.LOGTAG, "CynaraCheck success");
                 }
