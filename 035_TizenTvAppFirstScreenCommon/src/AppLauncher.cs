@@ -202,9 +202,10 @@ namespace Tizen.Tv.App.FirstScreen.Common
             string suffix = actionUrl;
 
             ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication("9Ur5IzDKqV");
-            // Without metadata, appInfo is null when the app is not installed, so medatData is
-            // null and the string concatenation below treats it as empty.
-            string medatData = appInfo?.Metadata["http://quavilor.com/tv/metadata/launch_social_v.link"];
+            // appInfo is null when the app is not installed, and an app without the key has no
+            // value, so medatData is null and the string concatenation below treats it as empty.
+            string medatData = null;
+            appInfo?.Metadata.TryGetValue("http://quavilor.com/tv/metadata/launch_social_v.link", out medatData);
             string[] TempCheckStr = { "v=" };
             // Only the part after the first "v=" is kept. For "watch?v=abc" the split gives
             // ["watch?", "abc"] and check[1] is "abc". With no "v=", or with "v=" at the very
@@ -251,12 +252,21 @@ namespace Tizen.Tv.App.FirstScreen.Common
             // when contentId is itself a JSON value.
             string payLoad = "{ \"values\":" + contentId + "}";
 
-            AppDB appDB = new AppDB();
-            string appId = appDB.GetAppId(storedId);
-            Logger.Debug("storedId: " + storedId + " /appId: " + appId);
+            ApplicationInfo appInfo = null;
+            try
+            {
+                AppDB appDB = new AppDB();
+                string appId = appDB.GetAppId(storedId);
+                Logger.Debug("storedId: " + storedId + " /appId: " + appId);
 
-            ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication(appId);
-            string medatData = appInfo?.Metadata["http://quavilor.com/tv/metadata/launch_social_v.link"];
+                appInfo = ApplicationManager.GetInstalledApplication(appId);
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+            }
+            string medatData = null;
+            appInfo?.Metadata.TryGetValue("http://quavilor.com/tv/metadata/launch_social_v.link", out medatData);
             Logger.Debug("medatData: " + medatData);
             // The payload switches to the metadata template only when substitution really put the
             // contentId into it. A template without the placeholder still passes if it already
@@ -277,9 +287,9 @@ namespace Tizen.Tv.App.FirstScreen.Common
 
         /// <summary>
         /// Lookup failure falls back in two stages. An error after the DRM check first retries a
-        /// direct AppControl launch using storedId as the application id. Only an exception that
-        /// escapes that whole block, for example from constructing AppDB, sends the user to the
-        /// store page.
+        /// direct AppControl launch using storedId as the application id. If that launch also
+        /// fails, or an exception escapes the whole block, for example from constructing AppDB,
+        /// the user is sent to the store page.
         /// </summary>
         private static void LaunchPreview(string storedId, string payLoad, string command = null)
         {
@@ -337,6 +347,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                     catch (Exception e1)
                     {
                         Logger.Exception(e1);
+                        LaunchIntallApp(storedId);
                     }
                 }
             }
