@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                         using (CSStreamReader sr = new CSStreamReader(DB.PATH_DATA + FILE_CACHE))
                         {
                             json = sr.ReadToEnd();
-                            fromStoreToOthers = JsonConvert.DeserializeObject<Dictionary<string, OtherIds>>(json);
+                            fromStoreToOthers = JsonConvert.DeserializeObject<Dictionary<string, OtherIds>>(json) ?? new Dictionary<string, OtherIds>();
                         }
                         // Rebuilds both directions of the package/store mapping from the saved
                         // file. When two entries share a package name, the first one seen wins.
@@ -262,7 +262,11 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                         {
                             // Only fromStoreToOthers is written. The package and store maps are
                             // rebuilt from it in Load, so this is the single persisted source.
-                            string json = JsonConvert.SerializeObject(fromStoreToOthers);
+                            string json;
+                            lock (this)
+                            {
+                                json = JsonConvert.SerializeObject(fromStoreToOthers);
+                            }
                             sw.WriteLine(json);
                         }
                     }
@@ -606,8 +610,9 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                             Logger.Debug("PackageName:" + info?.PackageId);
 
                             // storedId may be null here when the package has no UI app or is not
-                            // downloadable. UpdateCache then skips every map, yet the method still
-                            // returns true.
+                            // downloadable. Nothing is then cached and the method returns false.
+                            if (string.IsNullOrEmpty(storedId))
+                                return false;
                             UpdateCache(packageName, storedId);
                         }
                     }
