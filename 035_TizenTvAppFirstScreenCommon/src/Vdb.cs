@@ -67,7 +67,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
             // Registration holds listeners only weakly, so a listener that nothing else references
             // can be collected and is then skipped here. Dead entries stay in the list until an
             // unregister call on the same key removes them.
-            foreach (var s in listIntHandler[key])
+            foreach (var s in listIntHandler[key].ToArray())
             {
                 IChangeValue t = default(IChangeValue);
                 s.TryGetTarget(out t);
@@ -86,7 +86,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                 return;
             }
 
-            foreach (var s in listStrHandler[key])
+            foreach (var s in listStrHandler[key].ToArray())
             {
                 IChangeValue t = default(IChangeValue);
                 s.TryGetTarget(out t);
