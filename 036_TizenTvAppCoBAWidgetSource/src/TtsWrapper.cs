@@ -71,10 +71,11 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             {
                 using (var check = new CheckTime("CT:Wait dbus_launch_user ready"))
                 {
-                    // A 258 result throws and leaves client null, so the next Play waits again.
+                    // A 258 result returns and leaves client null, so the next Play waits again.
                     if (Lwipc.WaitEvent("/tmp/dbus_launch_user", 10000) == 258)
                     {
-                        throw new Exception("/tmp/dbus_launch_user is not ready");
+                        FSLogger.Error("/tmp/dbus_launch_user is not ready");
+                        return;
                     }
                 }
 
