@@ -25,6 +25,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         /// </summary>
         List<BixbyChooserEntity> listEntity = null;
         List<UIData> listUIData = null;
+        List<BixbyChooserEntity> shownEntity = new List<BixbyChooserEntity>();
 
         View previousFocusView = null;
 
@@ -129,8 +130,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
                 listUIData = new List<UIData>();
             }
             listUIData.Clear();
-            // An entry whose JSON is null-valued or malformed is skipped. The two lists then
-            // differ in length and stop lining up by index.
+            shownEntity.Clear();
+            // An entry whose JSON is null-valued or malformed is skipped. shownEntity keeps the
+            // entities of the rows shown, so it lines up with listUIData by index.
             foreach (var entity in listEntity)
             {
                 try
@@ -144,6 +146,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
                     }
                     Logger.Debug($"Data is {data.title}");
                     listUIData.Add(data);
+                    shownEntity.Add(entity);
                 }
                 catch (System.Exception e)
                 {
@@ -153,21 +156,20 @@ namespace Tizen.Tv.App.FirstScreen.Presentation
         }
 
         /// <summary>
-        /// itemIndex indexes listEntity directly. This only lines up with the shown rows when every
-        /// entry parsed.
+        /// itemIndex indexes the entities that parsed, so it lines up with the shown rows.
         /// </summary>
         private void ChooserEventHandler(int groupIndex, int itemIndex, Com.Quavilor.TV.BixbyChooser.ChooserEventCommand e)
         {
             switch (e)
             {
                 case Com.Quavilor.TV.BixbyChooser.ChooserEventCommand.FOCUSED:
-                    listEntity[itemIndex].OnFocused();
+                    shownEntity[itemIndex].OnFocused();
                     break;
                 case Com.Quavilor.TV.BixbyChooser.ChooserEventCommand.UNFOCUSED:
-                    listEntity[itemIndex].OnUnfocused();
+                    shownEntity[itemIndex].OnUnfocused();
                     break;
                 case Com.Quavilor.TV.BixbyChooser.ChooserEventCommand.SELECTED:
-                    listEntity[itemIndex].OnSelected();
+                    shownEntity[itemIndex].OnSelected();
                     break;
             }
         }
