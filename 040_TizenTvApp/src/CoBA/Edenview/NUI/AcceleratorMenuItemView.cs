@@ -21,6 +21,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public override void ShowItem(int focus)
         {
             base.ShowItem(focus);
+            opacityAni.Finished -= OnHideAnimationFinished;
 
             opacityAni.Clear();
             scaleAni.Clear();
@@ -95,8 +96,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             scaleAni.Play();
             textAni.Play();
             opacityAni.Play();
-            // A handler is added on every call and never removed, so the finish check can run more
-            // than once.
+            // Any earlier handler is removed first, so the finish check runs once per hide.
+            opacityAni.Finished -= OnHideAnimationFinished;
             opacityAni.Finished += OnHideAnimationFinished;
         }
 
