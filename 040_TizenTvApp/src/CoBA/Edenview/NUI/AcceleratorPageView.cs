@@ -722,7 +722,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 long currentGenTimestamp  = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
-                                lastTimeStampOfSelectKey = args.Key.Time;
+                                lastTimeStampOfSelectKey = keyEventTimestamp;
                                 Singleton.Resolve<ViewController>().OnFocusedItemSelected();
                                 this.ItemClick(groupIndex, itemIndex);
 
