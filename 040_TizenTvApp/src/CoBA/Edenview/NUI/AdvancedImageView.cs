@@ -166,7 +166,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             focusedLayerAni.Clear();
             titleAni.Clear();
             subtitleAni.Clear();
-            focusedLayerAni.AnimateTo(focusedLayer, "Opacity", 0);
+            bool keepLayer = NeedDealWithTitle() && (TitleShowAttribute() == "AlwaysOn" || SubtitleShowAttribute() == "AlwaysOn");
+            focusedLayerAni.AnimateTo(focusedLayer, "Opacity", keepLayer ? 1 : 0);
             focusedLayerAni.Play();
             if (NeedDealWithTitle())
             {
