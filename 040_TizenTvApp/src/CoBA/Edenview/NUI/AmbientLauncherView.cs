@@ -209,9 +209,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // In right-to-left order the text comes first and the icon follows it, so the
                     // centred block starts with the text.
                     textPositionX = (focusedSize.Width - totalContentWidth) / 2.0f;
-                    // Offsets by the text's natural width, not its capped SizeWidth, so a title
-                    // longer than the cap pushes the icon past the centred block.
-                    iconPositionX = textPositionX + systemText.NaturalSize2D.Width + 2.0f;
+                    // Offsets by the text's capped SizeWidth, so a title longer than the cap
+                    // keeps the icon inside the centred block.
+                    iconPositionX = textPositionX + systemText.SizeWidth + 2.0f;
                     break;
                 case UIDirection.LTR:
                 default:
