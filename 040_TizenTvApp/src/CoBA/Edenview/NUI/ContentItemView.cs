@@ -312,8 +312,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             if (tileElement == null)
             {
-                // Only logged; a null element still reaches the SetImage calls below.
+                // Logged, and binding stops here since the SetImage calls below need the element.
                 FSLogger.Exception(new Exception("tile element should not be null"));
+                return;
             }
             // With THE_WALL_FLAG set, menuExists keeps its earlier value and no arrow image is
             // set.
