@@ -17,10 +17,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             }
             this.wrappedObject = wrappedObject;
 
-            // Methods are keyed by name alone; an overloaded name throws here, as Add rejects
-            // duplicate keys.
+            // Methods are keyed by name alone; an overloaded name keeps only the first overload
+            // found.
             foreach (MethodInfo method in wrappedObject.GetType().GetMethods()) {
-                methods.Add(method.Name, method);
+                if (!methods.ContainsKey(method.Name)) {
+                    methods.Add(method.Name, method);
+                }
             }
         }
 
