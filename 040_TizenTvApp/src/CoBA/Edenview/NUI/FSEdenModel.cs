@@ -180,7 +180,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.Debug("Added ID : " + t.ID);
                     // Deferred tiles were stored in tileEntityMap when added, so this lookup finds
                     // the entity unless the tile was removed in the meantime.
-                    FillTile(t, tileEntityMap[t]);
+                    if (!tileEntityMap.TryGetValue(t, out var deferredEntity))
+                        continue;
+                    FillTile(t, deferredEntity);
                     // The parents are told once all are filled: a group is then built with all its
                     // tiles (the system group's composite tile makes its sub items only once).
                     notifyChangedTiles.Add(GetParent(t));
@@ -190,10 +192,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     NotifyDataChanged();
                 if (updateTimer != null)
                 {
-                    // The timer is disposed but the field still holds it, so a later UpdateItem
-                    // calls Start on this same instance.
+                    // The timer is disposed and the field cleared, so a later UpdateItem makes a
+                    // new one.
                     updateTimer.Stop();
                     updateTimer.Dispose();
+                    updateTimer = null;
                 }
                 // Returning false stops the timer from ticking again; the next UpdateItem starts
                 // it once more.
@@ -349,6 +352,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             else
             {
+                if (!childrenMap.ContainsKey(to))
+                    childrenMap[to] = new List<Tile>();
                 childrenMap[currParent].Remove(curr);
                 // The index is taken after removal from the old list; previous must be in the
                 // target list, or IndexOf gives -1 and the tile goes first.
