@@ -184,7 +184,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (isLite)
             {
-                this.normalAnimation.Stop();
+                this.normalAnimation.Stop(Animation.EndActions.StopFinal);
                 this.normalAnimation.Clear();
             }
             else
