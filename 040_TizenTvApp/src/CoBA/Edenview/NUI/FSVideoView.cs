@@ -134,8 +134,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             FSLogger.Debug($"Player dispose");
             await Stop();
-            Remove(videoView);
-            videoView.Dispose();
+            if (videoView != null)
+            {
+                Remove(videoView);
+                videoView.Dispose();
+            }
             if (showVideoViewTimer != null)
             {
                 showVideoViewTimer.Stop();
