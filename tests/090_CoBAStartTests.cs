@@ -58,6 +58,26 @@ namespace Tests
             Assert.Contains("WebAppLauncherView name=\"d/webapp@Qk2mT8wZp1.NewsDaily\"", dump);
         }
 
+        // A theme whose mapping file maps no colours (no "environments"): the tiles are still filled.
+        [Fact]
+        public void ThemeFileWithoutColoursLeavesTheTilesFilled()
+        {
+            string theme = Path.Combine(StandInRun.RepoRoot,
+                "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba.edenview/shared/res/Resource/json/theme_mapping.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(theme));
+            File.WriteAllText(theme, "{\"images\":{}}");
+            try
+            {
+                string dump = Run("wait 1000\ndump\n");
+                Assert.Contains("SystemItemView name=\"s/source\"", dump);
+                Assert.Contains("WebAppLauncherView name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", dump);
+            }
+            finally
+            {
+                File.Delete(theme);
+            }
+        }
+
         // From the system group's first tile (Left past its start), five times Right: the group's four other tiles,
         // then the app row's first, the live TV tile, and the web app after it.
         const string ToLiveTV = "wait 1000\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nkey Left\nwait 300\n"

@@ -94,7 +94,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (isCheckMap == false)
             {
                 // Map Check
-                CreateMap();
+                try
+                {
+                    CreateMap();
+                }
+                catch (Exception e)
+                {
+                    FSLogger.Exception(e);
+                }
                 isCheckMap = true;
             }
 
