@@ -1335,7 +1335,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             var compositeVM = launcherVM.GetDataList();
             // on LinearView reset with less items, we get focus event with the previous indexes
-            if (groupIndex >= compositeVM.Count || itemIndex >= compositeVM[groupIndex].Count)
+            if (groupIndex < 0 || itemIndex < 0 || groupIndex >= compositeVM.Count || itemIndex >= compositeVM[groupIndex].Count)
             {
                 FSLogger.Error("Ignore focus event, index outside of allowed bounds");
                 return;
