@@ -183,7 +183,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             Tile targetTile = (refModel as FSEdenModel)?.GetParent(acceleratorTile);
 
             // If the parent does not exist in the list, check the highest parent node.
-            targetTile = (targetTile != null) ? (refModel as FSEdenModel)?.GetParent(targetTile) : null;
+            targetTile = (targetTile != null && GetPosition(targetTile) == null) ? (refModel as FSEdenModel)?.GetParent(targetTile) : targetTile;
 
 
             Position position = (targetTile != null) ? GetPosition(targetTile) : null;
