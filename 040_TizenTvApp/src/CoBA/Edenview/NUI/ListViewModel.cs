@@ -279,7 +279,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 itemIndex = items[groupIndex].Count - 1;
             }
 
-            if (!FSLogger.Assert(itemIndex < items[groupIndex].Count, $"{LogTag} Avoid beyond upper bound: group={groupIndex} item={itemIndex} itemCount={items[groupIndex].Count}"))
+            if (!FSLogger.Assert(itemIndex >= 0 && itemIndex < items[groupIndex].Count, $"{LogTag} Avoid beyond upper bound: group={groupIndex} item={itemIndex} itemCount={items[groupIndex].Count}"))
             {
                 return null;
             }
