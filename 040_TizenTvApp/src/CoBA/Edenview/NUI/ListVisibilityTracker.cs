@@ -177,6 +177,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 				if (Found == false)
 				{
 					ItemVisibilityChanged?.Invoke(NewTile.VisibleTiles, true);
+					ItemEntirelyVisibilityChanged?.Invoke(NewTile.Groupindex, NewTile.Itemindex, NewTile.IsEntirely);
 				}
 			}
 
