@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // The extension is read and both backgrounds set before base.BindData, so the base
             // class sees them already in place.
-            LiveTVDefaultChExtension ext = tile.CurrentElement.UiExtension.ToObject<LiveTVDefaultChExtension>();
+            LiveTVDefaultChExtension ext = tile.CurrentElement.UiExtension?.ToObject<LiveTVDefaultChExtension>();
             channelName.Text = ext?.channel_name ?? string.Empty;
 
             unfocusedBg.SetImage(GUIDef.EDEN_FUNCTION_ICON_BG_N, null);
@@ -103,7 +103,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         public new static Size2D GetUnfocusedSize(TileViewModel tile)
         {
-            LiveTVDefaultChExtension ext = tile.CurrentElement.UiExtension.ToObject<LiveTVDefaultChExtension>();
+            LiveTVDefaultChExtension ext = tile.CurrentElement.UiExtension?.ToObject<LiveTVDefaultChExtension>();
             int width = ext?.width ?? 0;
             if (width > 0)
                 return new Size2D(width, UnfocusedHeight);
