@@ -80,10 +80,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.Debug($"Hide progress 'is_progress' is NOT TRUE.");
             }
 
+            IsDVRContents = false;
             if (ext?.is_playable == "1")
             {
-                // The flag is only ever set here and never reset, so a view that once bound DVR
-                // content keeps that mode for later binds.
+                // The flag is cleared at the start of every bind, so a view only keeps DVR mode
+                // while it is bound to DVR content.
                 IsDVRContents = true;
                 FSLogger.Debug(tile.Tile.ID + " is DVR Contents.");
             }
@@ -116,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             base.OnFocused(tile, ttsMode, groupCount, groupTile);
             subtitleAni.Clear();
-            subtitleAni.AnimateTo(title, "Opacity", 1);
+            subtitleAni.AnimateTo(subtitle, "Opacity", 1);
             subtitleAni.Play();
             this.subtitle.StartAutoScroll();
         }
