@@ -296,9 +296,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Adds space for the 228-high image plus its gap below the text.
                 extentHeight += 247;
                 contentImage.SetImage(url, null);
-                // y = 182 + 114 + 12 = 308: just below the text's default area, which starts at y
+                // y = text height + 114 + 12: just below the text's area, which starts at y
                 // 114.
-                contentImage.Position = new Position(64, ContentHeight + 114 + 12, 0);
+                contentImage.Position = new Position(64, contents.SizeHeight + 114 + 12, 0);
                 contentImage.Show();
             }
             else
