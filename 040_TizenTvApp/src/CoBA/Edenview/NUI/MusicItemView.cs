@@ -92,8 +92,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public override void BindData(TileViewModel data)
         {
             base.BindData(data);
-            // Unlike PrepareSizeForRatioIfNeeded, this throws if UiExtension is null.
-            var ext = data.CurrentElement.UiExtension.ToObject<Extension>();
+            // Like PrepareSizeForRatioIfNeeded, this yields null if UiExtension is null.
+            var ext = data.CurrentElement.UiExtension?.ToObject<Extension>();
             PrepareSizeForRatioIfNeeded(data);
 
             int width = data.UnfocusedIconSize.Width;
