@@ -533,7 +533,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // A missing UiExtension gives null here, and the method then keeps all earlier
             // animation state unchanged.
-            var settingExtension = ((JToken)tileElement.UiExtension).ToObject<SettingExtension>();
+            var settingExtension = ((JToken)tileElement.UiExtension)?.ToObject<SettingExtension>();
 
             if (settingExtension == null)
             {
