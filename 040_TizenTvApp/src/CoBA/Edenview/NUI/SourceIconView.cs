@@ -100,10 +100,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             base.BindData(data);
 
-            // A missing Tile is only logged; the binding below still runs.
+            // A missing Tile is logged and the binding below is skipped.
             if (data?.Tile == null)
             {
                 FSLogger.Exception(new System.Exception("Param Value can not be empty!"));
+                return;
             }
 
             var uiExtension = data.CurrentElement.UiExtension?.ToObject<SourceExtension>();
