@@ -220,7 +220,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public override void OnFocused(TileViewModel tile, TtsPlayer.Mode ttsMode, int groupCount = 0, TileViewModel groupTile = null, string buttonText = null)
         {
-            FSLogger.Debug($"SystemItemView.OnFocused {tile.Tile.ID}");
+            FSLogger.Debug($"SystemItemView.OnFocused {tile?.Tile?.ID}");
             // The button text is not passed on, so the base takes its path without a button label.
             base.OnFocused(tile, ttsMode, groupCount, groupTile);
 
