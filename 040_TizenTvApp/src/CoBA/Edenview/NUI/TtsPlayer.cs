@@ -84,9 +84,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     if (!String.IsNullOrWhiteSpace(groupTile?.CurrentElement?.Title))
                     {
-                        // Assignment, not append, so the group title replaces the FirstPlay prefix
-                        // built just above.
-                        tts = groupTile?.CurrentElement?.Title + " ";
+                        // Appended after the FirstPlay prefix built just above.
+                        tts = tts + EscapeFormat(groupTile?.CurrentElement?.Title) + " ";
                     }
                 }
                 // number of selected tile
@@ -125,14 +124,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 if (!string.IsNullOrEmpty(Description))
                 {
-                    tts = tts + " " + Description;
+                    tts = tts + " " + EscapeFormat(Description);
                     Description = null;
                 }
 
                 // sub-title
                 if (!string.IsNullOrEmpty(tile?.CurrentElement?.Subtitle))
                 {
-                    tts = tts + " " + tile?.CurrentElement?.Subtitle;
+                    tts = tts + " " + EscapeFormat(tile?.CurrentElement?.Subtitle);
                 }
 
                 // badge (if notification number > 1)
@@ -187,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                 }
                 // The format call has to match the placeholders added above, or String.Format
-                // throws; subtitles or descriptions containing braces reach it as well.
+                // throws; braces in group title, subtitle or description text are doubled when added.
                 if (useGroupCount&&existTitle&&!string.IsNullOrEmpty(Title))
                 {
                     tts = String.Format(tts, groupCount, Title);
@@ -197,6 +196,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }else if (existTitle&&!string.IsNullOrEmpty(Title))
                 {
                     tts = String.Format(tts, Title);
+                }
+                else
+                {
+                    tts = tts.Replace("{{", "{").Replace("}}", "}");
                 }
                 // Cleared so a later Play without a title does not reuse this one.
                 Title = null;
@@ -217,6 +220,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             });
             ttsPlayerTimer.Start();
+        }
+
+        private static string EscapeFormat(string text)
+        {
+            return text?.Replace("{", "{{").Replace("}", "}}");
         }
     }
 }
