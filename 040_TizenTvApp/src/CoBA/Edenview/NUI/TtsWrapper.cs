@@ -61,8 +61,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         }
 
         /// <summary>
-        /// async void: exceptions here, including the dbus timeout below, are not seen by the
-        /// caller.
+        /// async void: exceptions here are not seen by the caller.
         /// </summary>
         public async void Play(string contents, ContentPosition position = ContentPosition.Total)
         {
@@ -137,10 +136,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 using (var ct = new CheckTime("CT:Wait dbus_launch_user ready"))
                 {
                     // Waits up to 10 s for the user dbus; 258 is taken as the timeout result, and
-                    // then an exception is thrown.
+                    // then the text is dropped and a later call tries again.
                     if (Lwipc.WaitEvent("/tmp/dbus_launch_user", 10000) == 258)
                     {
-                        throw new Exception("/tmp/dbus_launch_user is not ready");
+                        FSLogger.Error("/tmp/dbus_launch_user is not ready");
+                        return;
                     }
                 }
                 try
