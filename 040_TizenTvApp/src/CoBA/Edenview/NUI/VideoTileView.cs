@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public override void BindData(TileViewModel data)
         {
             base.BindData(data);
-            var e = data.CurrentElement.UiExtension.ToObject<Extension>();
+            var e = data.CurrentElement.UiExtension?.ToObject<Extension>();
             videoUrl = e?.videoUrl;
             // Only the exact string "1" turns on focus-driven playback; null or any other value
             // leaves it off.
@@ -272,7 +272,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             using (new CheckTime("videoView.Play"))
                             {
-                                if (paused)
+                                if (paused || videoView == null)
                                 {
                                     return;
                                 }
