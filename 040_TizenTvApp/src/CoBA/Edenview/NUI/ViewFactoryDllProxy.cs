@@ -34,10 +34,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
         }
 
         public View CreateOrUpdateView(string json, View oldView) {
-            // A null result throws on the GetType call below; a result that is not a View becomes
+            // A null result is returned as null; a result that is not a View becomes
             // null.
             var object1 = Call("CreateOrUpdateView", json, oldView);
-            FSLogger.Error("Type of returned object is " + object1.GetType().FullName);
+            FSLogger.Error("Type of returned object is " + object1?.GetType().FullName);
             return object1 as View;
         }
 
