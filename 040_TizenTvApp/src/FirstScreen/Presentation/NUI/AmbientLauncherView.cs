@@ -207,9 +207,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             {
                 case UIDirection.RTL:
                     textX = (fSize.Width - totalWidth) / 2;
-                    // This uses the text's natural width, whereas the centring used the clamped
-                    // SizeWidth. The two can differ when the text is ellipsised.
-                    iconX = textX + systemText.NaturalSize2D.Width + 2f;
+                    // This uses the clamped SizeWidth, the same width the centring used, which
+                    // can be narrower than the natural width when the text is ellipsised.
+                    iconX = textX + systemText.SizeWidth + 2f;
                     break;
                 case UIDirection.LTR:
                 default:
