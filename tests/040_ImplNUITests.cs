@@ -71,6 +71,17 @@ namespace Tests
         }
 
         [Fact]
+        public void MoveToAGroupWithoutChildrenKeepsTheTile()
+        {
+            var from = Group("g/movefrom", "m");
+            var to = Group("g/moveto");
+            var m = Singleton.Resolve<FSModelBase>().GetChildren((Tile)from)[0];
+            Assert.True(bpi.MoveItem(to, null, m));
+            Assert.Equal(new[] { "m" }, Children(to));
+            Assert.Empty(Children(from));
+        }
+
+        [Fact]
         public void RemoveDropsTheSubtreeOnce()
         {
             var group = Group("g/remove", "x");

@@ -332,6 +332,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
             else
             {
+                if (!childrenMap.ContainsKey(displayParentOrFallack))
+                {
+                    childrenMap[displayParentOrFallack] = new List<Tile>();
+                }
                 childrenMap[currParent].Remove(curr);
                 // A move to a different parent notifies both parents, but it does not invoke a
                 // Move callback.
