@@ -118,6 +118,16 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 
         private void PlayerOnPlaybackInterrupted(object sender, Tizen.Multimedia.PlaybackInterruptedEventArgs playbackInterruptedEventArgs)
         {
+            EventManager.Send(CbPlaybackInterrupted, sender, EventManager.Priority.High);
+        }
+
+        private void CbPlaybackInterrupted(object o)
+        {
+            // The view may have been disposed before the posted work runs.
+            if (videoView == null)
+            {
+                return;
+            }
             // Player may be interrupted when changing focus and the work can't be done, need redo.
             Logger.Error("OnPlaybackInterrupted");
             // Clearing the URL makes the next SetVideoUrl call count as a change even when it
@@ -156,15 +166,30 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             videoView.Hide();
         }
 
-        protected override async void Dispose(Tizen.NUI.DisposeTypes type)
+        protected override void Dispose(Tizen.NUI.DisposeTypes type)
         {
             Logger.Debug("Player dispose");
-            // Stop has to finish before DestroyPlayer disposes the player it uses; the async void
-            // means the caller never waits for this.
-            await Stop();
-            DestroyPlayer();
-            videoView.Dispose();
-            videoView = null;
+            // The play position is recorded before DestroyPlayer disposes the player, and all
+            // cleanup finishes before this returns.
+            if (videoView != null)
+            {
+                var playerState = GetPlayerState();
+                if (playerState == Tizen.Multimedia.PlayerState.Playing ||
+                    playerState == Tizen.Multimedia.PlayerState.Paused)
+                {
+                    try
+                    {
+                        WritePlayPercent();
+                    }
+                    catch (InvalidOperationException e)
+                    {
+                        Logger.Error($"InvalidOperationException occured when invoking API, need check : {e}");
+                    }
+                }
+                DestroyPlayer();
+                videoView.Dispose();
+                videoView = null;
+            }
             base.Dispose(type);
         }
 
