@@ -77,6 +77,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 Common.Logger.Debug("Hide progress \'is_progress\' is NOT TRUE.");
             }
 
+            IsDVRContents = false;
             if (extension?.is_playable == "1")
             {
                 // Marks the tile as playable content, which swaps its labels and changes the focus
