@@ -83,7 +83,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
 		{
 			base.BindData(data);
 
-			var musicItemData = data.CurrentElement.UiExtension.ToObject<Extension>();
+			var musicItemData = data.CurrentElement.UiExtension?.ToObject<Extension>();
 
 			PrepareSizeForRatioIfNeeded(data);
 
