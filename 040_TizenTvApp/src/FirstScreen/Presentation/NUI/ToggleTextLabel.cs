@@ -95,6 +95,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             }
             set
             {
+                float previousRatioX = scaleRatio.X;
                 scaleRatio = value;
                 /* Update the scale mode factor. */
                 focusedLabel.Scale = scaleRatio;
@@ -103,11 +104,11 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 // 0.8. A zero component divides by zero.
                 focusedLabel.SizeModeFactor = new Vector3(1 / scaleRatio.X, 1 / scaleRatio.Y, 1 / scaleRatio.Z);
                 // An assigned width is not rescaled by the factor, so it is divided here as well.
-                // Each change of ScaleRatio divides the current width again, so the divisions
-                // compound.
+                // The previous scale is undone first, so repeated changes of ScaleRatio keep the
+                // same on-screen width.
                 if (focusedLabel.WidthResizePolicy == ResizePolicyType.UseAssignedSize)
                 {
-                    focusedLabel.SizeWidth = focusedLabel.SizeWidth / scaleRatio.X;
+                    focusedLabel.SizeWidth = focusedLabel.SizeWidth * previousRatioX / scaleRatio.X;
                 }
             }
         }
