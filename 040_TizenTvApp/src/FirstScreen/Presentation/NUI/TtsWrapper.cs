@@ -131,9 +131,12 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 using (new CheckTime("CT:Wait dbus_launch_user ready"))
                 {
                     // A return of 258 is treated as the wait ending without the event, and this
-                    // throws out of Play, so nothing is spoken.
+                    // returns from Play, so nothing is spoken.
                     if (Lwipc.WaitEvent("/tmp/dbus_launch_user", 10000) == 258)
-                        throw new Exception("/tmp/dbus_launch_user is not ready");
+                    {
+                        Logger.Error("/tmp/dbus_launch_user is not ready");
+                        return;
+                    }
                 }
 
                 try
