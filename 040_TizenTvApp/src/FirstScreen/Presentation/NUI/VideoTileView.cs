@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         private bool SelectVideoTimerTick(object source, Timer.TickEventArgs e)
         {
             Logger.Debug("SelectVideoTimer ticked");
-            videoView.UpdateCanvasVisibility(true);
+            videoView?.UpdateCanvasVisibility(true);
             return false;
         }
 
@@ -132,9 +132,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             base.BindData(data);
 
-            // UiExtension is dereferenced without a null check, so data without an extension
-            // throws here.
-            var extension = data.CurrentElement.UiExtension.ToObject<Extension>();
+            // Data without an extension gives no URL, so the tile plays no video.
+            var extension = data.CurrentElement.UiExtension?.ToObject<Extension>();
             videoUrl = extension?.videoUrl;
         }
 
@@ -436,6 +435,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             bridge.AcceleratorPageVisibilityChanged -= UpdateVideoVisibility;
             bridge.FocusedItemSelected -= UpdateCanvasOnSelected;
             bridge = null;
+            playVideoTimer?.Stop();
 
             base.UnbindData();
 
