@@ -44,8 +44,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public View CreateOrUpdateView(string json, View oldView)
         {
             var result = Call(nameof(CreateOrUpdateView), json, oldView);
-            // Throws if the plugin returns null. A result that is not a View becomes null.
-            Logger.Error($"Type of returned object is {result.GetType().FullName}");
+            // A null result is passed through. A result that is not a View becomes null.
+            Logger.Error($"Type of returned object is {result?.GetType().FullName}");
             return result as View;
         }
 
