@@ -1313,7 +1313,7 @@ namespace MyContents.Browser
             {
                 exitEdit();
                 Global.GetInstance().MainViewInstance.GetFootView().ShowView();
-                Global.GetInstance().MainViewInstance.GetFolderPathView().ShowView();
+                Global.GetInstance().MainViewInstance.GetFolderPathView()?.ShowView();
                 Router.GetInstance().Back();
             }
             else
@@ -3996,10 +3996,10 @@ namespace MyContents.Browser
                         itemIndex = 0;
                     }
                     Logger.E("onProcessVoiceNavCmd-----groupTempIndex: " + groupTempIndex);
-                    if (groupTempIndex > grpCount)
+                    if (groupTempIndex >= grpCount)
                     {
-                        groupTempIndex = grpCount;
-                        itemIndex = group.Size - 1;
+                        groupTempIndex = grpCount - 1;
+                        itemIndex = group.Size;
                     }
                 }
                 itemIndex--;
@@ -4083,10 +4083,10 @@ namespace MyContents.Browser
                         itemIndex = 0;
                     }
                     Logger.E("onVoiceNavigationKeyOneToNine-----groupTempIndex: " + groupTempIndex);
-                    if (groupTempIndex > grpCount)
+                    if (groupTempIndex >= grpCount)
                     {
-                        groupTempIndex = grpCount;
-                        itemIndex = group.Size - 1;
+                        groupTempIndex = grpCount - 1;
+                        itemIndex = group.Size;
                     }
                 }
                 itemIndex--;
