@@ -91,8 +91,8 @@ namespace MyContents.Browser
                 return null;
             }
 
-            if (indexOfList >= dataList.Capacity) {
-                Logger.E("[ContentViewCollection] GetItem index >= dataList.Capacity");
+            if (indexOfList >= dataList.Count) {
+                Logger.E("[ContentViewCollection] GetItem index >= dataList.Count");
                 return null;
             }
 
@@ -628,8 +628,8 @@ namespace MyContents.Browser
 
             RequestThumbParam param = new RequestThumbParam();
 
-            if (indexOfList >= dataList.Capacity) {
-                Logger.E("[ContentViewCollection]requestThumbnail index >= dataList.Capacity");
+            if (indexOfList >= dataList.Count) {
+                Logger.E("[ContentViewCollection]requestThumbnail index >= dataList.Count");
                 return false;
             }
 
@@ -687,8 +687,8 @@ namespace MyContents.Browser
             Logger.E("requestFolderThumbnail contentType:" + contentType);
             RequestFolderThumbParam param = new RequestFolderThumbParam();
 
-            if (index >= dataList.Capacity) {
-                Logger.E("[ContentViewCollection] requestFolderThumbnail index >= dataList.Capacity");
+            if (index >= dataList.Count) {
+                Logger.E("[ContentViewCollection] requestFolderThumbnail index >= dataList.Count");
                 return null;
             }
 
@@ -2190,7 +2190,7 @@ namespace MyContents.Browser
             // The key is first mapped to the agent index, then matched against IndexOfCsf. A
             // thumbnail flag is cleared only when the item's data was already loaded, and only the
             // first match is handled.
-            for (int i = 0; i<dataList.Count; i++) {
+            for (int i = 0; dataList != null && i<dataList.Count; i++) {
                 ContentBaseModel o = (ContentBaseModel)dataList[i];
                 if (csfIndex == o.IndexOfCsf) {
                     if (o.DataFlag) {
