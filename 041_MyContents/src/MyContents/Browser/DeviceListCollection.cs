@@ -315,9 +315,12 @@ namespace MyContents.Browser
                     Logger.E("[onUsbDeviceEvent] device disconnect delete storageId: " + removeStorageId);
                     if (deviceInfo != null)
                     {
-                        // usbCount only drops when an entry was really found, so it stays in step
-                        // with the increments in getUsbListFromCSF.
-                        usbCount--;
+                        // usbCount only drops when a mass-storage entry was really found, so it
+                        // stays in step with the increments in getUsbListFromCSF.
+                        if (deviceInfo.Type == (int)Constant.DeviceType.DEVICE_TYPE_USB)
+                        {
+                            usbCount--;
+                        }
                         dataList.Remove(deviceInfo);
                         if (this.disconnect != null)
                         {
