@@ -443,6 +443,7 @@ namespace MyContents.Browser
                 if (sortBtn != null)
                 {
                     disposeButton(sortBtn);
+                    sortBtn = null;
                     SortByLastIndex = 0;
                 }
                 if (resetFlag)
@@ -474,11 +475,13 @@ namespace MyContents.Browser
                 if (filterBtn != null)
                 {
                     disposeButton(filterBtn);
+                    filterBtn = null;
                     FilterByLastIndex = 0;
                 }
                 if (sortBtn != null)
                 {
                     disposeButton(sortBtn);
+                    sortBtn = null;
                     SortByLastIndex = 0;
                 }
             }
@@ -537,6 +540,7 @@ namespace MyContents.Browser
                     if (sortBtn != null)
                     {
                         disposeButton(sortBtn);
+                        sortBtn = null;
                         SortByLastIndex = 0;
                     }
                 }
@@ -545,6 +549,7 @@ namespace MyContents.Browser
                     if (filterBtn != null)
                     {
                         disposeButton(filterBtn);
+                        filterBtn = null;
                     }
                     // With no filter button, the filter index is forced to 2. Through the setter
                     // this also becomes the view model's ContentType.
@@ -552,6 +557,7 @@ namespace MyContents.Browser
                     if (sortBtn != null)
                     {
                         disposeButton(sortBtn);
+                        sortBtn = null;
                         SortByLastIndex = 0;
                     }
                     if (resetFlag)
