@@ -168,17 +168,16 @@ namespace MyContents.Browser
                     }
                     else
                     {
-                        // The Unix epoch is converted to local time before the seconds are added,
+                        // The seconds are added to the Unix epoch before converting to local time,
                         // so Date is treated as seconds since 1970 UTC and the footer shows local
-                        // time; adding first and converting after gives the same result except
-                        // where the zone offset differs between 1970 and the item's date.
-                        datatime = new System.DateTime(1970, 1, 1);
+                        // time with the zone offset in force on the item's date.
+                        datatime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                         Logger.E("[GridListDataBridge] FocusChange, datatime = " + datatime);
-                        datatime = datatime.ToLocalTime();
-                        Logger.E("[GridListDataBridge] FocusChange, datatime.ToLocalTime() = " + datatime);
                         Logger.E("[GridListDataBridge] FocusChange, Second = " + second);
                         datatime = datatime.AddSeconds(second);
                         Logger.E("[GridListDataBridge] FocusChange, datatime.AddSeconds(Second) = " + datatime);
+                        datatime = datatime.ToLocalTime();
+                        Logger.E("[GridListDataBridge] FocusChange, datatime.ToLocalTime() = " + datatime);
                         str3 = MyContentsUtility.GetInstance().GetDateText(datatime);
                     }
 
