@@ -285,6 +285,11 @@ namespace MyContents.Browser
 			}
 
 			var itemData = itemBase.ItemData;
+			if (itemData == null)
+			{
+				Logger.E("Thumbnail UpdateItem  itemBase.ItemData == null:");
+				return;
+			}
 			int type = itemData.MediaItemType;
 
 			try
@@ -409,7 +414,7 @@ namespace MyContents.Browser
 						else
 						{
 							MainImageURL = ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_music.png";
-							EventMediator.Trigger("RequstThumbnail", itemData.Index);
+							EventMediator.Trigger("RequstThumbnail", itemBase.IndexInList);
 						}
 
 
