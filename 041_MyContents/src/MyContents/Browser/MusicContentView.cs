@@ -134,7 +134,7 @@ namespace MyContents.Browser
             Common.Global.GetInstance().KeyBlock = true;
 
             // An empty scanPath is only logged and the request still goes ahead. A null scanPath
-            // on device types 1 or 2 throws at LastIndexOf.
+            // on device types 1 or 2 leaves the folder name empty.
             if (string.IsNullOrEmpty(scanPath) == true)
             {
                 Common.Logger.I("MusicContentView MakeDataSource scanPath is null");
@@ -150,7 +150,7 @@ namespace MyContents.Browser
 
                 // Takes the text after the last slash, e.g. "/media/usb/Songs" gives "Songs". A
                 // trailing slash gives an empty name.
-                int indexCount = scanPath.LastIndexOf("/");
+                int indexCount = scanPath?.LastIndexOf("/") ?? -1;
                 if (indexCount >= 0)
                 {
                     currentFolderName = scanPath.Substring(indexCount + 1);
