@@ -132,14 +132,14 @@ namespace MyContents.Browser
                 {
                     ContentModel item = m.ItemData;
                     double unixTimeStamp = item.Date;
-                    // The item date is a count of seconds since 1 January 1970, added to that
-                    // epoch after it has been shifted to local time. For example, a Date of 86400
-                    // gives one day after the local epoch.
-                    DateTime dtDateTime = new DateTime(1970, 1, 1);
-                    dtDateTime = dtDateTime.ToLocalTime();
-                    // Adding the seconds after the local shift keeps the result in local time.
-                    // GetDateText then formats that local value.
+                    // The item date is a count of seconds since 1 January 1970 UTC, added to that
+                    // epoch before it is shifted to local time. For example, a Date of 86400
+                    // gives one day after the epoch.
+                    DateTime dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                     dtDateTime = dtDateTime.AddSeconds(unixTimeStamp);
+                    // Shifting after the seconds are added takes the zone offset in force on the
+                    // item's date. GetDateText then formats that local value.
+                    dtDateTime = dtDateTime.ToLocalTime();
                     strData = MyContentsUtility.GetInstance().GetDateText(dtDateTime);
 
                     // The order matters here. CreateBG must run before CreatePopup, because the
@@ -884,6 +884,13 @@ namespace MyContents.Browser
                 int itemWidth = 0;
                 int posX = 0;
                 int finalWidth = 0;
+                if (inforTextWdg == null)
+                {
+                    LocationInfor = new SAFTextLabel();
+                    SetItemInfor(LocationInfor, OSDDefines.ItemInforWidth, OSDDefines.ItemHeight,
+                                 OSDDefines.ItemInforPosX, tempPosY, location, "LocationInfor", false);
+                    return;
+                }
                 for (int i = 0; i < inforTextWdg.Length; i++)
                 {
                     Logger.E("InforWindow CreatInfoLocation i " + i);
@@ -1781,10 +1788,10 @@ namespace MyContents.Browser
                 float heightTemp = scrollHeightPerTime;
                 if (currentPage == maxPage - 1)
                 {
-                    // The final step is contentRealHeight - 350 * (currentPage + 1) + 350 when
-                    // counted from the page before the last, so only the remaining text is moved
-                    // and the last page does not scroll into empty space.
-                    heightTemp = contentRealHeight - scrollHeightPerTime * currentPage + 350;
+                    // The final step is contentRealHeight - boxHeight - 350 * (currentPage - 1),
+                    // so only the remaining text is moved and the last page does not scroll into
+                    // empty space.
+                    heightTemp = contentRealHeight - contentContainerHeight - scrollHeightPerTime * (currentPage - 1);
                 }
 
                 currentPage--;
@@ -1801,7 +1808,7 @@ namespace MyContents.Browser
                 float heightTemp = scrollHeightPerTime;
                 if (currentPage == maxPage - 2)
                 {
-                    heightTemp = contentRealHeight - scrollHeightPerTime * (currentPage + 1) + 350;
+                    heightTemp = contentRealHeight - contentContainerHeight - scrollHeightPerTime * currentPage;
                 }
 
                 UpdatePosition(heightTemp, "down");
