@@ -296,6 +296,11 @@ namespace MyContents.Browser
                 EventMediator.Trigger("GetItem", itemBase.IndexInList);
             }
             ContentModel item = itemBase.ItemData;
+            if (item == null)
+            {
+                Logger.E("[PhotoContentThumbnailView] UpdateItem  itemBase.ItemData == null:");
+                return;
+            }
             int mediaType = item.MediaItemType;
             // Any exception during the rebuild is logged and swallowed. The tile may then be
             // partly updated, and its checkbox is not refreshed.
@@ -406,8 +411,8 @@ namespace MyContents.Browser
 
                         StateEnabled = true;
                         inforIconURLArray[0] = "";
-                        // MainImageURL is assigned here only when ThumbDone is set. Otherwise a
-                        // thumbnail request is sent for IndexInList.
+                        // The cached file is assigned here only when ThumbDone is set. Otherwise a
+                        // thumbnail request is sent for IndexInList and the default image is used.
                         if (item.ThumbDone)
                         {
                             MainImageURL = ThumbFolderUtil.GetTumbnailFile(item.ContentId);
@@ -434,6 +439,10 @@ namespace MyContents.Browser
                             inforIconURLArray[0] = ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_unsupported_photo.png";
                         }
                         InformationIconURLArray = inforIconURLArray;
+                        if (!item.ThumbDone)
+                        {
+                            MainImageURL = thumbnailPath;
+                        }
                         MainText = item.DisplayName;
                         ControlVoiceText.SetVoiceText(this, MainText);
                         break;
