@@ -136,7 +136,7 @@ namespace MyContents.Browser
                 // USB thumbnails are stored per storage, under base + storageId + "/".
                 thumbPath = ThumbFolderUtil.GetThumbnailBasePath() + storageId + "/";
 
-                int strLen = scanPath.LastIndexOf("/");
+                int strLen = scanPath?.LastIndexOf("/") ?? -1;
                 if (strLen >= 0)
                 {
                     // The folder name is the text after the last '/', so "/media/usb/Pics" gives
