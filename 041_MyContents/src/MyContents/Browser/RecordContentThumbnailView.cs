@@ -316,6 +316,11 @@ namespace MyContents.Browser
                 EventMediator.Trigger("GetItem", itemBase.IndexInList);
             }
             ContentModel itemData = itemBase.ItemData;
+            if (itemData == null)
+            {
+                Common.Logger.E("Thumbnail UpdateItem  itemBase.ItemData == null:");
+                return;
+            }
             int eItemType = itemData.MediaItemType;
 
             // Exceptions are logged and swallowed. A failure leaves the tile partly updated, and
@@ -404,6 +409,7 @@ namespace MyContents.Browser
 
                     StateEnabled = !editMode;
                     InformationIconURLArray = null;
+                    SubImageURL = null;
                     break;
 
                 case (int)ContentItemType.eItemUpFolder:
@@ -421,6 +427,7 @@ namespace MyContents.Browser
 
                     inforIconURLArray[0] = "";
                     InformationIconURLArray = inforIconURLArray;
+                    SubImageURL = null;
                        break;
 
                 case (int)ContentItemType.eItemPvr:
