@@ -85,7 +85,8 @@ namespace MyContents.Browser
             Common.Logger.E("[RecordContentView]MakeDataSource");
             string parentFolderThumbPath = "";
             hideNoContent();
-            // Key input is blocked here and is not released in this method.
+            // Key input is blocked here and is released in this method only when a USB or
+            // network device has no scan path to request.
             Common.Global.GetInstance().KeyBlock = true;
 
             if (String.IsNullOrEmpty(scanPath))
@@ -103,6 +104,11 @@ namespace MyContents.Browser
                 parentFolderThumbPath = ThumbFolderUtil.GetThumbnailBasePath() + storageId + "/";
                 // The current folder name is the last path segment, so "/mnt/usb/Rec" gives "Rec".
                 // A path with no slash leaves it empty.
+                if (scanPath == null)
+                {
+                    Common.Global.GetInstance().KeyBlock = false;
+                    return;
+                }
                 int lastIndex = scanPath.LastIndexOf("/");
                 if (lastIndex >= 0)
                 {
