@@ -475,6 +475,11 @@ namespace MyContents.Browser
             // instead of being skipped.
             LitJson.JsonData jsonData = (LitJson.JsonData)para;
             fileName = (string)jsonData["param_share_current_file_name"];
+            if (labelFileName == null)
+            {
+                Logger.E("SendProgressBarView [onUpdateSingleProgressBarInfo !] labels not built, return");
+                return;
+            }
             labelFileName.Text = fileName;
             // The latest handle is kept so that cancel, device change or power off can stop this
             // very send through stopSend.
