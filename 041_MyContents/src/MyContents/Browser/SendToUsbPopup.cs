@@ -404,10 +404,10 @@ namespace MyContents.Browser
             // "3, items".
             if (usbCount > 1)
             {
-                // This relies on list being filled by checkList, because usbCount > 1 mirrors the
-                // deviceList check in RenderView. It only speaks details of the first target
+                // list is filled by checkList only when RenderView had a viewInfo, so it may still
+                // be null or empty here. It only speaks details of the first target
                 // drive, which is the one focused when the list is created.
-                DeviceModel dev = list[0] as DeviceModel;
+                DeviceModel dev = (list != null && list.Count > 0) ? list[0] as DeviceModel : null;
 
                 if (usbCount == 2)
                 {
