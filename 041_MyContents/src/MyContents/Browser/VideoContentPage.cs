@@ -284,6 +284,11 @@ namespace MyContents.Browser
                 EventMediator.Trigger("GetItem", itemData.IndexInList);
             }
             ContentModel item = itemData.ItemData;
+            if (item == null)
+            {
+                MyContents.Common.Logger.E("Thumbnail UpdateItem  itemData.ItemData == null:");
+                return;
+            }
             int iType = item.MediaItemType;
             try
             {
@@ -565,7 +570,7 @@ namespace MyContents.Browser
                 thumbnailDefaultBase = MyContents.Common.ThumbFolderUtil.GetThumbnailBasePath() + storageId + "/";
                 // currentFolderName is the last path segment. "/a/Movies" gives "Movies", a path
                 // ending in "/" gives "", and a path without "/" leaves it "".
-                int index = scanPath.LastIndexOf("/");
+                int index = scanPath == null ? -1 : scanPath.LastIndexOf("/");
                 if (index >= 0)
                 {
                     currentFolderName = scanPath.Substring(index + 1);
