@@ -520,9 +520,12 @@ namespace MyContents.Common
             }
 
 
-            // This indexes CurrentPath without an empty check, so an empty path throws
-            // IndexOutOfRangeException here. IsBRAVATRAFolderNameChange guards this case and returns
-            // false first.
+            // An empty path cannot be indexed, so it returns 0 first, as IsBRAVATRAFolderNameChange
+            // does.
+            if (string.IsNullOrEmpty(Global.GetInstance().CurrentPath) )
+            {
+                return bret;
+            }
             char lastCurrentPathChar=Global.GetInstance().CurrentPath.ToCharArray()[Global.GetInstance().CurrentPath.Length-1];
             // The last path character becomes part of the USB id. A non-digit is replaced by '0',
             // so "/mnt/usb1" gives CurrentUSBId + "1" and "/mnt/usb" gives CurrentUSBId + "0". The
