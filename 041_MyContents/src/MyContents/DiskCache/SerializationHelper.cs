@@ -14,8 +14,9 @@ namespace MyContents.DiskCache
             using (FileStream stream = File.Open(filePath, append ? FileMode.Append : FileMode.Create))
             {
                 // When an instance is given, its runtime type is used so that derived types
-                // serialize fully.
-                DataContractSerializer serializer = new DataContractSerializer(objectToWrite == null ? typeof(T) : objectToWrite.GetType());
+                // serialize fully, under the root element name of T.
+                var rootName = new XsdDataContractExporter().GetRootElementName(typeof(T));
+                DataContractSerializer serializer = new DataContractSerializer(objectToWrite == null ? typeof(T) : objectToWrite.GetType(), rootName.Name, rootName.Namespace);
                 serializer.WriteObject(stream, objectToWrite);
             }
             CacheLog.E("WriteBinaryFile  end");
