@@ -197,8 +197,8 @@ namespace MyContents.Mainview
         }
 
         /// <summary>
-        /// Needs RenderView to have run with a non-null ViewInfo first; headView, footView and
-        /// folderPathView are used without null checks. smartView and contentView are optional and
+        /// Needs RenderView to have run with a non-null ViewInfo first; headView and footView
+        /// are used without null checks. folderPathView, smartView and contentView are optional and
         /// are checked.
         /// </summary>
         public void ShowView(ViewInfo viewInfo = null)
@@ -211,7 +211,7 @@ namespace MyContents.Mainview
             folderPathImage.Show();
             headView.ShowView();
             footView.ShowView();
-            folderPathView.ShowView();
+            folderPathView?.ShowView();
             Logger.E("[MainView]ShowView main bg view!");
 
             if (smartView != null)
@@ -248,7 +248,7 @@ namespace MyContents.Mainview
             folderPathImage.Hide();
             headView.HideView();
             footView.HideView();
-            folderPathView.HideView();
+            folderPathView?.HideView();
             if (smartView != null)
             {
                 smartView.HideView();
@@ -341,14 +341,14 @@ namespace MyContents.Mainview
                 headView.UpdateHeaderText();
                 headView.UpdateDeviceMemoryInfor();
 
-                // ResetAllPath runs for every device type before the branch, so folderPathView
-                // must exist here even for types 5 and 6.
-                folderPathView.ResetAllPath();
+                // ResetAllPath runs for every device type before the branch; folderPathView
+                // may be null here when launched with types 5 and 6.
+                folderPathView?.ResetAllPath();
                 if (estatus == 5 ||
                     estatus == 6)
                 {
-                    folderPathView.clearAllPath();
-                    folderPathView.HideView();
+                    folderPathView?.clearAllPath();
+                    folderPathView?.HideView();
                     if (smartView == null)
                     {
                         createSmartView();
