@@ -429,7 +429,7 @@ namespace MyContents.Musicplayer
         {
             Logger.E("[MusicListView]ItemUpdate index " + index + " available " + available.ToString()+ " isplaying " + isplaying.ToString());
 
-            object dataObject = adapter.GetData(playingIndex);
+            object dataObject = adapter.GetData(index);
             ContentBaseModel itemBase = dataObject as ContentBaseModel;
 
             if (itemBase == null)
@@ -509,8 +509,9 @@ namespace MyContents.Musicplayer
             scrollVS.Dispose();
             scrollVS = null;
 
-            parent.Remove(listView);
+            parent.Remove(musiclistView);
 
+            (adapter as MusicListBridge)?.Destroy();
             listView.ListEvent -= OnListEvent;
             listView.KeyEvent -= OnKeyPressed;
             listView.FocusGained -= ListView_FocusGained;
@@ -555,8 +556,7 @@ namespace MyContents.Musicplayer
     {
         private Loading loadingWithAttr;
         /// <summary>
-        /// One array is reused for every row. Each call fills it and then assigns it to the row
-        /// being built.
+        /// A new array is created for each row built or updated, so every row keeps its own value.
         /// </summary>
         private string[] inforURL = new string[1];
         public MusicListBridge(List<object> objects, int index) : base(objects)
@@ -647,7 +647,7 @@ namespace MyContents.Musicplayer
                     itemView.SubText1 = itemData.Artist;
                 }
 
-                inforURL[0] = "";
+                inforURL = new string[1] { "" };
                 if (!itemData.Available)
                 {
                     itemView.StateEnabled = false;
@@ -741,7 +741,7 @@ namespace MyContents.Musicplayer
                     itemView.SubText1 = itemData.Artist;
                 }
                 ControlVoiceText.SetVoiceText(itemView, itemView.MainText);
-                inforURL[0] = "";
+                inforURL = new string[1] { "" };
                 if (!itemData.Available)
                 {
                     Logger.E("[MusicListBridge] UpdateItem unable index = " + index);
@@ -837,20 +837,14 @@ namespace MyContents.Musicplayer
             }
 
             TextItem itemView = view as TextItem;
-            // The shared equalizer is detached from this row and stopped. Then it is disposed and
-            // set to null, and the "UpdateEqualizer" handler is removed.
-            if (loadingWithAttr != null)
+            // The shared equalizer is detached and stopped only when it sits on this row. It is
+            // kept for the other rows.
+            if (loadingWithAttr != null && itemView != null && loadingWithAttr.GetParent() == itemView)
             {
                 loadingWithAttr.Stop();
-                if (itemView != null)
-                {
-                    itemView.Remove(loadingWithAttr);
-                }
-                loadingWithAttr.Dispose();
-                loadingWithAttr = null;
+                itemView.Remove(loadingWithAttr);
             }
             itemView?.Dispose();
-            EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
         }
 
         public override void UnloadItemByViewType(int viewType, View view)
@@ -859,6 +853,17 @@ namespace MyContents.Musicplayer
 
             TextItem itemView = view as TextItem;
             itemView?.Dispose();
+        }
+
+        /// <summary>
+        /// Run when the list is destroyed: the "UpdateEqualizer" handler is removed and the shared
+        /// equalizer is disposed.
+        /// </summary>
+        public void Destroy()
+        {
+            EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
+            loadingWithAttr?.Dispose();
+            loadingWithAttr = null;
         }
 
         private void UpdateEqualizer(object o)
