@@ -376,7 +376,7 @@ namespace MyContents.Musicplayer
                     // The slider runs from 0 to 1000, so the position is scaled to thousandths of
                     // the track. For example, 45000 ms into a 180000 ms track gives 250. A zero
                     // duration leaves the value at 0 instead of dividing by zero.
-                    value = (curTime * 1000) / totalTime;
+                    value = (int)(((long)curTime * 1000) / totalTime);
                 }
                 
                 sliderViewModel.SliderCurValue = value;
@@ -453,6 +453,7 @@ namespace MyContents.Musicplayer
                 ControlVoiceText.SetVoiceText(pauseiconBtn, pauseiconBtn.TooltipsText);
                 buttonenableflag = true;
                 buttondisableflag = true;
+                flagPlay = true;
                 // Restarting always begins at 0, not at the sender's original start position.
                 dmrStartPos = 0;
 
@@ -469,7 +470,7 @@ namespace MyContents.Musicplayer
             Logger.E("[DMRView] exePauseBtnCmd!");
             string voiceText = "";
             // flagPlay tracks the button's shown state, not the player's, and is updated by the
-            // two icon helpers.
+            // two icon helpers and by a restart from the previous button.
             if (flagPlay)
             {
                 Logger.E("[DMRView] pause!");
