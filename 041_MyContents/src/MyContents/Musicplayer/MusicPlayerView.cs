@@ -1197,7 +1197,7 @@ namespace MyContents.Musicplayer
         {
             Logger.E("[MusicPlayerView] SetPlayingItemVconf()");
             int index = MusicListView.GetPlayingIndex();
-            if (contentViewModel != null && contentViewModel.GetDataList() != null)
+            if (contentViewModel != null && contentViewModel.GetDataList() != null && index >= 0 && index < contentViewModel.GetDataList().Count)
             {
                 // The playing index is used directly as the position in the data list.
                 ContentBaseModel itemBase = (ContentBaseModel)contentViewModel.GetDataList()[index];
