@@ -46,9 +46,9 @@ namespace MyContents.Musicplayer
                 Logger.E("GetItem dataList = null");
                 return null;
             }
-            if (index >= dataList.Capacity)
+            if (index >= dataList.Count)
             {
-                Logger.E("GetItem index >= dataList.Capacity");
+                Logger.E("GetItem index >= dataList.Count");
                 return null;
             }
 
@@ -117,9 +117,9 @@ namespace MyContents.Musicplayer
 
             RequestThumbParam param = new RequestThumbParam();
 
-            if (index >= dataList.Capacity)
+            if (index >= dataList.Count)
             {
-                Logger.E("requestThumbnail index >= dataList.Capacity");
+                Logger.E("requestThumbnail index >= dataList.Count");
                 return false;
             }
             ContentBaseModel contentModel = (ContentBaseModel)dataList[index];
@@ -296,6 +296,10 @@ namespace MyContents.Musicplayer
                     if (dataList == null)
                     {
                         dataList = new List<object>(totalCount);
+                    }
+                    else
+                    {
+                        dataList.Clear();
                     }
                     getItemList(0, totalCount);
                 }
