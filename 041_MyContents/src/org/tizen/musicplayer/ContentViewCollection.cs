@@ -39,8 +39,8 @@ namespace org.tizen.musicplayer
 				Logger.E("GetItem dataList = null");
 				return null;
 			}
-			if (index >= dataList.Capacity) {
-				Logger.E("GetItem index >= dataList.Capacity");
+			if (index >= dataList.Count) {
+				Logger.E("GetItem index >= dataList.Count");
 				return null;
 			}
 			ContentBaseModel item = (ContentBaseModel)dataList[index];
@@ -87,11 +87,15 @@ namespace org.tizen.musicplayer
 		/// </summary>
 		public bool requestThumbnail(int index, int width, int heigh, string savePath, int source) {
 			Logger.E("requestThumbnail savePath:" + savePath);
-			if (index >= dataList.Capacity) {
-				Logger.E("requestThumbnail index >= dataList.Capacity");
+			if (index >= dataList.Count) {
+				Logger.E("requestThumbnail index >= dataList.Count");
 				return false;
 			}
-			ContentBaseModel itemData = (ContentBaseModel)dataList[index];
+			ContentBaseModel itemData = GetItem(index);
+			if (itemData == null || itemData.ItemData == null) {
+				Logger.E("requestThumbnail item data is null");
+				return false;
+			}
 			ContentModel content = itemData.ItemData;
 
 			RequestThumbParam param = new RequestThumbParam();
@@ -158,6 +162,9 @@ namespace org.tizen.musicplayer
 			Logger.E(" ContentViewCollection requestList");
             sealWrap.DisconnectCsf ();
 			csfAgen = 0;
+			if (dataList != null) {
+				dataList.Clear();
+			}
 			// These are kept because the later callback needs them: sourceType chooses the parser
 			// and selected chooses the page style.
 			sortType = requestOption.param_sort_category;
