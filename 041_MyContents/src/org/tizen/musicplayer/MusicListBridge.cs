@@ -21,8 +21,7 @@ namespace org.tizen.musicplayer
         /// </summary>
         Loading loadingWithAttr = null;
         /// <summary>
-        /// A single shared array is reused for every row, so each call overwrites index 0, and
-        /// every row that was handed this array sees the latest value.
+        /// A new array is created for each row built or updated, so every row keeps its own value.
         /// </summary>
         private string[] inforURL = new string[1];
 
@@ -122,7 +121,7 @@ namespace org.tizen.musicplayer
 
 
             //check available
-            inforURL[0] = "";
+            inforURL = new string[1] { "" };
             // Unplayable rows are disabled and carry the "not supported" marker image. Playable
             // rows carry an empty entry instead.
             if(!itemData.Available)
@@ -224,7 +223,7 @@ namespace org.tizen.musicplayer
             ControlVoiceText.SetVoiceText(itemView, itemView.MainText);
 
             //check available
-            inforURL[0] = "";
+            inforURL = new string[1] { "" };
             if(!itemData.Available)
             {
                 Logger.E("[MusicListBridge] UpdateItem unable index = "+index);
@@ -314,14 +313,12 @@ namespace org.tizen.musicplayer
             }
 
             TextItem itemView = view as TextItem;
-            // Unloading any row stops and disposes the shared equalizer and sets the field to
-            // null. After that, GetItemView, UpdateItem and UpdateEqualizer use a null equalizer.
-            if(loadingWithAttr != null)
+            // Unloading the row that holds the shared equalizer stops it and detaches it, so it
+            // is not disposed with the row and can be shown again later.
+            if(loadingWithAttr != null && itemView != null && loadingWithAttr.GetParent() == itemView)
             {
                 loadingWithAttr.Stop();
-                if(itemView != null) itemView.Remove(loadingWithAttr);
-                loadingWithAttr.Dispose();
-                loadingWithAttr = null;
+                itemView.Remove(loadingWithAttr);
             }
             itemView?.Dispose();
             // The "UpdateEqualizer" subscription made in the constructor is removed here, on each
