@@ -451,13 +451,16 @@ namespace org.tizen.musicplayer
 		        scrollVS.Dispose();
 		        scrollVS = null;
 		       
-		        // listView was added to musiclistView, not to parent, and musiclistView is never
-		        // removed here.
-		        parent.Remove(listView);
+		        // listView was added to musiclistView, not to parent, so it is taken from
+		        // musiclistView, and musiclistView is then taken from parent.
+		        musiclistView.Remove(listView);
 		        listView.ListEvent -= OnListEvent;
 		        listView.KeyEvent -= OnKeyPressed;
 		        listView.Dispose();
 		        listView = null;
+		        parent.Remove(musiclistView);
+		        musiclistView.Dispose();
+		        musiclistView = null;
 		    }
 			
 			private void onProcessVoiceNavCmd(object o)
