@@ -443,10 +443,10 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 // Sections are walked in order. Only visible tiles are counted. Every visible tile
                 // that is on screen adds to AccelOnScreen, and every visible tile outside the
                 // first section (s > 0) counts as a recommendation.
-                List<Component> SectionList = focusedLauncherComp.ChildAll();
+                List<Component> SectionList = focusedLauncherComp.ChildAll() ?? new List<Component>();
                 for (int s = 0; s < SectionList.Count; s++)
                 {
-                    foreach (Component comp in SectionList[s].ChildAll())
+                    foreach (Component comp in SectionList[s].ChildAll() ?? new List<Component>())
                     {
                         if (comp.Visible)
                         {
