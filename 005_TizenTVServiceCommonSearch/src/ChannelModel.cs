@@ -56,7 +56,7 @@ namespace Tizen.TV.Service.CommonSearch
         dSrcPoster = null;
       }
 
-      if (dSrcPoster != null && dSrcPoster["images"] != null && dSrcPoster["images"]["url"] != null)
+      if (dSrcPoster != null && dSrcPoster.ContainsKey("images") && dSrcPoster["images"] != null && dSrcPoster["images"]["url"] != null)
       {
         imagePath = dSrcPoster["images"]["url"].ToString();
       }
