@@ -72,8 +72,13 @@ namespace Tizen.TV.Service.CommonSearch
 				SearchLogger.Log("-----bridge == null");
 				return ;
 			}
-			// Assumes LoadItem or UpdateItem has created imageItem; if LoadItem got
-			// non-ProgramModel data this throws.
+			// imageItem is null if LoadItem got non-ProgramModel data and UpdateItem never ran, or
+			// after UnloadItem.
+			if(imageItem == null)
+			{
+				SearchLogger.Log("-----imageItem == null");
+				return ;
+			}
 			if(FlagFocused)
 			{
 				imageItem.StateFocused = true;
