@@ -69,6 +69,11 @@ namespace Tizen.TV.Service.CommonSearch
 				SearchLogger.Log("-----bridge == null");
 				return ;
 			}
+			if(imageItem == null)
+			{
+				SearchLogger.Log("-----imageItem == null");
+				return ;
+			}
 			// Opacity pairs with focus: 0.9 focused, 0.6 unfocused, matching the 0.6 set at
 			// creation.
 			if(FlagFocused)
