@@ -64,9 +64,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             base.OnExit();
 
-            // Removes only the string-key listener; the int-key listener is removed on focus, not
-            // here.
+            // Removes the string-key listener and the int-key listener that unfocus registers.
             UnregisterUpdateHandler();
+            UnregisterUpdateHandler(true);
         }
 
         public static Component Alloc(Component parent, string instanceId)
@@ -248,6 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 remainSleepTime = int.Parse(remainTime);
                 FSLogger.Debug(string.Format("SetCustomData: {0}", remainSleepTime));
+                CurrentElement = Elements[Convert.ToInt32(sleepTimerType)];
                 (CurrentElement as SleepTimerElement).SetCustomData(remainSleepTime);
             }
             else
