@@ -60,6 +60,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
 
             BPI.GetInstance().UnregisterEvent(this);
             UnregisterUpdateHandler();
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.Caption, this);
         }
 
         public void OnBPIEvent(BPIEvent e)
