@@ -52,6 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             base.OnExit();
 
             UnregisterUpdateHandler();
+            BPIFactory.GetInstance().UnregisterEvent(this);
             // Detaches the online-check handler that may have been added on GUI show or during a
             // recheck.
             NetworkAPIs.IsOnlineAsyncStateEventArgs -= OnGetOnlineState;
