@@ -42,6 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
       Logger.Debug("CompSettingNetwork OnExit");
       base.OnExit();
       UnregisterUpdateHandler();
+      BPI.GetInstance().UnregisterEvent(this);
       // Detached here and again before every attach, so the handler never stays registered more
       // than once.
       NetworkAPIs.IsOnlineAsyncStateEventArgs -= OnGetOnlineState;
