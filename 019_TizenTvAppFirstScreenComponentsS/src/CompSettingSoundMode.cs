@@ -125,6 +125,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
             base.OnExit();
             Logger.Debug();
             UnregisterUpdateHandler();
+            Avocd.SoundModeChanged -= OnAvocSoundModeChanged;
         }
 
         public override bool WantToMaintainLastFocus()
