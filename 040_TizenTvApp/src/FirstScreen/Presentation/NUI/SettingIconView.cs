@@ -337,7 +337,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             // A missing extension returns early and keeps the previous dim, loading and
             // focus-animation state.
-            SettingExtension settingExtension = tileElement.UiExtension.ToObject<SettingExtension>();
+            SettingExtension settingExtension = tileElement.UiExtension?.ToObject<SettingExtension>();
             if (settingExtension == null)
             {
                 Logger.Debug("setting extension is null");
