@@ -155,9 +155,9 @@ namespace MyContents.Browser
             if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
             {
                 // Only types 1 and 2 take the folder name from scanPath, and a null scanPath
-                // throws here. Example: "/opt/media/USB/Photos" gives "Photos"; a path with no '/'
+                // leaves it empty. Example: "/opt/media/USB/Photos" gives "Photos"; a path with no '/'
                 // leaves the name empty.
-                int tpos = scanPath.LastIndexOf("/");
+                int tpos = scanPath?.LastIndexOf("/") ?? -1;
                 if (tpos >= 0)
                 {
                     currentFolderName = scanPath.Substring(tpos + 1);
