@@ -381,7 +381,7 @@ namespace MyContents.Musicplayer
                     // e.g. curTime 45000 of totalTime 180000 gives 250. The multiply happens first
                     // because integer division would otherwise give 0 for any point before the
                     // end.
-                    value = (curTime * 1000 / totalTime);
+                    value = (int)((long)curTime * 1000 / totalTime);
                 }
                 this.sliderViewModel.SliderCurValue = value;
 
