@@ -552,7 +552,7 @@ namespace MyContents.Browser
                     {
                         Logger.E("OptionView smartview enter edit mode");
                         Global.GetInstance().MainViewInstance.GetFootView().HideView();
-                        Global.GetInstance().MainViewInstance.GetFolderPathView().HideView();
+                        Global.GetInstance().MainViewInstance.GetFolderPathView()?.HideView();
                         Common.Router.GetInstance().Back();
                         navigateSomeView("Options", currentStr, "EditModeView");
                     }
