@@ -962,7 +962,7 @@ namespace MyContents.Browser
                 // The footer and folder path views are shown again before going back. DestroyView
                 // does the same.
                 Global.GetInstance().MainViewInstance.GetFootView().ShowView();
-                Global.GetInstance().MainViewInstance.GetFolderPathView().ShowView();
+                Global.GetInstance().MainViewInstance.GetFolderPathView()?.ShowView();
                 Router.GetInstance().Back();
             }
         }
@@ -1074,7 +1074,7 @@ namespace MyContents.Browser
                 InforAreaView = null;
 
                 MyContents.Common.Global.GetInstance().MainViewInstance.GetFootView().ShowView();
-                MyContents.Common.Global.GetInstance().MainViewInstance.GetFolderPathView().ShowView();
+                MyContents.Common.Global.GetInstance().MainViewInstance.GetFolderPathView()?.ShowView();
 
                 EventMediator.Trigger("ExitMultiSelection", null);
             }
