@@ -67,9 +67,8 @@ namespace Tizen.TV.Service.CommonSearch
                 if (objTV["rating"] != null)
                 {
                     var rate = objTV ["rating"].ToString ();
-                    // Substring match, so any rating containing a capital R, such as NC-17 or
-                    // TV-MA variants holding R, also sets the adult flag.
-                    if ((rate.Contains ("R") || rate.Contains ("NC-17")) || rate.Contains ("TVMA"))
+                    // An exact R rating, or a rating containing NC-17 or TVMA, sets the flag.
+                    if ((rate == "R" || rate.Contains ("NC-17")) || rate.Contains ("TVMA"))
                     {
                         hasAdultFlag = true; 
                     }
