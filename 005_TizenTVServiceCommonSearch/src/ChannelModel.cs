@@ -81,8 +81,8 @@ namespace Tizen.TV.Service.CommonSearch
           if(model["umd_program"]["rating"] != null)
           {
             string rating = model["umd_program"]["rating"].ToString();
-            // Plain substring match, so any rating text containing "R" sets the flag.
-            if(rating.Contains("R")||rating.Contains("NC-17")|| rating.Contains("TVMA"))
+            // An exact R rating, or a rating containing NC-17 or TVMA, sets the flag.
+            if(rating == "R"||rating.Contains("NC-17")|| rating.Contains("TVMA"))
             {
               hasAdultFlag = true;
             }
