@@ -85,11 +85,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
 		{
 			Logger.Debug("");
 
-			// jsonData is kept after the first successful fetch, so later calls on this instance
-			// parse the same text again and never fetch anew.
-			if (string.IsNullOrEmpty(jsonData))
+			// Every call fetches anew; a failed fetch keeps the last good jsonData, which is
+			// parsed again.
+			string fetched = await getHttpWebRequestData(inputData);
+			if (!string.IsNullOrEmpty(fetched))
 			{
-				jsonData = await getHttpWebRequestData(inputData);
+				jsonData = fetched;
 			}
 
 			if (!string.IsNullOrEmpty(jsonData))
