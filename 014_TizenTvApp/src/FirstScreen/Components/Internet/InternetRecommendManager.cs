@@ -144,9 +144,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                     internetData.icon_r = accelerator["icon_r"]?.ToString();
                     internetData.url = accelerator["url"]?.ToString();
                     // The icon template gets a fixed 444x250 size, e.g. ".../{w}x{h}.png" becomes
-                    // ".../444x250.png". A missing icon makes this throw and stops the loop.
-                    internetData.icon = internetData.icon.Replace("{w}", "444");
-                    internetData.icon = internetData.icon.Replace("{h}", "250");
+                    // ".../444x250.png". A missing icon stays null and no image is saved for it.
+                    internetData.icon = internetData.icon?.Replace("{w}", "444");
+                    internetData.icon = internetData.icon?.Replace("{h}", "250");
                     internetData.order = accelerator["order"]?.ToString();
                     internetData.launcherApp = accelerator["launcherApp"]?.ToString();
                     internetData.launcherAppType = accelerator["launcherAppType"]?.ToString();
@@ -154,7 +154,10 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                     recommendDataList.Add(internetData);
                     // The download is only started here; srcUrl below is set to the remote icon
                     // URL, not a local path.
-                    SaveLocalImage(internetData);
+                    if (internetData.icon != null)
+                    {
+                        SaveLocalImage(internetData);
+                    }
                     internetData.srcUrl = internetData.icon;
                     Logger.Debug("title:" + accelerator["title"]?.ToString());
                     Logger.Debug("appId:" + accelerator["appId"]?.ToString());
