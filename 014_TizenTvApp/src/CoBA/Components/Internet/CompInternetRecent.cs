@@ -93,10 +93,9 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         string UIData()
         {
             var inputData = new ResourceInternet.InputData();
-            // Throws if the record was missing at construction, since internetRecentData is then
-            // null.
-            inputData.title = internetRecentData.title;
-            inputData.focused_icon = internetRecentData.snapshot_data;
+            // A record missing at construction leaves the title and image empty.
+            inputData.title = internetRecentData?.title;
+            inputData.focused_icon = internetRecentData?.snapshot_data;
             return ResourceInternet.Data(ResourceInternet.UIType.PREVIEW, inputData);
         }
     }
