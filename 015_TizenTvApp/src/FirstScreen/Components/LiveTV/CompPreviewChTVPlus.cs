@@ -307,9 +307,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
                 var parent = Parent as CompPreviewChLiveTV;
                 if (parent.HasProgressBar())
                 {
-                    // The progress position is capped at display_until. int.Parse throws if
-                    // display_until is missing or not numeric.
-                    PreviewChData.extension.display_current = Math.Min(LiveTVUtil.GetCurrentUTCTimeStamp(), int.Parse(PreviewChData.extension.display_until)).ToString();
+                    // The progress position is capped at display_until. A missing display_until
+                    // counts as 0, but int.Parse throws if it is not numeric.
+                    PreviewChData.extension.display_current = Math.Min(LiveTVUtil.GetCurrentUTCTimeStamp(), int.Parse(PreviewChData.extension.display_until ?? "0")).ToString();
                 }
             }
 
