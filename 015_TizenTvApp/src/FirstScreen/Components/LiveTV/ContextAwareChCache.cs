@@ -447,15 +447,18 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
 
         /// <summary>
         /// Refreshes every cache that exists so far, then posts listener notification through Send
-        /// at normal priority. The dictionary is walked without taking AutoLock.
+        /// at normal priority. The dictionary is walked under AutoLock.
         /// </summary>
         private void UpdateContextAwareCaches(ContextAwareEventType eventType)
         {
             Logger.Info("UpdateContextAwareCaches");
 
-            foreach (KeyValuePair<ESourceType, ContextAwareChCache> cache in Caches)
+            lock (AutoLock)
             {
-                cache.Value.Sync();
+                foreach (KeyValuePair<ESourceType, ContextAwareChCache> cache in Caches)
+                {
+                    cache.Value.Sync();
+                }
             }
 
             Send(new FunctionCallback<EventManager.Object>(NotifyContextAwareChanged),
