@@ -61,8 +61,12 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             // Without a service ID the number comes from the instance ID text: "7-2" gives major 7
             // and minor 2, "11" gives major 11 and leaves minor unchanged. Non-numeric text makes
-            // Int32.Parse throw.
-            if (string.IsNullOrEmpty(Param.ServiceID))
+            // Int32.Parse throw. Without a channel number either, the numbers are left as they are.
+            if (string.IsNullOrEmpty(Param.ServiceID) && string.IsNullOrEmpty(Param.ChannelNumber))
+            {
+                // No channel number to parse.
+            }
+            else if (string.IsNullOrEmpty(Param.ServiceID))
             {
                 int index = Param.ChannelNumber.IndexOf('-');
                 // index > 0 requires digits before the dash; a leading dash falls through to a
@@ -110,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             // At least four dot-separated parts are needed, in the order source, default channel
             // type, channel number, service ID. With fewer, Param keeps its defaults and SetID
-            // reads its ChannelNumber.
+            // parses no channel number.
             string[] id = InstanceID.Split('.');
             if (id != null && id.Length >= 4)
             {
