@@ -217,7 +217,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
         }
 
         /// <summary>
-        /// AV and COMP always carry the "/index" suffix, even for -1, while HDMI drops it for -1.
+        /// AV, COMP and HDMI carry the "/index" suffix unless mbrIndex is -1.
         /// Unmapped sources give null.
         /// </summary>
         static public string GetSourceIDForSourceManager(ParamSource source, int hdmiPort = 0, int mbrIndex = -1)
@@ -229,9 +229,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 case ParamSource.TVPlus:
                     return "TVPLUS";
                 case ParamSource.AV:
-                    return "AV1/" + mbrIndex;
+                    return (mbrIndex == -1) ? "AV1" : "AV1/" + mbrIndex;
                 case ParamSource.COMP:
-                    return "COMP1/" + mbrIndex;
+                    return (mbrIndex == -1) ? "COMP1" : "COMP1/" + mbrIndex;
                 case ParamSource.HDMI:
                     if (mbrIndex == -1)
                         return "HDMI" + hdmiPort.ToString();
