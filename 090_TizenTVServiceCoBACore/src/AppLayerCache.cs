@@ -121,6 +121,8 @@ namespace Tizen.TV.Service.CoBA.Core
 					Common.FSLogger.Debug("[No LiveTV Component] Add " + comp + " to show Setup TV.");
 					applist.Insert(0, comp);
 				}
+
+				Save();
 			}
 
 			RestorePreviewDB();
@@ -421,7 +423,7 @@ namespace Tizen.TV.Service.CoBA.Core
 											// Entries marked not for the launcher and TV_PLUS ids
 											// are left out. A missing launcherApp or appId field
 											// throws, which the catch below logs, ending the
-											// import at that entry.
+											// import and keeping the stored row.
 											if (sh.launcherApp.Contains("false") || sh.appId.Contains("TV_PLUS") == true)
 											{
 												continue;
@@ -469,6 +471,7 @@ namespace Tizen.TV.Service.CoBA.Core
 								catch (Exception e)
 								{
 									Common.FSLogger.Exception(e);
+									return;
 								}
 							}
 							else
