@@ -20,10 +20,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private bool escape = false;
         /// <summary>
-        /// Each queued pattern releases the semaphore once, so the count tracks the queue length;
-        /// more than 10 pending releases throws SemaphoreFullException.
+        /// Each queued pattern releases the semaphore once, so the count tracks the queue length.
         /// </summary>
-        private Semaphore semPlayMoveNavigation = new Semaphore(0, 10);
+        private Semaphore semPlayMoveNavigation = new Semaphore(0, int.MaxValue);
         private List<Pattern> listAudio = new List<Pattern>();
         private PowerManager powerManager = new PowerManager();
         private bool isInitialized = false;
