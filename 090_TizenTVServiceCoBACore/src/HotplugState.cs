@@ -108,6 +108,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private bool doneVconf = false;
         private bool doneSourceList = false;
+        private bool checkStarted = false;
         private Dictionary<string, SourceInfo> postSourceList;
 
         public DetectingState(AddToHomeHandler handler, Dictionary<string, SourceInfo> preSourceList)
@@ -154,16 +155,23 @@ namespace Tizen.TV.Service.CoBA.Core
         }
 
         /// <summary>
-        /// async void: the caller returns at the first await, so vconf and source-list events that
-        /// arrive meanwhile run StateChangeCheck again while the first run is still waiting.
-        /// Exceptions thrown after the await are not seen by the caller.
+        /// async void: the caller returns at the first await; vconf and source-list events that
+        /// arrive meanwhile start no second check, and a Reset during the wait replaces this
+        /// state, after which the continuation stops without notifying or changing
+        /// Handler.HotplugState. Exceptions thrown after the await are not seen by the caller.
         /// </summary>
         private async void StateChangeCheck()
         {
             FSLogger.Error("StateChangeCheck - DetectingState");
-            if (doneVconf && doneSourceList)
+            if (doneVconf && doneSourceList && !checkStarted)
             {
+                checkStarted = true;
                 await TryToCheckCandidates();
+
+                if (!ReferenceEquals(Handler.HotplugState, this))
+                {
+                    return;
+                }
 
                 // latest info is needed for adapt missing info not to be missed
                 AddToHomeHandler.GetCurrentSourceList(out postSourceList);
