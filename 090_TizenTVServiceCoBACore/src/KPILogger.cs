@@ -299,7 +299,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 appListManager.GetComponents(id, ref components);
                 foreach (Component comp in components)
                 {
-                    foreach (Component child in comp.ChildAll())
+                    foreach (Component child in comp.ChildAll() ?? new List<Component>())
                     {
                         // Checks only the type list before adding a separator; both lists get one
                         // each time, so they stay aligned even if one value is empty.
@@ -372,9 +372,9 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 return;
             }
-            foreach (Component section in components[0].ChildAll())
+            foreach (Component section in components[0].ChildAll() ?? new List<Component>())
             {
-                foreach (Component item in section.ChildAll())
+                foreach (Component item in section.ChildAll() ?? new List<Component>())
                 {
                     if (!item.Visible)
                     {
