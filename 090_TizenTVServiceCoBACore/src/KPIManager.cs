@@ -439,10 +439,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 data.RecommendList = "";
                 // The first child group holds the launcher's own accelerators. Every later group
                 // counts as recommendations.
-                List< Component > nav = focusedLauncherComp.ChildAll();
+                List< Component > nav = focusedLauncherComp.ChildAll() ?? new List< Component >();
                 for( int sz = 0; sz < nav.Count; ++sz )
                 {
-                    List< Component > rows = nav[ sz ].ChildAll();
+                    List< Component > rows = nav[ sz ].ChildAll() ?? new List< Component >();
                     for( int rowsCnt = 0;rowsCnt < rows.Count;++rowsCnt )
                     {
                         Component tile = rows[ rowsCnt ];
