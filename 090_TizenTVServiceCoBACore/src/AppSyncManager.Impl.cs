@@ -59,21 +59,24 @@ namespace Tizen.TV.Service.CoBA.Core
         AppSyncData m_UpdateAppSync(string storeId, bool dim = false, int progress = 0)
         {
             FSLogger.Debug("storeId:{0} / progress:{1}".FormatEx(storeId, progress));
-            if (appSyncDic.ContainsKey(storeId) == false)
+            lock (appSyncDic)
             {
-                FSLogger.Debug("ContainsKey false");
-                string progressImg = "";
-                ProgressImg(progress, out progressImg);
-                appSyncDic.Add(storeId, new AppSyncData(dim, progress, progressImg, appSyncDic));
+                if (appSyncDic.ContainsKey(storeId) == false)
+                {
+                    FSLogger.Debug("ContainsKey false");
+                    string progressImg = "";
+                    ProgressImg(progress, out progressImg);
+                    appSyncDic.Add(storeId, new AppSyncData(dim, progress, progressImg, appSyncDic));
+                }
+                else
+                {
+                    FSLogger.Debug("ContainsKey true");
+                    appSyncDic[storeId].dim = dim;
+                    appSyncDic[storeId].progress = progress;
+                    ProgressImg(progress, out appSyncDic[storeId].progress_img);
+                }
+                return appSyncDic[storeId];
             }
-            else
-            {
-                FSLogger.Debug("ContainsKey true");
-                appSyncDic[storeId].dim = dim;
-                appSyncDic[storeId].progress = progress;
-                ProgressImg(progress, out appSyncDic[storeId].progress_img);
-            }
-            return appSyncDic[storeId];
         }
 
         /// <summary>
