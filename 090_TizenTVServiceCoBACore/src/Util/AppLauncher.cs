@@ -237,10 +237,11 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.YOUTUBE_PREVIEW_META_PREFIX, out prefixValue);
             string suffixValue = actionUrl;
             ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication("9Ur5IzDKqV");
-            // When the app is not installed, appInfo is null and metaDataValue becomes null.
+            // When the app is not installed, or has no such key, metaDataValue stays null.
             // String concatenation treats null as empty, so the prefix is then joined directly to
             // the id.
-            string metaDataValue = appInfo?.Metadata["http://quavilor.com/tv/metadata/launch_social_v.link"];
+            string metaDataValue = null;
+            appInfo?.Metadata.TryGetValue("http://quavilor.com/tv/metadata/launch_social_v.link", out metaDataValue);
 
             string[] split = suffixValue.Split(new[]
             {
@@ -287,13 +288,22 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             // contentId is inserted without quotes or escaping, so the payload is valid JSON only
             // when contentId is itself a JSON value, such as a number.
             string value = "{ \"values\":" + contentId + "}";
-            AppDB appDb = new AppDB();
+            Tizen.Applications.ApplicationInfo appInfo = null;
+            try
+            {
+                AppDB appDb = new AppDB();
         
-            string appId = appDb.GetAppId(storedId);
-            FSLogger.Debug("storedId: " + storedId + " /appId: " + appId);
+                string appId = appDb.GetAppId(storedId);
+                FSLogger.Debug("storedId: " + storedId + " /appId: " + appId);
 
-            Tizen.Applications.ApplicationInfo appInfo = Tizen.Applications.ApplicationManager.GetInstalledApplication(appId);
-            string compareStr = appInfo?.Metadata["http://quavilor.com/tv/metadata/launch_social_v.link"];
+                appInfo = Tizen.Applications.ApplicationManager.GetInstalledApplication(appId);
+            }
+            catch (Exception e)
+            {
+                FSLogger.Error(e);
+            }
+            string compareStr = null;
+            appInfo?.Metadata.TryGetValue("http://quavilor.com/tv/metadata/launch_social_v.link", out compareStr);
             FSLogger.Debug("medatData: " + compareStr);
             compareStr = compareStr?.Replace("%% CONTENT_ID %%", contentId);
             FSLogger.Debug("compareStr: " + compareStr);
