@@ -416,11 +416,12 @@ namespace Tizen.TV.Service.CoBA.Common {
 
                 // The lookup goes from path back to key, so the maps are scanned by value in the
                 // order bool, int, then str. A path listed in more than one map is dispatched only
-                // through the first map that holds it. For example, the path used for
-                // BoolKey.ValsalinVodRunning is also IntKey.ValsalinVodRunning, and it is handled
-                // only as a bool. Likewise, the analog_country path is in both the int and str
-                // maps and is handled only as an int.
-                if (this.commonBoolKey.ContainsValue(changedKey)) {
+                // through the first map that holds it and has a store subscription for it. For
+                // example, the path used for BoolKey.ValsalinVodRunning is also
+                // IntKey.ValsalinVodRunning, and it is handled as a bool when subscribed there.
+                // Likewise, the analog_country path is in both the int and str maps and is handled
+                // as an int when subscribed there.
+                if (this.commonBoolKey.Any(pair => pair.Value == changedKey && this.boolKeyNotifier[pair.Key] != null)) {
                     FSLogger.Debug("commonBoolKey.ContainsValue");
                     // First() takes the first key with this path. If two keys in the same map
                     // share a path, only that first key's listeners are notified.
@@ -429,7 +430,7 @@ namespace Tizen.TV.Service.CoBA.Common {
                     this.NotifyKeyChanged(matchKey, keyNode.boolValue);
 
 
-                } else if (this.commonIntKey.ContainsValue(changedKey)) {
+                } else if (this.commonIntKey.Any(pair => pair.Value == changedKey && this.intKeyNotifier[pair.Key] != null)) {
                     FSLogger.Debug("commonIntKey.ContainsValue");
                     FSConfigAdapter.IntKey matchKey = this.commonIntKey.First(pair => pair.Value == changedKey).Key;
                     FSLogger.Debug("commonIntKey.matchKey: " + matchKey.ToString());
