@@ -415,6 +415,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         using (var sw = new StreamWriter(fs))
                         {
                             sw.Write(json);
+                            sw.Flush();
 
                             using (Bundle data = new Bundle())
                             {
@@ -1054,7 +1055,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 return false;
             }
             List<Component> settingList = setting?.Child("s/setting.layer")?.ChildAll();
-            if(settingList == null)
+            if(settingList == null || settingList.Count == 0)
             {
                 return false;
             }
