@@ -749,6 +749,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             try
             {
+                lock (autolock)
                 using (FSStreamWriter writer = new FSStreamWriter(DB.PATH_DATA + FILENAME))
                 {
                     try
