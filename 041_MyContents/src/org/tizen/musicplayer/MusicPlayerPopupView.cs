@@ -266,7 +266,11 @@ namespace org.tizen.musicplayer
                     {
                         Logger.E("OnKeyPressed exit popupview");
                         mycontents.Router.GetInstance().Back();
-                        EventMediator.Trigger("EventTypePlayNextMusic", null);
+                        if(mycontents.AppStatus.GetInstance().IsDMRMusicPlayerExist){
+                            EventMediator.Trigger("DmrPlayerFiledone", (object)2);
+                        }else{
+                            EventMediator.Trigger("EventTypePlayNextMusic", null);
+                        }
                     }
                     else
                     {
@@ -345,7 +349,14 @@ namespace org.tizen.musicplayer
             if (skipflag)
             {
                 mycontents.Router.GetInstance().Back();
-                EventMediator.Trigger("EventTypePlayNextMusic", null);
+                if (mycontents.AppStatus.GetInstance().IsDMRMusicPlayerExist)
+                {
+                    EventMediator.Trigger("DmrPlayerFiledone", (object)2);
+                }
+                else
+                {
+                    EventMediator.Trigger("EventTypePlayNextMusic", null);
+                }
             }
             else
             {
