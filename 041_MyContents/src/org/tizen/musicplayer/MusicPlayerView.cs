@@ -1095,6 +1095,11 @@ namespace org.tizen.musicplayer
         {
             Logger.E("[MusicPlayerView] SetPlayingItemVconf()");
 			int index = MusicListView.GetPlayingIndex();
+			if ((index < 0) || (index >= contentViewModel.GetDataList().Count))
+			{
+				Logger.E("[MusicPlayerView] SetPlayingItemVconf index is not valid!");
+				return;
+			}
 			ContentBaseModel itemBase = (ContentBaseModel)contentViewModel.GetDataList()[index];
             ContentModel playingItem = itemBase.ItemData;
             if (playingItem != null)
