@@ -166,7 +166,7 @@ namespace org.tizen.musicplayer
                     // to thousandths of the track: 90000 ms into a 180000 ms track gives
                     // 90000*1000/180000 = 500, the midpoint. Multiplying before dividing keeps
                     // precision; with totalTime 0 the value stays 0 instead of dividing by zero.
-                    sliderVal = curTime * 1000 / totalTime;
+                    sliderVal = (int)((long)curTime * 1000 / totalTime);
                 }
                 sliderViewModel.SliderCurValue = sliderVal;
 
