@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Tizen.TV.Service.SAF;
 using Tizen.TV.Service.Seal;
 using LitJson;
@@ -178,7 +179,7 @@ namespace org.tizen.musicplayer
             Logger.E("GetPageIndex513 param:" + param);
             JsonData rest = SealCsf.CsfGetPageIndex(param);
             Logger.E("GetPageIndex513  res:" + rest);
-            if (null != rest && null != rest["return_data"])
+            if (null != rest && ((IDictionary)rest).Contains("return_data") && null != rest["return_data"])
             {
                 pageIndex = (int)rest["return_data"];
             }
