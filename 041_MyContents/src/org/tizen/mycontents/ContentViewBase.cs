@@ -1173,6 +1173,8 @@ namespace org.tizen.mycontents
             Logger.E("[ContentViewBase] onSortIndex");
             int index = (int)o;
             Logger.E("[ContentViewBase] onSortIndex :index " + index);
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             // clear the datasource
             contentViewModel.ClearDataList();
@@ -1183,6 +1185,8 @@ namespace org.tizen.mycontents
         private void onDeleteUpdate(object o)
         {
             Logger.E("[ContentViewBase] onDeleteUpdate :");
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             contentViewModel.ClearDataList();
             Logger.E("[onDeleteUpdate]Global.GetInstance().CurrentPath =  " + Global.GetInstance().CurrentPath);
@@ -1193,6 +1197,8 @@ namespace org.tizen.mycontents
         private void onRefresh(object o)
         {
             Logger.E("[ContentViewBase] onRefresh");
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             contentViewModel.ClearDataList();
             // need clear sumview fixedDataList 
@@ -1786,6 +1792,7 @@ namespace org.tizen.mycontents
                 {
                     Logger.E("item -> " + recItem[0] + " is not in selected");
                     setItemSelectStatus(recItem);
+                    selTotalSize += item.Size;
                     Logger.I("[ContentViewBase] selectAllRecordItem select: " + recItem);
                 }
             }
@@ -3746,19 +3753,19 @@ namespace org.tizen.mycontents
                     }
                     itemIndex++;
                     Logger.E("onProcessVoiceNavCmd----itemIndex: " + itemIndex);
-                    if (itemIndex > (gmodel.Size - 1))
+                    if (itemIndex > gmodel.Size)
                     {
                         groupTempIndex = groupTempIndex + 1;
-                        itemIndex = 0;
+                        itemIndex = 1;
                     }
                     Logger.E("onProcessVoiceNavCmd-----groupTempIndex: " + groupTempIndex);
-                    // This check only fires once the group index passes the total count, so it
+                    // This check fires once the group index reaches the total count, so it
                     // clamps to the last item of the group read before the move.
-                    if (groupTempIndex > totalGroupCount)
+                    if (groupTempIndex > totalGroupCount - 1)
                     {
-                        groupTempIndex = totalGroupCount;
+                        groupTempIndex = totalGroupCount - 1;
                         // last group
-                        itemIndex = gmodel.Size - 1;
+                        itemIndex = gmodel.Size;
                     }
                 }
                 // The walk counts the first on-screen item as item 1, so stepping back one makes
@@ -3838,17 +3845,17 @@ namespace org.tizen.mycontents
                         Logger.E("onVoiceNavigationKeyOneToNine group is null, continue");
                         continue;
                     }
-                    if (itemIndex > (gmodel.Size - 1))
+                    if (itemIndex > gmodel.Size)
                     {
                         groupTempIndex = groupTempIndex + 1;
-                        itemIndex = 0;
+                        itemIndex = 1;
                     }
                     Logger.E("onVoiceNavigationKeyOneToNine-----groupTempIndex: " + groupTempIndex);
-                    if (groupTempIndex > totalGroupCount)
+                    if (groupTempIndex > totalGroupCount - 1)
                     {
-                        groupTempIndex = totalGroupCount;
+                        groupTempIndex = totalGroupCount - 1;
                         // last group
-                        itemIndex = gmodel.Size - 1;
+                        itemIndex = gmodel.Size;
                     }
                 }
                 itemIndex = itemIndex - 1;
