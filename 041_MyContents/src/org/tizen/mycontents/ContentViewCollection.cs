@@ -820,7 +820,7 @@ namespace org.tizen.mycontents
                     // GetItem may trigger a CSF detail fetch when the item was not loaded yet.
                     ContentBaseModel item = GetItem(index);
                     Logger.I("[ContentViewCollection] onThumbnail item = " + item);
-                    if (item != null)
+                    if (item != null && item.ItemData != null)
                     {
                         // The item is looked up again on each callback, so a list cleared in the
                         // meantime yields null and the update is skipped.
