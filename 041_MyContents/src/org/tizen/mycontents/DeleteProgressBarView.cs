@@ -234,6 +234,17 @@ namespace org.tizen.mycontents
                     doneCount = (int)param["param_share_done_file_count"];
                     fileName = (string)param["param_share_current_file_name"];
                     delAgent = (int)param["param_share_handle"];
+                    // Sizes are read as long, since a recording can pass 2 GB.
+                    long fileSize = long.Parse(param["param_share_current_file_size"].ToString());
+                    if (fileSize > 0)
+                    {
+                        uint filePercent = (uint)(long.Parse(param["param_share_success_file_size"].ToString()) * 100 / fileSize);
+                        if (labelDeletePercent != null)
+                        {
+                            labelDeletePercent.Text = filePercent + "%";
+                        }
+                        progressBar.CurrentValue = filePercent;
+                    }
                     Logger.E("[DeleteProgressBarView!] with which to update labelDeletePercent: " + labelDeletePercent);
                 }
                 else if (eventType == (int)SealCsf.EventType.CSF_EVNET_SHARE_FILE_FAIL)
