@@ -35,13 +35,13 @@ namespace org.tizen.mycontents
         /// </summary>
         private bool notifyAddFlag = false;
         /// <summary>
-        /// Nothing in the shown code sets this to false, so addDLNADevice adds DLNA devices to the
-        /// list without raising connect.
+        /// Never cleared: a DLNA listing (GetAllDevice) is added without raising connect, so going
+        /// back and forth does not connect twice; a device a DLNA event adds raises it.
         /// </summary>
         private bool firstGetDlna = true;
         /// <summary>
         /// Counts USB devices only, never PTP or DLNA; added when a new USB entry is created and
-        /// taken away when a USB or PTP entry is removed on a disconnect event.
+        /// taken away when a USB entry is removed on a disconnect event.
         /// </summary>
         private int usbCount = 0;
         /// <summary>
@@ -137,7 +137,10 @@ namespace org.tizen.mycontents
             switch (eventType)
             {
                 case 1:
-                    addDLNADevice(value);
+                    JsonData addInfo = new JsonData();
+                    addInfo["count"] = value.Count;
+                    addInfo["storage_devices"] = value;
+                    addDLNADevice(addInfo, true);
                     break;
 
                 case 2:
@@ -154,7 +157,7 @@ namespace org.tizen.mycontents
         /// indexing throws. Entries are always appended, with no duplicate check, so the same
         /// storage_id reported twice gives two list entries.
         /// </summary>
-        private void addDLNADevice(JsonData deviceList)
+        private void addDLNADevice(JsonData deviceList, bool fromEvent = false)
         {
             Logger.E("[DeviceListCollection] addDLNADevice deviceList " + deviceList);
             int count = int.Parse(deviceList["count"].ToString());
@@ -170,7 +173,7 @@ namespace org.tizen.mycontents
                 dMode.Id = (string)storageDevices[i]["storage_id"];
                 dataList.Add(dMode);
                 Logger.E("fist get dlna device is " + firstGetDlna);
-                if (firstGetDlna)
+                if (firstGetDlna && !fromEvent)
                 {
                     Logger.E("fist get dlna device is " + firstGetDlna);
                 }
@@ -288,9 +291,11 @@ namespace org.tizen.mycontents
 
                     if (device != null)
                     {
-                        // Also taken away for PTP devices, which never added to it, so the count
-                        // can drop below the number of USB entries.
-                        usbCount--;
+                        // Only USB entries were counted, so PTP entries leave the count as it is.
+                        if (device.Type != Const.DEVICE_TYPE_PTP)
+                        {
+                            usbCount--;
+                        }
                         dataList.Remove(device);
                         disconnect?.Invoke(device);
 
