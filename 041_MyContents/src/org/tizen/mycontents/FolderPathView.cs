@@ -451,8 +451,9 @@ namespace org.tizen.mycontents
                         g_nextWidgetPos = g_nextWidgetPos + g_allWidgetWidthList[0];		               
                         g_offset = g_offset + g_allWidgetWidthList[0];
                         g_hideWidgetCount--;
-                        g_offset -= 21;
-                        g_nextWidgetPos -= 21;
+                        int ellipsizeTxtW=getTextWidth("...");
+                        g_offset -= ellipsizeTxtW;
+                        g_nextWidgetPos -= ellipsizeTxtW;
                     }
                 }
                 // With nothing hidden the ellipsis is no longer needed.
