@@ -1743,8 +1743,11 @@ namespace org.tizen.mycontents
             Logger.E("[InforWindow]DestroyView");
             EventMediator.Remove("HidePopup", onHidePopup);
             StopTimer();
-            parentView.Remove(bgView);
-            bgView.Dispose();
+            if (bgView != null)
+            {
+                parentView.Remove(bgView);
+                bgView.Dispose();
+            }
         }
     }
 }
