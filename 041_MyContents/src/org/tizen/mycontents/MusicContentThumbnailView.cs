@@ -256,6 +256,11 @@ namespace org.tizen.mycontents
 
             // parse
             ContentModel itemData = data.ItemData;
+            if (itemData == null)
+            {
+                Log.Logger.E("Thumbnail UpdateItem  data.ItemData == null:");
+                return ;
+            }
             int mediaItemType = itemData.MediaItemType;
 
             // Any exception is logged and swallowed. In that case the checkbox update after the
@@ -361,7 +366,7 @@ namespace org.tizen.mycontents
                             else
                             {
                                 base.MainImageURL = ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_music.png";
-                                EventMediator.Trigger("RequstThumbnail", itemData.Index);
+                                EventMediator.Trigger("RequstThumbnail", data.IndexInList);
                             }
                             inforIconURLArray[0] = "";
                             if (!itemData.Available)
