@@ -227,6 +227,9 @@ namespace org.tizen.mycontents
                                     break;
                                 }
                             case (int)(MyContentsStateMachineManager.StateAction.ACTION_CONTENT_VIEW):
+                            case (int)(MyContentsStateMachineManager.StateAction.ACTION_PHOTO_PLAY):
+                            case (int)(MyContentsStateMachineManager.StateAction.ACTION_VIDEO_PLAY):
+                            case (int)(MyContentsStateMachineManager.StateAction.ACTION_MUSIC_PLAY):
                                 {
                                     currentStatus = (int)MyContentsStateMachineManager.Status.MENU;
                                     break;
