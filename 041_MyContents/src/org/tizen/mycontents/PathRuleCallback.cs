@@ -235,9 +235,9 @@ namespace org.tizen.mycontents
                         }
                         else if (sortBy.Equals("Channel") && Utility.GetInstance().GetRecordSupportFlag())
                         {
-                            // filterBy is empty on this path, so this test never matches and a
-                            // Channel sort always opens the info popup.
-                            if (filterBy.Equals("Recordings"))
+                            // filterBy is empty on this path, so the stored filter index tells
+                            // whether the recordings view is shown.
+                            if (Global.GetInstance().MainViewInstance.GetFootView().FilterByLastIndex == 4)
                             {
                                 Global.GetInstance().MainViewInstance.GetFootView().SortByLastIndex = 2;
                             }
@@ -591,11 +591,13 @@ namespace org.tizen.mycontents
 						{
 							Logger.I("BixbyMgr PrePage ");
 							ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.PreviousPage);
+							PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Completed));
 						}
 						else if (param == "next")
 						{
 							Logger.I("BixbyMgr NextPage ");
 							ChooserCommon.ProcessBixbyCommand(CommonDefines.ChooserBixbyCommand.NextPage);
+							PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Completed));
 						}
 						else
 						{
@@ -607,15 +609,17 @@ namespace org.tizen.mycontents
                                 ["paramAttrValue"] = "No"
                             };
                             ProcessNLG(data);
-							// Completed is sent only on this invalid path; a valid page move sends
-							// no state response here.
+							// The invalid path also reports Completed after its spoken feedback.
 							PathRuleClient.SendCommand(new StateResponseCommand(StateResult.Completed));
 						}
 						break;
 					case "SelectNthItem":
-						// int.Parse throws on a missing or non-numeric slot, and the case reads
-						// Parameters[0] without checking the count.
-						int nth = int.Parse(state.Parameters[0].SlotValue);
+						// A missing or non-numeric slot is treated as an invalid position.
+						int nth;
+						if (state.Parameters.Count < 1 || !int.TryParse(state.Parameters[0].SlotValue, out nth))
+						{
+							nth = -1;
+						}
 						Logger.E("BixbyMgr Please move nth item : " + nth);
 						List<object> deviceList = DeviceProvider.GetInstance().GetUsbDeviceList();
 						int deviceListCount = 0;
