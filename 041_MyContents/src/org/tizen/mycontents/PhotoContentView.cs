@@ -354,8 +354,8 @@ namespace org.tizen.mycontents
                     StateEnabled = true;
 
                     inforIconURLArray[0] = "";
-                    // A thumbnail that is not ready is requested by list index, and MainImageURL
-                    // is only set once ThumbDone is true.
+                    // A thumbnail that is not ready is requested by list index, and the default
+                    // image is shown until ThumbDone is true.
                     if (item.ThumbDone == true)
                     {
                         MainImageURL = item.ThumbnailPath;
@@ -379,6 +379,11 @@ namespace org.tizen.mycontents
                     if (item.Available == false)
                     {
                         inforIconURLArray[0] = ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_unsupported_photo.png";
+                    }
+
+                    if (item.ThumbDone != true)
+                    {
+                        MainImageURL = strPath;
                     }
 
                     InformationIconURLArray = inforIconURLArray;
