@@ -269,14 +269,15 @@ namespace org.tizen.mycontents
 
 
         /// <summary>
-        /// Removes and disposes the background but keeps the field, so a later Render reuses the
-        /// disposed view.
+        /// Removes and disposes the background and clears the field, so a later Render makes a
+        /// new one.
         /// </summary>
         public void DestroyView(ViewInfo viewInfo = null)
         {
             Logger.E("[PopupView]DestroyView");
             parentView.Remove(bgView);
             bgView.Dispose();
+            bgView = null;
         }
         public void HideView(ViewInfo viewInfo = null)
         {
