@@ -359,6 +359,7 @@ namespace org.tizen.mycontents
 					// Keeps the frame icon above FolderThumbnailImage, which may have been added
 					// in the branch above.
 					TopLayerImage.RaiseToTop();
+					SubImageURL = null;
 					StateEnabled = !editMode;
 					InformationIconURLArray = null;
 				}
@@ -367,6 +368,7 @@ namespace org.tizen.mycontents
 					Remove(TopLayerImage);
 					Remove(FolderThumbnailImage);
 					MainImageURL = "";
+					SubImageURL = null;
 					TopLayerImage.SetImage(ResourceController.GetBrowserImagePath() + "Folder/mc_upper_folder_n.png");
 					Add(TopLayerImage);
 					MainText = model.DisplayName;
