@@ -709,6 +709,7 @@ namespace org.tizen.mycontents
             secondprogressBar.CurrentValue = 100;
             contentViewModel.DeSelectAllItems();
             contentViewModel.SetNavigation(0);
+            sentFinished = true;
             Logger.E("onUpdateTwoProgressBarInfo add timer sendViewtimer = null :"+ (sendViewtimer == null));
             if(sendViewtimer == null)
               {
