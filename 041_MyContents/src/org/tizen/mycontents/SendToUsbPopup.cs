@@ -391,7 +391,7 @@ namespace org.tizen.mycontents
             {
                 // Only the first entry of list is spoken. It is the item that gets the first focus
                 // in createList.
-                DeviceModel tempDevice = list[0] as DeviceModel;
+                DeviceModel tempDevice = list != null ? list[0] as DeviceModel : null;
                 if (deviceCount == 2)
                 {
                     ttsTxt += 1 + ", " + TextResources.TextResources.Resources.COM_ITEM + ", ";
