@@ -85,8 +85,8 @@ namespace org.tizen.mycontents
         }
 
         /// <summary>
-        /// The reset check runs only if this storage folder already exists. After a reset, only the
-        /// base folder is re-created, not this storage folder. Exceptions are logged and swallowed,
+        /// The reset check runs only if this storage folder already exists. After a reset, the
+        /// base folder and this storage folder are re-created. Exceptions are logged and swallowed,
         /// so the caller cannot tell whether the folder exists.
         /// </summary>
         public static void CreateThumbCacheFolder(string storageId)//creat thumbnails cache folder for each storage
@@ -112,7 +112,7 @@ namespace org.tizen.mycontents
                         RemoveThumbnailDir();
                         Vconf.SetInt(SMART_HUB_RESET, 0);
                         Logger.E("Create thumbnail cache folder again");
-                        Directory.CreateDirectory(THUMB_BASE_PATH);
+                        Directory.CreateDirectory(THUMB_BASE_PATH + storageId);
                     }
                 }
             }
@@ -148,7 +148,7 @@ namespace org.tizen.mycontents
                         RemoveThumbnailDir();
                         Vconf.SetInt(SMART_HUB_RESET, 0);
                         Logger.E("Create thumbnail cache folder again");
-                        Directory.CreateDirectory(THUMB_BASE_PATH);
+                        Directory.CreateDirectory(THUMB_BASE_PATH + foldId);
                     }
                 }
             }
