@@ -534,7 +534,7 @@ namespace org.tizen.mycontents
             debugInfo = SealWrap.GetDebugInfo();
             if (debugInfo != null)
             {
-                if (debugInfo["server_type"] != null)
+                if (((System.Collections.IDictionary)debugInfo).Contains("server_type") && debugInfo["server_type"] != null)
                 {
                     Logger.E("[Utility] IsServerTypeDevelopment Server Type is: " + debugInfo["server_type"].ToString());
                     if (debugInfo["server_type"].ToString() == "development" || debugInfo["server_type"].ToString() == "developing")
