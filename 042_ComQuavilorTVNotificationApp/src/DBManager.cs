@@ -151,6 +151,7 @@ namespace Com.Quavilor.TV.NotificationApp
                 }
 
                 string text = "pragma integrity_check;";
+                bool needRecovery = false;
                 using (SqliteCommand command1 = new SqliteCommand(text, DbConnection))
                 using (SqliteDataReader reader1 = command1.ExecuteReader())
                 {
@@ -164,11 +165,14 @@ namespace Com.Quavilor.TV.NotificationApp
                         else
                         {
                             NotiLogger.Error("need to recovery");
-                            // A recovery here replaces DbConnection while reader1 is still open on
-                            // the old connection.
-                            RecoveryDB();
+                            // The recovery runs after reader1 is closed.
+                            needRecovery = true;
                         }
                     }
+                }
+                if (needRecovery)
+                {
+                    RecoveryDB();
                 }
 
                 int old_version = GetUserVersion();
@@ -183,8 +187,19 @@ namespace Com.Quavilor.TV.NotificationApp
                         // The new user_version is written inside the exclusive transaction before
                         // Migration runs, so both are committed together when UnLockDB commits.
                         LockDB();
-                        SetUserVersion();
-                        Migration();
+                        try
+                        {
+                            SetUserVersion();
+                            Migration();
+                        }
+                        catch
+                        {
+                            using (SqliteCommand rollback = new SqliteCommand("ROLLBACK", DbConnection))
+                            {
+                                rollback.ExecuteNonQuery();
+                            }
+                            throw;
+                        }
                         UnLockDB();
                     }
                 }
