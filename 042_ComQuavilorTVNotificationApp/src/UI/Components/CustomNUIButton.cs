@@ -68,6 +68,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
                 // FocusIn, FocusOut Motion
                 { new KeyValuePair<Button.States, Button.States>(Button.States.Normal, Button.States.Focused), PlayFocusInMotion },
                 { new KeyValuePair<Button.States, Button.States>(Button.States.Focused, Button.States.Normal), PlayFocusOutMotion },
+                { new KeyValuePair<Button.States, Button.States>(Button.States.Selected, Button.States.Normal), PlayFocusOutMotion },
 
                 // Dimmed Motion
                 { new KeyValuePair<Button.States, Button.States>(Button.States.Normal, Button.States.Disabled), PlayDimInMotion },
@@ -205,12 +206,12 @@ namespace Com.Quavilor.TV.NotificationApp.UI.Components
                 {
                     NotiLogger.Info("Clicked");
                     AudioFeedback.Instance.Play(AudioFeedback.Pattern.Select);
-                    // The click is only raised from the Focused state, so a second OK press during
-                    // the Selected motion, or a press while disabled, does not fire OnClicked
-                    // again; the sound is played in every case.
+                    // The click is only raised from the Focused state, so a second OK press while
+                    // Selected (until the focus leaves), or a press while disabled, does not fire
+                    // OnClicked again; the sound is played in every case.
                     if (currentState == Button.States.Focused)
                     {
-                        PlayMotion(currentState, Button.States.Selected);
+                        UpdateState(Button.States.Selected);
                         // Raise an event when button clicked.
                         OnClicked?.Invoke(this, new Button.ClickEventArgs()
                         {
