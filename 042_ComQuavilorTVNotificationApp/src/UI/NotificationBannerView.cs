@@ -813,7 +813,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
             // The button area follows the remeasured description plus the margin for this banner
             // type.
-            this.buttonArea.Position = new Position(this.titleText.PositionX, this.descriptionText.PositionY + DescriptionHeight + margin, 0);
+            if (this.buttonArea != null)
+            {
+                this.buttonArea.Position = new Position(this.titleText.PositionX, this.descriptionText.PositionY + DescriptionHeight + margin, 0);
+            }
         }
 
         private void OnViewAlluttonFocusGained(object sender, EventArgs e)
