@@ -1190,7 +1190,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 notiEventList = await NotificationDataController.Instance.GetNotificationListAsync(cts.Token);
 
                 // Because NotificationCenter is async, the NotificationCenter can be destroyed by disappear ani.
-                if (this == null)
+                if (mainView == null)
                 {
                     NotiLogger.Info("view has been destroyed");
                     return;
