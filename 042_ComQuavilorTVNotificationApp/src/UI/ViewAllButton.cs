@@ -183,7 +183,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             }
             if (viewAllButtonAppearAni.State == Animation.States.Playing)
             {
-                viewAllButtonAppearAni.Clear();
+                viewAllButtonAppearAni.Stop();
             }
             viewAllButtonAppearAni.Play();
         }
