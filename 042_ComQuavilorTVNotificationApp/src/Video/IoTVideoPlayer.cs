@@ -191,10 +191,10 @@ namespace Com.Quavilor.TV.NotificationApp.Video
             if (error != IoTPlayerError.None)
             {
                 // An error is passed to the UI thread and skips the state handling below.
-                // ErrorOccured is invoked without a null check.
+                // ErrorOccured is invoked only when a handler is subscribed.
                 AppMain.UISynchronizationContext.Post(_ =>
                 {
-                    ErrorOccured.Invoke(error.ToString());
+                    ErrorOccured?.Invoke(error.ToString());
                 }, null);
                 return;
             }
