@@ -284,7 +284,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
 
             // The candidate ids are only logged; the current view's name is returned as the chosen
             // split state.
-            return BixbyHandler.CurrentView.Name;
+            return BixbyHandler.CurrentView?.Name;
         }
     }
 
