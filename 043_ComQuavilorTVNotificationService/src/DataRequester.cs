@@ -116,6 +116,15 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 catch (IOException e)
                 {
                     ComUtil.LOGE(e.Message);
+
+                    try
+                    {
+                        File.Delete(filePath);
+                    }
+                    catch (Exception deleteException)
+                    {
+                        ComUtil.LOGE(deleteException.Message);
+                    }
                 }
                 catch (UnauthorizedAccessException e)
                 {
