@@ -261,7 +261,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 				IsAutoRemove = true,
 				DefaultButton = ButtonIndex.First
 			};
-			if (notiInfo.ServiceInfo != null && notiInfo.ServiceInfo.service_id.Equals(SmartThingsNotification.GetServiceId()))
+			if (notiInfo.ServiceInfo != null && notiInfo.ServiceInfo.service_id != null && notiInfo.ServiceInfo.service_id.Equals(SmartThingsNotification.GetServiceId()))
 			{
 				// Notifications from the SmartThings service id are not auto-removed.
 				activeStyle.IsAutoRemove = false;
