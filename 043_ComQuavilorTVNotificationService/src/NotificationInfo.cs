@@ -138,7 +138,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 		/// </summary>
 		/// <since_tizen> 5 </since_tizen>
 		/// <value>The button count.</value>
-		public int ButtonCount { get { return btnList.Count; } }
+		public int ButtonCount { get { return btnList?.Count ?? 0; } }
 
 		/// <summary>
 		/// Gets or sets the type of the message.
@@ -204,7 +204,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 		}
 
 		/// <summary>
-		/// Created lazily, so ButtonCount throws NullReferenceException when no button was added.
+		/// Created lazily, so it stays null until the first button is added.
 		/// </summary>
 		private List<ButtonInfo> btnList = null;
 	}
