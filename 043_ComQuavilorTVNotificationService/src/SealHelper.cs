@@ -142,13 +142,13 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 		}
 
 		/// <summary>
-		/// The two tasks are started independently and not awaited, so init may start before the
-		/// library load has finished.
+		/// The caller waits only until the connect task has set the scheduler; that task waits for
+		/// the library load to finish before calling init.
 		/// </summary>
 		public static void ConnectWebSocket()
 		{
 			//task for loading Websocket library.
-			Task.Factory.StartNew(() =>
+			Task loadTask = Task.Factory.StartNew(() =>
 			{
 				ComUtil.LOGE("LoadWebsocketSO IN");
 				WebsocketConnection.LoadWebsocketSO("com.quavilor.tv.notification-serviceapp");
@@ -156,15 +156,19 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 			});
 
 			//task for connecting Websocket.
+			ManualResetEventSlim schedulerSet = new ManualResetEventSlim();
 			Task.Run(() =>
 			{
 				ComUtil.LOGE("start Websocket!!!");
 				// TaskScheduler.Current and the current thread are those of the pool task running
 				// this lambda, not of the caller.
 				WebsocketConnection.SetScheduler(TaskScheduler.Current, Thread.CurrentThread);
+				schedulerSet.Set();
+				loadTask.Wait();
 				WebsocketConnection.init();
 				ComUtil.LOGE("End Websocket!!!");
 			});
+			schedulerSet.Wait();
 		}
 
 		/// <summary>
