@@ -121,6 +121,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ScanRegistersTheNextAppWhenOneAppsServiceFileIsCutShort()
+        {
+            // The Guide's file (scanned first) ends mid-way; the Weather app's service is registered all the same.
+            string guide = Path.Combine(root, "guide");
+            Directory.CreateDirectory(Path.Combine(guide, "shared", "res"));
+            File.WriteAllText(Path.Combine(guide, "shared", "res", "noti_service.json"), "{\"service_id\":");
+            string device = Path.Combine(root, "device.json");
+            File.WriteAllText(device, File.ReadAllText(Path.Combine(StandInRun.RepoRoot, Path.GetDirectoryName(Service), "device.json"))
+                .Replace("\"root\": \"packages/vUf39tzQ3s\"", "\"root\": \"" + guide + "\""));
+
+            StandInRun.Run(Service, Request + "__OSP_LAUNCH_TYPE__=datacontrol\n" + Request + "cmd=scan_package_info\n" +
+                "datacontrol service_id get service_id\nexit\n", device);
+
+            Assert.Contains(StandInRun.LastError.Split('\n'), l => l.Contains("HostRequest") && l.Contains("get service_id") && l.EndsWith("True service_id,Wx8kT2mQ4r.WeatherNow"));
+        }
+
+        [Fact]
         public void DataControlProviderAnswersAGetAndASetOfAServicesOnOffOption()
         {
             Run(Request + "firstboot=1\n" + Request + "__OSP_LAUNCH_TYPE__=datacontrol\n" +

@@ -185,7 +185,16 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 return null;
             }
 
-            var jsData = JsonMapper.ToObject(result);
+            JsonData jsData;
+            try
+            {
+                jsData = JsonMapper.ToObject(result);
+            }
+            catch (JsonException jsonEx)
+            {
+                ComUtil.LOGE(jsonEx.Message);
+                return null;
+            }
 
             // Every key is optional: an absent key leaves that field at its default, and a service
             // is returned even without service_id.
