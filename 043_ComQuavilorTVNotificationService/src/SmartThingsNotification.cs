@@ -181,15 +181,29 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 return false;
             }
 
-            // Only assigned after parsing succeeds. A missing "allowed_code_list" key throws from
-            // here and is not caught, and the whitelist is left as a partial or empty set.
-            IoTWhiteList = new HashSet<string>();
-            ComUtil.LOGI($"version:{jsonRoot["version"]}");
-            foreach (var code in jsonRoot["allowed_code_list"])
+            // Only assigned after parsing succeeds. A missing key or an unexpected JSON shape is
+            // logged and yields false, and the whitelist is left null.
+            HashSet<string> whiteList = new HashSet<string>();
+            try
             {
-                ComUtil.LOGI($"allowed code:{code}");
-                IoTWhiteList.Add(code.ToString());
+                ComUtil.LOGI($"version:{jsonRoot["version"]}");
+                foreach (var code in jsonRoot["allowed_code_list"])
+                {
+                    ComUtil.LOGI($"allowed code:{code}");
+                    whiteList.Add(code.ToString());
+                }
             }
+            catch (KeyNotFoundException ke)
+            {
+                ComUtil.LOGE(ke.Message);
+                return false;
+            }
+            catch (InvalidOperationException ioe)
+            {
+                ComUtil.LOGE(ioe.Message);
+                return false;
+            }
+            IoTWhiteList = whiteList;
             return true;
         }
 
