@@ -49,9 +49,19 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                     return null;
                 }
 
-                // The lookup culture is CurrentCulture, while the satellite assembly loaded next
-                // is chosen from the system region setting; the two can differ.
+                // The lookup culture follows the system region setting, the same setting that
+                // chooses the satellite assembly loaded next; CurrentCulture is used if it fails.
                 CultureInfo cultureInfo = CultureInfo.CurrentCulture;
+                try
+                {
+                    string sysLocale;
+                    FSConfigAdapter.GetInstance().GetConfigStr(StrKey.SYS_REGION_FORMAT, out sysLocale);
+                    cultureInfo = new CultureInfo(LanguageUtil.ConvertTizenLocaleToDotnetLocale(sysLocale));
+                }
+                catch (Exception e)
+                {
+                    FSLogger.Exception(e);
+                }
                 // The locale resource assembly must be loaded before GetString so the
                 // ResourceManager can find that culture's strings.
                 LoadTextResourceByCultureInfo();
