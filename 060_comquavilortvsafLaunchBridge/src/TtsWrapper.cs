@@ -95,9 +95,9 @@ namespace com.quavilor.tv.safLaunchBridge
                     }
                     else
                     {
-                        // If the state is still Playing after the wait, this text is not added
-                        // again below.
+                        // The text is queued behind the current speech and not added again below.
                         client.AddText(contents, null, 0, 0);
+                        return;
                     }
 
                     break;
