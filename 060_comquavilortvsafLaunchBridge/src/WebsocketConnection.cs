@@ -21,6 +21,7 @@ namespace com.quavilor.tv.safLaunchBridge
         private static JsonData JObjectSyncModeRsp;
 
         private static readonly object SyncMutexA = new object();
+        private static readonly object SyncCallMutexA = new object();
         private static bool bSyncModeA = false;
         private static string SyncModeIDA = "";
         private static JsonData JObjectSyncModeRspA;
@@ -145,6 +146,10 @@ namespace com.quavilor.tv.safLaunchBridge
         {
             string strBodyMessage = "";
             int currentThreadId=System.Threading.Thread.CurrentThread.ManagedThreadId;
+            // Sync calls from non-GUI threads share the "A" slot, so they run one at a time.
+            bool bLockA = currentThreadId!=GuiThread.ManagedThreadId;
+            if(bLockA) System.Threading.Monitor.Enter(SyncCallMutexA);
+            try {
             Task.Run(() =>
             {
                 LaunchBridgeLogger.Log("WebsocketConnection - SendSync Start");
@@ -237,6 +242,9 @@ namespace com.quavilor.tv.safLaunchBridge
             }
 
             LaunchBridgeLogger.Log("WebsocketConnection - SendSync End \n");
+            } finally {
+                if(bLockA) System.Threading.Monitor.Exit(SyncCallMutexA);
+            }
             return strBodyMessage;
         }
 
