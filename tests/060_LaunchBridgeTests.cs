@@ -56,5 +56,29 @@ namespace Tests
             Assert.DoesNotContain("launch app=org.tizen.tv-viewer", StandInRun.LastError);
             Assert.Contains("ExitProgram", StandInRun.LastError);
         }
+
+        [Fact]
+        public void APopupRequestThatComesWithTheLaunchIsShownOnceTheSealServiceIsReady()
+        {
+            // The request is handled before the Seal service is ready; the popup follows once it is.
+            string output = StandInRun.Run(Bridge, new System.Func<string>[] { () => "", () => StandInRun.AfterLog("Not enlarge !!!", "dump\nexit\n") },
+                null, new[] { Default, "popup_detail=LOGIN", "title=Sign_in", "desc=Sign_in_to_watch", "button1=Later", "button2=Sign_in" });
+
+            Assert.Contains("TextLabel name=\"button text\" text=\"Later\"", output);
+            Assert.Contains("TextLabel text=\"Sign_in_to_watch\"", output);
+        }
+
+        [Fact]
+        public void ATunePayloadSentToTheRunningBridgeTunesItsChannel()
+        {
+            const string tune = "\"DeepLink_Type\":\"\",\"content_rating\":\"\",\"action\":\"tune\",\"actionType\":\"TUNER_REQUEST\",\"channelNum\":\"7-2\",\"programSourceId\":\"\",\"source\":\"0\",\"callerid\":\"x\"";
+
+            // The Seal service is ready before the payload comes.
+            StandInRun.Run(Bridge, new System.Func<string>[] { () => "",
+                () => StandInRun.AfterLog("isSealready = True", "appcontrol " + Default + " " + PayLoad("{" + tune + "}") + "\nwait 1000\nexit\n") }, null, new string[0]);
+
+            Assert.Contains("\"module\":\"TUNE\",\"func\":\"setChannel\",\"params\":{\"major\":7,\"minor\":2}}", StandInRun.LastError);
+            Assert.Contains("launch app=org.tizen.tv-viewer", StandInRun.LastError);
+        }
     }
 }

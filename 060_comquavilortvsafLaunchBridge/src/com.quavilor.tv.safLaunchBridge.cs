@@ -136,6 +136,9 @@ namespace com.quavilor.tv.safLaunchBridge
                     RenderBackgroundView();
                     RenderPopup();
                 }
+            } else if (eActionType == CommonDefines.ActionType.eActionTypeNone && launchBridgeModel != null && isNeedPopup && isSealReady) {
+                RenderBackgroundView();
+                RenderPopup();
             }
         }
 
@@ -224,13 +227,21 @@ namespace com.quavilor.tv.safLaunchBridge
                         eActionType = CommonDefines.ActionType.eActionTypeTune;
                     }
 
+                    try
+                    {
+                        tuneData.Clear();
+                        tuneData = JsonMapper.ToObject(previewPayload);
+                    }
+                    catch
+                    {
+                        LaunchBridgeLogger.Log("PAYLOAD has error");
+                    }
+
                     if (eActionType == CommonDefines.ActionType.eActionTypeTune && DeviceInfo.Instance.NeedToShowAdultLockPopUpWhenTune() && DeviceInfo.Instance.CheckAdultLock(contentRating)) {
                         isPinPopup = true;
                         RenderPinPopupView();
                         ShowAdultLockPinPopup();
-                    }
-
-                    if (eActionType == CommonDefines.ActionType.eActionTypeDeepLink &&  DeviceInfo.Instance.CheckAdultLock(contentRating)) {
+                    } else if (eActionType == CommonDefines.ActionType.eActionTypeDeepLink &&  DeviceInfo.Instance.CheckAdultLock(contentRating)) {
                         isPinPopup = true;
                         RenderPinPopupView();
                         ShowAdultLockPinPopup();
@@ -245,18 +256,10 @@ namespace com.quavilor.tv.safLaunchBridge
                         }
                     }
 
-                    try
-                    {
-                        tuneData.Clear();
-                        tuneData = JsonMapper.ToObject(previewPayload);
-                    }
-                    catch
-                    {
-                        LaunchBridgeLogger.Log("PAYLOAD has error");
-                    }
                 }
                 else
                 {
+                    eActionType = CommonDefines.ActionType.eActionTypeNone;
                     LaunchBridgeLogger.Log("after get keys, aulEventArgs :" + launchBridgeModel + ",aulEventArgs.popupdetail :" + launchBridgeModel.popupDetail);
 
                     //default
@@ -912,6 +915,7 @@ namespace com.quavilor.tv.safLaunchBridge
 
         private void ButtonAddTts() {
             LaunchBridgeLogger.Log("");
+            if (popupCtr == null) return;
             if (popupCtr.FocusedButtonIndex == 0) {
                 TtsWrapper.GetInstance().Play(launchBridgeModel.button1Text, false);
             } else if (popupCtr.FocusedButtonIndex == 1) {
@@ -951,6 +955,7 @@ namespace com.quavilor.tv.safLaunchBridge
 
             view.KeyEvent -= OnKeyPressed;
             disposeView(popupCtr);
+            popupCtr = null;
             disposeView(view);
         }
 
