@@ -75,5 +75,42 @@ namespace Tests
                     Directory.Delete(ServerModule.FILE_PATH, true);
             }
         }
+
+        // A message that carries no type is passed over: the running FirstScreen's main loop meets no exception and
+        // the next question is still answered.
+        [Fact]
+        public void AMessageWithoutATypeIsPassedOver()
+        {
+            bool made = !Directory.Exists(ServerModule.FILE_PATH);
+            Directory.CreateDirectory(ServerModule.FILE_PATH);
+            string ports = Directory.CreateTempSubdirectory().FullName;
+            Environment.SetEnvironmentVariable("TV_MESSAGE_PORTS", ports);
+            try
+            {
+                var run = Task.Run(() => FirstScreenRun.Run(DeviceState, HandOff, "wait 15000\n"));
+                var clock = Stopwatch.StartNew();
+                while (!ServerListens(ports) && clock.Elapsed < TimeSpan.FromSeconds(60) && !run.IsCompleted)
+                    Thread.Sleep(200);
+                Thread.Sleep(3000);
+                var user = InfoProvider.GetInstance(InfoProvider.Type.User);
+
+                var untyped = new Tizen.Applications.Bundle();
+                untyped.AddItem("fileName", "untyped");
+                untyped.AddItem("sender", "test");
+                new ClientModule().SendToServer(untyped);
+                bool other = user.IsAvailableAddToHome("Wx8kT2mQ4r.WeatherNow");
+                run.Wait();
+
+                Assert.True(other);
+                Assert.Contains("untyped, Sender:test, type:", FirstScreenRun.Log);
+                Assert.DoesNotContain("unhandled exception on the main loop", FirstScreenRun.Log);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TV_MESSAGE_PORTS", null);
+                if (made)
+                    Directory.Delete(ServerModule.FILE_PATH, true);
+            }
+        }
     }
 }

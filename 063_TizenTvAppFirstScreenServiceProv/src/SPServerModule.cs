@@ -42,8 +42,7 @@ namespace Tizen.Tv.App.FirstScreen.ServiceProvider
 
         public override void MessageReceivedCallback(object sender, MessageReceivedEventArgs e)
         {
-            // Missing items come back null; a null type makes ContainsKey throw
-            // ArgumentNullException.
+            // Missing items come back null; a message without a type is ignored.
             e.Message.TryGetItem("fileName", out string fileName);
             e.Message.TryGetItem("sender", out string remoteAppId);
             e.Message.TryGetItem("type", out string type);
@@ -52,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.ServiceProvider
             using (Bundle reply = new Bundle())
             {
                 reply.AddItem("receiver", remoteAppId);
-                if( dicFunction.ContainsKey(type) )
+                if( type != null && dicFunction.ContainsKey(type) )
                 {
                     dicFunction[type].Invoke(reply, e.Message);
                 }
