@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                         {
                             entry.ActivityIndex = (int)infoUnit.activityIndex;
                             entry.ActivityName = infoUnit.activityName;
-                            entry.SupportedKeyMap = infoUnit.supportedKeyMapForFirst;
+                            entry.SupportedKeyMap = infoUnit.activityMode == MbrActivityMode.ActivityModeSTB ? infoUnit.supportedKeyMapForFirst : infoUnit.supportedKeyMapForSecond;
                         }
                         cache[source] = entry;
                     }
