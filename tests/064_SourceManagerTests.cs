@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Manager.Source;
 using Xunit;
 
 namespace Tests
 {
+    [Collection("FirstScreen components")]
     public class SourceManagerTests
     {
         // The constructor (and the type's first static use) starts threads that wait on the
@@ -150,6 +152,24 @@ namespace Tests
             Assert.Equal(value.Split(',')[0], state);
             Assert.Equal(detected, m.IsHdmiDetected(ESourceType.HDMI3));
             Assert.False(m.GetHdmiDetectionState(ESourceType.AV1, out state));
+        }
+
+        // A source cache cut short, whose parse error quotes a brace, is read as an empty list: the constructor
+        // does not throw.
+        [Fact]
+        public void SourceCacheCutShortIsReadAsEmpty()
+        {
+            string file = DB.PATH_DATA + ".sourceCache";
+            Directory.CreateDirectory(DB.PATH_DATA);
+            File.WriteAllText(file, "{\"TV\":{\"SourceType\":}");
+            try
+            {
+                Assert.Empty(new SourceCache().SourceInfoList);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]

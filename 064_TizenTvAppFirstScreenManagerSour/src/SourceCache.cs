@@ -81,7 +81,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             }
             catch (System.Exception e)
             {
-                Logger.Error(string.Format($"Exception : {e}"));
+                Logger.Error($"Exception : {e}");
             }
             finally
             {
@@ -109,7 +109,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             }
             catch (System.Exception e)
             {
-                Logger.Error(string.Format($"Exception: {e}"));
+                Logger.Error($"Exception: {e}");
                 TryToDelete(SOURCE_DB_PATH);
             }
         }
@@ -126,7 +126,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             }
             catch (System.Exception e)
             {
-                Logger.Error(string.Format($"Exception : {e}"));
+                Logger.Error($"Exception : {e}");
             }
         }
 
