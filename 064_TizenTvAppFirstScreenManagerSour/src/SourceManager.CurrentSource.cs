@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       {
         bool ret;
         ret = GetCurrentSourceID(null, out sourceID, out systemSourceType);
-        if (sourceID == null)
+        if (sourceID == null && systemSourceType != "app-source")
         {
           throw new Exception("sourceID is null");
         }
@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         {
           sourceID = "TVPLUS";
         }
-        else if (sourceID.Contains("HDMI"))
+        else if (sourceID != null && sourceID.Contains("HDMI"))
         {
           // nothing
         }
@@ -508,8 +508,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 }
               case ESourceServiceType.AppSource:
                 {
-                  // An empty string is not null, so previousSourceID becomes "" for app sources.
-                  sourceID = "";
+                  // An app source has no ID of its own, so previousSourceID keeps the last input.
+                  sourceID = null;
                   break;
                 }
               default:
