@@ -65,11 +65,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         }
 
         /// <summary>
-        /// A single object per equal handle. The returned value comes from a static field read
-        /// outside the lock, so concurrent callers can race on it.
+        /// A single object per equal handle. The returned value is captured inside the lock, so
+        /// concurrent callers each get the object for their own handle.
         /// </summary>
         public static DataControl Instance(TVSHandle tvsHandle)
         {
+            DataControl instance;
             lock (looker)
             {
                 if (_instances.TryGetValue(tvsHandle, out _instance))
@@ -80,9 +81,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new DataControl(tvsHandle);
                     _instances.Add(tvsHandle, _instance);
                 }
+                instance = _instance;
             }
 
-            return _instance;
+            return instance;
         }
 
         private void _AddInterfaceProfiling(MarshalHelperProxy helper)
