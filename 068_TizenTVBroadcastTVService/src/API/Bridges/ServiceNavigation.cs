@@ -71,11 +71,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             tvsHandle.profileId = profileId;
             tvsHandle.subId = subId;
 
+            ServiceNavigation result;
             lock (looker)
             {
-                // _instance is a static field written under the lock but read after it is
-                // released, so a concurrent call for another key can change what this call
-                // returns.
+                // _instance is a static field written under the lock; its value is copied to a
+                // local before the lock is released, so this call returns the instance for its
+                // own key.
                 if (m_instances.TryGetValue(tvsHandle, out _instance))
                 {
                     Logger.Debug("Old Instance");
@@ -86,9 +87,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new ServiceNavigation(profileId, subId);
                     m_instances.Add(tvsHandle, _instance);
                 }
+                result = _instance;
             }
 
-            return _instance;
+            return result;
         }
 
         /// <summary>
@@ -165,11 +167,12 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 MarshalableStringUTF8 appIDStr =new MarshalableStringUTF8(appID);
                 helper.PushIn(appIDStr);
             }
-            // The early return on failure and the normal path both skip helper.Destroy, unlike
-            // GetTvMode.
+            // The early return on failure and the normal path both call helper.Destroy, as
+            // GetTvMode does.
             if (helper.Run(_pTVSConnection, _interfaceName, "SetTvMode", (int)FunctionCode.SetTVMode, false) == false)
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + ")) rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -177,6 +180,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 Logger.Debug("Run() returned: rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
 
@@ -195,6 +199,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + "), cacheOnly="
                     + cacheOnly + ") rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -203,6 +208,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     + cacheOnly + ") returned: rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
 
@@ -250,9 +256,11 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (helper.Run(_pTVSConnection, _interfaceName, "GetCurrentServiceInfo", (int)FunctionCode.GetCurrentServiceInfo2, false) == false)
             {
                 Logger.Error("Fail: Run() rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             Logger.Debug("Run() returned: rtn=" + rtn);
+            helper.Destroy();
             return rtn;
         }
 
@@ -278,6 +286,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + "), serviceListType=" + serviceListType
                     + ", includeDefaultCurrent=" + includeDefaultCurrent + ") rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -286,6 +295,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                      + ", includeDefaultCurrent=" + includeDefaultCurrent + ") returned: rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
 
@@ -320,6 +330,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (helper.Run(_pTVSConnection, _interfaceName, "GetServiceCount", (int)FunctionCode.GetServiceCount, false) == false)
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + ")) rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -329,6 +340,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     + count + ", rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
 
@@ -356,6 +368,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (helper.Run(_pTVSConnection, _interfaceName, "GetLatestRFService", (int)FunctionCode.GetLatestRFService, false) == false)
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + ")) rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -365,6 +378,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     + serviceId + ", rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
 
@@ -385,6 +399,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             if (helper.Run(_pTVSConnection, _interfaceName, "GetLatestTvPlusService", (int)FunctionCode.GetLatestTVPlusService2, false) == false)
             {
                 Logger.Error("Fail: Run(tvMode=(" + tvMode.antennaMode + "," + tvMode.serviceMode + ")) rtn=" + rtn);
+                helper.Destroy();
                 return -1;
             }
             else
@@ -394,6 +409,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     + serviceId + ", rtn=" + rtn);
             }
 
+            helper.Destroy();
             return rtn;
         }
     }
