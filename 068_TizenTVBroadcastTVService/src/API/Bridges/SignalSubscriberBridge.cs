@@ -132,8 +132,9 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
         private static object looker = new object();
         /// <summary>
-        /// Keeps one user-data entry per (type, profile, screen). Entries are only added here and
-        /// never removed, so a repeat Subscribe finds its key and makes no second IPC call.
+        /// Keeps one user-data entry per (type, profile, screen). Entries are added here and
+        /// removed only when the remote Subscribe fails, so a repeat Subscribe after a success
+        /// finds its key and makes no second IPC call.
         /// </summary>
         static SortedDictionary<SignalKey, object> UserDataMap = new SortedDictionary<SignalKey, object>();
         /// <summary>
@@ -195,17 +196,17 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     return 0;
                 }
 
-                // The match rule is registered before the map entry. If it fails, 0 is still
+                // The match rule is registered before the map entry. If it fails, -1 is
                 // returned and nothing is stored, so a later call will try again.
                 if (!_pTVSConnection.AddMatchRule(EIPCMessageType.IPC_MESSAGE_SIGNAL,
                     (int)type, new TVSHandle(profileid, screenid)))
                 {
                     Logger.Debug("AddMatchRule false");
-                    return 0;
+                    return -1;
                 }
 
-                // The entry is stored before the remote Subscribe runs and stays even if Run
-                // fails, so a retry with the same key returns 0 without reaching the server.
+                // The entry is stored before the remote Subscribe runs and is removed if Run
+                // fails, so a retry with the same key reaches the server again.
                 UserDataMap[key] = pUserData;
             }
 
@@ -228,6 +229,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 Logger.Error(string.Format(
                     "Fail: Run(type={0}, profileid={1}, screenid={2}) rtn={3}",
                     type, profileid, screenid, rtn));
+                lock (looker)
+                {
+                    UserDataMap.Remove(new SignalKey(type, profileid, screenid));
+                }
                 return -1;
             }
             else
