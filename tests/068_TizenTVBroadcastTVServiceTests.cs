@@ -106,6 +106,28 @@ namespace Tests
             Assert.Equal((2UL, ChannelType.Unknown, ""), (back[1].GetServiceId(), back[1].GetChannelType(), back[1].GetServiceName()));
         }
 
+        public class Pair
+        {
+            [Tag(0)] public int a;
+            [Tag(1)] public int b;
+        }
+
+        public class PairAndMore
+        {
+            [Tag(0)] public int a;
+            [Tag(1)] public int b;
+            [Tag(9)] public int more;
+        }
+
+        // An object whose last field is absent from the stream leaves the next object where it starts.
+        [Fact]
+        public void AnAbsentLastFieldLeavesTheNextObjectInPlace()
+        {
+            var back = new List<PairAndMore>();
+            Deserialize(Serialize(new List<Pair> { new Pair { a = 1, b = 2 }, new Pair { a = 3, b = 4 } }), back);
+            Assert.Equal(new[] { (1, 2), (3, 4) }, back.ConvertAll(p => (p.a, p.b)));
+        }
+
         [Theory]
         [InlineData(0, 6)]
         [InlineData(3, 24)]

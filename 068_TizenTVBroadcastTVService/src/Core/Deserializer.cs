@@ -14,6 +14,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
     public class Deserializer : IDisposable
     {
         private System.IO.Stream stream = null;
+        private bool ownsStream = true;
 
         internal Deserializer(System.IO.Stream stream)
         {
@@ -25,6 +26,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
             if (that != null)
             {
                 this.stream = that.stream;
+                this.ownsStream = false;
             }
         }
 
@@ -41,7 +43,10 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 if (stream != null)
                 {
                     Logger.Info("stream");
-                    stream.Dispose();
+                    if (ownsStream)
+                    {
+                        stream.Dispose();
+                    }
                     stream = null;
                 }
 
@@ -301,6 +306,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
                     bool bRestore = true;
                     short tagType = 0;
                     short tag = 0;
+                    long objEndPos = this.stream.Position + len;
                     foreach (FieldInfo f in fs)
                     {
                         if (bRestore)
@@ -351,6 +357,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
                             DeserializeRunner(aField);
                         }
                     }
+                    this.stream.Position = objEndPos;
                 }
 
             }
