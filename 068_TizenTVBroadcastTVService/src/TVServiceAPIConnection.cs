@@ -26,6 +26,12 @@ namespace Tizen.TV.Broadcast.TVService
                 /// </summary>
                 static Dictionary<EIPCMessageType, IPCCallbackFunction > registeredCallbacks = new Dictionary< EIPCMessageType, IPCCallbackFunction >();
 
+                /// <summary>
+                /// Holds every delegate passed to native code, one entry per registration, so each
+                /// stays rooted until its own unset call.
+                /// </summary>
+                static List<IPCCallbackFunction> rootedCallbacks = new List<IPCCallbackFunction>();
+
                 [DllImport("/usr/lib/libtvs-api.so" ,EntryPoint="TCIPCConnection_Create")]
                 private static extern IntPtr TCIPCConnection_Create(string signalInterfaceName, string signalObjectName,bool setupWithMainLoop);
 
@@ -121,6 +127,7 @@ namespace Tizen.TV.Broadcast.TVService
                 // rooted when native code may invoke it. A second registration for the same type
                 // replaces the earlier entry.
                 registeredCallbacks[type] = functionCB;
+                rootedCallbacks.Add(functionCB);
                 TCPIConnection_SetCallbackFunction(handle, type, functionCB);
             }
         }
@@ -133,6 +140,7 @@ namespace Tizen.TV.Broadcast.TVService
                 // stored for that type.
                 registeredCallbacks.Remove(type);
                 TCPIConnection_UnsetCallbackFunction(handle, type, functionCB);
+                rootedCallbacks.Remove(functionCB);
             }
         }
 
