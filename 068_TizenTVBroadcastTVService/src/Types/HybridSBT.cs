@@ -159,11 +159,19 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
         /// <summary>
         /// Compares field by field, but magazine is not part of the comparison, so two objects that
-        /// differ only in magazine count as equal. The operands are dereferenced directly, so a
-        /// null on either side throws NullReferenceException.
+        /// differ only in magazine count as equal. Two nulls are equal, and a null on one side only
+        /// is unequal.
         /// </summary>
         public static bool operator ==(HybridSBT lhs, HybridSBT rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+            {
+                return true;
+            }
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+            {
+                return false;
+            }
             return lhs.sbtType == rhs.sbtType && lhs.pid == rhs.pid && lhs.compPageId == rhs.compPageId
                 && lhs.ancPageId == rhs.ancPageId && lhs.page == rhs.page && lhs.componentTag == rhs.componentTag
                 && lhs.sbtMode == rhs.sbtMode && lhs.language == rhs.language;
@@ -188,13 +196,24 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// The hash comes from object identity while Equals compares values. Two equal instances
-        /// can therefore hash differently, so a hashed collection may hold what Equals sees as
-        /// duplicates.
+        /// The hash comes from the same fields that Equals compares, so equal instances hash
+        /// alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + sbtType.GetHashCode();
+                hash = hash * 31 + pid.GetHashCode();
+                hash = hash * 31 + compPageId.GetHashCode();
+                hash = hash * 31 + ancPageId.GetHashCode();
+                hash = hash * 31 + page.GetHashCode();
+                hash = hash * 31 + componentTag.GetHashCode();
+                hash = hash * 31 + sbtMode.GetHashCode();
+                hash = hash * 31 + language.GetHashCode();
+                return hash;
+            }
         }
     }
 }
