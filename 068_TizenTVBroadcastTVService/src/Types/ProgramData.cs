@@ -531,12 +531,13 @@ namespace Tizen.TV.Broadcast.TVService.Types
                     out_crids.Add(programCRID);
                     break;
                 case CRIDType.SeriesCRID:
-                    // Reassigning the parameter does not reach the caller. Only the ProgramCRID
-                    // case fills the list the caller passed in.
-                    out_crids = seriesCRID;
+                    // Each case fills the list the caller passed in.
+                    out_crids.Clear();
+                    out_crids.AddRange(seriesCRID);
                     break;
                 case CRIDType.RecommendationCRID:
-                    out_crids = recdCRID;
+                    out_crids.Clear();
+                    out_crids.AddRange(recdCRID);
                     break;
                 default:
                     return false;
