@@ -179,6 +179,17 @@ namespace Tests
             Assert.Equal(expected, (uint)lower.Invoke(null, new object[] { code }));
         }
 
+        // Igbo's bibliographic code "ibo" and Swahili's "swa" (upper case too) find their languages; "sca" stays Swahili.
+        [Theory]
+        [InlineData(0x69626Fu, LanguageCode.Igb)]
+        [InlineData(0x737761u, LanguageCode.Sca)]
+        [InlineData(0x535741u, LanguageCode.Sca)]
+        [InlineData(0x736361u, LanguageCode.Sca)]
+        public void MultipleSoundFindsIgboAndSwahiliByTheirCodes(uint code, LanguageCode expected)
+        {
+            Assert.Equal(expected, MultipleString.MultipleSound(code));
+        }
+
         [Fact]
         public void EveryMultipleSoundGroupIsANamedLanguageCode()
         {

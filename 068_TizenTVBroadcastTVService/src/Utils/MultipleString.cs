@@ -41,7 +41,7 @@ namespace Tizen.TV.Broadcast.TVService.Utils
                 // codes ending in 0x00 and a code made of digits still match exactly. For example,
                 // a byte 0x41 becomes 0x61.
                 if (true == char.IsLetter(code[i]))
-                    code[i] = char.ToLower(code[i]);
+                    code[i] = char.ToLowerInvariant(code[i]);
                 // Each char came from one byte, so it shifts back into its own byte and cannot
                 // spill into a neighbouring one.
                 val |= ((uint)code[i]) << j;
@@ -235,9 +235,9 @@ namespace Tizen.TV.Broadcast.TVService.Utils
             XHO                 = 0x78686f,   // Xhosa
             YOR                 = 0x796f72,   // Yoruba
             IGB                 = 0x696762,   // Igbo
-            IBO                 = 0x65626f,   //Igbo//dat
+            IBO                 = 0x69626f,   //Igbo//dat
             HAU                 = 0x686175,   // Hausa
-            SWA                 = 0x736361,   // Swahili
+            SWA                 = 0x737761,   // Swahili
             AMH                 = 0x616d68,    // Amharic
             IRA                 = 0x697261,    //dat
             FIL                 = 0x66696c,    //dat//Filipino
@@ -435,9 +435,9 @@ namespace Tizen.TV.Broadcast.TVService.Utils
             {(int)MultipleString.ISO639LanguageCode.ZUL, 51, (int)MultipleString.ISO639LanguageCode.ZUL, -1, -1, -1, -1, -1, -1 },
             {(int)MultipleString.ISO639LanguageCode.XHO, 52, (int)MultipleString.ISO639LanguageCode.XHO, -1, -1, -1, -1, -1, -1 },
             {(int)MultipleString.ISO639LanguageCode.YOR, 53, (int)MultipleString.ISO639LanguageCode.YOR, -1, -1, -1, -1, -1, -1 },
-            {(int)MultipleString.ISO639LanguageCode.IGB, 54, (int)MultipleString.ISO639LanguageCode.IGB, (int)MultipleString.ISO639LanguageCode.IBO, -1, -1, -1, -1, -1 },//Igbo_ISO639_LANG_CODE_IBO_6644335///Igbo_6907746
+            {(int)MultipleString.ISO639LanguageCode.IGB, 54, (int)MultipleString.ISO639LanguageCode.IGB, (int)MultipleString.ISO639LanguageCode.IBO, -1, -1, -1, -1, -1 },//Igbo_ISO639_LANG_CODE_IBO_6906479///Igbo_6907746
             {(int)MultipleString.ISO639LanguageCode.HAU, 55, (int)MultipleString.ISO639LanguageCode.HAU, -1, -1, -1, -1, -1, -1 },
-            {(int)MultipleString.ISO639LanguageCode.SWA, 56, (int)MultipleString.ISO639LanguageCode.SWA, -1, -1, -1, -1, -1, -1 },
+            {(int)LanguageCode.Sca, 56, (int)MultipleString.ISO639LanguageCode.SWA, (int)LanguageCode.Sca, -1, -1, -1, -1, -1 },//Swahili_ISO639_LANG_CODE_SWA_7567201///Swahili_7562081
             {(int)MultipleString.ISO639LanguageCode.AMH, 57, (int)MultipleString.ISO639LanguageCode.AMH, -1, -1, -1, -1, -1, -1 },
             {(int)MultipleString.ISO639LanguageCode.IRA, 59, (int)MultipleString.ISO639LanguageCode.IRA, -1, -1, -1, -1, -1, -1 },
             {(int)MultipleString.ISO639LanguageCode.FIL, 60, (int)MultipleString.ISO639LanguageCode.FIL, -1, -1, -1, -1, -1, -1 },
