@@ -11,6 +11,7 @@ namespace Tizen.TV.Device.Terms
         {
             if (PrivilegeChecker.IsAllowed("http://tizen.org/privilege/internal/default/platform") == false)
             {
+                throw new System.UnauthorizedAccessException("Permission denied");
             }
             HomeDataControlCTypeAPI.CSharpGetInstance();
         }
