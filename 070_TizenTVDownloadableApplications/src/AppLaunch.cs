@@ -165,9 +165,9 @@ namespace Tizen.TV.DownloadableApplications
             // The privilege is checked once, here; every public method tests this cached flag
             // first and throws before touching the native launcher when it is false.
             AllowUse = PrivilegeUtil.IsAllowedStatic("http://developer.quavilor.com/privilege/was.platform");
-            // The handler is static, so it is added again for every AppLaunch constructed and is
-            // never removed; with two instances, each status change is forwarded to subscribers
-            // twice.
+            // The handler is static, so any earlier registration is removed before it is added;
+            // however many instances exist, each status change is forwarded to subscribers once.
+            Bridge.LaunchStatusChanged -= LaunchEventNotify;
             Bridge.LaunchStatusChanged += LaunchEventNotify;
         }
 
