@@ -1282,7 +1282,7 @@ namespace Tizen.TV.DownloadableApplications
                     installingAppList.Add(iApp);
 
                     // Go to next item in array
-                    ApplistPtr = new IntPtr(ApplistPtr.ToInt32() + structSize);
+                    ApplistPtr = new IntPtr(ApplistPtr.ToInt64() + structSize);
                 }
                 else
                 {
