@@ -39,11 +39,15 @@ namespace Tizen.TV.Multimedia
         }
 
         /// <summary>
-        /// Cynara is released only when this instance is finalized, after which later privilege
-        /// checks run without an initialized Cynara.
+        /// Cynara is released only when the shared static instance is finalized; other instances
+        /// leave it initialized.
         /// </summary>
         ~Audio()
         {
+            if (!ReferenceEquals(this, privInit))
+            {
+                return;
+            }
             Log.Info(LogTag, "Cynara Finish");
             Security.Privilege.Cynara.CynaraFinish();
         }
