@@ -72,12 +72,19 @@ namespace Tizen.TV.Multimedia
                 if (handler != null)
                 {
                     // If an app subscribes to DRMOpenErrorOccurred, open errors are reported
-                    // through the event. Otherwise they dispose this manager and throw on the
+                    // through the event. Otherwise they dispose this manager and are logged on the
                     // native callback thread.
                     handler(this, new DRMOpenErrorEventArgs(Type, message));
                 } else
                 {
-                    error.ThrowIfFailed(this, message);
+                    try
+                    {
+                        error.ThrowIfFailed(this, message);
+                    }
+                    catch (Exception e)
+                    {
+                        Log.Error(LogTag, $"drm open error is not handled. ex : {e.Message}");
+                    }
                 }
             });
         }
