@@ -124,12 +124,13 @@ namespace Tizen.TV.Multimedia
             // The task finishes only when the native seek-completed callback fires. If the native
             // call fails, the exception is thrown here synchronously and the task is never
             // awaited.
-            SetPlayPosition(position, accurate, (_) =>
+            _setPlayPositionCallback = (_) =>
             {
                 Log.Info(LogTag, "Native callback is called");
                 // TrySetResult tolerates the callback firing more than once.
                 taskCompletionSource.TrySetResult(true);
-            });
+            };
+            SetPlayPosition(position, accurate, _setPlayPositionCallback);
 
             await taskCompletionSource.Task;
         }
