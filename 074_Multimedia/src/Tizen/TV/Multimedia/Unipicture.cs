@@ -47,9 +47,10 @@ namespace Tizen.TV.Multimedia
             }
             catch (ObjectDisposedException)
             {
-                // ObjectDisposedException from the check is only logged, and the constructor then
-                // returns normally.
+                // ObjectDisposedException from the check is logged and then treated as a failed
+                // check.
                 InternalLog.Error("UNIPICTURE_TEST", "Not Initialize Cynara");
+                throw new MethodAccessException("http://tizen.org/privilege/internal/default/platform");
             }
         }
 
@@ -80,8 +81,12 @@ namespace Tizen.TV.Multimedia
                 //if any managed objects dispose those objects here.
             }
 
-            // Only the stored value is cleared here; the native destroy call is made by
-            // DestroyPicturHandle.
+            // A native picture that is still held is destroyed here, then the stored value is
+            // cleared.
+            if ((IntPtr)_pictureHandle != IntPtr.Zero)
+            {
+                Interop.Unipicture.DestroyPicturHandle(ref _pictureHandle);
+            }
             _pictureHandle = IntPtr.Zero;
             _disposed = true;
         }
@@ -163,6 +168,7 @@ namespace Tizen.TV.Multimedia
         {
             // Passed by ref so the native call can rewrite the stored handle.
             Interop.Unipicture.DestroyPicturHandle(ref _pictureHandle).ThrowIfFailed("picture handle is invalid");
+            _pictureHandle = IntPtr.Zero;
         }
 
         public void DestroyDisplay()
