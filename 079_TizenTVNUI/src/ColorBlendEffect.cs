@@ -221,8 +221,8 @@ namespace Tizen.TV.NUI
                 renderer.SetProperty(renderer.GetPropertyIndex("uColors[1]"), new PropertyValue(secondHalf));
             }
 
-            colorArrays[1] = (Vector4)firstHalf;
-            colorArrays[2] = (Vector4)secondHalf;
+            colorArrays[0] = (Vector4)firstHalf;
+            colorArrays[1] = (Vector4)secondHalf;
         }
 
         /// <summary>
