@@ -118,6 +118,26 @@ namespace Tests
             Assert.Equal(UIDirection.Inherit, seen.OwnUIDirection);
         }
 
+        // A control given its own direction tells itself and each inheriting control below it, once each.
+        [Fact]
+        public void AnExplicitDirectionReachesTheControlAndItsInheritingDescendantsOnce()
+        {
+            var top = new ControlBase();
+            var child = new ControlBase();
+            var leaf = new ControlBase();
+            top.Add(child);
+            child.Add(new View());
+            child.Add(leaf);
+            var seen = new List<(string, UIDirection)>();
+            top.UIDirectionChangedEvent += (s, e) => seen.Add(("top", e.ParentUIDirection));
+            child.UIDirectionChangedEvent += (s, e) => seen.Add(("child", e.ParentUIDirection));
+            leaf.UIDirectionChangedEvent += (s, e) => seen.Add(("leaf", e.ParentUIDirection));
+
+            top.UIDirection = UIDirection.RTL;
+
+            Assert.Equal(new[] { ("top", UIDirection.RTL), ("child", UIDirection.RTL), ("leaf", UIDirection.RTL) }, seen);
+        }
+
         [Fact]
         public void ASyncEventRunsEachHandlerOnceOnTheContextAfterTheCaller()
         {

@@ -116,7 +116,11 @@ namespace Tizen.TV.NUI
                             newDirection = SystemProperty.Instance.UIDirection;
                         }
                     }
-                    Traverse(this, newDirection);
+                    OnUIDirectionChange(this, new DirectionChangedEventArgs(newDirection, direction));
+                    for (int i = 0; i < ChildCount; i++)
+                    {
+                        Traverse(GetChildAt((uint)i), newDirection);
+                    }
                 }
             }
         }
@@ -154,13 +158,13 @@ namespace Tizen.TV.NUI
                 ControlBase visit = obj as ControlBase;
                 if (visit != null)
                 {
-                    for (int i = 0; i < visit.ChildCount; i++)
+                    if (visit.UIDirection == UIDirection.Inherit)
                     {
-                        if (visit.UIDirection == UIDirection.Inherit)
+                        // The event carries the resolved direction and the node's own value,
+                        // which is Inherit here.
+                        visit.OnUIDirectionChange(visit, new DirectionChangedEventArgs(parentDirection, visit.UIDirection));
+                        for (int i = 0; i < visit.ChildCount; i++)
                         {
-                            // The event carries the resolved direction and the node's own value,
-                            // which is Inherit here.
-                            visit.OnUIDirectionChange(visit, new DirectionChangedEventArgs(parentDirection, visit.UIDirection));
                             // Children receive the same resolved direction, not the node's own
                             // value.
                             Traverse(visit.GetChildAt((uint)i), parentDirection);
