@@ -50,6 +50,10 @@ namespace Tizen.TV.NUI
         public void Connect(Delegate func)
         {
             Log.Error("TV.NUI", $"Connect()");
+            if (GetFrame != null)
+            {
+                Disconnect(GetFrame);
+            }
             IntPtr anotherFunctionPointer = Marshal.GetFunctionPointerForDelegate(func);
             Interop.VectorAnimationView.VgFrameSignalConnect(swigCPtrVgView, swigCPtr, new HandleRef(this, anotherFunctionPointer));
             // Holding the delegate keeps it reachable while native code holds its function
