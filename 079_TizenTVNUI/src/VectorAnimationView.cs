@@ -402,6 +402,11 @@ namespace Tizen.TV.NUI
             mMinFrame = minFrame > 0 ? minFrame : 0;
             mMaxFrame = maxFrame > 0 ? maxFrame : 0;
             mIsMinMaxSet = true;
+            // Before any resource is loaded the range is only stored; the load clamps and applies it.
+            if (mFrameCount <= 0)
+            {
+                return;
+            }
 
             // Offset 1 because we count from 0
             if (mMinFrame >= mFrameCount)
