@@ -3396,6 +3396,11 @@ namespace Tizen.TV.NUI
             }
             TNLog.D($"focusGroupIndex: {focusGroupIndex}, focusItemIndex: {focusItemIndex}");
 
+            bool flagNewLayout = layoutItemList.Count == 0;
+            InitializeLayout();
+            if (layoutItemList.Count == 0)
+                return;
+
             LoadLayoutItems(focusGroupIndex, focusItemIndex);
             ChangeFocus(focusGroupIndex, focusItemIndex, layoutItemList[0].currentView);
 
@@ -3409,6 +3414,11 @@ namespace Tizen.TV.NUI
                 {
                     layoutItem.Opacity = 0.0f;
                 }
+            }
+
+            if (flagNewLayout)
+            {
+                Appear(flagAppearAni, 0, 1, + 0.96f, 1);
             }
         }
 
@@ -3467,6 +3477,11 @@ namespace Tizen.TV.NUI
             if (focusGroupIndex >= bridge.GetGroupCount())
             {
                 focusGroupIndex--;
+            }
+
+            if (IsGroupIndexValid(focusGroupIndex) && focusItemIndex >= bridge.GetItemCount(focusGroupIndex))
+            {
+                focusItemIndex = bridge.GetItemCount(focusGroupIndex) - 1;
             }
             TNLog.D($"focusGroupIndex: {focusGroupIndex}, focusItemIndex: {focusItemIndex}");
 
