@@ -1177,8 +1177,8 @@ namespace Tizen.TV.NUI
             {
                 for (int offset = focusIndex - 1; offset >= 0; offset--)
                 {
-                    leftRectX -= (spacing + rightItem.rect.Width);
                     rightItem = itemList[offset];
+                    leftRectX -= (spacing + rightItem.rect.Width);
                     rightItem.rect.X = leftRectX;
                     TNLog.D($"item {offset} x position : {rightItem.rect.X}");
                     SetPosX(rightItem.itemView, rightItem.rect.X);
@@ -1198,9 +1198,9 @@ namespace Tizen.TV.NUI
                 // rightRectX keep growing outward from the focused item.
                 for (int offset = 1; offset <= (num - 1) / 2; offset++)
                 {
-                    leftRectX -= (spacing + rightItem.rect.Width);
                     int index = (focusIndex - offset + num) % num;
                     rightItem = itemList[index];
+                    leftRectX -= (spacing + rightItem.rect.Width);
                     rightItem.rect.X = leftRectX;
                     TNLog.D($"item {index} x position : {rightItem.rect.X}");
                     SetPosX(rightItem.itemView, rightItem.rect.X);
@@ -1242,7 +1242,7 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
-                        leftRectX -= (spacing + rightItem.rect.Width);
+                        leftRectX -= (spacing + focusItem.rect.Width);
                         focusItem.rect.X = leftRectX;
                     }
 
@@ -1391,6 +1391,10 @@ namespace Tizen.TV.NUI
                 UnloadItem(item);
             }
             itemList.RemoveRange(fromItemIndex, deleteItemNum);
+            for (int index = fromItemIndex; index < itemList.Count; index++)
+            {
+                itemList[index].index = index;
+            }
 
             // Keeps focus on the same item when it lay after the deleted range, e.g. focus 4 with
             // items 1 and 2 deleted becomes 2. Otherwise the index is clamped to the last
@@ -1424,6 +1428,10 @@ namespace Tizen.TV.NUI
                 index = index
             };
             itemList.Insert(index, item);
+            for (int i = index + 1; i < itemList.Count; i++)
+            {
+                itemList[i].index = i;
+            }
 
             Attributes atv;
             if ((atv = attrs as Attributes) != null)
