@@ -613,6 +613,14 @@ namespace Tizen.TV.NUI
                     dimOutAniPlayer = null;
                 }
 
+                if (pressFeedbackAniPlayer != null)
+                {
+                    pressFeedbackAniPlayer.Stop();
+                    pressFeedbackAniPlayer.Clear();
+                    pressFeedbackAniPlayer.Dispose();
+                    pressFeedbackAniPlayer = null;
+                }
+
                 if (bgImage != null)
                 {
                     this.Remove(bgImage);
