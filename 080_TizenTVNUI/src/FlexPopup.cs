@@ -37,9 +37,11 @@ namespace Tizen.TV.NUI
             public Attributes(Attributes attrs) : base(attrs)
             {
                 // With null, the copy keeps the defaults. Image, text and button attributes are
-                // cloned so the copy does not share them with the source. ButtonWidth is not
-                // copied here.
+                // cloned so the copy does not share them with the source. ButtonWidth is copied
+                // into a new array.
                 if (null == attrs) return;
+
+                ButtonWidth = attrs.ButtonWidth?.Clone() as float?[];
 
                 if (attrs.BgImageAttributes != null)
                     BgImageAttributes = attrs.BgImageAttributes.Clone() as ImageAttributes;
@@ -1072,7 +1074,7 @@ namespace Tizen.TV.NUI
                     // end up ButtonGap apart. A gap of 30 gives 15 on each side and 30 between two
                     // buttons. An odd gap loses one to integer division, and a null ButtonGap
                     // gives 0 after the cast.
-                    buttonGap = (ushort)(flexpopupAttrs.ButtonGap / 2);
+                    buttonGap = (ushort)((flexpopupAttrs.ButtonGap ?? 0) / 2);
                     flexpopupButton[i].Margin = new Extents(buttonGap, buttonGap, 0, 0);
 					
                 }
@@ -1081,7 +1083,7 @@ namespace Tizen.TV.NUI
                     // With buttons on the right, the half gap goes above and below each button
                     // through FlexMargin rather than to its sides, so the stacked buttons sit
                     // ButtonGap apart vertically.
-                    buttonGap = (ushort)(flexpopupAttrs.ButtonGap / 2);					
+                    buttonGap = (ushort)((flexpopupAttrs.ButtonGap ?? 0) / 2);					
                     flexpopupButton[i].FlexMargin = new Vector4(0.0f, buttonGap, 0.0f, buttonGap);
                 }
 
