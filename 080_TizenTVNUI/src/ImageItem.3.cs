@@ -573,10 +573,11 @@ namespace Tizen.TV.NUI
                 return;
             }
 
-            // When the style turned scrolling off, EnableAutoScroll is left as it was and is not
-            // reset here.
+            // When the style turned scrolling off, any scroll left from an earlier state is
+            // stopped here.
             if (enableScroll == false)
             {
+                mainText.EnableAutoScroll = false;
                 return;
             }
 
