@@ -510,7 +510,9 @@ namespace Tizen.TV.NUI
                 BounceAniEnable = attrs.BounceAniEnable;
                 AnimationEnable = attrs.AnimationEnable;
                 FakeFocusEnable = attrs.FakeFocusEnable;
+                TitleAnimationType = attrs.TitleAnimationType;
                 AppearOffset = attrs.AppearOffset;
+                FocusAnimationType = attrs.FocusAnimationType;
             }
             #endregion Attributes creator/destructor
 
