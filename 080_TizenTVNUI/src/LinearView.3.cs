@@ -695,8 +695,8 @@ namespace Tizen.TV.NUI
             bounceAni.DefaultAnimationCurve = (AnimationCurve)(hasFixArea ? Constants.BOUNCE_MIDDLE : Constants.BOUNCE_OUT);
             bounceAni.Finished += OnBounceAniFinished;
 
-            // Covers two breath-outs, one interval and one breath-in.
-            remindAni = new AnimationPlayer(2 * remindBreathOutDuration + remindIntervalDuration + remindBreathInDuration, AnimatorType.NUIAnimator);
+            // Covers the whole remind timeline, up to the end of the second breath-in.
+            remindAni = new AnimationPlayer(3 * remindBreathOutDuration + remindIntervalDuration + remindBreathInDuration + 2, AnimatorType.NUIAnimator);
             remindAni.Finished += OnRemindAniFinished;
 
             // The lead part takes a fifth of floatingAniDuration and the looping part takes four
