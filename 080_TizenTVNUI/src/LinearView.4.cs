@@ -297,6 +297,10 @@ namespace Tizen.TV.NUI
                 if (Math.Abs(itemGroupRect.X) > EPSINON)
                 {
                     destGroupPos.X = 0;
+                    if (bNotifyScroll)
+                    {
+                        NotifyScrollState(destGroupPos.X);
+                    }
                     return true;
                 }
                 else
