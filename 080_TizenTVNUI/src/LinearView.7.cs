@@ -42,7 +42,7 @@ namespace Tizen.TV.NUI
             }
 
             UpdateLoadedItems(newPosition, false, false);
-            ScaleItem(groupIndex, itemCount, true, false, false);
+            ScaleItem(groupIndex, itemIndex, true, false, false);
             // OnFocusGained is detached while focus is set here, so this programmatic focus does
             // not run the normal focus-gained handling. It is re-attached right after.
             this.FocusGained -= OnFocusGained;
