@@ -396,7 +396,7 @@ namespace Tizen.TV.NUI
                                 scrollAni.Clear();
                                 scrollAni.Duration = scrollAniDuration;
                                 scrollAni.DefaultAnimationCurve = AnimationCurve.Basic;
-                                scrollAni.AnimateTo(itemGroup, "PositionX", GetViewPositionX(itemGroup, posScroll.X));
+                                scrollAni.AnimateTo(itemGroup, "PositionX", GetViewPositionX(itemGroup, itemGroupRect.X));
                                 scrollAni.Play();
                             }
                             else
