@@ -172,6 +172,18 @@ namespace Tests
             Assert.Equal(new[] { Popup.EventType.ButtonKeyUp }, events);
         }
 
+        // Noon is 12 PM and midnight 12 AM: the hour spin runs from 1 to 12.
+        [Theory]
+        [InlineData(12, 12, 1)]
+        [InlineData(0, 12, 0)]
+        [InlineData(15, 3, 1)]
+        public void TimePickerShowsNoonAndMidnightAsTwelve(int hourOfDay, int hour, int pm)
+        {
+            var picker = new Picker("C_TimePicker_White", new System.DateTime(2024, 5, 1, hourOfDay, 30, 0), Picker.Format.HourMinutePm);
+
+            Assert.Equal((hour, pm, 30), (picker.Hour, picker.PmAm, picker.Minute));
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

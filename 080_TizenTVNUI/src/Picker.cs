@@ -61,17 +61,17 @@ namespace Tizen.TV.NUI
             year = time.Year;
             month = time.Month;
             day = time.Day;
-            // Hours above 12 become PM with 12 subtracted; for example 15 becomes PM 3. Every
-            // other hour is kept as it is and marked AM.
-            if (time.Hour > 12)
+            // Hours from 12 up become PM with 12 subtracted; for example 15 becomes PM 3. Other
+            // hours are marked AM. Hours 0 and 12 are shown as 12.
+            if (time.Hour >= 12)
             {
                 pmam = (int)TimeType.PM;
-                hour = time.Hour - 12;
+                hour = time.Hour == 12 ? 12 : time.Hour - 12;
             }
             else
             {
                 pmam = (int)TimeType.AM;
-                hour = time.Hour;
+                hour = time.Hour == 0 ? 12 : time.Hour;
             }
             minute = time.Minute;
             pickerFormat = format;
@@ -112,15 +112,15 @@ namespace Tizen.TV.NUI
             year = time.Year;
             month = time.Month;
             day = time.Day;
-            if (time.Hour > 12)
+            if (time.Hour >= 12)
             {
                 pmam = (int)TimeType.PM;
-                hour = time.Hour - 12;
+                hour = time.Hour == 12 ? 12 : time.Hour - 12;
             }
             else
             {
                 pmam = (int)TimeType.AM;
-                hour = time.Hour;
+                hour = time.Hour == 0 ? 12 : time.Hour;
             }
             minute = time.Minute;
             pickerFormat = format;
@@ -163,6 +163,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     year = value;
+                    spins[yearIndex].CurrentValue = value;
                     int nMaxDay = GetValidDay();
                     spins[dayIndex].MaxValue = nMaxDay;
                     // An out-of-range day is reset to 1, not to the month's last day. For example,
@@ -198,6 +199,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     month = value;
+                    spins[monthIndex].CurrentValue = value;
                     int nMaxDay = GetValidDay();
                     spins[dayIndex].MaxValue = nMaxDay;
                     if (day > nMaxDay)
@@ -230,6 +232,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     day = value;
+                    spins[dayIndex].CurrentValue = value;
                 }
             }
         }
@@ -253,6 +256,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     pmam = value;
+                    spins[pmIndex].CurrentValue = value;
                 }
             }
         }
@@ -276,6 +280,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     hour = value;
+                    spins[hourIndex].CurrentValue = value;
                 }
             }
         }
@@ -298,6 +303,7 @@ namespace Tizen.TV.NUI
                 else
                 {
                     minute = value;
+                    spins[minuteIndex].CurrentValue = value;
                 }
             }
         }
@@ -876,12 +882,12 @@ namespace Tizen.TV.NUI
         }
 
         /// <summary>
-        /// In a date picker, selecting the year field confirms the choice. Selecting month or day
-        /// commits that value and moves focus to day or year, in that fixed order.
+        /// In a date picker, selecting the last field confirms the choice. Selecting another field
+        /// commits that value and moves focus to the next field.
         /// </summary>
         private void DateStateChangeEventHandler(object o, Button.StatesChangeEventArgs e)
         {
-            if (e.CurrentState == Button.States.Selected && o == spins[yearIndex])
+            if (e.CurrentState == Button.States.Selected && o == spins[2])
             {
                 Finish();
                 if (pickerEventCallBacks != null)
@@ -891,35 +897,48 @@ namespace Tizen.TV.NUI
                     pickerEventCallBacks(this, args);
                 }
             }
+            else if (e.CurrentState == Button.States.Selected && o == spins[yearIndex])
+            {
+                Year = spins[yearIndex].CurrentValue.Value;
+                focusIndex = yearIndex + 1;
+                FocusedControl = spins[focusIndex];
+            }
             else if (e.CurrentState == Button.States.Selected && o == spins[monthIndex])
             {
                 Month = spins[monthIndex].CurrentValue.Value;
-                FocusedControl = spins[dayIndex];
-                focusIndex++;
+                focusIndex = monthIndex + 1;
+                FocusedControl = spins[focusIndex];
             }
             else if (e.CurrentState == Button.States.Selected && o == spins[dayIndex])
             {
                 Day = spins[dayIndex].CurrentValue.Value;
-                FocusedControl = spins[yearIndex];
-                focusIndex++;
+                focusIndex = dayIndex + 1;
+                FocusedControl = spins[focusIndex];
             }
         }
 
         /// <summary>
-        /// pm moves focus to hour, hour to minute, and minute confirms. Here focusIndex is not
-        /// advanced.
+        /// Each field moves focus to the next one, and the last field confirms. focusIndex follows
+        /// the focused field.
         /// </summary>
         private void TimeStateChangeEventHandler(object o, Button.StatesChangeEventArgs e)
         {
-            if (e.CurrentState == Button.States.Selected && o == spins[pmIndex])
+            if (e.CurrentState == Button.States.Selected && o == spins[pmIndex] && pmIndex < 2)
             {
-                FocusedControl = spins[hourIndex];
+                focusIndex = pmIndex + 1;
+                FocusedControl = spins[focusIndex];
             }
             else if (e.CurrentState == Button.States.Selected && o == spins[hourIndex])
             {
-                FocusedControl = spins[minuteIndex];
+                focusIndex = hourIndex + 1;
+                FocusedControl = spins[focusIndex];
             }
-            else if (e.CurrentState == Button.States.Selected && o == spins[minuteIndex])
+            else if (e.CurrentState == Button.States.Selected && o == spins[minuteIndex] && minuteIndex < 2)
+            {
+                focusIndex = minuteIndex + 1;
+                FocusedControl = spins[focusIndex];
+            }
+            else if (e.CurrentState == Button.States.Selected && o == spins[2])
             {
                 Finish();
                 if (pickerEventCallBacks != null)
