@@ -441,7 +441,7 @@ namespace Tizen.TV.NUI
                         if (this.pinAsteriskImageArray[i] != null)
                         {
                             // Asterisks are removed from their boxes before the boxes themselves
-                            // are disposed below. The same order applies to the labels and their
+                            // are disposed below. The same order applies to the boxes and their
                             // line views.
                             this.pinBgImageArray[i].Remove(this.pinAsteriskImageArray[i]);
                             this.pinAsteriskImageArray[i].Dispose();
@@ -457,7 +457,7 @@ namespace Tizen.TV.NUI
                     {
                         if (this.pinBgImageArray[i] != null)
                         {
-                            this.containerView.Remove(this.pinBgImageArray[i]);
+                            (i < 4 ? this.pin1LineView : this.pin2LineView).Remove(this.pinBgImageArray[i]);
                             this.pinBgImageArray[i].Dispose();
                             this.pinBgImageArray[i] = null;
                         }
@@ -466,7 +466,7 @@ namespace Tizen.TV.NUI
                 }
                 if (this.pin1LineLabel != null)
                 {
-                    this.pin1LineView.Remove(this.pin1LineLabel);
+                    this.containerView.Remove(this.pin1LineLabel);
                     this.pin1LineLabel.Dispose();
                     this.pin1LineLabel = null;
                 }
@@ -478,7 +478,7 @@ namespace Tizen.TV.NUI
                 }
                 if (this.pin2LineLabel != null)
                 {
-                    this.pin2LineView.Remove(this.pin2LineLabel);
+                    this.containerView.Remove(this.pin2LineLabel);
                     this.pin2LineLabel.Dispose();
                     this.pin2LineLabel = null;
                 }
