@@ -172,6 +172,29 @@ namespace Tests
             Assert.Equal(new[] { Popup.EventType.ButtonKeyUp }, events);
         }
 
+        // A new PIN saved by the popup is the one its one-row check reads back.
+        [Fact]
+        public void PinPopupSavesTheNewPinWhereItsCheckReadsIt()
+        {
+            string before = Tizen.TV.System.Vconf.GetString("db/menu/system/change_pin");
+            var popup = new PinPopup("C_PIN1Line_White");
+            try
+            {
+                int[] typed = popup.GetInputtedPins();
+                new[] { 5, 2, 7, 0 }.CopyTo(typed, 0);
+
+                popup.SaveInputtedPins();
+
+                Assert.Equal("5270", Tizen.TV.System.Vconf.GetString("db/menu/system/change_pin"));
+                Assert.Equal(new[] { 5, 2, 7, 0 }, popup.GetSavedPins());
+            }
+            finally
+            {
+                Tizen.TV.System.Vconf.SetString("db/menu/system/change_pin", before);
+                popup.Dispose();
+            }
+        }
+
         // Noon is 12 PM and midnight 12 AM: the hour spin runs from 1 to 12.
         [Theory]
         [InlineData(12, 12, 1)]

@@ -216,12 +216,12 @@ namespace Tizen.TV.NUI
 	/// </summary>
         public void SaveInputtedPins()
         {
-            string pins = new string('0', 4);
+            string pins = string.Empty;
             for (int i = 0; i < 4; i++)
             {
-                pins += inputtedPins[i] + '0';
+                pins += (char)(inputtedPins[i] + '0');
             }
-            Tizen.TV.System.Vconf.SetString("/db/menu/system/change_pin", pins);
+            Tizen.TV.System.Vconf.SetString("db/menu/system/change_pin", pins);
         }
 
 	/// <summary>
