@@ -394,7 +394,7 @@ namespace Tizen.TV.NUI
                 TNLog.D("[-------right--------before focusedIndex =" + focusedIndex + "----]");
                 // Horizontal keys move focus only in a row of buttons. In RTL the visual order is
                 // mirrored, so Right steps to a lower index.
-                if (this.popupAttrs.ButtonStyle == ButtonPositionStyle.ButtonBottom)
+                if ((this.popupAttrs.ButtonStyle ?? ButtonPositionStyle.ButtonBottom) == ButtonPositionStyle.ButtonBottom)
                 {
                     if (focusedIndex < buttonCount - 1 && rtlEnable == false)
                     {
@@ -411,7 +411,7 @@ namespace Tizen.TV.NUI
             else if (e.KeyPressedName == "Left")
             {
                 TNLog.D("[-------Left--------before focusedIndex =" + focusedIndex + "----]");
-                if (this.popupAttrs.ButtonStyle == ButtonPositionStyle.ButtonBottom)
+                if ((this.popupAttrs.ButtonStyle ?? ButtonPositionStyle.ButtonBottom) == ButtonPositionStyle.ButtonBottom)
                 {
                     // For example, with 3 buttons in LTR and focus on 0, Left is not consumed, so
                     // focus may leave the popup.
@@ -759,7 +759,7 @@ namespace Tizen.TV.NUI
             {
                 if (popupButton[i] != null)
                 {
-                    if (popupAttrs.ButtonStyle == ButtonPositionStyle.ButtonBottom)
+                    if ((popupAttrs.ButtonStyle ?? ButtonPositionStyle.ButtonBottom) == ButtonPositionStyle.ButtonBottom)
                     {
                         // In RTL the slots are filled from the right, so button 0 is the rightmost
                         // and Right-key handling goes the other way to match.
@@ -962,6 +962,7 @@ namespace Tizen.TV.NUI
                     ButtonAttrs = attrs.ButtonAttrs.Clone() as Button.Attributes;
                 }
 
+                this.ButtonWidth = attrs.ButtonWidth?.Clone() as float?[];
                 this.ButtonStyle = attrs.ButtonStyle;
                 this.ButtonHeight = attrs.ButtonHeight;
                 this.TitleHeight = attrs.TitleHeight;
