@@ -287,10 +287,10 @@ namespace Tizen.TV.NUI
         {
             set
             {
-                // The check compares against the attribute max only, not a max set through
-                // MaxValue; when the attribute max is null, the lifted comparison is false and any
+                // The check compares against a max set through MaxValue, or else the attribute
+                // max; when neither is set, the lifted comparison is false and any
                 // value is accepted.
-                if(value > progressCircleAttrs.MaxValue)
+                if(value > (maxValue ?? progressCircleAttrs.MaxValue))
                 {
                     TNLog.E("Current value is greater than the Max value. value = " + value + ";");
                     throw new ArgumentOutOfRangeException("Wrong Current value. It shoud be less than the Max value!");
