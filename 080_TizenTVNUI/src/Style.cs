@@ -160,6 +160,11 @@ namespace Tizen.TV.NUI
             this.WidthResizePolicy = attrs.WidthResizePolicy;
             this.HeightResizePolicy = attrs.HeightResizePolicy;
 
+            if (attrs.MinimumSize != null)
+            {
+                this.MinimumSize = new Tizen.NUI.Size2D(attrs.MinimumSize.Width, attrs.MinimumSize.Height);
+            }
+
             if (attrs.SizeModeFactor != null)
             {
                 // Reads factors 0 to 2 (width, height, depth) through the indexer.
