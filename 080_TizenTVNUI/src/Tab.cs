@@ -265,7 +265,7 @@ namespace Tizen.TV.NUI
                     {
                         for (int i = 0; i < (int)(States.StateAll); i++)
                         {
-                            HeaderBackgroundAttrs[i] = attrs.HeaderBackgroundAttrs[i].Clone() as ImageAttributes;
+                            HeaderBackgroundAttrs[i] = attrs.HeaderBackgroundAttrs[i]?.Clone() as ImageAttributes;
                         }
                     }
                 }
@@ -276,7 +276,7 @@ namespace Tizen.TV.NUI
                     {
                         for (int i = 0; i < (int)(States.StateAll); i++)
                         {
-                            HeaderTextAttrs[i] = attrs.HeaderTextAttrs[i].Clone() as TextAttributes;
+                            HeaderTextAttrs[i] = attrs.HeaderTextAttrs[i]?.Clone() as TextAttributes;
                         }
                     }
                 }
@@ -287,7 +287,7 @@ namespace Tizen.TV.NUI
                     {
                         for (int i = 0; i < (int)(States.StateAll); i++)
                         {
-                            HeaderIconAttrs[i] = attrs.HeaderIconAttrs[i].Clone() as ImageAttributes;
+                            HeaderIconAttrs[i] = attrs.HeaderIconAttrs[i]?.Clone() as ImageAttributes;
                         }
                     }
                 }
@@ -1063,15 +1063,14 @@ namespace Tizen.TV.NUI
         /// </summary>
         public Tab(Attributes attr = null) : base(attr, "Tab")
         {
-            // Initialize runs here only when attributes are given. With null attributes, the
-            // bridges and lists are not created by this constructor.
+            // Initialize always runs. When attributes are given, their placement is applied first.
             if (attr != null)
             {
                 // The placement must be set before Initialize, because it decides whether a linear
                 // or a list bridge is built.
                 HeaderContentPlacement = attr.HeaderContentPlacement;
-                Initialize();
             }
+            Initialize();
         }
         /// <summary>
         /// Tab consturctor takes Dock enum and style
@@ -1575,6 +1574,14 @@ namespace Tizen.TV.NUI
             contentPageList[index].Dispose();
             contentPageList[index] = null;
             contentPageList.RemoveAt(index);
+            if (index < selectedTabItemIndex)
+            {
+                selectedTabItemIndex--;
+            }
+            if (index < selectedTabItemPreviousIndex)
+            {
+                selectedTabItemPreviousIndex--;
+            }
         }
 
         /// <summary>
@@ -1645,6 +1652,10 @@ namespace Tizen.TV.NUI
             if (tabAttribute.HeaderSize != null)
             {
                 HeaderSize = tabAttribute.HeaderSize;
+            }
+            if (tabAttribute.HeaderContentRatioSize != 0)
+            {
+                HeaderContentRatioSize = tabAttribute.HeaderContentRatioSize;
             }
             if (tabAttribute.HeaderColor != null)
             {
