@@ -527,9 +527,9 @@ namespace Tizen.TV.Service.AdAgent
                 }
                 if (Tizen.TV.Security.Privilege.Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)Tizen.TV.Security.Privilege.eCynaraCheckResponseType.CYNARA_API_ACCESS_ALLOWED)
                 {
-                    // The port flag is not cleared here, so later calls still treat the port as
-                    // initialised.
+                    // The port flag is cleared here, so later calls initialise the port again.
                     Interop.AdAgent.FinalizeAd();
+                    Msg_Port_Is_Avaiable = false;
                 }
                 else
                 {
