@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -36,6 +37,16 @@ namespace Tests
             string log = RunThenHost(Launch, "BackgroundImage=/opt/usr/ambient/bg.jpg", "StandAlone=true");
 
             Assert.DoesNotContain(Content + ":", log);
+        }
+
+        // A stand-alone app launched again reads each key once.
+        [Fact]
+        public void StandAloneContentAppLaunchedTwiceReadsAKeyOnce()
+        {
+            StandInRun.Run(ContentApp, "appcontrol " + Launch + " BackgroundImage=/opt/usr/ambient/bg.jpg StandAlone=true\nkey Return\nexit\n",
+                null, Launch, "BackgroundImage=/opt/usr/ambient/bg.jpg", "StandAlone=true");
+
+            Assert.Single(Regex.Matches(StandInRun.LastError, "Key Name : Return"));
         }
 
         // Runs the content app with the launch request (a second for a track's player to start), then the ambient host

@@ -309,13 +309,15 @@ namespace Tizen.TV.Service.Ambient
 			if (e.ReceivedAppControl.ExtraData.TryGet("StandAlone", out string standAlone) && standAlone == "true")
 			{
 				// Stand-alone apps read keys from the window directly and open no message ports;
-				// this subscription is added again on every launch request.
+				// this subscription is kept to a single one across launch requests.
 				isStandAlone = true;
+				Window.Instance.KeyEvent -= OnKeyEventReceive;
 				Window.Instance.KeyEvent += OnKeyEventReceive;
 			}
 			else
 			{
 				isStandAlone = false;
+				Window.Instance.KeyEvent -= OnKeyEventReceive;
 				// Hosted mode: the message port must be listening before the remote port is
 				// watched, and both must exist before AppLaunched is sent, because
 				// SendMessageToAmbientApp does nothing while msgPort is null.
