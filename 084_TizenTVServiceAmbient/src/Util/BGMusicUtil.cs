@@ -63,6 +63,7 @@ namespace Tizen.TV.Service.Ambient.Util
                 try
                 {
                     this.isLooping = isLooping;
+                    ReleasePlayer();
                     uriSoruce = new MediaUriSource(audioPath);
                     player = await CreatePreparedPlayerAsync(uriSoruce);
                     player.IsLooping = this.isLooping;
@@ -117,6 +118,7 @@ namespace Tizen.TV.Service.Ambient.Util
                 try
                 {
                     SerialLog.E(" Audio Path : " + audioPath);
+                    ReleasePlayer();
                     uriSoruce = new MediaUriSource(audioPath);
                     player = await CreatePreparedPlayerAsync(uriSoruce);
                     player.IsLooping = isLooping;
@@ -174,6 +176,23 @@ namespace Tizen.TV.Service.Ambient.Util
                 // Detaching in finally keeps the handler from outliving this one prepare call, on
                 // success or failure.
                 player.ErrorOccurred -= errorHandler;
+            }
+        }
+
+        /// <summary>
+        /// Stops and disposes the player of an earlier request, so a new one never plays beside it.
+        /// </summary>
+        private static void ReleasePlayer()
+        {
+            Player oldPlayer = player;
+            if (oldPlayer != null)
+            {
+                player = null;
+                if (oldPlayer.State == PlayerState.Playing)
+                {
+                    oldPlayer.Stop();
+                }
+                oldPlayer.Dispose();
             }
         }
 
