@@ -74,8 +74,9 @@ namespace Tizen.TV.Service.Ambient.Util
                     this.isLooping = isLooping;
                     uriSoruce = new MediaUriSource(bgMusicPath);
                     var player = await CreatePreparedPlayerAsync(uriSoruce);
-                    // Any player already held in the static field is replaced here without being
-                    // stopped or disposed.
+                    // Any player already held in the static field is stopped and disposed before
+                    // being replaced here.
+                    ReleasePlayer(BGMusicUtil.player);
                     BGMusicUtil.player = player;
 
                     BGMusicUtil.player.IsLooping = this.isLooping;
@@ -138,6 +139,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     SerialLog.E(" Audio Path : " + audioPath);
                     uriSoruce = new MediaUriSource(audioPath);
                     var player = await CreatePreparedPlayerAsync(uriSoruce);
+                    ReleasePlayer(BGMusicUtil.player);
                     BGMusicUtil.player = player;
 
                     BGMusicUtil.player.IsLooping = this.isLooping;
@@ -208,6 +210,31 @@ namespace Tizen.TV.Service.Ambient.Util
             {
                 // Unsubscribes on every path, so the handler never outlives this call.
                 player.ErrorOccurred -= OnError;
+            }
+        }
+
+        private static void ReleasePlayer(Tizen.TV.Multimedia.Player oldPlayer)
+        {
+            if (oldPlayer == null)
+            {
+                return;
+            }
+
+            try
+            {
+                if (oldPlayer.State == PlayerState.Playing || oldPlayer.State == PlayerState.Paused)
+                {
+                    oldPlayer.Stop();
+                }
+                if (oldPlayer.State != PlayerState.Idle)
+                {
+                    oldPlayer.Unprepare();
+                }
+                oldPlayer.Dispose();
+            }
+            catch (Exception ex)
+            {
+                SerialLog.E(ex.ToString());
             }
         }
 
