@@ -77,6 +77,10 @@ namespace Tizen.TV.Service.Bnr
         private static ResponseCallback RefResponseCallback = null;
         private static TriggerCallback RefTriggerCallback = null;
 
+        // Kept alive for as long as native code may call back into them.
+        private static readonly Interop.BnrApi.BNRCB_fn NativeResponseCallback = BnrCallback;
+        private static readonly Interop.BnrApi.BNRTRGCB_fn NativeTriggerCallback = BnrTriggerCallback;
+
         /// <summary>
         /// Runs on the native thread that raises the result. There is one static slot, so only the
         /// latest registered ResponseCallback is reached, whichever handler fired.
@@ -242,7 +246,7 @@ namespace Tizen.TV.Service.Bnr
 
             // The handler is filled in by the native call through ref. It is the value to pass to
             // UnsubscribeResponse later.
-            var csapi_ret = Interop.BnrApi.bnr_callback_register(cid, BnrCallback, userdata, ref handler);
+            var csapi_ret = Interop.BnrApi.bnr_callback_register(cid, NativeResponseCallback, userdata, ref handler);
             Log.Info(Tag, "SubscribeResponse is invoked! -> " + handler);
 
             ErrorCode csharp_ret;
@@ -285,7 +289,7 @@ namespace Tizen.TV.Service.Bnr
             Inspector.Check(PrivilegePlatform);
 
             // The handler returned here is the value to pass to UnsubscribeTrigger.
-            var csapi_ret = Interop.BnrApi.bnr_trigger_callback_register(cid, BnrTriggerCallback, userdata, ref handler);
+            var csapi_ret = Interop.BnrApi.bnr_trigger_callback_register(cid, NativeTriggerCallback, userdata, ref handler);
             Log.Info(Tag, "SubscribeTrigger is invoked! -> " + handler);
 
             ErrorCode csharp_ret;
