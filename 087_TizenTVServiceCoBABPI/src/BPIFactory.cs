@@ -80,7 +80,9 @@ namespace Tizen.TV.Service.CoBA.BPI
 
                 // With no prior SetPackageName the semaphore is null and no wait happens, so
                 // package must already be set here or the path below fails.
-                sem?.WaitOne();
+                Semaphore lookupDone = sem;
+                lookupDone?.WaitOne();
+                lookupDone?.Release();
                 if (retry == true)
                 {
                     package = PackageManager.GetPackage(PRESENTATION_PACKAGE_ID);
