@@ -25,13 +25,17 @@ namespace Tizen.TV.Service.CoBA.Common
         private static object autolock = new object();
 
         /// <summary>
-        /// Every call restarts the cache window, so regular polling keeps the cached recent-app
-        /// list and foregroundApp from being refreshed.
+        /// The cache window restarts only when the recent-app list has been fetched again, so
+        /// regular polling still lets the list and foregroundApp be refreshed.
         /// </summary>
         public static bool IsForeground(string appId)
         {
+            bool refresh = FSLogger.CurrentTime() - checkTime > 100000;
             bool ret = _IsForeground(appId);
-            checkTime = FSLogger.CurrentTime();
+            if (refresh)
+            {
+                checkTime = FSLogger.CurrentTime();
+            }
             return ret;
         }
         private static bool _IsForeground(string appId)
