@@ -202,7 +202,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         using (infoReader = new BinaryReader(stream))
                         {
-                            version = infoReader.ReadInt32();
+                            version = infoReader.ReadInt32() + 1;
                         }
                     }
                     catch (global::System.Exception e)
