@@ -58,6 +58,23 @@ namespace Tests
             Assert.Contains("WebAppLauncherView name=\"d/webapp@Qk2mT8wZp1.NewsDaily\"", dump);
         }
 
+        // An app control naming a perfmon file and a line count saves the latest log lines there.
+        [Fact]
+        public void PerfmonRequestSavesTheLatestLog()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                Run("appcontrol http://tizen.org/appcontrol/operation/default PERFMON_PATH=" + path + " PERFMON_LINE_NUM=20\n");
+                Assert.Contains("Save Perfmon Log", StandInRun.LastError);
+                Assert.Contains("LOG LatestLog END", File.ReadAllText(path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // A theme whose mapping file maps no colours (no "environments"): the tiles are still filled.
         [Fact]
         public void ThemeFileWithoutColoursLeavesTheTilesFilled()

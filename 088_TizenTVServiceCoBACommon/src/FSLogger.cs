@@ -126,6 +126,7 @@ namespace Tizen.TV.Service.CoBA.Common
             FSLazyThread.RegisterJob(new DelegateJob(CbInit), null);
 
             Thread th = new Thread(unused => m_LoggerMain());
+            loggerThread = th;
             th.Start();
         }
 
@@ -784,8 +785,8 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
                 semLog.Release();
                 // Polls in 100 ms steps so that Finish (logEscape) ends the wait even if the
-                // writer thread has already exited.
-                while (!logEscape)
+                // writer thread has already exited. Without a writer thread there is no wait.
+                while (!logEscape && loggerThread != null)
                 {
                     if (synclock.WaitOne(100))
                     {
@@ -882,9 +883,12 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                     else
                     {
-                        foreach (FSThreadWatchdog.CallObject cobj in FSThreadWatchdog.listCallObject)
+                        lock (autolock)
                         {
-                            cobj.listLog.Add(log);
+                            foreach (FSThreadWatchdog.CallObject cobj in FSThreadWatchdog.listCallObject)
+                            {
+                                cobj.listLog.Add(log);
+                            }
                         }
                     }
                 }
@@ -970,8 +974,7 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         /// <summary>
-        /// FileMode.Create truncates. The writer is never flushed or disposed, so buffered history
-        /// may not reach the file.
+        /// FileMode.Create truncates. The writer is disposed once the history is written.
         /// </summary>
         public static void SaveLatestLog(String filePath, int logCount)
         {
@@ -987,6 +990,8 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     FSLogger.Debug("Can't write logger history:" + e.Message);
                 }
+
+                writer.Dispose();
             }
         }
 
@@ -1196,6 +1201,8 @@ namespace Tizen.TV.Service.CoBA.Common
         static private PerformanceInfo infoPerformance = null;
 
         static bool logEscape = false;
+
+        static private Thread loggerThread = null;
 
         static bool init = false;
         public interface IExceptionLog
