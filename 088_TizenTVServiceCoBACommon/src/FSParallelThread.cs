@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.CoBA.Common
         private bool escape = false;
         /// <summary>
         /// The semaphore counts queued jobs and is capped at 50. Releasing beyond that throws
-        /// SemaphoreFullException, which Task logs while the job stays queued.
+        /// SemaphoreFullException, which Task logs while an asynchronous job stays queued.
         /// </summary>
         private Semaphore sem = new Semaphore(0, 50);
         private int numberOfTasks = 0;
@@ -188,12 +188,33 @@ namespace Tizen.TV.Service.CoBA.Common
             try
             {
                 // Throws if Initialize has not been called, since instance is then null; the error
-                // is only logged.
+                // is logged.
                 instance.sem.Release();
             }
             catch (Exception e)
             {
                 FSLogger.Error(e);
+                // No worker was signalled, so a synchronous job still queued runs on the caller.
+                if (sync != null)
+                {
+                    bool removed;
+                    lock (listWorker)
+                    {
+                        removed = listWorker.Remove(po);
+                    }
+                    if (removed)
+                    {
+                        sync = null;
+                        try
+                        {
+                            po.ret = job(obj);
+                        }
+                        catch (Exception ex)
+                        {
+                            FSLogger.Exception(ex);
+                        }
+                    }
+                }
             }
 
             // Blocks the caller until a worker has finished this job. Asynchronous calls return
