@@ -197,6 +197,7 @@ namespace Tizen.TV.Service.CoBA.Common
             try
             {
                 writer?.WriteLine(MAGIC_KEY);
+                writer?.Flush();
 
                 FSLogger.Debug("Dispose : " + name);
 
