@@ -13,6 +13,8 @@ namespace Tizen.TV.Service.ContentSharing
         public void SetConnectionState(ConnectionStateType state)
         {
             /* 우선 Connection State가 같은 경우는 SKIP*/
+            System.Threading.Thread connectThread;
+            System.Threading.Thread setUserThread;
             lock (autolock)
             {
                 // Disposing is final: no change leaves it. Setting the current state again does
@@ -21,20 +23,27 @@ namespace Tizen.TV.Service.ContentSharing
                 {
                     return;
                 }
+
+                this.workingRetryConnect = false;
+                this.workingRetrySetUserInfo = false;
+                connectThread = this.retryConnectThread;
+                setUserThread = this.retrySetUserThread;
+                this.retryConnectThread = null;
+                this.retrySetUserThread = null;
             }
 
-            // Retry threads are stopped and joined outside the lock, because they take autolock on
+            // Retry threads are joined outside the lock, because they take autolock on
             // every pass. Joining while holding it would deadlock.
-            this.workingRetryConnect = false;
-            this.workingRetrySetUserInfo = false;
-
-            this.retryConnectThread?.Join();
-            this.retrySetUserThread?.Join();
-            this.retryConnectThread = null;
-            this.retrySetUserThread = null;
+            connectThread?.Join();
+            setUserThread?.Join();
 
             lock (autolock)
             {
+                if (this.stateMachine != null && (this.stateMachine.CurrentState == state || this.stateMachine.CurrentState == ConnectionStateType.Disposing))
+                {
+                    return;
+                }
+
                 FSLogger.Error(String.Format("ChangeState from {0} to {1}", stateMachine?.CurrentState, state));
 
                 // Exit 후 Current State 변경
