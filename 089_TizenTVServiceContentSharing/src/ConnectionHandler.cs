@@ -116,6 +116,11 @@ namespace Tizen.TV.Service.ContentSharing
         /// <param name="messageToSend"></param>
         public void SendCommand(Dictionary<string, string> messageToSend)
         {
+            SendCommand(messageToSend, false);
+        }
+
+        private void SendCommand(Dictionary<string, string> messageToSend, bool throwOnError)
+        {
             if (messageToSend == null || messageToSend.Count == 0)
             {
                 throw new ArgumentException("messageToSend is null or empty");
@@ -156,7 +161,7 @@ namespace Tizen.TV.Service.ContentSharing
                 {
                     FSLogger.Error(string.Format("Exception: [{0}]", e));
                     // A failed send is reported as a NotConnected event, and only if the remote
-                    // port is not running. Port errors are not passed on to the caller.
+                    // port is not running. Port errors reach only the pool send cycle, which keeps the message.
                     if (!IsContentSharingFrameworkReady())
                     {
                         lock (autolock)
@@ -167,6 +172,10 @@ namespace Tizen.TV.Service.ContentSharing
                                 SendNotConnectedEvent();
                             }
                         }
+                    }
+                    if (throwOnError)
+                    {
+                        throw;
                     }
                 }
             }
@@ -242,7 +251,7 @@ namespace Tizen.TV.Service.ContentSharing
 
                     try
                     {
-                        this.SendCommand(message);
+                        this.SendCommand(message, true);
                     }
                     catch
                     {
