@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.ContentSharing
         {
             MessageList = new Dictionary<string, MessageStorage>();
             working = true;
-            (new Thread(MonitorExpiredMessage)).Start();
+            (new Thread(MonitorExpiredMessage) { IsBackground = true }).Start();
         }
 
         ~MessageConcatenator()
