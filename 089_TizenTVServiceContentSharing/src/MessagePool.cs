@@ -31,6 +31,7 @@ namespace Tizen.TV.Service.ContentSharing
             waitingMessage = new Dictionary<string, Message>();
             working = true;
             monitorThread = new Thread(new ThreadStart(MonitorExpiredMessage));
+            monitorThread.IsBackground = true;
             monitorThread.Start();
         }
 
