@@ -19,6 +19,7 @@ namespace Tizen.TV.Service.ContentSharing
         {
             working = true;
             thread = new Thread(MonitorMessagePool);
+            thread.IsBackground = true;
             thread.Start();
         }
 
