@@ -198,6 +198,24 @@ namespace Tests
             }
         }
 
+        // System info 706 (ambient screen support) puts the ambient app's native-app tile into the system group.
+        [Fact]
+        public void AmbientTileJoinsTheSystemGroupWithSystemInfo706()
+        {
+            string device = Path.GetTempFileName();
+            try
+            {
+                string state = File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json"));
+                File.WriteAllText(device, state.Replace("\"804\": 0", "\"804\": 0, \"706\": 1"));
+                Run(device, () => StandInRun.AfterLog("Load s/firstscreen -> s/ads"));
+                Assert.Contains("ImplNUI.AddItem entity=s/nativeapp@org.tizen.ambientapp to parent=s/system.layer", StandInRun.LastError);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
         // appId=<store id> adds the installed app to home: a new web-app tile in the app layer, saved in the app row.
         [Fact]
         public void AppIdAddsTheAppToHome()

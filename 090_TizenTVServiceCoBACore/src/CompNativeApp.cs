@@ -30,6 +30,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 base.Elements = new Element[] { new CompNativeAppElement(this, (parent != null) ? parent.ClassID : null) };
                 base.CurrentElement = base.Elements[0];
 
+                pm = new PreviewManager();
                 pm.Set(base.InstanceID, "stored_id", base.InstanceID, false);
                 pm.RegisterContentStatusListener(this, base.InstanceID);
             }
