@@ -405,11 +405,11 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Debug("type                        : " + ver8.type);
             foreach(var _lang in ver8.language){
                 FSLogger.Debug("language                    : " + _lang.language);
-                FSLogger.Debug("normal.focused_icon         : " + _lang.normal.focused_icon);
-                FSLogger.Debug("normal.unfocused_icon       : " + _lang.normal.unfocused_icon);
-                FSLogger.Debug("highconstrast.focused_icon  : " + _lang.highconstrast.focused_icon);
-                FSLogger.Debug("highconstrast.unfocused_icon: " + _lang.highconstrast.unfocused_icon);
-                FSLogger.Debug("title.normal                : " + _lang.title.normal);
+                FSLogger.Debug("normal.focused_icon         : " + _lang.normal?.focused_icon);
+                FSLogger.Debug("normal.unfocused_icon       : " + _lang.normal?.unfocused_icon);
+                FSLogger.Debug("highconstrast.focused_icon  : " + _lang.highconstrast?.focused_icon);
+                FSLogger.Debug("highconstrast.unfocused_icon: " + _lang.highconstrast?.unfocused_icon);
+                FSLogger.Debug("title.normal                : " + _lang.title?.normal);
                 // tooltip is optional per language, so it is read with ?. here and wherever it is
                 // used later.
                 FSLogger.Debug("tooltip.message             : " + _lang.tooltip?.message);
