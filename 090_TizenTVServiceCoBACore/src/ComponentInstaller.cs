@@ -5,8 +5,8 @@ using Tizen.TV.Service.CoBA.Common;
 namespace Tizen.TV.Service.CoBA.Core
 {
     /// <summary>
-    /// Holds one static cache for the package lookup, shared by all package ids, so the first id
-    /// checked decides the answer for the others until the cache is reset.
+    /// Holds one static cache for the package lookup, kept for the last package id checked, so a
+    /// different id is looked up again.
     /// </summary>
     internal class ComponentInstaller
     {
@@ -21,6 +21,11 @@ namespace Tizen.TV.Service.CoBA.Core
         internal static bool existsPackage = false;
 
         /// <summary>
+        /// package id whose lookup result is cached
+        /// </summary>
+        private static string cachedPackageId = null;
+
+        /// <summary>
         /// check whether component id exists
         /// version comparison has not been implemented
         /// </summary>
@@ -30,9 +35,9 @@ namespace Tizen.TV.Service.CoBA.Core
             try
             {
                 FSLogger.Debug($"existsCache:{existsCache}");
-                // A cached result is returned without looking up packageId again, even if a
-                // different id is passed.
-                if (existsCache)
+                // A cached result is returned without looking up packageId again when it was
+                // cached for the same id.
+                if (existsCache && cachedPackageId == packageId)
                 {
                     return existsPackage;
                 }
@@ -51,6 +56,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             // Failed lookups are cached too, so a missing package is not looked up again until an
             // install or uninstall resets the cache.
+            cachedPackageId = packageId;
             existsCache = true;
             return existsPackage;
         }
