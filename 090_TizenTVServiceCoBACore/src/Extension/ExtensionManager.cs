@@ -225,10 +225,13 @@ namespace Tizen.TV.Service.CoBA.Core.Extension
                 // when two packages supply the same id.
                 var e = new ExtensionVersionManager();
                 mInfo.Invoke(instance, new object[] { e });
-                foreach (var i in e.hashs)
+                lock (this)
                 {
-                    i.Value.packageId = packageId;
-                    evm.Add(i.Key, i.Value);
+                    foreach (var i in e.hashs)
+                    {
+                        i.Value.packageId = packageId;
+                        evm.Add(i.Key, i.Value);
+                    }
                 }
             }
         }
