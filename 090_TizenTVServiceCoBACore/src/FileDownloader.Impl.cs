@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             url.filesize += readLength;
                             pos += readLength;
                             if (url.callback != null)
-                                url.callback(response.Content.Headers.ContentLength.Value, url.filesize);
+                                url.callback(response.Content.Headers.ContentLength ?? url.filesize, url.filesize);
                         }
                         while (readLength > 0);
 
