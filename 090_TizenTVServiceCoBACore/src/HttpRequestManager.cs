@@ -430,8 +430,12 @@ namespace Tizen.TV.Service.CoBA.Core
                 using (FSStreamReader sr = new FSStreamReader(HTTP_RESPONSE_LIST_PATH))
                 {
                     infoJson = sr.ReadToEnd();
-                    // Deserializing an empty file gives null, which would replace the dictionary.
-                    list = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, ResponseInfo>>(infoJson);
+                    // Deserializing an empty file gives null, which leaves the dictionary as it was.
+                    var loaded = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, ResponseInfo>>(infoJson);
+                    if (loaded != null)
+                    {
+                        list = loaded;
+                    }
                 }
             }
             catch (Exception e)
