@@ -409,8 +409,8 @@ namespace Tizen.TV.Service.CoBA.Core
         public void SelectMoreSetting(out string desc)
         {
             desc =
-                Combine("selectedqs", SelectedFn) +
-                Combine("selectedfn", SelectedQs);
+                Combine("selectedqs", SelectedQs) +
+                Combine("selectedfn", SelectedFn);
 
             int lastIndex = desc.LastIndexOf(';');
             if (lastIndex >= 0)
