@@ -225,8 +225,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
 
 
-                // Throws when squareIcon is absent, because it is then null.
-                if (data.squareIcon.Equals("true"))
+                // An absent squareIcon is null and takes the non-square sizes.
+                if ("true".Equals(data.squareIcon))
                 {
                     // The server URL holds {w} and {h} placeholders; square icons get 94x94 normal
                     // and 138x138 focused, for example ".../{w}x{h}" becomes ".../94x94".
