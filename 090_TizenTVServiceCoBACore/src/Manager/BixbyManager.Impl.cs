@@ -279,7 +279,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // kept.
                 bixbyObj = null;
             }
-            return false;
+            return bixbyObj != null;
         }
 
         internal class ActionKey
