@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
 							entry.ActivityIndex = (int)infoUnit.activityIndex;
 							entry.ActivityName = infoUnit.activityName;
-							entry.SupportedKeyMap = infoUnit.supportedKeyMapForFirst;
+							entry.SupportedKeyMap = infoUnit.activityMode == MbrActivityMode.ActivityModeSTB ? infoUnit.supportedKeyMapForFirst : infoUnit.supportedKeyMapForSecond;
 							cache[source] = entry;
 						}
 
