@@ -304,12 +304,11 @@ namespace Tizen.TV.Service.CoBA.Core
         }
 
         /// <summary>
-        /// Dictionary.Add throws ArgumentException if the child already has a parent. In m_Create
-        /// this sends loading into the catch, which wipes the cache.
+        /// A child has only one parent; linking it again replaces the old parent.
         /// </summary>
         protected void AddParent(string child, string parent)
         {
-            m_parent.Add(child, parent);
+            m_parent[child] = parent;
         }
 
         /// <summary>
@@ -799,7 +798,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         /// <summary>
         /// Takes the caller's list as the child list itself, not a copy. Every child is linked to
-        /// this id as its parent. A child that already has a parent makes AddParent throw.
+        /// this id as its parent, replacing any link the child had before.
         /// </summary>
         public bool SetChilds(string id, List<string> childs, bool save)
         {
