@@ -21,7 +21,8 @@ namespace Tizen.TV.Service.CoBA.Core
             filetime = 0;
 
             ApplicationInfo info = WebAppCommon.GetInstance().GetInstalledApplicationByStoreId(storeId);
-            var metadataValue = info?.Metadata[SERVICE_PLUGIN_METADATA_KEY];
+            string metadataValue = null;
+            info?.Metadata.TryGetValue(SERVICE_PLUGIN_METADATA_KEY, out metadataValue);
             FSLogger.Debug("metadataValue : " + metadataValue);
 
             if (string.IsNullOrEmpty(metadataValue))
