@@ -190,6 +190,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 if (fileTime > blackListFileTime)
                 {
                     FSLogger.Error(storeId + " plugin updated");
+                    Singleton<ServicePluginBlacklist>.GetInstance().RemoveBlacklist(storeId);
                     AddServicePlugin(storeId);
                     return true;
                 }
