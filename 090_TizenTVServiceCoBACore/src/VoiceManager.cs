@@ -257,6 +257,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             FSLogger.Debug("Starting VoiceManager Initialize Thread.");
+            bool clientInitialized = false;
             while (!escape)
             {
                 // The first wait always lasts up to 5 seconds unless Finish releases the
@@ -269,17 +270,21 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 try
                 {
-                    FSLogger.Debug($"VoiceControlClient.Initialize (Current State = {VoiceControlClient.State})");
-                    VoiceControlClient.Initialize();
+                    if (!clientInitialized)
+                    {
+                        FSLogger.Debug($"VoiceControlClient.Initialize (Current State = {VoiceControlClient.State})");
+                        VoiceControlClient.Initialize();
+                        clientInitialized = true;
 
-                    // Handlers are attached only after Initialize succeeds. When a later step
-                    // throws and the loop retries, these handlers are attached again on the next
-                    // attempt.
-                    VoiceControlClient.StateChanged += CbVCStateChanged;
-                    VoiceControlClient.ServiceStateChanged += CbVCServiceStateChanged;
-                    VoiceControlClient.RecognitionResult += CbVCRecognitionResult;
-                    VoiceControlClient.CurrentLanguageChanged += CbVCCurrentLanguageChanged;
-                    VoiceControlClient.ErrorOccured += CbVCErrorOccured;
+                        // Handlers are attached only after Initialize succeeds. When a later step
+                        // throws and the loop retries, Initialize and these handlers are skipped
+                        // on the next attempt.
+                        VoiceControlClient.StateChanged += CbVCStateChanged;
+                        VoiceControlClient.ServiceStateChanged += CbVCServiceStateChanged;
+                        VoiceControlClient.RecognitionResult += CbVCRecognitionResult;
+                        VoiceControlClient.CurrentLanguageChanged += CbVCCurrentLanguageChanged;
+                        VoiceControlClient.ErrorOccured += CbVCErrorOccured;
+                    }
 
                     FSLogger.Debug("VoiceControlClient.Prepare");
                     VoiceControlClient.Prepare();
