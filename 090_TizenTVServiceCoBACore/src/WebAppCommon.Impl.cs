@@ -578,7 +578,11 @@ namespace Tizen.TV.Service.CoBA.Core
                 // Copies the map so the worker thread's loop is not affected when entries are
                 // added to infoStore afterwards. The WebAppInfo objects are shared, so the
                 // islocked updates land in the live entries.
-                Dictionary<string, WebAppInfo> dic = new Dictionary<string, WebAppInfo>(this.infoStore);
+                Dictionary<string, WebAppInfo> dic;
+                lock (this)
+                {
+                    dic = new Dictionary<string, WebAppInfo>(this.infoStore);
+                }
                 new Thread(() =>
                 {
                     foreach (var item in dic)
@@ -586,16 +590,21 @@ namespace Tizen.TV.Service.CoBA.Core
                         var storeId = item.Key;
                         var flag = false;
                         flag = FSWebApp.IsLocked(storeId);
-                        FSLogger.Debug($"storeId:{storeId}, flag:{flag} / item.Value.islocked:{item.Value.islocked}");
-                        // Listeners are told only when the lock state actually changed since the
-                        // last stored value.
-                        if (item.Value.islocked == flag)
+                        List<WeakReference<IChangedWebAppListener>> handlers;
+                        lock (this)
                         {
-                            continue;
+                            FSLogger.Debug($"storeId:{storeId}, flag:{flag} / item.Value.islocked:{item.Value.islocked}");
+                            // Listeners are told only when the lock state actually changed since the
+                            // last stored value.
+                            if (item.Value.islocked == flag)
+                            {
+                                continue;
+                            }
+                            item.Value.islocked = flag;
+                            handlers = new List<WeakReference<IChangedWebAppListener>>(item.Value.listHandler);
                         }
-                        item.Value.islocked = flag;
 
-                        foreach (var i in item.Value.listHandler)
+                        foreach (var i in handlers)
                         {
                             IChangedWebAppListener listener = null;
                             i.TryGetTarget(out listener);
@@ -687,18 +696,24 @@ namespace Tizen.TV.Service.CoBA.Core
                             var locked  = FSWebApp.IsLocked(storeId);
                             // Compared against the starting false, so a listener hears about the
                             // lock only when the app is actually locked.
-                            if(this.infoStore[storeId].islocked != locked)
+                            lock (this)
                             {
-                                this.infoStore[storeId].islocked = locked;
-                                flagLocked = true;
+                                if(this.infoStore[storeId].islocked != locked)
+                                {
+                                    this.infoStore[storeId].islocked = locked;
+                                    flagLocked = true;
+                                }
                             }
                             checkTime.Check();
                             
                             var usbapp  = FSWebApp.IsUSBApp(storeId);
-                            if(this.infoStore[storeId].isUSBApp != usbapp)
+                            lock (this)
                             {
-                                this.infoStore[storeId].isUSBApp = usbapp;
-                                flagUsbApp = true;
+                                if(this.infoStore[storeId].isUSBApp != usbapp)
+                                {
+                                    this.infoStore[storeId].isUSBApp = usbapp;
+                                    flagUsbApp = true;
+                                }
                             }
                             checkTime.Check();
 
@@ -716,7 +731,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                         {
                                             if (this.infoStore.ContainsKey(storeId))
                                             {
-                                                list = this.infoStore[storeId].listHandler;
+                                                list = new List<WeakReference<IChangedWebAppListener>>(this.infoStore[storeId].listHandler);
                                             }
                                         }
 
