@@ -43,11 +43,12 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         bool readOnly = false;
                         string installPath = FSPackageManagerAgent.GetInstance().Path(app.PackageId, ref readOnly);
-                        // The throw lands in the outer catch, so one package without a path or not
-                        // read-only stops loading for every remaining app.
+                        // A package without a path or not read-only is skipped; the remaining apps
+                        // still load.
                         if (string.IsNullOrEmpty(installPath) || !readOnly)
                         {
-                            throw new Exception("[" + app.PackageId + "] package is null or package.Privileges is null!!!");
+                            FSLogger.Error("[" + app.PackageId + "] package is null or package.Privileges is null!!!");
+                            continue;
                         }
 
                         // Example: an installPath of /opt/app gives
