@@ -131,8 +131,8 @@ namespace Tizen.TV.Service.IoT.Client
         public static void SubscribeClientEvent(LibIoTClient.EventCallback cb, IntPtr user_data)
         {
             // The delegate is registered before the native subscribe, so subscribing the same
-            // delegate twice fails here first; if the native call then fails, the entry stays in
-            // the map.
+            // delegate twice fails here first; if the native call then fails, the entry is removed
+            // from the map.
             if (!callbackRef.TryAdd(cb, new Tuple<LibIoTClient.EventCallback, IntPtr>(cb, global::System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(cb))))
             {
                 throw new ClientException("Fail to LibIoTClient.SubscribeClientEvent");
@@ -140,6 +140,8 @@ namespace Tizen.TV.Service.IoT.Client
 
             if (!LibIoTClient.SubscribeClientEvent(cb, user_data))
             {
+                Tuple<LibIoTClient.EventCallback, IntPtr> tv;
+                callbackRef.TryRemove(cb, out tv);
                 throw new ClientException("Fail to LibIoTClient.SubscribeClientEvent");
             }
         }
