@@ -189,9 +189,8 @@ namespace Tizen.TV.Service.IoT.Client
 
                     List<Device> filteredDeviceList = new List<Device>();
 
-                    // This cast already throws InvalidCastException when Groups is not an array,
-                    // before the type check below.
-                    JArray groupsJson = (JArray)locationObject["Groups"];
+                    // Groups that is not an array is treated as an empty list.
+                    JArray groupsJson;
                     if (locationObject["Groups"].Type == JTokenType.Array)
                     {
                         groupsJson = (JArray)locationObject["Groups"];
