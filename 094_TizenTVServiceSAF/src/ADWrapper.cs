@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.SAF
             // null obj included, is reported as a failure with the raw obj.
             if (type == 998 && obj != null)
             {
-                if (obj["ad_list"] != null && obj["ad_list"].Count > 0)
+                if (obj.IsObject && obj.ContainsKey("ad_list") && obj["ad_list"] != null && obj["ad_list"].Count > 0)
                 {
                     ADList = obj["ad_list"];
                     ParseVideoInfo();
@@ -95,12 +95,15 @@ namespace Tizen.TV.Service.SAF
         }
 
         /// <summary>
-        /// Looks at the first ad only. Once set, the video fields stay set after later refreshes,
-        /// because nothing here clears them.
+        /// Looks at the first ad only. The video fields are cleared before each parse, so they
+        /// reflect the latest list.
         /// </summary>
         private void ParseVideoInfo()
         {
             SAFLogger.Log("");
+            isContainVideo = false;
+            videoUrl = null;
+            videoImageUrl = null;
         if (ADList != null)
             {
                 if(ADList[0].ContainsKey("videoinfo") && ADList[0]["videoinfo"].ContainsKey("videourl"))
