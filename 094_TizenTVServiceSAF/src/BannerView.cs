@@ -612,14 +612,13 @@ namespace Tizen.TV.Service.SAF
                 foreach (LitJson.JsonData element in jData)
                 {
                     BannerModel model = new BannerModel();
-                    // The indexer is used without ContainsKey for adid, cid and rotationInterval,
-                    // unlike imageurl. These lookups depend on LitJson's behaviour for absent
-                    // keys.
-                    if (element["adid"] != null)
+                    // Each key is checked with ContainsKey before the indexer is used, so an
+                    // absent key leaves that field unset.
+                    if ((element.ContainsKey("adid")) && element["adid"] != null)
                     {
                         model.adid = element["adid"].ToString();
                     }
-                    if (element["cid"] != null)
+                    if ((element.ContainsKey("cid")) && element["cid"] != null)
                     {
                         model.cid = element["cid"].ToString();
                     }
@@ -631,7 +630,7 @@ namespace Tizen.TV.Service.SAF
                     {
                         model.imageurl = this.defaultImageUrl;
                     }         
-                    if (element["rotationInterval"] != null)
+                    if ((element.ContainsKey("rotationInterval")) && element["rotationInterval"] != null)
                     {
                         model.rotationInterval = element["rotationInterval"].ToString();
                     }
