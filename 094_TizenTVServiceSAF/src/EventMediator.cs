@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.SAF
 {
@@ -41,6 +42,7 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         /// <param name="eventBaseName"></param>
         /// <param name="eh"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
 		public static void On(string eventBaseName, _EventHandler eh)
 		{
             // Calling On again with the same handler adds it again, and it then runs once per
@@ -61,6 +63,7 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         /// <param name="eventBaseName"></param>
         /// <param name="eh"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Remove(string eventBaseName, _EventHandler eh = null)
 		{
             // A null handler removes every handler for the name. The entry is dropped once no
@@ -111,6 +114,7 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         /// <param name="eventBaseName"></param>
         /// <param name="para"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Trigger(string eventBaseName, object para = null)
 		{
             string newEventName = concatEventName(eventBaseName);
@@ -146,6 +150,7 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         /// <param name="depth">0 should be this funciton self, 1 should be the callerr function, 2 should be the caller's caller</param>
         /// <returns>The caller function's namespace</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string getEventCallerNamespace(int depth = 1)
         {
             string eventScope = string.Empty;
@@ -159,6 +164,7 @@ namespace Tizen.TV.Service.SAF
             return eventScope;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string concatEventName(string eventBaseName)
         {
             if (!isScopeInCurNamespace)
