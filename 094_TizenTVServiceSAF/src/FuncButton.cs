@@ -131,6 +131,7 @@ namespace Tizen.TV.Service.SAF
             TtsWrapper.GetInstance().Play(this._ttsText, false);
 
             // The handler removes itself when it runs, so FocusInEnd is raised once per focus-in.
+            _focusBGScaleAniIn.Finished -= FocusBGScaleAniInFinished;
             _focusBGScaleAniIn.Finished += FocusBGScaleAniInFinished;
             // The elastic curve overshoots, so the focus background briefly grows past full size
             // before settling at 1 over 667 ms.
@@ -180,6 +181,7 @@ namespace Tizen.TV.Service.SAF
 
             // FocusOutEnd is tied to the normal background scale, the slowest-ending part; the
             // handler removes itself after it runs once.
+            _normalBGScaleAni.Finished -= NormalBGScaleAniFinished;
             _normalBGScaleAni.Finished += NormalBGScaleAniFinished;
             AniTool.PlayScaleAni(_normalBGView, _normalBGScaleAni, 1, 0, 333, _scaleF);
             AniTool.PlayScaleAni(_normalFG, _normalFGScaleAni, 1, 0, 333, _scaleF);
