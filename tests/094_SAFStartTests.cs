@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using Tizen.TV.Service.SAF;
 using Xunit;
 
 namespace Tests
@@ -30,6 +32,27 @@ namespace Tests
                 "wait 500\nexit\n");
 
             Assert.Contains("message from test.saf.sender/SAF/TEST: text=hello", output);
+        }
+
+        // A language without its file fails as a result; the same language initialised again is reloaded.
+        [Fact]
+        public void MultiLangInitFailsForAMissingFileAndReloadsACachedLanguage()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "en_US.json"), "{\"OK\": \"OK\"}");
+                Assert.Equal(-1, MultiLang.Instance.Init("xx_XX.UTF-8", dir));
+                Assert.Equal("", MultiLang.Instance.GetText("OK", "xx_XX"));
+                Assert.Equal(0, MultiLang.Instance.Init("en_US.UTF-8", dir));
+                File.WriteAllText(Path.Combine(dir, "en_US.json"), "{\"OK\": \"Done\"}");
+                Assert.Equal(0, MultiLang.Instance.Init("en_US.UTF-8", dir));
+                Assert.Equal("Done", MultiLang.Instance.GetText("OK"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         // Runs the app once for each app id (the default device state with that app as self), one after the other,

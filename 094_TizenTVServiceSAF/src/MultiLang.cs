@@ -44,9 +44,9 @@ namespace Tizen.TV.Service.SAF
             SAFLogger.Log("MultiLang langFilePath = " + langFilePath);
             int ret = readFile(langFilePath, out jsonObject);
             if (ret == 0 && jsonObject != null){
-                // Add throws if this language is already cached, so a second Init with the same
-                // language fails.
-                dict.Add(Lang, jsonObject);
+                // A language already cached is replaced, so a second Init with the same
+                // language reloads it.
+                dict[Lang] = jsonObject;
                 SAFLogger.Log("MultiLan init success");
           
                 return 0;
@@ -169,11 +169,11 @@ namespace Tizen.TV.Service.SAF
         private int readFile(string fileName, out JsonData jsonObject)
         {   
             SAFLogger.Log("readFile IN");
-            StreamReader sr = File.OpenText(fileName);
+            StreamReader sr = File.Exists(fileName) ? File.OpenText(fileName) : null;
             if(sr == null){
                 SAFLogger.Log("open file failed,fileName:" +  fileName);
                 jsonObject = null;
-                sr.Dispose();
+                sr?.Dispose();
                 return -1;
             }
             else{
