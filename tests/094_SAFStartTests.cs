@@ -34,6 +34,25 @@ namespace Tests
             Assert.Contains("message from test.saf.sender/SAF/TEST: text=hello", output);
         }
 
+        // Menu, then Detail, then Menu again replacing Detail: Menu's first instance is still cached, so the new one
+        // replaces it in the cache; the current view is the new Menu, named by its key.
+        [Fact]
+        public void ReplacingHistoryWithACachedViewShowsItsNewInstance()
+        {
+            var router = new TestRouter();
+            RouterController.GetInstance().SetRouterInstance(router);
+            router.Navigate("Menu", new ViewInfo());
+            router.Navigate("Detail", new ViewInfo());
+            var replace = new ViewInfo();
+            replace.navigateViewInfo.IsReplaceHistory = true;
+
+            IBaseView menu = router.Navigate("Menu", replace);
+
+            Assert.Equal(3, router.Created);
+            Assert.Same(menu, RouterController.GetInstance().GetCurrentView());
+            Assert.Equal("Menu", RouterController.GetInstance().getCurViewName());
+        }
+
         // A language without its file fails as a result; the same language initialised again is reloaded.
         [Fact]
         public void MultiLangInitFailsForAMissingFileAndReloadsACachedLanguage()
@@ -53,6 +72,29 @@ namespace Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        class TestRouter : RouterBase
+        {
+            public int Created;
+
+            public TestRouter() : base("saf.test." + Guid.NewGuid()) { }
+
+            public override IBaseView createViewInstance(string viewName, Type[] typeArr = null, object[] objArr = null)
+            {
+                Created++;
+                return new TestView();
+            }
+        }
+
+        class TestView : IBaseView
+        {
+            public void RenderView(ViewInfo viewInfo = null) { }
+            public void ShowView(ViewInfo viewInfo = null) { }
+            public void HideView(ViewInfo viewInfo = null) { }
+            public void DestroyView(ViewInfo viewInfo = null) { }
+            public void ResumeView(ViewInfo viewInfo = null) { }
+            public void PauseView(ViewInfo viewInfo = null) { }
         }
 
         // Runs the app once for each app id (the default device state with that app as self), one after the other,

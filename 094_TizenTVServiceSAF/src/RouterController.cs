@@ -301,11 +301,11 @@ namespace Tizen.TV.Service.SAF
                 getRouterInsCache().TryGetValue(name, out view);
                 if (view != null && curView != null && curView == view)
                 {
-                    // This takes the part after the first underscore, so it relies on keys of the
-                    // form name_ViewID; a key without an underscore makes names[1] throw, and a
-                    // view name that contains an underscore returns the wrong part.
+                    // This takes the part before the first underscore, so a key of the form
+                    // name_ViewID or a plain name both give the view name; a view name that
+                    // contains an underscore returns only its first part.
                     string[] names = name.Split('_');
-                    curViewName = names[1];
+                    curViewName = names[0];
                     break;
                 }
             }
@@ -539,11 +539,11 @@ namespace Tizen.TV.Service.SAF
             //Cache view's instance
             string mapKey = "";
             mapKey = this.makeMapKey(viewName, viewInfo);
-            // Only new instances are added; Add throws on a duplicate key, which is possible when
-            // IsReplaceHistory forced a new instance while the key was already cached.
+            // Only new instances are stored; a key already cached, which is possible when
+            // IsReplaceHistory forced a new instance, is overwritten with the new instance.
             if (false == isCacheView)
             {
-                getRouterInsCache().Add(mapKey, tgtViewInstance);
+                getRouterInsCache()[mapKey] = tgtViewInstance;
             }
             return result;
         }
