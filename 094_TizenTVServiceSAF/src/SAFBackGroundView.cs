@@ -184,9 +184,11 @@ namespace Tizen.TV.Service.SAF
                 else
                 {
                     SAFLogger.Log("background color is not set");
+                    // make it transparent
+                    ClearBackground();
                 }
 
-                // An empty string counts as no image and leaves the current image in place.
+                // An empty string counts as no image, so none is set.
                 if (bgParams != null && bgParams.BackgroundImage != null
                     && bgParams.BackgroundImage.Length > 0)
                 {
