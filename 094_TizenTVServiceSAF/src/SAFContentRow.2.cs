@@ -166,8 +166,8 @@ namespace Tizen.TV.Service.SAF
         public ItemPressed OnItemPressed;
         public FocusIn OnFocusGained;
         /// <summary>
-        /// True when the constructor trimmed the data into a separate display list; edits must then
-        /// be written to both bridges.
+        /// True when the data (in the constructor or from the bound view model) was trimmed into a
+        /// separate display list; edits must then be written to both bridges.
         /// </summary>
         private bool bNewAllocate = false;
 
@@ -318,6 +318,7 @@ namespace Tizen.TV.Service.SAF
                 _selfBridge.Remove(_showItemCount, 0, false, true);
                 SAFLogger.Log("after remove, itemCount =" + _selfBridge.GetItemCount(0));
             }
+            _itemCount = _selfBridge.GetItemCount(0);
             // Item count changed, so the scroll bar may now be needed, dropped or need a new thumb
             // width.
             CreateScrollBar();
@@ -360,6 +361,7 @@ namespace Tizen.TV.Service.SAF
                 _selfBridge.Remove(_showItemCount, 0, false, true);
                 SAFLogger.Log("after remove, itemCount =" + _selfBridge.GetItemCount(0));
             }
+            _itemCount = _selfBridge.GetItemCount(0);
             CreateScrollBar();
             if (_leftButton != null)
             {
@@ -415,6 +417,7 @@ namespace Tizen.TV.Service.SAF
                     _bridge.Remove(itemIndex, 0, false, true);
                 }
                 _selfBridge.Remove(itemIndex, 0, false, true);
+                _hasShowAll = NeedsShowAll();
 
                 if ( _selfBridge.GetItemCount(0) < _bridge.GetItemCount(0))
                 {
@@ -438,6 +441,8 @@ namespace Tizen.TV.Service.SAF
                     CreateSideButton();
                     SAFLogger.Log("Append next item to current list end");
                 }
+                _itemCount = _selfBridge.GetItemCount(0);
+                CreateScrollBar();
             }
             
             SAFLogger.Log("RemoveItemData end.");
@@ -810,10 +815,12 @@ namespace Tizen.TV.Service.SAF
                         new_list.Add(arrayList[i]);
                     }
                  _list.GetBridge()?.Reset(new_list, true);
+                bNewAllocate = true;
             }
             else
             {
                 _list.GetBridge()?.Reset(arrayList, true);
+                bNewAllocate = false;
             }
 
             if (_list.GetItemCount(0) > 0)
@@ -2686,6 +2693,12 @@ namespace Tizen.TV.Service.SAF
         public void Dispose()
         {
             SAFLogger.Log("Dispose");
+            if (viewModel != null)
+            {
+                viewModel.PropertyChanged -= onVMPropertyChanged;
+            }
+            _delaySetFocusTimer?.Stop();
+            _delaySetFocusTimer?.Dispose();
             SAFContentRowUtil.DisposeAndEraseAni(ref _bounceAni);
             SAFContentRowUtil.DisposeAndEraseAni(ref _listMoveAni);
             SAFContentRowUtil.DisposeAndEraseAni(ref _titlePositionYAni);
