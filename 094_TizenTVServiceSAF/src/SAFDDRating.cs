@@ -144,6 +144,9 @@ namespace Tizen.TV.Service.SAF
 
         private void onHighConstrastChange(object obj)
         {
+            if (list == null) {
+                return;
+            }
             SAFLogger.Log("");
             // obj must be JsonData holding an integer at ["rsp"]["return"]; any other shape throws
             // here.
