@@ -56,6 +56,7 @@ namespace Tizen.TV.Service.SAF
         public SAFGridView(GridView.Attributes attrs = null) : base(attrs)
         {
             KeyEvent += onKeyEvent;
+            GridEvent += onGridEvent;
             bindData = new BindData(UpdateProperty);
         }
 
@@ -242,7 +243,7 @@ namespace Tizen.TV.Service.SAF
             if (bNeedLongPress && e.Key.KeyPressedName == "Return")
             {
                 SAFLogger.Log("[SAFGridView] NeedLongPress  IN");
-                if (e.Key.State == Key.StateType.Down)
+                if (e.Key.State == Key.StateType.Down && timer == null)
                 {
                     bDownEventMathed = true;
                     bLongPressEvent = false;
@@ -273,7 +274,7 @@ namespace Tizen.TV.Service.SAF
                             GridViewCmdArgs grdArgs = new GridViewCmdArgs(focusGroupIndex, focusItemIndex);
 
                             CommandEventArgs eventArgs = new CommandEventArgs(e, grdArgs);
-                            itemClickCommand.Execute(source, eventArgs);
+                            itemClickCommand?.Execute(source, eventArgs);
                             bDownEventMathed = false;
                         }
                         SAFLogger.Log("view is null!!");
