@@ -998,6 +998,10 @@ namespace Tizen.TV.Service.SAF
                 dvrShadowMiddle?.Hide();
                 dvrShadowRight?.Hide();
                 dvrDate?.Hide();
+                if (dvrDate != null)
+                {
+                    dvrDate.Text = "";
+                }
             }
             else
             {
@@ -1471,7 +1475,7 @@ namespace Tizen.TV.Service.SAF
                 dvrDate.PointSize = GetFontSize("R_WHITETEXT_BODY3");
                 dvrDate.SizeHeight = (float)(bEnlarge ? 42 : 36);
                 // Setting the text again moves the date to its new natural width after the font
-                // size changes, and resizes the badge behind it. Setting the text also shows the
+                // size changes, and resizes the badge behind it. A non-empty text also shows the
                 // badge again.
                 SetDVRDate(dvrDate.Text);
             }
