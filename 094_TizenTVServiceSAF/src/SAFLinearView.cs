@@ -381,9 +381,12 @@ namespace Tizen.TV.Service.SAF
                     bLongPressEvent = false;
                     // Holding Return for 1000 ms counts as a long press; releasing it sooner is
                     // treated as a click.
-                    timer = new Timer(1000);
-                    timer.Tick += TimerTick;
-                    timer.Start();
+                    if (timer == null)
+                    {
+                        timer = new Timer(1000);
+                        timer.Tick += TimerTick;
+                        timer.Start();
+                    }
                 }
                 else if (e.Key.State == Key.StateType.Up)
                 {
