@@ -41,8 +41,8 @@ namespace Tizen.TV.Service.SAF
         /// <param name="msgParam"></param>
         public void Show(View parent, SAFMessageBox.MessageBoxParam msgParam)
         {
-            // Show does not close an earlier box; calling it twice leaves the first box attached
-            // to the previous parent without its key handler.
+            // Show closes an earlier box first, so only one box is ever displayed.
+            hideView();
             parentView = parent;
             param = msgParam;
             createMsgBox();
@@ -144,10 +144,11 @@ namespace Tizen.TV.Service.SAF
             SAFLogger.E("ExeMsgBoxCmd clickedBtnIndex = " + e.Parameter);
             int btnIndex = (int)e.Parameter;
             // The box is hidden before listeners run, so a listener can safely open a new message
-            // box; listeners are cleared afterwards.
+            // box; listeners are cleared before they are invoked.
             hideView();
-            eventCallbacks?.Invoke(sender, btnIndex);
+            SAFMsgBoxEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(sender, btnIndex);
         }
 
         /// <summary>
@@ -167,8 +168,9 @@ namespace Tizen.TV.Service.SAF
                     hideView();
                     int btnIndex = -1;
                     // -1 tells listeners that the box was dismissed without a button being chosen.
-                    eventCallbacks?.Invoke(source, btnIndex);
+                    SAFMsgBoxEventHdl callbacks = eventCallbacks;
                     unRegisterEventCB();
+                    callbacks?.Invoke(source, btnIndex);
                     return true;
                 }
             }
@@ -261,8 +263,9 @@ namespace Tizen.TV.Service.SAF
             SAFLogger.Log("");
             hideView();
             int btnIndex = -1;
-            eventCallbacks?.Invoke(source, btnIndex);
+            SAFMsgBoxEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(source, btnIndex);
             // Returning false stops the timer from firing again.
             return false;
         }
