@@ -123,8 +123,9 @@ namespace Tizen.TV.Service.SAF
                 case PopupType.MSGBOX:
                     {
                         SAFLogger.Log("Show messagebox");
-                        // A handler is attached on every MSGBOX Show and never detached here, so
-                        // each later Show adds another subscription.
+                        // The handler from an earlier MSGBOX Show is detached before it is attached
+                        // again, so only one subscription stays.
+                        SAFMessageBoxEx.Instance.SAFMsgBoxEvent -= new SAFMessageBoxEx.SAFMsgBoxEventHdl(onMsgBoxEvtCB);
                         SAFMessageBoxEx.Instance.SAFMsgBoxEvent += new SAFMessageBoxEx.SAFMsgBoxEventHdl(onMsgBoxEvtCB);
                         try
                         {
@@ -150,6 +151,7 @@ namespace Tizen.TV.Service.SAF
                 case PopupType.PINPOPUP:
                     {
                         SAFLogger.Log("Show pinpopup");
+                        SAFPinPopupEx.Instance.SAFPinpopupEvent -= new SAFPinPopupEx.SAFPinpopupEventHdl(onPinPopupEvtCB);
                         SAFPinPopupEx.Instance.SAFPinpopupEvent += new SAFPinPopupEx.SAFPinpopupEventHdl(onPinPopupEvtCB);
                         try
                         {
@@ -259,11 +261,11 @@ namespace Tizen.TV.Service.SAF
                 }
             }
             // curType is cleared before the callback, so a Show made from inside the callback does
-            // not try to hide this popup. The layer removal that follows still runs afterwards.
+            // not try to hide this popup. The dim and layer are removed before the callback too.
             curType = PopupType.NONE;
-            popupActionCallBack?.Invoke(this, param);
             SAFDimView.Instance.HideDim();
             Window.Instance.Remove(popupLayer);
+            popupActionCallBack?.Invoke(this, param);
         }
 
         /// <summary>
@@ -291,10 +293,10 @@ namespace Tizen.TV.Service.SAF
             // Focus is restored before the callback, so a view the callback focuses is not
             // overwritten by this step.
             SAFFocusMgr.GetInstance().SetFocus(lastFocusWdt);
-            SAFLogger.Log("will invoke callback of messagebox");
-            popupActionCallBack?.Invoke(this, param);
             SAFDimView.Instance.HideDim();
             Window.Instance.Remove(popupLayer);
+            SAFLogger.Log("will invoke callback of messagebox");
+            popupActionCallBack?.Invoke(this, param);
             
         }
 
