@@ -199,8 +199,8 @@ namespace Tizen.TV.Service.SAF
     public struct ItemInfo
     {
         /// <summary>
-        /// isDim becomes ListItemData.DimState, which the bridge writes to the text item's
-        /// StateEnabled.
+        /// isDim becomes ListItemData.DimState, which the bridge writes, negated, to the text
+        /// item's StateEnabled.
         /// </summary>
         public string itemText;
         public bool isDim;
@@ -323,8 +323,8 @@ namespace Tizen.TV.Service.SAF
             SettingItemView convertedView =
                 new SettingItemView(convertedData);
             convertedView.textItem.MainText = convertedData.TextString;
-            // DimState goes into StateEnabled as it stands.
-            convertedView.textItem.StateEnabled = convertedData.DimState;
+            // The negation of DimState goes into StateEnabled.
+            convertedView.textItem.StateEnabled = !convertedData.DimState;
 
             return convertedView;
         }
@@ -362,7 +362,7 @@ namespace Tizen.TV.Service.SAF
             // A view of another type is left as it is, but data must still be a ListItemData.
             if (convertedView != null) {
                 convertedView.textItem.MainText = convertedData.TextString;
-                convertedView.textItem.StateEnabled = convertedData.DimState;
+                convertedView.textItem.StateEnabled = !convertedData.DimState;
             }
         }
 
