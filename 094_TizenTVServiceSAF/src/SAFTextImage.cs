@@ -24,8 +24,8 @@ namespace Tizen.TV.Service.SAF
         private int gap;
         private int levelCount = 0;
         /// <summary>
-        /// attributes is read without a null check in RenderTitle, so passing null (the default)
-        /// throws when the title is built.
+        /// attributes may be null (the default); then no main title is shown and the first divider
+        /// starts at x = 0.
         /// </summary>
         public SAFTextImage(DivideLineType Type = DivideLineType.IMAGE_ARROW, int Gap = 0, TextImageAttributes attributes = null)
         {
@@ -63,9 +63,12 @@ namespace Tizen.TV.Service.SAF
                 divideLine = null;
                 subTitle.Clear();
                 subTitle = null;
-                this.Remove(title);
-                title.Dispose();
-                title = null;
+                if (title != null)
+                {
+                    this.Remove(title);
+                    title.Dispose();
+                    title = null;
+                }
             }
 
             base.Dispose(type);
@@ -181,7 +184,7 @@ namespace Tizen.TV.Service.SAF
             // be set before levels are added.
             if (levelCount == 0)
             {
-                imageView.Position2D = new Position2D((int)title.PositionX + gap + title.NaturalSize2D.Width, (Size2D.Height - imageView.NaturalSize2D.Height) / 2);
+                imageView.Position2D = new Position2D(title == null ? 0 : (int)title.PositionX + gap + title.NaturalSize2D.Width, (Size2D.Height - imageView.NaturalSize2D.Height) / 2);
             }
             else
             {
@@ -204,7 +207,7 @@ namespace Tizen.TV.Service.SAF
             icon.VerticalAlignment = VerticalAlignment.Center;
             if (levelCount == 0)
             {
-                icon.Position2D = new Position2D((int)title.PositionX + gap + title.NaturalSize2D.Width, 0);
+                icon.Position2D = new Position2D(title == null ? 0 : (int)title.PositionX + gap + title.NaturalSize2D.Width, 0);
             }
             else
             {
@@ -254,6 +257,10 @@ namespace Tizen.TV.Service.SAF
 
         private void RenderTitle(TextImageAttributes attributes)
         {
+            if (attributes == null)
+            {
+                return;
+            }
             // The title keeps Position2D (0, 0). Every divider and sub-title position is derived
             // from its natural width.
             title = new SAFTextLabel(attributes.TextStyle);
