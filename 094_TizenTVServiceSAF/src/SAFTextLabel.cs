@@ -106,12 +106,14 @@ namespace Tizen.TV.Service.SAF
         }
 
         /// <summary>
-        /// Calling this again adds the handlers a second time, so each accessibility change then
-        /// restyles the label once per subscription.
+        /// Calling this again keeps a single subscription per handler, so each accessibility change
+        /// restyles the label once.
         /// </summary>
         private void setAccessibility()
         {
             SAFLogger.Log("setAccessibility function in");
+            AccessibilityManager.Instance.HighContrastChanged -= OnHighContrastChanged;
+            AccessibilityManager.Instance.EnlargeChanged -= OnEnlargeChanged;
             AccessibilityManager.Instance.HighContrastChanged += OnHighContrastChanged;
             AccessibilityManager.Instance.EnlargeChanged += OnEnlargeChanged;
             // The current modes are read after subscribing, so the first style applied already
