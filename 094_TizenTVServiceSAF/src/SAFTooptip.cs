@@ -99,9 +99,9 @@ namespace Tizen.TV.Service.SAF
             
             if (propertyType.Equals(BindPropertyType.TEXT))
             {
-                // A null property value makes ToString throw here; any other value is shown as its
+                // A null property value shows as empty text; any other value is shown as its
                 // string form, e.g. an int 5 shows "5".
-                Text = propertyInfo.GetValue(_VM, null).ToString();
+                Text = Convert.ToString(propertyInfo.GetValue(_VM, null));
             }
             else
             {
