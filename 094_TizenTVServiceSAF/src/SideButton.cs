@@ -629,11 +629,27 @@ namespace Tizen.TV.Service.SAF
                         _showAll.FocusOut();
                         break;
                     }
-                // Right clear-all returns without animating or calling FocusOut on the button,
-                // unlike the other single styles; only the focus name is kept.
+                // Right clear-all mirrors right show-all, using the clear-all button.
                 case ButtonStyle.RightClearAll:
                     {
                         _curFocus = "ClearAll";
+
+                        // +75
+                        SAFContentRowUtil.RestartAnimation(_moreButtonPositionAni, _more, "PositionX", _more.PositionX + 75, 0, 667);
+
+                        SAFContentRowUtil.RestartAnimation(_moreButtonOpacityAni, _more, "Opacity", 1, 0, 333);
+
+                        // +75
+                        SAFContentRowUtil.RestartAnimation(_clearAllPositionAni, _clearAll, "PositionX", _clearAll.PositionX + 75, 0, 667);
+
+                        SAFContentRowUtil.RestartAnimation(_clearAllOpacityAni, _clearAll, "Opacity", 0, 0, 667);
+
+                        // +75
+                        SAFContentRowUtil.RestartAnimation(_sideCutOffPositionAni, _sideCutOff, "PositionX", _sideCutOff.PositionX + 75, 0, 667);
+
+                        SAFContentRowUtil.RestartAnimation(_sideCutOffOpacityAni, _sideCutOff, "Opacity", 0, 0, 667);
+
+                        _clearAll.FocusOut();
                         break;
                     }
                 case ButtonStyle.LeftBoth:
