@@ -480,7 +480,7 @@ namespace Tizen.TV.Service.SAF
                     {
                         if (highContrastState)
                         {
-                            returnAttTuple.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0xFFFFFF, 0.5f); 
+                            returnAttTuple.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x000000, 0.5f); 
                         }
                         else
                         {
@@ -909,7 +909,7 @@ namespace Tizen.TV.Service.SAF
                     {
                         if (highContrastState)
                         {
-                            returnAttTuple.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0xFFFFFF, 0.5f);
+                            returnAttTuple.TextColor = Tizen.TV.NUI.Utility.Hex2Color(0x000000, 0.5f);
                         }
                         else
                         {
