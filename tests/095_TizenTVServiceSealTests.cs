@@ -50,6 +50,32 @@ namespace Tests
             Assert.True(sw.ElapsedMilliseconds < 8000);
         }
 
+        // A GUI-thread sync call that got no reply in time does not leave its late reply to the next call.
+        [Fact]
+        public void LateReplyOfATimedOutSyncCallIsNotTheNextCallsResult()
+        {
+            WebsocketConnection.SetScheduler(TaskScheduler.Default, Thread.CurrentThread);
+            WebsocketConnection.init();
+            WebsocketConnection.Destroy();
+            Assert.Equal("", WebsocketConnection.SendSync("{\"module\":\"x\",\"func\":\"y\",\"params\":{}}"));
+            WebsocketConnection.OnMessageCallback("{\"rsp\":\"Not Support Module Name (late)\"}");
+
+            using var done = new CancellationTokenSource();
+            var feeder = Task.Run(() =>
+            {
+                while (!done.IsCancellationRequested)
+                {
+                    WebsocketConnection.OnMessageCallback("{\"rsp\":\"Not Support Module Name\"}");
+                    Thread.Sleep(20);
+                }
+            });
+            string result = WebsocketConnection.SendSync("{\"module\":\"x\",\"func\":\"z\",\"params\":{}}");
+            done.Cancel();
+            feeder.Wait();
+
+            Assert.Equal("Not Support Module Name", result);
+        }
+
         // Many searches in a row through the search helper (the Seal stand-in asking the search server replacement):
         // every answer reaches its callback, also one that comes before its send has returned.
         [Fact]

@@ -165,9 +165,9 @@ namespace Tizen.TV.Service.Seal
                 bool bWebsocketConnected = WebSockets.GetWebsocketConnectStatus();
                 SealLogger.D("RetryConnect - bWebsocketConnected = " + bWebsocketConnected);
                 SealLogger.D("RetryConnect - bConnected = " + bConnected);
-                // iRestartTime == 1 means the socket closed once after connecting. That forces a
+                // iRestartTime >= 1 means the socket closed after connecting. That forces a
                 // reconnect even if the status flags still read connected.
-                if (!(bConnected || bWebsocketConnected) || iRestartTime ==1)
+                if (!(bConnected || bWebsocketConnected) || iRestartTime >= 1)
                 {
                     
                     // CloseClient is skipped on the first attempt only. Every later attempt closes
@@ -312,7 +312,10 @@ namespace Tizen.TV.Service.Seal
             {
                 SealLogger.E("WebsocketConnection - Destroy IN ");
                 if(timerMutex != null)
+                {
                     timerMutex.Dispose();
+                    timerMutex = new Mutex();
+                }
                 
                 // Clearing bConnected first makes later close callbacks skip the reconnect.
                 if (bConnected)
@@ -446,7 +449,11 @@ namespace Tizen.TV.Service.Seal
                         }
                         else
                         {
-                            Monitor.Wait(SyncMutex, 8000);
+                            if (!Monitor.Wait(SyncMutex, 8000))
+                            {
+                                bSyncMode = false;
+                                SyncModeID = "";
+                            }
                             SealLogger.E("WebsocketConnection -  Main thread SendSync 333");
                         }
                         
