@@ -110,6 +110,9 @@ namespace Tizen.TV.Service.Settings
 		/// </summary>
 		private const string logTag = "dotnet-settings-api";
 
+		// Holds marshaled callbacks until the native side has invoked them.
+		private static readonly List<System.Delegate> pendingCallbacks = new List<System.Delegate>();
+
 		/// <summary>    
         /// Disables the item by identify.
         /// </summary>
@@ -326,13 +329,15 @@ namespace Tizen.TV.Service.Settings
 								// This runs on whatever thread the native library uses for the
 								// callback. If the caller passed null, this line throws at that
 								// point rather than when the request was made.
+								lock (pendingCallbacks) { pendingCallbacks.Remove(visiblecallback); }
 								onCompleteGetItemVisibleAsync.Invoke(result, menuId);
 								return 0;
 							};
 
 			// The native call's bool result is ignored, and the comment on the delegate type says
 			// the callback is never invoked on failure, so a failed request gives the caller no
-			// signal. No managed reference to the delegate is kept after this method returns.
+			// signal. The delegate is kept referenced until the native side invokes it.
+			lock (pendingCallbacks) { pendingCallbacks.Add(visiblecallback); }
 			SettingsAPI.CSharpGetItemVisibleAsync(menuID, visiblecallback, System.IntPtr.Zero);
 		}
 
@@ -351,10 +356,12 @@ namespace Tizen.TV.Service.Settings
 
 			pathenablecallback = delegate(bool result, string menuId, System.IntPtr menuData)
 							{
+								lock (pendingCallbacks) { pendingCallbacks.Remove(pathenablecallback); }
 								onCompleteGetItemPathEnableAsync.Invoke(result, menuId);
 								return 0;
 							};
 
+			lock (pendingCallbacks) { pendingCallbacks.Add(pathenablecallback); }
 			SettingsAPI.CSharpGetItemPathEnableAsync(menuID, pathenablecallback, System.IntPtr.Zero);
 		}
 	}
