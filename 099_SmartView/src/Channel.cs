@@ -212,9 +212,10 @@ namespace SmartView
                     string temp = builder.Query;
                     if (temp != null && temp.Length > 1)
                     {
-                        temp += "$";
+                        temp += "&";
                     }
                     temp = temp + i + "=" + queryParams[i];
+                    builder.Query = temp;
                 }
             }
 
@@ -303,7 +304,7 @@ namespace SmartView
             if (IsWebSocketOpen())
             {
                 Tizen.Log.Error(LogTag, "Channel already Open");
-                HandleError((OnResultHandler<object>)(object)result, Error.Create("Already Connected"));
+                HandleError(result == null ? null : new OnResultHandler<object>((r, err) => result((Client)r, err)), Error.Create("Already Connected"));
                 return;
             }
 
@@ -349,7 +350,7 @@ namespace SmartView
                 Tizen.Log.Info(LogTag, "Exception: {0}" + e);
                 if (e != null)
                 {
-                    HandleError((OnResultHandler<object>)(object)result, Error.Create(e));
+                    HandleError(result == null ? null : new OnResultHandler<object>((r, err) => result((Client)r, err)), Error.Create(e));
                     return;
                 }
             }
@@ -442,6 +443,7 @@ namespace SmartView
 
             Tizen.Log.Info(LogTag, "WebSocket closed.");
             WebSocket = null;
+            Disconnecting = false;
 
             if (result != null)
             {
@@ -649,7 +651,7 @@ namespace SmartView
 
         private byte[] CreateBinaryMessage(string json, byte[] payload)
         {
-            byte[] jSONBytes = Encoding.ASCII.GetBytes(json);
+            byte[] jSONBytes = Encoding.UTF8.GetBytes(json);
             int jSONLen = jSONBytes.Length;
             MemoryStream ms = new MemoryStream();
             byte[] result;
@@ -672,7 +674,7 @@ namespace SmartView
         {
             string eventName = (string)message["event"];
 
-            Tizen.Log.Info(LogTag, "event: " + eventName + ", message: " + message["data"].ToString() + ", payload size: " + (payload != null ? payload.Length : 0));
+            Tizen.Log.Info(LogTag, "event: " + eventName + ", message: " + (message.ContainsKey("data") ? message["data"] : null) + ", payload size: " + (payload != null ? payload.Length : 0));
             if (Debug)
             {
                 Tizen.Log.Info(LogTag, "event: " + eventName + ", message: " + message.ToString() + ", payload size: " + (payload != null ? payload.Length : 0));
@@ -706,10 +708,10 @@ namespace SmartView
 
         private void HandleErrormessage(OnResultHandler<Client> handler, Dictionary<string, object> message)
         {
-            var errorPayload = (Dictionary<string, object>)message["data"];
+            var errorPayload = JsonConvert.DeserializeObject<Dictionary<string, object>>(message["data"].ToString());
             string errormessage = (string)errorPayload["message"];
 
-            HandleError((OnResultHandler<object>)(object)handler, Error.Create(errormessage));
+            HandleError(handler == null ? null : new OnResultHandler<object>((r, err) => handler((Client)r, err)), Error.Create(errormessage));
         }
 
 
@@ -773,8 +775,7 @@ namespace SmartView
             }
 
             var id = (string)data["id"];
-            object client = null;
-            message.TryGetValue(id, out client);
+            object client = Clientlist.Get(id);
             if (client == null)
             {
                 return;
@@ -798,7 +799,7 @@ namespace SmartView
         protected void HandleClientmessage(Dictionary<string, object> message, byte[] payload)
         {
             var eventName = (string)message["event"];
-            var data = message["data"];
+            message.TryGetValue("data", out var data);
             var from = (string)message["from"];
             var client = Clientlist.Get(from);
 
