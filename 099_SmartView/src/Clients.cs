@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace SmartView
 {
     /// <summary>
-    /// The clients are keyed by Id, and at most one entry exists per id. Host and myClient are
-    /// cached references to entries and are not removed along with them.
+    /// The clients are keyed by Id, and at most one entry exists per id. myClient is a cached
+    /// reference to an entry and is not removed along with it.
     /// </summary>
     public class Clients
     {
@@ -71,10 +71,12 @@ namespace SmartView
         /// </summary>
         public Client GetHost()
         {
-            // The first client found with Host set is cached. The cache is never cleared, not even
-            // by Reset or Remove, so a host that left is still returned afterwards.
-            if (this.host == null)
+            // The first client found with Host set is cached. The cache is dropped once that client
+            // is no longer in the list, so a host that left is not returned afterwards.
+            Client cached;
+            if (this.host == null || !this.clients.TryGetValue(this.host.Id, out cached) || !ReferenceEquals(cached, this.host))
             {
+                this.host = null;
                 foreach (var client in this.clients.Values)
                 {
                     if (client.Host)
@@ -163,8 +165,8 @@ namespace SmartView
         /// 
         public void Reset()
         {
-            // The cached myClient and host are kept here. Me() can still return the old myClient
-            // after a reset.
+            // The cached myClient is kept here. Me() can still return the old myClient after a
+            // reset.
             this.myClientId = null;
             this.clients.Clear();
         }
