@@ -1,4 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SmartView;
@@ -41,6 +46,41 @@ namespace Tests
             Assert.Equal(0, channel.Clientlist.Size());
             Assert.True(left.Task.Wait(5000));
             Assert.Equal("c1", left.Task.Result.Id);
+        }
+
+        // An application's install request goes out with the method its caller asks for, PUT.
+        [Fact]
+        public void RequestGoesOutWithTheCallersMethod()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                var server = Task.Run(() =>
+                {
+                    using var connection = listener.AcceptTcpClient();
+                    var stream = connection.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    string requestLine = reader.ReadLine();
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: 2\r\nConnection: close\r\n\r\n{}");
+                    stream.Write(reply, 0, reply.Length);
+                    return requestLine;
+                });
+                var answered = new TaskCompletionSource<Exception>();
+                Task.Run(() => HttpUtil.ExecuteJSONRequest(new Uri("http://127.0.0.1:" + port + "/api/v2/applications/app1"), HttpUtil.METHOD_PUT,
+                    (data, ex) => answered.TrySetResult(ex)));
+
+                Assert.True(server.Wait(10000));
+                Assert.StartsWith("PUT /api/v2/applications/app1 ", server.Result);
+                Assert.True(answered.Task.Wait(10000));
+                Assert.Null(answered.Task.Result);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }

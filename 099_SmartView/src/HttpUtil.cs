@@ -27,6 +27,7 @@ public class RequestState
     public Decoder StreamDecode = Encoding.UTF8.GetDecoder();
     public UdpClient cl;
     public HttpCallbackEventHandler httpCallback;
+    public ManualResetEvent Done = new ManualResetEvent(false);
     public RequestState(HttpCallbackEventHandler callback)
     {
         try
@@ -61,8 +62,7 @@ public class HttpUtil
     public const string METHOD_DELETE = "DELETE";
     private static PrivilegeUtil privTest = new PrivilegeUtil();
     /// <summary>
-    /// Static and shared by every request, so two overlapping calls on different threads can
-    /// release each other's wait early.
+    /// Static and shared; each request waits on its own event in RequestState instead.
     /// </summary>
     public static ManualResetEvent allDone =
     new ManualResetEvent(false);
@@ -104,26 +104,37 @@ public class HttpUtil
 
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(uri);
             httpWebRequest.ContentType = "application/json";
-            // The method is always "Get" whatever the method argument says, and the serialized
-            // payload is never written to the request.
-            httpWebRequest.Method = "Get";
+            // The method comes from the method argument; the serialized payload is written for
+            // any method other than GET when a dictionary is given.
+            httpWebRequest.Method = method;
             httpWebRequest.Proxy = null;
-            // ContinueTimeout covers only the 100-Continue wait, not the whole request; zero or
-            // negative falls back to 30000 ms.
-            httpWebRequest.ContinueTimeout = timeout <= 0 ? DEFAULT_TImeOUT : timeout;
+            // ContinueTimeout covers only the 100-Continue wait; Timeout and the wait below bound
+            // the whole request. Zero or negative falls back to 30000 ms.
+            int waitTimeout = timeout <= 0 ? DEFAULT_TImeOUT : timeout;
+            httpWebRequest.ContinueTimeout = waitTimeout;
+            httpWebRequest.Timeout = waitTimeout;
             String payload = JsonConvert.SerializeObject(dictionary, Formatting.Indented);
             byte[] requestBody = Encoding.ASCII.GetBytes(payload);
+            if (dictionary != null && !METHOD_GET.Equals(method, StringComparison.OrdinalIgnoreCase))
+            {
+                httpWebRequest.ContentLength = requestBody.Length;
+                using (Stream requestStream = httpWebRequest.GetRequestStream())
+                {
+                    requestStream.Write(requestBody, 0, requestBody.Length);
+                }
+            }
 
             RequestState state = new RequestState(httpCallback);
             state.Request = httpWebRequest;
 
-            // Reset before BeginGetResponse so a Set left over from an earlier request cannot
-            // release this wait at once.
-            allDone.Reset();
+            // Each request waits on its own event, so another request's Set cannot release it.
             IAsyncResult iar = httpWebRequest.BeginGetResponse(RespCallback, state);
-            // Released only by a Set in RespCallback or ReadCallBack; if neither runs, this waits
-            // with no timeout.
-            allDone.WaitOne();
+            // Released by a Set in RespCallback or ReadCallBack; on timeout the request is
+            // aborted, which reports the failure through the callback.
+            if (!state.Done.WaitOne(waitTimeout))
+            {
+                httpWebRequest.Abort();
+            }
 
             Log.Info(LogTag, state.RequestData.ToString());
         }
@@ -151,7 +162,7 @@ public class HttpUtil
             WebResponse resp = wr.EndGetResponse(ar);
             Stream s = resp.GetResponseStream();
             rs.ResponseStream = s;
-            // Reading continues in ReadCallBack; allDone stays unset here so the caller keeps
+            // Reading continues in ReadCallBack; Done stays unset here so the caller keeps
             // waiting for the full body.
             IAsyncResult arResp = s.BeginRead(rs.BufferRead, 0, BUFFER_SIZE, ReadCallBack, rs);
         }
@@ -159,13 +170,13 @@ public class HttpUtil
         {
             Log.Fatal(LogTag, "WebException raised! " + e.Message + " " + e.StackTrace);
             rs.httpCallback(null, e);
-            allDone.Set();
+            rs.Done.Set();
         }
         catch (Exception e)
         {
             Log.Fatal(LogTag, "Exception raised! " + e.Message + " " + e.StackTrace);
             rs.httpCallback(null, e);
-            allDone.Set();
+            rs.Done.Set();
         }
 
     }//end of RespCallback
@@ -203,7 +214,7 @@ public class HttpUtil
                 // Set after the callback, so the caller's wait ends only once the callback has
                 // returned.
                 responseStream.Close();
-                allDone.Set();
+                rs.Done.Set();
 
 
             }
@@ -212,13 +223,13 @@ public class HttpUtil
         {
             Log.Fatal(LogTag, "WebException raised! " + e.Message + " " + e.StackTrace);
             rs.httpCallback(null, e);
-            allDone.Set();
+            rs.Done.Set();
         }
         catch (Exception e)
         {
             Log.Fatal(LogTag, "Exception raised! " + e.Message + " " + e.StackTrace);
             rs.httpCallback(null, e);
-            allDone.Set();
+            rs.Done.Set();
         }
 
     }
