@@ -1180,6 +1180,8 @@ namespace MyContents.Browser
             Logger.E("[ContentViewBase] onSortIndex");
             int index = (int)o;
             Logger.E("[ContentViewBase] onSortIndex :index " + index);
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             contentViewModel.ClearDataList();
             EventMediator.Trigger("ClearInfor", null);
@@ -1189,6 +1191,8 @@ namespace MyContents.Browser
         private void onDeleteUpdate(object o)
         {
             Logger.E("[ContentViewBase] onDeleteUpdate :");
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             contentViewModel.ClearDataList();
             Logger.E("[onDeleteUpdate]Global.GetInstance().CurrentPath =  " + Global.GetInstance().CurrentPath);
@@ -1199,6 +1203,8 @@ namespace MyContents.Browser
         private void onRefresh(object o = null)
         {
             Logger.E("[ContentViewBase] onRefresh");
+            cancelAllFolderThumbRequest();
+            cancelAllThumbnailRequest();
             removeGridlist();
             contentViewModel.ClearDataList();
             if (LaunchParamters.GetInstance().DeviceType == MyContentsUtility.SOURCE_DMS_SMARTVIEW || LaunchParamters.GetInstance().DeviceType == MyContentsUtility.SOURCE_DMS_SECMOBILE)
@@ -3990,10 +3996,10 @@ namespace MyContents.Browser
                     }
                     itemIndex++;
                     Logger.E("onProcessVoiceNavCmd----itemIndex: " + itemIndex);
-                    if (itemIndex > group.Size - 1)
+                    if (itemIndex > group.Size)
                     {
                         groupTempIndex++;
-                        itemIndex = 0;
+                        itemIndex = 1;
                     }
                     Logger.E("onProcessVoiceNavCmd-----groupTempIndex: " + groupTempIndex);
                     if (groupTempIndex >= grpCount)
@@ -4077,10 +4083,10 @@ namespace MyContents.Browser
                         Logger.E("onVoiceNavigationKeyOneToNine group is null, continue");
                         continue;
                     }
-                    if (itemIndex > group.Size - 1)
+                    if (itemIndex > group.Size)
                     {
                         groupTempIndex++;
-                        itemIndex = 0;
+                        itemIndex = 1;
                     }
                     Logger.E("onVoiceNavigationKeyOneToNine-----groupTempIndex: " + groupTempIndex);
                     if (groupTempIndex >= grpCount)
