@@ -763,7 +763,7 @@ namespace MyContents.Browser
             ContentBaseModel item = GetItem(user_data);
 
             Logger.I("[ContentViewCollection] onThumbnail item = " + item);
-            if (item != null) {
+            if (item != null && item.ItemData != null) {
                 // The flag is set and ThumbnailDone is raised only after the path is recorded in
                 // the thumbnail cache.
                 if (ThumbFolderUtil.Add(item.ItemData.ContentId, thumPath)) {
