@@ -259,6 +259,18 @@ namespace MyContents.Browser
                 doneCount = (int)param["param_share_done_file_count"];
                 fileName = (string)param["param_share_current_file_name"];
                 delAgent = (int)param["param_share_handle"];
+                // The first bar and its label show the current file's progress, as in the one-file
+                // layout; sizes are read as long, since a recording can pass 2 GB.
+                long fileSize = long.Parse(param["param_share_current_file_size"].ToString());
+                if (fileSize > 0)
+                {
+                    uint filePercent = (uint)(long.Parse(param["param_share_success_file_size"].ToString()) * 100 / fileSize);
+                    if (labelDeletePercent != null)
+                    {
+                        labelDeletePercent.Text = filePercent + "%";
+                    }
+                    progressBar.CurrentValue = filePercent;
+                }
                 Logger.E("[DeleteProgressBarView!] with which to update labelDeletePercent: " + labelDeletePercent);
             }
             else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
