@@ -458,8 +458,9 @@ namespace MyContents.Browser
                         g_nextWidgetPos += g_allWidgetWidthList[0];
                         g_offset += g_allWidgetWidthList[0];
                         g_hideWidgetCount -= 1;
-                        g_offset = g_offset - 21;
-                        g_nextWidgetPos = g_nextWidgetPos - 21;
+                        int ellipsizeTxtW = Utility.GetInstance().GetTextWidth("...", 30);
+                        g_offset = g_offset - ellipsizeTxtW;
+                        g_nextWidgetPos = g_nextWidgetPos - ellipsizeTxtW;
                     }
                 }
 
