@@ -222,6 +222,36 @@ namespace Tests
             Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
         }
 
+        // Two items sent together: once both are sent, the progress view's OK closes it without stopping the send as a
+        // cancel would.
+        [Fact]
+        public void OkAfterTwoItemsWereSentClosesTheViewWithoutStoppingTheFinishedSend()
+        {
+            string card = Directory.CreateTempSubdirectory("h21-card").FullName;
+            copies.Add(card);
+            string device = SampleCopy(d =>
+            {
+                d["usbData"]["usb2"]["folder"] = card;
+                d["systemInfo"]["125"] = 1;
+                d["systemInfo"]["50007"] = 1;
+            });
+            // Options, Send to USB drive; in the edit mode the video and the photo are checked, then Send and the drive "Card".
+            string output = StandInRun.Run(App, new Func<string>[]
+            {
+                () => Launch + "key Down\nwait 300\nkey Right\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\n"
+                    + "key Down\nwait 300\nkey Down\nwait 300\nkey Return\nwait 1500\nkey Right\nwait 200\nkey Right\nwait 200\nkey Right\nwait 300\n"
+                    + "key Return\nwait 300\nkey Right\nwait 300\nkey Return\nwait 500\nkey Down\nwait 300\nkey Right\nwait 300\nkey Return\nwait 1000\nkey Return\n",
+                () => StandInRun.AfterLog("onUpdateTwoProgressBarInfo send finished", "wait 300\ndump\nkey Return\nwait 2500\ndump\nexit\n"),
+            }, device, new string[0]);
+            string progress = output.Substring(0, output.LastIndexOf("Layer name=\"RootLayer\"", StringComparison.Ordinal));
+
+            Assert.Contains("SAFTextLabel text=\"Successfully sent\"", progress);
+            Assert.True(File.Exists(Path.Combine(card, "clip.mp4")));
+            Assert.True(File.Exists(Path.Combine(card, "sunset.png")));
+            Assert.DoesNotContain("to cancel sending", StandInRun.LastError);
+            Assert.Equal(new[] { "Holiday", "Music", "Recordings", "clip.mp4", "sunset.png" }, Grid(output));
+        }
+
         [Fact]
         public void DeleteFromTheOptionsRemovesTheCheckedRecordingWithItsProgressAndTheGridAfter()
         {

@@ -761,6 +761,7 @@ namespace MyContents.Browser
                 secondprogressBar.CurrentValue = 100;
                 contentViewModel.DeSelectAllItems();
                 contentViewModel.SetNavigation(0);
+                sentFinished = true;
 
                 Logger.E("onUpdateTwoProgressBarInfo add timer sendViewtimer = null :" + (sendViewtimer == null));
                 startTimer();
