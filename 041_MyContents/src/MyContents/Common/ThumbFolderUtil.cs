@@ -82,7 +82,7 @@ public static class ThumbFolderUtil
         }
 	/// <summary>
 	/// Same reset handling as CreateThumbnailBaseDir, but existence is checked on the per-storage
-	/// subfolder; after a reset only the base is recreated, not the subfolder.
+	/// subfolder, and after a reset the subfolder is recreated with the base.
 	/// </summary>
 	public static void CreateThumbCacheFolder(string storageId)
 	{	
@@ -112,7 +112,7 @@ public static class ThumbFolderUtil
 				   RemoveThumbnailDir ();
 				   Vconf.SetInt (SMART_HUB_RESET, 0);
 				   Logger.E ("Create thumbnail cache folder again");
-				   DirectoryInfo di = Directory.CreateDirectory (THUMB_BASE_PATH);
+				   DirectoryInfo di = Directory.CreateDirectory (THUMB_BASE_PATH+storageId);
             }
 			}
 		}
@@ -152,7 +152,7 @@ public static class ThumbFolderUtil
 				   RemoveThumbnailDir ();
 				   Vconf.SetInt (SMART_HUB_RESET, 0);
 				   Logger.E ("Create thumbnail cache folder again");
-				   DirectoryInfo di = Directory.CreateDirectory (THUMB_BASE_PATH);
+				   DirectoryInfo di = Directory.CreateDirectory (THUMB_BASE_PATH+foldId);
             }
 			}
 		}
