@@ -277,7 +277,14 @@ namespace MyContents.Musicplayer
                     {
                         Logger.E("OnKeyPressed exit popupview");
                         Router.GetInstance().Back();
-                        EventMediator.Trigger("EventTypePlayNextMusic", null);
+                        if (AppStatus.GetInstance().IsDMRMusicPlayerExist)
+                        {
+                            EventMediator.Trigger("DmrPlayerFiledone", 2);
+                        }
+                        else
+                        {
+                            EventMediator.Trigger("EventTypePlayNextMusic", null);
+                        }
                     }
                     else
                     {
@@ -364,8 +371,14 @@ namespace MyContents.Musicplayer
 			if(skipflag)
             {
 		      	Router.GetInstance().Back();
-
-		      	EventMediator.Trigger("EventTypePlayNextMusic", null);
+                if (AppStatus.GetInstance().IsDMRMusicPlayerExist)
+                {
+                    EventMediator.Trigger("DmrPlayerFiledone", 2);
+                }
+                else
+                {
+                    EventMediator.Trigger("EventTypePlayNextMusic", null);
+                }
             }
             else
             {
