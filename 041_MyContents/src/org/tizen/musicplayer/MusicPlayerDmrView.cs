@@ -336,9 +336,9 @@ namespace org.tizen.musicplayer
                 {
                     // The slider runs from 0 to 1000, so the position is scaled to thousandths of
                     // the duration. At 90000 of 180000 ms, 90000 * 1000 / 180000 = 500, which is
-                    // the middle. The multiply comes first so integer division keeps precision; it
-                    // overflows int once curTime passes about 2147483 ms, roughly 35 minutes.
-                    sectime = curTime * 1000 / totalTime;
+                    // the middle. The multiply comes first, in long, so integer division keeps
+                    // precision without overflowing on long tracks.
+                    sectime = (int)((long)curTime * 1000 / totalTime);
                 }
                 sliderViewModel.SliderCurValue = sectime;
 
