@@ -174,11 +174,11 @@ namespace MyContents.Musicplayer
                     Logger.E("onThumbnail CSF_EVENT_THUMBNAIL_FINISHED");
                     int index = (int)InValue["user_data"];
                     String thumbnailPath = (string)InValue["save_path"][0];
-                    // GetItem also loads the entry's details if they were not loaded yet, so
-                    // ItemData is set before it is used below.
+                    // GetItem also loads the entry's details if they were not loaded yet; ItemData
+                    // stays null for an entry the parser does not take.
                     ContentBaseModel item = GetItem(index);
                     Logger.E("[ContentViewCollection] onThumbnail item = " + item);
-                    if (item != null)
+                    if (item != null && item.ItemData != null)
                     {
                         bool ret = ThumbFolderUtil.Add(item.ItemData.ContentId, thumbnailPath);
                         Logger.E("[ContentViewCollection] onThumbnail ret = " + ret);
