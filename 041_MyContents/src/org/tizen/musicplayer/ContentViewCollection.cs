@@ -142,7 +142,7 @@ namespace org.tizen.musicplayer
 						// GetItem may load the entry's details first if they are not in yet.
 						ContentBaseModel item = GetItem(userData);
 						Logger.E("[ContentViewCollection] onThumbnail item = " + item);
-						if (item != null) {
+						if (item != null && item.ItemData != null) {
 							item.ItemData.ThumbDone = true;
 							item.ItemData.ThumbnailPath = thumbPath;
 							Logger.E("[ContentViewCollection] onThumbnail thumPath = " + thumbPath);
