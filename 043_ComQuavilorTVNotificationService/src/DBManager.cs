@@ -219,6 +219,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
 
                     // b. check integrity
                     string sql = "pragma integrity_check;";
+                    bool needRecovery = false;
                     using (var command = new SqliteCommand(sql, DbConnection))
                     {
                         using (var reader = command.ExecuteReader())
@@ -234,10 +235,15 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                                 else
                                 {
                                     ComUtil.LOGE("need to recovery");
-                                    RecoveryDB();
+                                    // The recovery runs after the reader is closed.
+                                    needRecovery = true;
                                 }
                             }
                         }
+                    }
+                    if (needRecovery)
+                    {
+                        RecoveryDB();
                     }
 
                     int oldVersion = GetUserVersion();
