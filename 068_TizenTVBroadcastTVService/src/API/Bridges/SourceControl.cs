@@ -81,9 +81,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
             lock (looker)
             {
-                // The result goes into the shared static _instance and is read after the lock is
-                // released, so a concurrent call for another handle can change what this call
-                // returns.
+                // The result goes into the shared static _instance and is returned before the
+                // lock is released, so a concurrent call for another handle cannot change it.
                 if (m_instances.TryGetValue(tvsHanfle, out _instance))
                 {
                     Logger.Debug("Old Instance");
@@ -95,9 +94,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new SourceControl(profileId, subId);
                     m_instances.Add(tvsHanfle, _instance);
                 }
+                return _instance;
             }
-
-            return _instance;
         }
 
         /// <summary>
