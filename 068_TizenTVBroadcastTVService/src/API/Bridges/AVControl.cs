@@ -79,8 +79,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         };
 
         /// <summary>
-        /// Shared scratch slot written under the lock, but it is read after the lock is released,
-        /// so two threads calling Instance at once may each get the other's object.
+        /// Shared scratch slot written and read under the lock, so each Instance call gets the
+        /// object for its own handle.
         /// </summary>
         private static AVControl _instance = null;
         private int _pid;
@@ -128,9 +128,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new AVControl(tvsHandle);
                     _instances.Add(tvsHandle, _instance);
                 }
+                return _instance;
             }
-
-            return _instance;
         }
 
         /// <summary>
