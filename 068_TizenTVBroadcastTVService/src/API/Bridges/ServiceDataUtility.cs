@@ -38,8 +38,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new ServiceDataUtility(tvsHandle);
                     _instances.Add(tvsHandle, _instance);
                 }
+                return _instance;
             }
-            return _instance;
         }
 
         /// <summary>
