@@ -74,8 +74,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new ReferenceCount(tvsHandle);
                     _instances[tvsHandle] = _instance;
                 }
+                return _instance;
             }
-            return _instance;
         }
 
         private void _AddInterfaceProfiling(MarshalHelperProxy helper)
