@@ -44,8 +44,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         private string _interfaceName = "com.quavilor.IServiceDataAux";
 
         /// <summary>
-        /// Shared by all callers and written inside the lock, yet read after the lock is released,
-        /// so a concurrent call for another handle can change it before return.
+        /// Shared by all callers, written and read inside the lock, so a concurrent call for
+        /// another handle cannot change it before return.
         /// </summary>
         private static ServiceDataAux _instance;
         private static object looker = new object();
@@ -87,8 +87,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                     _instance = new ServiceDataAux(tvsHandle);
                     _instances.Add(tvsHandle, _instance);
                 }
+                return _instance;
             }
-            return _instance;
         }
 
         /// <summary>
