@@ -180,12 +180,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// Member-wise comparison of the listed fields. audioType is not part of it. Both operands
-        /// are dereferenced, so a null on either side throws NullReferenceException rather than
-        /// comparing.
+        /// Member-wise comparison of the listed fields. audioType is not part of it. Two nulls are
+        /// equal, and a null on one side only is unequal.
         /// </summary>
         public static bool operator ==(AudioInformation lhs, AudioInformation rhs)
         {
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+            {
+                return ReferenceEquals(lhs, rhs);
+            }
             if (lhs.multiSound == rhs.multiSound
                 && lhs.decodeType == rhs.decodeType
                 && lhs.pid == rhs.pid
@@ -305,10 +308,14 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// Either operand being null throws NullReferenceException, because both are dereferenced.
+        /// Two nulls are equal, and a null on one side only is unequal.
         /// </summary>
         public static bool operator ==(VideoInformation lhs, VideoInformation rhs)
         {
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+            {
+                return ReferenceEquals(lhs, rhs);
+            }
             if (lhs.videoPid == rhs.videoPid
                 && lhs.encodeType == rhs.encodeType
                 && lhs.pcrPid == rhs.pcrPid)
