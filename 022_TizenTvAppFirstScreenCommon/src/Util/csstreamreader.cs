@@ -146,6 +146,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 if (writer != null)
                 {
                     Logger.Debug($". : {writer.BaseStream}");
+                    writer.Flush();
 
                     // Flush(true) forces writer and file buffers onto disk before closing.
                     if (writer.BaseStream is FileStream)
