@@ -286,6 +286,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 private set;
             }
 
+            public bool IsEmpty
+            {
+                get { return list.Count == 0; }
+            }
+
             /// <summary>
             /// Flattens the stored tree depth first: section, its tiles, next section,
             /// its tiles. If the package has no sections, the list stays empty and
@@ -685,7 +690,16 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 // Entry.sections being null is treated like a failed parse here,
                 // so an app that reports no sections leaves its old cache
                 // untouched on this path.
-                PreviewEntry entry = JsonConvert.DeserializeObject<PreviewEntry>(data);
+                PreviewEntry entry = null;
+                try
+                {
+                    entry = JsonConvert.DeserializeObject<PreviewEntry>(data);
+                }
+                catch (Exception e)
+                {
+                    Logger.Error(e);
+                    return;
+                }
                 if (entry == null || entry.sections == null)
                 {
                     Logger.Error("DeserializeObject or entry.section are NULL. packageName:" + (entry != null ? entry.app_pkg_name ?? "null" : "(entry==null)"));
@@ -799,7 +813,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         /// Returns true only when the database entry would rebuild exactly the cached
         /// sections and tiles, in the same order. With no sections, it is "unchanged" only
         /// if the package currently has no children in the cache. Leftover cached entries
-        /// beyond the last compared item are not checked.
+        /// beyond the last compared item count as a change.
         /// </summary>
         protected bool CompareCache(string packageName, string storedId, PreviewEntry entry)
         {
@@ -855,7 +869,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                     }
                 }
             }
-            return true;
+            return storage.IsEmpty;
         }
 
         /// <summary>
