@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                 tmp.normalIcon = tmp.focusedIcon = tmp.acceleratorIcon = "";
 
-                if (tmp.squareIcon.Equals("true"))
+                if ("true".Equals(tmp.squareIcon))
                 {
                     rep_normalIcon = rep_normalIcon.Replace("{w}", "94");
                     rep_normalIcon = rep_normalIcon.Replace("{h}", "94");
