@@ -138,8 +138,8 @@ namespace Tizen.TV.Service.CoBA.Common
                 using (FSStreamReader reader = new FSStreamReader(HTTP_RESPONSE_LIST_PATH))
                 {
                     json = reader.ReadToEnd();
-                    // A file that deserializes to null would set the map to null.
-                    list = JsonConvert.DeserializeObject<Dictionary<string, ResponseInfo>>(json);
+                    // A file that deserializes to null keeps the map as it was.
+                    list = JsonConvert.DeserializeObject<Dictionary<string, ResponseInfo>>(json) ?? list;
                 }
             }
             catch (Exception e)
