@@ -81,6 +81,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
          }
 
          Boolean flagInitialized = false;
+         Boolean clientInitialized = false;
 
          Logger.Debug("Starting VoiceManager Initialize Thread.");
          while (flagInitialized == false)
@@ -90,16 +91,21 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Thread.Sleep(5 * 1000);
             try
             {
-               Logger.Debug($"{nameof(VoiceControlClient)}.{nameof(VoiceControlClient.Initialize)} (Current State = {VoiceControlClient.State})");
+               if (!clientInitialized)
+               {
+                  Logger.Debug($"{nameof(VoiceControlClient)}.{nameof(VoiceControlClient.Initialize)} (Current State = {VoiceControlClient.State})");
 
-               VoiceControlClient.Initialize();
+                  VoiceControlClient.Initialize();
+                  clientInitialized = true;
 
-               // Handlers are attached only after Initialize succeeds.
-               VoiceControlClient.StateChanged += this.CbVCStateChanged;
-               VoiceControlClient.ServiceStateChanged += this.CbVCServiceStateChanged;
-               VoiceControlClient.RecognitionResult += this.CbVCRecognitionResult;
-               VoiceControlClient.CurrentLanguageChanged += this.CbVCCurrentLanguageChanged;
-               VoiceControlClient.ErrorOccured += this.CbVCErrorOccured;
+                  // Handlers are attached only after Initialize succeeds, and once: a retry after
+                  // a failed Prepare skips Initialize and these handlers.
+                  VoiceControlClient.StateChanged += this.CbVCStateChanged;
+                  VoiceControlClient.ServiceStateChanged += this.CbVCServiceStateChanged;
+                  VoiceControlClient.RecognitionResult += this.CbVCRecognitionResult;
+                  VoiceControlClient.CurrentLanguageChanged += this.CbVCCurrentLanguageChanged;
+                  VoiceControlClient.ErrorOccured += this.CbVCErrorOccured;
+               }
 
                Logger.Debug($"{nameof(VoiceControlClient)}.{nameof(VoiceControlClient.Prepare)}");
                VoiceControlClient.Prepare();
