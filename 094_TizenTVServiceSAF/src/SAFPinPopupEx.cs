@@ -50,6 +50,8 @@ namespace Tizen.TV.Service.SAF
         /// </summary>
         public void Show(View parent, SAFPinPopup.PinPopupParam msgParam)
         {   
+            // An earlier popup is closed first, so only one is ever displayed.
+            hideView();
             // Both fields must be set before createMsgBox, which reads them from this instance.
             parentView = parent;
             param = msgParam;
@@ -200,9 +202,11 @@ namespace Tizen.TV.Service.SAF
                 SAFLogger.Log("");
                 hideView();
                 SAFLogger.Log("");
-                eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.Return, e);
-                // Subscribers are removed only after they have been told about Return.
+                // Subscribers are removed before they are told about Return, so one that shows a
+                // new popup keeps its new subscription.
+                SAFPinpopupEventHdl callbacks = eventCallbacks;
                 unRegisterEventCB();
+                callbacks?.Invoke(SAFPinPopup.PinResultEventType.Return, e);
                 SAFLogger.Log("");
                 return true;
             }
@@ -307,8 +311,9 @@ namespace Tizen.TV.Service.SAF
         {
             SAFLogger.Log("");
             hideView();
-            eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.TimeOut, lastKeyType);
+            SAFPinpopupEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(SAFPinPopup.PinResultEventType.TimeOut, lastKeyType);
             SAFLogger.Log("");
             // Returning false ends the timer after this single tick.
             return false;
