@@ -177,17 +177,16 @@ namespace Tizen.TV.Service.SAF
 
             if (propertyType.Equals(BindPropertyType.TEXT))
             {
-                // The bound property must not be null, since ToString is called on its value
-                // directly.
-                Text = propertyInfo.GetValue(_viewModel, null).ToString();
+                // A null property value shows as empty text.
+                Text = global::System.Convert.ToString(propertyInfo.GetValue(_viewModel, null));
             }
             else if (propertyType.Equals(BindPropertyType.ICON_URL))
             {
-                IconURL = propertyInfo.GetValue(_viewModel, null).ToString();
+                IconURL = global::System.Convert.ToString(propertyInfo.GetValue(_viewModel, null));
             }
             else if (propertyType.Equals(BindPropertyType.TOOLTIPS_TEXT))
             {
-                string str = propertyInfo.GetValue(_viewModel, null).ToString();
+                string str = global::System.Convert.ToString(propertyInfo.GetValue(_viewModel, null));
                 // An empty string keeps the previous tooltip, whereas Text and IconURL accept
                 // empty values.
                 if (!str.Equals(string.Empty))
