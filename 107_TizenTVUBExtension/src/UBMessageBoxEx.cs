@@ -10,8 +10,7 @@ namespace Tizen.TV.UB.Extension
         public delegate void UBMsgBoxEventHdl(object sender, int btnIndex);
 
         /// <summary>
-        /// Shared single instance; a second Show before dismissal replaces safMsgBox without hiding
-        /// the first box.
+        /// Shared single instance; a second Show before dismissal hides the first box.
         /// </summary>
         public static UBMessageBoxEx Instance = new UBMessageBoxEx();
 
@@ -46,6 +45,7 @@ namespace Tizen.TV.UB.Extension
 
         public void Show(View parent, SAFMessageBox.MessageBoxParam msgParam)
         {
+            hideView();
             parentView = parent;
             param = msgParam;
 
@@ -150,10 +150,11 @@ namespace Tizen.TV.UB.Extension
             int clickedBtnIndex = (int)e.Parameter;
 
             hideView();
-            eventCallbacks?.Invoke(sender, clickedBtnIndex);
-            // Callbacks are cleared after the invoke, so a handler that reopens the dialog from
-            // inside the callback loses its own subscription unless it subscribes again.
+            // Callbacks are cleared before the invoke, so a handler that reopens the dialog from
+            // inside the callback keeps its new subscription.
+            UBMsgBoxEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(sender, clickedBtnIndex);
         }
 
         private bool OnKeyPressed(Object source, View.KeyEventArgs e)
@@ -168,8 +169,9 @@ namespace Tizen.TV.UB.Extension
                 {
                     hideView();
                     int clickedBtnIndex = -1;
-                    eventCallbacks?.Invoke(source, clickedBtnIndex);
+                    UBMsgBoxEventHdl callbacks = eventCallbacks;
                     unRegisterEventCB();
+                    callbacks?.Invoke(source, clickedBtnIndex);
 
                     return true;
                 }
@@ -260,11 +262,12 @@ namespace Tizen.TV.UB.Extension
 
             hideView();
             int clickedBtnIndex = -1;
-            // Any dismissal path (button, Back or timeout) hides the box first, notifies
-            // listeners, then drops every subscription, so each subscriber hears at most one
-            // result per dialog.
-            eventCallbacks?.Invoke(source, clickedBtnIndex);
+            // Any dismissal path (button, Back or timeout) hides the box first, drops every
+            // subscription, then notifies the listeners it had, so each subscriber hears at most
+            // one result per dialog.
+            UBMsgBoxEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(source, clickedBtnIndex);
 
             // Returning false stops the Tick from repeating, so the timeout fires only once.
             return false;
