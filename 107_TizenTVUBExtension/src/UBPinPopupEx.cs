@@ -76,6 +76,7 @@ namespace Tizen.TV.UB.Extension
         /// </summary>
         public void Show(Tizen.NUI.BaseComponents.View parent, SAFPinPopup.PinPopupParam msgParam)
         {
+            hideView();
             parentView = parent;
             param = msgParam;
             createMsgBox();
@@ -251,10 +252,11 @@ namespace Tizen.TV.UB.Extension
                 UBFLogger.Log("");
                 hideView();
                 UBFLogger.Log("");
-                // Subscribers are told first, and only afterwards removed, so the KeyBack notice
-                // still reaches them.
-                eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.Return, e);
+                // Subscribers are removed before they are told, so one that shows a new popup
+                // keeps its new subscription.
+                UBPinpopupEventHdl callbacks = eventCallbacks;
                 unRegisterEventCB();
+                callbacks?.Invoke(SAFPinPopup.PinResultEventType.Return, e);
                 UBFLogger.Log("");
                 return true;
             }
@@ -359,8 +361,9 @@ namespace Tizen.TV.UB.Extension
             UBFLogger.Log("");
             hideView();
             // TimerEnd carries lastKeyType, which may be null if no key was pressed.
-            eventCallbacks?.Invoke(SAFPinPopup.PinResultEventType.TimeOut, lastKeyType);
+            UBPinpopupEventHdl callbacks = eventCallbacks;
             unRegisterEventCB();
+            callbacks?.Invoke(SAFPinPopup.PinResultEventType.TimeOut, lastKeyType);
             UBFLogger.Log("");
             return false;
         }
