@@ -95,6 +95,7 @@ namespace Tizen.TV.UB.Extension
                 case UBPopupType.MSGBOX:
                     {
                         UBFLogger.Log("Show messagebox");
+                        UBMessageBoxEx.Instance.UBMsgBoxEvent -= onMsgBoxEvtCB;
                         UBMessageBoxEx.Instance.UBMsgBoxEvent += onMsgBoxEvtCB;
                         try
                         {
@@ -242,14 +243,14 @@ namespace Tizen.TV.UB.Extension
                 SAFFocusMgr.GetInstance().SetFocus(lastFocusWdt);
             }
 
-            // The popup is marked closed before the callback runs, so a callback that calls Show
-            // does not trigger Hide on this popup.
+            // The popup is marked closed, and its dim and layer removed, before the callback runs,
+            // so a callback that calls Show does not trigger Hide on this popup.
             curType = UBPopupType.NONE;
-            popupActionCallBack?.Invoke(this, parameter);
             // Hide DIM
             UBDimView.Instance.HideDim();
             // remove Popup layer
             Window.Instance.Remove(popupLayer);
+            popupActionCallBack?.Invoke(this, parameter);
         }
 
         /// <summary>
@@ -276,13 +277,13 @@ namespace Tizen.TV.UB.Extension
             UBFLogger.Log("Messagebox hide, set focus to: " + lastFocusWdt);
             SAFFocusMgr.GetInstance().SetFocus(lastFocusWdt);
             UBFLogger.Log("will invoke callback of messagebox");
-            // The dim and layer are removed after the callback returns. A popup shown from inside
-            // the callback reuses the same layer, which is then removed.
-            popupActionCallBack?.Invoke(this, parameter);
+            // The dim and layer are removed before the callback, so a popup shown from inside
+            // the callback keeps the layer.
             // Hide DIM
             UBDimView.Instance.HideDim();
             // remove Popup layer
             Window.Instance.Remove(popupLayer);
+            popupActionCallBack?.Invoke(this, parameter);
         }
     }
 }
