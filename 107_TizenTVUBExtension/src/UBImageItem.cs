@@ -978,6 +978,10 @@ namespace Tizen.TV.UB.Extension
                 dvrShadowMiddle?.Hide();
                 dvrShadowRight?.Hide();
                 dvrDate?.Hide();
+                if (dvrDate != null)
+                {
+                    dvrDate.Text = "";
+                }
             }
             else
             {
