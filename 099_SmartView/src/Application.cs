@@ -480,9 +480,8 @@ namespace SmartView
             {
                 string id = (string)dataObj["id"];
                 Clients clientlist = this.Clientlist;
-                // The lookup is made in the message keyed by the client id, not in the client
-                // list.
-                message.TryGetValue(id, out disconnectedClient);
+                // Looked up before the base handler removes it from the client list.
+                disconnectedClient = clientlist.Get(id);
             }
 
             base.HandleClientDisconnectmessage(message);
