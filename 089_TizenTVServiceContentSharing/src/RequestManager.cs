@@ -33,6 +33,7 @@ namespace Tizen.TV.Service.ContentSharing
             requestWatchingWorking = true;
             timeout = requestTimeout;
             monitorThread = new Thread(new ThreadStart(MonitorExpiredRequest));
+            monitorThread.IsBackground = true;
             monitorThread.Start();
         }
 
