@@ -30,6 +30,7 @@ namespace Tizen.TV.Service.ContentSharing
             working = true;
 
             monitorThread = new Thread(new ThreadStart(MonitorExpiredResponseInfo));
+            monitorThread.IsBackground = true;
             monitorThread.Start();
         }
 
