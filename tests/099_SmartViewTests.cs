@@ -31,6 +31,68 @@ namespace Tests
             Assert.Equal("s1", (string)map["sid"]);
         }
 
+        class SearchEvents : Search.ISearchListener
+        {
+            public readonly TaskCompletionSource<Service> Found = new TaskCompletionSource<Service>();
+            public readonly TaskCompletionSource<Service> Lost = new TaskCompletionSource<Service>();
+            public void OnFound(Service service) => Found.TrySetResult(service);
+            public void OnLost(Service service) => Lost.TrySetResult(service);
+        }
+
+        // A TV that stops announcing is reported lost once its ttl has run out, though no other
+        // packet arrives.
+        [Fact]
+        public void SilentServiceIsLostAfterItsTtl()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var events = new SearchEvents();
+            var provider = MSFDSearchProvider.Create(events);
+            try
+            {
+                string uri = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/api/v2/";
+                Task.Run(() =>
+                {
+                    using var connection = listener.AcceptTcpClient();
+                    var stream = connection.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    string body = "{\"id\":\"tv1\",\"name\":\"TV\",\"uri\":\"" + uri + "\"}";
+                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body);
+                    stream.Write(reply, 0, reply.Length);
+                });
+                provider.Start();
+                Assert.True(provider.Searching);
+
+                // The provider's own probes stop about 2 s after Start; the ttl runs out after that.
+                byte[] up = Encoding.ASCII.GetBytes("{\"type\":\"up\",\"sid\":\"tv1\",\"ttl\":4000,\"data\":{\"v2\":{\"uri\":\"" + uri + "\"}}}");
+                using (var sender = new UdpClient())
+                {
+                    sender.Send(up, up.Length, new IPEndPoint(IPAddress.Loopback, 8001));
+                }
+
+                Assert.True(events.Found.Task.Wait(10000));
+                Assert.True(events.Lost.Task.Wait(15000));
+                Assert.Equal("tv1", events.Lost.Task.Result.Id);
+            }
+            finally
+            {
+                provider.Stop();
+                listener.Stop();
+            }
+        }
+
+        // Starting a search again while one runs closes the old socket first, so the new one binds.
+        [Fact]
+        public void StartWhileSearchingKeepsSearching()
+        {
+            var provider = MSFDSearchProvider.Create();
+            provider.Start();
+            provider.Start();
+            Assert.True(provider.Searching);
+            Assert.True(provider.Stop());
+        }
+
         // A client that leaves the channel is removed from its list and reported to the listener.
         [Fact]
         public void ClientDisconnectEventRemovesTheClientAndTellsTheListener()

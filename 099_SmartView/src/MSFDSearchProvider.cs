@@ -93,11 +93,20 @@ namespace SmartView
             }
 
             /// <summary>
-            /// This maps sid to an expiry time in Unix milliseconds. It is used only from the
-            /// listener loop and the result callback below.
+            /// This maps sid to an expiry time in Unix milliseconds. It is used from the listener
+            /// loop, the reap timer and the result callback below, always under a lock on the map.
             /// </summary>
             private volatile Dictionary<string, long> aliveMap = new Dictionary<string, long>();
             private volatile Task listenerTask = null;
+            private System.Threading.Timer reapTimer;
+
+            private bool IsAlive(string id)
+            {
+                lock (aliveMap)
+                {
+                    return aliveMap.ContainsKey(id);
+                }
+            }
 
             public ListenerTask(UdpClient client, MSFDSearchProvider provider)
             {
@@ -112,27 +121,36 @@ namespace SmartView
             private void ReapServices()
             {
                 System.Console.WriteLine("MSFDSearchProvider ReapServices ");
-                // Reaping runs only once per received packet. A quiet network never expires
-                // anything while ReceiveAsync is waiting.
+                // Reaping runs once per received packet and also on a periodic timer, so a quiet
+                // network still expires services.
                 long now = GetTime();
-                string[] keys = new string[aliveMap.Keys.Count];
-                aliveMap.Keys.CopyTo(keys, 0);
-
-                for (int i = 0; i < keys.Length; i++)
+                // Listeners are told after the lock is released, so they never run under it.
+                List<Service> expired = new List<Service>();
+                lock (aliveMap)
                 {
-                    string id = keys[i];
-                    long expireTime = aliveMap[id];
-                    Tizen.Log.Fatal(LogTag, "ReapServices check service " + id + " expires: " + expireTime);
-                    if (expireTime < now)
+                    string[] keys = new string[aliveMap.Keys.Count];
+                    aliveMap.Keys.CopyTo(keys, 0);
+
+                    for (int i = 0; i < keys.Length; i++)
                     {
-                        Tizen.Log.Fatal(LogTag, " expires service " + id + " expires: " + expireTime + " now:  " + now);
-                        Service service = searchProvider.GetServiceById(id);
-                        aliveMap.Remove(id);
-                        if (service != null)
+                        string id = keys[i];
+                        long expireTime = aliveMap[id];
+                        Tizen.Log.Fatal(LogTag, "ReapServices check service " + id + " expires: " + expireTime);
+                        if (expireTime < now)
                         {
-                            searchProvider.RemoveServiceAndNotify(service);
+                            Tizen.Log.Fatal(LogTag, " expires service " + id + " expires: " + expireTime + " now:  " + now);
+                            Service service = searchProvider.GetServiceById(id);
+                            aliveMap.Remove(id);
+                            if (service != null)
+                            {
+                                expired.Add(service);
+                            }
                         }
                     }
+                }
+                foreach (Service service in expired)
+                {
+                    searchProvider.RemoveServiceAndNotify(service);
                 }
             }
             private void UpdateAlive(string id, long ttl)
@@ -141,13 +159,16 @@ namespace SmartView
                 // ttl is in milliseconds. For example, now = 1,700,000,000,000 and ttl = 5000 give
                 // expiry 1,700,000,005,000. A ttl of 0 expires on the next reap.
                 long timeout = now + ttl;
-                if (aliveMap.ContainsKey(id))
+                lock (aliveMap)
                 {
-                    // Remove before Add, because Dictionary.Add throws on a duplicate key.
-                    aliveMap.Remove(id);
-                    Tizen.Log.Fatal(LogTag, " updated service " + id + " to " + timeout);
+                    if (aliveMap.ContainsKey(id))
+                    {
+                        // Remove before Add, because Dictionary.Add throws on a duplicate key.
+                        aliveMap.Remove(id);
+                        Tizen.Log.Fatal(LogTag, " updated service " + id + " to " + timeout);
+                    }
+                    aliveMap.Add(id, timeout);
                 }
-                aliveMap.Add(id, timeout);
             }
             public static long GetTime()
             {
@@ -165,6 +186,8 @@ namespace SmartView
                     // signal cancel
                     cancellation.Cancel();
                     Receive = false;
+                    reapTimer?.Dispose();
+                    reapTimer = null;
                     // After Cancel the token's wait handle is signalled, so this returns at once.
                     // It does not wait for the loop task to finish.
                     cancellation.Token.WaitHandle.WaitOne();
@@ -180,6 +203,17 @@ namespace SmartView
                 this.aliveMap.Clear();
                 this.Receive = true;
                 cancellation = new CancellationTokenSource();
+                reapTimer = new System.Threading.Timer(_ =>
+                {
+                    try
+                    {
+                        this.ReapServices();
+                    }
+                    catch (Exception e)
+                    {
+                        Tizen.Log.Fatal(LogTag, " reap exception: " + e.ToString());
+                    }
+                }, null, SOCKET_TImeOUT, SOCKET_TImeOUT);
 
                 // The token only stops the task from starting. The loop checks Receive, not the
                 // token, so it exits only after the next packet or a socket error.
@@ -239,7 +273,7 @@ namespace SmartView
                                     // service-info fetch. Adding it to aliveMap first stops
                                     // repeated announcements from starting duplicate fetches while
                                     // one is in progress.
-                                    if (service == null && !aliveMap.ContainsKey((string)id))
+                                    if (service == null && !this.IsAlive((string)id))
                                     {
                                         this.UpdateAlive((string)id, ttl);
 
@@ -294,7 +328,7 @@ namespace SmartView
                                                         {
                                                             // On failure the sid is removed, so the next
                                                             // announcement retries the fetch.
-                                                            aliveMap.Remove((string)id);
+                                                            lock (aliveMap) { aliveMap.Remove((string)id); }
                                                         }
                                                     });
                                                     // Waits up to 2000 ms for the device to answer. The
@@ -316,7 +350,7 @@ namespace SmartView
                                 {
                                     // Only a known service is removed on "down". A down message
                                     // for a sid still being fetched is ignored.
-                                    aliveMap.Remove((string)id);
+                                    lock (aliveMap) { aliveMap.Remove((string)id); }
                                     searchProvider.RemoveServiceAndNotify(service);
                                 }
                             }
@@ -525,20 +559,22 @@ namespace SmartView
 
             if (this.udpClient != null)
             {
-                // Close runs on a worker thread and is not awaited. Start reassigns udpClient, so
-                // this lambda closes whichever client the field holds when it runs.
+                // Close runs on a worker thread and is waited for. The client is captured first,
+                // so a later Start cannot change which client is closed.
+                UdpClient closingClient = this.udpClient;
                 Task udpcloseTask = Task.Run(() =>
                 {
                     try
                     {
                         Tizen.Log.Info(LogTag, "udpClient Close");
-                        this.udpClient.Close();
+                        closingClient.Close();
                     }
                     catch (Exception e)
                     {
                         Tizen.Log.Fatal(LogTag, "discovery packets send exception: " + e.ToString());
                     }
                 });
+                udpcloseTask.Wait();
             }
 
             return true;
