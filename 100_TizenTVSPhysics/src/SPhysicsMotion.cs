@@ -111,7 +111,7 @@ namespace Tizen.TV.SPhysics {
                 }
                 m_attr.Duration = attr.Duration;
             }
-            else if (attr.AnimationType == SPhysicsAnimationType.Bezier) {
+            if (attr.AnimationType == SPhysicsAnimationType.Bezier) {
                 if (attr.ControlPointX1 < 0.0f || attr.ControlPointY1 < 0.0f || attr.ControlPointX2 < 0.0f || attr.ControlPointY2 < 0.0f) {
                     throw new ArgumentException("SPhysicsAttribute.ControlPoints can't be negative!!!");
                 }
@@ -130,8 +130,8 @@ namespace Tizen.TV.SPhysics {
         }
 
         /// <summary>
-        /// A changed type or a negative Snap, Bounce or Duration parameter is reported as
-        /// InvalidArgument, and the native animation is left untouched.
+        /// A changed type or a negative Snap, Bounce, Duration or control point parameter is
+        /// reported as InvalidArgument, and the native animation is left untouched.
         /// </summary>
         public SPhysicsErrorCode Modify(SPhysicsAttribute attr) {
             if (m_attr.AnimationType != attr.AnimationType) {
@@ -164,9 +164,10 @@ namespace Tizen.TV.SPhysics {
                 }
                 m_attr.Duration = attr.Duration;
             }
-            else if (attr.AnimationType == SPhysicsAnimationType.Bezier) {
+            if (attr.AnimationType == SPhysicsAnimationType.Bezier) {
                 if (attr.ControlPointX1 < 0.0f || attr.ControlPointY1 < 0.0f || attr.ControlPointX2 < 0.0f || attr.ControlPointY2 < 0.0f) {
-                    throw new ArgumentException("SPhysicsAttribute.ControlPoints can't be negative!!!");
+                    Tizen.Log.Error(LogTag, "SPhysicsAttribute.ControlPoints can't be negative!!!\n");
+                    return SPhysicsErrorCode.InvalidArgument;
                 }
                 m_attr.ControlPointX1 = attr.ControlPointX1;
                 m_attr.ControlPointY1 = attr.ControlPointY1;
