@@ -669,6 +669,7 @@ namespace Tizen.TV.System.Avoc
                 throw new ArgumentNullException("Input value is Null");
             }
 
+            lock(_locker) {
             try
             {
                 // Only ids stored by the register methods are passed to native code. Unknown or
@@ -688,6 +689,7 @@ namespace Tizen.TV.System.Avoc
             catch (ArgumentException)
             {
                 Console.WriteLine("No callback corresponding to given id to unregister");
+            }
             }
         }
 
