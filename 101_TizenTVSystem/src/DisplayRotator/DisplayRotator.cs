@@ -44,7 +44,7 @@ namespace Tizen.TV.System.DisplayRotator
             string privilegeName = "http://tizen.org/privilege/internal/default/platform";
 
             if (Cynara.CynaraInitialize(false) != 0)
-                throw new Exception("Cynara Initialization Fail");
+                throw new MethodAccessException("Cynara Initialization Fail");
             smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
             try
@@ -57,6 +57,7 @@ namespace Tizen.TV.System.DisplayRotator
             catch (ObjectDisposedException ex)
             {
                 Log.Error(LogTag, ex.Message);
+                throw new MethodAccessException(privilegeName, ex);
             }
             finally
             {
