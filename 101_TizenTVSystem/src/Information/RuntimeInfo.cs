@@ -147,9 +147,19 @@ namespace Tizen.TV.System.Information
             };
             // The dictionary holds the delegate so the garbage collector does not collect it while
             // native code keeps its pointer. The indexer replaces an earlier callback for the same
-            // key.
+            // key once native code has taken the new one; both happen under the lock.
             lock (_locker)
             {
+                RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+                // A null callback is passed as a null function pointer. When native code accepts
+                // it, it is recorded in the dictionary, so unsetting that key succeeds.
+                IntPtr CbPtr = callBack == null ? IntPtr.Zero : Marshal.GetFunctionPointerForDelegate(callBack);
+                IntPtr UserData = userData;
+
+                int result = Interop.RuntimeInfo.runtime_info_set_changed_cb_0(inputkey, CbPtr, UserData);
+                if (result != 0)
+                    return result;
+
                 try
                 {
                     runtimeInfoCallback[key] = callBack;
@@ -158,16 +168,8 @@ namespace Tizen.TV.System.Information
                 {
                     return -1;
                 }
+                return result;
             }
-
-            RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
-            // A null callback is passed as a null function pointer. It is still recorded in the
-            // dictionary, so unsetting that key succeeds.
-            IntPtr CbPtr = callBack == null ? IntPtr.Zero : Marshal.GetFunctionPointerForDelegate(callBack);
-            IntPtr UserData = userData;
-
-            int result = Interop.RuntimeInfo.runtime_info_set_changed_cb_0(inputkey, CbPtr, UserData);
-            return result;
         }
         private static readonly object _locker = new object();
         private static Dictionary<RuntimeInfoKeyE, RuntimeInfoChangedCb> runtimeInfoCallback = new Dictionary<RuntimeInfoKeyE, RuntimeInfoChangedCb>();
@@ -247,6 +249,10 @@ namespace Tizen.TV.System.Information
             // Passes the address of the first pid element, so pid must not be empty. The native
             // side writes the usage array pointer into usage.
             int result = Interop.RuntimeInfo.runtime_info_get_process_memory_info_0(out pid[0], size, out usage);
+            if (result != 0)
+            {
+                return result;
+            }
             int sizeOfMyStruct = Marshal.SizeOf(typeof(ProcessMemoryInfoS));
 
             // Reads size consecutive structures starting at usage. info must have at least size
@@ -256,6 +262,7 @@ namespace Tizen.TV.System.Information
             {
                 info[i] = (ProcessMemoryInfoS)Marshal.PtrToStructure(new IntPtr(usage.ToInt64() + sizeOfMyStruct * i), typeof(ProcessMemoryInfoS));
             }
+            Marshal.FreeHGlobal(usage);
             return result;
         }
 
@@ -303,11 +310,16 @@ namespace Tizen.TV.System.Information
             // Passes the address of pid[0] and receives a pointer to size consecutive
             // ProcessCpuUsageS records. usage must hold at least size entries.
             int result = Interop.RuntimeInfo.runtime_info_get_process_cpu_usage_0(out pid[0], size, out process_cpu_usage);
+            if (result != 0)
+            {
+                return result;
+            }
             int sizeOfMyStruct = Marshal.SizeOf(typeof(ProcessCpuUsageS));
             for (int i = 0; i < size; i++)
             {
                 usage[i] = (ProcessCpuUsageS)Marshal.PtrToStructure(new IntPtr(process_cpu_usage.ToInt64() + sizeOfMyStruct * i), typeof(ProcessCpuUsageS));
             }
+            Marshal.FreeHGlobal(process_cpu_usage);
 
             return result;
         }
