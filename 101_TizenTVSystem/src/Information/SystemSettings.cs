@@ -109,9 +109,19 @@ namespace Tizen.TV.System.Information
             if (!PrivilegeUtil.IsAllowedStatic(PlatformPrivilege))
                 throw new MethodAccessException(PlatformPrivilege);
 
-            // The lock covers only the dictionary update; the native registration below runs
-            // outside it, so two concurrent calls for one key may finish in either order.
+            // The lock covers both the native registration and the dictionary update, so calls
+            // for one key are serialized.
             lock (_locker)
+            {
+                // A null callback is stored and passed to native code as a null pointer.
+                var cb_ptr = (callback == null)
+                    ? IntPtr.Zero
+                    : Marshal.GetFunctionPointerForDelegate(callback);
+
+                var err = Interop.SystemSettings.system_settings_set_changed_cb(key, cb_ptr, userData);
+                if (err != 0)
+                    return err;
+
                 try
                 {
                     // Indexer assignment replaces any earlier callback for the key, dropping the
@@ -123,12 +133,8 @@ namespace Tizen.TV.System.Information
                     return -1;
                 }
 
-            // A null callback is stored and passed to native code as a null pointer.
-            var cb_ptr = (callback == null)
-                ? IntPtr.Zero
-                : Marshal.GetFunctionPointerForDelegate(callback);
-
-            return Interop.SystemSettings.system_settings_set_changed_cb(key, cb_ptr, userData);
+                return err;
+            }
         }
 
         public static int UnsetChangedCb(SystemSettingsKey key)
