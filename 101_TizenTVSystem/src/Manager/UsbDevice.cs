@@ -354,7 +354,7 @@ namespace Tizen.TV.System.Manager
         {
             add
             {
-                if (storageFsTypeChangedHandlers == null)
+                if (storageFsTypeChangedSubscribeHelper == null)
                 {
                     StartStorageFsTypeChangedEventListener();
                 }
@@ -393,6 +393,7 @@ namespace Tizen.TV.System.Manager
             }
             catch (Exception e)
             {
+                storageFsTypeChangedSubscribeHelper = null;
                 throw new Exception(e.Message);
             }
         }
@@ -405,6 +406,7 @@ namespace Tizen.TV.System.Manager
     public class UsbDeviceData : IDisposable
     {
         IntPtr DevicePtr;
+        bool disposed;
 
         internal UsbDeviceData(IntPtr devPtr)
         {
@@ -414,10 +416,14 @@ namespace Tizen.TV.System.Manager
         public void Dispose()
         {
             Dispose(true);
+            GC.SuppressFinalize(this);
         }
 
         protected virtual void Dispose(bool disposing)
         {
+            if (disposed)
+                return;
+            disposed = true;
             Interop.UsbDevice.free_usb_device_h_0(DevicePtr);
         }
 
