@@ -95,6 +95,7 @@ namespace Tizen.TV.System.HT {
             // The id is 1-based, so the first site ever seen is sent as 1. newId tells the tracer
             // whether this is the first sighting of the site.
             retr = HistoryTrace_Bridge.hscope_bridge(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), lastInfo);
+            Marshal.FreeHGlobal(lastInfo);
         }
 
         //CallMethod
@@ -141,6 +142,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(arg);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(object myObject, string function) " + function);
             }
@@ -186,13 +189,16 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), 0, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), 0, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 JObject returnData = new JObject();
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(object myObject, string function, params object[] args) " + function);
                 for (int i = 0; i < args.Length; i++) {
@@ -249,7 +255,8 @@ namespace Tizen.TV.System.HT {
                 // cntOfOut tells the tracer how many values the end message will carry. The end
                 // JSON keys them "0", "1", "2" in out-parameter order, separate from the input
                 // keys.
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -260,6 +267,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
@@ -314,7 +323,8 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -326,6 +336,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString());
@@ -382,7 +394,8 @@ namespace Tizen.TV.System.HT {
 
                 // Three outs is the most any overload supports. Targets with more out parameters
                 // cannot be matched.
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt3, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt3, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -396,6 +409,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2, out3) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString() + "," + out3.GetType().ToString());
@@ -443,7 +458,8 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -455,6 +471,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString());
             }
@@ -494,7 +512,8 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -504,6 +523,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
             }
@@ -546,7 +567,8 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 // This only rebinds the local parameter, so the caller sees no change through it.
@@ -558,6 +580,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
             }
@@ -599,7 +623,8 @@ namespace Tizen.TV.System.HT {
                     uniqueList.Add(new UniqueKey(callerLineNumber, callerFileName));
                 }
 
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, Marshal.StringToHGlobalAnsi(argsdata.ToString()));
+                IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -611,6 +636,8 @@ namespace Tizen.TV.System.HT {
                 IntPtr lastInfo = Marshal.StringToHGlobalAnsi(returnData.ToString());
 
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
+                Marshal.FreeHGlobal(beginInfo);
+                Marshal.FreeHGlobal(lastInfo);
             } else {
                 // Unlike the other messages, the two type names are joined without a separator.
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + out2.GetType().ToString());
