@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using Tizen.TV.Security.Privilege;
@@ -160,10 +161,12 @@ namespace Tizen.TV.System.Mbr
     {
         /// <summary>
         /// Keeps a reference to the last registered delegate so the garbage collector does not
-        /// collect it while native code still holds the function pointer. A new registration
-        /// replaces it, which leaves an earlier delegate unrooted.
+        /// collect it while native code still holds the function pointer. Every registered
+        /// delegate is also kept in registeredCallbacks until it is unregistered, so earlier ones
+        /// stay rooted.
         /// </summary>
         private static MBREventCallBack myCallback;
+        private static readonly List<MBREventCallBack> registeredCallbacks = new List<MBREventCallBack>();
 
         /// <summary>
         /// Constructor for Mbr
@@ -592,6 +595,10 @@ namespace Tizen.TV.System.Mbr
                 throw new ArgumentNullException("Input value is Null");
             }
 
+            lock (registeredCallbacks)
+            {
+                registeredCallbacks.Add(callback);
+            }
             myCallback = callback;
 
             // myCallback is passed, not callback, so the delegate the native side holds is the one
@@ -634,6 +641,11 @@ namespace Tizen.TV.System.Mbr
             {
                 Tizen.Log.Info("cs_mbr", "UnregisterEventCallback Fail!!");
                 throw new InvalidOperationException("UnregisterEventCallback Fail!!");
+            }
+
+            lock (registeredCallbacks)
+            {
+                registeredCallbacks.Remove(callback);
             }
         }
 
