@@ -27,7 +27,13 @@ namespace Tizen.Uix.Bixby
         /// when the class is first used. Flushing after each message keeps lines on disk if the
         /// process stops.
         /// </summary>
-        private static StreamWriter logWriter = new StreamWriter(new FileStream("/tmp/bixby_parser.log", FileMode.Create));
+        private static StreamWriter logWriter = new StreamWriter(new FileStream(GetLogPath(), FileMode.Create));
+
+        private static string GetLogPath()
+        {
+            string dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
+            return Path.Combine(dir, "bixby_parser.log");
+        }
         public void Trace(TraceLevel level, string message, Exception ex)
         {
             logWriter.WriteLine(message);
