@@ -61,5 +61,17 @@ namespace Tests
             Assert.Matches("I/BixbyService: \\[ES->EM\\] .*esem_state_result.*\"result\":\"success\".*\"ruleId\":\"TVSmartHub_999\"", log);
             Assert.Contains("NUIApp.OnTerminate", log);
         }
+
+        // A parameter filling whose content has no screen states is answered (the home screen fills none) and the
+        // program goes on to its exit.
+        [Fact]
+        public void ParameterFillingWithoutScreenStatesIsAnswered()
+        {
+            Run("bixby emes_request_param_filling {\"slotFillingResult\":{\"utterance\":\"u\",\"intent\":\"i\",\"appName\":\"TVSmartHub\"}}\n");
+
+            string log = FirstScreenRun.Log;
+            Assert.Matches("I/BixbyService: \\[ES->EM\\] .*esem_param_filling_result.*\"result\":\"failure\"", log);
+            Assert.Contains("NUIApp.OnTerminate", log);
+        }
     }
 }

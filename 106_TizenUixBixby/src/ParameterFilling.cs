@@ -82,9 +82,9 @@ namespace Tizen.Uix.Bixby{
       Log.Info(Configuration.LogTag, prefix + "  . Utterance    : " + Utterance);
       Log.Info(Configuration.LogTag, prefix + "  . Intent       : " + Intent);
       Log.Info(Configuration.LogTag, prefix + "  . AppName      : " + AppName);
-      // ScreenStates has no null guard here, unlike ScreenParameters below, so a payload without
-      // screenStates throws at this line.
-      Log.Info(Configuration.LogTag, prefix + "  . ScreenStates : " + string.Join(",", ScreenStates.ToArray()));
+      // ScreenStates is logged as empty when the payload has no screenStates, as ScreenParameters
+      // below is skipped when absent.
+      Log.Info(Configuration.LogTag, prefix + "  . ScreenStates : " + (ScreenStates == null ? "" : string.Join(",", ScreenStates.ToArray())));
       if (ScreenParameters != null)
       {
         foreach (ScreenParameter screenParameter in ScreenParameters)
