@@ -696,10 +696,10 @@ namespace Tizen.TV.UB.Extension
             jsoninput["activityID"] = 0;
             UBFLogger.Log("inputData: " + JsonHelper.Convert2Json<JsonData>(jsoninput));
 
-            // This tests the sourceId field, not the SourceId property. So a source of 0 only
-            // selects RF once SourceId has been loaded, for example through OnMsoConfigChange.
+            // This reads the SourceId property, so a source of 0 selects RF even before
+            // SourceId was loaded elsewhere.
             if (Ipcontrol?.Equals(SourceType.CHANNEL_TYPE_RF) == true || DeviceType?.Equals("P") == true
-                || DeviceType?.Equals("Y") == true || DeviceType?.Equals("N") == true || sourceId == 0)
+                || DeviceType?.Equals("Y") == true || DeviceType?.Equals("N") == true || SourceId == 0)
             {
                 UBFLogger.Log("it is RF");
                 outputStr = SealOntv.GetTunableChannelList(JsonHelper.Convert2Json<JsonData>(jsoninput));
@@ -813,7 +813,7 @@ namespace Tizen.TV.UB.Extension
             string localSet = Config.system_info.GetString(Config.SystemInfoKeye.SystemInfoKeyCountryCode);
             UBFLogger.Log("localSet: " + localSet);
 
-            if(localSet!="KOR")
+            if(localSet=="KOR")
             {
                 UBFLogger.Log("it's KOR should show popup!");
                 bNeedToShowPopUp = true;
