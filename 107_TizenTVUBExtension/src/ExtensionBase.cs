@@ -112,6 +112,7 @@ namespace Tizen.TV.UB.Extension
             // the origin and pivot are set.
             container.ParentOrigin = ParentOrigin.TopLeft;
             container.PivotPoint = PivotPoint.TopLeft;
+            container.KeyEvent += onContainerKeyEvent;
         }
 
         /// <summary>
