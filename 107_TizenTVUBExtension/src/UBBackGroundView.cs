@@ -68,6 +68,12 @@ namespace Tizen.TV.UB.Extension
             base.Dispose();
         }
 
+        protected override void Dispose(DisposeTypes type)
+        {
+            DeviceInfo.Instance.DeviceChangeEvent -= OnDeviceChangeEvent;
+            base.Dispose(type);
+        }
+
         public void HighContrastChanged(bool bHighContrast)
         {
             if (bHighContrast)
@@ -105,7 +111,7 @@ namespace Tizen.TV.UB.Extension
                 base.BackgroundColor = bgColor;
 
                 // An empty string means no image was set, so only the colour comes back.
-                if (bgImage.Length > 0)
+                if (!string.IsNullOrEmpty(bgImage))
                 {
                     base.BackgroundImage = bgImage;
                 }
