@@ -213,9 +213,8 @@ namespace Tizen.TV.UB.Extension
                 UBFLogger.Log("[GridViewEx]:GetItemView. groupIndex: " + groupIndex
                         + " itemIndex: " + itemIndex);
                 UBImageItem itemView = gridView.OnGridGetItemView(listType, groupIndex, itemIndex);
-                // Data is looked up by item index with a fixed 0, so in multi-group data each
-                // group reads its entry at that item index with 0 as the second argument.
-                object obj = GetData(itemIndex, 0);
+                // GetData takes the item index first, then the group index.
+                object obj = GetData(itemIndex, groupIndex);
                 UBFLogger.Log("itemView = " + itemView);
                 if (itemView != null)
                 {
@@ -234,7 +233,7 @@ namespace Tizen.TV.UB.Extension
                     return;
                 }
                 UBImageItem item = view as UBImageItem;
-                object obj = GetData(itemIndex, 0);
+                object obj = GetData(itemIndex, groupIndex);
                 if (item != null)
                 {
                     item.UpdateItem(obj, groupIndex, itemIndex); /* Provide API */
