@@ -919,7 +919,7 @@ namespace Tizen.TV.UB.Extension
                 int subImageWidth = GetSubImageWidth();
                 // SubText1 is shrunk to half width only while subText2 holds text. Otherwise it
                 // spans the whole row.
-                if (subText2 != null && subText2.Text != null && subText2.Text.Length > 0)
+                if (subText2 != null && subText2.Visibility && subText2.Text != null && subText2.Text.Length > 0)
                     subText1.SizeWidth = (SizeWidth - OSDDefines.SUB_IMAGE_LEFT_GAP * 2 - subImageWidth - 2) / 2;
                 else
                     subText1.SizeWidth = SizeWidth - OSDDefines.SUB_IMAGE_LEFT_GAP * 2 - subImageWidth;
@@ -1614,7 +1614,8 @@ namespace Tizen.TV.UB.Extension
             isRelease = true;
             if ((DeviceInfo.Instance.ETVType == TVType.TV_18) && isNeedPosterEffect)
             {
-                posterImage.ResourceUrl = "";
+                if (posterImage != null)
+                    posterImage.ResourceUrl = "";
             }
             else
             {
