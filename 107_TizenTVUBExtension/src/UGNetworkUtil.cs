@@ -14,11 +14,11 @@ namespace Tizen.TV.UB.Extension
         public delegate void NetworkResultCallback(object result);
         private Interop.Vdcapi.IsOnlineAsyncStateChangedCallback EvIsOnlineAsyncStateEventCb;
         /// <summary>
-        /// Static, so pending requests from every instance share one key space while each instance
-        /// keeps its own counter; two instances can collide on the same key.
+        /// Static, so pending requests from every instance share one key space; the counter is
+        /// static too, so keys stay unique across instances.
         /// </summary>
         private static Dictionary<int, RspErrorInfo> restIDDic = new Dictionary<int, RspErrorInfo> { };
-        private int counter = 0;
+        private static int counter = 0;
         private string tagName = "";
 
         private NetworkResultCallback OnNetworkResultCallback = null;
@@ -50,20 +50,33 @@ namespace Tizen.TV.UB.Extension
         public void CheckNetworkAsync(RspErrorInfo rspInfo)
         {
             UBFLogger.Log("this.tagName" + tagName + ", counter = " + counter + ", restId = " + rspInfo.restId);
+            int key;
+            bool added = false;
+            lock (restIDDic)
+            {
+                key = counter;
+                counter++;
+                // Keeps the key non-negative: after int.MaxValue - 2 it wraps to 0, which
+                // matters because negative keys are rejected in the callback.
+                counter %= (int.MaxValue - 1);
+            }
             try
             {
                 Task.Factory.StartNew(() =>
                 {
                     UBFLogger.Log("Task start");
 
-                    // The key is read inside the task, so it is the counter value at task run
-                    // time, not at call time; Add throws on a duplicate key, and the outer catch
-                    // does not see exceptions thrown inside the task.
-                    restIDDic.Add(counter, rspInfo);
+                    // The key is taken at call time; exceptions thrown inside the task are
+                    // handled by the continuation below.
+                    lock (restIDDic)
+                    {
+                        restIDDic.Add(key, rspInfo);
+                    }
+                    added = true;
                     int result;
-                    // The counter travels as the native user data pointer and comes back in
+                    // The key travels as the native user data pointer and comes back in
                     // OnCheckNetworkAsyncCallback as the lookup key.
-                    result = Interop.Vdcapi.SetIsOnlineAsyncStateChangedCallback(ConnectionManager.GetConnectionHandle(), EvIsOnlineAsyncStateEventCb, (IntPtr)(counter));
+                    result = Interop.Vdcapi.SetIsOnlineAsyncStateChangedCallback(ConnectionManager.GetConnectionHandle(), EvIsOnlineAsyncStateEventCb, (IntPtr)(key));
                     UBFLogger.Log("result = " + result);
 
                     if (result != (int)ConnectionError.None)
@@ -71,7 +84,10 @@ namespace Tizen.TV.UB.Extension
                         // On a failed start no native callback will come, so the entry is dropped
                         // and the caller gets rspInfo at once with result unchanged from its
                         // input.
-                        restIDDic.Remove(counter);
+                        lock (restIDDic)
+                        {
+                            restIDDic.Remove(key);
+                        }
                         if (OnNetworkResultCallback != null)
                         {
                             OnNetworkResultCallback(rspInfo);
@@ -79,14 +95,26 @@ namespace Tizen.TV.UB.Extension
                     }
                     else
                     {
-                        counter++;
-                        // Keeps the key non-negative: after int.MaxValue - 2 it wraps to 0, which
-                        // matters because negative keys are rejected in the callback.
-                        counter %= (int.MaxValue - 1);
+                        // The key was already advanced at call time.
                     }
                     
                     UBFLogger.Log("Task end");
-                });
+                }).ContinueWith(t =>
+                {
+                    UBFLogger.Log("error : " + t.Exception);
+                    bool pending = false;
+                    if (added)
+                    {
+                        lock (restIDDic)
+                        {
+                            pending = restIDDic.Remove(key);
+                        }
+                    }
+                    if ((!added || pending) && OnNetworkResultCallback != null)
+                    {
+                        OnNetworkResultCallback(rspInfo);
+                    }
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (Exception e)
             {
@@ -112,14 +140,17 @@ namespace Tizen.TV.UB.Extension
                 keyNum = (Int32)userData;
                 UBFLogger.Log("keyNum : " + keyNum);
 
-                if (keyNum < 0 || !restIDDic.ContainsKey(keyNum))
+                lock (restIDDic)
                 {
-                    UBFLogger.Log("Invalid key!!!");
-                    return;
-                }
+                    if (keyNum < 0 || !restIDDic.ContainsKey(keyNum))
+                    {
+                        UBFLogger.Log("Invalid key!!!");
+                        return;
+                    }
 
-                rspInfo = restIDDic[keyNum];
-                restIDDic.Remove(keyNum);
+                    rspInfo = restIDDic[keyNum];
+                    restIDDic.Remove(keyNum);
+                }
                 UBFLogger.Log("restId : " + rspInfo.restId);
 
                 // RspErrorInfo is a struct, so this sets the local copy passed to the callback,
