@@ -202,8 +202,8 @@ namespace Tizen.TV.Broadcast.TVService.Core
 			} else {
 				// Example: BranchList (2) with tag 0x105 gives (2<<2) | (0x100>>8) = 0x09 and a
 				// low byte of 0x05.
-				headerData[0] = (byte)(((Int16)nodeType & 0x3F) << 2 | (((Int16)tagAttr.Tag & 0x300) >> 8));
-				headerData[1] = (byte)((Int16)tagAttr.Tag);
+				headerData[0] = (byte)(((Int16)nodeType & 0x3F) << 2 | ((tagAttr.Tag & 0x300) >> 8));
+				headerData[1] = (byte)(tagAttr.Tag);
 			}
 
 			// The low tag byte goes first, then the type byte, so 0x05 0x09 in the example above.

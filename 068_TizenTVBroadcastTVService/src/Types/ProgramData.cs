@@ -640,7 +640,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
             int type_index = (int)type;
             // Indexed before the try block, so a missing slot throws ArgumentOutOfRangeException
             // to the caller instead of returning false.
-            string str = containTexts[type_index] as string;
+            string str = containTexts[type_index];
 
             try
             {

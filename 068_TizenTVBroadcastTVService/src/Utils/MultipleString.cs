@@ -341,7 +341,7 @@ namespace Tizen.TV.Broadcast.TVService.Utils
             int j = -1;
             // The input is lower-cased once. Every table entry is then compared against the
             // normalized value.
-            uint tempLang = (uint)LowerLangCode((uint)iso639LanguageCode);
+            uint tempLang = LowerLangCode(iso639LanguageCode);
 
             // Rows are scanned from the top, and the first row holding the code wins. A code
             // placed in two rows therefore always maps through the earlier row.
