@@ -216,7 +216,7 @@ namespace Tizen.TV.Network.Bluetooth
                 // check is applied here, so negative or large values reach the native call
                 // unchanged.
                 int ret = Interop.Bluetooth.BtAvrcpCtSetAbsVolume(volume);
-                if ((int)ret != (int)BluetoothError.None)
+                if (ret != (int)BluetoothError.None)
                 {
                     Log.Error("BTCSAPI", "Failed to BtAvrcpCtSetAbsVolume, Error - " + (BluetoothError)ret);
                     BluetoothErrorFactory.ThrowBluetoothException(ret);
@@ -267,7 +267,7 @@ namespace Tizen.TV.Network.Bluetooth
                 // Unlike BtAvrcpCtSetAbsVolume, this takes a ushort, so a negative volume cannot
                 // be passed.
                 int ret = Interop.Bluetooth.BtAvrcpCtSetAbsVolumeForSS(volume);
-                if ((int)ret != (int)BluetoothError.None)
+                if (ret != (int)BluetoothError.None)
                 {
                     Log.Error("BTCSAPI", "Failed to BtAvrcpCtSetAbsVolumeForSS, Error - " + (BluetoothError)ret);
                     BluetoothErrorFactory.ThrowBluetoothException(ret);

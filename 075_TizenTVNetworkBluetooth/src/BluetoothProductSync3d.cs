@@ -591,7 +591,7 @@ namespace Tizen.TV.Network.Bluetooth
              if (BluetoothError.None != (BluetoothError)ret)
              {
                  Log.Error("BTCSAPI","Failed to set RegisterBtSync3dAssociationNotifiedCb, Error - " + (BluetoothError)ret);
-                 BluetoothErrorFactory.ThrowBluetoothException((int)ret);
+                 BluetoothErrorFactory.ThrowBluetoothException(ret);
             }
          }
          
@@ -601,7 +601,7 @@ namespace Tizen.TV.Network.Bluetooth
             if (BluetoothError.None != (BluetoothError)ret)
             {
                 Log.Error("BTCSAPI","Failed to unset UnregisterBtSync3dAssociationNotifiedCb, Error - " + (BluetoothError)ret);
-                BluetoothErrorFactory.ThrowBluetoothException((int)ret);
+                BluetoothErrorFactory.ThrowBluetoothException(ret);
            }
          }
         
@@ -647,7 +647,7 @@ namespace Tizen.TV.Network.Bluetooth
              if (BluetoothError.None != (BluetoothError)ret)
              {
                  Log.Error("BTCSAPI","Failed to set RegisterBtSync3dEvent, Error - " + (BluetoothError)ret);
-                 BluetoothErrorFactory.ThrowBluetoothException((int)ret);
+                 BluetoothErrorFactory.ThrowBluetoothException(ret);
             }
          }
          
@@ -657,7 +657,7 @@ namespace Tizen.TV.Network.Bluetooth
             if (BluetoothError.None != (BluetoothError)ret)
             {
                 Log.Error("BTCSAPI","Failed to unset UnregisterBtSync3dEvent, Error - " + (BluetoothError)ret);
-                BluetoothErrorFactory.ThrowBluetoothException((int)ret);
+                BluetoothErrorFactory.ThrowBluetoothException(ret);
            }
          }
         
