@@ -516,7 +516,7 @@ namespace Tizen.TV.NUI
             // Native playback is stopped and frame callbacks are detached before the native object
             // is deleted.
             this.AnimationState = AnimationStates.Stopped;
-            Interop.VectorAnimationView.Stop(swigCPtr, (int)0);
+            Interop.VectorAnimationView.Stop(swigCPtr, 0);
             DisconnectFrameSignal();
 
             // Managed handlers, the frame signal wrapper and the animation data are released only
