@@ -29,11 +29,11 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Duration of dim in
         /// </summary>
-        public static readonly int DURATION_DIM_IN = (int)(DURATION_20FRAME);
+        public static readonly int DURATION_DIM_IN = DURATION_20FRAME;
         /// <summary>
         /// Duration of dim out
         /// </summary>
-        public static readonly int DURATION_DIM_OUT = (int)(DURATION_20FRAME);
+        public static readonly int DURATION_DIM_OUT = DURATION_20FRAME;
 
         /// <summary>
         /// Duration of select in
@@ -56,7 +56,7 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Duration of hide
         /// </summary>
-        public static readonly int DURATION_HIDE = (int)(DURATION_20FRAME);
+        public static readonly int DURATION_HIDE = DURATION_20FRAME;
 
         /// <summary>
         /// Duration of appear scale animation
@@ -65,7 +65,7 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Duration of appear opacity animation
         /// </summary>
-        public static readonly int DURATION_APPEAR_OPACITY = (int)(DURATION_20FRAME);
+        public static readonly int DURATION_APPEAR_OPACITY = DURATION_20FRAME;
 
         /// <summary>
         /// Duration of DISAPPEAR

@@ -42,7 +42,7 @@ namespace Tizen.TV.NUI
             // and a fixed height of 116.
             attr.TooltipGapToButton = 8;
 
-            var tooltipStyle = TooltipStyle.Instance as TooltipStyle;
+            var tooltipStyle = TooltipStyle.Instance;
             // The `as` cast yields null if the tooltip style returns null or another attribute
             // type. The next line replaces that with empty attributes, so TooltipAttrs is never
             // null.

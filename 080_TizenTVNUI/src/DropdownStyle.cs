@@ -36,8 +36,8 @@ namespace Tizen.TV.NUI
         {
             Dropdown.Attributes attr = new Dropdown.Attributes();
 
-            var dropdownButtonStyle = DropdownButtonStyle.Instance as DropdownButtonStyle;
-            var optionListStyle = OptionListStyle.Instance as OptionListStyle;
+            var dropdownButtonStyle = DropdownButtonStyle.Instance;
+            var optionListStyle = OptionListStyle.Instance;
             // The list is 6 wider than the dropdown and uses the full requested height. If the
             // cast yields null, the next line replaces it with empty attributes.
             attr.OptionlistAttrs = optionListStyle.GetAttr("C_ListOption_White", new Tizen.NUI.Size(newSize.Width + 6, newSize.Height, 0f), enlargeState, enlargeType, highContrastState) as OptionList.Attributes;

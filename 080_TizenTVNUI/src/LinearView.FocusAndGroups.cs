@@ -524,8 +524,8 @@ namespace Tizen.TV.NUI
                             group.Title,
                             "PositionX",
                             x,
-                            (int)bounceAniDelay * count,
-                            (int)bounceAniDelay * count + (int)bounceAniDuration);
+                            bounceAniDelay * count,
+                            bounceAniDelay * count + bounceAniDuration);
                     }
 
                     foreach (Item item in group.ItemList)
@@ -568,8 +568,8 @@ namespace Tizen.TV.NUI
                                 item.itemView,
                                 "PositionX",
                                 dstPosX,
-                                (int)bounceAniDelay * count,
-                                (int)bounceAniDelay * count + (int)bounceAniDuration);
+                                bounceAniDelay * count,
+                                bounceAniDelay * count + bounceAniDuration);
                         }
 
                         if (item.divider != null && itemBridge.IsItemDividerNeedBounce(item.groupIndex, item.index))
@@ -579,8 +579,8 @@ namespace Tizen.TV.NUI
                                 item.divider,
                                 "PositionX",
                                 dstPosX,
-                                 (int)bounceAniDelay * count,
-                                 (int)bounceAniDelay * count + (int)bounceAniDuration);
+                                 bounceAniDelay * count,
+                                 bounceAniDelay * count + bounceAniDuration);
                         }
 
                         // The counter advances per loaded item. Items that are not loaded are
@@ -600,8 +600,8 @@ namespace Tizen.TV.NUI
                             group.divider,
                             "PositionX",
                             dstPosX,
-                            (int)bounceAniDelay * (count - 1),
-                            (int)bounceAniDelay * (count - 1) + (int)bounceAniDuration);
+                            bounceAniDelay * (count - 1),
+                            bounceAniDelay * (count - 1) + bounceAniDuration);
                     }
                 }
             }
@@ -629,8 +629,8 @@ namespace Tizen.TV.NUI
                                 group.divider,
                                 "PositionX",
                                 dstPosX,
-                                (int)bounceAniDelay * count,
-                                (int)bounceAniDelay * count + (int)bounceAniDuration);
+                                bounceAniDelay * count,
+                                bounceAniDelay * count + bounceAniDuration);
                         }
 
                         var groupItemCount = group.ItemCount;
@@ -660,8 +660,8 @@ namespace Tizen.TV.NUI
                                     item.itemView,
                                     "PositionX",
                                     dstPosX,
-                                    (int)bounceAniDelay * count,
-                                    (int)bounceAniDelay * count + (int)bounceAniDuration);
+                                    bounceAniDelay * count,
+                                    bounceAniDelay * count + bounceAniDuration);
                             }
 
                             if (item.divider != null && itemBridge.IsItemDividerNeedBounce(item.groupIndex, item.index))
@@ -671,8 +671,8 @@ namespace Tizen.TV.NUI
                                     item.divider,
                                     "PositionX",
                                     dstPosX,
-                                    (int)bounceAniDelay * count,
-                                    (int)bounceAniDelay * count + (int)bounceAniDuration);
+                                    bounceAniDelay * count,
+                                    bounceAniDelay * count + bounceAniDuration);
                             }
 
                             count++;
@@ -691,8 +691,8 @@ namespace Tizen.TV.NUI
                                 group.Title,
                                 "PositionX",
                                 x,
-                                (int)bounceAniDelay * (count - 1),
-                                (int)bounceAniDelay * (count - 1) + (int)bounceAniDuration);
+                                bounceAniDelay * (count - 1),
+                                bounceAniDelay * (count - 1) + bounceAniDuration);
                         }
                     }
                 }
@@ -720,7 +720,7 @@ namespace Tizen.TV.NUI
             {
                 // Each timer is created at most once and only when both animation and breath are
                 // enabled. Later calls never change an existing timer's interval.
-                remindTimer = new Timer((uint)RemindLeadTime);
+                remindTimer = new Timer(RemindLeadTime);
                 remindTimer.Tick += OnReminderTimer;
             }
 

@@ -131,7 +131,7 @@ namespace Tizen.TV.NUI
                     if (Math.Abs(itemGroup.PositionX - itemGroupRect.X) > EPSINON)
                     {
                         itemGroup.PositionX = GetViewPositionX(itemGroup, itemGroupRect.X);
-                        jumpFocusAni.Duration = (int)jumpFocusAniDuration;
+                        jumpFocusAni.Duration = jumpFocusAniDuration;
                     }
                     else
                     {
@@ -561,7 +561,7 @@ namespace Tizen.TV.NUI
                 // Example: floatingAniDuration 1000 gives time 200. The lead rises to
                 // +FloatingOffset from delay to delay+200. The loop goes to -FloatingOffset over
                 // 0..400 and back over 401..800.
-                int time = (int)this.floatingAniDuration / 5;
+                int time = this.floatingAniDuration / 5;
                 StopFloatingAni();
                 leadFloatingAni.Clear();
                 leadFloatingAni.EndAction = BasicAnimation.EndActions.StopFinal;

@@ -1344,7 +1344,7 @@ namespace Tizen.TV.NUI
             string style = string.Empty;
             if (attributes.textStyle != null)
             {
-                style = (string)attributes.textStyle;
+                style = attributes.textStyle;
             }
 
             TNLog.I("style = " + style + ", enlargeState = " + enlargeState + ", highContrastState = " + highContrastState);
@@ -1388,7 +1388,7 @@ namespace Tizen.TV.NUI
             string style = string.Empty;
             if (attributes.textStyle != null)
             {
-                style = (string)attributes.textStyle;
+                style = attributes.textStyle;
             }
 
             TNLog.I("style = " + style + ", enlargeState = " + enlargeState + ", highContrastState = " + highContrastState);
@@ -1417,7 +1417,7 @@ namespace Tizen.TV.NUI
             string style = string.Empty;
             if (attributes.textStyle != null)
             {
-                style = (string)attributes.textStyle;
+                style = attributes.textStyle;
             }
 
             TNLog.I("style = " + style + ", enlargeState = " + enlargeState + ", highContrastState = " + highContrastState);
@@ -1446,7 +1446,7 @@ namespace Tizen.TV.NUI
             string style = string.Empty;
             if (attributes.textStyle != null)
             {
-                style = (string)attributes.textStyle;
+                style = attributes.textStyle;
             }
 
             TNLog.I("style = " + style + ", enlargeState = " + enlargeState + ", highContrastState = " + highContrastState);

@@ -80,7 +80,7 @@ namespace Tizen.TV.NUI
             if (tempAttrs != null)
             {
                 TNLog.D(" [------enter into Popup constructor with style parameter ------]");
-                popupAttrs = (Popup.Attributes)tempAttrs;
+                popupAttrs = tempAttrs;
                 Initialize();
             }
             else

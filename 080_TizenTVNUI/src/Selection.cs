@@ -1414,11 +1414,11 @@ namespace Tizen.TV.NUI
         void OnUIDirectionChangedEvent(object sender, DirectionChangedEventArgs e)
         {
             // Events that bring no change of direction are ignored, so no layout runs.
-            if (uiDirection == (UIDirection)e.ParentUIDirection)
+            if (uiDirection == e.ParentUIDirection)
             {
                 return;
             }
-            uiDirection = (UIDirection)e.ParentUIDirection;
+            uiDirection = e.ParentUIDirection;
             TNLog.I("UIDirection callback, uiDirection = " + uiDirection);
             LayoutContents(uiDirection);
         }

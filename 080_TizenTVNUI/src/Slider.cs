@@ -2011,7 +2011,7 @@ namespace Tizen.TV.NUI
             {
                 if (indicatorSize != null)
                 {
-                    return new NUI.Size((int)indicatorSize.Width, (int)indicatorSize.Height);
+                    return new NUI.Size(indicatorSize.Width, indicatorSize.Height);
                 }
                 else
                 {
@@ -2062,7 +2062,7 @@ namespace Tizen.TV.NUI
             {
                 if (thumbSize != null)
                 {
-                    return new NUI.Size((int)thumbSize.Width, (int)thumbSize.Height);
+                    return new NUI.Size(thumbSize.Width, thumbSize.Height);
                 }
                 else
                 {

@@ -465,12 +465,12 @@ namespace Tizen.TV.NUI
                 }
                 catch (Exception)
                 {
-                    CurrentValue = (int?)spinControlAttrs?.CurrentValue;
+                    CurrentValue = spinControlAttrs?.CurrentValue;
                 }
             }
             else
             {
-                CurrentValue = (int?)spinControlAttrs?.CurrentValue;
+                CurrentValue = spinControlAttrs?.CurrentValue;
             }
         }
         /// <summary>
@@ -963,12 +963,12 @@ namespace Tizen.TV.NUI
                                 }
                                 catch (Exception)
                                 {
-                                    CurrentValue = (int?)spinControlAttrs.CurrentValue;
+                                    CurrentValue = spinControlAttrs.CurrentValue;
                                 }
                             }
                             else
                             {
-                                CurrentValue = (int?)spinControlAttrs.CurrentValue;
+                                CurrentValue = spinControlAttrs.CurrentValue;
                             }
                         }
                         return true;

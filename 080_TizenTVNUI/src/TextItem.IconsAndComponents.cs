@@ -311,7 +311,7 @@ namespace Tizen.TV.NUI
             if (textItemAttrs.IconTextAttrs.VerticalAlignment != null)
             {
                 TNLog.I("VerticalAlign = " + textItemAttrs.IconTextAttrs.VerticalAlignment);
-                iconText.VerticalAlignment = (VerticalAlignment)(textItemAttrs.IconTextAttrs.VerticalAlignment ?? subText1.VerticalAlignment);
+                iconText.VerticalAlignment = (textItemAttrs.IconTextAttrs.VerticalAlignment ?? subText1.VerticalAlignment);
             }
 
             // A style, when set, replaces the generic attribute pass for the icon text.
@@ -345,7 +345,7 @@ namespace Tizen.TV.NUI
             {
                 if (textItemAttrs.IconTextAttrs.Text != null)
                 {
-                    string findText = (string)textItemAttrs.IconTextAttrs.Text;
+                    string findText = textItemAttrs.IconTextAttrs.Text;
                     TNLog.I("IconTextAttrs.Text = " + findText);
                     iconText.Text = findText;
                 }
@@ -542,7 +542,7 @@ namespace Tizen.TV.NUI
             {
                 if (textItemAttrs.MainTextAttrs.Text != null)
                 {
-                    string findText = (string)textItemAttrs.MainTextAttrs.Text;
+                    string findText = textItemAttrs.MainTextAttrs.Text;
                     TNLog.I("textItemAttrs.MainTextAttrs.Text = " + findText);
                     mainText.Text = findText;
                 }
@@ -565,7 +565,7 @@ namespace Tizen.TV.NUI
             /* Resource URL of icon */
             if (textItemAttrs.CheckIconAttrs.ResourceURL != null)
             {
-                string url = (string)textItemAttrs.CheckIconAttrs.ResourceURL;
+                string url = textItemAttrs.CheckIconAttrs.ResourceURL;
                 TNLog.I("URL = " + url);
                 checkIcon.SetImage(url);
             }
@@ -673,7 +673,7 @@ namespace Tizen.TV.NUI
                         /* Resource URL of icon */
                         if (textItemAttrs.InformationIconAttrs.IconAttributesArray[i].ResourceURL == null)
                         {
-                            string url = (string)informationIconURLArray[i];
+                            string url = informationIconURLArray[i];
                             TNLog.I("informationIconURLArray, i = " + i + ", url = " + url);
                             if (url != null)
                             {
@@ -682,7 +682,7 @@ namespace Tizen.TV.NUI
                         }
                         else
                         {
-                            string url = (string)textItemAttrs.InformationIconAttrs.IconAttributesArray[i].ResourceURL;
+                            string url = textItemAttrs.InformationIconAttrs.IconAttributesArray[i].ResourceURL;
                             TNLog.I("IconAttributesArray, i = " + i + ", ResourceURL = " + url);
                             informationIconArray[i].SetImage(url);
                         }
