@@ -97,8 +97,7 @@ namespace Tizen.TV.Broadcast.Pvr
                 // The pointer is produced from the delegate again, and native code is expected to
                 // match it against the one it was registered with.
                 IntPtr fnPtr = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(func);
-                int ret = PvrServiceCTypeAPI.Internal.svc_pvr_unregister_signal_cb(fnPtr);
-                return ret;
+                return PvrServiceCTypeAPI.Internal.svc_pvr_unregister_signal_cb(fnPtr);
             }
         }
 
@@ -153,8 +152,7 @@ namespace Tizen.TV.Broadcast.Pvr
                 }
 
                 IntPtr fnPtr = (func == null) ? IntPtr.Zero : System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(func);
-                int ret = PvrServiceCTypeAPI.Internal.svc_pvr_unregister_result_pvr_cb(fnPtr);
-                return ret;
+                return PvrServiceCTypeAPI.Internal.svc_pvr_unregister_result_pvr_cb(fnPtr);
             }
 
         }

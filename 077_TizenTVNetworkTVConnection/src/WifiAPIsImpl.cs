@@ -518,14 +518,12 @@ namespace Tizen.TV.Network.TVConnection
         /// </summary>
         internal int WifiSetModuleHigh()
         {
-            int ret = Interop.Vdcapi.WifiSetModuleHigh();
-            return ret;
+            return Interop.Vdcapi.WifiSetModuleHigh();
         }
 
         internal int WifiSetModuleLow()
         {
-            int ret = Interop.Vdcapi.WifiSetModuleLow();
-            return ret;
+            return Interop.Vdcapi.WifiSetModuleLow();
         }
        /// <summary>
        /// isHigh is written by the native call. Its value is only meaningful when the returned code
@@ -533,8 +531,7 @@ namespace Tizen.TV.Network.TVConnection
        /// </summary>
        internal int WifiIsModuleHigh(ref int isHigh)
         {
-            int ret = Interop.Vdcapi.WifiIsModuleHigh(ref isHigh);
-            return ret;
+            return Interop.Vdcapi.WifiIsModuleHigh(ref isHigh);
         }
         /// <summary>
         /// data is assigned through native marshaling. Callers should check the returned code
@@ -545,8 +542,7 @@ namespace Tizen.TV.Network.TVConnection
             // The Wi-Fi handle is looked up on every call, so a replaced handle is picked up
             // without resetting this object.
             var wifiHandle = WiFiManager.GetWiFiHandle();
-            int ret = Interop.Vdcapi.WifiAPGetProtocol(wifiHandle, out data);
-            return ret;
+            return Interop.Vdcapi.WifiAPGetProtocol(wifiHandle, out data);
         }
 
         /// <summary>
@@ -556,8 +552,7 @@ namespace Tizen.TV.Network.TVConnection
         internal int WifiAPGetBandwidth(ref int bandwidth)
         {
             var wifiHandle = WiFiManager.GetWiFiHandle();
-            int ret = Interop.Vdcapi.WifiAPGetBandwidth(wifiHandle, ref bandwidth);
-            return ret;
+            return Interop.Vdcapi.WifiAPGetBandwidth(wifiHandle, ref bandwidth);
         }
         /// <summary>
         /// featureSupported is filled by the native call. The returned code tells whether it was
@@ -565,8 +560,7 @@ namespace Tizen.TV.Network.TVConnection
         /// </summary>
         internal int WifiCheckTDLSP2PHandoverFeature(ref int featureSupported)
         {
-            int ret = Interop.Vdcapi.WifiCheckTDLSP2PHandoverFeature(ref featureSupported);
-            return ret;
+            return Interop.Vdcapi.WifiCheckTDLSP2PHandoverFeature(ref featureSupported);
         }
 
         /// <summary>
@@ -574,8 +568,7 @@ namespace Tizen.TV.Network.TVConnection
         /// </summary>
         internal int WifiGetAPPassphrase( out string passkey)
         {
-            int ret = Interop.Vdcapi.WifiGetAPPassphrase(out passkey);
-            return ret;
+            return Interop.Vdcapi.WifiGetAPPassphrase(out passkey);
         }
 
         /// <summary>
@@ -584,8 +577,7 @@ namespace Tizen.TV.Network.TVConnection
         /// </summary>
         internal int WifiSetBSSID(string bssid)
         {
-            int ret = Interop.Vdcapi.WifiSetBSSID(bssid);
-            return ret;
+            return Interop.Vdcapi.WifiSetBSSID(bssid);
         }
 
         /// <summary>
@@ -594,8 +586,7 @@ namespace Tizen.TV.Network.TVConnection
         /// </summary>
         internal int WifiFlushBss()
         {
-            int ret = Interop.Vdcapi.WifiFlushBss();
-            return ret;
+            return Interop.Vdcapi.WifiFlushBss();
         }
         /// <summary>
         /// The single shared instance, created during type initialization. Every event subscription

@@ -239,8 +239,7 @@ namespace Tizen.TV.Multimedia
             // The privilege check comes first so a denied caller never reaches the native call;
             // the native result code is returned unchanged.
             SoundManagerCheckPrivilege();
-            int ret = sound_manager_set_master_volume(volume);
-            return ret;
+            return sound_manager_set_master_volume(volume);
         }
 
         /// <summary>
@@ -258,8 +257,7 @@ namespace Tizen.TV.Multimedia
             // Pinning the caller's variable lets native code write the volume straight into it;
             // the value is only meaningful when the return code is 0.
             fixed (int* volumeNative = &volume){
-                int ret = sound_manager_get_master_volume(volumeNative);
-                return ret;
+                return sound_manager_get_master_volume(volumeNative);
             }
         }
 
@@ -278,8 +276,7 @@ namespace Tizen.TV.Multimedia
             // The route is passed through as its enum value; values outside the defined members
             // are not rejected here.
             SoundTvOutputRoute routeNative = route;
-            int ret = sound_manager_set_speaker_selection(routeNative);
-            return ret;
+            return sound_manager_set_speaker_selection(routeNative);
         }
 
         /// <summary>
@@ -297,8 +294,7 @@ namespace Tizen.TV.Multimedia
             // The native side writes the current route directly into the caller's variable through
             // this pinned pointer.
             fixed (SoundTvOutputRoute* routeNative = &route){
-                int ret = sound_manager_get_speaker_selection(routeNative);
-                return ret;
+                return sound_manager_get_speaker_selection(routeNative);
             }
         }
 
@@ -315,8 +311,7 @@ namespace Tizen.TV.Multimedia
         {
             SoundManagerCheckPrivilege();
             bool onoffNative = onoff;
-            int ret = sound_manager_set_master_mute(onoffNative);
-            return ret;
+            return sound_manager_set_master_mute(onoffNative);
         }
 
 
@@ -335,8 +330,7 @@ namespace Tizen.TV.Multimedia
             // The pinned bool receives the native mute state; its value is only meaningful when
             // the return code is 0.
             fixed (bool* onoffNative = &onoff){
-                int ret = sound_manager_get_master_mute(onoffNative);
-                return ret;
+                return sound_manager_get_master_mute(onoffNative);
             }
         }
     }
