@@ -1524,8 +1524,7 @@ namespace Tizen.TV.DownloadableApplications
 
             // Copies all fields into a managed object, so the caller does not hold any native
             // data.
-            var debugInfo = new DebugInfo(tinfo);
-            return debugInfo;
+            return new DebugInfo(tinfo);
         }
 
         /// <summary> private data

@@ -84,8 +84,7 @@ namespace Tizen.TV.NUI
         {
             get
             {
-                Tizen.NUI.Vector2 box = new Tizen.NUI.Vector2((int)mLottieDrawable.Width, (int)mLottieDrawable.Height);
-                return box;
+                return new Tizen.NUI.Vector2((int)mLottieDrawable.Width, (int)mLottieDrawable.Height);
             }
         }
 

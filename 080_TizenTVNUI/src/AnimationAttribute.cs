@@ -187,8 +187,7 @@ namespace Tizen.TV.NUI
         {
             // Clone goes through the copy constructor, so a new field has to be copied there to
             // survive cloning.
-            AnimationAttributes newObject = new AnimationAttributes(this);
-            return newObject;
+            return new AnimationAttributes(this);
         }
     }
 }

@@ -1425,8 +1425,7 @@ namespace Tizen.TV.NUI
             int posOffsetY = (int)((Parent?.SizeHeight) * ParentOrigin.Y ?? 0.0f);
             int pivotOffsetX = (int)(PositionUsesPivotPoint ? (PivotPoint.X * SizeWidth) : 0.0f);
             int pivotOffsetY = (int)(PositionUsesPivotPoint ? (PivotPoint.Y * SizeHeight) : 0.0f);
-            Position2D NewTLConer = new Position2D(posOffsetX + Position2D.X - pivotOffsetX, posOffsetY + Position2D.Y - pivotOffsetY);
-            return NewTLConer;
+            return new Position2D(posOffsetX + Position2D.X - pivotOffsetX, posOffsetY + Position2D.Y - pivotOffsetY);
         }
 
         /// <summary>

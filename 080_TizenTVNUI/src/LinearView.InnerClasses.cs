@@ -521,8 +521,7 @@ namespace Tizen.TV.NUI
             {
                 // Clone goes through the copy constructor, so the copy holds exactly the fields
                 // that constructor copies.
-                Control.Attributes attrs = new Attributes(this);
-                return attrs;
+                return new Attributes(this);
             }
             #endregion Attributes method
         }

@@ -2384,8 +2384,7 @@ namespace Tizen.TV.NUI
                 /// <returns> The cloned Animation attributes</returns>
                 public virtual AnimationAttributes Clone()
                 {
-                    AnimationAttributes animationAttributes = new AnimationAttributes(this);
-                    return animationAttributes;
+                    return new AnimationAttributes(this);
                 }
         }
 

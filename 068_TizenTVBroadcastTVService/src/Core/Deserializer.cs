@@ -102,8 +102,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
 
         internal short GetTagFromHeader(short header)
         {
-            short tag = (short)(header & 1023);
-            return tag;
+            return (short)(header & 1023);
         }
 
         internal short DeserializeHeader()

@@ -214,8 +214,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
         public object Clone()
         {
-            AudioInformation cloned = new AudioInformation(this);
-            return cloned;
+            return new AudioInformation(this);
         }
 
         public override bool Equals(object obj)
@@ -335,8 +334,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
         public object Clone()
         {
-            VideoInformation cloned = new VideoInformation(this);
-            return cloned;
+            return new VideoInformation(this);
         }
 
         public override bool Equals(object obj)
