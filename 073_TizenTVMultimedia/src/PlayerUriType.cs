@@ -35,27 +35,27 @@ namespace Tizen.TV.Multimedia
 
                 if (extension.Equals(".mpd") || extension.Equals(".xml"))
                 {
-                    _type = 2;
+                    _type = DashStreaming;
                 }
                 else if (extension.Equals(".m3u8"))
                 {
-                    _type = 3;
+                    _type = HlsStreaming;
                 }
                 else if (extension.Equals(".vob"))
                 {
-                    _type = 6;
+                    _type = VobStreaming;
                 }
                 else if (extension.Equals(".wvm"))
                 {
-                    _type = 5;
+                    _type = WvStreaming;
                 }
                 else if (extension.Equals(".ism/manifest") || extension.Equals(".isml/manifest"))
                 {
-                    _type = 4;
+                    _type = SsStreaming;
                 }
                 else
                 {
-                    _type = 1;
+                    _type = NormalStreaming;
                 }
                 // Only the http and https branch logs, because only it has set a type.
                 Log.Info(LogTag, $"Type {_streamingType[_type]} Streming");
@@ -63,7 +63,7 @@ namespace Tizen.TV.Multimedia
             else
             {
                 // Any scheme other than http or https is treated as not streaming.
-                _type = 0;
+                _type = NotStreaming;
             }
         }
 
