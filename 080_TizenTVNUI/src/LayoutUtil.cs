@@ -68,33 +68,33 @@ namespace Tizen.TV.NUI
                     centerhorizontal = result.GetType().GetNestedType("Alignment", BindingFlags.Public | BindingFlags.NonPublic).GetField("CenterHorizontal").GetValue(result);
                 }
 
-                PropertyInfo po1 = result.GetType().GetProperty("LinearOrientation", BindingFlags.SetProperty | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                PropertyInfo po2 = result.GetType().GetProperty("LinearAlignment", BindingFlags.SetProperty | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                PropertyInfo orientationProperty = result.GetType().GetProperty("LinearOrientation", BindingFlags.SetProperty | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                PropertyInfo alignmentProperty = result.GetType().GetProperty("LinearAlignment", BindingFlags.SetProperty | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
                 // Both properties must exist before either is set. This keeps a layout from ending
                 // up with only half of a combined type applied.
-                if (po1 != null && po2 != null)
+                if (orientationProperty != null && alignmentProperty != null)
                 {
                     switch (type)
                     {
                         case LayoutType.ALIGN_TOP_N_ORIENTATION_VERTICAL:
-                            po2.SetValue(result, top);	
-                            po1.SetValue(result, vertical);
+                            alignmentProperty.SetValue(result, top);	
+                            orientationProperty.SetValue(result, vertical);
                             break;
                         case LayoutType.ALIGN_TOP_N_ORIENTATOIN_HORIZONATL:
-                            po2.SetValue(result, top);	
-                            po1.SetValue(result, horizontal);
+                            alignmentProperty.SetValue(result, top);	
+                            orientationProperty.SetValue(result, horizontal);
                             break;
                         case LayoutType.ALIGN_CENTERHORIZONTAL_ORIENTATION_VERTICAL:
-                            po2.SetValue(result, centerhorizontal);	
-                            po1.SetValue(result, vertical);
+                            alignmentProperty.SetValue(result, centerhorizontal);	
+                            orientationProperty.SetValue(result, vertical);
                             break;
                         case LayoutType.ALIGN_CENTERHORIZONTAL_ORIENTATION_HORIZONTAL:
-                            po2.SetValue(result, centerhorizontal);	
-                            po1.SetValue(result, horizontal);
+                            alignmentProperty.SetValue(result, centerhorizontal);	
+                            orientationProperty.SetValue(result, horizontal);
                             break;
                         case LayoutType.ALIGN_TOP:
-                            po2.SetValue(result, top);	
+                            alignmentProperty.SetValue(result, top);	
                             break;
                     }
                 }
@@ -102,7 +102,7 @@ namespace Tizen.TV.NUI
                 {
                     // A PropertyInfo that was not found prints as empty here, which shows which of
                     // the two lookups failed.
-                    TNLog.E("orientation : " + po1 + ", alignment : " + po2);
+                    TNLog.E("orientation : " + orientationProperty + ", alignment : " + alignmentProperty);
                 }
             }
             catch (global::System.Exception e)
@@ -162,18 +162,18 @@ namespace Tizen.TV.NUI
             {
                 // The lookup uses NonPublic without Public, so only a non-public Layout property
                 // is matched here.
-                PropertyInfo po1 = view.GetType().GetProperty("Layout", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.NonPublic);
+                PropertyInfo layoutProperty = view.GetType().GetProperty("Layout", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.NonPublic);
 
-                if (po1 != null)
+                if (layoutProperty != null)
                 {
-                    MethodInfo mi = po1.GetValue(view)?.GetType().GetMethod("RequestLayout", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    MethodInfo mi = layoutProperty.GetValue(view)?.GetType().GetMethod("RequestLayout", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
                     if (mi != null)
                     {
                         TNLog.E(mi.ToString());
                         // The property is read a second time for the invoke target. The call goes
                         // to whatever layout the view holds at this moment.
-                        mi.Invoke(po1.GetValue(view), null);
+                        mi.Invoke(layoutProperty.GetValue(view), null);
                         return;
                     }
                     else
