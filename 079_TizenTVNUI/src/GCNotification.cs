@@ -43,8 +43,8 @@ namespace Tizen.TV.NUI
                 {
                     // Left unreferenced on purpose so the next collection finalizes them and
                     // starts the cycle.
-                    GenObject tmp1 = new GenObject(0);
-                    GenObject tmp2 = new GenObject(GC.MaxGeneration);
+                    GenObject gen0Object = new GenObject(0);
+                    GenObject maxGenerationObject = new GenObject(GC.MaxGeneration);
                 }
                 gcDone += value;
             }
