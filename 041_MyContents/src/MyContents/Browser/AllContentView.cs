@@ -96,7 +96,7 @@ namespace MyContents.Browser
             setGridListFocus(isInEdit);
             Logger.E("AllContentView createGridlist setGridListFocus");
 
-            setFocusRule((int)LaunchParamters.GetInstance().DeviceType);
+            setFocusRule(LaunchParamters.GetInstance().DeviceType);
 
             // In edit mode, Select All and the operation button are disabled when no item can be
             // selected; otherwise only Select All is re-enabled.

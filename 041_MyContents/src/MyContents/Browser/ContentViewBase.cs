@@ -2016,7 +2016,7 @@ namespace MyContents.Browser
                     if (getSelectState(indexOfItemInSeal))
                     {
                         Logger.E("[ContentViewBase]startPlaySelItem  select status is true of item: " + indexOfItemInSeal);
-                        item = (ContentBaseModel)contentViewModel.GetItem(i);
+                        item = contentViewModel.GetItem(i);
                         playItem(item, true);
                         // Only the first selected item is handed to playItem. The rest of the
                         // selection travels through the model's prepare data.
@@ -2041,7 +2041,7 @@ namespace MyContents.Browser
                     if (getSelectState(i))
                     {
                         Logger.E("[ContentViewBase]startPlaySelItem select index = " + i);
-                        item = (ContentBaseModel)contentViewModel.GetItem(i);
+                        item = contentViewModel.GetItem(i);
                         playItem(item, true);
                         break;
                     }

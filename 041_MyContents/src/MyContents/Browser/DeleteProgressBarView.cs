@@ -181,7 +181,7 @@ namespace MyContents.Browser
             // On completion, the file bar is forced to 100% while the count bar shows the rounded
             // done/total share. The Cancel button becomes OK, so OnButtonClicked only routes back
             // instead of stopping the job.
-            if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
+            if (eventType == CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
             {
                 Logger.E("[updateDelTwoProgressBarInfo] all file are deleted");
                 // Once this is set, stopSendAndReturn no longer calls StopSend for a delete that
@@ -234,7 +234,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
             {
                 Logger.E("[updateDelTwoProgressBarInfo] one is deleted");
                 if (labelDeleteFileName != null)
@@ -252,7 +252,7 @@ namespace MyContents.Browser
                 Logger.E("[updateDelTwoProgressBarInfo] doneCount: " + doneCount + " totalCount: " + totalCount + " curValueCheck: " + curValueCheck);
                 secondProgressBar.CurrentValue = curValueCheck;
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
             {
                 Logger.E("CSF_EVENT_SHARE_FILE_UPDATE, param: " + param);
                 totalCount = (int)param["param_share_total_file_count"];
@@ -273,7 +273,7 @@ namespace MyContents.Browser
                 }
                 Logger.E("[DeleteProgressBarView!] with which to update labelDeletePercent: " + labelDeletePercent);
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_FAIL)
             {
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType + "delete pvr data failed");
                 try
@@ -382,7 +382,7 @@ namespace MyContents.Browser
             Logger.E("[updateDelOneProgressBarInfo] curValueCheck = " + curValueCheck);
             // Single-file completion shows the rounded count percentage (100 once the file is
             // counted as done) and switches Cancel to OK.
-            if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
+            if (eventType == CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
             {
                 Logger.E("[updateDelOneProgressBarInfo] all file delete eventType = " + eventType);
                 deleteFinished = true;
@@ -445,7 +445,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_ONE_FILE_FINISHED)
             {
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType);
                 if (labelDeleteFileName != null)
@@ -455,7 +455,7 @@ namespace MyContents.Browser
                 progressBar.CurrentValue = curValueCheck;
                 labelDeletePercent.Text = curValueCheck.ToString() + "%";
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
             {
                 Logger.E("[updateDelOneProgressBarInfo]update param = " + param);
 
@@ -486,7 +486,7 @@ namespace MyContents.Browser
                 }
 
             }
-            else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
+            else if (eventType == CSFEventType.CSF_EVENT_SHARE_FAIL)
             {
 
                 Logger.E("[updateDelOneProgressBarInfo] eventType  = " + eventType + "delete pvr data failed");
@@ -736,7 +736,7 @@ namespace MyContents.Browser
                 {
                     // After a finish, the announcement is spoken once more and then the timer is
                     // stopped.
-                    if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
+                    if (eventType == CSFEventType.CSF_EVENT_SHARE_ALL_FILE_FINISHED)
                     {
                         if (itemCount > 1)
                         {
@@ -760,7 +760,7 @@ namespace MyContents.Browser
                         Logger.E("if delete finished, kill five seconds timer");
                     }
 
-                    else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
+                    else if (eventType == CSFEventType.CSF_EVENT_SHARE_FILE_UPDATE)
                     {
                         if (itemCount > 1)
                         {
@@ -779,7 +779,7 @@ namespace MyContents.Browser
                         Logger.I("[fiveSecondsTimer_Tick] delete update voiceText: " + voiceText);
                     }
 
-                    else if (eventType == (int)CSFEventType.CSF_EVENT_SHARE_FAIL)
+                    else if (eventType == CSFEventType.CSF_EVENT_SHARE_FAIL)
                     { 
                         if (itemCount > 1)
                         {
@@ -1064,11 +1064,11 @@ namespace MyContents.Browser
             // gives (558 - 400 - 6 - 60) / 2 + 400 + 3 = 449.
             if (itemCount > 1)
             {
-                btnPosY = (float)(bgView.SizeHeight - secondProgressBar.PositionY - OSDDefines.DelPrgbarHeight - OSDDefines.DelBtnHeight) / 2 + secondProgressBar.PositionY + 3;
+                btnPosY = (bgView.SizeHeight - secondProgressBar.PositionY - OSDDefines.DelPrgbarHeight - OSDDefines.DelBtnHeight) / 2 + secondProgressBar.PositionY + 3;
             }
             else
             {
-                btnPosY = (float)(bgView.SizeHeight - progressBar.PositionY - OSDDefines.DelPrgbarHeight - OSDDefines.DelBtnHeight) / 2 + progressBar.PositionY + 3;
+                btnPosY = (bgView.SizeHeight - progressBar.PositionY - OSDDefines.DelPrgbarHeight - OSDDefines.DelBtnHeight) / 2 + progressBar.PositionY + 3;
             }
 
             cancelBtn.Position = new Position((OSDDefines.DelBgSizeX - OSDDefines.DelBtnWidth) / 2, btnPosY, 0);

@@ -912,7 +912,7 @@ namespace MyContents.Browser
             {
                 // In right-to-left layout the info area is anchored to the right screen edge, at
                 // the same Y of 940.
-                inforAreaView.Position = new Position((int)(OSDDefines.SCREEN_W - OSDDefines.InforAreaWidth), 940, 0);
+                inforAreaView.Position = new Position(OSDDefines.SCREEN_W - OSDDefines.InforAreaWidth, 940, 0);
             }
             else
             {
@@ -1367,7 +1367,7 @@ namespace MyContents.Browser
                 MyContents.Common.Logger.E("[FootView] createBt reversed: true");
                 // In right-to-left layout the button view is mirrored from the right screen edge,
                 // shifted 100 px right, and put at Y = 940.
-                buttonView.Position = new Position((int)(OSDDefines.SCREEN_W - OSDDefines.BtnViewWidth - OSDDefines.BtnViewPosX + 100), 940, 0);
+                buttonView.Position = new Position(OSDDefines.SCREEN_W - OSDDefines.BtnViewWidth - OSDDefines.BtnViewPosX + 100, 940, 0);
             }
             else
             {

@@ -128,7 +128,7 @@ namespace MyContents.Browser
                 // str5 always holds at least the format label, so the IsNullOrEmpty check on it
                 // below never skips; an empty Format still yields the label text.
                 string str5 = Resources.TV_SID_FORMAT_COLON + " " + item.ItemData.Format;
-                long str6 = (long)item.ItemData.Size;
+                long str6 = item.ItemData.Size;
                 Logger.E("[GridListDataBridge] FocusChange, item.ItemData.DisplayName= " + model.Title);
                 Logger.E("[GridListDataBridge] FocusChange, 8 is folder, itemType= " + itemType);
                 Logger.E("[GridListDataBridge] FocusChange, and item.ItemData.Data = Second = " + second);

@@ -71,7 +71,7 @@ namespace MyContents.Browser
 			viewSave = viewInfo;
 			// Delete is offered only for images that are not recordings. createList sizes and
 			// fills the list from this flag, so the flag must be set before createList runs.
-			if (item.MediaItemType == (int)ContentItemType.eItemPhoto && !item.IsRecording)
+			if (item.MediaItemType == ContentItemType.eItemPhoto && !item.IsRecording)
 			{
 				deleteFlag = true;
 			}

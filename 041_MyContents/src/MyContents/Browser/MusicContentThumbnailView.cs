@@ -106,17 +106,17 @@ namespace MyContents.Browser
 				// Remaining folders are classified by display name and device type, and special
 				// ones get fixed icons.
 				int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(item.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-				if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
+				if (folderWithType == BRAVATRAFolderType.NoPassword)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-				else if (folderWithType == (int)BRAVATRAFolderType.Password)
+				else if (folderWithType == BRAVATRAFolderType.Password)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                     TopLayerImage.SetImage(defaultIcon);
                 }
-                else if (folderWithType == (int)BRAVATRAFolderType.Default)
+                else if (folderWithType == BRAVATRAFolderType.Default)
 				{
                     defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                     TopLayerImage.SetImage(defaultIcon);
@@ -232,17 +232,17 @@ namespace MyContents.Browser
 			int type = item.MediaItemType;
 			switch (type)
 			{
-				case (int)ContentItemType.eItemFolder:
+				case ContentItemType.eItemFolder:
 					{
 						createFolder(itemBase);
 						break;
 					}
-				case (int)ContentItemType.eItemUpFolder:
+				case ContentItemType.eItemUpFolder:
 					{
 						createUpFolder(itemBase);
 						break;
 					}
-				case (int)ContentItemType.eItemMusic:
+				case ContentItemType.eItemMusic:
 					{
 						createMusic(itemBase);
 						break;
@@ -296,7 +296,7 @@ namespace MyContents.Browser
 			{
 				switch (type)
 				{
-					case (int)ContentItemType.eItemFolder:
+					case ContentItemType.eItemFolder:
 						// Removed up front; only the image and not-found branches add it back.
 						Remove(FolderThumbnailImage);
 
@@ -354,17 +354,17 @@ namespace MyContents.Browser
 						else
 						{
 							int folderWithType = MyContentsUtility.GetInstance().IsBRAVATRAFolder(itemData.DisplayName, (LaunchParamters.GetInstance().DeviceType));
-							if (folderWithType == (int)BRAVATRAFolderType.NoPassword)
+							if (folderWithType == BRAVATRAFolderType.NoPassword)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-							else if (folderWithType == (int)BRAVATRAFolderType.Password)
+							else if (folderWithType == BRAVATRAFolderType.Password)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_locked_mc_folder.png";
                                 TopLayerImage.SetImage(defaultIcon);
 							}
-                            else if (folderWithType == (int)BRAVATRAFolderType.Default)
+                            else if (folderWithType == BRAVATRAFolderType.Default)
 							{
                                 defaultIcon = ResourceController.GetBrowserImagePath() + "BRAVATRAFolder/bravatra_mc_folder_showcase.png";
                                 TopLayerImage.SetImage(defaultIcon);
@@ -386,7 +386,7 @@ namespace MyContents.Browser
 						InformationIconURLArray = null;
 
 						break;
-					case (int)ContentItemType.eItemUpFolder:
+					case ContentItemType.eItemUpFolder:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						MainImageURL = "";
@@ -402,7 +402,7 @@ namespace MyContents.Browser
 						inforIconURLArray[0] = "";
 						InformationIconURLArray = inforIconURLArray;
 						break;
-					case (int)ContentItemType.eItemMusic:
+					case ContentItemType.eItemMusic:
 						Remove(TopLayerImage);
 						Remove(FolderThumbnailImage);
 						StateEnabled = true;

@@ -177,7 +177,7 @@ namespace MyContents.Browser
             Common.Logger.E("createOptionText  contentViewType:" + contentViewType);
             // The All Content view offers device options only when content exists; otherwise it
             // offers only Refresh.
-            if (contentViewType == (int)Common.ContentViewType.ALL)
+            if (contentViewType == Common.ContentViewType.ALL)
             {
                 createAllContentOptionText();
                 return;
@@ -185,10 +185,10 @@ namespace MyContents.Browser
 
             switch (contentViewType)
             {
-                case (int)Common.ContentViewType.VIDEO:
-                case (int)Common.ContentViewType.MUSIC:
-                case (int)Common.ContentViewType.PHOTO:
-                case (int)Common.ContentViewType.RECORD:
+                case Common.ContentViewType.VIDEO:
+                case Common.ContentViewType.MUSIC:
+                case Common.ContentViewType.PHOTO:
+                case Common.ContentViewType.RECORD:
                     createContentOptionText();
                     break;
             }
@@ -556,7 +556,7 @@ namespace MyContents.Browser
                         Common.Router.GetInstance().Back();
                         navigateSomeView("Options", currentStr, "EditModeView");
                     }
-                    else if (contentViewType == (int)Common.ContentViewType.ALL)
+                    else if (contentViewType == Common.ContentViewType.ALL)
                     {
                         //All content -> filter by -> ...  
                         Router.GetInstance().Back();
@@ -609,7 +609,7 @@ namespace MyContents.Browser
                     Router.GetInstance().Back();
                     // Outside the Recordings view, Delete first shows a confirmation saying only
                     // recordings are deleted.
-                    if (contentViewType != (int)Common.ContentViewType.RECORD)
+                    if (contentViewType != Common.ContentViewType.RECORD)
                     {
                         Logger.E("[OptionView] contentViewType != ContentViewType.RECORD");
                         navigateCommonPopupView("Options", "twoButton",

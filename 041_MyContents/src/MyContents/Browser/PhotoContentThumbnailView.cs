@@ -192,7 +192,7 @@ namespace MyContents.Browser
             // Slot 0 is the only badge slot written here. It is cleared first so a reused array
             // does not keep the badge of an earlier item.
             inforIconURLArray[0] = "";
-            if (item.MediaItemType == (int)MediaType.Content360Photo)
+            if (item.MediaItemType == MediaType.Content360Photo)
             {
                 thumbnailPath = ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_default_i_photo_360_n.png";
                 inforIconURLArray[0] = ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360photo.png";
@@ -247,15 +247,15 @@ namespace MyContents.Browser
             }
 
             int mediaType = item.MediaItemType;
-            if (mediaType == (int)MediaType.Folder)
+            if (mediaType == MediaType.Folder)
             {
                 createFolder(itemBase);
             }
-            else if (mediaType == (int)MediaType.Back)
+            else if (mediaType == MediaType.Back)
             {
                 createUpFolder(itemBase);
             }
-            else if (mediaType == (int)MediaType.Photo || mediaType == (int)MediaType.Content360Photo)
+            else if (mediaType == MediaType.Photo || mediaType == MediaType.Content360Photo)
             {
                 createPhoto(itemBase);
             }
@@ -308,7 +308,7 @@ namespace MyContents.Browser
             {
                 switch (mediaType)
                 {
-                    case (int)MediaType.Folder:
+                    case MediaType.Folder:
                         // The inset is removed first so a view reused from a type 0 or -1 folder
                         // does not keep a stale thumbnail. Types 0 and -1 add it back.
                         Remove(FolderThumbnailImage);
@@ -386,7 +386,7 @@ namespace MyContents.Browser
                         StateEnabled = !editMode;
                         InformationIconURLArray = null;
                         break;
-                    case (int)MediaType.Back:
+                    case MediaType.Back:
                         // Both layers are removed before the up-folder icon is re-added, which
                         // drops any inset left by a previous folder item.
                         Remove(TopLayerImage);
@@ -402,8 +402,8 @@ namespace MyContents.Browser
                         inforIconURLArray[0] = "";
                         InformationIconURLArray = inforIconURLArray;
                         break;
-                    case (int)MediaType.Photo:
-                    case (int)MediaType.Content360Photo:
+                    case MediaType.Photo:
+                    case MediaType.Content360Photo:
                         // Photo tiles have no overlay layers. Both are removed because this view
                         // may have shown a folder or parent folder before.
                         Remove(TopLayerImage);
@@ -423,7 +423,7 @@ namespace MyContents.Browser
                         }
 
                         string thumbnailPath;
-                        if (mediaType == (int)MediaType.Content360Photo)
+                        if (mediaType == MediaType.Content360Photo)
                         {
                             inforIconURLArray[0] = ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360photo.png";
                             thumbnailPath = ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_default_i_photo_360_n.png";
@@ -447,7 +447,7 @@ namespace MyContents.Browser
                         ControlVoiceText.SetVoiceText(this, MainText);
                         break;
                     // A Video item changes no content, but its checkbox is still refreshed below.
-                    case (int)MediaType.Video:
+                    case MediaType.Video:
                         break;
                 }
                 Logger.E("[PhotoContentThumbnailView] Thumbnail UpdateItem  itemData ThumbnailPath:" + item.ThumbnailPath);

@@ -274,13 +274,13 @@ namespace MyContents.Browser
             // An unknown MediaItemType leaves the view unchanged.
             switch (eItemType)
             {
-                case (int)ContentItemType.eItemFolder:
+                case ContentItemType.eItemFolder:
                     createFolder(itemBase);
                     break;
-                case (int)ContentItemType.eItemUpFolder:
+                case ContentItemType.eItemUpFolder:
                     createUpFolder(itemBase);
                     break;
-                case (int)ContentItemType.eItemPvr:
+                case ContentItemType.eItemPvr:
                     createRecord(itemBase);
                     break;
                 default:
@@ -328,7 +328,7 @@ namespace MyContents.Browser
             try{
                 switch (eItemType)
                 {
-                    case (int)ContentItemType.eItemFolder:
+                    case ContentItemType.eItemFolder:
                     Remove(FolderThumbnailImage);
                     Common.Logger.E("RecorderContentThumbnail UpdateItem  eItemFolder ");
                     MainImageURL = "";
@@ -412,7 +412,7 @@ namespace MyContents.Browser
                     SubImageURL = null;
                     break;
 
-                case (int)ContentItemType.eItemUpFolder:
+                case ContentItemType.eItemUpFolder:
                     Remove(TopLayerImage);
                     Remove(FolderThumbnailImage);
 
@@ -430,7 +430,7 @@ namespace MyContents.Browser
                     SubImageURL = null;
                        break;
 
-                case (int)ContentItemType.eItemPvr:
+                case ContentItemType.eItemPvr:
                     Remove(TopLayerImage);
                     Remove(FolderThumbnailImage);
 

@@ -371,7 +371,7 @@ namespace MyContents.Browser
                 // AvailableSize is scaled by 1024 before the comparison, so it is treated as
                 // kilobytes and totalSize as bytes. For example, an AvailableSize of 2048 gives
                 // 2,097,152 bytes. The value is cast to long before the multiply.
-                availSize = (long)dev.AvailableSize * 1024;
+                availSize = dev.AvailableSize * 1024;
             }
             Logger.E("checkDevStorgaeFull() availSize = " + availSize);
             Logger.E("checkDevStorgaeFull() selectSize = " + totalSize);

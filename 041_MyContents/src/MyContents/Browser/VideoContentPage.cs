@@ -187,7 +187,7 @@ namespace MyContents.Browser
             // Cleared first because the array is reused across bindings, and a badge from an
             // earlier item would otherwise stay.
             inforIconURLArray[0] = "";
-            if (itemData.MediaItemType == (int)ContentItemType.eItem360Video)
+            if (itemData.MediaItemType == ContentItemType.eItem360Video)
             {
                 MyContents.Common.Logger.E("VideoContentThumbnailView createVideo---> eItem360Video");
                 inforIconURLArray[0] = MyContents.Common.ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360video.png";
@@ -198,7 +198,7 @@ namespace MyContents.Browser
             if (itemData.ThumbDone)
             {
                 // UHD videos keep the default picture even when their thumbnail is done.
-                if (itemData.MediaItemType == (int)ContentItemType.eItemUHDVideo)
+                if (itemData.MediaItemType == ContentItemType.eItemUHDVideo)
                 {
                     MyContents.Common.Logger.E("[VideoContentThumbnalView] set MainImageURL for UHDVideo with default picture");
                     defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";
@@ -242,15 +242,15 @@ namespace MyContents.Browser
                 return;
             }
             int iType = item.MediaItemType;
-            if (iType == (int)ContentItemType.eItemFolder)
+            if (iType == ContentItemType.eItemFolder)
             {
                 createFolder(itemData);
             }
-            else if (iType == (int)ContentItemType.eItemUpFolder)
+            else if (iType == ContentItemType.eItemUpFolder)
             {
                 createUpFolder(itemData);
             }
-            else if (iType == (int)ContentItemType.eItem360Video || iType == (int)ContentItemType.eItemUHDVideo || iType == (int)ContentItemType.eItemVideo)
+            else if (iType == ContentItemType.eItem360Video || iType == ContentItemType.eItemUHDVideo || iType == ContentItemType.eItemVideo)
             {
                 createVideo(itemData);
             }            
@@ -294,7 +294,7 @@ namespace MyContents.Browser
             {
                 switch (iType)
                 {
-                    case (int)ContentItemType.eItemFolder:
+                    case ContentItemType.eItemFolder:
                         {
                             // Removes the preview thumbnail left by a previous binding. It is
                             // re-added only for FolderType 0 and -1.
@@ -375,7 +375,7 @@ namespace MyContents.Browser
                             InformationIconURLArray = null;
                         }
                         break;
-                    case (int)ContentItemType.eItemUpFolder:
+                    case ContentItemType.eItemUpFolder:
                         {
                             // Drops the overlays from a previous folder binding before the
                             // parent-folder icon is set.
@@ -393,9 +393,9 @@ namespace MyContents.Browser
                             StateEnabled = !editMode;
                         }
                         break;
-                    case (int)ContentItemType.eItem360Video:
-                    case (int)ContentItemType.eItemUHDVideo:
-                    case (int)ContentItemType.eItemVideo:
+                    case ContentItemType.eItem360Video:
+                    case ContentItemType.eItemUHDVideo:
+                    case ContentItemType.eItemVideo:
                         {
                             string defaultIcon = "";
                             // Video cells show only MainImageURL, so folder overlays from a
@@ -405,7 +405,7 @@ namespace MyContents.Browser
                             StateEnabled = true;
                             inforIconURLArray[0] = "";
                             defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";
-                            if (iType == (int)ContentItemType.eItem360Video)
+                            if (iType == ContentItemType.eItem360Video)
                             {
                                 inforIconURLArray[0] = MyContents.Common.ResourceController.GetBrowserImagePath() + "Contents_icon/mc_icon_360video.png";
                                 defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_default_i_video_360_n.png";
@@ -413,7 +413,7 @@ namespace MyContents.Browser
                             if (item.ThumbDone)
                             {
 
-                                if (iType == (int)ContentItemType.eItemUHDVideo)
+                                if (iType == ContentItemType.eItemUHDVideo)
                                 {
                                     MyContents.Common.Logger.E("[VideoContentThumbnailView] Update eItemUHDVideo thumbnail picture with default picture");
                                     defaultIcon = MyContents.Common.ResourceController.GetBrowserImagePath() + "DefaultThumb/mc_f_default_video.png";

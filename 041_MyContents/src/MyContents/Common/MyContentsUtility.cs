@@ -200,7 +200,7 @@ namespace MyContents.Common
 		    // alpha is a percentage here, unlike GetColor where it is 0–255. Integer division
 		    // truncates, so 50 gives 255*50/100 = 127, and 127/255 ≈ 0.498. An alpha of 0 leaves
 		    // pal at 0.
-		    if(0 != alpha) pal = int.Parse(( (Int32) ( 255 * alpha / (int)(100) ) ).ToString() );// ToTable/Image palpha data type changed to int
+		    if(0 != alpha) pal = int.Parse(( 255 * alpha / 100 ).ToString() );// ToTable/Image palpha data type changed to int
 		
 		    highcolor[0] = (float)(multi_color[0] / 255.0 );
 		    highcolor[1] = (float)( multi_color[1] / 255.0 );
@@ -1059,10 +1059,10 @@ namespace MyContents.Common
                 // In image mode, imgurl is the picture and path is its alpha mask, shown at a
                 // fixed size of 418x418. In NPatch mode, path is the image itself.
                 pm.Add(Visual.Property.Type, type_value)
-                    .Add((int)ImageVisualProperty.URL, url_value)
-                    .Add((int)ImageVisualProperty.AlphaMaskURL, alphaMaskURL_value)
-                    .Add((int)ImageVisualProperty.DesiredHeight, desiredHeight_value)
-                    .Add((int)ImageVisualProperty.DesiredWidth, desiredWidth_value);
+                    .Add(ImageVisualProperty.URL, url_value)
+                    .Add(ImageVisualProperty.AlphaMaskURL, alphaMaskURL_value)
+                    .Add(ImageVisualProperty.DesiredHeight, desiredHeight_value)
+                    .Add(ImageVisualProperty.DesiredWidth, desiredWidth_value);
 
                 // The local PropertyValue wrappers are disposed after Add, which the map's later
                 // use depends on being copied into it.
@@ -1080,7 +1080,7 @@ namespace MyContents.Common
 
 
                 pm.Add(Visual.Property.Type, type_value);
-                pm.Add((int)NpatchImageVisualProperty.URL, url_value);
+                pm.Add(NpatchImageVisualProperty.URL, url_value);
 
                 if(type_value!=null) type_value.Dispose();
                 if(url_value!=null) url_value.Dispose();	

@@ -73,7 +73,7 @@ namespace MyContents.Common
     /// the label and the colon.
     /// </summary>
     public static readonly float ItemInforWidth = (float)(0.707292 * SCREEN_W - 0.111112 * SCREEN_W - ItemWidth - ColonWidth);
-    public static readonly float ItemInforPosX = (float)(ItemPosX + ItemWidth + ColonWidth);
+    public static readonly float ItemInforPosX = ItemPosX + ItemWidth + ColonWidth;
     public static readonly float GapHeight = (float)(0.038889 * SCREEN_H);
     public static readonly float CommonPVRItemSizeX = (float)(SCREEN_W * 0.644792);
     public static readonly int HdIconWidth = 35;
@@ -83,7 +83,7 @@ namespace MyContents.Common
     /// Centers a 26 pixel tall icon vertically in an item row of about 48, giving roughly 11 above
     /// and below.
     /// </summary>
-    public static readonly float HdIntervalHeight = (float)(ItemHeight - HdIconHeight) / 2;
+    public static readonly float HdIntervalHeight = (ItemHeight - HdIconHeight) / 2;
     public static readonly float PhotoTitleSizeX = (float)(0.2578125 * SCREEN_W);
     public static readonly float PhotoTitlePosX = (float)(0.055556 * SCREEN_W);
     public static readonly int TextHeight = 47;
@@ -194,8 +194,8 @@ namespace MyContents.Common
     /// <summary>
     /// Centered popup: (1920 - 966) / 2 = 477 and (1080 - 510) / 2 = 285.
     /// </summary>
-    public static readonly float CommonPopupPosX = (float)((SCREEN_W - CommonPopupWidth) / 2);
-    public static readonly float CommonPopupPosY = (float)((SCREEN_H - CommonPopupHeight) / 2);
+    public static readonly float CommonPopupPosX = (SCREEN_W - CommonPopupWidth) / 2;
+    public static readonly float CommonPopupPosY = (SCREEN_H - CommonPopupHeight) / 2;
     public static readonly float ContentWidth = 838f;
     public static readonly float ContentHeight = 232f;
 

@@ -156,7 +156,7 @@ namespace MyContents.Musicplayer
 
                 // ToString is used because the sender may send the position as a number or as a
                 // string. int.Parse throws on a non-numeric value.
-                string urlpos = ((string)param["startingTimePosition"].ToString());
+                string urlpos = param["startingTimePosition"].ToString();
 
                 if (string.IsNullOrEmpty(urlpos) == false)
                 {
@@ -1093,7 +1093,7 @@ namespace MyContents.Musicplayer
 
                 dmrStartPos = 0;
 
-                string startpos = ((string)param["startingTimePosition"].ToString());
+                string startpos = param["startingTimePosition"].ToString();
 
                 if (string.IsNullOrEmpty(startpos) == false)
                 {

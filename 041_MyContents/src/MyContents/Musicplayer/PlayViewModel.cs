@@ -150,7 +150,7 @@ namespace MyContents.Musicplayer
                         if (!model.Available)
                         {
                             Logger.E("[PlayViewModel] GetItemView item.Available == false");
-                            MyContentsStatusMachine.ChangeStatus((int)MyContentsStatus.EXIT_DTCP_NETWORK_ERROR);
+                            MyContentsStatusMachine.ChangeStatus(MyContentsStatus.EXIT_DTCP_NETWORK_ERROR);
                             EventMediator.Trigger("ExitMusicplayer", null);
                         }
                         else
