@@ -1844,8 +1844,7 @@ namespace MyContents.Browser
                 {
                     indexList = new int[7] { 2, 3, 5, 6, 10, 15, 16 };
                 }
-                long totalsize = contentViewModel.SetSelectAllItems(indexList);
-                selTotalSize = totalsize;
+                selTotalSize = contentViewModel.SetSelectAllItems(indexList);
                 Logger.E("selectAllItem selTotalSize:" + selTotalSize);
             }
             // The model flags and the on-screen checkboxes are both updated. Only loaded, enabled

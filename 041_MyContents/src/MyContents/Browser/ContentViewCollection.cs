@@ -930,8 +930,7 @@ namespace MyContents.Browser
                         Logger.E("getDCIMFolder item :" + (i) + " : " + obj);
                         if ((string)obj["DISPLAY_NAME"] == "DCIM") {
                             Logger.E("getDCIMFolder get DCIM:");
-                            string ret = (string)obj["ID_CSF"];
-                            return ret;
+                            return (string)obj["ID_CSF"];
                         }
                     }
 

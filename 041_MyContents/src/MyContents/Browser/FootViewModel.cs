@@ -23,23 +23,20 @@ namespace MyContents.Browser
         }
         private void onContentTypeChange(object o) { 
             Logger.E("[FootViewModel] onContentTypeChange  type:"+(int)o);
-            int type = (int)o;
             // Writes the field, not the property, so no PropertyChanged is raised and the callback
             // is not called.
-            contentType = type;
+            contentType = (int)o;
         }
         private void onContentCountChange(object o)
         {
             Logger.E("[FootViewModel] onContentCountChange  count:" + (int)o);
-            int count = (int)o;
-            ContentCount = count;
+            ContentCount = (int)o;
         }
 
         private void onUsbDeviceChange(object o)
         {
             Logger.E("[FootViewModel] onUsbDeviceChange ");
-            int count = (int)o;
-            usbDeviceCount = count;
+            usbDeviceCount = (int)o;
         }
         private void setValue(object o)
         {

@@ -43,8 +43,7 @@ namespace MyContents.Browser
         private void stateRequest(object sender, StateRequestEventArgs e)
         {
             Logger.E("Mycontent StateRequest!");
-            string result = "SUCCESS";
-            e.ApplicationState = result;
+            e.ApplicationState = "SUCCESS";
         }
 
         /// <summary>

@@ -23,9 +23,7 @@ namespace MyContents.Common
             if (!openFlag || ctrl == null) return;
             Logger.E("SetVoiceText single voiceText: " + voiceText);
             // A single text is wrapped in a one-element array.
-            var voiceTexts = new string[] { voiceText };
-
-            ctrl.VoiceTexts = voiceTexts;
+            ctrl.VoiceTexts = new string[] { voiceText };
         }
         /// <summary>
         /// Unlike the other methods, this does not check ctrl for null. Any exception, including

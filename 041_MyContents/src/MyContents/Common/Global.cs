@@ -212,8 +212,7 @@ namespace MyContents.Common
 
 		public string[] GetMediaIdArray()
 		{
-			string[] arrayStack = mediaIdStack.ToArray();
-			return arrayStack;
+			return mediaIdStack.ToArray();
 		}
 
 		public int GetMediaIdStackDepth()
@@ -240,8 +239,7 @@ namespace MyContents.Common
 
 		public string[] GetFolderPathArray()
 		{
-			string[] arrayStack = pathStack.ToArray();
-			return arrayStack;
+			return pathStack.ToArray();
 		}
 
 		public void PushPath(string path)

@@ -288,16 +288,12 @@ namespace MyContents.Common
         	string strTIme =( tempsec > 9 ) ? tempsec.ToString() : "0" + tempsec.ToString() ;
         	string strMin =( min > 9 ) ? min.ToString(): "0" + min.ToString() ;
 
-        	string tempTimeString = (hour == 0) ? strMin + ":" + strTIme : hour.ToString() + ":" + strMin + ":" + strTIme;
-
-        	return tempTimeString;
+        	return (hour == 0) ? strMin + ":" + strTIme : hour.ToString() + ":" + strMin + ":" + strTIme;
         }
         
         public string GetDateString(int date)
         {
-            string tempDateString="";
-
-            return tempDateString;
+            return "";
         }
 
 

@@ -48,9 +48,7 @@ public static class ResourceController
             isGetInstallPath = false;
         }
 
-        string path = MYCONTENTS_INSTALL_PATH + "res/images/";
-
-        return path;
+        return MYCONTENTS_INSTALL_PATH + "res/images/";
     }
 
     public static string GetMusicPlayerImagePath()
@@ -61,9 +59,7 @@ public static class ResourceController
             isGetInstallPath = false;
         }
 
-        string path = MYCONTENTS_INSTALL_PATH + "res/musicplayer/";
-
-        return path;
+        return MYCONTENTS_INSTALL_PATH + "res/musicplayer/";
     }
 }
 }
