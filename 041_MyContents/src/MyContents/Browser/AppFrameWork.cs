@@ -167,7 +167,7 @@ namespace MyContents.Browser
             Common.Global.GetInstance().PauseType = 0;
             Vconf.SetString("db/player/shareinfo", "");
 
-            MyContentsStatusMachine.ChangeStatus(1);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.LAUNCH_BROWSER);
             AppStatus.GetInstance().IsContentBrowserExist = true;
             EventMediator.Trigger("DeviceChange");
             EventMediator.Trigger("SetEdenSource");
@@ -306,7 +306,7 @@ namespace MyContents.Browser
         {
             Logger.E(" enterContentBrowser ");
             Logger.I("MyContent launched");
-            MyContentsStatusMachine.ChangeStatus(1);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.LAUNCH_BROWSER);
             if (AppStatus.GetInstance().IsContentMusicPlayerExist ||
                 AppStatus.GetInstance().IsMusicPlayerAppExist)
             {
@@ -407,7 +407,7 @@ namespace MyContents.Browser
         {
             String paramter = "";
             Logger.E(" enterDmrMusicPlayer ");
-            MyContentsStatusMachine.ChangeStatus(9);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.DMR_REQUEST_LAUNCH);
             if (AppStatus.GetInstance().IsContentBrowserExist)
             {
                 hideContentView();
@@ -486,7 +486,7 @@ namespace MyContents.Browser
             String paramter = "";
             string url = "";
             Logger.E("enterMusicPlayer");
-            MyContentsStatusMachine.ChangeStatus(16);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.USB_LAUNCHER_PLAY_MUSIC);
             EventMediator.Trigger("ExitEdit");
             if (AppStatus.GetInstance().IsContentBrowserExist)
             {
@@ -954,7 +954,7 @@ namespace MyContents.Browser
         {
             Logger.E("[AppFrameWork]OnPause para: ");
             Window.Instance.UnGrabKey("XF86PlayBack", TVKeyGrabModes.OverrideExclusive);
-            MyContentsStatusMachine.ChangeStatus(2);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.PAUSE);
             MyContentsUtility.GetInstance().WriteMycontentStatus("off", LaunchParamters.GetInstance().DeviceName, LaunchParamters.GetInstance().DeviceTypeValue);
             Global.GetInstance().BlockFlag = true;
             
@@ -1003,7 +1003,7 @@ namespace MyContents.Browser
             Logger.E(" MyContent Resume show view ");
             RootView.Show();
             MyContentsUtility.GetInstance().WriteMycontentStatusBD();
-            MyContentsStatusMachine.ChangeStatus(3);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.RESUME);
             Global.GetInstance().BlockFlag = false;
             Window.Instance.GrabKey("XF86PlayBack", TVKeyGrabModes.OverrideExclusive);
 
@@ -1050,8 +1050,8 @@ namespace MyContents.Browser
                 LaunchApp.PreloadingVideoPlayer();
             }
 
-            if (MyContentsStatusMachine.GetCurrentStatus() == 1 ||
-               MyContentsStatusMachine.GetCurrentStatus() == 3)
+            if (MyContentsStatusMachine.GetCurrentStatus() == StatusMachine_Status.BROWSER_ACITVE ||
+               MyContentsStatusMachine.GetCurrentStatus() == StatusMachine_Status.CONTENT_MUSICPLAYER_ACITVE)
             {
                 EventMediator.Trigger("SetEdenSource");
             }

@@ -804,7 +804,7 @@ namespace MyContents.Common
             // state 1 and anything else requires state 2. Otherwise the call does nothing.
             if (status == "on")
             {
-                if (MyContentsStatusMachine.GetCurrentStatus() == 1)
+                if (MyContentsStatusMachine.GetCurrentStatus() == StatusMachine_Status.BROWSER_ACITVE)
                 {
                     playback = "yes";
                 }
@@ -813,7 +813,7 @@ namespace MyContents.Common
                     return;
                 }
             }else{
-                if (MyContentsStatusMachine.GetCurrentStatus() == 2)
+                if (MyContentsStatusMachine.GetCurrentStatus() == StatusMachine_Status.BROWSER_DEACITVE)
                 {
                     playback = "no";
                 }

@@ -1270,7 +1270,7 @@ namespace MyContents.Musicplayer
                 // the 3 s timer.
                 if (e.Key.KeyPressedName == "XF86Back" || e.Key.KeyPressedName == "XF86AudioStop")
                 {
-                    MyContentsStatusMachine.ChangeStatus(5);
+                    MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.RETURN_KEY);
                     onExitDmr((object)USER_EXIT_DMR_BY_TV_RC);
                 }
                 else if (e.Key.KeyPressedName == "XF86Info")
@@ -1612,7 +1612,7 @@ namespace MyContents.Musicplayer
 
             // The status change happens before the route goes back, the same order as the
             // immediate exit path in onExitDmr.
-            MyContentsStatusMachine.ChangeStatus(10);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.DMR_REQUEST_STOP);
             StopTimer();
 
             Logger.E("[DMRView] EXIT_DMR_MUSICPLAYER");

@@ -220,7 +220,7 @@ namespace MyContents.Musicplayer
             if (deviceMountPath == LaunchParamters.GetInstance().MountPath)
             {
                 Logger.E("MusicPlayer onDeviceDisconnect current play device");
-                MyContentsStatusMachine.ChangeStatus(17);
+                MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.DISCONNECT_CURRENT_PLAY_DEVICE);
                 onExit(null);
             }
         }
@@ -806,7 +806,7 @@ namespace MyContents.Musicplayer
             // When there is no next track to auto-play, the player exits.
             if (!playView.AutoPlayNext())
             {
-                MyContentsStatusMachine.ChangeStatus(7);
+                MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                 EventMediator.Trigger("ExitMusicplayer", null);
             }
         }
@@ -1049,7 +1049,7 @@ namespace MyContents.Musicplayer
         void resourceConflict(object RetValue)
         {
             Logger.E("[MusicPlayerView] resourceConflict");
-            MyContentsStatusMachine.ChangeStatus(5);
+            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.RETURN_KEY);
             onExit(null);
         }
 

@@ -346,7 +346,7 @@ namespace MyContents.Musicplayer
                 // 7.
                 if (playViewModel.PlayingNext(true) == false)
                 {
-                    MyContentsStatusMachine.ChangeStatus(7);
+                    MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                     EventMediator.Trigger("ExitMusicplayer");
                  }
             }
@@ -1210,7 +1210,7 @@ namespace MyContents.Musicplayer
                 Logger.E("[PlayView@OonKeyPressedEvent] e.KeyPressedName = " + e.Key.KeyPressedName);
                 if (e.Key.KeyPressedName == "XF86Back" || e.Key.KeyPressedName == "XF86AudioStop")
                 {
-                    MyContentsStatusMachine.ChangeStatus(5);
+                    MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.RETURN_KEY);
                     EventMediator.Trigger("ExitMusicplayer");
                 }
                 else if (e.Key.KeyPressedName == "XF86Info")
@@ -1311,7 +1311,7 @@ namespace MyContents.Musicplayer
                     {
                         if (playViewModel.PlayingPrev(true)==false)
                         {
-                            MyContentsStatusMachine.ChangeStatus(7);
+                            MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                             EventMediator.Trigger("ExitMusicplayer");
                         }else{
                         //update recordicon
@@ -1561,7 +1561,7 @@ namespace MyContents.Musicplayer
                     EventMediator.Trigger("HidePopup");
                     if (playViewModel.PlayingPrev(true)==false)
                     {
-                        MyContentsStatusMachine.ChangeStatus(7);
+                        MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                         EventMediator.Trigger("ExitMusicplayer");
                     }else{
                     //update recordicon
@@ -1574,7 +1574,7 @@ namespace MyContents.Musicplayer
                     
                     if (playViewModel.PlayingNext(true)==false)
                     {
-                        MyContentsStatusMachine.ChangeStatus(7);
+                        MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                         EventMediator.Trigger("ExitMusicplayer");
                     }else{
                     //update recordicon
@@ -1736,7 +1736,7 @@ namespace MyContents.Musicplayer
                 // No previous track to move to, so the player exits with status 7.
                 if (playViewModel.PlayingPrev(true)==false)
                 {
-                    MyContentsStatusMachine.ChangeStatus(7);
+                    MyContentsStatusMachine.ChangeStatus(StatusMachine_Action.MUSIC_PLAY_FINISH);
                     EventMediator.Trigger("ExitMusicplayer");
                 }else{
                 //update recordicon
