@@ -308,19 +308,19 @@ namespace MyContents.Browser
             // waits 200 ms.
             if (!isInEdit)
             {
-                if (item.MediaItemType == 0 || item.MediaItemType == 6)
+                if (item.MediaItemType == ContentItemType.eItemVideo || item.MediaItemType == ContentItemType.eItem360Video)
                 {
                     timerForVideoPredecode = new Timer(500);
                     timerForVideoPredecode.Tick += timerCallback;
                     timerForVideoPredecode.Start();
                 }
-                else if (item.MediaItemType == 1 || item.MediaItemType == 7)
+                else if (item.MediaItemType == ContentItemType.eItemPhoto || item.MediaItemType == ContentItemType.eItem360Photo)
                 {
                     timerForPhoto = new Timer(500);
                     timerForPhoto.Tick += photoTimerCallback;
                     timerForPhoto.Start();
                 }
-                else if (item.MediaItemType == 2)
+                else if (item.MediaItemType == ContentItemType.eItemMusic)
                 {
                     Logger.E("[ContentViewBase]gridViewFocusChange preload musicplayer: ");
                     timerForMusic = new Timer(200);
@@ -1287,7 +1287,7 @@ namespace MyContents.Browser
                             Logger.E("[ContentViewBase]onPlayKey item is null, return");
                             return;
                         }
-                        if (item.MediaItemType != 8 && item.MediaItemType != 10)
+                        if (item.MediaItemType != ContentItemType.eItemFolder && item.MediaItemType != ContentItemType.eItemUpFolder)
                         {
                             if (isInEdit)
                             {
@@ -1395,7 +1395,7 @@ namespace MyContents.Browser
 
                     // Type 8 is a folder and type 10 the upper-folder entry. Neither acts in
                     // multi-select.
-                    if (item.MediaItemType == 8)
+                    if (item.MediaItemType == ContentItemType.eItemFolder)
                     {
                         if (isInEdit)
                         {
@@ -1431,7 +1431,7 @@ namespace MyContents.Browser
                             }
                         }
                     }
-                    else if (item.MediaItemType == 10)
+                    else if (item.MediaItemType == ContentItemType.eItemUpFolder)
                     {
                         if (isInEdit)
                         {
@@ -1596,7 +1596,7 @@ namespace MyContents.Browser
 
             // Type 3 items cannot be selected for send (type 1). For delete (type 2), they cannot
             // be selected while still recording.
-            if (item.MediaItemType == 3)
+            if (item.MediaItemType == ContentItemType.eItemPvr)
             {
 
                 bool isRecording = item.IsRecording;
@@ -2129,7 +2129,7 @@ namespace MyContents.Browser
                 return;
             }
 
-            if (item.MediaItemType != 2)
+            if (item.MediaItemType != ContentItemType.eItemMusic)
             {
                 if (Global.GetInstance().BlockFlag)
                 {
@@ -2252,10 +2252,10 @@ namespace MyContents.Browser
             string TYPE = Global.GetInstance().getItemTypeString(item.MediaItemType);
             string descrip = "type=" + TYPE + "; device=" + DEVICE_TYPE + "; ent= " + ent;
             KpiLogger.Instance.Send("CONTENT_CLICK", "EV002", descrip);
-            if (item.MediaItemType == 7 || item.MediaItemType == 1)
+            if (item.MediaItemType == ContentItemType.eItem360Photo || item.MediaItemType == ContentItemType.eItemPhoto)
             {
 
-                if (item.MediaItemType == 7)
+                if (item.MediaItemType == ContentItemType.eItem360Photo)
                 {
                     data["360_content"] = "1";
                 }
@@ -2283,9 +2283,9 @@ namespace MyContents.Browser
                 Global.GetInstance().PauseType = 1;
                 StreamLineLog.End(64);
             }
-            else if (item.MediaItemType == 6 || item.MediaItemType == 0 || item.MediaItemType == 4)
+            else if (item.MediaItemType == ContentItemType.eItem360Video || item.MediaItemType == ContentItemType.eItemVideo || item.MediaItemType == ContentItemType.eItemUHDVideo)
             {
-                if (item.MediaItemType == 6)
+                if (item.MediaItemType == ContentItemType.eItem360Video)
                 {
                     data["360_content"] = "1";
                 }
@@ -2318,7 +2318,7 @@ namespace MyContents.Browser
                 data["media_extension_video"] = videoFilter.ToJson();
                 Logger.E("[ContentViewBase] media_extension_video :" + data["media_extension_video"]);
                 // Type 4 is not launched; a popup is shown instead.
-                if (item.MediaItemType == 4)
+                if (item.MediaItemType == ContentItemType.eItemUHDVideo)
                 {
                     playUHDVideo();
                 }
@@ -2330,7 +2330,7 @@ namespace MyContents.Browser
                 Global.GetInstance().PauseType = 1;
 
             }
-            else if (item.MediaItemType == 3)
+            else if (item.MediaItemType == ContentItemType.eItemPvr)
             {
                 int xWindowId = -1;
                 data["xwindow_id"] = xWindowId.ToString();
@@ -2356,7 +2356,7 @@ namespace MyContents.Browser
 
             }
 
-            else if (item.MediaItemType == 2)
+            else if (item.MediaItemType == ContentItemType.eItemMusic)
             {
                 if (MyContentsUtility.GetInstance().IsSupportMusicTV(LaunchParamters.GetInstance().DeviceType))
                 {
@@ -3900,7 +3900,7 @@ namespace MyContents.Browser
                 message.AddItem("stitch_type", "0");
             }
 
-            if (item.MediaItemType == 7 || item.MediaItemType == 6)
+            if (item.MediaItemType == ContentItemType.eItem360Photo || item.MediaItemType == ContentItemType.eItem360Video)
             {
                 message.AddItem("360_content", "1");
             }
@@ -3910,7 +3910,7 @@ namespace MyContents.Browser
             }
 
             // Large videos are re-marked as non-360, matching playItem.
-            if (item.MediaItemType == 6 || item.MediaItemType == 0 || item.MediaItemType == 4)
+            if (item.MediaItemType == ContentItemType.eItem360Video || item.MediaItemType == ContentItemType.eItemVideo || item.MediaItemType == ContentItemType.eItemUHDVideo)
             {
                 Logger.E("[ContentViewBase] buildBundle video item.ItemData.Width: " + item.ItemData.Width);
                 Logger.E("[ContentViewBase] buildBundle video item.ItemData.Height: " + item.ItemData.Height);

@@ -152,24 +152,24 @@ namespace MyContents.Browser
                     // layout, 0, 6 and 4 the video layout, and 3 the recording layout. Any other
                     // value leaves only the background and the empty popup, with no close timer
                     // started.
-                    if (item.MediaItemType == 7 || item.MediaItemType == 1)
+                    if (item.MediaItemType == ContentItemType.eItem360Photo || item.MediaItemType == ContentItemType.eItemPhoto)
                     {
                         CreatePhotoInfor(item);
                     }
-                    else if (item.MediaItemType == 2)
+                    else if (item.MediaItemType == ContentItemType.eItemMusic)
                     {
                         CreateMusicInfor(item);
                     }
-                    else if (item.MediaItemType == 0 || item.MediaItemType == 6)
+                    else if (item.MediaItemType == ContentItemType.eItemVideo || item.MediaItemType == ContentItemType.eItem360Video)
                     {
                         CreateVideoInfor(item);
                     }
-                    else if (item.MediaItemType == 4)
+                    else if (item.MediaItemType == ContentItemType.eItemUHDVideo)
                     {
                         Logger.E("Show UHD infor window, some infor is null");
                         CreateVideoInfor(item);
                     }
-                    else if (item.MediaItemType == 3)
+                    else if (item.MediaItemType == ContentItemType.eItemPvr)
                     {
                         CreateRecorderInfor(item);
                     }
