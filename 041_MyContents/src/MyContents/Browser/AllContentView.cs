@@ -152,7 +152,7 @@ namespace MyContents.Browser
 
             currentFolderName = "";
 
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
             {
                 // Only types 1 and 2 take the folder name from scanPath, and a null scanPath
                 // leaves it empty. Example: "/opt/media/USB/Photos" gives "Photos"; a path with no '/'
@@ -166,24 +166,24 @@ namespace MyContents.Browser
                 ThumbnailSavepath = ThumbFolderUtil.GetThumbnailBasePath()+storageId+"/";
                 requestUSBData(scanPath, "CONTENT-FOLDER", ThumbnailSavepath, partialUpdate);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
             {
                 ThumbnailSavepath = ThumbFolderUtil.GetThumbnailNoneCachePath() + "All/";
                 requestDLNAData(scanPath, "CONTENT-FOLDER", ThumbnailSavepath);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 Logger.E("AllContentView MakeDataSource request PTP data");
                 ThumbnailSavepath = ThumbFolderUtil.GetThumbnailNoneCachePath() + "All/";
                 requestPTPData("CONTENT-FOLDER", ThumbnailSavepath);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 6)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
             {
                 ThumbnailSavepath = ThumbFolderUtil.GetThumbnailNoneCachePath() + "All/";
                 // ThumbnailSavepath is set here but not passed to the request.
                 requestSmartViewData(scanPath, "CATEGORY-TITLE", "Photos");
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 3)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 ThumbnailSavepath = ThumbFolderUtil.GetThumbnailBasePath();
                 requestUSBData(scanPath, "CONTENT-FOLDER", ThumbnailSavepath, false);

@@ -355,7 +355,7 @@ namespace MyContents.Browser
                     if (mainView != null)
                     {
                         mainView.GetHeadView().SetHeaderTitle(LaunchParamters.GetInstance().DeviceName);
-                        if (LaunchParamters.GetInstance().DeviceType != 5 && LaunchParamters.GetInstance().DeviceType != 6)
+                        if (LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_MOBILE_SMARTVIEW && LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_PC_SMARTVIEW)
                         {
                             mainView.GetFolderPathView().ResetAllPath();
                         }
@@ -748,7 +748,7 @@ namespace MyContents.Browser
             EventMediator.Trigger("ClearInfor");
             /* Show New device Contents. */
             Logger.E(" Show New device Contents. ");
-            if (LaunchParamters.GetInstance().DeviceType != 5 && LaunchParamters.GetInstance().DeviceType != 6) //dlna
+            if (LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_MOBILE_SMARTVIEW && LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_PC_SMARTVIEW) //dlna
             {
                 ViewInfo viewInfo7 = new ViewInfo();
                 viewInfo7.navigateViewInfo.IsDestroyView = true;
@@ -756,7 +756,7 @@ namespace MyContents.Browser
                 viewInfo7.navigateViewInfo.ParentView = (View)MainView;
               
                 Logger.E("Show New device Contents.DeviceType: " + LaunchParamters.GetInstance().DeviceType);
-                if (LaunchParamters.GetInstance().DeviceType == 7)
+                if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
                 {
                     try
                     {
@@ -1684,7 +1684,7 @@ namespace MyContents.Browser
         public void BRAVATRAStatusChanged()
         {
             if (LaunchParamters.GetInstance().DeviceType == LaunchParamters.DEVICE_USB ||
-                LaunchParamters.GetInstance().DeviceType == 2)
+                LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
             {
                 Tizen.TV.Service.SAF.EventMediator.Trigger("Refresh");
             }

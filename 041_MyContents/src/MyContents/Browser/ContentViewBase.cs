@@ -77,7 +77,7 @@ namespace MyContents.Browser
             {
                 // A storage id is looked up only for sources 1 and 2, which are the USB-type
                 // sources.
-                if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+                if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
                 {
                     storageId = DeviceProvider.GetInstance().GetStorageId(path);
 
@@ -638,7 +638,7 @@ namespace MyContents.Browser
                 }
 
                 //if need to read devicetype and devicename, pathstackdepth == 0
-                if ((pathStackDepth == 0) || (pathStackDepth == 1 && (LaunchParamters.GetInstance().DeviceType == 7)))
+                if ((pathStackDepth == 0) || (pathStackDepth == 1 && (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)))
                 {
                     if (firstEnter)
                     {
@@ -918,7 +918,7 @@ namespace MyContents.Browser
 
             Logger.E("[ContentViewBase] onContentDataReady dataReady partialEvent: " + partialEvent);
 
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
             {
                 Global.GetInstance().CurrentUSBId = DeviceProvider.GetInstance().GetSerial(LaunchParamters.GetInstance().RootPath);
             }
@@ -1066,7 +1066,7 @@ namespace MyContents.Browser
                 Logger.E("[ContentViewBase] in subfolder data is not null!");
                 // Source 7 devices other than the 360 camera get the plain "no content" text like
                 // folder view. Filtered views suggest choosing a different filter.
-                if (contentType.Equals("CONTENT-FOLDER") || ((LaunchParamters.GetInstance().DeviceType == 7) && !DeviceProvider.GetInstance().IsGear360(LaunchParamters.GetInstance().PtpAddress, LaunchParamters.GetInstance().PtpBus)))
+                if (contentType.Equals("CONTENT-FOLDER") || ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP) && !DeviceProvider.GetInstance().IsGear360(LaunchParamters.GetInstance().PtpAddress, LaunchParamters.GetInstance().PtpBus)))
                 {
                     noContentTxt.Text = TextResources.TextResources.Resources.TV_SID_NO_CONTENT_FOUND;
                 }
@@ -1079,7 +1079,7 @@ namespace MyContents.Browser
             else
             {
                 Logger.E("[ContentViewBase] in root or datalist is null!");
-                if (contentType.Equals("CONTENT-FOLDER") || ((LaunchParamters.GetInstance().DeviceType == 7) && !DeviceProvider.GetInstance().IsGear360(LaunchParamters.GetInstance().PtpAddress, LaunchParamters.GetInstance().PtpBus)))
+                if (contentType.Equals("CONTENT-FOLDER") || ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP) && !DeviceProvider.GetInstance().IsGear360(LaunchParamters.GetInstance().PtpAddress, LaunchParamters.GetInstance().PtpBus)))
                 {
                     noContentTxt.Text = TextResources.TextResources.Resources.TV_SID_NO_CONTENT_FOUND;
                     voiceText = noContentTxt.Text + "," + TextResources.TextResources.Resources.COM_SID_OPTIONS + "," + TextResources.TextResources.Resources.TV_SID_BUTTON;
@@ -1111,7 +1111,7 @@ namespace MyContents.Browser
                 }
                 else
                 {
-                    if (LaunchParamters.GetInstance().DeviceType == 5 || LaunchParamters.GetInstance().DeviceType == 6)
+                    if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
                     {
                         noContentTxt.Text = TextResources.TextResources.Resources.TV_SID_NO_CONTENT_FOUND;
                         EventMediator.Trigger("SmartViewNoContent", null);
@@ -2890,9 +2890,9 @@ namespace MyContents.Browser
 
             Global.GetInstance().PushMediaId(item.ItemData.ContentId);
 
-            if (LaunchParamters.GetInstance().DeviceType == 1
-                || LaunchParamters.GetInstance().DeviceType == 2
-                || LaunchParamters.GetInstance().DeviceType == 3)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB
+                || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR
+                || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 string folderName = item.ItemData.DisplayName;
 
@@ -2931,7 +2931,7 @@ namespace MyContents.Browser
 
                 }
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4 || LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 string folderName = item.ItemData.DisplayName;
                 Global.GetInstance().PushPath(folderName);
@@ -2981,9 +2981,9 @@ namespace MyContents.Browser
                 Logger.E("[ContentViewBase] backFolder folder is null return");
                 return;
             }
-            if (LaunchParamters.GetInstance().DeviceType == 1
-                || LaunchParamters.GetInstance().DeviceType == 2
-                || LaunchParamters.GetInstance().DeviceType == 3)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB
+                || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR
+                || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 Logger.E("[ContentViewBase] backFolder RemovePath");
                 Global.GetInstance().RemovePath(folderName);
@@ -3038,7 +3038,7 @@ namespace MyContents.Browser
         private void onRequestThumbnail(object o)
         {
             StreamLineLog.Start(70, MyContents.Common.Interop.Streamline.AnnotateColor.Red, "onRequestThumbnail");
-            if (LaunchParamters.GetInstance().DeviceType == 3)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 Logger.E("contentviewbase OnRequestThumbnail BD disc not show thumbnail");
                 return;
@@ -3086,11 +3086,11 @@ namespace MyContents.Browser
                 Logger.E("OnRequestFolderThumbnail BRAVATRA folder " + item.ItemData.DisplayName);
                 return;
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4 ||
-                    LaunchParamters.GetInstance().DeviceType == 5 ||
-                    LaunchParamters.GetInstance().DeviceType == 6 ||
-                    LaunchParamters.GetInstance().DeviceType == 7 ||
-                    LaunchParamters.GetInstance().DeviceType == 3)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA ||
+                    LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW ||
+                    LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW ||
+                    LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP ||
+                    LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 Logger.E("OnRequestFolderThumbnail not support folder thumbnail in CSF, no need to request thumbnail");
                 return;
@@ -4563,7 +4563,7 @@ namespace MyContents.Browser
         {
             Logger.E("[ContentViewBase] onAddNewRecording currentFolderName:" + currentFolderName);
 
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
             {
                 int depth = Global.GetInstance().GetPathStackDepth();
                 Logger.E("[ContentViewBase] onAddNewRecording path = " + depth);

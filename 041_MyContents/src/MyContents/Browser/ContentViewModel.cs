@@ -137,8 +137,8 @@ namespace MyContents.Browser
                 // because requestFirstStepthDataOfPtp catches exceptions and only returns false.
                 firstEnterPtp = false;
             }
-            else if ((LaunchParamters.GetInstance().DeviceType == 6) ||
-                (LaunchParamters.GetInstance().DeviceType == 5))
+            else if ((LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_PC_SMARTVIEW) ||
+                (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_MOBILE_SMARTVIEW))
             {
                 requestSmartViewData();
             }

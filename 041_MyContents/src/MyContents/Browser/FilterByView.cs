@@ -110,9 +110,9 @@ namespace MyContents.Browser
             int deviceOffset = 0;
 
             // Device types 1 and 2 keep offset 0, and so does any other type not listed here.
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2) {
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR) {
                 deviceOffset = 0;
-            } else if (LaunchParamters.GetInstance().DeviceType == 4 || LaunchParamters.GetInstance().DeviceType == 7) {
+            } else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP) {
                 deviceOffset = 350;
             }
 
@@ -126,7 +126,7 @@ namespace MyContents.Browser
                 // items y = 960 - 400 - 49 = 511, and 511 + 455 puts the bottom at 966 for any
                 // count. The x value mirrors the left-to-right position across the screen width.
                 filterbgView.Position = new Position(OSDDefines.SCREEN_W - 360 - (746 + deviceOffset + 2) - 15, 960 - 80 * filterByLength - 40 - 9, 0);
-                if (LaunchParamters.GetInstance().DeviceType == 4 || LaunchParamters.GetInstance().DeviceType == 7)
+                if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
                 {
                     // Device types 4 and 7 move 15 further toward the screen edge on top of the
                     // 350 offset. In mirrored layout this subtracts, so it stays symmetric with
@@ -139,7 +139,7 @@ namespace MyContents.Browser
                 // In left-to-right layout the popup starts at 748 plus the device offset. With
                 // offset 350 it starts at 1098.
                 filterbgView.Position = new Position(746 + deviceOffset + 2, 960 - 80 * filterByLength - 40 - 9, 0);
-                if (LaunchParamters.GetInstance().DeviceType == 4 || LaunchParamters.GetInstance().DeviceType == 7)
+                if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
                 {
                     // Mirror of the extra 15 shift for device types 4 and 7 in left-to-right
                     // layout.

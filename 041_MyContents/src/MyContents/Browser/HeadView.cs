@@ -361,7 +361,7 @@ namespace MyContents.Browser
             Logger.E("LaunchParamters.GetInstance().DeviceType: "+LaunchParamters.GetInstance().DeviceType);
             // The capacity bar is shown only for DeviceType 1 or 2, the same pair that
             // UpdateDeviceMemoryInfor checks before hiding the bar.
-            if ( freeViewHdSupport && ((LaunchParamters.GetInstance().DeviceType == 2)||(LaunchParamters.GetInstance().DeviceType == 1) ))
+            if ( freeViewHdSupport && ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)||(LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB) ))
             {
                 Logger.E("to update device memory and show it");
                 calcDeviceMemory(dvcInfo.AvailableSize, dvcInfo.TotalSize);
@@ -477,7 +477,7 @@ namespace MyContents.Browser
 
             // Other device types hide an already shown bar instead of leaving stale figures on
             // screen.
-            if ((LaunchParamters.GetInstance().DeviceType != 2)&&(LaunchParamters.GetInstance().DeviceType != 1))
+            if ((LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_USB_PVR)&&(LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_USB))
             {
                 hideDeviceMemory() ;
                 return ;

@@ -44,7 +44,7 @@ namespace MyContents.Browser
             {
                 // Device type 3 puts thumbnails directly under the base path, keyed only by
                 // mediaId, so ids from different storages can collide.
-                if (LaunchParamters.GetInstance().DeviceType == 3)
+                if (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_BD_DISC)
                 {
                     Common.ThumbFolderUtil.CreateThumbCacheFolder(storageId);
                     thumbnailSavePath = Common.ThumbFolderUtil.GetThumbnailBasePath() + mediaId + ".jpg";
@@ -144,7 +144,7 @@ namespace MyContents.Browser
             // empty.
             currentFolderName = "";
 
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+            if (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_USB_PVR)
             {
                 thumbnailSavePath = Common.ThumbFolderUtil.GetThumbnailBasePath() + storageId.ToString() + "/";
 
@@ -160,18 +160,18 @@ namespace MyContents.Browser
                 // requests a full update.
                 requestUSBData(scanPath, "CONTENT-MUSIC", thumbnailSavePath, partialUpdate);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4)
+            else if (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_DLNA)
             {
                 thumbnailSavePath = Common.ThumbFolderUtil.GetThumbnailNoneCachePath() + "Music/";
                 requestDLNAData(scanPath, "CONTENT-MUSIC", thumbnailSavePath);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 5 ||
-                LaunchParamters.GetInstance().DeviceType == 6)
+            else if (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_MOBILE_SMARTVIEW ||
+                LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_PC_SMARTVIEW)
             {
                 // For device types 5 and 6, thumbnailSavePath is left as an empty string.
                 requestSmartViewData(scanPath, "CONTENT-MUSIC", thumbnailSavePath);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 3)
+            else if (LaunchParamters.GetInstance().DeviceType == Common.Device.DEVICE_TYPE_BD_DISC)
             {
                 thumbnailSavePath = Common.ThumbFolderUtil.GetThumbnailBasePath();
 

@@ -360,7 +360,7 @@ namespace MyContents.Browser
                 InfopathStack.CopyTo(FolderPathArray, 0);
                 // Device type 4 skips the path labels entirely. CreatInfoLocation shows only the
                 // device name in that case, so inforTextWdg is not read for it.
-                if (LaunchParamters.GetInstance().DeviceType != 4)
+                if (LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_DLNA)
                 {
                     inforTextWdg[0] = new SAFTextLabel();
                     if (string.IsNullOrEmpty(LaunchParamters.GetInstance().DeviceName))
@@ -869,7 +869,7 @@ namespace MyContents.Browser
                          OSDDefines.ItemPosX, tempPosY, TextResources.TextResources.Resources.SID_LOCATION_GUIDE, "location", true);
             // For device type 4, location is replaced by the device name alone. The spoken text
             // then uses that value, not the path built in Judge.
-            if (LaunchParamters.GetInstance().DeviceType == 4)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
             {
                 location = LaunchParamters.GetInstance().DeviceName;
                 LocationInfor = new SAFTextLabel();

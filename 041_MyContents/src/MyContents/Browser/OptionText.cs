@@ -78,13 +78,13 @@ namespace MyContents.Browser
             // Recording lists apply only when recording is supported and the device type is 1 or
             // 2; both conditions must hold.
             if (( MyContentsUtility.GetInstance().GetRecordSupportFlag()) 
-				&& ((LaunchParamters.GetInstance().DeviceType == 1) || (LaunchParamters.GetInstance().DeviceType == 2)))
+				&& ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB) || (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)))
             {
 
               filterText = PvrFilterByText;
                 
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 filterText = PtpFilterByText;
             }
@@ -104,7 +104,7 @@ namespace MyContents.Browser
 			// Same condition as getFilterByText, so the sort and filter lists always switch to the
 			// recording variants together.
 			if (( MyContentsUtility.GetInstance().GetRecordSupportFlag()) 
-				&& ((LaunchParamters.GetInstance().DeviceType == 1) || (LaunchParamters.GetInstance().DeviceType == 2)))
+				&& ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB) || (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)))
             {
               
                 sortText = PvrSortText;

@@ -197,23 +197,23 @@ namespace MyContents.Browser
         private void createContentOptionText()
         {
             //NEW_DEVICE_TYPE_STORAGE_BEGIN
-            if (LaunchParamters.GetInstance().DeviceType == 1 ||
-              LaunchParamters.GetInstance().DeviceType == 2 ||
-              LaunchParamters.GetInstance().DeviceType == 3)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB ||
+              LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR ||
+              LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 createUsbOptionText();
             }
             //NEW_DEVICE_TYPE_STORAGE_END
-            else if (LaunchParamters.GetInstance().DeviceType == 4)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
             {
                 createDLNAOptionText();
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 5 ||
-                LaunchParamters.GetInstance().DeviceType == 6)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW ||
+                LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
             {
                 createSmartViewOptionText();
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 createPtpOptionText();
             }
@@ -230,23 +230,23 @@ namespace MyContents.Browser
             if (hasContent())
             {
                 //NEW_DEVICE_TYPE_STORAGE_BEGIN
-                if (LaunchParamters.GetInstance().DeviceType == 1 ||
-                  LaunchParamters.GetInstance().DeviceType == 2 ||
-                  LaunchParamters.GetInstance().DeviceType == 3)
+                if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB ||
+                  LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR ||
+                  LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
                 {
                     createUsbOptionText();
                 }
                 //NEW_DEVICE_TYPE_STORAGE_END
-                else if (LaunchParamters.GetInstance().DeviceType == 4)
+                else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
                 {
                     createDLNAOptionText();
                 }
-                else if (LaunchParamters.GetInstance().DeviceType == 5 ||
-                    LaunchParamters.GetInstance().DeviceType == 6)
+                else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW ||
+                    LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
                 {
                     createSmartViewOptionText();
                 }
-                else if (LaunchParamters.GetInstance().DeviceType == 7)
+                else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
                 {
                     createPtpOptionText();
                 }
@@ -547,8 +547,8 @@ namespace MyContents.Browser
                 else
                 {
                     //jump to edit view
-                    if (LaunchParamters.GetInstance().DeviceType == 5 ||
-                        LaunchParamters.GetInstance().DeviceType == 6)
+                    if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW ||
+                        LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
                     {
                         Logger.E("OptionView smartview enter edit mode");
                         Global.GetInstance().MainViewInstance.GetFootView().HideView();

@@ -47,7 +47,7 @@ namespace MyContents.Browser
             // The order of the entries matters. A list index is sent as "FilterChange" (index + 1)
             // and is also used to pick the spoken text. Device types not listed here leave the
             // list empty.
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2 || LaunchParamters.GetInstance().DeviceType == 3)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_VIDEOS);
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_PHOTOS);
@@ -58,13 +58,13 @@ namespace MyContents.Browser
                 if (MyContentsUtility.GetInstance().GetRecordSupportFlag())
                     contentTypeISID.Add(TextResources.TextResources.Resources.COM_RECORDED_KR_CONTENT);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
             {
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_VIDEOS);
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_PHOTOS);
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_TV_SID_MUSIC);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_VIDEOS);
                 contentTypeISID.Add(TextResources.TextResources.Resources.COM_SID_PHOTOS);

@@ -563,7 +563,7 @@ namespace MyContents.Browser
                 MyContents.Common.Logger.I("MusicContentView MakeDataSource scanPath is null");
             }
             currentFolderName = "";
-            if (LaunchParamters.GetInstance().DeviceType == 1 || LaunchParamters.GetInstance().DeviceType == 2)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_USB_PVR)
             {
                 // Thumbnails for these device types live under a per-storage folder, the same
                 // layout getThumbnailSavePath builds for source 102.
@@ -577,12 +577,12 @@ namespace MyContents.Browser
                 }
                 requestUSBData(scanPath, "CONTENT-VIDEO", thumbnailDefaultBase, partialUpdate);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 4)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
             {
                 thumbnailDefaultBase = MyContents.Common.ThumbFolderUtil.GetThumbnailNoneCachePath();
                 requestDLNAData(scanPath, "CONTENT-VIDEO", thumbnailDefaultBase);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 7)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PTP)
             {
                 MyContents.Common.Logger.E("VideoContentView MakeDataSource request PTP data");
                 // The PTP request takes no scan path, and its thumbnails go under the none-cache
@@ -590,12 +590,12 @@ namespace MyContents.Browser
                 thumbnailDefaultBase = MyContents.Common.ThumbFolderUtil.GetThumbnailNoneCachePath() + "All/";
                 requestPTPData("CONTENT-VIDEO", thumbnailDefaultBase);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 5 || LaunchParamters.GetInstance().DeviceType == 6)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW || LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW)
             {
                 // Passed with an empty thumbnail base.
                 requestSmartViewData(scanPath, "CONTENT-VIDEO", thumbnailDefaultBase);
             }
-            else if (LaunchParamters.GetInstance().DeviceType == 3)
+            else if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 // Cache root without a storage id, matching getThumbnailSavePath for DeviceType 3.
                 thumbnailDefaultBase = MyContents.Common.ThumbFolderUtil.GetThumbnailBasePath();

@@ -378,8 +378,8 @@ namespace MyContents.Mainview
             Logger.E("[MainView]InitializeComponents!  CreateFolderPathView");
             // For device types 5 and 6 no folder path view is created, so folderPathView stays
             // null until some other code sets it.
-            if (LaunchParamters.GetInstance().DeviceType == 6 ||
-                LaunchParamters.GetInstance().DeviceType == 5)
+            if (LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_PC_SMARTVIEW ||
+                LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_MOBILE_SMARTVIEW)
             {
             }
             else

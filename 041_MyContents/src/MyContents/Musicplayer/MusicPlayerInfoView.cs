@@ -398,7 +398,7 @@ namespace MyContents.Musicplayer
                 SetItemInfor(strLocationText, OSDDefines.ItemInforWidth, OSDDefines.ItemHeight, OSDDefines.ItemInforPosX, tempPosY, "-", " ", false);
                 strLocationText.MultiLine = true;
             }
-            else if ((LaunchParamters.GetInstance().DeviceType == 4))
+            else if ((LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA))
             {
                 strLocationText = new SAFTextLabel();
                 SetItemInfor(strLocationText, OSDDefines.ItemInforWidth, OSDDefines.ItemHeight, OSDDefines.ItemInforPosX, tempPosY, LaunchParamters.GetInstance().DeviceName, " ", false);
@@ -688,7 +688,7 @@ namespace MyContents.Musicplayer
 
             // For DeviceType 4 the device name alone is returned and no labels are created. For
             // dmr_service_app the result is "-" and no labels are created.
-            if (LaunchParamters.GetInstance().DeviceType != 4)
+            if (LaunchParamters.GetInstance().DeviceType != Device.DEVICE_TYPE_DLNA)
             {
                 if (LaunchParamters.GetInstance().CalledApp == "dmr_service_app")
                 {

@@ -1102,7 +1102,7 @@ namespace MyContents.Musicplayer
             int index = (int)o;
             string mediaId = "";
             Logger.E("[MusicPlayerView] onRequestThumbnail index:" + index);
-            if(LaunchParamters.GetInstance().DeviceType == 3)
+            if(LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_BD_DISC)
             {
                 Logger.E("[MusicPlayerView] OnRequestThumbnail BD disc not show thumbnail");
                 return; //BD not Thumbnail
@@ -1217,7 +1217,7 @@ namespace MyContents.Musicplayer
                         playinfo.media_id = musicItem.ContentId;
                         // DeviceType 4 never asks the receiver to refresh, whatever support_change
                         // holds.
-                        if(LaunchParamters.GetInstance().DeviceType == 4)
+                        if(LaunchParamters.GetInstance().DeviceType == Device.DEVICE_TYPE_DLNA)
                             playinfo.need_update = false;
                         else
                             playinfo.need_update = support_change;
