@@ -121,14 +121,14 @@ namespace MyContents.Browser
                 int itemType = item.ItemData.MediaItemType;
                 double second = item.ItemData.Date;
                 DateTime datatime;
-                string str1 = "";
-                string str2 = "";
-                string str3 = "";
-                string str4 = item.ItemData.ProgramTitle;
-                // str5 always holds at least the format label, so the IsNullOrEmpty check on it
+                string guideTag = "";
+                string sizeText = "";
+                string dateText = "";
+                string programTitle = item.ItemData.ProgramTitle;
+                // formatText always holds at least the format label, so the IsNullOrEmpty check on it
                 // below never skips; an empty Format still yields the label text.
-                string str5 = Resources.TV_SID_FORMAT_COLON + " " + item.ItemData.Format;
-                long str6 = item.ItemData.Size;
+                string formatText = Resources.TV_SID_FORMAT_COLON + " " + item.ItemData.Format;
+                long size = item.ItemData.Size;
                 Logger.E("[GridListDataBridge] FocusChange, item.ItemData.DisplayName= " + model.Title);
                 Logger.E("[GridListDataBridge] FocusChange, 8 is folder, itemType= " + itemType);
                 Logger.E("[GridListDataBridge] FocusChange, and item.ItemData.Data = Second = " + second);
@@ -142,8 +142,8 @@ namespace MyContents.Browser
                      itemType == (int)MUXPB.MediaItemType.All
                      )
                 {
-                    str2 = Resources.TV_SID_SIZE_COLON + " " + MyContentsUtility.GetInstance().ConvertSizeToText(str6);
-                    Logger.E("[GridListDataBridge] FocusChange update footInfor strSize = " + str2);
+                    sizeText = Resources.TV_SID_SIZE_COLON + " " + MyContentsUtility.GetInstance().ConvertSizeToText(size);
+                    Logger.E("[GridListDataBridge] FocusChange update footInfor strSize = " + sizeText);
                 }
 
                 if (itemType == (int)MUXPB.MediaItemType.Folder ||
@@ -163,7 +163,7 @@ namespace MyContents.Browser
                     {
                         // Null rather than empty, but both are skipped by the IsNullOrEmpty checks
                         // below, so the folder footer line stays empty.
-                        str3 = null;
+                        dateText = null;
                         Logger.E("[GridListDataBridge] FocusChange, DLNA folder not display date");
                     }
                     else
@@ -178,23 +178,23 @@ namespace MyContents.Browser
                         Logger.E("[GridListDataBridge] FocusChange, datatime.AddSeconds(Second) = " + datatime);
                         datatime = datatime.ToLocalTime();
                         Logger.E("[GridListDataBridge] FocusChange, datatime.ToLocalTime() = " + datatime);
-                        str3 = MyContentsUtility.GetInstance().GetDateText(datatime);
+                        dateText = MyContentsUtility.GetInstance().GetDateText(datatime);
                     }
 
-                    Logger.E("[GridListDataBridge] FocusChange, update footInfor  strData = " + str3);         
+                    Logger.E("[GridListDataBridge] FocusChange, update footInfor  strData = " + dateText);         
                 }
 
-                // str1 is sent as the edit guide message tag: "DIM" for folders and products,
+                // guideTag is sent as the edit guide message tag: "DIM" for folders and products,
                 // "REC" or "RECORDING" for recordings, and empty for everything else.
                 if (itemType == (int)MUXPB.MediaItemType.Product)
                 {
-                    str1 = "DIM";
+                    guideTag = "DIM";
                 }
                 if (itemType == (int)MUXPB.MediaItemType.Folder)
                 {
                     // A folder shows only its date; inforText2 and inforText3 stay unset.
-                    model.inforText1 = str3;
-                    str1 = "DIM";
+                    model.inforText1 = dateText;
+                    guideTag = "DIM";
                 }
                 if (itemType == (int)MUXPB.MediaItemType.Audio ||
                     itemType == (int)MUXPB.MediaItemType.Image ||
@@ -203,17 +203,17 @@ namespace MyContents.Browser
                     itemType == (int)MUXPB.MediaItemType.All
                     )
                 {
-                    if (!string.IsNullOrEmpty(str2))
+                    if (!string.IsNullOrEmpty(sizeText))
                     {
-                        model.inforText1 = str2;
+                        model.inforText1 = sizeText;
                     }
-                    if (!string.IsNullOrEmpty(str5))
+                    if (!string.IsNullOrEmpty(formatText))
                     {
-                        model.inforText2 = str5;
+                        model.inforText2 = formatText;
                     }
-                    if (!string.IsNullOrEmpty(str3))
+                    if (!string.IsNullOrEmpty(dateText))
                     {
-                        model.inforText3 = str3;
+                        model.inforText3 = dateText;
                     }
 
                 }
@@ -241,24 +241,24 @@ namespace MyContents.Browser
                 // third, after the program title and date, so the order differs from other files.
                 if (itemType == (int)MUXPB.MediaItemType.Recorded)
                 {
-                    str1 = "REC";
+                    guideTag = "REC";
                     // A recording still in progress overrides the "REC" guide tag.
                     if (item.ItemData.IsRecording)
                     {
-                        str1 = "RECORDING";
+                        guideTag = "RECORDING";
                     }
-                    str2 = MyContentsUtility.GetInstance().ConvertSizeToText(str6);
-                    if (!string.IsNullOrEmpty(str4))
+                    sizeText = MyContentsUtility.GetInstance().ConvertSizeToText(size);
+                    if (!string.IsNullOrEmpty(programTitle))
                     {
-                        model.inforText1 = str4;
+                        model.inforText1 = programTitle;
                     }
-                    if (!string.IsNullOrEmpty(str3))
+                    if (!string.IsNullOrEmpty(dateText))
                     {
-                        model.inforText2 = str3;
+                        model.inforText2 = dateText;
                     }
-                    if (!string.IsNullOrEmpty(str2))
+                    if (!string.IsNullOrEmpty(sizeText))
                     {
-                        model.inforText3 = str2;
+                        model.inforText3 = sizeText;
                     }
                 }
 
@@ -268,7 +268,7 @@ namespace MyContents.Browser
                 EventMediator.Trigger("SetFootviewModel", model);
                 try
                 {
-                    EventMediator.Trigger("EditUpdateGuideMsg", str1);
+                    EventMediator.Trigger("EditUpdateGuideMsg", guideTag);
                 }
                 catch (Exception ex)
                 {
