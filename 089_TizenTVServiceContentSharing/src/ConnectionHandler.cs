@@ -443,7 +443,7 @@ namespace Tizen.TV.Service.ContentSharing
             // Example: 10000 characters gives 10000/4096 = 2, plus 1 = 3 packets of 4096, 4096 and
             // 1808. An exact multiple such as 8192 gives 3 packets, the last one empty. An empty
             // string gives one empty packet.
-            int totalMessageCount = ((int)(messageByteSize / MAX_MESSAGE_SIZE)) + 1;
+            int totalMessageCount = (messageByteSize / MAX_MESSAGE_SIZE) + 1;
             int currSize = 0;
 
             try
