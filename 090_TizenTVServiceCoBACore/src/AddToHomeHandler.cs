@@ -464,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void OnMsoConfigEvent(FSEventManager.Object context)
         {
-            string visibility = (string)((object[])context.param)[0];
+            string visibility = (string)context.param[0];
             FSLogger.Info(@"OnMsoConfigEvent for MAIN Thread [MsoConfig:" + visibility + @"]");
 
             NotifySourceListChangedEvent();
@@ -477,7 +477,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private void OnVirtualServiceEvent(FSEventManager.Object context)
         {
-            int numOfVirtualService = (int)((object[])context.param)[0];
+            int numOfVirtualService = (int)context.param[0];
 
             int previously = Singleton<VirtualServiceCache>.GetInstance().GetLastCount();
             FSLogger.Info(string.Format(@"OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:{0}, previouseCountFromCache:{1}]", numOfVirtualService, previously));

@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             // PluggedIn records a baseline source list for hotplug diffs. DetectSucceed restarts
             // detection only when already in DetectedState. Any other value resets the state.
-            switch((int)((object[])context.param)[0])
+            switch((int)context.param[0])
             {
                 case (int)CoBADefine.ExternalDeviceHotplugStates.PluggedIn:
                     {

@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.CoBA.Core
         private void OnSetupEvent(FSEventManager.Object context)
         {
             FSLogger.Debug(@"OnSetupEvent for MAIN Thread");
-            string runMode = (string)((object[])context.param)[0];
+            string runMode = (string)context.param[0];
             FSLogger.Debug(@"OnSetupEvent: [" + runMode + "]");
             switch(runMode)
             {

@@ -536,7 +536,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             Dictionary<string, string> bundle = new Dictionary<string, string>();
             bundle.Add("Sub_Menu", "detail");
-            bundle.Add("widget_id", (string) storeId);
+            bundle.Add("widget_id", storeId);
             bundle.Add("caller_id", DB.PACKAGE_NAME);
             bundle.Add("__K_RELOCATE_BELOW", DB.PACKAGE_NAME);
             profile.Check();

@@ -579,9 +579,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private void CbCheckDemo(FSEventManager.Object o)
         {
-            string Path = ((object[])o.param)[0] as string;
-            string packageName = ((object[])o.param)[2].ToString();
-            bool Exist = (bool)((object[])o.param)[1];
+            string Path = o.param[0] as string;
+            string packageName = o.param[2].ToString();
+            bool Exist = (bool)o.param[1];
 
             AppListManager alm = new AppListManager();
 

@@ -287,7 +287,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 if (item != null)
                 {
-                    string url = (string)values[item];
+                    string url = values[item];
                     // The download is filed under the root id of the key, so a child's images
                     // count toward its top-level package.
                     listDownloadImage.Add(new DownloadImage(Parent(key), key, url));
@@ -767,7 +767,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                 }
                                 else
                                 {
-                                    List<string> childs = (List<string>)dat.Value.childs;
+                                    List<string> childs = dat.Value.childs;
                                     writer.WriteLine(childs.Count.ToString());
                                     foreach (string child in childs)
                                     {

@@ -246,8 +246,8 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private static void CbOnServiceReadyMT(FSEventManager.Object obj)
         {
-            string command = (string)((object[])obj.param)[0];
-            List<IServiceReady> listCommand = (List<IServiceReady>)((object[])obj.param)[1];
+            string command = (string)obj.param[0];
+            List<IServiceReady> listCommand = (List<IServiceReady>)obj.param[1];
 
             using (new CheckDeadlock($"CbOnServiceReadyMT : {command} - {listCommand.Count}"))
             {

@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CoBA.Core
             // context.param is expected to be an object[] whose element 0 is the mode map and
             // whose element 1 is an AddToHomeFrom. If element 0 is of another type, nothing is
             // added, but CheckToRemoveLiveTV still runs.
-            if ((sourceList = ((object[])context.param)[0] as Dictionary<string, AddToHomeHandler.AddToHomeMode>) != null)
+            if ((sourceList = context.param[0] as Dictionary<string, AddToHomeHandler.AddToHomeMode>) != null)
             {
                 foreach (KeyValuePair<string, AddToHomeHandler.AddToHomeMode> info in sourceList)
                 {
@@ -124,7 +124,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             {
                                 // Element 1 is read only in this branch, so callers using Instant
                                 // mode alone could omit it.
-                                AddToHomeHandler.AddToHomeFrom from = (AddToHomeHandler.AddToHomeFrom)((object[])context.param)[1];
+                                AddToHomeHandler.AddToHomeFrom from = (AddToHomeHandler.AddToHomeFrom)context.param[1];
                                 string postfix = (from == AddToHomeHandler.AddToHomeFrom.Hotplug) ? Globals.HOTPLUG_POSTFIX : null;
                                 // Hotplug additions carry HOTPLUG_POSTFIX, and additions from
                                 // other origins pass null.
@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             FSLogger.Error("OnRemoveFromHome called!!!");
 
-            string childID = (string)((object[])context.param)[0];
+            string childID = (string)context.param[0];
             FSLogger.Error("Remove Child ID : " + childID);
             alm.RemoveComponent(childID);
         }

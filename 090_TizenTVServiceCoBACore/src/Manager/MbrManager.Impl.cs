@@ -105,14 +105,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 // The param array is built in OnMbrStateChanged as { modifyType, source, oldSource
                 // }. The order must match there.
-                ActivityModifyType modifyType = (ActivityModifyType)((object[])obj.param)[0];
+                ActivityModifyType modifyType = (ActivityModifyType)obj.param[0];
 
                 // A missing source becomes "-1", which parses to (SourceType)(-1). A non-numeric
                 // value throws FormatException, which is logged below.
-                string source = (string)((object[])obj.param)[1] ?? "-1";
-                string oldSource = (string)((object[])obj.param)[2] ?? "-1";
+                string source = (string)obj.param[1] ?? "-1";
+                string oldSource = (string)obj.param[2] ?? "-1";
 
-                switch ((ActivityModifyType)((object[])obj.param)[0])
+                switch ((ActivityModifyType)obj.param[0])
                 {
                     case ActivityModifyType.ModifyTypeAdd:
                         args.EventType = MbrStateEvent.ADD;

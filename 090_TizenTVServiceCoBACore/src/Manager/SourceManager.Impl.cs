@@ -647,7 +647,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 return (sourceInfo.SourceCategory == Manager.SourceCategory.CABLE_BOX)
                         || ((sourceInfo.SourceCategory == Manager.SourceCategory.HOME_THEATER)
-                        && (sourceInfo.MbrActivityIndex >= (int)0)
+                        && (sourceInfo.MbrActivityIndex >= 0)
                         && (sourceInfo.MbrActivityMode == SourceMbrActivityMode.STBHTS));
             }
 
@@ -662,7 +662,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 FSLogger.Error($"Invalid Source: [{sc}] [ORG:{sourceInfo.SourceCategory}]");
 
-                if ((sc == Manager.SourceCategory.HOME_THEATER) && (sourceInfo.MbrActivityIndex >= (int)0))
+                if ((sc == Manager.SourceCategory.HOME_THEATER) && (sourceInfo.MbrActivityIndex >= 0))
                 {
                     SourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);
 
@@ -702,7 +702,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 {
                     FSLogger.Error($"Invalid Source: [{sc}] [ORG:{sourceInfo.SourceCategory}]");
 
-                    if ((sc == Manager.SourceCategory.HOME_THEATER) && (sourceInfo.MbrActivityIndex >= (int)0))
+                    if ((sc == Manager.SourceCategory.HOME_THEATER) && (sourceInfo.MbrActivityIndex >= 0))
                     {
                         SourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);
 
@@ -1049,7 +1049,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     case Manager.SourceType.HDMI2:
                     case Manager.SourceType.HDMI3:
                     case Manager.SourceType.HDMI4:
-                        if (sourceInfo.MbrActivityIndex >= (int)0)
+                        if (sourceInfo.MbrActivityIndex >= 0)
                         {
                             sourceID += ("/" + Convert.ToInt32(sourceInfo.MbrActivityIndex));
                         }
@@ -1302,7 +1302,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     {
                         FSLogger.Debug("OnSourceChangeEvent");
 
-                        var type = (SourceChangeEventType)((object[])context.param)[0];
+                        var type = (SourceChangeEventType)context.param[0];
                         FSLogger.Debug("ESourceChangeEvent from : " + type.ToString());
                         var mgr = (SourceManager)context.userdata;
 
@@ -1313,7 +1313,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         switch (type)
                         {
                             case SourceChangeEventType.Cache:
-                                var cachedList = (Dictionary<string, SourceInfo>)((object[])context.param)[1];
+                                var cachedList = (Dictionary<string, SourceInfo>)context.param[1];
 
                                 foreach (var item in cachedList)
                                 {
@@ -1342,7 +1342,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                                 break;
                             case SourceChangeEventType.USBTest:
-                                slcea = (SourceListChangedEventArgs)((object[])context.param)[1];
+                                slcea = (SourceListChangedEventArgs)context.param[1];
                                 send = true;
                                 break;
                         }
@@ -1993,9 +1993,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     FSEventManager.Send((context) =>
                     {
-                        if (((object[])context.param)[0] is SourceListChangedEvent eventCallback)
+                        if (context.param[0] is SourceListChangedEvent eventCallback)
                         {
-                            eventCallback(context.userdata, ((object[])context.param)[1] as SourceListChangedEventArgs);
+                            eventCallback(context.userdata, context.param[1] as SourceListChangedEventArgs);
                         }
                     }, new FSEventManager.Object(this, syncFunc, e));
                 }

@@ -489,9 +489,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 try
                 {
-                    using (new CheckTime($"OnCurrentSourceEvent : {((object[])context.param)[0]}"))
+                    using (new CheckTime($"OnCurrentSourceEvent : {context.param[0]}"))
                     {
-                        var type = (CurrentSourceEventType)((object[])context.param)[0];
+                        var type = (CurrentSourceEventType)context.param[0];
                         FSLogger.Debug($"ECurrentSourceEvent from : " + type.ToString());
 
                         var mgr = (SourceManager)context.userdata;
@@ -504,7 +504,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         switch (type)
                         {
                             case CurrentSourceEventType.Vconf:
-                                var changedValue = (string)((object[])context.param)[1];
+                                var changedValue = (string)context.param[1];
                                 success = mgr.GetCurrentSourceID(changedValue, out sourceID, out systemSourceType);
                                 // When the lookup yields no ID or type, the event falls back to
                                 // the last known ID and type, so listeners never receive a null
@@ -882,7 +882,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             // The service-type name in upper case must equal a SourceType name,
                             // for example Dlna becomes DLNA. A rename on either side makes
                             // Enum.Parse throw.
-                            SourceType port = (SourceType)Enum.Parse(typeof(SourceType), ((Manager.SourceServiceType)type).ToString().ToUpperInvariant());
+                            SourceType port = (SourceType)Enum.Parse(typeof(SourceType), type.ToString().ToUpperInvariant());
                             uuid = obj["uuid"].ToString();
 
                             if (!fromSetting)
@@ -900,7 +900,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             }
                             break;
                         case Manager.SourceServiceType.Ptp:
-                            port = (SourceType)Enum.Parse(typeof(SourceType), ((Manager.SourceServiceType)type).ToString().ToUpperInvariant());
+                            port = (SourceType)Enum.Parse(typeof(SourceType), type.ToString().ToUpperInvariant());
                             uuid = obj["address_number"].ToString();
 
                             if (!fromSetting)
@@ -1093,9 +1093,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     FSEventManager.Send((context) =>
                     {
-                        if (((object[])context.param)[0] is CurrentSourceEvent eventCallback)
+                        if (context.param[0] is CurrentSourceEvent eventCallback)
                         {
-                            eventCallback(context.userdata, ((object[])context.param)[1] as CurrentSourceEventArgs);
+                            eventCallback(context.userdata, context.param[1] as CurrentSourceEventArgs);
                         }
                     }, new FSEventManager.Object(this, func, e));
                 }

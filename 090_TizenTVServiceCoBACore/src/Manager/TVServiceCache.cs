@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         private void NotifyServiceListChanged(FSEventManager.Object obj)
         {
             ServiceListChangedEventArgs args = new ServiceListChangedEventArgs();
-            args.TotalServiceData = (int)((object[])obj.param)[0];
+            args.TotalServiceData = (int)obj.param[0];
 
             // Listeners are copied under the lock and called outside it, so a callback can
             // register or unregister without deadlocking.
@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
 
             // Run event in non-lock
-            using (new CheckTime(string.Format("Notifying ServiceListChanged Event [TotalServiceData = {0}]", (int)((object[])obj.param)[0])))
+            using (new CheckTime(string.Format("Notifying ServiceListChanged Event [TotalServiceData = {0}]", (int)obj.param[0])))
             {
                 foreach (var listener in listeners)
                 {

@@ -212,7 +212,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
             // Only the value 2 blocks. Any other value, including an unset config that reads 0,
             // lets setup proceed.
-            if ((int)cisBlock != 2)
+            if (cisBlock != 2)
             {
                 return false;
             }
