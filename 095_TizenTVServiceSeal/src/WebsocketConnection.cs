@@ -648,7 +648,7 @@ namespace Tizen.TV.Service.Seal
 
                 // Such a reply is handed to whichever sync call is waiting, regardless of its id,
                 // so that caller does not block. With no sync call pending it is dropped.
-                if ((res2.GetValue("rsp") != null) && ((string)res2["rsp"].ToString()).Contains("Not Support Module Name"))//for some module like ext/telephony,it's not support sync mode
+                if ((res2.GetValue("rsp") != null) && res2["rsp"].ToString().Contains("Not Support Module Name"))//for some module like ext/telephony,it's not support sync mode
                 {
                     if (bSyncMode == true)
                     {
