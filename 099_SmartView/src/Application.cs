@@ -179,7 +179,7 @@ namespace SmartView
             {
                 // Called with a null error on success, so onError also serves as the completion
                 // signal.
-                onError((Error)er);
+                onError(er);
             });
 
             this.Invokemethod(this.WebApp ? "ms.webapplication.start" : "ms.application.start", parameters, onResult);
@@ -192,7 +192,7 @@ namespace SmartView
 
             OnResultHandler<Object> onResult = ((object result, Error er) =>
             {
-                onError((Error)er);
+                onError(er);
             });
 
             this.Invokemethod(this.WebApp ? "ms.webapplication.stop" : "ms.application.stop", parameters, onResult);
