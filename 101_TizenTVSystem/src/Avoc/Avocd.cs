@@ -705,7 +705,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The native result is cast straight to the enum. Values outside the enum stay as
             // plain numbers.
-            int err = (int)Interop.Avocd.avoc_check_senior_mode();
+            int err = Interop.Avocd.avoc_check_senior_mode();
             return (AvocErrore)err;
         }
 
@@ -719,7 +719,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_picture_mode(0);
+            int err = Interop.Avocd.avoc_check_picture_mode(0);
             return (AvocErrore)err;
         }
 
@@ -736,7 +736,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int) Interop.Avocd.avoc_check_picture_mode_by_mode(0, (AvocPictureModee)mode1);
+            int err = Interop.Avocd.avoc_check_picture_mode_by_mode(0, mode1);
             return (AvocErrore)err;
         }
 
@@ -781,7 +781,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_sound_mode();
+            int err = Interop.Avocd.avoc_check_sound_mode();
             return (AvocErrore)err;
         }
 
@@ -799,7 +799,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The public enum is cast to the interop enum by value, so the two enums must keep
             // matching numeric values.
-            int err = (int)Interop.Avocd.avoc_check_sound_mode_by_mode((avoc_audio_sound_mode_e)mode1);
+            int err = Interop.Avocd.avoc_check_sound_mode_by_mode((avoc_audio_sound_mode_e)mode1);
             return (AvocErrore)err;
         }
 
@@ -817,7 +817,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The public on/off enum is cast to the interop enum by value, so their numbers must
             // stay aligned.
-            int err = (int)Interop.Avocd.avoc_set_welcome_mode((avoc_setting_on_off_e)onOff1);
+            int err = Interop.Avocd.avoc_set_welcome_mode((avoc_setting_on_off_e)onOff1);
             return (AvocErrore)err;
         }
 
@@ -857,7 +857,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The mode is passed as the public enum type, while the save type is cast to the
             // interop enum.
-            int err = Interop.Avocd.avoc_set_picture_mode(0, (AvocPictureModee)mode1, (avoc_save_type_e)saveType1);
+            int err = Interop.Avocd.avoc_set_picture_mode(0, mode1, (avoc_save_type_e)saveType1);
             return err;
         }
 
@@ -949,7 +949,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_set_senior_mode((avoc_setting_on_off_e)onOff1);
+            int err = Interop.Avocd.avoc_set_senior_mode((avoc_setting_on_off_e)onOff1);
             return (AvocErrore)err;
         }
 
@@ -964,7 +964,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_senior_mode(out onOff);
+            int err = Interop.Avocd.avoc_get_senior_mode(out onOff);
             return (AvocErrore)err;
         }
 
@@ -982,7 +982,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // Only onOff goes through a local copy. The save type is cast directly.
-            int err = (int)Interop.Avocd.avoc_set_game_boost((avoc_setting_on_off_e)onOff1, (avoc_save_type_e)saveType);
+            int err = Interop.Avocd.avoc_set_game_boost((avoc_setting_on_off_e)onOff1, (avoc_save_type_e)saveType);
             return (AvocErrore)err;
         }
 
@@ -997,7 +997,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_game_boost(out onOff);
+            int err = Interop.Avocd.avoc_get_game_boost(out onOff);
             return (AvocErrore)err;
         }
 
@@ -1012,7 +1012,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_hdr_status(out onOff);
+            int err = Interop.Avocd.avoc_get_hdr_status(out onOff);
             return (AvocErrore)err;
         }
 
@@ -1028,7 +1028,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // The out struct is filled by native code. Its layout has to match the native struct.
-            int err = (int)Interop.Avocd.avoc_get_color_sensor_info(out colorSensor);
+            int err = Interop.Avocd.avoc_get_color_sensor_info(out colorSensor);
             return (AvocErrore)err;
         }
 
@@ -1046,7 +1046,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The condition and the value are passed through as plain ints, with no range check on
             // this side.
-            int err = (int)Interop.Avocd.avoc_set_art_mode_condition(condition, val);
+            int err = Interop.Avocd.avoc_set_art_mode_condition(condition, val);
             return (AvocErrore)err;
         }
 
@@ -1064,7 +1064,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The info selector is passed through unchecked. The output is valid only when the
             // returned code reports success.
-            int err =(int) Interop.Avocd.avoc_get_color_sensor_data(info, out val);
+            int err = Interop.Avocd.avoc_get_color_sensor_data(info, out val);
             return (AvocErrore)err;
         }
 
@@ -1078,7 +1078,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_color_tone(0);
+            int err = Interop.Avocd.avoc_check_color_tone(0);
             return (AvocErrore)err;
         }
 
@@ -1095,7 +1095,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The mode is passed as the public enum, so its values must match what the native side
             // expects.
-            int err = (int)Interop.Avocd.avoc_check_color_tone_mode(0, mode);
+            int err = Interop.Avocd.avoc_check_color_tone_mode(0, mode);
             return (AvocErrore)err;
         }
 
@@ -1111,7 +1111,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_set_color_tone_mode(0, mode, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_set_color_tone_mode(0, mode, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1127,7 +1127,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_color_tone_mode(0, out mode, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_get_color_tone_mode(0, out mode, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1141,7 +1141,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_auto_motion_plus(0);
+            int err = Interop.Avocd.avoc_check_auto_motion_plus(0);
             return (AvocErrore)err;
         }
 
@@ -1157,7 +1157,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_set_auto_motion_plus(0, motion, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_set_auto_motion_plus(0, motion, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1173,7 +1173,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_auto_motion_plus(0, out motion, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_get_auto_motion_plus(0, out motion, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1190,7 +1190,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The format is passed unchanged. The result says whether it is supported, not what is
             // currently set.
-            int err = (int)Interop.Avocd.avoc_check_audio_format(audio_format);
+            int err = Interop.Avocd.avoc_check_audio_format(audio_format);
             return (AvocErrore)err;
         }
 
@@ -1205,7 +1205,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_audio_format(out audio_format);
+            int err = Interop.Avocd.avoc_get_audio_format(out audio_format);
             return (AvocErrore)err;
         }
 
@@ -1220,7 +1220,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_set_audio_format(audio_format);
+            int err = Interop.Avocd.avoc_set_audio_format(audio_format);
             return (AvocErrore)err;
         }
 
@@ -1237,7 +1237,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // onOff is a plain int passed through without any range check.
-            int err = (int)Interop.Avocd.avoc_set_ai_illumination(onOff, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_set_ai_illumination(onOff, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1252,7 +1252,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_ai_illumination(out onOff);
+            int err = Interop.Avocd.avoc_get_ai_illumination(out onOff);
             return (AvocErrore)err;
         }
 
@@ -1266,7 +1266,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_ai_illumination();
+            int err = Interop.Avocd.avoc_check_ai_illumination();
             return (AvocErrore)err;
         }
 
@@ -1283,7 +1283,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // onOff is a plain int passed through without any range check.
-            int err = (int)Interop.Avocd.avoc_set_ai_audio_scene_based(onOff, (avoc_save_type_e)save_type);
+            int err = Interop.Avocd.avoc_set_ai_audio_scene_based(onOff, (avoc_save_type_e)save_type);
             return (AvocErrore)err;
         }
 
@@ -1298,7 +1298,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_ai_audio_scene_based(out onOff);
+            int err = Interop.Avocd.avoc_get_ai_audio_scene_based(out onOff);
             return (AvocErrore)err;
         }
 
@@ -1312,7 +1312,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_ai_audio_scene_based();
+            int err = Interop.Avocd.avoc_check_ai_audio_scene_based();
             return (AvocErrore)err;
         }
 
@@ -1328,7 +1328,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // hdr_type is valid only when the returned code reports success.
-            int err = (int)Interop.Avocd.avoc_get_hdr_type(out hdr_type);
+            int err = Interop.Avocd.avoc_get_hdr_type(out hdr_type);
             return (AvocErrore)err;
         }
 
@@ -1342,7 +1342,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_dynamic_contrast(0);
+            int err = Interop.Avocd.avoc_check_dynamic_contrast(0);
             return (AvocErrore)err;
         }
 
@@ -1360,7 +1360,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The save type is passed without a cast, so the interop signature takes the public
             // enum.
-            int err = (int)Interop.Avocd.avoc_set_dynamic_contrast(0, value, save_type);
+            int err = Interop.Avocd.avoc_set_dynamic_contrast(0, value, save_type);
             return (AvocErrore)err;
         }
 
@@ -1376,7 +1376,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_dynamic_contrast(0, out value, save_type);
+            int err = Interop.Avocd.avoc_get_dynamic_contrast(0, out value, save_type);
             return (AvocErrore)err;
         }
 
@@ -1390,7 +1390,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_check_color_space(0);
+            int err = Interop.Avocd.avoc_check_color_space(0);
             return (AvocErrore)err;
         }
 
@@ -1408,7 +1408,7 @@ namespace Tizen.TV.System.Avoc
             }
             // The save type is passed without a cast, so the interop signature takes the public
             // enum.
-            int err = (int)Interop.Avocd.avoc_set_color_space(0, value, save_type);
+            int err = Interop.Avocd.avoc_set_color_space(0, value, save_type);
             return (AvocErrore)err;
         }
 
@@ -1423,7 +1423,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_color_space(0, out value, save_type);
+            int err = Interop.Avocd.avoc_get_color_space(0, out value, save_type);
             return (AvocErrore)err;
         }
 
@@ -1440,7 +1440,7 @@ namespace Tizen.TV.System.Avoc
                 throw new MethodAccessException(PlatformPrivilege);
             }
             // This call has no leading integer argument, like the other sound calls.
-            int err = (int)Interop.Avocd.avoc_set_auto_volume(mode, save_type);
+            int err = Interop.Avocd.avoc_set_auto_volume(mode, save_type);
             return (AvocErrore)err;
         }
 
@@ -1456,7 +1456,7 @@ namespace Tizen.TV.System.Avoc
             {
                 throw new MethodAccessException(PlatformPrivilege);
             }
-            int err = (int)Interop.Avocd.avoc_get_auto_volume(out mode, save_type);
+            int err = Interop.Avocd.avoc_get_auto_volume(out mode, save_type);
             return (AvocErrore)err;
         }
     }

@@ -71,7 +71,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+            RuntimeInfoKeyE inputkey = key;
 
             int result = Interop.RuntimeInfo.runtime_info_get_value_int_0(inputkey, out value);
             return result;
@@ -89,7 +89,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+            RuntimeInfoKeyE inputkey = key;
 
             int result = Interop.RuntimeInfo.runtime_info_get_value_bool_0(inputkey, out value);
             return result;
@@ -108,7 +108,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+            RuntimeInfoKeyE inputkey = key;
 
             int result = Interop.RuntimeInfo.runtime_info_get_value_double_0(inputkey, out value);
             return result;
@@ -126,7 +126,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+            RuntimeInfoKeyE inputkey = key;
 
             int result = Interop.RuntimeInfo.runtime_info_get_value_string_0(inputkey, out value);
             return result;
@@ -150,7 +150,7 @@ namespace Tizen.TV.System.Information
             // key once native code has taken the new one; both happen under the lock.
             lock (_locker)
             {
-                RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+                RuntimeInfoKeyE inputkey = key;
                 // A null callback is passed as a null function pointer. When native code accepts
                 // it, it is recorded in the dictionary, so unsetting that key succeeds.
                 IntPtr CbPtr = callBack == null ? IntPtr.Zero : Marshal.GetFunctionPointerForDelegate(callBack);
@@ -193,7 +193,7 @@ namespace Tizen.TV.System.Information
                 {
                     throw new Exception("cannot find registered callback");
                 }
-                RuntimeInfoKeyE inputkey = (RuntimeInfoKeyE)key;
+                RuntimeInfoKeyE inputkey = key;
                 ret = Interop.RuntimeInfo.runtime_info_unset_changed_cb_0(inputkey);
                 // The delegate is dropped only after the native unset, so it stays alive as long
                 // as native code may call it.
@@ -353,7 +353,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             };
             // core_idx is passed unchanged. Its range is decided by the native side.
-            int core = (int)core_idx;
+            int core = core_idx;
             int result = Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core, out cpu_freq);
             return result;
         }
@@ -370,7 +370,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            int core = (int)core_idx;
+            int core = core_idx;
             int result = Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core, out max_cpu_freq);
             return result;
         }
