@@ -102,7 +102,7 @@ namespace Tizen.TV.System.HT {
         public object CallMethod(object myObject, string function) {
             // Returned when no method matches, so a method that itself returns false cannot be
             // told apart from a failed lookup.
-            object retr = (bool)false;
+            object retr = false;
             // Only a public method with no parameters matches. An overload that takes arguments is
             // not found here.
             MethodInfo mi = myObject.GetType().GetMethod(function, new Type[0]);
@@ -152,7 +152,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, params object[] args) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[args.Length];
 
@@ -210,7 +210,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, ref object out1, params object[] args) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[args.Length + OutParamCnt1];
 
@@ -281,7 +281,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, ref object out1, ref object out2, params object[] args) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[args.Length + OutParamCnt2];
 
@@ -350,7 +350,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, ref object out1, ref object out2, ref object out3, params object[] args) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[args.Length + OutParamCnt3];
 
@@ -423,7 +423,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, ref object out1, ref object out2) {
-            object retr = (bool)false;
+            object retr = false;
 
             // Matches only a method whose sole parameters are two by-ref values. The inputs are
             // recorded as "void".
@@ -481,7 +481,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethod(object myObject, string function, ref object out1) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[OutParamCnt1];
 
@@ -533,7 +533,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethodUnsafeOutType(object myObject, string function, object out1) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[OutParamCnt1];
 
@@ -590,7 +590,7 @@ namespace Tizen.TV.System.HT {
 
         //CallMethod
         public object CallMethodUnsafeOutType(object myObject, string function, object out1, object out2) {
-            object retr = (bool)false;
+            object retr = false;
 
             Type[] paramTypes = new Type[OutParamCnt2];
 
