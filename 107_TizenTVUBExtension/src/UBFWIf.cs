@@ -66,7 +66,7 @@ namespace Tizen.TV.UB.Extension
         /// <summary>
         /// MSGBOX shares 161 with BTN_TTSTEXT, so PINPOPUP is 162 and TOAST 163.
         /// </summary>
-        MSGBOX=(int)UBPopupConfType.BTN_TTSTEXT,
+        MSGBOX=UBPopupConfType.BTN_TTSTEXT,
         PINPOPUP,
         TOAST,
     }
