@@ -71,9 +71,8 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = key;
 
-            int result = Interop.RuntimeInfo.runtime_info_get_value_int_0(inputkey, out value);
+            int result = Interop.RuntimeInfo.runtime_info_get_value_int_0(key, out value);
             return result;
         }
 
@@ -89,9 +88,8 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = key;
 
-            int result = Interop.RuntimeInfo.runtime_info_get_value_bool_0(inputkey, out value);
+            int result = Interop.RuntimeInfo.runtime_info_get_value_bool_0(key, out value);
             return result;
 
         }
@@ -108,9 +106,8 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = key;
 
-            int result = Interop.RuntimeInfo.runtime_info_get_value_double_0(inputkey, out value);
+            int result = Interop.RuntimeInfo.runtime_info_get_value_double_0(key, out value);
             return result;
         }
 
@@ -126,9 +123,8 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            RuntimeInfoKeyE inputkey = key;
 
-            int result = Interop.RuntimeInfo.runtime_info_get_value_string_0(inputkey, out value);
+            int result = Interop.RuntimeInfo.runtime_info_get_value_string_0(key, out value);
             return result;
         }
 
@@ -193,8 +189,7 @@ namespace Tizen.TV.System.Information
                 {
                     throw new Exception("cannot find registered callback");
                 }
-                RuntimeInfoKeyE inputkey = key;
-                ret = Interop.RuntimeInfo.runtime_info_unset_changed_cb_0(inputkey);
+                ret = Interop.RuntimeInfo.runtime_info_unset_changed_cb_0(key);
                 // The delegate is dropped only after the native unset, so it stays alive as long
                 // as native code may call it.
                 runtimeInfoCallback.Remove(key);
@@ -353,8 +348,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             };
             // core_idx is passed unchanged. Its range is decided by the native side.
-            int core = core_idx;
-            int result = Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core, out cpu_freq);
+            int result = Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core_idx, out cpu_freq);
             return result;
         }
 
@@ -370,8 +364,7 @@ namespace Tizen.TV.System.Information
             {
                 throw new MethodAccessException(PlatformPrivilege);
             };
-            int core = core_idx;
-            int result = Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core, out max_cpu_freq);
+            int result = Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core_idx, out max_cpu_freq);
             return result;
         }
     }
