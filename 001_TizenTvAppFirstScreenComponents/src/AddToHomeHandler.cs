@@ -471,7 +471,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private void OnMsoConfigEvent(EventManager.Object context)
         {
-            string changedValue = (string)((object[])context.param)[0];
+            string changedValue = (string)context.param[0];
             Logger.Info(string.Format("OnMsoConfigEvent for MAIN Thread [MsoConfig:{0}]", changedValue));
 
             NotifySourceListChangedEvent();
@@ -479,7 +479,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         private void OnVirtualServiceEvent(EventManager.Object context)
         {
-            int changedValue = (int)((object[])context.param)[0];
+            int changedValue = (int)context.param[0];
             Logger.Info(string.Format("OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:{0}]", changedValue));
 
             // Zero internet-TV services removes the TVPlus tile; any other count adds it if

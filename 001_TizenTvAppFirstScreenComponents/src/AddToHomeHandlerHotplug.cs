@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             Logger.Error("OnHotplugEvent for MAIN Thread");
             // Config values arrive as int and are compared with the hotplug enum cast to int.
-            switch ((int)((object[])context.param)[0])
+            switch ((int)context.param[0])
             {
                 case (int)ConfigAdapter.EIntHotplugEvent.HOTPLUG_EVENT_INITIAL:
                     Logger.Error("  Hotplug - Initial --> Update InitSourceListFromHotplug");

@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         private void OnSetupEvent(EventManager.Object context)
         {
             Logger.Debug("OnSetupEvent for MAIN Thread");
-            string value = (string)((object[])context.param)[0];
+            string value = (string)context.param[0];
             Logger.Debug(string.Format("OnSetupEvent: [{0}]", value));
         }
 

@@ -280,11 +280,11 @@ namespace Tizen.Tv.App.FirstScreen.Components
             // the next result is handled after the load.
             if (!IsLoaded()) return; // Not initialized yet.
 
-            var path = ((object[])o.param)[0] as string;
+            var path = o.param[0] as string;
             Logger.Debug($"previous:{previous}, init:{init}");
             if (path != "")
             {
-                var found = (bool)((object[])o.param)[1];
+                var found = (bool)o.param[1];
                 Logger.Debug($"FileCheck:{found}, previous:{previous}, init:{init}");
 
                 if (found)

@@ -442,7 +442,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
         public bool RunBixbyAction(Common.EventManager.Object obj)
         {
             string pID = (string)obj.userdata;      // Bixby PathRule Id
-            Tizen.Uix.Bixby.State state = (Tizen.Uix.Bixby.State)(((object[])obj.param)[0]);
+            Tizen.Uix.Bixby.State state = (Tizen.Uix.Bixby.State)(obj.param[0]);
 
             Logger.Info(string.Format("Run bixby pathrule '{0}'", pID));
 

@@ -183,7 +183,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             ComponentControl ctrl = (ComponentControl)obj.userdata;
             using (new CheckTime($"CbThreadAllocForMainThread:{ctrl.m_component.ID}"))
             {
-                List<Component> list = (List<Component>)(((object[])obj.param)[0]);
+                List<Component> list = (List<Component>)(obj.param[0]);
                 ctrl.ThreadAllocForMainThread(list);
             }
         }

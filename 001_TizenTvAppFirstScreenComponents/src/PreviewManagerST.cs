@@ -880,8 +880,8 @@ namespace Tizen.Tv.App.FirstScreen.Components
         {
             PreviewManagerST objPreviewManagerSt = (PreviewManagerST)context.userdata;
 
-            string packageName = (string)((object[])context.param)[0];
-            PreviewEntry entry = (PreviewEntry)((object[])context.param)[1];
+            string packageName = (string)context.param[0];
+            PreviewEntry entry = (PreviewEntry)context.param[1];
 
             Logger.Debug("OnSaveEventForMainThreadSwitching BEGIN packageName:" + packageName);
             // singletonLock is the cache's own lock, so the rebuild and the save are

@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
             // context.param is an object[]: item 0 is the mode dictionary and item 1 is an
             // EAddToHomeFrom. Item 1 is read only for Movable entries.
-            if (((object[])context.param)[0] is Dictionary<string, EAddToHomeMode> dic)
+            if (context.param[0] is Dictionary<string, EAddToHomeMode> dic)
             {
                 foreach (KeyValuePair<string, EAddToHomeMode> pair in dic)
                 {
@@ -139,7 +139,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
                             if (IsDuplicatedChild(childID) == false)
                             {
-                                EAddToHomeFrom eFrom = (EAddToHomeFrom)((object[])context.param)[1];
+                                EAddToHomeFrom eFrom = (EAddToHomeFrom)context.param[1];
                                 // Sources that arrive by hotplug get Globals.HOTPLUG_POSTFIX as
                                 // the name argument; sources from other paths pass null.
                                 string Name = eFrom == EAddToHomeFrom.Hotplug ? Globals.HOTPLUG_POSTFIX : null;
@@ -162,7 +162,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
             Logger.Error("OnRemoveFromHome called!!!");
 
             // param[0] must be the component ID string; any other type makes this cast throw.
-            string childID = (string)((object[])context.param)[0];
+            string childID = (string)context.param[0];
             Logger.Error($"Remove Child ID : {childID}");
             alm.RemoveComponent(childID);
         }

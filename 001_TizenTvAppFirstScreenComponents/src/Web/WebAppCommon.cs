@@ -409,8 +409,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
 				Logger.Debug(String.Format("storeId:{0}, listener:{1}", storeId, listener));
 				if (infoStore.ContainsKey(storeId)) {
 	                // Also drops entries whose listeners were already collected.
-	                infoStore[storeId].listHandler.RemoveAll(item => ((IChangedWebAppListener)Ext.Get(item)) == listener);
-					infoStore[storeId].listHandler.RemoveAll(item => ((IChangedWebAppListener)Ext.Get(item)) == null);
+	                infoStore[storeId].listHandler.RemoveAll(item => Ext.Get(item) == listener);
+					infoStore[storeId].listHandler.RemoveAll(item => Ext.Get(item) == null);
 	            }
             }
 
