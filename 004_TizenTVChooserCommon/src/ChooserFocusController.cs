@@ -82,7 +82,7 @@ namespace Tizen.TV.Chooser.Common
         {
             ChooserLogger.Log("");
 
-            View.FocusDirection viewDirection = (View.FocusDirection)direction;
+            View.FocusDirection viewDirection = direction;
             SAFFocusMgr.GetInstance().SetNextItemRule(source, viewDirection, target, bSetReverseRule);
         }
 
@@ -90,7 +90,7 @@ namespace Tizen.TV.Chooser.Common
         {
             ChooserLogger.Log("");
 
-            return SAFFocusMgr.GetInstance().GetNextItemRule(source, (View.FocusDirection)direction);
+            return SAFFocusMgr.GetInstance().GetNextItemRule(source, direction);
         }
 
         public static void ClearNextItemRule(View source, View.FocusDirection direction)

@@ -76,11 +76,11 @@ namespace Tizen.TV.Chooser.Common
                         // was.
                         if (true == listData.ContainsKey("moreResult"))
                         {
-                            if ("" != ((JsonData)(listData["moreResult"])).ToString())
+                            if ("" != listData["moreResult"].ToString())
                             {
                                 BaseModel moreModel = new BaseModel();
                                 moreModel.icon = ResourcePath + "/1080/vi_content_result_n.png";
-                                moreModel.text1 = ((JsonData)(listData["moreResult"])).ToString();
+                                moreModel.text1 = listData["moreResult"].ToString();
                                 CollectionInstance.AddModel(moreModel);
                                 ContainMore = true;
                             }

@@ -42,9 +42,9 @@ namespace Tizen.TV.Chooser.Common
 
                         // Missing or null keys leave the property as it was, which for a new
                         // BaseModel is null, not an empty string.
-                        if (jObj.ContainsKey(propName) && ((JsonData)jObj[propName]) != null)
+                        if (jObj.ContainsKey(propName) && jObj[propName] != null)
                         {
-                            targetValue = ((JsonData)jObj[propName]).ToString();
+                            targetValue = jObj[propName].ToString();
                             pInfo.SetValue(model, targetValue);
                         }
                     }
