@@ -309,7 +309,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                string key = (string)((object[])context.param)[0];
+                string key = (string)context.param[0];
 
                 FSLogger.Debug(string.Format("OnNotifyKeyChanged key: {0} / value: {1}", key, menuItemKey[key]));
 

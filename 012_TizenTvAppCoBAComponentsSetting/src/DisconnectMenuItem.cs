@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // The event param is an object array whose first element is the bool posted by
             // OnDisConnectButtonSelected.
-            bool result = (bool)((object[])obj.param)[0];
+            bool result = (bool)obj.param[0];
             FSLogger.Debug("Result: " + result);
             string btnDisconnect = ResourceSoundOutput.Text(TextType.Ok);
             List<MessageBox.Button> btns = new List<MessageBox.Button>()

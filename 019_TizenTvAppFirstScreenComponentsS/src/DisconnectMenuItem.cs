@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         {
             // Expects param to be the object array built in OnDisConnectButtonSelected with the
             // bool at index 0.
-            bool result = (bool)((object[])obj.param)[0];
+            bool result = (bool)obj.param[0];
             Logger.Debug("Result: " + result.ToString());
 
             string buttonOK = ResourceSoundOutput.Text(ResourceSoundOutput.ETextType.Ok);

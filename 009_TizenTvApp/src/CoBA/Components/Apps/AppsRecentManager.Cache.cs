@@ -47,7 +47,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
 				FSLogger.Debug("OnSaveOnMainThread");
                 // The list is the live recentDataDB reference passed at send time, so the file
                 // gets whatever the list holds when this handler runs.
-                List<AppsData> appsCache = (List<AppsData>)((object[])obj.param)[0];
+                List<AppsData> appsCache = (List<AppsData>)obj.param[0];
 				using (FSStreamWriter writer = new FSStreamWriter(APPS_RECENT_DB_PATH))
 				{
 					FSLogger.Debug("appsCache.Count: " + appsCache.Count);

@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
                 // Cleared before the write, so a save requested after this point queues again even
                 // if this write throws.
                 dirty = false;
-                Dictionary<string, AppsData> dic = (Dictionary<string, AppsData>)(((object[])obj.param)[0]);
+                Dictionary<string, AppsData> dic = (Dictionary<string, AppsData>)(obj.param[0]);
                 FSLogger.Debug("OnSaveOnMainThread Count: " + dic.Count.ToString());
                 // An empty dictionary leaves the existing file as it is, so an empty result never
                 // overwrites a saved cache.

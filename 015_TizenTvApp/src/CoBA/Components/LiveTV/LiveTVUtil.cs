@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
                 FSEventManager.Send(delegate (FSEventManager.Object obj)
                 {
                     SaveAntennaCountCache();
-                    var antennaCount = (int)((object[])obj.param)[0];
+                    var antennaCount = (int)obj.param[0];
                     AntennaCountChangedCallback?.Invoke(antennaCount);
 
                 }, new FSEventManager.Object(null, lastAntennaCnt), FSEventManager.Priority.High);

@@ -134,9 +134,9 @@ namespace Tizen.Tv.App.CoBA.Components.LiveTV
 
             // obj.param is cast to object[] without a check, so every sender must pass a value
             // that unboxes to an int in slot zero whenever the array is not empty.
-            if (((object[])obj.param).Length >= 1)
+            if (obj.param.Length >= 1)
             {
-                ev.param1 = (int)((object[])obj.param)[0];
+                ev.param1 = (int)obj.param[0];
             }
 
             // Live targets are copied out under the lock and called after it is released. A

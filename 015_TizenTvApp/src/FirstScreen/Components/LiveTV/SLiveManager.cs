@@ -146,9 +146,9 @@ namespace Tizen.Tv.App.FirstScreen.Components.LiveTV
             args.EventName = (HybridcastEvent) obj.userdata;
             // The param array can be empty when the event came from the cache, in which case
             // param1 keeps its default.
-            if (((object[])obj.param).Length >= 1)
+            if (obj.param.Length >= 1)
             {
-                args.param1 = (int)((object[])obj.param)[0];
+                args.param1 = (int)obj.param[0];
             }
 
             // Copy handler list from synchronous block and use it

@@ -37,7 +37,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 		/// </summary>
 		public bool Update(CurrentSourceState currentSourceState)
         {
-            SourceInfo sourceInfo = parent.SourceInfo as SourceInfo;
+            SourceInfo sourceInfo = parent.SourceInfo;
 
             bool isCurrentSource = false;
             if (CurrentSourceState.Unknown == currentSourceState)

@@ -478,7 +478,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         {
             // This unpacks the single value boxed in OnChange. The index and the cast must match
             // how that object array was built.
-            int numOfVirtualService = (int)((object[])context.param)[0];
+            int numOfVirtualService = (int)context.param[0];
             FSLogger.Debug(string.Format("OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:{0}]", numOfVirtualService));
 
             var element = CurrentElement as CompSourceTVElement;

@@ -327,7 +327,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
             SourceKeyEventHandler handler = context.userdata as SourceKeyEventHandler;
             if (handler != null)
             {
-                string reservedAutoSourceID = ((object[])context.param)[0].ToString();
+                string reservedAutoSourceID = context.param[0].ToString();
 
                 string ssID, ssInstanceID;
                 Component.SeperateComponentID(reservedAutoSourceID, out ssID, out ssInstanceID);

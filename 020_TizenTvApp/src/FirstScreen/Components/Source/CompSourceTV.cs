@@ -418,7 +418,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
         {
             // The cast expects the value as the first element of an object array; any other
             // payload throws InvalidCastException.
-            int changedValue = (int)((object[])context.param)[0];
+            int changedValue = (int)context.param[0];
             Logger.Debug(string.Format("OnVirtualServiceEvent for MAIN Thread [NumOfVirtualService:{0}]", changedValue));
 
             if (CurrentElement is CompSourceTVElement element)

@@ -385,7 +385,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
             SourceKeyEventHandler context1;
             if ((context1 = context.userdata as SourceKeyEventHandler) != null)
             {
-                string sourceComponentIDNext = ((object[])context.param)[0].ToString();
+                string sourceComponentIDNext = context.param[0].ToString();
 
                 // Only sourceIDNext is used, to pick the source type. The component is looked up
                 // by the full component ID.
