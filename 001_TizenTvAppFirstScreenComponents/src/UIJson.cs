@@ -29,8 +29,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
 
         public string ToJson()
         {
-            var obj = Newtonsoft.Json.JsonConvert.SerializeObject(this);
-            return obj;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this);
         }
     }
 

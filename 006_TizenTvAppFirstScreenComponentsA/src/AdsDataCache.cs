@@ -188,8 +188,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
             Logger.Debug("instanceId: " + instanceId);
             // Returns null when no entry matches; instanceId is never null here because every
             // entry sets it by concatenation.
-            AdsData adsData = adsDataList.Find(data => data.instanceId.Equals(instanceId));
-            return adsData;
+            return adsDataList.Find(data => data.instanceId.Equals(instanceId));
         }
 
         public List<AdsData> AdsDataListByType(EAdsType type)

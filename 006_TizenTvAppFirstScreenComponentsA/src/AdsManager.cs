@@ -155,8 +155,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Ads
         }
         public AdsData AdsDataById(string instanceId)
         {
-            AdsData infoData = dataCacheInstance?.AdsDataById(instanceId);
-            return infoData;
+            return dataCacheInstance?.AdsDataById(instanceId);
         }
 
         public void LaunchAds(AdsData adsData)

@@ -337,8 +337,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
             FSLogger.Debug("instanceId: " + instanceId);
             // The lookup returns null when no ad matches, and it throws if instanceId itself is
             // null.
-            AdvertiseData adsData = adsDataList.Find(data => data.instanceId.Equals(instanceId));
-            return adsData;
+            return adsDataList.Find(data => data.instanceId.Equals(instanceId));
         }
 
         public List<AdvertiseData> AdsDataListByType(AdvertiseType type)

@@ -200,8 +200,7 @@ namespace Tizen.Tv.App.CoBA.Components.Advertise
 
         public AdvertiseData AdsDataById(string instanceId)
         {
-            AdvertiseData data = dataCacheInstance?.AdsDataById(instanceId);
-            return data;
+            return dataCacheInstance?.AdsDataById(instanceId);
         }
 
         public void LaunchAds(AdvertiseData adsData)

@@ -17,8 +17,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
             Logger.Error("[MusicID] ParseJson");
             try
             {
-                var res = JObject.Parse(json);
-                return res;
+                return JObject.Parse(json);
             }
             catch (Exception)
             {

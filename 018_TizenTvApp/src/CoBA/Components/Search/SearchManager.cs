@@ -63,8 +63,7 @@ namespace Tizen.Tv.App.CoBA.Components.Search
 
         public SearchData SearchDataById(string instanceId)
         {
-            SearchData result = cacheInstance?.SearchDataById(instanceId);
-            return result;
+            return cacheInstance?.SearchDataById(instanceId);
         }
 
         public void RemoveAllSearchData()

@@ -71,8 +71,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Search
 
         public SearchData SearchDataById(string instanceId)
         {
-            SearchData data = cacheInstance?.SearchDataById(instanceId);
-            return data;
+            return cacheInstance?.SearchDataById(instanceId);
         }
 
         public void RemoveAllSearchData()

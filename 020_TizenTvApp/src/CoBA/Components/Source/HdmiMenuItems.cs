@@ -116,8 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
         public string UpdateEditInfomation()
         {
             Handler(out this.payload);
-            string uiJson = ResourceSource.EditMenu(this.payload);
-            return uiJson;
+            return ResourceSource.EditMenu(this.payload);
         }
 
         /// <summary>
