@@ -564,11 +564,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Source
 
         public void OnChangeValue(Vdb.StringKey key, string value)
         {
-            string vdb3 = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
-            Logger.Debug($"OnChangeValue: [{vdb3}]");
+            string callerAppId = Vdb.GetInstance().Data(Vdb.StringKey.CallerAppId);
+            Logger.Debug($"OnChangeValue: [{callerAppId}]");
             // The key and value arguments are not used. The stored THIRD_PARTY_APP value is read
             // again and must match this exact string.
-            if (vdb3 == "org.tizen.Add_Channels")
+            if (callerAppId == "org.tizen.Add_Channels")
             {
                 /// Set Previous Edit Info and Focused Source Info
                 /// This is for tricky feature.
