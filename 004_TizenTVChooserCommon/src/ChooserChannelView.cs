@@ -32,7 +32,7 @@ namespace Tizen.TV.Chooser.Common
             attr.ClipOffset = 13;
 
             attr.GroupDividerURL = CommonDefines.ResourcePath + "/1080/vi_section_division.png";
-            attr.GroupDividerSize = new Size(2, 122, 0);
+            attr.GroupDividerSize = new Size(CommonDefines.DivisionW, CommonDefines.DivisionH, 0);
             attr.GroupDividerPosY = 56;
 
             listView = new LinearViewEx(CommonDefines.LinearType.eLinearChannel, attr);

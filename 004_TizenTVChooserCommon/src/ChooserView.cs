@@ -202,7 +202,7 @@ namespace Tizen.TV.Chooser.Common
         private void RenderBGView()
         {
             bgView = new BackGroundView(CommonDefines.BackGroundType.eBgNone);
-            bgView.Size = new Size(1920, 460, 0);
+            bgView.Size = new Size(CommonDefines.BgWidth, CommonDefines.BgHeight, 0);
             bgView.BackgroundColor = Color.Transparent;
             bgView.ParentOrigin = ParentOrigin.TopLeft;
             bgView.AnchorPoint = ParentOrigin.TopLeft;
@@ -213,7 +213,7 @@ namespace Tizen.TV.Chooser.Common
             bgView.KeyEvent += KeyEventHandler;
 
             contentBgView = new BackGroundView(CommonDefines.BackGroundType.eBgNone);
-            contentBgView.Size = new Size(1920, 234, 0);
+            contentBgView.Size = new Size(CommonDefines.BgWidth, CommonDefines.ContentBgHeight, 0);
             contentBgView.BackgroundColor = Color.Transparent;
             contentBgView.ParentOrigin = ParentOrigin.TopLeft;
             contentBgView.AnchorPoint = ParentOrigin.TopLeft;
@@ -286,7 +286,7 @@ namespace Tizen.TV.Chooser.Common
                     ChooserLogger.Log("update bgView", ChooserLogger.LogLevel.LOG_ERROR);
 
                     // A VOD chooser is taller: y 480 plus height 600 still ends at 1080.
-                    bgView.Size = new Size(1920, 600, 0);
+                    bgView.Size = new Size(CommonDefines.BgWidth, CommonDefines.VodBgHeight, 0);
                     bgView.Position = new Position(0, 480, 0);
                     bgView.BackgroundImage = CommonDefines.ResourcePath + "/1080/chooser_shadowbg_02.png";
                 }
@@ -294,7 +294,7 @@ namespace Tizen.TV.Chooser.Common
                 {
                     ChooserLogger.Log("update contentBgView", ChooserLogger.LogLevel.LOG_ERROR);
 
-                    contentBgView.Size = new Size(1920, 360, 0);
+                    contentBgView.Size = new Size(CommonDefines.BgWidth, CommonDefines.VodContentBgH, 0);
                     contentBgView.Position = new Position(0, 45, 0); 
                 }
             }
