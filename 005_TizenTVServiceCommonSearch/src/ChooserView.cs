@@ -1808,7 +1808,7 @@ namespace Tizen.TV.Service.CommonSearch
             // focusedIndex is cast straight into searchDataList with no bounds check. This is
             // reached only from ItemFocused after the -1 check, and it relies on the normal
             // chooser keeping its item indices aligned with searchDataList.
-            BaseModel model = (BaseModel)searchDataList[focusedIndex];
+            BaseModel model = searchDataList[focusedIndex];
             string tts = model.chooserTTS.ToString(); // from plugin
             SearchLogger.Log("tts = " + tts);
 

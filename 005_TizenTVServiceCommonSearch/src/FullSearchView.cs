@@ -272,7 +272,7 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 resultsBg = new View
                 {
-                    Size2D = new Size2D((int)Window.Instance.Size.Width, CommonDefine.RESULT_LIST_AREA_H),
+                    Size2D = new Size2D(Window.Instance.Size.Width, CommonDefine.RESULT_LIST_AREA_H),
                     Position = new Position(0, CommonDefine.RESULT_LIST_AREA_Y, 0)
                 };
 
@@ -434,7 +434,7 @@ namespace Tizen.TV.Service.CommonSearch
             {
                 ParentOrigin = ParentOrigin.TopLeft,
                 Position = new Position(CommonDefine.RESULT_LIST_PADDING, CommonDefine.RESULT_LIST_AREA_Y, 0),
-                Size2D = new Size2D((int)Window.Instance.Size.Width - CommonDefine.RESULT_LIST_PADDING * 2, 44),
+                Size2D = new Size2D(Window.Instance.Size.Width - CommonDefine.RESULT_LIST_PADDING * 2, 44),
                 PointSize = 30f,
                 FontFamily = "QuavilorOneUI_600",
                 VerticalAlignment = VerticalAlignment.Center,
@@ -543,7 +543,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                     // The focused item index is used directly as an index into the collection, so
                     // the list and the collection must hold items in the same order.
-                    BaseModel itemModel = (currCollection.GetDataList() as List<Object>)[itemToIndex] as BaseModel;
+                    BaseModel itemModel = currCollection.GetDataList()[itemToIndex] as BaseModel;
                     currentModel = itemModel;
                     SendVoiceGuide(itemModel);
 
@@ -1132,7 +1132,7 @@ namespace Tizen.TV.Service.CommonSearch
                     return;
                 }
 
-                itemModel = (currCollection.GetDataList() as List<Object>)[focusItemIndex] as BaseModel;
+                itemModel = currCollection.GetDataList()[focusItemIndex] as BaseModel;
                 if (itemModel == null)
                 {
                     SearchLogger.Log("-----itemModel == null, return !!! ");
@@ -1205,7 +1205,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             // The PIN popup follows a click, so itemToIndex still refers to the item that was
             // chosen. Refreshing every list lets adult items redraw after a correct PIN.
-            BaseModel itemModel = (currCollection.GetDataList() as List<Object>)[itemToIndex] as BaseModel;
+            BaseModel itemModel = currCollection.GetDataList()[itemToIndex] as BaseModel;
             if (itemModel == null)
             {
                 SearchLogger.Log("-----itemModel == null return");
@@ -1491,7 +1491,7 @@ namespace Tizen.TV.Service.CommonSearch
                     // not added by this loop.
                     for (int j = 1; j < sizeOfModels; j++)
                     {
-                        resultsList[focusableListIndex[i]].GetBridge().Add((currCollection.GetDataList() as List<Object>)[j], 0, true);
+                        resultsList[focusableListIndex[i]].GetBridge().Add(currCollection.GetDataList()[j], 0, true);
                     }
                     resultsList[focusableListIndex[i]].PositionY = CommonDefine.RESULT_LIST_AREA_H * i;
                     resultsList[focusableListIndex[i]].Show();
@@ -1615,7 +1615,7 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.Log("-----before update : " + resultsList[toBeUpdatedDomainIndex + 1].GetBridge().GetItemCount(0));
             for (int i = 0; i < toBeAddedDataLength; i++)
             {
-                resultsList[toBeUpdatedDomainIndex + 1].GetBridge().Add((currCollection.GetDataList() as List<Object>)[curSize + i], 0, true);
+                resultsList[toBeUpdatedDomainIndex + 1].GetBridge().Add(currCollection.GetDataList()[curSize + i], 0, true);
             }
 
             // kpiResCount holds one entry per shown list in focusableListIndex order (top results

@@ -701,7 +701,7 @@ namespace Tizen.TV.Broadcast.Reminder
             jsonRoot["m_cGenre"] = m_cGenre;
             jsonRoot["m_nUTCDuration"] = (ulong)m_nUTCDuration;
             jsonRoot["m_nDuration"] = m_nDuration;
-            jsonRoot["m_frequency"] = (float)m_frequency;
+            jsonRoot["m_frequency"] = m_frequency;
             jsonRoot["m_nEpisodeNumber"] = m_nEpisodeNumber;
             jsonRoot["m_nLastEpisodeNumber"] = m_nLastEpisodeNumber;
             jsonRoot["m_bIsHD"] = m_bIsHD;

@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 pictureModeType = 0;
                 try
                 {
-                    int ret = (int)Avocd.AvocGetPictureMode(out pictureModeType, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+                    int ret = Avocd.AvocGetPictureMode(out pictureModeType, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
                     Logger.Debug("AvocGetPictureMode return: " + ret + " /pictureMode: " + pictureModeType);
 
                     if (ret != (int)AvocErrore.AVOC_ERROR_NONE)

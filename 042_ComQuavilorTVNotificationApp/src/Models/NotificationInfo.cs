@@ -189,8 +189,7 @@ namespace Com.Quavilor.TV.NotificationApp.Models
         {
             get
             {
-                // The unique number is cast to int, so large values wrap around.
-                return (int)this.notificationEventArgs.UniqueNumber;
+                return this.notificationEventArgs.UniqueNumber;
             }
         }
 

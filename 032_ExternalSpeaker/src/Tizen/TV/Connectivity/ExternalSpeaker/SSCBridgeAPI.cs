@@ -55,7 +55,7 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
             {
                 // A nonzero result aborts before cynaraInitialised is set, so the next call tries
                 // the whole initialization again.
-                if ((int)Cynara.CynaraInitialize(false) != 0)
+                if (Cynara.CynaraInitialize(false) != 0)
                     throw new UnauthorizedAccessException("Unable to Check Access, Try later");
 
                 //Obtaining Current Smack Label
