@@ -51,8 +51,7 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.Log("CurrentView viewName = " + viewName);
             if (viewName != "")
             {
-                ScreenStateInfo msg = new ScreenStateInfo(viewName);
-            	return msg;
+                return new ScreenStateInfo(viewName);
             } else
                 return null;
         }

@@ -603,8 +603,7 @@ namespace Tizen.TV.Service.CommonSearch
         }
         private int GetByteLength(string input)
         {
-            int length = Encoding.Default.GetByteCount(input);
-            return length;
+            return Encoding.Default.GetByteCount(input);
         }
 
         private void SetImeKeywords()

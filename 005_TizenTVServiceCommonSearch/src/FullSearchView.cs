@@ -772,8 +772,7 @@ namespace Tizen.TV.Service.CommonSearch
                         // the rows back and returns focus to the entry field.
                         if (curFocusListIndex < focusableListIndex.Count - 1)
                         {
-                            string tmp = ((View)resultsList[focusableListIndex[curFocusListIndex + 1]]).Name.ToString();
-                            int listIndex = int.Parse(tmp);
+                            int listIndex = int.Parse(((View)resultsList[focusableListIndex[curFocusListIndex + 1]]).Name.ToString());
                             DataCollectionBase currCollection = FullSearchCollection.Instance.GetCollectionInstance(listIndex);
                             if (currCollection == null)
                             {
@@ -1576,8 +1575,7 @@ namespace Tizen.TV.Service.CommonSearch
             // The payload is a domain index (0-based). Its list sits at position index + 1.
             int toBeUpdatedDomainIndex = int.Parse(o.ToString());
 
-            string test1 = "-----toBeUpdatedDomainIndex : " + toBeUpdatedDomainIndex;
-            SearchLogger.Log(test1);
+            SearchLogger.Log("-----toBeUpdatedDomainIndex : " + toBeUpdatedDomainIndex);
 
             DataCollectionBase currCollection = FullSearchCollection.Instance.GetCollectionInstance(toBeUpdatedDomainIndex);
             if (currCollection == null)
@@ -1592,8 +1590,7 @@ namespace Tizen.TV.Service.CommonSearch
             // models with 20 shown appends items 20..39.
             int toBeAddedDataLength = sizeOfModels - curSize;
 
-            string test2 = "-----toBeAddedDataLength : " + toBeAddedDataLength;
-            SearchLogger.Log(test2);
+            SearchLogger.Log("-----toBeAddedDataLength : " + toBeAddedDataLength);
 
             string curDomain = FullSearchCollection.Instance.domainList[toBeUpdatedDomainIndex];
             DomainReqInfo tmpInfo = FullSearchCollection.Instance.domainReqInfos[curDomain];
@@ -1603,14 +1600,10 @@ namespace Tizen.TV.Service.CommonSearch
             tmpInfo.curIndexForReq = curSize;
             FullSearchCollection.Instance.domainReqInfos[curDomain] = tmpInfo;
 
-            string test11 = "-----tmpInfo.isLastPage : " + FullSearchCollection.Instance.domainReqInfos[curDomain].isLastPage;
-            SearchLogger.I(test11);
-            string test12 = "-----tmpInfo.requestedPageNum : " + FullSearchCollection.Instance.domainReqInfos[curDomain].requestedPageNum;
-            SearchLogger.I(test12);
-            string test13 = "-----tmpInfo.curIndexForReq : " + FullSearchCollection.Instance.domainReqInfos[curDomain].curIndexForReq;
-            SearchLogger.I(test13);
-            string test14 = "-----tmpInfo.curPageForReq : " + FullSearchCollection.Instance.domainReqInfos[curDomain].curPageForReq;
-            SearchLogger.I(test14);
+            SearchLogger.I("-----tmpInfo.isLastPage : " + FullSearchCollection.Instance.domainReqInfos[curDomain].isLastPage);
+            SearchLogger.I("-----tmpInfo.requestedPageNum : " + FullSearchCollection.Instance.domainReqInfos[curDomain].requestedPageNum);
+            SearchLogger.I("-----tmpInfo.curIndexForReq : " + FullSearchCollection.Instance.domainReqInfos[curDomain].curIndexForReq);
+            SearchLogger.I("-----tmpInfo.curPageForReq : " + FullSearchCollection.Instance.domainReqInfos[curDomain].curPageForReq);
 
             SearchLogger.Log("-----before update : " + resultsList[toBeUpdatedDomainIndex + 1].GetBridge().GetItemCount(0));
             for (int i = 0; i < toBeAddedDataLength; i++)

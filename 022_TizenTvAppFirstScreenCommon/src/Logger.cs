@@ -318,9 +318,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                 long milliseconds = (1000 * 1000 * 1000) / Stopwatch.Frequency * watch.ElapsedTicks / 1000;
 
                 string filename = sourceFilePath.Split('\\', '/').Last();
-                string temp = $"NS{milliseconds} T{threadId} {filename}:{memberName}({sourceLineNumber}){s}";
-
-                AddBuffer(temp);
+                AddBuffer($"NS{milliseconds} T{threadId} {filename}:{memberName}({sourceLineNumber}){s}");
 
 
 

@@ -170,8 +170,7 @@ internal static partial class Interop
         /// <returns> True on success, otherwise False </returns>
         public static int SubscribeSliveEvent(int @event)
         {
-            var __result = Interop.FIIPCConnection_Bridge.Internal.SubscribeSliveEvent_0(@event);
-            return __result;
+            return Interop.FIIPCConnection_Bridge.Internal.SubscribeSliveEvent_0(@event);
         }
 
          /// <summary>
@@ -181,8 +180,7 @@ internal static partial class Interop
         /// <returns> True on success, otherwise False </returns>
         public static int UnSubsribeSliveEvent(int @event)
         {
-            var __result = Interop.FIIPCConnection_Bridge.Internal.UnSubsribeSliveEvent_0(@event);
-            return __result;
+            return Interop.FIIPCConnection_Bridge.Internal.UnSubsribeSliveEvent_0(@event);
         }
 
         public struct Internal

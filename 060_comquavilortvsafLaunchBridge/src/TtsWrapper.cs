@@ -49,9 +49,7 @@ namespace com.quavilor.tv.safLaunchBridge
 
         public bool FlagEnable()
         {
-            bool enableTts = SealVconf.GetVconfBool("db/setting/accessibility/tts");
-
-            return enableTts;
+            return SealVconf.GetVconfBool("db/setting/accessibility/tts");
         }
 
         /// <summary>

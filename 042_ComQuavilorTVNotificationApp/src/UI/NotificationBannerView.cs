@@ -1140,8 +1140,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 // Each middle button sits one button height (44) plus a 5 gap below the one before
                 // it, so button i lands at i*49. The up/down links make remote arrow keys move
                 // between neighbours.
-                Button temp = CreateButton(this.buttons[i - 1].PositionY + 44 + 5, i);
-                buttons.Add(temp);
+                buttons.Add(CreateButton(this.buttons[i - 1].PositionY + 44 + 5, i));
                 this.buttons[i - 1].DownFocusableView = this.buttons[i];
                 this.buttons[i].UpFocusableView = this.buttons[i - 1];
 

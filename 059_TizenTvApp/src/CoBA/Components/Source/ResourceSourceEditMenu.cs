@@ -121,8 +121,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 	            jData.Add("deviceDataList", dListStr);
 
 
-	            string jsonData = jData.ToString();
-				return jsonData;
+	            return jData.ToString();
 			}
 			catch(KeyNotFoundException e)
 			{
