@@ -1581,12 +1581,12 @@ namespace Tizen.TV.Service.CommonSearch
                 // floored twice. Example: a start-to-end span of 90 minutes with 45 minutes
                 // elapsed gives 100 * 45 / 90 = 50. Convert.ToUInt32 throws OverflowException when
                 // a span is longer than uint.MaxValue. A programme shorter than one minute makes
-                // tmp1 zero, and the division then throws.
-                uint tmp1 = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
-                uint tmp2 = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
+                // totalMinutes zero, and the division then throws.
+                uint totalMinutes = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
+                uint elapsedMinutes = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
                 // The value is integer division on uint, so it has no decimal point and
                 // Split(".")[0] returns the whole string. The result ranges from 0 to 100.
-                string proValue = (100 * tmp2 / tmp1).ToString().Split(".")[0];
+                string proValue = (100 * elapsedMinutes / totalMinutes).ToString().Split(".")[0];
                 SearchLogger.Log("proValue = " + proValue);
                 items["progress"] = proValue;
             }
@@ -1617,9 +1617,9 @@ namespace Tizen.TV.Service.CommonSearch
                 // This uses the same minute-based percentage as ShowChannelInfo, with the same
                 // overflow and zero-length limits. Example: a 60-minute span with 15 minutes
                 // elapsed gives 25.
-                uint tmp1 = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
-                uint tmp2 = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
-                string proValue = (100 * tmp2 / tmp1).ToString().Split(".")[0];
+                uint totalMinutes = global::System.Convert.ToUInt32(epgEndTime - epgStartTime) / 60000;
+                uint elapsedMinutes = global::System.Convert.ToUInt32(epgCurTime - epgStartTime) / 60000;
+                string proValue = (100 * elapsedMinutes / totalMinutes).ToString().Split(".")[0];
                 SearchLogger.Log("proValue = " + proValue);
                 items["progress"] = proValue;
             }

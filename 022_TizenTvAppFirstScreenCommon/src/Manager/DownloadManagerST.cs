@@ -558,28 +558,28 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                         {
                             // 초기에 기본 폴더 목록 구성
                             var entries = Directory.GetDirectories(t);
-                            foreach (var t1 in entries)
+                            foreach (var entry in entries)
                             {
-                                list.Add(t1);
+                                list.Add(entry);
                             }
                             while (list.Count > 0)
                             {
                                 var temp = list[0];
-                                var temp1 = Directory.GetFiles(temp, "*");
+                                var files = Directory.GetFiles(temp, "*");
 
 
-                                foreach (var t2 in temp1)
+                                foreach (var file in files)
                                 {
-                                    FileInfo info = new FileInfo(t2);
+                                    FileInfo info = new FileInfo(file);
                                     totalRemainSize += info.Length;
                                 }
                                 list.RemoveAt(0);
-                                var temp3 = Directory.GetDirectories(temp);
-                                if (temp3.Length > 0)
+                                var subFolders = Directory.GetDirectories(temp);
+                                if (subFolders.Length > 0)
                                 {
-                                    foreach (var t3 in temp3)
+                                    foreach (var subFolder in subFolders)
                                     {
-                                        list.Add(t3);
+                                        list.Add(subFolder);
                                     }
                                 }
                                 // The folder walk is breadth-first. It stops once the counted size
@@ -1154,10 +1154,10 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                         sum += info.Length;
                     }
                     list.RemoveAt(0);
-                    var temp1 = Directory.GetDirectories(temp);
-                    if (temp1.Length > 0)
+                    var subFolders = Directory.GetDirectories(temp);
+                    if (subFolders.Length > 0)
                     {
-                        foreach (var t in temp1)
+                        foreach (var t in subFolders)
                         {
                             list.Add(t);
                         }

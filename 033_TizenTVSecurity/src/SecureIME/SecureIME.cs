@@ -179,36 +179,36 @@ namespace Tizen.TV.Security.SecureIME
             rawInputLen = inputLen;
 
             bufferOfEncryptedKey = new byte[encryptedKeyLen];
-            IntPtr intPtr = new IntPtr((void*)encryptedKey);
+            IntPtr encryptedKeyPtr = new IntPtr((void*)encryptedKey);
 
             // The key buffer is released right after it is copied; encryptedKey must not be
             // touched after CsapiSIMEfreemem.
-            Marshal.Copy(intPtr, bufferOfEncryptedKey, 0, encryptedKeyLen);
+            Marshal.Copy(encryptedKeyPtr, bufferOfEncryptedKey, 0, encryptedKeyLen);
 
             CsapiSIMEfreemem(encryptedKey);
 
             bufferOfEncryptedData = new byte[encryptedDataLen];
-            IntPtr intPtr2 = new IntPtr((void*)encryptedData);
+            IntPtr encryptedDataPtr = new IntPtr((void*)encryptedData);
 
-            Marshal.Copy(intPtr2, bufferOfEncryptedData, 0, encryptedDataLen);
+            Marshal.Copy(encryptedDataPtr, bufferOfEncryptedData, 0, encryptedDataLen);
 
             CsapiSIMEfreemem(encryptedData);
 
             Log.Info("SIME", "encryptedKeyLen"+encryptedKeyLen+"encryptedDataLen"+encryptedDataLen+"rawInputLen"+rawInputLen);
 
-            StringBuilder stringBuilder = new StringBuilder();
+            StringBuilder encryptedKeyHex = new StringBuilder();
             for (int i = 0; i < bufferOfEncryptedKey.Length; i++)
             {
-                stringBuilder.Append(string.Format("{0:X2}", bufferOfEncryptedKey[i]));
+                encryptedKeyHex.Append(string.Format("{0:X2}", bufferOfEncryptedKey[i]));
             }
-            Log.Info("SIME", "ENCRYPTEDKEY = " + stringBuilder.ToString());
+            Log.Info("SIME", "ENCRYPTEDKEY = " + encryptedKeyHex.ToString());
 
-            StringBuilder stringBuilder2 = new StringBuilder();
+            StringBuilder encryptedDataHex = new StringBuilder();
             for (int i = 0; i < bufferOfEncryptedData.Length; i++)
             {
-                stringBuilder2.Append(string.Format("{0:X2}", bufferOfEncryptedData[i]));
+                encryptedDataHex.Append(string.Format("{0:X2}", bufferOfEncryptedData[i]));
             }
-            Log.Info("SIME", "bufferOfEncryptedData = " + stringBuilder2.ToString());
+            Log.Info("SIME", "bufferOfEncryptedData = " + encryptedDataHex.ToString());
 
             return ret;
         }
