@@ -132,10 +132,10 @@ namespace Tizen.Tv.App.FirstScreen.Hotel
             {
                 while (!streamReader.EndOfStream())
                 {
-                    string victim = streamReader.ReadLine();
-                    list.Add(victim);
+                    string app = streamReader.ReadLine();
+                    list.Add(app);
                     FirstScreen.Common.Logger.Error(
-                        $"LoadApps: {victim}");
+                        $"LoadApps: {app}");
                 }
             }
             return true;
