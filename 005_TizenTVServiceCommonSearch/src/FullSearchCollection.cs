@@ -611,7 +611,7 @@ namespace Tizen.TV.Service.CommonSearch
                     return SeventhDomainCollection.Instance;
                 case 7:
                     return EightthDomainCollection.Instance;
-                case 10:
+                case CommonDefine.ListIndex.TOP_BEST_MATCH_LIST:
                     return Instance;
                 default:
                     return null;

@@ -285,7 +285,7 @@ namespace Tizen.TV.Service.CommonSearch
             SearchLogger.Log("create all lists start");
             // The top-results list is always created first, so it sits at resultsList[0] under the
             // name "10". GetDataList maps 10 to BestMatchDataList.
-            CreateList(10); //best match
+            CreateList(CommonDefine.ListIndex.TOP_BEST_MATCH_LIST); //best match
 
             if (CommonSearch.callerID != TVStatusGetter.Instance.GetStoreAppName())
             {
@@ -547,7 +547,7 @@ namespace Tizen.TV.Service.CommonSearch
                     currentModel = itemModel;
                     SendVoiceGuide(itemModel);
 
-                    if (listIndex != 10)
+                    if (listIndex != CommonDefine.ListIndex.TOP_BEST_MATCH_LIST)
                     {
                         // For domain lists, the list name is the domain index, which is one less
                         // than the list's position in resultsList.
@@ -960,7 +960,7 @@ namespace Tizen.TV.Service.CommonSearch
 
                 if (resultsList.Count == 0)
                 {
-                    CreateList(10);
+                    CreateList(CommonDefine.ListIndex.TOP_BEST_MATCH_LIST);
                     if (CommonSearch.callerID != TVStatusGetter.Instance.GetStoreAppName())
                     {
                         AddGroupTitle(resultsList[0]); //bestmatch
@@ -1830,7 +1830,7 @@ namespace Tizen.TV.Service.CommonSearch
 
             string categoryID = "";
             // List 10 is the top-results list, and every other value is a domain index.
-            if (domainIndex == 10) //best matched item
+            if (domainIndex == CommonDefine.ListIndex.TOP_BEST_MATCH_LIST) //best matched item
             {
                 categoryID = "TR";
             }
