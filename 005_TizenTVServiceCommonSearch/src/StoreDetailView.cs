@@ -274,8 +274,7 @@ namespace Tizen.TV.Service.CommonSearch {
                         }
                     } else {
                         SearchLogger.Log("Create Instance with no parameter contructor");
-                        object obj = Activator.CreateInstance(theType);
-                        storeDetailInstance = obj as SAFBaseView;
+                        storeDetailInstance = Activator.CreateInstance(theType) as SAFBaseView;
                     }
                 } catch (Exception e) {
                     SearchLogger.Log("----- error : " + e.Message);

@@ -831,8 +831,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
         {
             if (!condition)
             {
-                Exception e = new Exception("Assertion failed: " + description);
-                throw e;
+                throw new Exception("Assertion failed: " + description);
             }
             return true;
         }

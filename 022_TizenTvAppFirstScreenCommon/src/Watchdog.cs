@@ -214,8 +214,7 @@ namespace Tizen.Tv.App.FirstScreen.Common
                         }
                         else
                         {
-                            var ex = new TimeoutException(string.Format("DEADLOCK??? {0} : {1} T:{2}\n", obj.caller, obj.name, obj.th.ManagedThreadId));
-                            Logger.Exception(ex, obj.memberName, obj.sourceFilePath, obj.sourceLineNumber);
+                            Logger.Exception(new TimeoutException(string.Format("DEADLOCK??? {0} : {1} T:{2}\n", obj.caller, obj.name, obj.th.ManagedThreadId)), obj.memberName, obj.sourceFilePath, obj.sourceLineNumber);
                         }
                     }
                 }

@@ -740,8 +740,7 @@ namespace Tizen.TV.Broadcast.Reminder
 	        // reads as zero entries.
 	        if ((m_NotificationData.description != null) && (m_NotificationData.description.Count > 0))
             {
-                var list = m_NotificationData.description;
-                foreach(var element in list) {
+                foreach(var element in m_NotificationData.description) {
 		            JObject jobDescription = new JObject();
 			        jobDescription["language"] = element.language;
 			        jobDescription["title"] = element.title;
@@ -796,9 +795,7 @@ namespace Tizen.TV.Broadcast.Reminder
             JObject jsonParse = JObject.Parse(json);
 
 			// get Items
-			JArray item = jsonParse.SelectToken("Items").Value<JArray>();
-
-            foreach (var elem in item) {
+            foreach (var elem in jsonParse.SelectToken("Items").Value<JArray>()) {
             // Each element starts from the Initialise sentinels, so fields left unset after a
             // partial parse read as "unknown".
             CRemindInfo reminderData = new CRemindInfo();

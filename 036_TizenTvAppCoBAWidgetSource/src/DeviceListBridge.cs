@@ -17,8 +17,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         /// </summary>
         public override View GetItemView(int index)
         {
-            object obj = GetData(index);
-            DeviceListItemData data = obj as DeviceListItemData;
+            DeviceListItemData data = GetData(index) as DeviceListItemData;
             if (data == null)
             {
                 throw new Exception("Cannot get valid DeviceListItemData");
@@ -47,8 +46,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         /// </summary>
         public override void UpdateItem(int index, View view)
         {
-            object obj = GetData(index);
-            DeviceListItemData data = obj as DeviceListItemData;
+            DeviceListItemData data = GetData(index) as DeviceListItemData;
             if (data == null)
             {
                 throw new Exception("Cannot get valid DeviceListItemData");

@@ -73,14 +73,12 @@ namespace Tizen.Tv.App.FirstScreen.Components.MusicID
 
 		public static string MusicIDIcon()
 		{
-			ResourceMusicIDIconData data = new ResourceMusicIDIconData("None");
-			return Newtonsoft.Json.JsonConvert.SerializeObject(data);
+			return Newtonsoft.Json.JsonConvert.SerializeObject(new ResourceMusicIDIconData("None"));
 		}
 
 		public static string MusicIDItem()
 		{
-			ResourceMusicIDItemData data = new ResourceMusicIDItemData(ResourceMusicIDItemData.MUSICID_ITEM_TYPE_NONE);
-			return Newtonsoft.Json.JsonConvert.SerializeObject(data);
+			return Newtonsoft.Json.JsonConvert.SerializeObject(new ResourceMusicIDItemData(ResourceMusicIDItemData.MUSICID_ITEM_TYPE_NONE));
 		}
 	}
 

@@ -120,8 +120,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                 var index = new Index();
                 index.index = index_index;
                 index.timeIndex = index_timeindex;
-                string s = JsonConvert.SerializeObject(index, Formatting.Indented);
-                sw.WriteLine(s);
+                sw.WriteLine(JsonConvert.SerializeObject(index, Formatting.Indented));
             }
         }
 
@@ -507,8 +506,7 @@ namespace Tizen.Tv.App.FirstScreen.Common.Manager
                 {
                     using (CSStreamWriter sw = new CSStreamWriter(FILE_FILES))
                     {
-                        string s = JsonConvert.SerializeObject(hashs, Formatting.Indented);
-                        sw.WriteLine(s);
+                        sw.WriteLine(JsonConvert.SerializeObject(hashs, Formatting.Indented));
                     }
                     flagDirty = false;
                 }

@@ -154,8 +154,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
                 // Fields read before the failure stay set on the returned object even though the
                 // result is false.
                 return false;

@@ -80,8 +80,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Types
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
                 return false;
             }
 

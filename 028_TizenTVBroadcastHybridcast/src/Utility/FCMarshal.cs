@@ -35,8 +35,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             catch (Exception ex)
             {
                 channelLogo = "";
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 
@@ -86,8 +85,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 
@@ -140,8 +138,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 
@@ -165,8 +162,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 
@@ -184,8 +180,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 
@@ -210,8 +205,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Utility
             }
             catch (Exception ex)
             {
-                string msg = string.Format("Exception : {0}", ex);
-                Logger.Error(msg);
+                Logger.Error(string.Format("Exception : {0}", ex));
             }
         }
 

@@ -68,8 +68,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
                     string strPropertyValue = null;
                     try
                     {
-                        var tp = typeof(Tizen.Tv.App.FirstScreen.Text.Resources);
-                        var properties = tp.GetRuntimeProperties();
+                        var properties = typeof(Tizen.Tv.App.FirstScreen.Text.Resources).GetRuntimeProperties();
                         var property = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(properties, prop => prop.Name == propertyName));
                         strPropertyValue = (string)property?.GetValue(null, null);
                         Logger.Debug(string.Format("  {0} : {1}", propertyName, strPropertyValue));

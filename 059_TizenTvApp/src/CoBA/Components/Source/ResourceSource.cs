@@ -91,8 +91,7 @@ namespace Tizen.Tv.App.CoBA.Components.Source
 
 			public string ToJson()
 			{
-				var data = this;
-				return Newtonsoft.Json.JsonConvert.SerializeObject(data);
+				return Newtonsoft.Json.JsonConvert.SerializeObject(this);
 			}
 		}
 
