@@ -26,8 +26,7 @@ namespace Tizen.Tv.App.FirstScreen.ServiceProvider
         public bool Wait()
         {
             // Gives up after 2000 ms, returning false rather than throwing.
-            bool ret = sem.WaitOne(2 * 1000);
-            return ret;
+            return sem.WaitOne(2 * 1000);
         }
     }
 
