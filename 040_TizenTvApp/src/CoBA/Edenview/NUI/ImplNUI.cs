@@ -280,40 +280,35 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             CheckMainThread();
             FSLogger.Debug("ImplNUI.AddItem entity=" + entity?.ID + " to parent=" + ((parent as Tile)?.ID ?? "null"));
-            Tile added = model.AddItem(parent as Tile, entity);
-            return added;
+            return model.AddItem(parent as Tile, entity);
         }
 
         public object InsertItem(object parent, object previous, Entity entity)
         {
             CheckMainThread();
             FSLogger.Debug("ImplNUI.InsertItem entity=" + entity?.ID + " to parent=" + ((parent as Tile)?.ID ?? "null"));
-            Tile inserted = model.InsertItem(parent as Tile, previous as Tile, entity);
-            return inserted;
+            return model.InsertItem(parent as Tile, previous as Tile, entity);
         }
 
         public bool UpdateItem(object curr, Entity entity)
         {
             CheckMainThread();
             FSLogger.Debug("ImplNUI.UpdateItem curr=" + (curr as Tile)?.ID + " entity=" + entity?.ID);
-            bool result = model.UpdateItem(curr as Tile, entity);
-            return result;
+            return model.UpdateItem(curr as Tile, entity);
         }
 
         public bool RemoveItem(object curr)
         {
             CheckMainThread();
             FSLogger.Debug("ImplNUI.RemoveItem ID=" + (curr as Tile)?.ID);
-            bool result = model.RemoveItem(curr as Tile);
-            return result;
+            return model.RemoveItem(curr as Tile);
         }
 
         public bool MoveItem(object parent, object previous, object curr)
         {
             CheckMainThread();
             FSLogger.Debug("ImplNUI.MoveItem curr=" + (curr as Tile)?.ID);
-            bool result = model.MoveItem(parent as Tile, previous as Tile, curr as Tile);
-            return result;
+            return model.MoveItem(parent as Tile, previous as Tile, curr as Tile);
         }
 
         /// <summary>

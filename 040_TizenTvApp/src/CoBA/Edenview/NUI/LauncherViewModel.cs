@@ -186,9 +186,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             targetTile = (targetTile != null && GetPosition(targetTile) == null) ? (refModel as FSEdenModel)?.GetParent(targetTile) : targetTile;
 
 
-            Position position = (targetTile != null) ? GetPosition(targetTile) : null;
-
-            return position;
+            return (targetTile != null) ? GetPosition(targetTile) : null;
         }
 
         internal override Position FindChildPosition(Tile tile)
@@ -207,8 +205,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             if (ctm.Tiles[k].Tile == tile)
                             {
-                                CompositePosition pos = new CompositePosition(i, j, k);
-                                return pos;
+                                return new CompositePosition(i, j, k);
                             }
                         }
 

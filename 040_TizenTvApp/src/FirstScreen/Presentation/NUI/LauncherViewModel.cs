@@ -190,9 +190,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             var masterParent = parent != null
                 ? (refModel as FSEdenModel)?.GetParent(parent)
                 : null;
-            var result = masterParent != null ? GetPosition(masterParent) : null;
-
-            return result;
+            return masterParent != null ? GetPosition(masterParent) : null;
         }
 
         /// <summary>

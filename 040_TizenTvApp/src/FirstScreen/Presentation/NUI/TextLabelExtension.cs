@@ -93,15 +93,13 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             // Only the text after the last '_' selects the style. A type with no '_' is used
             // whole, and an unknown suffix throws.
             var subType = type.Substring(type.LastIndexOf('_') + 1);
-            var result = subType switch
+            return subType switch
             {
                 "EMPTYSEARCH" => "QuavilorOneUI_300",
                 "DISPLAY" or "HEADLINE1" or "HEADLINE2" or "TITLE1" or "BODY1" or "BODY2" or "CALLOUT2" or "CAPTION"  => "QuavilorOneUI_400",
                 "TITLE2" or "BODY3" or "CALLOUT1" => "QuavilorOneUI_600",
                 _ => throw new Exception($"There is no such TextFont whose type is {type}"),
             };
-
-            return result;
         }
 
         public static Color GetTextColor(string type)
@@ -136,7 +134,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         public static float GetPixelSize(string type)
         {
             var subType = type.Substring(type.LastIndexOf('_') + 1);
-            var result = subType switch
+            return subType switch
             {
                 "DISPLAY" => GUIDef.FONT_SIZE_74,
                 "HEADLINE1" or "TITLE1" => GUIDef.FONT_SIZE_52,
@@ -149,8 +147,6 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 "EMPTYSEARCH" => GUIDef.FONT_SIZE_35,
                 _ => throw new Exception($"There is no such TextFont whose type is {type}"),
             };
-
-            return result;
         }
 
         private static float GetTextColorAlpha(string subType)
