@@ -221,8 +221,8 @@ namespace Tizen.Tv.App.FirstScreen
 
         void ForceToShow(Common.EventManager.Object obj)
         {
-            bool visible = (bool)((Object[])obj.param)[0];
-            bool keepVisible = (bool)((Object[])obj.param)[1];
+            bool visible = (bool)obj.param[0];
+            bool keepVisible = (bool)obj.param[1];
 
             Logger.Error($"ForceToShow {visible}, {keepVisible}");
             SetWindowVisible(visible, keepVisible);

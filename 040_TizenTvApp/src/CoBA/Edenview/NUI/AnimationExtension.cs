@@ -9,7 +9,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
         /// </summary>
         public AnimationExtension(int duration = 16) {
             if (GUIDef.TIZEN_LITE_FLAG) {
-                Duration = (int)GUIDef.TIZEN_LITE_ANIMATION_DURATION;
+                Duration = GUIDef.TIZEN_LITE_ANIMATION_DURATION;
             } else {
                 Duration = duration;
             }

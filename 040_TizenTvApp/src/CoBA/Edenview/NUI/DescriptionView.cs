@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             icon.Value.Size2D = data.FocusedIconSize;
             // Title is pushed down 10 px when a button is shown, so existButton must be set before
             // this runs.
-            title.Position = new Position(icon.Value.SizeWidth + 30, (int)(existButton? 10:0), 0);
+            title.Position = new Position(icon.Value.SizeWidth + 30, (existButton? 10:0), 0);
             title.Value.Size2D = TitleMinSize;
 
             title.Value.PointSize = GUIDef.FONT_SIZE_40;

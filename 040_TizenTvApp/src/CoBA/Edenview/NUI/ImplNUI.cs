@@ -448,7 +448,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private static void CbShowToastPopup(FSEventManager.Object obj)
         {
             ViewController gui = (ViewController)obj.userdata;
-            ToastPopup toastPopup = (ToastPopup)((object[])obj.param)[0];
+            ToastPopup toastPopup = (ToastPopup)obj.param[0];
             gui?.ShowToastPopup(toastPopup);
         }
 
@@ -464,7 +464,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private static void CbShowToastDebugPopup(FSEventManager.Object obj)
         {
             ViewController gui = (ViewController)obj.userdata;
-            ToastPopup toastPopup = (ToastPopup)((object[])obj.param)[0];
+            ToastPopup toastPopup = (ToastPopup)obj.param[0];
             gui?.ShowToastDebugPopup(toastPopup);
         }
 

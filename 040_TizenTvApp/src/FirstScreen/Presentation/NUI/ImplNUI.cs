@@ -447,7 +447,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             // userdata and param are the values packed by ShowToastPopup: the ViewController and a
             // one-element array holding the popup.
             var vi = (ViewController)obj.userdata;
-            var msg = (ToastPopup)((object[])obj.param)[0];
+            var msg = (ToastPopup)obj.param[0];
             vi?.ShowToastPopup(msg);
         }
 
@@ -464,7 +464,7 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         private static void CbShowToastDebugPopup(EventManager.Object obj)
         {
             var vi = (ViewController)obj.userdata;
-            var msg = (ToastPopup)((object[])obj.param)[0];
+            var msg = (ToastPopup)obj.param[0];
             vi?.ShowToastDebugPopup(msg);
         }
 
