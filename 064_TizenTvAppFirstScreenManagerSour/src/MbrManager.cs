@@ -170,13 +170,13 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             {
                 var mbrStateChangedEvent = new MbrStateChangedEventArgs();
 
-                ActivityModifyType modifyType = (ActivityModifyType)((object[])obj.param)[0];
-                string sourceType = (string)((object[])obj.param)[1] == null ? "-1" : (string)((object[])obj.param)[1];
-                string oldSourceType = (string)((object[])obj.param)[2] == null ? "-1" : (string)((object[])obj.param)[2];
+                ActivityModifyType modifyType = (ActivityModifyType)obj.param[0];
+                string sourceType = (string)obj.param[1] == null ? "-1" : (string)obj.param[1];
+                string oldSourceType = (string)obj.param[2] == null ? "-1" : (string)obj.param[2];
 
                 // For the optical events and any unlisted type, Source and OldSource keep their
                 // defaults and listeners are still notified.
-                switch ((ActivityModifyType)((object[])obj.param)[0])
+                switch ((ActivityModifyType)obj.param[0])
                 {
                     case ActivityModifyType.ModifyTypeAdd:
                         mbrStateChangedEvent.EventType = EMbrStateEvent.ADD;

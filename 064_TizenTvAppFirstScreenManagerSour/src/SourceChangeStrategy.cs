@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 // The name falls back from the edited name to the detected name to
                 // resourceInfo.Item1. The icon falls back from IconPath to resourceInfo.Item2.
                 extras.Add("sourceName", sourceInfo.EditName ?? sourceInfo.DetectedName ?? resourceInfo?.Item1);
-                extras.Add("sourceIcon", sourceInfo.IconPath ?? (String)resourceInfo.Item2);
+                extras.Add("sourceIcon", sourceInfo.IconPath ?? resourceInfo.Item2);
                 extras.Add("mbrIndex", Convert.ToInt32(sourceInfo.MbrActivityIndex).ToString());
 
                 // The MBR activity index is set before the viewer starts, so the viewer launches

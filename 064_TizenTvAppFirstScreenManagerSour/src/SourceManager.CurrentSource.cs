@@ -72,9 +72,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       {
         try
         {
-          using (new Common.CheckTime($"OnCurrentSourceEvent : {((object[])context.param)[0]}"))
+          using (new Common.CheckTime($"OnCurrentSourceEvent : {context.param[0]}"))
           {
-            ECurrentSourceEvent from = (ECurrentSourceEvent)((object[])context.param)[0];
+            ECurrentSourceEvent from = (ECurrentSourceEvent)context.param[0];
             Logger.Debug("ECurrentSourceEvent from : " + from.ToString());
 
             SourceManager instance = (SourceManager)context.userdata;
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
               case ECurrentSourceEvent.Vconf:
               case ECurrentSourceEvent.User:
                 {
-                  string key_value = (string)((object[])context.param)[1];
+                  string key_value = (string)context.param[1];
                   string sourceID, systemSourceType;
                   process = instance.GetCurrentSourceID(key_value, out sourceID, out systemSourceType);
                   // A null ID falls back to the last known one, so listeners are not sent null for
@@ -305,7 +305,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                   using (new Common.CheckDeadlock("TVS: GetCurrentSourceInfo"))
                   {
                     ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0);
-                    int result = (int)sourceControl.GetCurrentSourceInfo(ref tvSource);
+                    int result = sourceControl.GetCurrentSourceInfo(ref tvSource);
                     // The TV service reports success as 1. This break leaves only the using block,
                     // and the code below it still runs with the unset source.
                     if (result != 1)
@@ -405,9 +405,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                   string uuid;
                   string rvuUUID;
 
-                  uuid = ((JObject)obj)["uuid"].ToString();
-                  string url = ((JObject)obj)["url"].ToString();
-                  string uiid = ((JObject)obj)["uiid"].ToString();
+                  uuid = obj["uuid"].ToString();
+                  string url = obj["url"].ToString();
+                  string uiid = obj["uiid"].ToString();
 
                   // The RVU unique key is the URL followed by "uiid:" and the uiid. This must
                   // match the UniqueKey the source service gives.
@@ -438,7 +438,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                   // DLNA, Widi
                   ESourceType sourceType = (ESourceType)Enum.Parse(typeof(ESourceType), serviceType.ToString().ToUpperInvariant());
                   string uuid;
-                  uuid = ((JObject)obj)["uuid"].ToString();
+                  uuid = obj["uuid"].ToString();
                   if (!empty)
                   {
                     var pair = previousSourceInfoList.Where(kvp => kvp.Value.SourceType == sourceType).Where(kvp => kvp.Value.UniqueKey == uuid).FirstOrDefault();
@@ -461,7 +461,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 {
                   ESourceType sourceType = (ESourceType)Enum.Parse(typeof(ESourceType), serviceType.ToString().ToUpperInvariant());
                   string uuid;
-                  uuid = ((JObject)obj)["address_number"].ToString();
+                  uuid = obj["address_number"].ToString();
                   if (!empty)
                   {
                     var pair = previousSourceInfoList.Where(kvp => kvp.Value.SourceType == sourceType).Where(kvp => kvp.Value.UniqueKey == uuid).FirstOrDefault();
@@ -483,7 +483,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
               case ESourceServiceType.Usb:
                 {
                   string mountPath;
-                  mountPath = ((JObject)obj)["mount_path"].ToString();
+                  mountPath = obj["mount_path"].ToString();
 
                   if (!empty)
                   {
@@ -656,9 +656,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             context =>
             {
               CurrentSourceEvent asyncItem;
-              if ((asyncItem = ((object[])context.param)[0] as CurrentSourceEvent) != null)
+              if ((asyncItem = context.param[0] as CurrentSourceEvent) != null)
               {
-                asyncItem.Invoke(context.userdata, ((object[])context.param)[1] as CurrentSourceEventArgs);
+                asyncItem.Invoke(context.userdata, context.param[1] as CurrentSourceEventArgs);
               }
             },
             new EventManager.Object(this, item, e), EventManager.Priority.High);

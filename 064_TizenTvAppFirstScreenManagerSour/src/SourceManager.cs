@@ -1688,7 +1688,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
           using (new Common.CheckTime("OnSourceChangeEventForMainThreadSwitching"))
           {
             Logger.Debug("OnSourceChangeEvent");
-            ESourceChangeEvent from = (ESourceChangeEvent)((object[])context.param)[0];
+            ESourceChangeEvent from = (ESourceChangeEvent)context.param[0];
             Logger.Debug("ESourceChangeEvent from : " + from.ToString());
 
             SourceManager instance = (SourceManager)context.userdata;
@@ -1700,7 +1700,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             {
               case ESourceChangeEvent.Cache:
                 // process last source info list
-                Dictionary<string, SourceInfo> previousSourceInfoList = (Dictionary<string, SourceInfo>)((object[])context.param)[1];
+                Dictionary<string, SourceInfo> previousSourceInfoList = (Dictionary<string, SourceInfo>)context.param[1];
                 foreach (var item in previousSourceInfoList)
                 {
                   if (item.Value.SourceType == ESourceType.DLNA)
@@ -1736,7 +1736,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
               case ESourceChangeEvent.USBTest:
                 // process latest source info list
-                listChangedEventArgs = (SourceListChangedEventArgs)((object[])context.param)[1];
+                listChangedEventArgs = (SourceListChangedEventArgs)context.param[1];
                 instance.PrintSourceListChangedEventArgs(listChangedEventArgs);
 
                 changed = true;
@@ -2339,9 +2339,9 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             context =>
             {
               SourceListChangedEvent asyncItem;
-              if ((asyncItem = ((object[])context.param)[0] as SourceListChangedEvent) != null)
+              if ((asyncItem = context.param[0] as SourceListChangedEvent) != null)
               {
-                asyncItem.Invoke(context.userdata, ((object[])context.param)[1] as SourceListChangedEventArgs);
+                asyncItem.Invoke(context.userdata, context.param[1] as SourceListChangedEventArgs);
               }
             },
             new EventManager.Object(this, item, e), EventManager.Priority.High);

@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
         private void NotifyServiceListChanged(Tizen.Tv.App.FirstScreen.Common.EventManager.Object obj)
         {
             ServiceListChangedEventArgs e = new ServiceListChangedEventArgs();
-            e.TotalServiceData = (int)(((object[])obj.param)[0]);
+            e.TotalServiceData = (int)(obj.param[0]);
 
             // Live listeners are copied out under the lock, and callbacks run outside it. This
             // lets a listener register or unregister during its callback without a deadlock.
@@ -66,7 +66,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                 }
             }
 
-            using (new CheckTime(string.Format("Notifying ServiceListChanged Event [TotalServiceData = {0}]", (int)(((object[])obj.param)[0]))))
+            using (new CheckTime(string.Format("Notifying ServiceListChanged Event [TotalServiceData = {0}]", (int)(obj.param[0]))))
             {
                 foreach (var listener in temp)
                 {

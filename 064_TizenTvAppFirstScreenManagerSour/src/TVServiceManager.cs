@@ -228,8 +228,8 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
             {
                 // The first pass removes every entry for this handler. The second pass drops
                 // entries whose targets were collected.
-                listTvsSignalNotify.RemoveAll(item => ((WeakReference<ITvsSignalListener>)item).Get() == handler);
-                listTvsSignalNotify.RemoveAll(item => ((WeakReference<ITvsSignalListener>)item).Get() == null);
+                listTvsSignalNotify.RemoveAll(item => item.Get() == handler);
+                listTvsSignalNotify.RemoveAll(item => item.Get() == null);
                 Logger.Debug($"UnregisterTvsSignalHandler {handler} Total : {listTvsSignalNotify.Count}");
             }
         }
