@@ -58,14 +58,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
 
             FSLogger.Debug($"AcceleratorMenu On {source.GetType().Name} key pressed, key name is {keyEventArgs.Key.KeyPressedName}");
-            bool KeyInspiration = false;
+            bool eventProcessed = false;
 
             switch (keyEventArgs.Key.KeyPressedName)
             {
                 // Key code Issue : Return key.KeyPressedName differ from FocusChanged keycode
                 case "XF86Back":
                     MenuReturned?.Invoke();
-                    KeyInspiration = true;
+                    eventProcessed = true;
                     break;
                 case "Down":
                     if ((focusIndex >= 0) && (focusIndex < menu.Count - 1))
@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             // Only Back is reported as consumed; Up and Down return false even after moving
             // focusIndex, so they can still reach other handlers.
-            return KeyInspiration;
+            return eventProcessed;
         }
 
         protected override MenuItemView GetFirstFocusedView()
