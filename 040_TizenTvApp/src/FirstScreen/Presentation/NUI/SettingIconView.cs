@@ -438,10 +438,10 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
             frameAnimation.ImageArray = new string[count];
             // Frame indices wrap modulo (end index + 1), so count may exceed the distinct frames;
             // e.g. count 12 with end index 3 gives frames 0,1,2,3,0,1,2,3,0,1,2,3.
-            int too = settingExtension.focused_icon_animation_end_index + 1;
+            int frameCycle = settingExtension.focused_icon_animation_end_index + 1;
             for (int i = 0; i < count; ++i)
             {
-                var index = i % too;
+                var index = i % frameCycle;
                 var newTail = index + ".png";
                 // Only the "0.png" built above is replaced with the frame number, so frame 0 keeps
                 // the URL unchanged and frame 7 ends in "_7.png".
