@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             base.OnFocused(tile, ttsMode, groupCount, groupTile);
             // FirstFocus is read as a flag that suppresses animation; when it is set, the tile
             // jumps straight to its focused state instead of animating.
-            bool OnFirstFocusedInGrid = !bridge.FirstFocus;
+            bool needAni = !bridge.FirstFocus;
             // Both animations are cleared before building new ones, so a half-run unfocus cannot
             // keep driving the same properties as the new focus animation.
             focusAni.Clear();
@@ -244,7 +244,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 focusedShadow.Show();
             }
 
-            if (OnFirstFocusedInGrid)
+            if (needAni)
             {
                 // The small icon fades out in 167 ms, before the focused card finishes fading in
                 // at 250 ms, so the two are never both fully visible.
