@@ -1002,9 +1002,9 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         {
             // Only a change in on-screen visibility is forwarded to the tracker and bridge, so
             // repeated calls with the same state do nothing.
-            var needChange = lastPageOnScreenVisible;
+            var wasVisible = lastPageOnScreenVisible;
             lastPageOnScreenVisible = IsVisible();
-            if (needChange == lastPageOnScreenVisible)
+            if (wasVisible == lastPageOnScreenVisible)
             {
                 return;
             }
