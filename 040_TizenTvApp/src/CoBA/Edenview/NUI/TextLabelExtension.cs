@@ -41,11 +41,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 float naturalWidth = ((View)self).NaturalSize2D.Width;
                 // The speed grows with the gap: for natural width 200 it is 250/200*50 = 62.5,
                 // stored as 62.
-                float a = (naturalWidth + SCROLL_GAP) / naturalWidth * INITIAL_SPEED;
+                float speed = (naturalWidth + SCROLL_GAP) / naturalWidth * INITIAL_SPEED;
                 // A loop count of 0 makes it scroll until it is stopped.
                 self.AutoScrollLoopCount = 0;
                 self.AutoScrollLoopDelay = 1f;
-                self.AutoScrollSpeed = (int)a;
+                self.AutoScrollSpeed = (int)speed;
                 self.AutoScrollGap = SCROLL_GAP;
                 self.EnableAutoScroll = true;
 
