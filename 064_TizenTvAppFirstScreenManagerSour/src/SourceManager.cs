@@ -2080,22 +2080,20 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
 
     private void MakeSourceListChangedEventArgs(Dictionary<string, SourceInfo> latestSourceInfoList, out SourceListChangedEventArgs args)
     {
-      // The names are swapped: prevKeys holds the latest keys and currKeys holds the previous
-      // ones.
-      List<string> prevKeys = new List<string>(latestSourceInfoList.Keys);
-      foreach (string sourceID in prevKeys)
+      List<string> latestKeys = new List<string>(latestSourceInfoList.Keys);
+      foreach (string sourceID in latestKeys)
       {
         Logger.Debug("Latest SourceID : " + sourceID);
       }
 
-      List<string> currKeys = new List<string>(previousSourceInfoList.Keys);
-      foreach (string sourceID in currKeys)
+      List<string> previousKeys = new List<string>(previousSourceInfoList.Keys);
+      foreach (string sourceID in previousKeys)
       {
         Logger.Debug("Previous SourceID : " + sourceID);
       }
 
       // removed list
-      List<string> removedList = currKeys.Except(prevKeys).ToList();
+      List<string> removedList = previousKeys.Except(latestKeys).ToList();
       Logger.Debug("RemovedList : " + removedList.Count);
       foreach (string sourceID in removedList)
       {
@@ -2103,7 +2101,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       }
 
       // added list
-      List<string> addedList = prevKeys.Except(currKeys).ToList();
+      List<string> addedList = latestKeys.Except(previousKeys).ToList();
       Logger.Debug("AddedList : " + addedList.Count);
       foreach (string sourceID in addedList)
       {
@@ -2114,7 +2112,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
       List<string> modifiedList = new List<string>();
 
       // Not the new and the removed item
-      List<string> sameKeys = prevKeys.Except(addedList).ToList();
+      List<string> sameKeys = latestKeys.Except(addedList).ToList();
       // Keys present in both lists. A changed entry is found through SourceInfo.Equals.
       Logger.Debug("Legacy List : " + sameKeys.Count);
       foreach (string sourceID in sameKeys)
