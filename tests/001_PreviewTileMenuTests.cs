@@ -87,7 +87,7 @@ namespace Tests
             }
         }
 
-        static string HandOff => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"));
+        static string HandOff => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt"));
 
         // From the bar's right end (Guide, News, the browser after live TV), Left four times reaches the art tile, Up its
         // preview row (the first tile, Sunflowers), Up again the tile's menu, whose focus starts on Clear all.

@@ -13,7 +13,7 @@ namespace Tests
 
         static string Device => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")).Replace("http://localhost:8701", "{store}");
 
-        static string SampleHandOff => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"));
+        static string SampleHandOff => File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt"));
 
         // With an empty hand-off and no assist file, Make Your Smart Hub asks the store for the launcher list, writes
         // the hand-off and says "done": the bar then holds the store's apps and the browser.

@@ -11,7 +11,7 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class TileMenuTests
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string Program = "Tizen.Tv.App.FirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
         const string Start = "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 3000\n";
         static readonly string[] Written = { "/home/owner/share", "/opt/usr/home/owner/share/com.quavilor.tv.csfs" };

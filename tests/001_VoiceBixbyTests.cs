@@ -10,7 +10,7 @@ namespace Tests
     public class VoiceBixbyTests
     {
         static string Run(string commands) => FirstScreenRun.Run(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")),
-            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")), commands);
+            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt")), commands);
 
         // Once the voice client is ready, the list of the bar's tiles and menus is set on it.
         [Fact]
@@ -33,7 +33,7 @@ namespace Tests
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.csfs";
             try
             {
-                FirstScreenRun.Run(device.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")),
+                FirstScreenRun.Run(device.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt")),
                     "", () => StandInRun.AfterLog("CSFS Show Status Show", state), () => StandInRun.AfterLog("SetFocus : s/setting", "key XF86Back\n"),
                     () => StandInRun.AfterLog("WindowHider.OnHideFinished", state + "wait 500\n"));
             }

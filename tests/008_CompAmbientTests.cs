@@ -14,7 +14,7 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class CompAmbientTests
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string Program = "Tizen.Tv.App.FirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string Agreed = @"""vconf"": { ""db/menu/smart_hub/homedatacontrol/defaultdisclaimeragree"": 1,
             ""db/homedatacontrol/disclaimeragrees"": ""{\""tnc\"":\""TRUE\"",\""pp\"":\""TRUE\""}"",
             ""db/menu/smart_hub/ontvsetting/auto_start"": 1, ""db/volt/make_your_smarthub"": ""done"" },
@@ -86,7 +86,7 @@ namespace Tests
                 return;
             }
             Assert.Contains("ImplNUI.AddItem entity=s/nativeapp@org.tizen.ambientapp to parent=s/system.layer", StandInRun.LastError);
-            Assert.Contains("021_TizenTvAppFirstScreen/org.tizen.ambientapp/shared/res/unfocused_icon.png", dumps[1]);
+            Assert.Contains("Tizen.Tv.App.FirstScreen/org.tizen.ambientapp/shared/res/unfocused_icon.png", dumps[1]);
             // It is the system group's last tile, before the live TV tile that ends the bar (no app in the hand-off):
             // key Right to the end and key Left bring the focus there, and it opens (265 wide).
             Assert.Matches("AmbientLauncherView pos=[0-9.]+,38 size=265x94 visible=true", dumps[2]);

@@ -11,7 +11,7 @@ namespace Tests
     // CoBA's start, with FirstScreen's sample hand-off and the store server replacement (stubs/StoreServer) on a free port.
     public class CoBAAppsTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
         static readonly string[] Written = { "/home/owner/apps_rw/com.quavilor.tv.coba", "/opt/usr/home/owner/share/com.quavilor.tv.coba" };
         const string Start = "wait 1000\nappcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\nwait 4000\n";
@@ -51,7 +51,7 @@ namespace Tests
                 edit?.Invoke(state);
                 File.WriteAllText(device, state.ToString());
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
-                File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
+                File.Copy(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt"), HandOff, true);
                 string output = StandInRun.Run(Program, new Func<string>[] { () => Start + commands, restart ?? (() => ""), () => "exit\n" }, device, new string[0]);
                 return restart == null ? output : StandInRun.Run(Program, new Func<string>[] { () => Start, restart, () => "exit\n" }, device, new string[0]);
             }

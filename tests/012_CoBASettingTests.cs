@@ -8,7 +8,7 @@ namespace Tests
     // CoBA's setting plug-in (012 with 050's resources) at CoBA's start.
     public class CoBASettingTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
 
         // Runs CoBA from a first start (no saved launcher) with the smart hub key, then the commands in parts (a part may

@@ -30,7 +30,7 @@ namespace Tests
 
         internal static string HotelHandOff()
         {
-            var list = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"))).AsArray();
+            var list = JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt"))).AsArray();
             list.Insert(0, new JsonObject { ["appId"] = HotelHome, ["appType"] = "web", ["launcherApp"] = "true", ["title"] = "Hotel Home",
                 ["order"] = "0", ["focusedIcon"] = "/tmp/hotelhome_f.png", ["normalIcon"] = "/tmp/hotelhome_n.png" });
             return list.ToJsonString();

@@ -8,7 +8,7 @@ namespace Tests
     // CoBA's live TV plug-in (015 and 054's CoBA halves) at CoBA's start.
     public class CoBALiveTVTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
         const string TvsReady = "/run/tvs_ready";
 

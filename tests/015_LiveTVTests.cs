@@ -14,7 +14,7 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class LiveTVStartTests
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string Program = "Tizen.Tv.App.FirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
         const string TvsReady = "/run/tvs_ready";
         // The start focus depends on the loading passes: the runs go to the bar's left end (the notification tile), then

@@ -13,7 +13,7 @@ namespace Tests
     // CoBA's source plug-in (020's CoBA half) with its resources (059's CoBA half) and texts (027).
     public class CoBASourceTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
 
         static readonly object started = Start();

@@ -15,7 +15,7 @@ namespace Tests
     [Collection("FirstScreen components")]
     public class FirstScreenStartTests
     {
-        const string Program = "021_TizenTvAppFirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
+        const string Program = "Tizen.Tv.App.FirstScreen/bin/com.quavilor.tv.csfs/bin/Tizen.Tv.App.FirstScreen.dll";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
 
         const string DeviceState = @"{
@@ -139,7 +139,7 @@ namespace Tests
 
         // With the default device state and the sample hand-off: the commands, then once the log holds the texts, a dump.
         static string RunUntil(string commands, params string[] logged) => FirstScreenRun.Run(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")),
-            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")), commands, () => { StandInRun.WaitForLog(logged); return "wait 500\ndump\n"; });
+            File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt")), commands, () => { StandInRun.WaitForLog(logged); return "wait 500\ndump\n"; });
 
         // The views under the focused (*) view of a dump.
         static string FocusedSubtree(string dump)
@@ -182,7 +182,7 @@ namespace Tests
             var state = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")));
             state["vconf"]["db/menu/system/accessibility/highcontrast"] = 1;
             state["vconf"]["db/setting/accessibility/tts"] = true;
-            string dump = FirstScreenRun.Run(state.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt")),
+            string dump = FirstScreenRun.Run(state.ToJsonString(), File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt")),
                 "", () => { StandInRun.WaitForLog("I/TTS: "); return "dump\n"; });
 
             Assert.Contains("FSLinearView name=\"LauncherView.List\" pos=0,0 size=1920x170 visible=true", dump);

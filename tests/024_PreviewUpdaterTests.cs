@@ -6,7 +6,7 @@ namespace Tests
 {
     public class PreviewUpdaterTests
     {
-        const string PreviewUpdater = "024_PreviewUpdater/bin/Debug/net10.0/PreviewUpdater.dll";
+        const string PreviewUpdater = "PreviewUpdater/bin/Debug/net10.0/PreviewUpdater.dll";
         const string Marker = "/home/owner/share/preview-updater", Blacklist = "/tmp/preview-updater-blacklist.json";
         const string Sample = "org.example.previewsample";
         // The launcher list as CoBA writes it: the sample app, an app without the preview updater's metadata, a tile.

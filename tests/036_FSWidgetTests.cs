@@ -5,7 +5,7 @@ namespace Tests
 {
     public class FSWidgetTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
         const string ServiceLoadCount = "/tmp/csfs_service_load";
 

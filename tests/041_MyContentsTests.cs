@@ -14,7 +14,7 @@ namespace Tests
     /// </summary>
     public class MyContentsTests : IDisposable
     {
-        const string App = "041_MyContents/bin/Debug/net10.0/MyContents.dll";
+        const string App = "MyContents/bin/Debug/net10.0/MyContents.dll";
         const string Launch = "appcontrol http://tizen.org/appcontrol/operation/default launch_type=mycontents device_type=USB "
             + "device_path=/opt/media/USBDriveA1 device_name=Stick\nwait 2500\n";
         // The thumbnail disk cache of the program (a fixed device path).
@@ -191,7 +191,7 @@ namespace Tests
             Assert.Contains("text=\"Filter by : Recorded\"", output);
             Assert.Equal(new[] { "Upper folder", "City News at Six" }, Grid(output));
             Assert.Contains("getUsbItemValue data.IsLocked: True", StandInRun.LastError);
-            Assert.Contains("MainImage\" url=\"" + StandInRun.RepoRoot + "/041_MyContents/res/images/DefaultThumb/mc_f_blocked_content.png\"", output);
+            Assert.Contains("MainImage\" url=\"" + StandInRun.RepoRoot + "/MyContents/res/images/DefaultThumb/mc_f_blocked_content.png\"", output);
             Assert.Contains("SAFTextLabel name=\"tvmode\" text=\"DTV\"", output);
             Assert.Contains("SAFTextLabel name=\"ChannelTitle\" text=\"City News\"", output);
             Assert.Contains("SAFTextLabel name=\"duration\" text=\"14/12/2025\"", output);

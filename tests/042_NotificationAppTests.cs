@@ -10,8 +10,8 @@ namespace Tests
     /// </summary>
     public class NotificationAppTests : IDisposable
     {
-        const string App = "042_ComQuavilorTVNotificationApp/bin/Debug/net10.0/Com.Quavilor.TV.NotificationApp.dll";
-        const string Service = "043_ComQuavilorTVNotificationService/bin/Debug/net10.0/Com.Quavilor.TV.NotificationServiceApp.dll";
+        const string App = "Com.Quavilor.TV.NotificationApp/bin/Debug/net10.0/Com.Quavilor.TV.NotificationApp.dll";
+        const string Service = "Com.Quavilor.TV.NotificationServiceApp/bin/Debug/net10.0/Com.Quavilor.TV.NotificationServiceApp.dll";
         const string Request = "appcontrol http://tizen.org/appcontrol/operation/default ";
         readonly string root = Path.Combine(Path.GetTempPath(), "h15b-app-" + Guid.NewGuid().ToString("N"));
 

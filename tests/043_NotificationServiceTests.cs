@@ -15,7 +15,7 @@ namespace Tests
     /// </summary>
     public class NotificationServiceTests : IDisposable
     {
-        const string Service = "043_ComQuavilorTVNotificationService/bin/Debug/net10.0/Com.Quavilor.TV.NotificationServiceApp.dll";
+        const string Service = "Com.Quavilor.TV.NotificationServiceApp/bin/Debug/net10.0/Com.Quavilor.TV.NotificationServiceApp.dll";
         const string Request = "appcontrol http://tizen.org/appcontrol/operation/default ";
         readonly string root = Path.Combine(Path.GetTempPath(), "h15-service-" + Guid.NewGuid().ToString("N"));
 

@@ -4,7 +4,7 @@ namespace Tests
 {
     public class LaunchBridgeTests
     {
-        const string Bridge = "060_comquavilortvsafLaunchBridge/bin/Debug/net10.0/com.quavilor.tv.safLaunchBridge.dll";
+        const string Bridge = "com.quavilor.tv.safLaunchBridge/bin/Debug/net10.0/com.quavilor.tv.safLaunchBridge.dll";
         const string Default = "http://tizen.org/appcontrol/operation/default";
         const string Login = "wait 1000\nappcontrol " + Default + " popup_detail=LOGIN title=Sign_in desc=Sign_in_to_watch button1=Later button2=Sign_in\n";
 

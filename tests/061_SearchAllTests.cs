@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>SearchAll (061) with the search it loads (005), started through the stand-in host.</summary>
     public class SearchAllTests
     {
-        const string SearchAll = "061_TizenTVServiceSearchAll/out/com.quavilor.tv.searchall/bin/Tizen.Tv.Service.SearchAll.dll";
+        const string SearchAll = "Tizen.TV.Service.SearchAll/out/com.quavilor.tv.searchall/bin/Tizen.Tv.Service.SearchAll.dll";
         const string Launch = "http://tizen.org/appcontrol/operation/default";
 
         static string Run(string commands, string deviceJson = null, params string[] extra) => Run(new Func<string>[] { () => commands }, deviceJson, extra);
@@ -323,7 +323,7 @@ namespace Tests
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.coba";
             try
             {
-                string output = StandInRun.Run("090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll", new Func<string>[]
+                string output = StandInRun.Run("Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll", new Func<string>[]
                 {
                     () => "appcontrol http://tizen.org/appcontrol/operation/default entry_point=smarthub_key\n",
                     () =>

@@ -9,7 +9,7 @@ namespace Tests
 {
     public class CoBAStartTests
     {
-        const string Program = "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
+        const string Program = "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba/bin/Tizen.Tv.App.CoBA.dll";
         const string AppData = "/home/owner/apps_rw/com.quavilor.tv.coba";
         const string Images = "/opt/usr/home/owner/share/com.quavilor.tv.coba";
         const string HandOff = "/home/owner/share/voltapps/firstscreen_data/FromSmarthubToFS.txt";
@@ -27,7 +27,7 @@ namespace Tests
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(HandOff));
-                File.Copy(Path.Combine(StandInRun.RepoRoot, "021_TizenTvAppFirstScreen/FromSmarthubToFS.txt"), HandOff, true);
+                File.Copy(Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/FromSmarthubToFS.txt"), HandOff, true);
                 return StandInRun.Run(Program, parts.Prepend(() => Start).Append(() => "exit\n").ToArray(), deviceJson, new string[0]);
             }
             finally
@@ -80,7 +80,7 @@ namespace Tests
         public void ThemeFileWithoutColoursLeavesTheTilesFilled()
         {
             string theme = Path.Combine(StandInRun.RepoRoot,
-                "090_TizenTVServiceCoBACore/start/bin/com.quavilor.tv.coba.edenview/shared/res/Resource/json/theme_mapping.json");
+                "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba.edenview/shared/res/Resource/json/theme_mapping.json");
             Directory.CreateDirectory(Path.GetDirectoryName(theme));
             File.WriteAllText(theme, "{\"images\":{}}");
             try
