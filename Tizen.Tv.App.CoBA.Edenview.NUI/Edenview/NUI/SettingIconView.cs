@@ -695,11 +695,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     return;
                 }
                 // The text from the last underscore on is replaced with "_0.png", so "icon_3.png"
-                // becomes "icon_0.png". A path with no underscore gives index -1 and makes
-                // Substring throw.
+                // becomes "icon_0.png". A path with no underscore (the missing-image marker) has
+                // no frame number and is kept.
                 var subStringIndex = startAniImagePath.LastIndexOf("_", StringComparison.InvariantCulture); 
-                var subString = startAniImagePath.Substring(subStringIndex);
-                startAniImagePath = startAniImagePath.Replace(subString, "_0.png");
+                if (subStringIndex >= 0)
+                {
+                    var subString = startAniImagePath.Substring(subStringIndex);
+                    startAniImagePath = startAniImagePath.Replace(subString, "_0.png");
+                }
                 if(GUIDef.TIZEN_LITE_FLAG)
                 {
                     // Lite mode shows only the first frame.
