@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
+using Tizen.TV.Service.ContentSharing;
+using Tizen.TV.Service.ContentSharing.Resolver;
 using Xunit;
 
 namespace Tests
@@ -10,6 +15,38 @@ namespace Tests
         const string Framework = "stubs/ContentSharingFramework/bin/Debug/net10.0/ContentSharingFramework.dll";
         const string Client = "tests/ContentSharingApp/bin/Debug/net10.0/ContentSharingApp.dll";
         const string Default = "http://tizen.org/appcontrol/operation/default";
+
+        // A request's result, a provider event and the provider list that the framework leaves in shared memory are
+        // read back; an object of a type the framework never writes is not.
+        [Fact]
+        public void SharedMemoryReadsTheFrameworksMessagesOnly()
+        {
+            AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+            Tizen.TV.Service.CoBA.Common.FSEventManager.Initialize();
+            string path = Path.GetTempFileName();
+#pragma warning disable SYSLIB0011
+            void Write(object message) { using var file = File.Create(path); new BinaryFormatter().Serialize(file, message); }
+            try
+            {
+                Write(new RequestDoneEventArgs { RequestID = "r1", Result = true, ContentInfoKeyList = new List<string> { "title" },
+                    ContentInfoList = new Dictionary<string, List<string>> { { "title", new List<string> { "Harbour at dawn" } } } });
+                Assert.True(new SharedMemory("cs.test", path).ReadData(out RequestDoneEventArgs done));
+                Assert.Equal("Harbour at dawn", done.ContentInfoList["title"][0]);
+                Write(new ContentProviderEventArgs { ID = "sample.photos", EventType = ContentProviderEventType.ReadyToUse, Params = new Dictionary<string, string> { { "a", "b" } } });
+                Assert.True(new SharedMemory("cs.test", path).ReadData(out ContentProviderEventArgs ready));
+                Assert.Equal("b", ready.Params["a"]);
+                Write(new List<ContentProviderInfo> { new ContentProviderInfo { ID = "sample.photos", Name = "Photos" } });
+                Assert.True(new SharedMemory("cs.test", path).ReadData(out List<ContentProviderInfo> providers));
+                Assert.Equal("Photos", providers[0].Name);
+
+                Write(new Version(1, 2));
+                Assert.False(new SharedMemory("cs.test", path).ReadData(out object other));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
 
         [Fact]
         public void RegisteredProviderAnswersAClientsQueryThroughTheFramework()

@@ -1,9 +1,12 @@
 using Tizen.TV.Service.CoBA.Common;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.MemoryMappedFiles;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using Tizen.TV.Service.ContentSharing.Resolver;
 
 namespace Tizen.TV.Service.ContentSharing
 {
@@ -60,7 +63,7 @@ namespace Tizen.TV.Service.ContentSharing
                 {
                     using (var stream = mmf.CreateViewStream())
                     {
-                        var formatter = new BinaryFormatter();
+                        var formatter = new BinaryFormatter { Binder = new MessageBinder() };
                         data = (T)formatter.Deserialize(stream);
                     }
 
@@ -86,6 +89,34 @@ namespace Tizen.TV.Service.ContentSharing
         public bool WriteData<T>(T data)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Lets the formatter build only what the framework writes: request results, provider events and the
+        /// provider list, with the types they hold.
+        /// </summary>
+        private sealed class MessageBinder : SerializationBinder
+        {
+            private static readonly Type[] Types =
+            {
+                typeof(RequestDoneEventArgs), typeof(RequestType), typeof(List<string>), typeof(Dictionary<string, List<string>>),
+                typeof(KeyValuePair<string, List<string>>), typeof(ContentProviderEventArgs), typeof(ContentProviderEventType),
+                typeof(Dictionary<string, string>), typeof(KeyValuePair<string, string>), typeof(ResponseInfo), typeof(ErrorType),
+                typeof(List<ContentProviderInfo>), typeof(ContentProviderInfo),
+                // The comparer a string-keyed dictionary is written with.
+                Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[[System.String]]"),
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType($"{typeName}, {assemblyName}");
+                if (Array.IndexOf(Types, type) < 0)
+                {
+                    throw new SerializationException($"Type not written by the framework: {typeName}");
+                }
+
+                return type;
+            }
         }
 
         private void InitializeMutex()
