@@ -110,6 +110,21 @@ namespace Tests
             Assert.Equal("c1", left.Task.Result.Id);
         }
 
+        // Connecting in security mode accepts the TV's certificate on the channel's own socket; the process's other
+        // HTTPS connections still refuse a certificate that fails its check.
+        [Fact]
+        public void SecureConnectKeepsTheProcessCertificateCheck()
+        {
+            var channel = new TestChannel();
+            channel.SetSecurityMode(true);
+            channel.Connect();
+
+            Assert.True(channel.WebSocket.Security.AllowUnstrustedCertificate);
+#pragma warning disable SYSLIB0014
+            var check = ServicePointManager.ServerCertificateValidationCallback;
+            Assert.True(check == null || !check(this, null, null, System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch));
+        }
+
         // An application's install request goes out with the method its caller asks for, PUT.
         [Fact]
         public void RequestGoesOutWithTheCallersMethod()

@@ -313,7 +313,7 @@ namespace SmartView
                 ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) =>
                 {
                     Tizen.Log.Info(LogTag, " ServerCertificateValidationCallback to client + server");
-                    return true;
+                    return sslPolicyErrors == SslPolicyErrors.None;
                 };
             }
             
