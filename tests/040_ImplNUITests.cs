@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
+using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Presentation;
+using Tizen.Tv.App.FirstScreen.Presentation.Library;
 using Tizen.Tv.App.FirstScreen.Presentation.NUI;
 using Xunit;
 
@@ -165,6 +168,32 @@ namespace Tests
             Assert.Equal("two", title.Text);
             bridge.UpdateGroup(1, "deux");
             Assert.Equal("deux", title.Text);
+        }
+
+        class QueueContext : SynchronizationContext
+        {
+            public readonly List<(SendOrPostCallback, object)> Posts = new List<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => Posts.Add((d, state));
+        }
+
+        // A timer's start waits on the main loop: a sync stop made before it runs keeps the timer stopped.
+        [Fact]
+        public void ASyncStopBeforeTheQueuedStartRunsKeepsTheTimerStopped()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            EventManager.Initialize();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            var timer = new CSTimerImpl(1000);
+            var nuiTimer = (Tizen.NUI.Timer)typeof(CSTimerImpl).GetField("timer",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(timer);
+
+            timer.Start();
+            timer.Stop(true);
+            foreach (var (callback, state) in context.Posts.ToArray())
+                callback(state);
+            Assert.False(nuiTimer.IsRunning());
         }
     }
 }

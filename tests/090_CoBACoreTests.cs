@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Loader;
 using System.Threading;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
@@ -159,6 +160,31 @@ namespace Tests
             Assert.False(services.InvokeService("launch_usb_detail_info", values));
             Assert.ThrowsAny<global::System.Exception>(() => services.UnregisterCommand(handle));
             global::System.GC.KeepAlive(widget);
+        }
+
+        // A timer's start waits on the main loop: a sync stop of the back end's timer made before it runs keeps the
+        // timer stopped.
+        [Fact]
+        public void ASyncStopBeforeTheQueuedStartRunsKeepsTheTimerStopped()
+        {
+            var previous = SynchronizationContext.Current;
+            var context = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            FSEventManager.Initialize();
+            SynchronizationContext.SetSynchronizationContext(previous);
+            // CoBA's back end shares the name ImplNUI with FirstScreen's, which the tests load: it gets its own context.
+            var type = new AssemblyLoadContext("coba").LoadFromAssemblyPath(Path.Combine(StandInRun.RepoRoot,
+                "Tizen.TV.Service.CoBA.Core/start/bin/com.quavilor.tv.coba.edenview/shared/res/ImplNUI.dll"))
+                .GetType("Tizen.Tv.App.CoBA.Edenview.Library.CSTimerImpl");
+            var timer = (Tizen.TV.Service.CoBA.BPI.Library.CSTimer)global::System.Activator.CreateInstance(type, 1000u, "", "", 0);
+            var nuiTimer = (Tizen.NUI.Timer)type.GetField("timer",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(timer);
+
+            timer.Start();
+            timer.Stop(true);
+            foreach (var (callback, state) in context.Posts.ToArray())
+                callback(state);
+            Assert.False(nuiTimer.IsRunning());
         }
     }
 }

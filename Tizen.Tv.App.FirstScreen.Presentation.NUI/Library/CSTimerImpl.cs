@@ -137,6 +137,8 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.Library
 					Logger.Exception(e);
 				}
 				timer.Stop();
+				// A Start still queued would run after this stop, so the stop is queued behind it too.
+				EventManager.Send(CbStop, new Object(timer), EventManager.Priority.High, "Stop");
 			}
 			else
 			{

@@ -138,6 +138,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
                     FSLogger.Exception(e);
                 }
                 timer.Stop();
+                // A Start still queued would run after this stop, so the stop is queued behind it too.
+                FSEventManager.Send(CbStop, new FSEventManager.Object(timer), FSEventManager.Priority.High);
             }
             else
             {
