@@ -383,6 +383,18 @@ namespace Tests
             Assert.Contains("AppFrameWork  OnTerminate", StandInRun.LastError);
         }
 
+        // The focus zoom setting taken at the start and on its change is the key's value (on: 1), not the read's status.
+        [Fact]
+        public void TheFocusZoomSettingIsReadAtTheStartAndOnItsChange()
+        {
+            string device = SampleCopy(d => d["vconf"]["db/menu/system/accessibility/focuszoom"] = 1);
+            StandInRun.Run(App, Launch + "vconf db/menu/system/accessibility/focuszoom 0\nwait 300\n"
+                + "vconf db/menu/system/accessibility/focuszoom 1\nwait 300\nexit\n", device);
+
+            Assert.Contains("[AppFrameWork] enlarge = 1", StandInRun.LastError);
+            Assert.Contains("[AppFrameWork] onEnlargeChange value =  1", StandInRun.LastError);
+        }
+
         [Fact]
         public void BackAtTheRootAsksToExitAndExitEndsTheProgram()
         {

@@ -57,7 +57,7 @@ namespace MyContents.Browser
             try
             {
                 Vconf.NotifyKeyChanged("db/menu/system/accessibility/focuszoom", onEnlargeChange, IntPtr.Zero);
-                enlarge = Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
+                Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
                 Logger.E("[AppFrameWork] enlarge = " + enlarge);
                 if (enlarge != 0)
                 {
@@ -197,7 +197,7 @@ namespace MyContents.Browser
         {
             Logger.E("[AppFrameWork] onEnlargeChange inValue: ");
             int enlarge = 0;
-            enlarge = Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
+            Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
             Logger.E("[AppFrameWork] onEnlargeChange value =  " + enlarge);
 
             if (enlarge != 0)

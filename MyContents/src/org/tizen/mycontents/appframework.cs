@@ -69,7 +69,7 @@ namespace org.tizen.mycontents
             try {
                 //focus view enlarge
                 Vconf.NotifyKeyChanged("db/menu/system/accessibility/focuszoom", onEnlargeChange, IntPtr.Zero);
-                enlarge = Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
+                Vconf.GetInt("db/menu/system/accessibility/focuszoom", out enlarge);
                 Logger.E("[AppFrameWork] enlarge = " + enlarge);
                 if (enlarge != 0)
                 {
@@ -151,7 +151,7 @@ namespace org.tizen.mycontents
         {
             Logger.E("[AppFrameWork] onEnlargeChange inValue: ");
             int inValue = 0;
-            inValue = Vconf.GetInt("db/menu/system/accessibility/focuszoom", out inValue);
+            Vconf.GetInt("db/menu/system/accessibility/focuszoom", out inValue);
             Logger.E("[AppFrameWork] onEnlargeChange value =  " + inValue);
             if (inValue != 0)
             {
