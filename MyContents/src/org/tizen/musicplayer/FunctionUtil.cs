@@ -185,11 +185,11 @@ namespace org.tizen.musicplayer
 
             if (second != 0)
             {
-                DateTime date = new DateTime(1970, 1, 1);
-                // The epoch is converted to local time before the offset is added, so the text
-                // shows local wall-clock time.
-                date = date.ToLocalTime();
+                DateTime date = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                // The seconds are added before the move to local time, so the text shows local
+                // wall-clock time with the zone offset in force on that date.
                 date = date.AddSeconds(second);
+                date = date.ToLocalTime();
                 time = mycontents.Utility.GetInstance().GetDateText(date);
             }
             return time;

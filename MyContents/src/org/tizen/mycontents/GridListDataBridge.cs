@@ -141,17 +141,16 @@ public class GridListDataBridge : GridBridge
                 }
                 else
                 {
-                    // The date is built by taking the Unix epoch, converting it to local time, and
-                    // then adding the item's seconds. With itemSeconds = 86400, the result is one
-                    // day after the epoch, shifted by the local offset. ToLocalTime on this
-                    // Unspecified-kind value treats it as UTC, so the offset is applied once.
-                    DateTime dataTime = new DateTime(1970, 1, 1);
+                    // The date is built by adding the item's seconds to the Unix epoch (UTC) and
+                    // then converting it to local time. With itemSeconds = 86400, the result is one
+                    // day after the epoch, shifted by the zone offset in force on that date.
+                    DateTime dataTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                     Logger.E("[GridListDataBridge] FocusChange, datatime = " + dataTime);
-                    dataTime = dataTime.ToLocalTime();
-                    Logger.E("[GridListDataBridge] FocusChange, datatime.ToLocalTime() = " + dataTime);
                     Logger.E("[GridListDataBridge] FocusChange, Second = " + itemSeconds);
                     dataTime = dataTime.AddSeconds(itemSeconds);
                     Logger.E("[GridListDataBridge] FocusChange, datatime.AddSeconds(Second) = " + dataTime);
+                    dataTime = dataTime.ToLocalTime();
+                    Logger.E("[GridListDataBridge] FocusChange, datatime.ToLocalTime() = " + dataTime);
                     strData = Utility.GetInstance().GetDateText(dataTime);
                 }
                 Logger.E("[GridListDataBridge] FocusChange, update footInfor  strData = " + strData);

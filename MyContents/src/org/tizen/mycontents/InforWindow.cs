@@ -185,13 +185,13 @@ namespace org.tizen.mycontents
                 {
                     ContentModel item = data.ItemData;
                     double alarmsec = (double)item.Data;
-                    // The Unix epoch is moved to local time first and then advanced by item.Data
-                    // seconds. Example: Data 86400 gives one day after the local epoch. The date
-                    // is formatted here for every item, but Judge only shows it when Data is
-                    // non-zero.
-                    DateTime dt = new DateTime(1970, 1, 1);
-                    dt = dt.ToLocalTime();
+                    // The Unix epoch is advanced by item.Data seconds and then moved to local time
+                    // with the zone offset in force on that date. Example: Data 86400 gives one day
+                    // after the epoch. The date is formatted here for every item, but Judge only
+                    // shows it when Data is non-zero.
+                    DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                     dt = dt.AddSeconds(alarmsec);
+                    dt = dt.ToLocalTime();
                     strData = Utility.GetInstance().GetDateText(dt);
                     // Order matters: the background must exist before CreatePopup adds to it, and
                     // Judge fills the strings that the Create*Infor methods display.
