@@ -83,6 +83,7 @@ namespace Tizen.Tv.App.FirstScreen.HotelText
         public static string SID_SETUP_LANGUAGE_RUSSIAN => ResourceManager.GetString("SID_SETUP_LANGUAGE_RUSSIAN", Culture);
         public static string SID_SETUP_LANGUAGE_SERBIAN => ResourceManager.GetString("SID_SETUP_LANGUAGE_SERBIAN", Culture);
         public static string SID_SETUP_LANGUAGE_SLOVAK => ResourceManager.GetString("SID_SETUP_LANGUAGE_SLOVAK", Culture);
+        public static string SID_SETUP_LANGUAGE_SLOVENIAN => ResourceManager.GetString("SID_SETUP_LANGUAGE_SLOVENIAN", Culture);
         public static string SID_SETUP_LANGUAGE_SORANI => ResourceManager.GetString("SID_SETUP_LANGUAGE_SORANI", Culture);
         public static string SID_SETUP_LANGUAGE_SPANISH => ResourceManager.GetString("SID_SETUP_LANGUAGE_SPANISH", Culture);
         public static string SID_SETUP_LANGUAGE_SWAHILI => ResourceManager.GetString("SID_SETUP_LANGUAGE_SWAHILI", Culture);

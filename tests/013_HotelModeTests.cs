@@ -128,6 +128,16 @@ namespace Tests
             }
         }
 
+        // The hotel's language tile names the menu language of its locale: Slovenian for sl_SI, not Slovak.
+        [Fact]
+        public void LanguageTileNamesSlovenian()
+        {
+            string output = FirstScreenRun.Run(HotelDevice().Replace("en_US.utf8", "sl_SI.utf8"), HotelHandOff(),
+                "wait 1500\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\ndump\n");
+            Assert.Contains("text=\"Slovenian\"", output);
+            Assert.DoesNotContain("text=\"Slovak\"", output);
+        }
+
         // The top folder of path that does not exist yet, or null.
         static string FirstFolderMissing(string path)
         {

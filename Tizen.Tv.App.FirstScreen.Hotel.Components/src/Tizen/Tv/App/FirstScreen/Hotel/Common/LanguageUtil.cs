@@ -189,7 +189,7 @@ namespace Tizen.Tv.App.FirstScreen.Hotel.Common
                     strLaunguage = Resources.SID_SETUP_LANGUAGE_TAMIL;
                     break;
                 case "sl_SI.utf8":
-                    strLaunguage = Resources.SID_SETUP_LANGUAGE_SLOVAK;
+                    strLaunguage = Resources.SID_SETUP_LANGUAGE_SLOVENIAN;
                     break;
                 case "sq_AL.utf8":
                     strLaunguage = Resources.SID_SETUP_LANGUAGE_ALBANIAN;
