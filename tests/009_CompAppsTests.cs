@@ -192,6 +192,27 @@ namespace Tests
             }
         }
 
+        // A store answer that does not parse, or holds no list of sites, keeps the sites of the last good answer.
+        [Fact]
+        public void BadStoreAnswerKeepsTheLastSites()
+        {
+            var manager = InternetRecommendManager.GetInstance();
+            var parse = typeof(InternetRecommendManager).GetMethod("ParseJson", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            try
+            {
+                parse.Invoke(manager, new object[] { "{\"rsp\":{\"accelerator\":[{\"title\":\"Maps\",\"url\":\"https://maps.example.org/\"}]}}" });
+                foreach (string bad in new[] { "{\"rsp\":", "{\"rsp\":{}}", "{\"rsp\":{\"accelerator\":{}}}" })
+                {
+                    parse.Invoke(manager, new object[] { bad });
+                    Assert.Equal(new[] { "org.tizen.browser.layer.recommend@https://maps.example.org/" }, manager.GetInternetRecommendID());
+                }
+            }
+            finally
+            {
+                parse.Invoke(manager, new object[] { "{\"rsp\":{\"accelerator\":[]}}" });
+            }
+        }
+
         // The recent row keeps the three latest apps: a fourth hides the oldest, and opening a recent app again
         // moves it last without hiding another.
         [Fact]

@@ -130,11 +130,6 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                     return;
                 }
 
-                // The old list is cleared before the JSON is checked, so a response without
-                // rsp.accelerator, or one that fails to parse, leaves the list empty rather than
-                // keeping the previous entries.
-                Reset();
-
                 JObject rsp = JObject.Parse(json);
                 if (rsp["rsp"] == null || rsp["rsp"]["accelerator"] == null)
                 {
@@ -142,6 +137,11 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
                     return;
                 }
                 JArray ja = JArray.Parse(rsp["rsp"]["accelerator"].ToString());
+
+                // The old list is cleared only once the response parsed and holds an accelerator
+                // array, so a response without one, or one that fails to parse, keeps the
+                // previous entries.
+                Reset();
 
                 foreach (JToken el in ja)
                 {

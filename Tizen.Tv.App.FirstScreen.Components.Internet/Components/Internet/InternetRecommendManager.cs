@@ -114,13 +114,6 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                     return;
                 }
 
-                // The list is cleared before the JSON is checked, so a malformed or unexpected
-                // response leaves it empty and no change is notified.
-                if(recommendDataList.Count != 0)
-                {
-                    recommendDataList.Clear();
-                }
-
                 JObject obj = JObject.Parse(json);
                 if (obj["rsp"] == null ||  obj["rsp"]["accelerator"] == null)
                 {
@@ -129,8 +122,15 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
                 }
 
                 // The accelerator node is reparsed as an array; if it is not an array the
-                // exception is caught below and the list stays partly filled.
+                // exception is caught below and the last list is kept.
                 JArray rsp = JArray.Parse(obj["rsp"]["accelerator"].ToString());
+
+                // The list is cleared only once the response parsed and holds an accelerator
+                // array, so a malformed or differently shaped response keeps the last list.
+                if(recommendDataList.Count != 0)
+                {
+                    recommendDataList.Clear();
+                }
 
                 foreach (JToken jt in rsp)
                 {
