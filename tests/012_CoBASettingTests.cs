@@ -132,6 +132,22 @@ namespace Tests
             Assert.DoesNotContain("pictureMode=65542", StandInRun.LastError);
         }
 
+        // In Europe the row holds PIP (seven right of the e-Manual); with the settings service disabling it, Return on
+        // its menu's entry says why and opens no settings page.
+        [Fact]
+        public void DisabledPipMenuEntrySaysWhyAndOpensNoSettings()
+        {
+            string device = Device("pip", state =>
+            {
+                state["vconf"]["db/coba/key_java_folder_nav_region"] = 1;
+                state["settingsMenu"] = new Newtonsoft.Json.Linq.JObject { ["pip"] = false };
+            });
+            string output = RunAtPictureMode("key Right Right Right Right Right Right\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1000\ndump\n", device);
+            Assert.Contains("ImplNUI.AddItem entity=s/setting.layer.pip to parent=s/setting.layer", StandInRun.LastError);
+            Assert.DoesNotContain("pip-shortcuts", StandInRun.LastError);
+            Assert.Matches("Popup [^\n]*visible=true \\*", output);
+        }
+
         // The sound mode quick setting (right of the picture mode) shows the device's mode, Movie (3), and Return sets
         // the next mode Avoc offers, Clear Voice (4).
         [Fact]

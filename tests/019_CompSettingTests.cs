@@ -43,6 +43,24 @@ namespace Tests
             Assert.Contains("text=\"Natural\"", dumps[2]);
         }
 
+        // A quick setting the settings service disables (PIP, on a hotel TV whose list holds it) keeps its menu's entry
+        // from opening the settings page: Return on it says why instead.
+        [Fact]
+        public void DisabledPipMenuEntrySaysWhyAndOpensNoSettings()
+        {
+            string data = System.IO.Path.Combine(StandInRun.RepoRoot, "Tizen.Tv.App.FirstScreen/bin/com.quavilor.tv.csfs/data/");
+            string device = HotelModeTests.HotelDevice(d => d["settingsMenu"] = new System.Text.Json.Nodes.JsonObject { ["pip"] = false });
+            string output = FirstScreenRun.RunAndRestart(device, HotelModeTests.HotelHandOff(),
+                () => { System.IO.Directory.CreateDirectory(data); System.IO.File.WriteAllText(data + ".hotelSettingLayerCache", "s/setting.layer.pip\n"); return ""; },
+                device,
+                () => "wait 1500\n" + string.Concat(Enumerable.Repeat("key Left\n", 8)) + "key Right\nwait 1000\nkey Up\nwait 500\nkey Up\nwait 500\nkey Return\nwait 1000\ndump\n");
+
+            Assert.Contains("ImplNUI.AddItem entity=s/setting.layer.pip to parent=s/setting.layer", FirstScreenRun.Log);
+            Assert.DoesNotContain("pip-shortcuts", FirstScreenRun.Log);
+            Assert.Matches("Popup [^\n]*visible=true \\*", output);
+            Assert.Contains("PIP is not available.\"", output);
+        }
+
         // The tile cycles through the normal modes the device offers (stubs/device.json: no calibrated one), wrapping to
         // the first after the last; in Game mode the picture settings are blocked, so Return keeps it.
         [Theory]

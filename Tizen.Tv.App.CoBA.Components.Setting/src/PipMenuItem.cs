@@ -32,6 +32,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             base.OnSelected();
 
             KPIManager.SendMenuSelect(this, parent);
+            // Stops here when the unavailable notice was shown.
+            if (PipCommon.ShowDisableInfomation()) return;
             // Opens settings with the same "pip-shortcuts" type that WantToMaintainLastFocus looks
             // for.
             CompSettingCommon.LaunchSettingApp("pip-shortcuts", CompSettingCommon.RelocateType.Below);

@@ -14,14 +14,15 @@ using Widget = Tizen.Tv.App.FirstScreen.Common.Widget;
 namespace Tizen.Tv.App.FirstScreen.Components.Setting
 {
     /// <summary>
-    /// Menu entry that always launches the picture-in-picture shortcut settings page.
+    /// Menu entry that launches the picture-in-picture shortcut settings page, or explains why it
+    /// cannot when picture-in-picture is not available.
     /// </summary>
     public sealed class PipMenuItem : CompSettingMenuBase
     {
         public PipMenuItem(bool enable)
         {
-            // The entry is always enabled regardless of the argument; selecting it never shows the
-            // disabled message.
+            // The entry starts enabled regardless of the argument; selecting it asks the checker
+            // whether picture-in-picture is available.
             this.Enable = true;
         }
 
@@ -38,6 +39,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         public override void OnSelected()
         {
             base.OnSelected();
+            // Stops here when the unavailable message was shown.
+            if (PipCommon.ShowDisableInfomation())
+            {
+                return;
+            }
             CompSettingCommon.LaunchSettingApp(
                 "pip-shortcuts",
                 CompSettingCommon.ERelocateType.Below
