@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Runtime.CompilerServices;
+using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.NUI;
 using Tizen.Tv.App.FirstScreen.Common;
@@ -127,6 +129,27 @@ namespace Tests
         {
             RemoteUtil.SetLastInputRemoteType(device);
             Assert.Equal(expected, bpi.RemoteType());
+        }
+
+        class Listener : OnBPIListener
+        {
+            public readonly List<BPIEvent> Events = new List<BPIEvent>();
+            public void OnBPIEvent(BPIEvent e) => Events.Add(e);
+        }
+
+        [UnsafeAccessor(UnsafeAccessorKind.Method, Name = "CbWindowKeyPress")]
+        static extern void WindowKey(ImplNUI impl, object source, Window.KeyEventArgs e);
+
+        [Theory]
+        [InlineData("XF86Back", BPIEvent.KeyBack)]
+        [InlineData("XF86Exit", BPIEvent.KeyExit)]
+        public void BackAndExitKeysRaiseTheirOwnEvents(string key, BPIEvent expected)
+        {
+            var listener = new Listener();
+            bpi.RegisterEvent(listener);
+            WindowKey((ImplNUI)bpi, null, new Window.KeyEventArgs { Key = new Key(key, Key.StateType.Down) });
+            bpi.UnregisterEvent(listener);
+            Assert.Equal(new[] { expected }, listener.Events);
         }
 
         enum Kind { Plain, Wide }

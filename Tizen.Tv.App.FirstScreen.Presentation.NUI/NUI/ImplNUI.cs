@@ -226,11 +226,11 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 switch (e.Key.KeyPressedName)
                 {
                     case "XF86Back":
-                        eventtype = BPIEvent.KeyExit;
+                        eventtype = BPIEvent.KeyBack;
                         break;
 
                     case "XF86Exit":
-                        eventtype = BPIEvent.KeyBack;
+                        eventtype = BPIEvent.KeyExit;
                         break;
 
                     case "XF86Home":
