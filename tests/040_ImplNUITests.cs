@@ -152,6 +152,23 @@ namespace Tests
             Assert.Equal(new[] { expected }, listener.Events);
         }
 
+        // A button that opens another box: the listeners hear of the hide before the new box shows.
+        [Fact]
+        public void AButtonOpeningAnotherBoxLeavesTheListenersWithItShown()
+        {
+            new ComponentEntry().Initialize();
+            var box = MessageBoxView.Instance;
+            var told = new List<bool>();
+            ViewController.WidgetVisibleChangeHandler record = (visible, ani, dim) => told.Add(visible);
+            box.VisibleChangeHandler += record;
+            var next = new MessageBox("Next", "b", new List<MessageBox.Button> { new MessageBox.Button("OK") });
+            box.Show(new MessageBox("First", "a", new List<MessageBox.Button> { new MessageBox.Button("Open", () => box.Show(next)) }));
+            Window.Instance.FeedKey(new Key("Return", Key.StateType.Down));
+            box.VisibleChangeHandler -= record;
+            box.Hide();
+            Assert.Equal(new[] { true, false, true }, told);
+        }
+
         enum Kind { Plain, Wide }
 
         class TestBridge : BindBridge<string, Kind, View>

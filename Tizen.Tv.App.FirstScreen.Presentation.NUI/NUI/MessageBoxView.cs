@@ -108,14 +108,16 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
         }
 
         /// <summary>
-        /// Runs the handler of the focused button on click. The popup is hidden before the handler
-        /// runs, so a handler that calls Show again leaves the new box visible.
+        /// Runs the handler of the focused button on click. The popup is hidden, and its listeners
+        /// told, before the handler runs, so a handler that calls Show again leaves the new box
+        /// visible.
         /// </summary>
         private void PopupEventHandler(object sender, Tizen.TV.NUI.Popup.PopupEventArgs e)
         {
             if (e.PopupEventType != Tizen.TV.NUI.Popup.EventType.ButtonClicked) return;
 
             Hide();
+            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
 
             /** EXECUTE BUTTON PRESS HANDLER's **/
             int selectIndex = popup.FocusedButtonIndex;
@@ -131,8 +133,6 @@ namespace Tizen.Tv.App.FirstScreen.Presentation.NUI
                 IsWaitToastPopup = true;
                 selectHandler[selectIndex]?.Invoke();
             }
-
-            VisibleChangeHandler?.Invoke(false, true, MessageBox.DimType.Transparent);
         }
 
         private void FocusChangedHandler(object o, Tizen.TV.NUI.Popup.FocusChangedEventArgs args)

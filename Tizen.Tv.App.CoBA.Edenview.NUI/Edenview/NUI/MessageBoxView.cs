@@ -193,9 +193,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             var type = e.PopupEventType;
             if (type == Popup.EventType.ButtonClicked)
             {
-                // Hide runs before the handler, so a handler that opens another dialog or toast is
-                // not hidden again by this one.
+                // Hide runs, and the listeners are told, before the handler, so a handler that opens
+                // another dialog or toast is not hidden again by this one.
                 Hide();
+                VisibleChangeHandler?.Invoke(false, true, DimType.CanBeDimed);
                 int selectedIndex = popup.FocusedButtonIndex;
                 // An index past the registered handlers closes the dialog without running
                 // anything.
@@ -210,7 +211,6 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     IsWaitToastPopup = true;
                     selectHandler[selectedIndex]?.Invoke();
                 }
-                VisibleChangeHandler?.Invoke(false, true, DimType.CanBeDimed);
             }
         }
 
