@@ -79,8 +79,8 @@ namespace Com.Quavilor.TV.NotificationApp
                 ViewManager.Instance.NotificationUpdated -= OnNotificationUpdated;
                 ViewManager.Instance.NotificationDeleted -= OnNotificationDeleted;
             }
-            State = InstanceState.Destroyed;
             RemoveDim();
+            State = InstanceState.Destroyed;
             OnDestroy(hint);
             // Unregisters from ViewManager only when a view is still held under this Name.
             if (ViewManager.Instance.GetView(this.Name) != null)
