@@ -330,7 +330,7 @@ namespace Tizen.Tv.App.FirstScreen.Manager.Source
                         ChannelType.CDTV,
                         ChannelType.DTV,
                         ChannelType.SDTV,
-                        ChannelType.CDTV,
+                        ChannelType.ATV,
                         ChannelType.Virtual
             };
 
