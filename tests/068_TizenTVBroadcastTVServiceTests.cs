@@ -202,6 +202,15 @@ namespace Tests
         }
 
         [Fact]
+        public void HybridSubtitlesOfAnotherMagazineAreUnequal()
+        {
+            var first = new HybridSBT { magazine = 1, page = 0x88 };
+            var other = new HybridSBT { magazine = 2, page = 0x88 };
+            Assert.True(first != other);
+            Assert.False(first.Equals(other));
+        }
+
+        [Fact]
         public void NavigationCriteriaModes()
         {
             var c = new CriteriaHelper();

@@ -158,9 +158,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// Compares field by field, but magazine is not part of the comparison, so two objects that
-        /// differ only in magazine count as equal. Two nulls are equal, and a null on one side only
-        /// is unequal.
+        /// Compares field by field. Two nulls are equal, and a null on one side only is unequal.
         /// </summary>
         public static bool operator ==(HybridSBT lhs, HybridSBT rhs)
         {
@@ -173,7 +171,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
                 return false;
             }
             return lhs.sbtType == rhs.sbtType && lhs.pid == rhs.pid && lhs.compPageId == rhs.compPageId
-                && lhs.ancPageId == rhs.ancPageId && lhs.page == rhs.page && lhs.componentTag == rhs.componentTag
+                && lhs.ancPageId == rhs.ancPageId && lhs.magazine == rhs.magazine && lhs.page == rhs.page && lhs.componentTag == rhs.componentTag
                 && lhs.sbtMode == rhs.sbtMode && lhs.language == rhs.language;
         }
 
@@ -208,6 +206,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
                 hash = hash * 31 + pid.GetHashCode();
                 hash = hash * 31 + compPageId.GetHashCode();
                 hash = hash * 31 + ancPageId.GetHashCode();
+                hash = hash * 31 + magazine.GetHashCode();
                 hash = hash * 31 + page.GetHashCode();
                 hash = hash * 31 + componentTag.GetHashCode();
                 hash = hash * 31 + sbtMode.GetHashCode();
