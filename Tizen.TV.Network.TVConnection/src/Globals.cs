@@ -16,7 +16,7 @@ namespace Tizen.TV.Network.TVConnection
         ///<summary>
         ///Constructor with default value.
         ///</summary>
-        private TcpSynUserData()
+        internal TcpSynUserData()
         {
             target = "null";
             timeout = 0;

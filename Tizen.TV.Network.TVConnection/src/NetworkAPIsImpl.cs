@@ -417,7 +417,7 @@ namespace Tizen.TV.Network.TVConnection
         {
             PriviledgeChecker privilegeCheck = new PriviledgeChecker(false);
             CallTracker tempCallTracker = new CallTracker(MethodBase.GetCurrentMethod().Name);
-            TcpSynUserData userData = null;
+            TcpSynUserData userData = new TcpSynUserData();
             // Besides raising the event, the callback stores the native user data it receives in
             // the captured local.
             EvTcpSynStateEventCb = (result, temp) =>
