@@ -94,8 +94,12 @@ namespace Tizen.TV.System.HT {
 
             // The id is 1-based, so the first site ever seen is sent as 1. newId tells the tracer
             // whether this is the first sighting of the site.
-            retr = HistoryTrace_Bridge.hscope_bridge(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), lastInfo);
+            IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+            IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+            retr = HistoryTrace_Bridge.hscope_bridge(index + 1, isNewCall, file, callerLineNumber, func, lastInfo);
             Marshal.FreeHGlobal(lastInfo);
+            Marshal.FreeHGlobal(file);
+            Marshal.FreeHGlobal(func);
         }
 
         //CallMethod
@@ -133,7 +137,9 @@ namespace Tizen.TV.System.HT {
                 // The begin message must go out before Invoke and the end message after it. If the
                 // target throws, Invoke wraps the exception in TargetInvocationException and end
                 // is never sent.
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), 0, arg);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, 0, arg);
                 retr = mi.Invoke(myObject, new object[0]);
 
                 JObject returnData = new JObject();
@@ -144,6 +150,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(arg);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(object myObject, string function) " + function);
             }
@@ -190,7 +198,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), 0, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, 0, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 JObject returnData = new JObject();
@@ -199,6 +209,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(object myObject, string function, params object[] args) " + function);
                 for (int i = 0; i < args.Length; i++) {
@@ -256,7 +268,9 @@ namespace Tizen.TV.System.HT {
                 // JSON keys them "0", "1", "2" in out-parameter order, separate from the input
                 // keys.
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -269,6 +283,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
@@ -324,7 +340,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -338,6 +356,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString());
@@ -395,7 +415,9 @@ namespace Tizen.TV.System.HT {
                 // Three outs is the most any overload supports. Targets with more out parameters
                 // cannot be matched.
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt3, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt3, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[args.Length];
@@ -411,6 +433,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
 
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2, out3) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString() + "," + out3.GetType().ToString());
@@ -459,7 +483,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -473,6 +499,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + "," + out2.GetType().ToString());
             }
@@ -513,7 +541,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -525,6 +555,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
             }
@@ -568,7 +600,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt1, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt1, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 // This only rebinds the local parameter, so the caller sees no change through it.
@@ -582,6 +616,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1) : " + function + " outtype : " + out1.GetType().ToString());
             }
@@ -624,7 +660,9 @@ namespace Tizen.TV.System.HT {
                 }
 
                 IntPtr beginInfo = Marshal.StringToHGlobalAnsi(argsdata.ToString());
-                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, Marshal.StringToHGlobalAnsi(callerFileName), callerLineNumber, Marshal.StringToHGlobalAnsi(callerFunc), OutParamCnt2, beginInfo);
+                IntPtr file = Marshal.StringToHGlobalAnsi(callerFileName);
+                IntPtr func = Marshal.StringToHGlobalAnsi(callerFunc);
+                HistoryTrace_Bridge.htrace_bridge_begin(index + 1, isNewCall, file, callerLineNumber, func, OutParamCnt2, beginInfo);
                 retr = mi.Invoke(myObject, arguments);
 
                 out1 = arguments[0];
@@ -638,6 +676,8 @@ namespace Tizen.TV.System.HT {
                 HistoryTrace_Bridge.htrace_bridge_end(lastInfo);
                 Marshal.FreeHGlobal(beginInfo);
                 Marshal.FreeHGlobal(lastInfo);
+                Marshal.FreeHGlobal(file);
+                Marshal.FreeHGlobal(func);
             } else {
                 // Unlike the other messages, the two type names are joined without a separator.
                 Log.Info("CSHistoryTrace", "no matched function : CallMethod(out1, out2) : " + function + " outtype : " + out1.GetType().ToString() + out2.GetType().ToString());
