@@ -207,6 +207,17 @@ namespace Tests
             Assert.Equal((hour, pm, 30), (picker.Hour, picker.PmAm, picker.Minute));
         }
 
+        // Attributes without a text entry for the state, as new SpinControl.Attributes() are, still apply.
+        [Fact]
+        public void SpinControlAppliesAttributesThatHaveNoStateTexts()
+        {
+            var spin = new SpinControl((SpinControl.Attributes)null) { SpinType = SpinControl.SpinTypes.Number, TextFormat = "D2" };
+
+            spin.Update(new SpinControl.Attributes { MinValue = 0, MaxValue = 59, CurrentValue = 7 });
+
+            Assert.Equal("07", spin.TextValue);
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

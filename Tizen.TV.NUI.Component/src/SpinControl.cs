@@ -782,11 +782,11 @@ namespace Tizen.TV.NUI
                 // written into the shared attributes before they are applied.
                 if (textContent.NaturalSize.Width <= textContent.Size.Width)
                 {
-                    spinControlAttrs.TextAttrs[(int)CurrentState].EnableAutoScroll = false;
+                    spinControlAttrs.TextAttrs[(int)CurrentState]?.EnableAutoScroll = false;
                 }
                 else
                 {
-                    spinControlAttrs.TextAttrs[(int)CurrentState].EnableAutoScroll = true;
+                    spinControlAttrs.TextAttrs[(int)CurrentState]?.EnableAutoScroll = true;
                 }
 
                 Control.ApplyAttributes(textContent, spinControlAttrs.TextAttrs[(int)CurrentState]);
