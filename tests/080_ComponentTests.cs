@@ -218,6 +218,24 @@ namespace Tests
             Assert.Equal("07", spin.TextValue);
         }
 
+        // The text beside a tooltip's icon goes back to the left edge, after the icon, when the direction turns back to LTR.
+        [Fact]
+        public void TooltipTextBesideItsIconReturnsToTheLeftAfterRightToLeft()
+        {
+            var tooltip = new Tooltip("C_Tooltip_WhiteIcon") { Size = new Size(400, 116, 0), IconSize = new Size(40, 40, 0), Text = "tip" };
+            Window.Instance.GetDefaultLayer().Add(tooltip);
+            TextLabel text = null;
+            for (uint i = 0; i < tooltip.ChildCount; i++)
+                text ??= tooltip.GetChildAt(i) as TextLabel;
+            float x = text.PositionX;
+
+            tooltip.UIDirection = UIDirection.RTL;
+            Assert.Equal((ParentOrigin.CenterRight.X, -x), (text.ParentOrigin.X, text.PositionX));
+            tooltip.UIDirection = UIDirection.LTR;
+
+            Assert.Equal((ParentOrigin.CenterLeft.X, x), (text.ParentOrigin.X, text.PositionX));
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

@@ -1155,8 +1155,8 @@ namespace Tizen.TV.NUI
             {
                 if (iconImage != null)
                 {
-                    textContent.ParentOrigin = ParentOrigin.CenterRight;
-                    textContent.PivotPoint = PivotPoint.CenterRight;
+                    textContent.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
+                    textContent.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
                     if (textContent.Position != null)
                     {
                         textContent.Position = new Position(-textContent.Position.X, textContent.Position.Y, 0);
