@@ -141,11 +141,13 @@ namespace Tizen.TV.Service.Adinfo
                 Log.Info("ADINFO_CSAP", "webappIssue log errorCode: " + errorCode);
             }
 
+            private static Interop.NativeCallback webappIssueCallbackDelegate = webappIssueCallback;
+
             private void SendLog(string serviceName, string category)
             {
                 description = "{pkgid=" + pkgid + ";appid=" + appid + ";appversion=" + appversion + ";type=" + type + "}";
                 Log.Info("ADINFO_CSAP", "description: " + description);
-                Interop.Logger.AddEventLogAsync("19_web_app_issue", serviceName, category, description, webappIssueCallback, IntPtr.Zero);
+                Interop.Logger.AddEventLogAsync("19_web_app_issue", serviceName, category, description, webappIssueCallbackDelegate, IntPtr.Zero);
             }
 
             public static void Send(string serviceName, string category)
