@@ -682,14 +682,23 @@ namespace Tizen.TV.Service.Ambient
 
         private void SendMessageToAmbientApp(EMessageToAmbientApp messageType)
         {
-            // Only the four message types below add an item. Any other type, such as the setting
-            // and download notices, is sent as a bundle with no items.
+            // Each message type below adds one item. Any other type is sent as a bundle with no
+            // items.
             if (!isStandAlone && msgPort != null)
             {
                 using (Bundle message = new Bundle())
                 {
                     switch (messageType)
                     {
+                        case EMessageToAmbientApp.E_MESSAGE_NEED_DOWNLOAD:
+                            message.AddItem("Event", "NeedToDownload");
+                            break;
+                        case EMessageToAmbientApp.E_MESSAGE_DOWNLOAD_FAIL:
+                            message.AddItem("Event", "DownloadFail");
+                            break;
+                        case EMessageToAmbientApp.E_MESSAGE_DOWNLOAD_SUCCESS:
+                            message.AddItem("Event", "DownloadSuccess");
+                            break;
                         case EMessageToAmbientApp.E_MESSAGE_PREPARED_LAUNCH:
                             message.AddItem("Status", "AppLaunched");
                             break;
@@ -701,6 +710,12 @@ namespace Tizen.TV.Service.Ambient
                             break;
                         case EMessageToAmbientApp.E_MESSAGE_FIRST_RENDERING_FINISH:
                             message.AddItem("Event", "FirstRenderingFinish");
+                            break;
+                        case EMessageToAmbientApp.E_MESSAGE_SETTING_FINISH_COMPLETED:
+                            message.AddItem("Event", "SettingFinishCompleted");
+                            break;
+                        case EMessageToAmbientApp.E_MESSAGE_SETTING_FINISH_UNCOMPLETED:
+                            message.AddItem("Event", "SettingFinishUnCompleted");
                             break;
                         default:
                             break;
