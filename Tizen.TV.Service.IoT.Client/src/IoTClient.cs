@@ -86,9 +86,10 @@ namespace Tizen.TV.Service.IoT.Client
             {
                 ClientService.UnsubscribeClientEvent(EventCB);
                 ClientService.DeinitClient();
-                // After Deinit, lookups and listings dereference a null Instance until it is
-                // rebuilt.
+                // After Deinit, lookups dereference a null Instance until a listing or a list
+                // change builds it anew.
                 Instance = null;
+                IsInitialized = false;
             }
             Log.Info("IOT_CLIENT", "Deinit of Client objectsss!!!");
         }
