@@ -169,5 +169,33 @@ namespace Tests
                 backEndField.SetValue(null, null);
             }
         }
+
+        // A notification tile hears the count while it stands; once the bar lets it go (its parent's
+        // RemoveChild calls RemoveChildAll), a count change no longer redraws it.
+        [Fact]
+        public void NotificationTileLetGoHearsNoMoreCounts()
+        {
+            FieldInfo backEndField = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            var backEnd = DispatchProxy.Create<BPIBase, BackEnd>();
+            var calls = ((BackEnd)(object)backEnd).Calls;
+            backEndField.SetValue(null, backEnd);
+            Tizen.TV.System.Vconf.GetInt("db/notification/noti_count", out int count);
+            try
+            {
+                var tile = new Tizen.Tv.App.FirstScreen.Components.Notification.CompNotification(null, "");
+                Tizen.TV.System.Vconf.SetInt("db/notification/noti_count", count + 1);
+                Assert.Contains("UpdateItem", calls);
+                calls.Clear();
+                tile.RemoveChildAll();
+                Tizen.TV.System.Vconf.SetInt("db/notification/noti_count", count + 2);
+                Assert.DoesNotContain("UpdateItem", calls);
+                GC.KeepAlive(tile);
+            }
+            finally
+            {
+                backEndField.SetValue(null, null);
+                Tizen.TV.System.Vconf.SetInt("db/notification/noti_count", count);
+            }
+        }
     }
 }

@@ -22,8 +22,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
 
             CurrentElement = Elements[0];
 
-            // Listens for badge count changes so the tile refreshes; the finalizer removes this
-            // same registration.
+            // Listens for badge count changes so the tile refreshes; OnExit removes this same
+            // registration when the bar lets the tile go.
             ConfigAdapter.GetInstance().RegisterConfigIntChanged(ConfigAdapter.EIntKey.NotiCount, this);
 
             Logger.CheckTime("End   CompNotification");
@@ -31,11 +31,16 @@ namespace Tizen.Tv.App.FirstScreen.Components.Notification
 
 
         /// <summary>
-        /// Unregistration only runs when the object is finalized, so callbacks may arrive until
-        /// then.
+        /// Removes the registration again, in case the tile is finalized without having exited.
         /// </summary>
         ~CompNotification()
         {
+            ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NotiCount, this);
+        }
+
+        public override void OnExit()
+        {
+            base.OnExit();
             ConfigAdapter.GetInstance().UnregisterConfigIntChanged(ConfigAdapter.EIntKey.NotiCount, this);
         }
 
