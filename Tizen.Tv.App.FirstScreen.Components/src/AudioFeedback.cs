@@ -135,10 +135,10 @@ namespace Tizen.Tv.App.FirstScreen.Components
                 Logger.Debug($"pattern : {pattern}");
                 Common.Manager.PowerManager.State powerState = powerManager.PowerState();
                 Logger.Debug($"powerState : {powerState}");
-                // Sound is played only when the power manager reports Off. Exceptions
+                // Sound is played only when the power manager reports On. Exceptions
                 // from the power query or playback are logged, not rethrown, so the worker thread
                 // survives.
-                if (powerState == Common.Manager.PowerManager.State.Off)
+                if (powerState == Common.Manager.PowerManager.State.On)
                 {
                     Feedback.FeedbackPlay((Feedback.PatternType)pattern);
                 }
