@@ -444,8 +444,8 @@ namespace MyContents.Browser
         }
 
         /// <summary>
-        /// The handlers are removed before Dispose so that events cannot reach a disposed view. The
-        /// device listener registered in RenderView is not removed here.
+        /// The handlers, and the device listener registered in RenderView, are removed before
+        /// Dispose so that events cannot reach a disposed view.
         /// </summary>
         public void DestroyView(ViewInfo viewInfo = null)
         {
@@ -454,6 +454,7 @@ namespace MyContents.Browser
 
             EventMediator.Remove("HidePartialLoading", hidePartialLoading) ;
             EventMediator.Remove("ShowPartialLoading", showPartialLoading) ;
+            DeviceProvider.GetInstance().UnregsiterListener(onUpdateDeviceMemory,null,onUpdateDeviceMemory);
 
             Dispose();
         }

@@ -466,6 +466,7 @@ namespace org.tizen.mycontents
         {
             Logger.E("[HeadView]DestroyView!");
             EventMediator.Remove("EventTypeHighcontrastChange", onHighcontrastChange);
+            DeviceProvider.GetInstance().UnregsiterListener(onUpdateDeviceMemory, null, onUpdateDeviceMemory);
             // This disposes only this view. titleView was added to parent, so it stays in parent's
             // tree.
             this.Dispose();
