@@ -1,11 +1,16 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using MyContents.Browser;
 using MyContents.Common;
 using MyContents.DiskCache;
+using Tizen.TV.Service.SAF;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The rules MyContents' jobs rest on: the thumbnail disk cache and the status machine.</summary>
+    /// <summary>The rules MyContents' jobs rest on: the thumbnail disk cache, the folder path view's events and the status machine.</summary>
     public class MyContentsRulesTests
     {
         // The cache keeps its maps beside the thumbnails; a new cache over the folder (the next start) finds the thumbnails
@@ -35,6 +40,20 @@ namespace Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        // The folder path view leaves the folder events when it is destroyed: the mediator keeps none of its handlers, so
+        // a folder opened or left after that does not reach its disposed bar, nor twice a bar rendered again.
+        [Fact]
+        public void ADestroyedFolderPathViewNoLongerHandlesTheFolderEvents()
+        {
+            var view = new FolderPathView(new Tizen.NUI.BaseComponents.View());
+            view.RenderView();
+            view.DestroyView();
+
+            var table = (Dictionary<string, _EventHandler>)typeof(EventMediator)
+                .GetField("eventTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.DoesNotContain(table.Values.SelectMany(h => h.GetInvocationList()), d => d.Target == view);
         }
 
         // The status machine is global to the process (it starts INITIAL, where a browser launch activates it, as it does

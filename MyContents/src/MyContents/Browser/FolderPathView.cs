@@ -100,6 +100,8 @@ namespace MyContents.Browser
         public void DestroyView(SAF.ViewInfo viewInfo = null)
         {
             Common.Logger.E("[FolderPathView]DestroyView!");
+            SAF.EventMediator.Remove("EventTypeAddFolderPath", onAddFolderPath);
+            SAF.EventMediator.Remove("EventTypeDelFolderPath", onDeleteFolderPath);
             titleView.Dispose();
         }
 

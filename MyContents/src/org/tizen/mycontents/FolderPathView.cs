@@ -89,6 +89,8 @@ namespace org.tizen.mycontents
         public void DestroyView(ViewInfo viewInfo = null)
         {
             Logger.E("[FolderPathView]DestroyView!");          
+            EventMediator.Remove("EventTypeAddFolderPath",onAddFolderPath);
+            EventMediator.Remove("EventTypeDelFolderPath",onDeleteFolderPath);
             titleView.Dispose();
         }
 
