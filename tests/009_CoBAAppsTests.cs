@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -153,6 +154,17 @@ namespace Tests
             {
                 Directory.Delete(icons, true);
             }
+        }
+
+        // Add to Home on a recommended app (its tile's menu) puts it on the bar through the apps' shared helper: no second
+        // helper starts listening to the configuration.
+        [Fact]
+        public void AddToHomePutsARecommendedAppOnTheBar()
+        {
+            Run(Right(4) + "wait 1500\nkey Up\nwait 1000\nkey Right\nwait 400\nkey Up\nwait 1000\nkey Return\nwait 1500\n");
+            Assert.Contains("childID:s/apps.layer.recommend@Gm5pR7sL2v.GameHub", StandInRun.LastError);
+            Assert.Contains("ImplNUI.AddItem entity=d/webapp@Gm5pR7sL2v.GameHub to parent=s/app.layer", StandInRun.LastError);
+            Assert.Single(Regex.Matches(StandInRun.LastError, "AppsCommon.cs: RegisterConfigChange"));
         }
 
         // Without a network the store is not asked, and Return on the internet tile shows the network message instead of

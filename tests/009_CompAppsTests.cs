@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Tizen.Tv.App.FirstScreen.Common;
 using Tizen.Tv.App.FirstScreen.Common.Util;
@@ -6,6 +7,7 @@ using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components.Apps;
 using Tizen.Tv.App.FirstScreen.Components.Internet;
 using Xunit;
+using BPI = Tizen.Tv.App.FirstScreen.Presentation.BPI;
 
 namespace Tests
 {
@@ -211,6 +213,49 @@ namespace Tests
             {
                 parse.Invoke(manager, new object[] { "{\"rsp\":{\"accelerator\":[]}}" });
             }
+        }
+
+        // Runs check with the dummy back end, putting the previous one back after.
+        static void WithDummyBackEnd(System.Action check)
+        {
+            FieldInfo backEnd = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            object previous = backEnd.GetValue(null);
+            try
+            {
+                BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
+                check();
+            }
+            finally
+            {
+                backEnd.SetValue(null, previous);
+            }
+        }
+
+        // Add to Home on a tile goes through the apps' shared helper: a use-mode change after it refreshes the apps row
+        // once.
+        [Fact]
+        public void AddToHomeLeavesOneHelperListening()
+        {
+            var recent = Singleton<AppsRecentManager>.GetInstance();
+            Singleton<AppsCommon>.GetInstance();
+            Config.GetConfigInt(ConfigAdapter.EIntKey.UseMode, out int mode);
+            int refreshes = 0;
+            AppsRecentManager.ChangRecentDataHandler count = () => refreshes++;
+            WithDummyBackEnd(() =>
+            {
+                recent.RegisterEventHandler(EAppsType.AppsLayerUpdate, count);
+                try
+                {
+                    new AddToHomeMenuItem(CompAppsRecommend.CLASS_ID + "@none").OnSelected();
+                    Config.SetConfigInt(ConfigAdapter.EIntKey.UseMode, mode + 1);
+                    Assert.Equal(1, refreshes);
+                }
+                finally
+                {
+                    recent.UnRegisterEventHandler(EAppsType.AppsLayerUpdate, count);
+                    Config.SetConfigInt(ConfigAdapter.EIntKey.UseMode, mode);
+                }
+            });
         }
 
         // The recent row keeps the three latest apps: a fourth hides the oldest, and opening a recent app again

@@ -25,8 +25,8 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
         public override void OnSelected()
         {
             base.OnSelected();
-            // A new AppsCommon is created for this call instead of the singleton instance.
-            new AppsCommon().AppsAddToHome(childId);
+            // The shared AppsCommon adds the app; a new one would register its config listeners again.
+            AppsCommon.GetInstance().AppsAddToHome(childId);
         }
 
     }

@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
         {
             base.OnSelected();
 
-            AppsCommon appsCommon = new AppsCommon();
+            AppsCommon appsCommon = AppsCommon.GetInstance();
             appsCommon.AppsAddToHome(childId);
         }
     }
