@@ -258,6 +258,20 @@ namespace Tests
             });
         }
 
+        // A recommended app's tile that has left its row no longer redraws on its app's updates.
+        [Fact]
+        public void ExitedRecommendedTileHearsNoMoreUpdates()
+        {
+            WithDummyBackEnd(() =>
+            {
+                var tile = new CompAppsRecommend(null, "exited.App");
+                tile.RemoveChildAll();
+                tile.CurrentElement.UIJson = "shown";
+                Singleton<AppsRecommendManager>.GetInstance().UpdateAppInfo("exited.App");
+                Assert.Equal("shown", tile.CurrentElement.UIJson);
+            });
+        }
+
         // The recent row keeps the three latest apps: a fourth hides the oldest, and opening a recent app again
         // moves it last without hiding another.
         [Fact]

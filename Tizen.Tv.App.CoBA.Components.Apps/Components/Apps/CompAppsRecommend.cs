@@ -31,6 +31,14 @@ namespace Tizen.Tv.App.CoBA.Components.Apps
  
         }
 
+        public override void OnExit()
+        {
+            base.OnExit();
+            // The tile's element stops listening as the tile leaves the row.
+            Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, (CompAppsRecommendElement)CurrentElement);
+            Singleton<AppsRecommendManager>.GetInstance().UnRegisterAppUpdateListener(InstanceID, (CompAppsRecommendElement)CurrentElement);
+        }
+
         public static Component Alloc(Component parent, string instanceId)
         {
             return new CompAppsRecommend(parent, instanceId);

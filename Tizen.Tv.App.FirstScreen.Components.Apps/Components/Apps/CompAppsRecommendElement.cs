@@ -33,8 +33,8 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
             }
 
             Singleton<FSWebAppCommon>.GetInstance().RegisterListenerByStoreId(parent.InstanceID, this);
-            // Both listeners are keyed by the parent's instance id; the finalizer removes both
-            // with the same key.
+            // Both listeners are keyed by the parent's instance id; the tile's OnExit (and the
+            // finalizer) removes both with the same key.
             Singleton<AppsRecommendManager>.GetInstance().RegisterAppUpdateListner(parent.InstanceID, this);
         }
 
