@@ -6,6 +6,7 @@ using Tizen.Tv.App.FirstScreen.Common.Util;
 using Tizen.Tv.App.FirstScreen.Common.Wrapper.Config;
 using Tizen.Tv.App.FirstScreen.Components.Apps;
 using Tizen.Tv.App.FirstScreen.Components.Internet;
+using Tizen.TV.DownloadableApplications;
 using Xunit;
 using BPI = Tizen.Tv.App.FirstScreen.Presentation.BPI;
 
@@ -269,6 +270,32 @@ namespace Tests
                 tile.CurrentElement.UIJson = "shown";
                 Singleton<AppsRecommendManager>.GetInstance().UpdateAppInfo("exited.App");
                 Assert.Equal("shown", tile.CurrentElement.UIJson);
+            });
+        }
+
+        // The internet tile that has left the bar no longer redraws when the browser's lock changes.
+        [Fact]
+        public void ExitedInternetTileHearsNoMoreLockChanges()
+        {
+            const string Changed = "memory/was/app_change";
+            Tizen.TV.System.Vconf.GetInt(Changed, out int changed);
+            var db = new AppDB();
+            WithDummyBackEnd(() =>
+            {
+                var tile = new CompInternet(null, "");
+                tile.RemoveChildAll();
+                tile.CurrentElement.UIJson = "shown";
+                try
+                {
+                    db.SetAppLock(CompInternet.CLASS_ID, AppLock.LOCK);
+                    Tizen.TV.System.Vconf.SetInt(Changed, changed + 1);
+                    Assert.Equal("shown", tile.CurrentElement.UIJson);
+                }
+                finally
+                {
+                    db.SetAppLock(CompInternet.CLASS_ID, AppLock.UNLOCK);
+                    Tizen.TV.System.Vconf.SetInt(Changed, changed);
+                }
             });
         }
 

@@ -128,8 +128,10 @@ int WASGetAppInfo(const char *store_id, struct app_info *info)
     free(app);
     pthread_mutex_lock(&lock);
     for (struct lock_state *l = locks; l; l = l->next)
-        if (!strcmp(l->store_id, store_id))
-            info->is_locked = l->locked;
+        if (!strcmp(l->store_id, store_id)) {
+            info->is_locked = l->locked; /* the newest set, first in the list */
+            break;
+        }
     if (is_installed(store_id))
         info->install_state = 1;
     pthread_mutex_unlock(&lock);

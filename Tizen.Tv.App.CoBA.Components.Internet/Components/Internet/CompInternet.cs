@@ -43,6 +43,7 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
             FSLogger.Debug("OnExit");
             base.OnExit();
             Singleton<Vdb>.GetInstance().UnregisterListener(Vdb.StringKey.AppControlData, this);
+            Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(CLASS_ID, (CompInternetElement)CurrentElement);
         }
 
         public static Component Alloc(Component parent, string instanceId)

@@ -23,8 +23,8 @@ namespace Tizen.Tv.App.CoBA.Components.Internet
         {
             parent = _parent;
             FSLogger.Debug("parent.InstanceID:" + parent.InstanceID);
-            // Registration is keyed by this component's CLASS_ID, and the finalizer removes it
-            // with the same key.
+            // Registration is keyed by this component's CLASS_ID, and the tile's OnExit (and the
+            // finalizer) removes it with the same key.
             Singleton<WebAppCommon>.GetInstance().RegisterListenerByStoreId(CompInternet.CLASS_ID, this);
         }
         ~CompInternetElement()

@@ -37,6 +37,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
         {
             base.OnExit();
             UnregisterUpdateHandler();
+            Singleton<FSWebAppCommon>.GetInstance().UnregisterListenerByStoreId(CLASS_ID, (CompInternetElement)CurrentElement);
         }
 
         public static Component Alloc(Component parent, string instanceId)

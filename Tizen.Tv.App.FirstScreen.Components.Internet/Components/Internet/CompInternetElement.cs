@@ -24,8 +24,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Internet
             Singleton<FSWebAppCommon>.GetInstance().RegisterListenerByStoreId(CompInternet.CLASS_ID, this);
         }
         /// <summary>
-        /// Unregisters only when the finalizer runs, so the listener stays registered until garbage
-        /// collection.
+        /// Unregisters again when collected; the tile's OnExit has already removed the listener.
         /// </summary>
         ~CompInternetElement()
         {
