@@ -36,6 +36,14 @@ namespace Tizen.Tv.App.FirstScreen.Components.Apps
                 base.OnResult(result, url);
                 // For Webapp icon
                 Singleton<AppsRecommendManager>.GetInstance().NotifiyUpdate(EAppsType.RecommendDataUpdate);
+                // The reload keeps the tiles it has, so the tile of the app whose icon arrived is
+                // redrawn with it, on the main loop after the reload.
+                EventManager.Send<string>(file =>
+                {
+                    foreach (AppsData data in appsAcceleratorList.Values)
+                        if (file == data.acceleratorIcon || file == data.focusedIcon || file == data.normalIcon)
+                            Singleton<AppsRecommendManager>.GetInstance().UpdateAppInfo(data.storeId);
+                }, url.fullfilename, EventManager.Priority.High);
 			}
 		}
 
