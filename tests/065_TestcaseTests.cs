@@ -33,13 +33,16 @@ namespace Tests
                 var manager = Singleton<ComponentManager>.GetInstance();
                 var classes = (ComponentVersionManager)typeof(ComponentManager).GetField("cvm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
                 SpinWait.SpinUntil(() => classes.hashs.Count > 0, 5000);
-                Console.SetOut(TextWriter.Synchronized(output));
+                TextWriter writer = TextWriter.Synchronized(output);
+                Console.SetOut(writer);
                 foreach (Type type in typeof(TC).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(TC))).OrderBy(t => t.Name))
                 {
                     var cases = (TC)Activator.CreateInstance(type, true);
                     if (!Task.Run(cases.Test).Wait(TimeSpan.FromSeconds(60)))
                         output.WriteLine("DTF TIMEOUT " + type.Name);
                 }
+                // The async sequence case checks after its two background steps, which may end after the last class.
+                SpinWait.SpinUntil(() => { lock (writer) return output.ToString().Contains("TCAsyncAwait::TC_RunSequence"); }, 30000);
             }
             finally
             {

@@ -12,7 +12,9 @@ namespace Testcase
     {
         private void Print(string s)
         {
-            output.Add(s);
+            // Continuations of both cases print from pool threads at the same time.
+            lock (output)
+                output.Add(s);
             Logger.Debug(s);
         }
 
