@@ -51,10 +51,10 @@ namespace Tests
         static string LaunchOfTheService(string log) =>
             Assert.Single(log.Split('\n'), l => l.Contains("launch app=com.quavilor.tv.notification-serviceapp")).Split(" uri= ")[1];
 
-        /// <summary>Runs the service (its data-control provider started, then the commands given), and, while it runs, the
-        /// app with its commands; the service ends once its log has awaited. Returns the app's dump and log, the service's
-        /// log is StandInRun.LastError.</summary>
-        static string WithTheServiceRunning(string serviceCommands, string appCommands, string awaited, out string appLog)
+        /// <summary>Runs the service (its data-control provider started, then the commands given), and, while it runs
+        /// (once its log holds posted, where given), the app with its commands; the service ends once its log has awaited.
+        /// Returns the app's dump and log, the service's log is StandInRun.LastError.</summary>
+        static string WithTheServiceRunning(string serviceCommands, string appCommands, string awaited, out string appLog, string posted = "")
         {
             string dump = null, log = null, mark = Path.Combine(Path.GetTempPath(), "tv-standin-ports/com.quavilor.tv.notification-serviceapp/standin.launch.untrusted/listening");
             StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-serviceapp";
@@ -65,6 +65,7 @@ namespace Tests
                 {
                     for (int i = 0; i < 600 && !File.Exists(mark); i++)
                         System.Threading.Thread.Sleep(100);
+                    StandInRun.WaitForLog(posted);
                     StandInRun.Environment["TV_APP_ID"] = "com.quavilor.tv.notification-app";
                     dump = StandInRun.Run(App, appCommands);
                     log = StandInRun.LastError;
@@ -157,7 +158,7 @@ namespace Tests
                 "\"title\":\"Match\",\"message\":\"Kick-off\",\"buttons\":[{\"text_sid\":\"COM_SID_OK\",\"action\":{" +
                 "\"action_type\":\"tune\",\"tune_info\":{\"tune_type\":\"antenna\",\"tune_sourceid\":1002}}}]}}}";
             string dump = WithTheServiceRunning("wait 300\n" + Request + "test=17\n" + Request + "ocf_noti=" + message + "\nwait 300\n",
-                Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n", "I/Seal: tune", out string appLog);
+                Request + "NOTIFICATION_PRIVATE_ID=1\nwait 800\ndump\nkey Return\nwait 800\nexit\n", "I/Seal: tune", out string appLog, "post id=1");
             Assert.Contains("text=\"Match\"", dump);
             Assert.Contains("BanerViewType : Basic", appLog);
             Assert.DoesNotContain("ProgressBar", dump);
