@@ -218,6 +218,19 @@ namespace Tests
             Assert.Equal("07", spin.TextValue);
         }
 
+        // A number spin with no value shows its default once per digit of the maximum, each time it is set again.
+        [Fact]
+        public void SpinControlDefaultNumberHasOneMarkPerDigitOfTheMaximum()
+        {
+            var spin = new SpinControl((SpinControl.Attributes)null) { SpinType = SpinControl.SpinTypes.Number };
+            spin.Update(new SpinControl.Attributes { MaxValue = 999, DefaultNumberValue = "-" });
+
+            spin.CurrentValue = null;
+            spin.CurrentValue = null;
+
+            Assert.Equal("---", spin.TextValue);
+        }
+
         // The text beside a tooltip's icon goes back to the left edge, after the icon, when the direction turns back to LTR.
         [Fact]
         public void TooltipTextBesideItsIconReturnsToTheLeftAfterRightToLeft()

@@ -1282,21 +1282,21 @@ namespace Tizen.TV.NUI
                 case SpinTypes.Number:
                     if (spinControlAttrs.CurrentValue == null)
                     {
+                        string defaultNumberText = spinControlAttrs.DefaultNumberValue;
                         if (spinControlAttrs.MaxValue != null)
                         {
-                            // Repeats DefaultNumberValue once per extra digit of MaxValue, but num
-                            // becomes num % 10 after the first pass, so the loop runs at most
-                            // once; with MaxValue 999 and "0", num goes 999 to 9 and the text
-                            // becomes "00".
+                            // Repeats DefaultNumberValue once per extra digit of MaxValue, into a
+                            // local text so the attribute stays as given; with MaxValue 999 and
+                            // "0", num goes 999, 99, 9 and the text becomes "000".
                             int num = (int)spinControlAttrs.MaxValue;
                             while (num / 10 > 0)
                             {
-                                spinControlAttrs.DefaultNumberValue += spinControlAttrs.DefaultNumberValue;
-                                num = num % 10;
+                                defaultNumberText += spinControlAttrs.DefaultNumberValue;
+                                num = num / 10;
                             }
                         }
-                        TNLog.D("DefaultNumberValue is " + spinControlAttrs.DefaultNumberValue);
-                        TextValue = spinControlAttrs.DefaultNumberValue;
+                        TNLog.D("DefaultNumberValue is " + defaultNumberText);
+                        TextValue = defaultNumberText;
                     }
                     else
                     {
