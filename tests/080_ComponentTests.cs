@@ -249,6 +249,21 @@ namespace Tests
             Assert.Equal((ParentOrigin.CenterLeft.X, x), (text.ParentOrigin.X, text.PositionX));
         }
 
+        // In RTL a top arrow that was at a side before takes the top-right anchor again, so it stays on the background.
+        [Fact]
+        public void TooltipArrowMovedFromASideToTheTopStaysOnTheBackgroundInRightToLeft()
+        {
+            var tooltip = new Tooltip("C_Tooltip_White") { Size = new Size(400, 116, 0), Text = "tip" };
+            Window.Instance.GetDefaultLayer().Add(tooltip);
+            tooltip.UIDirection = UIDirection.RTL;
+
+            tooltip.ArrowPosition = Tooltip.ArrowImagePosition.LeftCenter;
+            tooltip.ArrowPosition = Tooltip.ArrowImagePosition.TopCenter;
+
+            ImageView arrow = Find<ImageView>(tooltip, "MyArrowImageView");
+            Assert.Equal((ParentOrigin.TopRight.X, PivotPoint.TopRight.X, -179f), (arrow.ParentOrigin.X, arrow.PivotPoint.X, arrow.PositionX));
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

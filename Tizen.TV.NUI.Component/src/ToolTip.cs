@@ -905,7 +905,8 @@ namespace Tizen.TV.NUI
             }
 
             // Side arrows are always anchored top-left with X already worked out for the
-            // direction. Top and bottom arrows keep the RTL top-right anchor and take a negated X.
+            // direction. Top and bottom arrows take the direction's top corner anchor again, and
+            // in RTL the top-right one with a negated X.
             if (arrowPosition == ArrowImagePosition.LeftCenter || arrowPosition == ArrowImagePosition.RightCenter)
             {
                 arrowImage.PivotPoint = PivotPoint.TopLeft;
@@ -914,6 +915,8 @@ namespace Tizen.TV.NUI
             }
             else
             {
+                arrowImage.PivotPoint = uiDirection == UIDirection.LTR ? PivotPoint.TopLeft : PivotPoint.TopRight;
+                arrowImage.ParentOrigin = uiDirection == UIDirection.LTR ? ParentOrigin.TopLeft : ParentOrigin.TopRight;
                 arrowImage.Position = uiDirection == UIDirection.LTR ? new Position(x, y, 0) : new Position(-x, y, 0);
             }
         }
