@@ -264,6 +264,22 @@ namespace Tests
             Assert.Equal((ParentOrigin.TopRight.X, PivotPoint.TopRight.X, -179f), (arrow.ParentOrigin.X, arrow.PivotPoint.X, arrow.PositionX));
         }
 
+        // A tooltip shown for a while, hidden at once and shown again for good is not hidden by the first show's timer.
+        [Fact]
+        public void TooltipShownAgainAfterAHideWithoutAnimationStaysShown()
+        {
+            var tooltip = new Tooltip("C_Tooltip_White") { Size = new Size(400, 116, 0), Text = "tip" };
+            Window.Instance.GetDefaultLayer().Add(tooltip);
+
+            tooltip.Show(100);
+            tooltip.Hide(false);
+            tooltip.Show();
+            MainLoop.Post(MainLoop.Quit, 300);
+            MainLoop.Run();
+
+            Assert.True(tooltip.Visibility);
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

@@ -384,22 +384,21 @@ namespace Tizen.TV.NUI
         public void Hide(bool animation=true, bool? autoDestroy=null)
         {       
             Tizen.TV.NUI.TNLog.D("Hide! " + animation.ToString());
-            // Hiding without animation leaves any pending auto-hide timer running, and it ignores
-            // the autoDestroy argument.
+            // Any pending auto-hide timer is stopped, so it cannot hide a later Show. Hiding
+            // without animation ignores the autoDestroy argument.
+            if (timer != null)
+            {
+                timer.Stop();
+                timer.Tick -= TimerTick;
+                timer.Dispose();
+                timer = null;
+            }
             if(animation != true)
             {
                 base.Hide(); 
             }
             else
             {
-                if (timer != null)
-                {
-                    timer.Stop();
-                    timer.Tick -= TimerTick;
-                    timer.Dispose();
-                    timer = null;
-                }
-
                 // A null autoDestroy keeps the value chosen in Show. Passing a value overrides it
                 // for this hide.
                 if (autoDestroy != null)
