@@ -280,6 +280,19 @@ namespace Tests
             Assert.True(tooltip.Visibility);
         }
 
+        // Sized by its attributes alone, a tooltip keeps a size when natural width goes on and off again.
+        [Fact]
+        public void TooltipSizedByItsAttributesStaysVisibleAfterNaturalWidthIsTurnedOff()
+        {
+            var tooltip = new Tooltip(new Tooltip.Attributes { BackgroundAttrs = new ImageAttributes { Size = new Size(300, 116, 0) }, TextAttrs = new TextAttributes { Size = new Size(250, 48, 0) } }) { Text = "tip" };
+            Window.Instance.GetDefaultLayer().Add(tooltip);
+
+            tooltip.IsNaturalWidth = true;
+            tooltip.IsNaturalWidth = false;
+
+            Assert.True(tooltip.SizeWidth > 0 && Find<ImageView>(tooltip, "MyBackgroundImageView").SizeWidth > 0);
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

@@ -210,9 +210,10 @@ namespace Tizen.TV.NUI
             set
             {
                 isNaturalWidth = value;
-                if(!isNaturalWidth)
+                if(!isNaturalWidth && !originalSize.EqualTo(new Size(0, 0, 0)))
                 {
-                    // Leaving natural-width mode restores the last size the caller asked for.
+                    // Leaving natural-width mode restores the last size the caller asked for, if
+                    // any; with none (all zero) the size stays as it is.
                     base.Size = new Size(originalSize.Width,originalSize.Height,0);
                 }
                 if(isNaturalWidth)

@@ -339,7 +339,8 @@ namespace Tizen.TV.NUI
                 Tizen.TV.NUI.TNLog.D("isNaturalWidth is called! ");
                 
                 // Turning natural width off restores the last size the caller asked for and
-                // resizes the background to match.
+                // resizes the background to match. With no size asked for (all zero), the size
+                // stays as it is, as the Size setter keeps it.
                 isNaturalWidth = value;
                 if (isNaturalWidth)
                 {
@@ -348,8 +349,11 @@ namespace Tizen.TV.NUI
                 else
                 {
                     UpdateTextAlignment();
-                    base.Size = new Size(originalSize.Width, originalSize.Height, 0);
-                    backgroundImage.Size = base.Size;
+                    if (!originalSize.EqualTo(new Size(0, 0, 0)))
+                    {
+                        base.Size = new Size(originalSize.Width, originalSize.Height, 0);
+                        backgroundImage.Size = base.Size;
+                    }
                 }
             }
         }
