@@ -293,6 +293,18 @@ namespace Tests
             Assert.True(tooltip.SizeWidth > 0 && Find<ImageView>(tooltip, "MyBackgroundImageView").SizeWidth > 0);
         }
 
+        // Text attributes given in a later update reach a tooltip whose first attributes had none.
+        [Fact]
+        public void TooltipTakesTextAttributesOfALaterUpdateWhenItsFirstHadNone()
+        {
+            var tooltip = new Tooltip(new Tooltip.Attributes { BackgroundAttrs = new ImageAttributes { Size = new Size(300, 116, 0) } }) { Text = "tip" };
+            Window.Instance.GetDefaultLayer().Add(tooltip);
+
+            tooltip.Update(new Tooltip.Attributes { TextAttrs = new TextAttributes { PointSize = 20 } });
+
+            Assert.Equal(20f, ((TextLabel)tooltip.GetChildAt(1)).PointSize);
+        }
+
         [Fact]
         public void ListViewReportsFocusMovesAndLeavesItsEndsToTheParent()
         {

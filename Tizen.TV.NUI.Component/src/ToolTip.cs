@@ -521,6 +521,12 @@ namespace Tizen.TV.NUI
                 Attributes tempAttrs = attrs as Attributes;
                 if (tempAttrs != null && tempAttrs.TextAttrs != null)
                 {
+                    // A first style without text attributes leaves none to merge into, so an
+                    // empty set takes the text color and point size.
+                    if (tooltipAttrs.TextAttrs == null)
+                    {
+                        tooltipAttrs.TextAttrs = new TextAttributes();
+                    }
                     if (tempAttrs.TextAttrs.TextColor != null &&
                         !((tempAttrs.TextAttrs.TextColor).Equals(tooltipAttrs.TextAttrs.TextColor)))
                     {
