@@ -339,6 +339,18 @@ namespace Tests
             Assert.Contains("> playback Playing", StandInRun.LastError);
         }
 
+        // Without device_path the player takes the mount path from music_url: one with no folder, or none, gives none.
+        [Theory]
+        [InlineData("music_url=tune.mp3")]
+        [InlineData("")]
+        public void TheMusicPlayerShowsWithoutADevicePathWhateverItsUrl(string url)
+        {
+            string dump = StandInRun.Run(App, "appcontrol http://tizen.org/appcontrol/operation/default launch_type=music_player "
+                + "called_app=org.tizen.other device_type=USB " + url + "\nwait 3000\ndump\nexit\n");
+
+            Assert.Contains("SAFButton name=\"pauseicon\"", dump.Split('\n').Single(l => l.EndsWith(" *")));
+        }
+
         // The USB launcher's player (device_path given) ends when its storage is removed.
         [Fact]
         public void TheUsbLaunchersMusicPlayerEndsWhenTheUsbIsRemoved()

@@ -545,7 +545,7 @@ namespace MyContents.Browser
                 {
                     Logger.E("enterMusicPlayer  get mount path error:" + e.Message);
                 }
-                string mountPath = url.Substring(0, consume - 1);
+                string mountPath = consume > 0 ? url.Substring(0, consume - 1) : "";
                 Logger.E("enterMusicPlayer mountPath:" + mountPath);
                 MyContents.Musicplayer.LaunchParamters.GetInstance().MountPath = mountPath;
 

@@ -561,7 +561,7 @@ namespace org.tizen.mycontents
                 {
                     Logger.E("enterMusicPlayer  get mount path error:" + e.Message);
                 }
-                string mountP = url.Substring(0, tempIndex -1);
+                string mountP = tempIndex > 0 ? url.Substring(0, tempIndex -1) : "";
                 Logger.E("enterMusicPlayer mountPath:" + mountP);
                 org.tizen.musicplayer.LaunchParamters.GetInstance().MountPath = mountP;
             }
