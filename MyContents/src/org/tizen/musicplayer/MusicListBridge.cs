@@ -28,7 +28,7 @@ namespace org.tizen.musicplayer
         public MusicListBridge(List<object> objects, int index) : base(objects)
         {
             // The equalizer is paused or resumed through this event. The subscription is removed
-            // in UnloadItem.
+            // in Destroy, when the list is destroyed.
             EventMediator.On("UpdateEqualizer", UpdateEqualizer);
             Loading.Attributes attributes = new Loading.Attributes()
             {
@@ -321,9 +321,6 @@ namespace org.tizen.musicplayer
                 itemView.Remove(loadingWithAttr);
             }
             itemView?.Dispose();
-            // The "UpdateEqualizer" subscription made in the constructor is removed here, on each
-            // UnloadItem call.
-            EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
         }
 
         public override void UnloadItemByViewType(int viewType, View view)
@@ -333,6 +330,11 @@ namespace org.tizen.musicplayer
             itemView?.Dispose();
         }
 
+
+        public void Destroy()
+        {
+            EventMediator.Remove("UpdateEqualizer", UpdateEqualizer);
+        }
 
         private void UpdateEqualizer(object o)
         {

@@ -454,6 +454,7 @@ namespace org.tizen.musicplayer
 		        // listView was added to musiclistView, not to parent, so it is taken from
 		        // musiclistView, and musiclistView is then taken from parent.
 		        musiclistView.Remove(listView);
+		        (adapter as MusicListBridge)?.Destroy();
 		        listView.ListEvent -= OnListEvent;
 		        listView.KeyEvent -= OnKeyPressed;
 		        listView.Dispose();
