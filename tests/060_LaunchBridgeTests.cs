@@ -68,6 +68,20 @@ namespace Tests
             Assert.Contains("TextLabel text=\"Sign_in_to_watch\"", output);
         }
 
+        // On a Korean TV the channel lock is the parental lock: the UB extension's device state (made for the deep link's
+        // adult check) tells its change to its listeners.
+        [Fact]
+        public void AChannelLockChangeOnAKoreanTvIsAParentalLockChange()
+        {
+            string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "launch-bridge-kor-device.json");
+            System.IO.File.WriteAllText(device, System.IO.File.ReadAllText(System.IO.Path.Combine(StandInRun.RepoRoot, "stubs/device.json"))
+                .Replace("\"804\": 0", "\"804\": 0, \"741\": \"KOR\""));
+            StandInRun.Run(Bridge, "wait 1500\nvconf db/menu/broadcasting/channel_lock 1\nwait 300\nexit\n", device, Default,
+                PayLoad("{\"DeepLink_Type\":\"Detail\",\"Value\":\"movie-42\",\"content_rating\":\"\"}"));
+
+            Assert.Contains("propertyName = ParentalLockChanged", StandInRun.LastError);
+        }
+
         [Fact]
         public void ATunePayloadSentToTheRunningBridgeTunesItsChannel()
         {

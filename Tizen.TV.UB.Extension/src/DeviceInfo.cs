@@ -84,9 +84,10 @@ namespace Tizen.TV.UB.Extension
             UBFLogger.Log("IsPreloadSupport:"+IsPreloadSupport.ToString());
             ETVType = UBUtil.GetTVType();
             UBFLogger.Log("ETVType:" + ETVType);
-            // The two rating-lock handlers are registered up front, because no getter would
+            // The three lock handlers are registered up front, because no getter would
             // otherwise register them.
             SealRest.init();
+            SealVconf.setOnChangeHandler(UBCommonDefine.VCONF_DB_MENU_CHANNEL_LOCK, OnChannelLockChange);
             SealVconf.setOnChangeHandler(UBCommonDefine.VCONF_DB_MENU_PROGRAM_RATING_LOCK_DVB, OnRatingLockDVBChange);
             SealVconf.setOnChangeHandler(UBCommonDefine.VCONF_DB_MENU_PROGRAM_RATING_LOCK, OnRatingLockChange);
         }
