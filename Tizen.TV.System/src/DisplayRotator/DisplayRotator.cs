@@ -17,18 +17,19 @@ namespace Tizen.TV.System.DisplayRotator
     {
         /// <summary>
         /// Both fields keep these defaults when the constructor's status read fails, since that
-        /// error is only logged.
+        /// error is only logged. They, the handlers and the running flag are static, as the native
+        /// side holds one callback for the process: every instance shares that one registration.
         /// </summary>
-        private DisplayRotatorStatus _status = DisplayRotatorStatus.Abnormal;
-        private DisplayRotatorOrientation _orientation = DisplayRotatorOrientation.Invalid;
-        private event EventHandler<DisplayRotatorDataUpdatedEventArgs> _event_handler = null;
-        private bool _is_running = false;
+        private static DisplayRotatorStatus _status = DisplayRotatorStatus.Abnormal;
+        private static DisplayRotatorOrientation _orientation = DisplayRotatorOrientation.Invalid;
+        private static event EventHandler<DisplayRotatorDataUpdatedEventArgs> _event_handler = null;
+        private static bool _is_running = false;
         internal const string LogTag = "DisplayRotator";
 
         private Interop.DisplayRotatorStatusStruct _status_struct;
         /// <summary>
-        /// Static, so a second instance's Start replaces the delegate the first one registered; it
-        /// stays referenced here for the native side.
+        /// Static, the one delegate registered for all instances; it stays referenced here for the
+        /// native side.
         /// </summary>
         private static Interop.DisplayRotator.DisplayRotatorEventCallback _callback;
         private static bool _is_supported = false;
