@@ -12,6 +12,7 @@ namespace Tizen.TV.Multimedia
     {
         private PictureHandle _pictureHandle = IntPtr.Zero; //unipicture handle
         private bool _disposed = false;
+        private System.Collections.Generic.List<UnipictureEventHandler> _eventCallbacks = new System.Collections.Generic.List<UnipictureEventHandler>();
         string smackLabel;
         string clientSession = "";
         string uid;
@@ -140,8 +141,9 @@ namespace Tizen.TV.Multimedia
 
         public void AddEventCallback(UnipictureEventType eventType, UnipictureEventHandler callback)
         {
-            // The delegate is handed to native code and not kept here. The caller must keep it
-            // referenced while events can still arrive.
+            // The delegate is handed to native code and kept here, so it stays referenced while
+            // this object, and so its picture handle, can still get events.
+            _eventCallbacks.Add(callback);
             Interop.Unipicture.AddEventCallback((IntPtr)_pictureHandle, eventType, callback).ThrowIfFailed("picture handle is invalid");
         }
 
