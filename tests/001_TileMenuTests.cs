@@ -132,6 +132,19 @@ namespace Tests
             Assert.DoesNotContain("d/webapp@t1Guide0001.Guide", dump);
         }
 
+        // An app whose metadata gives its menu as Remove alone gets only Remove: the app is found by its store id
+        // although its application id is not its package's name.
+        [Fact]
+        public void AppMenuTakesTheAppsMenuMetadata()
+        {
+            string dump = FirstScreenRun.Run(DeviceState(false).Replace(@"""label"": ""Guide""",
+                @"""label"": ""Guide"", ""metadata"": { ""http://developer.quavilor.com/tizen/metadata/menu"": ""remove"" }"),
+                "[" + Entry("t1Guide0001.Guide", "Guide") + "]", "wait 1500\n" + ToGuide + "key Down\nwait 500\ndump\n");
+
+            Assert.Contains("FSTextLabel text=\"Remove\"", dump);
+            Assert.DoesNotContain("FSTextLabel text=\"Move\"", dump);
+        }
+
         // After a Smart Hub reset the restart finds the app row not set up: it drops the stored web apps, says so to
         // the reset's listeners (018's search tile clears its history) and takes the smart hub's list again, so the
         // removed tile is back.

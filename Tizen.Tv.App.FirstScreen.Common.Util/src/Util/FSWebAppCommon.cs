@@ -875,15 +875,16 @@ namespace Tizen.Tv.App.FirstScreen.Common.Util
                 }
             }
             /// <summary>
-            /// Returns null when no package name can be resolved for the store id, without trying
-            /// the package manager.
+            /// Returns null when no package name or application id can be resolved for the store
+            /// id, without trying the package manager.
             /// </summary>
             public ApplicationInfo GetInstalledApplicationByStoreId(string storeId)
             {
                 string packageName = "";
-                if (GetPackageName(storeId, ref packageName))
+                string appId = "";
+                if (GetPackageName(storeId, ref packageName) && GetAppId(storeId, ref appId))
                 {
-                    return GetInstalledApplication(packageName);
+                    return GetInstalledApplication(appId);
                 }
                 else
                     return null;

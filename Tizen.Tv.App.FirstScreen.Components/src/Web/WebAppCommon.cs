@@ -567,12 +567,13 @@ namespace Tizen.Tv.App.FirstScreen.Components.Web
             }
 
 			/// <summary>
-			/// Returns null when the store id has no known package.
+			/// Returns null when the store id has no known package or application id.
 			/// </summary>
 			public ApplicationInfo GetInstalledApplicationByStoreId(string storeId) {
 				string packageName = "";
-				if (GetPackageName(storeId, ref packageName)) {
-					return GetInstalledApplication(packageName);
+				string appId = "";
+				if (GetPackageName(storeId, ref packageName) && GetAppId(storeId, ref appId)) {
+					return GetInstalledApplication(appId);
 				} 
 				else
 					return null;
