@@ -86,5 +86,32 @@ namespace Tests
                 Avocd.AvocSetPictureMode((AvocPictureModee)previous, AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
             }
         }
+
+        // Return on the sound mode tile while a refresh has rebuilt its list but not yet its elements still sets the
+        // mode after the current one (Movie to Clear Voice: stubs/avoc.c offers every sound mode) and shows its element.
+        [Fact]
+        public void SoundModeReturnDuringARefreshSetsTheNextMode()
+        {
+            Avocd.AvocGetSoundMode(out AvocAudioSoundModee previous, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            FieldInfo backEnd = typeof(BPI).GetField("m_bpi", BindingFlags.NonPublic | BindingFlags.Static);
+            object previousBackEnd = backEnd.GetValue(null);
+            try
+            {
+                BPI.AllocInstance(BPI.Type.IMPL_DUMMY);
+                Avocd.AvocSetSoundMode((AvocAudioSoundModee)3, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+                var tile = new CompSettingSoundMode(null, "");
+                var elements = tile.Elements;
+                typeof(CompSettingSoundMode).GetMethod("GenerateData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tile, null);
+                tile.OnSelected(tile.CurrentElement);
+                Avocd.AvocGetSoundMode(out AvocAudioSoundModee mode, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+                Assert.Equal((AvocAudioSoundModee)4, mode);
+                Assert.Same(elements[3], tile.CurrentElement);
+            }
+            finally
+            {
+                backEnd.SetValue(null, previousBackEnd);
+                Avocd.AvocSetSoundMode(previous, AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT);
+            }
+        }
     }
 }

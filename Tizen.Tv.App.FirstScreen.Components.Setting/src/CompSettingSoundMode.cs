@@ -369,9 +369,6 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 // This is run first so that settingEnable is current when ElementBySoundMode
                 // builds each element.
                 UpdateEnableStatus();
-                // The index is reset before the list is rebuilt. GenerateElements later moves it
-                // to the entry that matches the device's current mode.
-                currentIndex = 0;
                 soundModeData.Clear();
 
                 int count = 0;
@@ -409,6 +406,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 copySoundModeData = new Dictionary<int, SoundModeData>(soundModeData);
 
                 var soundMode = CurrentSoundMode();
+                currentIndex = 0;
                 Elements = new Presentation.Element[copySoundModeData.Count];
                 // Keys are 0 to Count - 1 with no gaps, because the generators and the default
                 // entry all add at count++. That is why the loop can index by position.
@@ -416,7 +414,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 {
                     Elements[idx] = copySoundModeData[idx].element;
                     // If the device reports a mode that is not in the list, currentIndex stays at
-                    // the 0 set in GenerateData, and the first element is shown.
+                    // the 0 set above, and the first element is shown.
                     if (soundMode == copySoundModeData[idx].soundMode)
                     {
                         currentIndex = idx;
@@ -561,10 +559,11 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
         private void ToggleSoundMode()
         {
             // Advances to the next mode and wraps to index 0 after the last one. With four modes,
-            // index 3 moves to (3 + 1) % 4 = 0. GenerateData always leaves at least one entry, so
+            // index 3 moves to (3 + 1) % 4 = 0. The modes are those Elements was built from, not a
+            // list a refresh has rebuilt since; GenerateData always leaves at least one entry, so
             // the count is never zero here.
-            currentIndex = (currentIndex + 1) % soundModeData.Count;
-            Logger.Debug("Set soundMode: " + soundModeData[currentIndex].soundMode.ToString());
+            currentIndex = (currentIndex + 1) % copySoundModeData.Count;
+            Logger.Debug("Set soundMode: " + copySoundModeData[currentIndex].soundMode.ToString());
             try
             {
                 if (FlagSoundBarMode())
@@ -572,7 +571,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                     // The ESoundMode value is passed through unchanged as SoundmodeType. The
                     // soundbar entries (100 to 108) are taken from GetModeList and cast back, so
                     // this relies on the two enums sharing those numbers.
-                    if (SSCBridgeAPI.SetMode((SoundmodeType)soundModeData[currentIndex].soundMode) != 0)
+                    if (SSCBridgeAPI.SetMode((SoundmodeType)copySoundModeData[currentIndex].soundMode) != 0)
                     {
                         Logger.Debug("SSCBridgeAPI.SetMode is failed");
                     }
@@ -581,7 +580,7 @@ namespace Tizen.Tv.App.FirstScreen.Components.Setting
                 {
                     using (new CheckDeadlock("AvocSetSoundMode"))
                     {
-                        if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
+                        if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
                             Logger.Error("AvocSetSoundMode is failed");
                         }
