@@ -209,6 +209,7 @@ namespace Tizen.Tv.App.FirstScreen.Components
                         continue;
                     }
                     listComponent.Add(comp);
+                    OnAddComponent(comp);
                     comp.Run(0);
                     // Yields between children so each Run can proceed before the next starts.
                     await Task.Delay(1);
