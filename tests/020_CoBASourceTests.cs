@@ -190,6 +190,17 @@ namespace Tests
             Assert.DoesNotContain("SetFocus to s/source.layer.connectionguide", log);
         }
 
+        // The TV on the Blu-ray player (HDMI 2), then showing an app (app-source, no source ID): the source key starts from
+        // the last input shown, the Blu-ray player.
+        [Fact]
+        public void SourceKeyInAnAppStartsFromTheLastInputShown()
+        {
+            string device = Device();
+            File.WriteAllText(device, File.ReadAllText(device).Replace("\"currentSource\": 0", "\"currentSource\": 14"));
+            RunCoBA("vconf memory/eden/source/current_source app-source\nwait 500\nkey XF86Display\nwait 300\n", device);
+            Assert.Contains("SetFocus to s/source.layer.hdmi@HDMI2\n", StandInRun.LastError);
+        }
+
         // A source tile of the row: an HDMI input with a device name is a titled tile on the launcher backgrounds; without
         // one it is the port's icon alone; the other titled sources keep their own title and the generic icons.
         [Fact]

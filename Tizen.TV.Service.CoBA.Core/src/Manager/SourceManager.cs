@@ -612,7 +612,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
                 // With no resolved ID (app-source), the last known ID still counts as current.
-                isCurrent = (sourceID == key_sourceID) || ((key_sourceID == null) && (sourceID == previousSourceID));
+                isCurrent = (sourceID == key_sourceID) || (string.IsNullOrEmpty(key_sourceID) && (sourceID == previousSourceID));
 
                 return isCurrent;
             }
@@ -646,7 +646,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             var success = GetCurrentSourceID(null, out sourceID, out var systemSourceType);
 
-            if ((sourceID == null) && (systemSourceType == "app-source"))
+            if (string.IsNullOrEmpty(sourceID) && (systemSourceType == "app-source"))
             {
                 sourceID = previousSourceID;
             }
@@ -937,7 +937,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             break;
                         case Manager.SourceServiceType.AppSource:
                             // App and remote-workspace sources have no list entry. The empty ID
-                            // still replaces previousSourceID, because only null is skipped there.
+                            // leaves previousSourceID as it was, the last real source.
                             sourceID = "";
                             break;
                         case Manager.SourceServiceType.RemoteWorkspace:
@@ -951,7 +951,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     systemSourceType = SourceServiceType[serviceType];
 
-                    if (sourceID != null)
+                    if (!string.IsNullOrEmpty(sourceID))
                     {
                         previousSourceID = sourceID;
                     }
