@@ -570,8 +570,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         /// <summary>
         /// Rebuilds pictureModeData from the current mode. Keys are consecutive from 0, because
-        /// GenerateElements and TogglePictureMode index by 0..Count-1. currentIndex is reset to 0
-        /// here; GenerateElements sets it again afterwards.
+        /// GenerateElements and TogglePictureMode (through the snapshot) index by 0..Count-1.
+        /// currentIndex is reset to 0 here; GenerateElements sets it again afterwards.
         /// </summary>
         private void GenerateData()
         {
@@ -598,8 +598,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 FSLogger.Debug(string.Format($"GenerateElements pictureModeData count: {pictureModeData?.Count}"));
                 copyPictureModeData.Clear();
-                // Takes a snapshot, so building Elements reads a stable copy even if GenerateData
-                // runs again on a worker thread.
+                // Takes a snapshot, so building Elements, and TogglePictureMode after it, read a
+                // stable copy even if GenerateData runs again on a worker thread.
                 copyPictureModeData = new Dictionary<int, PictureModeData>(pictureModeData);
 
 
@@ -708,16 +708,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // which can be stale if the mode changed elsewhere. When no entry matches,
                     // FirstOrDefault yields a default pair whose Key is 0, so cycling restarts
                     // from the first entry.
-                    currentIndex = pictureModeData
+                    currentIndex = copyPictureModeData
                         .FirstOrDefault(obj => obj.Value.pictureMode == currentMode).Key;
                     FSLogger.Debug(string.Format($"Adjust currentIndex: {currentIndex}"));
                     // Change next picture mode index
-                    currentIndex = (currentIndex + 1) % pictureModeData.Count;
+                    currentIndex = (currentIndex + 1) % copyPictureModeData.Count;
                     FSLogger.Debug(string.Format(
-                        $"Set currentIndex: {currentIndex}, pictureMode: {pictureModeData[currentIndex].pictureMode}"));
+                        $"Set currentIndex: {currentIndex}, pictureMode: {copyPictureModeData[currentIndex].pictureMode}"));
                     // Set picture mode
                     int ret = Avocd.AvocSetPictureMode(
-                        (LibavocEnum.AvocPictureModee)pictureModeData[currentIndex].pictureMode,
+                        (LibavocEnum.AvocPictureModee)copyPictureModeData[currentIndex].pictureMode,
                         LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE);
                     FSLogger.Debug("AvocSetPictureMode return: " + ret);
                 }

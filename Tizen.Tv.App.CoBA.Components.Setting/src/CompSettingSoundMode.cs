@@ -82,14 +82,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             new Dictionary<SoundMode, ResourceSoundMode.UIType>();
 
         /// <summary>
-        /// Keys run from 0 to Count-1 with no gaps. GenerateElements and ToggleSoundMode index the
-        /// dictionary by position and depend on this.
+        /// Keys run from 0 to Count-1 with no gaps. GenerateElements and ToggleSoundMode (through
+        /// the snapshot) index the dictionary by position and depend on this.
         /// </summary>
         private Dictionary<int, SoundModeData> soundModeData =
             new Dictionary<int, SoundModeData>();
         /// <summary>
         /// Snapshot taken when elements are built, so that rebuilding Elements is not affected by a
-        /// later GenerateData clearing soundModeData.
+        /// later GenerateData clearing soundModeData, and ToggleSoundMode steps through the modes
+        /// Elements holds.
         /// </summary>
         private Dictionary<int, SoundModeData> copySoundModeData =
             new Dictionary<int, SoundModeData>();
@@ -749,15 +750,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Wraps to the first mode after the last one. Example: with 4 modes, index 3 becomes
             // 0. The index advances even if setting the mode fails.
-            currentIndex = (currentIndex + 1) % soundModeData.Count;
-            FSLogger.Debug("Set soundMode: " + soundModeData[currentIndex].soundMode.ToString());
+            currentIndex = (currentIndex + 1) % copySoundModeData.Count;
+            FSLogger.Debug("Set soundMode: " + copySoundModeData[currentIndex].soundMode.ToString());
 
             try
             {
                 if (FlagSoundBarMode())
                 {
                     if (SSCBridgeAPI.SetMode(
-                        (SoundmodeType)soundModeData[currentIndex].soundMode) != 0)
+                        (SoundmodeType)copySoundModeData[currentIndex].soundMode) != 0)
                     {
                         FSLogger.Debug("SSCBridgeAPI.SetMode is failed");
                     }
@@ -767,7 +768,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     using (new CheckDeadlock("AvocSetSoundMode"))
                     {
                         if (Avocd.AvocSetSoundMode(
-                            (LibavocEnum.AvocAudioSoundModee)soundModeData[currentIndex].soundMode,
+                            (LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode,
                                 LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_STORE) !=
                                     (int)LibavocEnum.AvocErrore.AVOC_ERROR_NONE)
                         {
