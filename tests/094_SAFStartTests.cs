@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.SAF;
 using Xunit;
 
@@ -72,6 +74,42 @@ namespace Tests
             {
                 Directory.Delete(dir, true);
             }
+        }
+
+        // A row disposed before the enlarge setting changes: its title no longer follows the setting.
+        [Fact]
+        public void DisposedRowNoLongerFollowsTheEnlargeSetting()
+        {
+            var row = new SAFContentRow(new List<object> { 0 }, new RowBridge(), 300, title: "Row");
+            TextLabel title = Title(row);
+            row.Dispose();
+            Tizen.TV.System.Vconf.SetInt("db/menu/system/accessibility/focuszoom", 1);
+            Tizen.StandIn.MainLoop.Post(Tizen.StandIn.MainLoop.Quit);
+            Tizen.StandIn.MainLoop.Run();
+            float size = title.PointSize;
+            Tizen.TV.System.Vconf.SetInt("db/menu/system/accessibility/focuszoom", 0);
+            Assert.Equal(30, size);
+        }
+
+        static TextLabel Title(View view)
+        {
+            for (uint i = 0; i < view.ChildCount; i++)
+            {
+                View child = view.GetChildAt(i);
+                if ((child as TextLabel)?.Text == "Row")
+                    return (TextLabel)child;
+                if (Title(child) is TextLabel found)
+                    return found;
+            }
+            return null;
+        }
+
+        class RowBridge : Tizen.TV.NUI.LinearBridge
+        {
+            public RowBridge() : base(new List<object> { 0 }) { }
+            public override View GetItemView(int groupIndex, int itemIndex) => new View();
+            public override Tizen.NUI.Size GetNormalSize(int groupIndex, int itemIndex) => new Tizen.NUI.Size(100, 50, 0);
+            public override Tizen.NUI.Size GetFocusedSize(int groupIndex, int itemIndex) => new Tizen.NUI.Size(100, 50, 0);
         }
 
         class TestRouter : RouterBase

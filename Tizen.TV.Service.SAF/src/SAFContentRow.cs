@@ -2377,8 +2377,8 @@ namespace Tizen.TV.Service.SAF
         }
 
         /// <summary>
-        /// Reads both settings once and subscribes to changes. The callbacks are kept in fields so
-        /// the delegates stay alive while they are registered.
+        /// Reads both settings once and subscribes to changes until Dispose. The callbacks are kept
+        /// in fields so the delegates stay alive while they are registered.
         /// </summary>
         private void InitAccessibility()
         {
@@ -2697,6 +2697,8 @@ namespace Tizen.TV.Service.SAF
             {
                 viewModel.PropertyChanged -= onVMPropertyChanged;
             }
+            Vconf.IgnoreKeyChanged(VConfHighContrast, HighContrastChangeCB);
+            Vconf.IgnoreKeyChanged(VConfEnlarge, EnlargeChangeCB);
             _delaySetFocusTimer?.Stop();
             _delaySetFocusTimer?.Dispose();
             SAFContentRowUtil.DisposeAndEraseAni(ref _bounceAni);
