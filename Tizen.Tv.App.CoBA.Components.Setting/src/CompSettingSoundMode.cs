@@ -511,10 +511,6 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             lock (autoLock)
             {
-                // The index is reset here and recomputed in GenerateElements from the current
-                // mode.
-                currentIndex = 0;
-
                 soundModeData.Clear();
 
                 int count = 0;
@@ -552,6 +548,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 copySoundModeData = new Dictionary<int, SoundModeData>(soundModeData);
 
                 SoundMode currentMode = CurrentSoundMode();
+                currentIndex = 0;
 
                 // Elements is rebuilt from the snapshot. If the current mode is not in the list,
                 // currentIndex stays 0 and the first element is shown.
