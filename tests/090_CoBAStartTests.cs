@@ -153,6 +153,26 @@ namespace Tests
             Assert.DoesNotContain("name=\"d/webapp@vUf39tzQ3s.UniversalGuide\"", dump);
         }
 
+        // A web app whose metadata gives its menu as Remove alone gets only Remove: the app is found by its store id
+        // although its application id is not its package's name.
+        [Fact]
+        public void MenuTakesTheAppsMenuMetadata()
+        {
+            string device = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(device, File.ReadAllText(Path.Combine(StandInRun.RepoRoot, "stubs/device.json")).Replace(@"""label"": ""Guide"", ""metadata"": { ",
+                    @"""label"": ""Guide"", ""metadata"": { ""http://developer.quavilor.com/tizen/metadata/menu"": ""remove"", "));
+                string dump = Run(ToLiveTV + "key Right\nwait 300\nkey Down\nwait 500\ndump\n", device);
+                Assert.Contains("TextLabel text=\"Remove\"", dump);
+                Assert.DoesNotContain("TextLabel text=\"Move\"", dump);
+            }
+            finally
+            {
+                File.Delete(device);
+            }
+        }
+
         // The USB tile of the source row (Up from the source tile, Right twice), its menu (Up) and "Information": the
         // source plug-in invokes launch_usb_detail_info, which the source widget serves with its popup.
         [Fact]

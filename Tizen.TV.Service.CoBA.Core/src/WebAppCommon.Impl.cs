@@ -1163,15 +1163,16 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             /// <summary>
-            /// Gives null when the store ID cannot be resolved to a package. The package name is
-            /// then used as the application ID for the platform lookup.
+            /// Gives null when the store ID cannot be resolved to a package or an application ID.
+            /// The application ID is then used for the platform lookup.
             /// </summary>
             public Tizen.Applications.ApplicationInfo GetInstalledApplicationByStoreId(string storeId)
             {
                 string packageName = "";
-                if (GetPackageName(storeId, ref packageName))
+                string appId = "";
+                if (GetPackageName(storeId, ref packageName) && GetAppId(storeId, ref appId))
                 {
-                    return GetInstalledApp(packageName);
+                    return GetInstalledApp(appId);
                 }
 
                 return null;
