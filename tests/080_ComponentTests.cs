@@ -42,7 +42,7 @@ namespace Tests
             return item;
         }
 
-        class ItemBridge : LinearBridge
+        internal class ItemBridge : LinearBridge
         {
             public ItemBridge(int count) : base(Enumerable.Range(0, count).Cast<object>().ToList()) { }
             public override View GetItemView(int groupIndex, int itemIndex) => new View();

@@ -80,7 +80,7 @@ namespace Tests
         [Fact]
         public void DisposedRowNoLongerFollowsTheEnlargeSetting()
         {
-            var row = new SAFContentRow(new List<object> { 0 }, new RowBridge(), 300, title: "Row");
+            var row = new SAFContentRow(new List<object> { 0 }, new ComponentTests.ItemBridge(1), 300, title: "Row");
             TextLabel title = Title(row);
             row.Dispose();
             Tizen.TV.System.Vconf.SetInt("db/menu/system/accessibility/focuszoom", 1);
@@ -102,14 +102,6 @@ namespace Tests
                     return found;
             }
             return null;
-        }
-
-        class RowBridge : Tizen.TV.NUI.LinearBridge
-        {
-            public RowBridge() : base(new List<object> { 0 }) { }
-            public override View GetItemView(int groupIndex, int itemIndex) => new View();
-            public override Tizen.NUI.Size GetNormalSize(int groupIndex, int itemIndex) => new Tizen.NUI.Size(100, 50, 0);
-            public override Tizen.NUI.Size GetFocusedSize(int groupIndex, int itemIndex) => new Tizen.NUI.Size(100, 50, 0);
         }
 
         class TestRouter : RouterBase
